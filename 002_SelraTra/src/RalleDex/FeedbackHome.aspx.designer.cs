@@ -1,0 +1,10 @@
+namespace RalleDex
+{
+    public partial class FeedbackHome
+    {
+        protected global::RalleDex.control.navSearch ucNavSearch;
+        protected global::System.Web.UI.WebControls.Label lblNewsClassName;
+        protected global::System.Web.UI.WebControls.Repeater rptNavList;
+        protected global::RalleDex.control.hotNews hotNews1;
+    }
+}

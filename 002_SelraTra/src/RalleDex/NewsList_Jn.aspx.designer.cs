@@ -1,0 +1,12 @@
+namespace RalleDex
+{
+    public partial class NewsList_Jn
+    {
+        protected global::RalleDex.control.navSearch ucNavSearch;
+        protected global::System.Web.UI.WebControls.Label lblNewsClassName;
+        protected global::System.Web.UI.WebControls.Repeater rptNavList;
+        protected global::RalleDex.control.hotNews hotNews1;
+        protected global::System.Web.UI.WebControls.Repeater rptNewsList;
+        protected global::Wuqi.Webdiyer.AspNetPager aspNetPager;
+    }
+}

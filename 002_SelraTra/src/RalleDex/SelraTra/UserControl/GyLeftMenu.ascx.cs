@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace RalleDex.SelraTra.UserControl
+{
+    public partial class GyLeftMenu : global::SelraTra.UserControl.UserControlBase
+    {
+        protected System.Web.UI.HtmlControls.HtmlGenericControl MenuList;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RalleDex.control
+{
+    public partial class FacSearch
+    {
+        protected global::System.Web.UI.WebControls.Label lblNavName;
+    }
+}

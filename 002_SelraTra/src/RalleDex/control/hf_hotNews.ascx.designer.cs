@@ -1,0 +1,7 @@
+namespace RalleDex.control
+{
+    public partial class hf_hotNews
+    {
+        protected global::System.Web.UI.WebControls.Repeater rptNewsHot;
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using SelraTra.Common;
+
+namespace RalleDex.control
+{
+    public partial class hotNews : global::SelraTra.UserControl.UserControlBase
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                Bind();
+            }
+        }
+        private void Bind()
+        {
+            RalleDex.Bll.Web_NewsInfo newsbll = new RalleDex.Bll.Web_NewsInfo();
+            int totalCount = 0;
+            string titemp = "";
+            if (Util.RegType == 1)
+            {
+                titemp = " and a.KindID in(2010,2020,2040,2050,4010)";
+            }
+            else if (Util.RegType == 12)
+            {
+                titemp = " and Len(a.KindID)>4";
+            }
+            System.Data.DataTable dt = newsbll.GetByQuery(15, 0, titemp, " A.PublicDate desc,ISNULL(A.TopPoint,0) asc,ISNULL(A.OrderID,0) asc", out totalCount);
+            this.rptNewsHot.DataSource = dt;
+            this.rptNewsHot.DataBind();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RalleDex.control
+{
+    public partial class siteTop_Hang
+    {
+        protected global::RalleDex.control.siteTop_hz siteTop1;
+        protected global::System.Web.UI.WebControls.Repeater rptMenuList;
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelraTra.Association
+{
+    public partial class HzYwhMemberAdd
+    {
+        protected global::SelraTra.UserControl.LeftMenu LeftMenu;
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidID;
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidRegisterType;
+    }
+}

@@ -1,0 +1,33 @@
+namespace SelraTra.Association {
+    
+    
+    public partial class StandingMemberAddHz {
+        
+        /// <summary>
+        /// LeftMenu 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::SelraTra.UserControl.LeftMenu LeftMenu;
+        
+        /// <summary>
+        /// hidID 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidID;
+        
+        /// <summary>
+        /// hidRegisterType 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidRegisterType;
+    }
+}

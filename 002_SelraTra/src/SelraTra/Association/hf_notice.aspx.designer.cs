@@ -1,0 +1,7 @@
+namespace SelraTra.Association
+{
+    public partial class HfNotice
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidRegType;
+    }
+}

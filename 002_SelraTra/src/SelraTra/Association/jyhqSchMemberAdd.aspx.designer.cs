@@ -1,0 +1,9 @@
+namespace SelraTra.Association
+{
+    public partial class jyhqSchMemberAdd
+    {
+        protected global::SelraTra.UserControl.LeftMenu LeftMenu1;
+        protected global::SelraTra.UserControl.StepMenu StepMenu1;
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidID;
+    }
+}

@@ -1,0 +1,76 @@
+using COSystemLib;
+using System;
+using System.Data;
+using COSystemLib.Base;
+using System.Web;
+using COSystemLib.Ado;
+
+namespace SelraTra.Common
+{
+    public class Util
+    {
+        public static int RegType
+        {
+            get
+            {
+                
+                SystemParamValue CValue = new SystemParamValue();
+                DataTable dtType = CValue.queryParam(10403015);
+                if (dtType != null && dtType.Rows != null && dtType.Rows.Count > 0)
+                {
+                    DataRow dr = dtType.Rows[0];
+                    return PublicFuction.CNullToInt(dr["ParamValue"]);
+                }
+                else
+                    return 0;
+            }
+        }
+
+        public static string LoginRedirectUrl
+        {
+            get
+            {
+                SystemParamValue CValue = new SystemParamValue();
+                DataTable dtType = CValue.queryParam(" and ParamTypeID=10403015 and ParamValueName='默认登录跳转'");
+                if (dtType != null && dtType.Rows != null && dtType.Rows.Count > 0)
+                {
+                    DataRow dr = dtType.Rows[0];
+                    return PublicFuction.CNullToStr( dr["ParamValue"]);
+                }
+                else
+                    return "../default.aspx";
+            }
+        }
+
+        public static string PathPrefix
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(HttpContext.Current.Request.Headers["Host"])
+                    && !string.IsNullOrEmpty(HttpContext.Current.Request.Headers["X-Forwarded-Proto"])
+                    && HttpContext.Current.Request.Url.ToString().ToLower().IndexOf("selratra/") > 0)
+                {
+                    return HttpContext.Current.Request.Headers["X-Forwarded-Proto"] + "://" + HttpContext.Current.Request.Headers["Host"] + "/SelraTra/";
+                }
+                else if (HttpContext.Current.Request.Url.ToString().ToLower().IndexOf("selratra/") > 0)
+                {
+                    return HttpContext.Current.Request.Url.ToString().Substring(0, HttpContext.Current.Request.Url.ToString().ToLower().IndexOf("selratra/")) + "SelraTra/";
+                }
+                else
+                    return HttpContext.Current.Request.UrlReferrer.ToString().Substring(0, HttpContext.Current.Request.UrlReferrer.ToString().ToLower().IndexOf("selratra/")) + "SelraTra/";
+            }
+        }
+
+        //企业开启业务
+
+        public static bool SetService(int serviceIndex, int memberId)
+        {
+            ParameterList prl = new ParameterList();
+            prl.addParameter("@MemberID", System.Data.SqlDbType.BigInt, 8, memberId);
+            prl.addParameter("@ServiceIndex", System.Data.SqlDbType.SmallInt, 4, serviceIndex);
+            ReturnCode rc = DataSource.RunProc("Register_MemberSetService", prl);
+            return true;
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace SelraTra.PrireVan
+{
+    public partial class RelateMemberAdd
+    {
+        protected global::SelraTra.UserControl.LeftMenu LeftMenu1;
+
+        protected global::SelraTra.UserControl.StepMenu StepMenu1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hidID;
+    }
+}

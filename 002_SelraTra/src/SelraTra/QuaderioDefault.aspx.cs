@@ -1,0 +1,29 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using RalleDex.Bll;
+using COSystemLib.Ado;
+using System.Data;
+using RalleDex.Model;
+using COSystemLib.Base;
+using COSystemLib.PageControl;
+using COSystemLib.Enum;
+
+namespace SelraTra
+{
+    public partial class QuaderioDefault : SelraTra.Common.BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            LeftMenu1.MemberServices = MemberServices;
+            ServiceBox1.MemberServices = MemberServices;
+
+            int recordCount = 0;
+
+            DataTable dt = new Web_NewsInfo().GetByQuery(8, 0, " and A.KindId=2010", "a.TopPoint ,a.OrderID , a.PublicDate desc", out recordCount);
+            this.rptMessage.DataSource = dt;
+            this.rptMessage.DataBind();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SelraTra
+{
+    public partial class RalvarioRegister
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

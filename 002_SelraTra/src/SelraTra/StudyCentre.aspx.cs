@@ -1,0 +1,24 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using RegisterManager.CompanyMember.Activity;
+using COSystemLib.PageControl;
+using RegisterManagerLib;
+using RegisterManager.Activity;
+using AjaxPro;
+using RegisterManager.Base;
+
+
+namespace SelraTra
+{
+    public partial class StudyCentre : SelraTra.Common.BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(StudyCentre));
+            LeftMenu1.MemberServices = MemberServices;
+            HfLeftMenu1.MemberServices = MemberServices;
+        }
+    }
+}
