@@ -34,7 +34,7 @@ namespace WebRoot
                     }
                 }
                 //将验证字符串打印到图片中去
-                Bitmap mapback = new Bitmap(path);
+                Bitmap mapback = new Bitmap(path.Replace('\\', Path.DirectorySeparatorChar));
                 int iWidth = Request["W"] == null ? 90 : Convert.ToUInt16(Request["W"]);
                 int iHeight = Request["H"] == null ? 25 : Convert.ToUInt16(Request["H"]);
                 Bitmap map = new Bitmap(iWidth, iHeight, PixelFormat.Format24bppRgb);

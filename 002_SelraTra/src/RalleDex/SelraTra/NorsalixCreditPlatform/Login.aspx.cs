@@ -4,7 +4,6 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
-using organization;
 using Wuqi.Webdiyer;
 using System.Web.UI.WebControls;
 using COSystemLib;

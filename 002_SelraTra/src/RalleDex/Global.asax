@@ -1,0 +1,1 @@
+<%@ Application Inherits="RalleDex.Global" Language="C#" %>

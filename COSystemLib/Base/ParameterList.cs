@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+namespace COSystemLib.Base
+{
+    /// <summary>
+    /// 一个 SQL 参数
+    /// </summary>
+    public class Parameter
+    {
+        public string Name;
+        public SqlDbType? DbType;
+        public int Size;
+        public object Value;
+        public ParameterDirection Direction = ParameterDirection.Input;
+    }
+
+    /// <summary>
+    /// 传给 DataSource 的参数列表；同名参数后加的覆盖先加的。
+    /// </summary>
+    public class ParameterList : List<Parameter>
+    {
+        public void addParameter(string name, object value)
+        {
+            Set(new Parameter { Name = name, Value = value });
+        }
+
+        public void addParameter(string name, SqlDbType type, int size, object value)
+        {
+            Set(new Parameter { Name = name, DbType = type, Size = size, Value = value });
+        }
+
+        public void addParameter(string name, SqlDbType type, int size, object value, ParameterDirection direction)
+        {
+            Set(new Parameter { Name = name, DbType = type, Size = size, Value = value, Direction = direction });
+        }
+
+        /// <summary>取参数（执行后为输出参数的值）</summary>
+        public object this[string name]
+        {
+            get
+            {
+                Parameter p = Find(name);
+                return p == null ? null : p.Value;
+            }
+        }
+
+        public Parameter Find(string name)
+        {
+            string n = Normalize(name);
+            return base.Find(x => string.Equals(Normalize(x.Name), n, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public void clareParameters()
+        {
+            Clear();
+        }
+
+        public void clare()
+        {
+            Clear();
+        }
+
+        private void Set(Parameter p)
+        {
+            p.Name = Normalize(p.Name);
+            int i = FindIndex(x => string.Equals(x.Name, p.Name, StringComparison.OrdinalIgnoreCase));
+            if (i >= 0)
+                this[i] = p;
+            else
+                Add(p);
+        }
+
+        private static string Normalize(string name)
+        {
+            name = (name ?? string.Empty).Trim();
+            return name.StartsWith("@") ? name : "@" + name;
+        }
+    }
+}

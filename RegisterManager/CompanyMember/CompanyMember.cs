@@ -1,0 +1,22 @@
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManager.CompanyMember
+{
+    /// <summary>
+    /// 单位会员（Register_CompanyMember）
+    /// </summary>
+    public class CompanyMember
+    {
+        /// <summary>取某会员（Register_Member.ID）的单位会员资料</summary>
+        public DataTable GetCompanyMember(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", memberID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyMember Where MemberID=@MemberID", pl, dt);
+            return dt;
+        }
+    }
+}
