@@ -28,5 +28,19 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件（" and ParamTypeID=... "）取参数，按类型、参数号排序</summary>
+        public DataTable selectParam(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + where + " Order By ParamTypeID,ParamValueID", dt);
+            return dt;
+        }
+
+        /// <summary>按条件取参数（同 selectParam）</summary>
+        public DataTable queryParam(string where)
+        {
+            return selectParam(where);
+        }
     }
 }

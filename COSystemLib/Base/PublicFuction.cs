@@ -109,5 +109,69 @@ namespace COSystemLib.Base
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }
+
+        /// <summary>按格式输出日期；空值或无效日期返回空串</summary>
+        public static string CNullToDate(object o, string format)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
+        }
+
+        /// <summary>
+        /// 取编码规则（System_RoleCode）的下一个编号，不占用：返回 "前缀&amp;日期段&amp;流水号"
+        /// </summary>
+        public static string GetRoleCode(string roleCodeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RoleCodeID", roleCodeId);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            COSystemLib.DataSource.Query("Select Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
+            string prefix = string.Empty, dateFormat = "yyyyMMdd", current = string.Empty;
+            int length = 4, no = 0;
+            if (dt.Rows.Count > 0)
+            {
+                prefix = CNullToStr(dt.Rows[0]["Prefix"]);
+                if (CNullToStr(dt.Rows[0]["DateFormat"]).Length > 0) dateFormat = CNullToStr(dt.Rows[0]["DateFormat"]);
+                if (CNullToInt(dt.Rows[0]["SerialLength"]) > 0) length = CNullToInt(dt.Rows[0]["SerialLength"]);
+                current = CNullToStr(dt.Rows[0]["CurrentDate"]);
+                no = CNullToInt(dt.Rows[0]["CurrentNo"]);
+            }
+            string datePart = DateTime.Now.ToString(dateFormat);
+            if (current != datePart) no = 0;
+            return prefix + "&" + datePart + "&" + (no + 1).ToString().PadLeft(length, '0');
+        }
+
+        /// <summary>
+        /// 确认占用编号：记下该日期段已用到的流水号（已被占用时顺延），返回 "前缀&amp;日期段&amp;流水号"
+        /// </summary>
+        public static string ConfirmRoleCode(string roleCodeId, string prefix, string datePart, string serial)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RoleCodeID", roleCodeId);
+            System.Data.DataTable dt = new System.Data.DataTable();
+            COSystemLib.DataSource.Query("Select CurrentDate,CurrentNo,SerialLength From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
+            int no = CStrToInt(serial);
+            int length = serial == null || serial.Length == 0 ? 4 : serial.Length;
+            if (dt.Rows.Count == 0)
+            {
+                if (string.IsNullOrEmpty(datePart)) datePart = DateTime.Now.ToString("yyyyMMdd");
+                if (no < 1) no = 1;
+                pl.addParameter("@Prefix", prefix ?? string.Empty);
+                pl.addParameter("@CurrentDate", datePart);
+                pl.addParameter("@CurrentNo", no);
+                pl.addParameter("@SerialLength", length);
+                COSystemLib.DataSource.Execute("Insert Into System_RoleCode(RoleCodeID,Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo) Values(@RoleCodeID,@Prefix,'yyyyMMdd',@SerialLength,@CurrentDate,@CurrentNo)", pl);
+            }
+            else
+            {
+                if (string.IsNullOrEmpty(datePart)) datePart = CNullToStr(dt.Rows[0]["CurrentDate"]);
+                if (CNullToStr(dt.Rows[0]["CurrentDate"]) == datePart && CNullToInt(dt.Rows[0]["CurrentNo"]) >= no)
+                    no = CNullToInt(dt.Rows[0]["CurrentNo"]) + 1;
+                pl.addParameter("@CurrentDate", datePart);
+                pl.addParameter("@CurrentNo", no);
+                COSystemLib.DataSource.Execute("Update System_RoleCode Set CurrentDate=@CurrentDate,CurrentNo=@CurrentNo Where RoleCodeID=@RoleCodeID", pl);
+            }
+            return (prefix ?? string.Empty) + "&" + datePart + "&" + no.ToString().PadLeft(length, '0');
+        }
     }
 }

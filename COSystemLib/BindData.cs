@@ -1,0 +1,32 @@
+using System.Data;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using COSystemLib.Ado;
+using COSystemLib.Base;
+
+namespace COSystemLib
+{
+    /// <summary>
+    /// 把某类系统参数（System_ParamValue）绑定到下拉框：值为参数号（ParamValueID），文本为名称（ParamValueName），并选中给定的值。
+    /// 方式 7 为“参数号/名称”；其它方式以参数值（ParamValue）为值。
+    /// </summary>
+    public class BindData
+    {
+        public BindData(string paramTypeId, object control, int mode, string selectedValue)
+        {
+            DataTable dt = new SystemParamValue().selectParam(" and ParamTypeID='" + PublicFuction.CStrToSqlStr(paramTypeId) + "' ");
+            ListItemCollection items = null;
+            if (control is HtmlSelect) items = ((HtmlSelect)control).Items;
+            else if (control is ListControl) items = ((ListControl)control).Items;
+            if (items == null) return;
+            items.Clear();
+            foreach (DataRow dr in dt.Rows)
+            {
+                string value = mode == 7 ? PublicFuction.CNullToStr(dr["ParamValueID"]) : PublicFuction.CNullToStr(dr["ParamValue"]);
+                ListItem li = new ListItem(PublicFuction.CNullToStr(dr["ParamValueName"]), value);
+                if (!string.IsNullOrEmpty(selectedValue) && value == selectedValue) li.Selected = true;
+                items.Add(li);
+            }
+        }
+    }
+}

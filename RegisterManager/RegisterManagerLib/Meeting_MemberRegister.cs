@@ -1,0 +1,388 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Web;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManagerLib
+{
+    /// <summary>
+    /// 会议、培训、活动报名（Register_Meeting_MemberRegister），报名的批次（Register_Meeting_MemberRegisterTrainingClass）、
+    /// 人员（Register_Meeting_TrainingClassStudent）、住宿（Register_Meeting_MemberRegisterHotel）与发票（Register_Invoice）。
+    /// 报名状态：1 已报名，2 已取消，3 已确认，4 退回修改，5 已删除。
+    /// </summary>
+    public class Meeting_MemberRegister
+    {
+        private static string CurrentMemberID
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                return ctx == null || ctx.Session == null ? null : PublicFuction.CNullToStr(ctx.Session["WEBUserID"]);
+            }
+        }
+
+        private static string IdList(string ids)
+        {
+            return string.Join(",", (ids ?? string.Empty).Split(',').Select(x => PublicFuction.CNullToInt64(x)).Where(x => x > 0).Select(x => x.ToString()).ToArray());
+        }
+
+        /// <summary>报名的批次，条件以别名 A 引用 Register_Meeting_MemberRegisterTrainingClass</summary>
+        public DataTable QueryTrainingClass(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.ResourceID,B.TrainingClassName,B.TrainingClassType,B.Remark As TrainingClassRemark,B.StudyDate,B.StudyDateEnd,B.TrainingBeginDate,B.TrainingEndDate,
+ B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,M.fileAttach,M.RegisterID
+From Register_Meeting_MemberRegisterTrainingClass A Left Join Register_Meeting_TrainingClass B On A.TrainingClassID=B.ID
+Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1 " + where + " Order By A.ID", dt);
+            return dt;
+        }
+
+        /// <summary>报名的发票，kind 为发票类别（0 会议/活动）</summary>
+        public DataTable QueryInvoiceByRegID(long registerId, int kind)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RegisterID", registerId);
+            pl.addParameter("@Kind", kind);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Invoice Where RegisterID=@RegisterID And IsNull(Kind,0)=@Kind Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）</summary>
+        public DataTable GetMemberRigister(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
+ W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
+From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>该会员在这些批次中另有几条有效报名（不计 memberRegisterId 本身与已取消、已删除的）</summary>
+        public int GetHasRegister(string trainingClassIds, string memberRegisterId, string memberId)
+        {
+            string ids = IdList(trainingClassIds);
+            if (ids.Length == 0) return 0;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+            pl.addParameter("@MemberRegisterID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From Register_Meeting_MemberRegisterTrainingClass C Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID
+Where M.MemberID=@MemberID And M.ID<>@MemberRegisterID And M.Status Not In(2,5) And C.TrainingClassID In(" + ids + ")", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>批次的住宿酒店与日期（Register_Meeting_Hotel），条件直接引用列</summary>
+        public DataTable GetMeetDatePlaces(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Meeting_Hotel Where 1=1 " + where + " Order By HotelDate", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 酒店每日的房间数（StandRoomSum 标间、SingRoomSum 单间）与已订数（StandRoom 住标间人数、SingRoom 单间数）；
+        /// where 以别名 a 引用 Register_Meeting_Hotel，registerWhere 以别名 b 引用已订记录（用于不计本报名）
+        /// </summary>
+        public DataTable GetHotelList(string where, string registerWhere)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.HotelID,a.HotelName,a.HotelDate,Max(a.StandRoomSum) As StandRoomSum,Max(a.SingRoomSum) As SingRoomSum,
+ IsNull(Sum(b.StandRoom),0) As StandRoom,IsNull(Sum(b.SingRoom),0) As SingRoom
+From Register_Meeting_Hotel a Left Join Register_Meeting_MemberRegisterHotel b On a.TrainingClassID=b.TrainingClassID And a.HotelID=b.HotelID And a.HotelDate=b.HotelDate " + registerWhere + @"
+ And b.MemberRegisterID In(Select ID From Register_Meeting_MemberRegister Where Status Not In(2,5))
+Where 1=1 " + where + " Group By a.HotelID,a.HotelName,a.HotelDate Order By a.HotelDate", dt);
+            return dt;
+        }
+
+        private static DataTable Fail(int code, Dictionary<string, object> values, out ReturnCode rc, string summary)
+        {
+            DataTable dt = new DataTable();
+            foreach (string k in values.Keys) dt.Columns.Add(k, values[k] == null ? typeof(string) : values[k].GetType());
+            DataRow dr = dt.NewRow();
+            foreach (string k in values.Keys) dr[k] = values[k] ?? (object)DBNull.Value;
+            dt.Rows.Add(dr);
+            rc = new ReturnCode(code, summary);
+            return dt;
+        }
+
+        private static object HtValue(Hashtable ht, string key)
+        {
+            return ht.ContainsKey(key) ? ht[key] : null;
+        }
+
+        /// <summary>
+        /// 保存活动报名（新增或修改 @MemberRegisterID）：批次 @TrainingClassID、人员 @StudentID（逗号分隔），住宿 @IsHotel/@HotelID/@DateList（"日期,标间人数,单间数#..."），
+        /// 费用、发票与联系人。返回码：小于 0 为失败（-9010 人员已报名，ErrMsg 为姓名；-1001 人数已满；-1000 住宿名额已满，带 StudentCount/HotelCount、RegisterCount、OldAmount、Amount）。
+        /// 成功时 dt 一行：registerid（报名 ID）、RegisterID（报名号）、MemberName、Content（活动标题）、RegisterDate、QRCodeImageName。
+        /// </summary>
+        public ReturnCode TorvevioRegister(Hashtable ht, out DataTable dt)
+        {
+            ReturnCode rc;
+            long regId = PublicFuction.CNullToInt64(HtValue(ht, "@MemberRegisterID"));
+            long memberId = PublicFuction.CNullToInt64(HtValue(ht, "@MemberID"));
+            string classIds = IdList(PublicFuction.CNullToStr(HtValue(ht, "@TrainingClassID")));
+            List<long> students = PublicFuction.CNullToStr(HtValue(ht, "@StudentID")).Split(',').Select(x => PublicFuction.CNullToInt64(x)).Where(x => x > 0).Distinct().ToList();
+            bool isHotel = PublicFuction.CNullToStr(HtValue(ht, "@IsHotel")) == "1";
+            if (classIds.Length == 0 || students.Count == 0)
+            {
+                dt = Fail(-1, new Dictionary<string, object> { { "ErrMsg", "请选择报名内容并填写报名人员" } }, out rc, "请选择报名内容并填写报名人员");
+                return rc;
+            }
+            DataTable classes = new DataTable();
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberRegisterID", regId);
+            rc = DataSource.Query(@"Select A.*,
+ (Select Count(T.ID) From Register_Meeting_MemberRegisterTrainingClass C Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID Inner Join Register_Meeting_TrainingClassStudent T On T.MemberRegisterTrainingClassID=C.ID
+   Where C.TrainingClassID=A.ID And M.Status Not In(2,5)) As RegisterCount,
+ (Select Count(T.ID) From Register_Meeting_MemberRegisterTrainingClass C Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID Inner Join Register_Meeting_TrainingClassStudent T On T.MemberRegisterTrainingClassID=C.ID
+   Where C.TrainingClassID=A.ID And M.Status Not In(2,5) And IsNull(M.IsHotel,0)=1) As HotelRegisterCount,
+ (Select Count(T.ID) From Register_Meeting_MemberRegisterTrainingClass C Inner Join Register_Meeting_TrainingClassStudent T On T.MemberRegisterTrainingClassID=C.ID
+   Where C.TrainingClassID=A.ID And C.MemberRegisterID=@MemberRegisterID) As OldAmount,
+ (Select IsNull(Max(IsHotel),0) From Register_Meeting_MemberRegister Where ID=@MemberRegisterID) As OldIsHotel
+From Register_Meeting_TrainingClass A Where A.ID In(" + classIds + ")", pl, classes);
+            if (rc.Code < 0) { dt = new DataTable(); return rc; }
+            if (classes.Rows.Count == 0)
+            {
+                dt = Fail(-1, new Dictionary<string, object> { { "ErrMsg", "报名内容不存在" } }, out rc, "报名内容不存在");
+                return rc;
+            }
+            // 人数与住宿名额
+            foreach (DataRow c in classes.Rows)
+            {
+                int studentCount = PublicFuction.CNullToInt(c["StudentCount"]);
+                int registerCount = PublicFuction.CNullToInt(c["RegisterCount"]);
+                int oldAmount = PublicFuction.CNullToInt(c["OldAmount"]);
+                if (studentCount > 0 && registerCount - oldAmount + students.Count > studentCount)
+                {
+                    dt = Fail(-1001, new Dictionary<string, object> { { "StudentCount", studentCount }, { "RegisterCount", registerCount }, { "OldAmount", oldAmount }, { "Amount", students.Count } }, out rc, "报名人数已满");
+                    return rc;
+                }
+                int hotelCount = PublicFuction.CNullToInt(c["HotelCount"]);
+                int hotelRegister = PublicFuction.CNullToInt(c["HotelRegisterCount"]);
+                int oldHotel = PublicFuction.CNullToInt(c["OldIsHotel"]) == 1 ? oldAmount : 0;
+                if (isHotel && hotelCount > 0 && hotelRegister - oldHotel + students.Count > hotelCount)
+                {
+                    dt = Fail(-1000, new Dictionary<string, object> { { "HotelCount", hotelCount }, { "RegisterCount", hotelRegister }, { "OldAmount", oldHotel }, { "Amount", students.Count } }, out rc, "住宿名额已满");
+                    return rc;
+                }
+            }
+            // 同一人员不能在同一批次重复报名
+            DataTable dup = new DataTable();
+            DataSource.Query(@"Select Distinct P.MemberName From Register_Meeting_TrainingClassStudent T Inner Join Register_Meeting_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID
+Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID Inner Join Register_Member P On T.MemberID=P.ID
+Where C.TrainingClassID In(" + classIds + ") And M.ID<>@MemberRegisterID And M.Status Not In(2,5) And T.MemberID In(" + string.Join(",", students) + ")", pl, dup);
+            if (dup.Rows.Count > 0)
+            {
+                string names = string.Join("、", dup.Rows.Cast<DataRow>().Select(r => PublicFuction.CNullToStr(r["MemberName"])).ToArray());
+                dt = Fail(-9010, new Dictionary<string, object> { { "ErrMsg", names } }, out rc, names + "已经报名");
+                return rc;
+            }
+
+            bool discount = false;
+            HttpContext ctx = HttpContext.Current;
+            if (ctx != null && ctx.Session != null)
+                discount = PublicFuction.CNullToStr(ctx.Session["IsMember"]).Trim() == "1" || PublicFuction.CNullToStr(ctx.Session["HasDiscountPrice"]) == "1";
+            decimal should = 0;
+            foreach (DataRow c in classes.Rows)
+                should += (discount ? PublicFuction.CNullToDec(c["DiscountPrice"]) : PublicFuction.CNullToDec(c["Price"])) * students.Count;
+
+            string[] fields = { "BillAddress", "BillTele", "BillReciever", "InvoiceSendType", "BillMail", "PayMode", "BuyBook", "ReceiveBookWay", "ReceiveReceiptWay",
+                "IsHotel", "IsMeal", "IsVisit", "InDate", "OutDate", "specialRequirements", "agencyId", "billHead", "billNeed", "billLinkMan", "billPhone", "fileAttach",
+                "fileAttachName", "LunchFee", "HotelMealsFee", "BankFile", "InvoiceName", "InvoiceContent", "InvoiceInfo", "ContactName", "ContactPhone", "DateList", "Days",
+                "HotelName", "HotelID", "BillCredit", "BillType", "BillTaxpayer" };
+            ParameterList pr = new ParameterList();
+            foreach (string f in fields)
+                pr.addParameter("@" + f, PublicFuction.CNullToStr(HtValue(ht, "@" + f)));
+            pr.addParameter("@HotelID", PublicFuction.CNullToInt64(HtValue(ht, "@HotelID")));
+            pr.addParameter("@Days", PublicFuction.CNullToInt(HtValue(ht, "@Days")));
+            pr.addParameter("@ShouldBalance", should);
+            pr.addParameter("@MemberID", memberId);
+            pr.addParameter("@ResourceID", PublicFuction.CNullToInt64(classes.Rows[0]["ResourceID"]));
+            string sets = string.Join(",", fields.Select(f => f + "=@" + f).ToArray());
+            if (regId > 0)
+            {
+                pr.addParameter("@ID", regId);
+                rc = DataSource.Execute("Update Register_Meeting_MemberRegister Set " + sets + ",ShouldBalance=@ShouldBalance Where ID=@ID And MemberID=@MemberID", pr);
+                if (rc.Code < 0) { dt = new DataTable(); return rc; }
+            }
+            else
+            {
+                string code = PublicFuction.CNullToStr(HtValue(ht, "@RegisterID"));
+                pr.addParameter("@RegisterID", code);
+                pr.addParameter("@RegisterDate", SqlDbType.DateTime, 8, DateTime.Now);
+                pr.addParameter("@QRCodeImageName", code + ".jpg");
+                DataTable idt = new DataTable();
+                rc = DataSource.Query("Insert Into Register_Meeting_MemberRegister(RegisterID,MemberID,ResourceID,RegisterDate,Status,ShouldBalance,DiscountBalance,ActuralBalance,QRCodeImageName," + string.Join(",", fields) +
+                    ") Values(@RegisterID,@MemberID,@ResourceID,@RegisterDate,1,@ShouldBalance,0,0,@QRCodeImageName," + string.Join(",", fields.Select(f => "@" + f).ToArray()) + ") Select SCOPE_IDENTITY() As ID", pr, idt);
+                if (rc.Code < 0 || idt.Rows.Count == 0) { dt = new DataTable(); return rc.Code < 0 ? rc : new ReturnCode(-1, "保存报名失败"); }
+                regId = PublicFuction.CNullToInt64(idt.Rows[0]["ID"]);
+            }
+
+            // 重写批次、人员与住宿
+            ParameterList pd = new ParameterList();
+            pd.addParameter("@MemberRegisterID", regId);
+            DataSource.Execute("Delete From Register_Meeting_TrainingClassStudent Where MemberRegisterID=@MemberRegisterID", pd);
+            DataSource.Execute("Delete From Register_Meeting_MemberRegisterTrainingClass Where MemberRegisterID=@MemberRegisterID", pd);
+            DataSource.Execute("Delete From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@MemberRegisterID", pd);
+            foreach (DataRow c in classes.Rows)
+            {
+                decimal price = discount ? PublicFuction.CNullToDec(c["DiscountPrice"]) : PublicFuction.CNullToDec(c["Price"]);
+                ParameterList pc = new ParameterList();
+                pc.addParameter("@MemberRegisterID", regId);
+                pc.addParameter("@TrainingClassID", PublicFuction.CNullToInt64(c["ID"]));
+                pc.addParameter("@Amount", students.Count);
+                pc.addParameter("@Price", price);
+                pc.addParameter("@Balance", price * students.Count);
+                DataTable cdt = new DataTable();
+                DataSource.Query("Insert Into Register_Meeting_MemberRegisterTrainingClass(MemberRegisterID,TrainingClassID,Amount,Price,Balance) Values(@MemberRegisterID,@TrainingClassID,@Amount,@Price,@Balance) Select SCOPE_IDENTITY() As ID", pc, cdt);
+                long mrtcId = cdt.Rows.Count > 0 ? PublicFuction.CNullToInt64(cdt.Rows[0]["ID"]) : 0;
+                foreach (long s in students)
+                {
+                    ParameterList ps = new ParameterList();
+                    ps.addParameter("@MemberRegisterTrainingClassID", mrtcId);
+                    ps.addParameter("@MemberRegisterID", regId);
+                    ps.addParameter("@MemberID", s);
+                    DataSource.Execute("Insert Into Register_Meeting_TrainingClassStudent(MemberRegisterTrainingClassID,MemberRegisterID,MemberID,IsSign) Values(@MemberRegisterTrainingClassID,@MemberRegisterID,@MemberID,0)", ps);
+                }
+            }
+            long hotelId = PublicFuction.CNullToInt64(HtValue(ht, "@HotelID"));
+            string dateList = PublicFuction.CNullToStr(HtValue(ht, "@DateList")).Replace("'", "");
+            if (isHotel && hotelId > 0 && dateList.Length > 0)
+            {
+                DataTable hotel = GetMeetDatePlaces(" and TrainingClassID in (" + classIds + ") and HotelID=" + hotelId);
+                long hotelClass = hotel.Rows.Count > 0 ? PublicFuction.CNullToInt64(hotel.Rows[0]["TrainingClassID"]) : PublicFuction.CNullToInt64(classes.Rows[0]["ID"]);
+                foreach (string day in dateList.Split('#'))
+                {
+                    string[] p = day.Split(',');
+                    if (p.Length < 3 || p[0].Trim().Length == 0) continue;
+                    ParameterList ph = new ParameterList();
+                    ph.addParameter("@MemberRegisterID", regId);
+                    ph.addParameter("@TrainingClassID", hotelClass);
+                    ph.addParameter("@HotelID", hotelId);
+                    ph.addParameter("@HotelDate", p[0].Trim());
+                    ph.addParameter("@StandRoom", PublicFuction.CStrToInt(p[1]));
+                    ph.addParameter("@SingRoom", PublicFuction.CStrToInt(p[2]));
+                    DataSource.Execute("Insert Into Register_Meeting_MemberRegisterHotel(MemberRegisterID,TrainingClassID,HotelID,HotelDate,StandRoom,SingRoom) Values(@MemberRegisterID,@TrainingClassID,@HotelID,@HotelDate,@StandRoom,@SingRoom)", ph);
+                }
+            }
+
+            DataTable reg = new DataTable();
+            DataSource.Query(@"Select A.ID As registerid,A.RegisterID,IsNull(P.MemberName,'') As MemberName,IsNull(W.Title,'') As Content,A.RegisterDate,A.QRCodeImageName
+From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID=P.ID Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@MemberRegisterID", pd, reg);
+            // registerid 为报名 ID，RegisterID 为报名号：两列只差大小写，按原名各取一列
+            dt = new DataTable();
+            dt.Columns.Add("registerid", typeof(long));
+            dt.Columns.Add("RegisterID", typeof(string));
+            dt.Columns.Add("MemberName", typeof(string));
+            dt.Columns.Add("Content", typeof(string));
+            dt.Columns.Add("RegisterDate", typeof(string));
+            dt.Columns.Add("QRCodeImageName", typeof(string));
+            if (reg.Rows.Count > 0)
+            {
+                DataRow r = reg.Rows[0];
+                dt.Rows.Add(regId, PublicFuction.CNullToStr(r[1]), PublicFuction.CNullToStr(r[2]), PublicFuction.CNullToStr(r[3]),
+                    PublicFuction.CNullToDate(r[4], "yyyy-MM-dd HH:mm:ss"), PublicFuction.CNullToStr(r[5]));
+            }
+            return new ReturnCode(ReturnCode.Success, string.Empty);
+        }
+
+        /// <summary>删除报名及其批次、人员、住宿与发票</summary>
+        public ReturnCode Del(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            ReturnCode rc = DataSource.Execute(@"Delete From Register_Meeting_TrainingClassStudent Where MemberRegisterID=@ID
+Delete From Register_Meeting_MemberRegisterTrainingClass Where MemberRegisterID=@ID
+Delete From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@ID
+Delete From Register_Invoice Where RegisterID=@ID And IsNull(Kind,0)=0
+Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
+            return rc;
+        }
+
+        /// <summary>报名是否属于当前登录会员</summary>
+        public bool IsMyTrainingClass(long memberRegisterId)
+        {
+            string member = CurrentMemberID;
+            if (string.IsNullOrEmpty(member) || memberRegisterId < 1) return false;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(member));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From Register_Meeting_MemberRegister Where ID=@ID And MemberID=@MemberID", pl, dt);
+            return dt.Rows.Count > 0;
+        }
+
+        /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
+        public DataSet MemberRegisterPrint(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            DataSet ds = new DataSet();
+            DataTable t0 = QueryTrainingClass(" And A.MemberRegisterID=" + memberRegisterId);
+            DataTable t1 = new DataTable();
+            DataSource.Query("Select A.*,W.Title,W.KindID From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, t1);
+            DataTable t2 = new DataTable();
+            DataSource.Query(@"Select T.ID As TrainingStuID,T.QRCodeImageName As QRCodeImageName2,P.MemberName,P.Mobile,P.WorkCompany,B.TrainingClassName
+From Register_Meeting_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID
+Left Join Register_Meeting_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID Left Join Register_Meeting_TrainingClass B On C.TrainingClassID=B.ID
+Where T.MemberRegisterID=@ID Order By T.ID", pl, t2);
+            if (t1.Rows.Count == 0) return ds;
+            ds.Tables.Add(t0);
+            ds.Tables.Add(t1);
+            ds.Tables.Add(t2);
+            return ds;
+        }
+
+        /// <summary>报到通知的内容（HTML）：报名号、所报批次与每位人员的报到二维码（QCodeImg/图片名）</summary>
+        public string GetPrintContent2(string memberRegisterId)
+        {
+            DataSet ds = MemberRegisterPrint(PublicFuction.CNullToInt64(memberRegisterId));
+            if (ds.Tables.Count < 3) return string.Empty;
+            DataRow reg = ds.Tables[1].Rows[0];
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<h2>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(reg["Title"])) + "</h2>");
+            sb.Append("<p>报名号：" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(reg["RegisterID"])) + "　报名时间：" + PublicFuction.CNullToDate(reg["RegisterDate"], "yyyy-MM-dd HH:mm") + "</p>");
+            sb.Append("<table class=\"gridlist\"><tr><th>报名内容</th><th>时间</th><th>地点</th></tr>");
+            foreach (DataRow c in ds.Tables[0].Rows)
+                sb.Append("<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(c["TrainingClassName"])) + "</td><td>" + PublicFuction.CNullToStr(c["StudyDate"]) + "-" + PublicFuction.CNullToStr(c["StudyDateEnd"]) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(c["StudyPlace"])) + "</td></tr>");
+            sb.Append("</table><table class=\"gridlist\"><tr><th>姓名</th><th>手机</th><th>报到二维码</th></tr>");
+            // 打印页生成图片后才取内容，这里重新读出图片名
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable st = new DataTable();
+            DataSource.Query("Select T.ID,T.QRCodeImageName,P.MemberName,P.Mobile From Register_Meeting_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID Where T.MemberRegisterID=@ID Order By T.ID", pl, st);
+            foreach (DataRow s in st.Rows)
+            {
+                string img = PublicFuction.CNullToStr(s["QRCodeImageName"]);
+                sb.Append("<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["MemberName"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["Mobile"])) + "</td><td>" +
+                    (img.Length > 0 ? "<img src=\"QCodeImg/" + HttpUtility.HtmlAttributeEncode(img) + "\" />" : string.Empty) + "</td></tr>");
+            }
+            sb.Append("</table>");
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// 会员的活动报名列表，条件以别名 A 引用报名、W 引用 WEB_Resource。
+        /// 带 Content（活动标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数
+        /// </summary>
+        public DataTable QueryActivity(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID) As stuNum,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum
+From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID
+Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Status
+Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
+            return dt;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManagerLib
+{
+    /// <summary>
+    /// 网站信息（WEB_Resource）与栏目（WEB_ResourceKind）
+    /// </summary>
+    public class Resource
+    {
+        /// <summary>启用的栏目，条件以别名 A 引用 WEB_ResourceKind</summary>
+        public DataTable QueryKindList(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From WEB_ResourceKind A Where A.Flag=1 " + where + " Order By A.KindID", dt);
+            return dt;
+        }
+
+        /// <summary>按 ID 取信息</summary>
+        public DataTable GetResourceById(string resourceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(resourceId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某栏目最新的 top 条信息</summary>
+        public DataTable QueryKindResource(string kindId, int top)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", kindId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 And A.KindID=@KindID Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取信息，条件以别名 A 引用 WEB_Resource（只取已发布栏目的）</summary>
+        public DataTable Query(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,B.KindName From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 " + where + " Order By A.PublicDate Desc,A.ID Desc", dt);
+            return dt;
+        }
+    }
+}
