@@ -22,7 +22,9 @@ STATE="$SITE/App_Data"
 mkdir -p "$STATE/Logs"
 SQLCMD="$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe"
 if [ ! -f "$STATE/Enterprise.db" ] && [ -f "$SQLCMD" ] && [ -f "$ROOT/db/tables.sql" ]; then
-    mono "$SQLCMD" -d "$STATE/Enterprise.db" -i "$ROOT/db/tables.sql" "$ROOT"/db/procedures/*.sql "$ROOT/db/data.sql"
+    shopt -s nullglob
+    mono "$SQLCMD" -d "$STATE/Enterprise.db" -i "$ROOT/db/tables.sql" "$ROOT"/db/procedures/*.sql "$ROOT/db/data.sql" \
+        || { rm -f "$STATE/Enterprise.db"; exit 1; }
 fi
 sed -e "s|@STATE@|$STATE|g" -e "s|@SITE@|$SITE|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" \
     "$ROOT/conf/nginx.conf.template" > "$STATE/nginx.conf"
