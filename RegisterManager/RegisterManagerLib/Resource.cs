@@ -30,10 +30,16 @@ namespace RegisterManagerLib
         /// <summary>某栏目最新的 top 条信息</summary>
         public DataTable QueryKindResource(string kindId, int top)
         {
+            return QueryKindResource(kindId, top, string.Empty);
+        }
+
+        /// <summary>某栏目最新的 top 条信息，另加条件（以别名 A 引用 WEB_Resource）</summary>
+        public DataTable QueryKindResource(string kindId, int top, string where)
+        {
             ParameterList pl = new ParameterList();
             pl.addParameter("@KindID", kindId);
             DataTable dt = new DataTable();
-            DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 And A.KindID=@KindID Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 And A.KindID=@KindID " + where + " Order By A.PublicDate Desc,A.ID Desc", pl, dt);
             return dt;
         }
 

@@ -8,23 +8,16 @@ using System.Linq;
 using System.IO;
 using System.Web;
 using System.Web.UI.WebControls;
-using AspNetPager;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Plugin;
-using COSystemLib.QrcodeUtil;
 using QRCodeLib;
 using COSystemLib.Ado;
 using RegisterManagerLib;
-using RegisterManager.Refund;
 using NPOI.SS.Formula;
 using Microsoft.JScript;
 using COSystemLib.Base;
-using COSystemLib.DbUtil;
 using System.Text;
-using winraysystem.zzsacecntset;
 using SelraTra.Common;
-using RegisterAdmin;
 #endregion
 
 namespace SelraTra.Activity

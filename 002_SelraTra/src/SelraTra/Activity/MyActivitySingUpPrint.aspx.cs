@@ -2,7 +2,6 @@ namespace SelraTra.Activity
 {
     using System;
     using SelraTra.Common;
-    using WebKit;
     using System.Data;
     using COSystemLib;
     using COSystemLib.Base;
@@ -10,7 +9,6 @@ namespace SelraTra.Activity
     using Microsoft.JScript;
     using ThoughtWorks.QRCode.Codec;
     using System.IO;
-    using COSystemLib.Base.Json;
     using RegisterManagerLib;
 
     public class MyActivitySingUpPrint : BasePage

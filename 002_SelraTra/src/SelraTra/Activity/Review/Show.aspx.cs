@@ -5,7 +5,6 @@ using SelraTra.Common;
 using System.Text;
 using COSystemLib;
 using COSystemLib.Base;
-using RegisterManager.eActivity;
 using RegisterManager.Activity;
 using System.Web.UI;
 namespace SelraTra.Activity.Review
