@@ -39,13 +39,13 @@ namespace SelraTra.Activity
                        
                         if (string.IsNullOrEmpty(imgName))
                         {
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Activity\\QCodeImg";
+                            string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Activity", "QCodeImg");
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path);
                             }
                             string targetImgName = System.Guid.NewGuid().ToString() + ".jpg";
-                            CreateSaveQRCode(str, path + "\\" + targetImgName);
+                            CreateSaveQRCode(str, Path.Combine(path, targetImgName));
                             sb.AppendFormat("update Register_Meeting_TrainingClassStudent set QRCodeImageName='{0}' where id={1};",
                                 targetImgName, PublicFuction.CNullToInt64(studentId));
                             string sqlToken = sb.ToString();
@@ -56,14 +56,14 @@ namespace SelraTra.Activity
                         }
                         else
                         {
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Activity\\QCodeImg";
+                            string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Activity", "QCodeImg");
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            if (!File.Exists(path + "\\" + imgName))
+                            if (!File.Exists(Path.Combine(path, imgName)))
                             {
-                                CreateSaveQRCode(str, path + "\\" + imgName);
+                                CreateSaveQRCode(str, Path.Combine(path, imgName));
                             }
                         }
                     }

@@ -1,0 +1,43 @@
+using System.Net;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class ActivityArticleViewTests
+    {
+        private readonly SiteFixture _site;
+
+        public ActivityArticleViewTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void InformationCollectionArticle_CountsHitsAndOffersAgreeWithinMemberTypes()
+        {
+            long id = System.Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, Hits, MemberType) VALUES ('10600115', 3, N'年度数据采集', N'<p>请填报</p>', GETDATE(), 5, '0') SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            using (HttpResponseMessage r = _site.Client.GetAsync("SelraTra/Activity/Show.aspx?ID=" + id).Result)
+                Assert.Equal(HttpStatusCode.Redirect, r.StatusCode);
+
+            ActivitySite.RegisterAndLogIn(_site, "view" + id);
+            string page = _site.Client.GetStringAsync("SelraTra/Activity/Show.aspx?ID=" + id).Result;
+            Assert.Contains("年度数据采集", page);
+            Assert.Contains("value=\"同意\"", page);
+            Assert.Contains("<span class=\"hits\">6</span>", page);
+
+            page = _site.Client.GetStringAsync("SelraTra/Activity/Review/Show.aspx?ID=" + id).Result;
+            Assert.Contains("GoAdd(" + id + ")", page);
+            page = _site.Client.GetStringAsync("SelraTra/Activity/Review/GdReporting/Show.aspx?ID=" + id).Result;
+            Assert.Contains("<span class=\"hits\">8</span>", page);
+
+            // only member companies may take part: a new (non-member) account is told so
+            ActivitySite.Sql(_site, "UPDATE WEB_Resource SET MemberType='2' WHERE ID=" + id);
+            page = _site.Client.GetStringAsync("SelraTra/Activity/Show.aspx?ID=" + id).Result;
+            Assert.Contains("只允许 会员单位 参加", page);
+            Assert.DoesNotContain("value=\"同意\"", page);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    /// <summary>Member log-in and rows for the activity page tests.</summary>
+    internal static class ActivitySite
+    {
+        /// <summary>Registers a new member and logs it in (Login.aspx?Code=2), as the sign-up form does.</summary>
+        public static void RegisterAndLogIn(SiteFixture site, string user)
+        {
+            string body = site.Client.GetStringAsync("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=2&UserName=" + user + "&PassWord=abc12345").Result;
+            Assert.Contains("\"Code\":11", body);
+        }
+
+        /// <summary>Runs T-SQL on the site's database and returns the first column of the first row.</summary>
+        public static object Sql(SiteFixture site, string sql)
+        {
+            using (DbConnection conn = SqlServerStandInFactory.Instance.CreateConnection())
+            {
+                conn.ConnectionString = "Data Source=" + Path.Combine(site.SiteDir, "App_Data", "Enterprise.db");
+                conn.Open();
+                using (DbCommand cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = sql;
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        public static string Post(SiteFixture site, string url, Dictionary<string, string> form)
+        {
+            using (HttpResponseMessage r = site.Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+    }
+}
