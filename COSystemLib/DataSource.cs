@@ -200,5 +200,23 @@ namespace COSystemLib
         {
             return Fill(procName, CommandType.StoredProcedure, pl, ds, null);
         }
+
+        /// <summary>
+        /// 分页查询：from 为表及连接，fields 为列，order 为排序（必填），where 为以 And 开头的条件，
+        /// pageIndex 从 1 开始；distinct 为 1 时去掉重复行。结果带行号列 RowNum 与总行数列 RecordCount。
+        /// </summary>
+        public static ReturnCode Query_Page(string from, string fields, string order, string where, int pageSize, int pageIndex, int distinct, out DataTable dt)
+        {
+            dt = new DataTable();
+            if (pageSize <= 0) pageSize = 20;
+            if (pageIndex <= 0) pageIndex = 1;
+            string sql = "Select T.*,Count(*) Over() As RecordCount From (Select " + (distinct == 1 ? "Distinct " : string.Empty) + fields
+                + ",ROW_NUMBER() Over(Order By " + order + ") As RowNum From " + from + " Where 1=1 " + (where ?? string.Empty) + ") T \n";
+            sql = "Select * From (" + sql + ") P Where P.RowNum>@RowBegin And P.RowNum<=@RowEnd Order By P.RowNum";
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RowBegin", SqlDbType.Int, 0, (pageIndex - 1) * pageSize);
+            pl.addParameter("@RowEnd", SqlDbType.Int, 0, pageIndex * pageSize);
+            return Query(sql, pl, dt);
+        }
     }
 }

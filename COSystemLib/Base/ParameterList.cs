@@ -52,14 +52,30 @@ namespace COSystemLib.Base
             return base.Find(x => string.Equals(Normalize(x.Name), n, StringComparison.OrdinalIgnoreCase));
         }
 
+        private string _conditions = string.Empty;
+
+        /// <summary>条件（由 addConditions 拼成，如 " AND ID=1"）</summary>
+        public string Conditions
+        {
+            get { return _conditions; }
+        }
+
+        /// <summary>加一个条件：op 为 AND/OR，condition 为条件表达式</summary>
+        public void addConditions(string op, string condition)
+        {
+            if (string.IsNullOrEmpty(condition)) return;
+            _conditions += " " + (string.IsNullOrEmpty(op) ? "AND" : op) + " " + condition + " ";
+        }
+
         public void clareParameters()
         {
             Clear();
+            _conditions = string.Empty;
         }
 
         public void clare()
         {
-            Clear();
+            clareParameters();
         }
 
         private void Set(Parameter p)

@@ -68,7 +68,7 @@ namespace COSystemLib.Base
             return (int)CNullToDec(o);
         }
 
-        public static long CNullToInt64(object o)
+        public static long CNullToInt64(this object o)
         {
             return (long)CNullToDec(o);
         }
@@ -86,6 +86,75 @@ namespace COSystemLib.Base
             if (o == null || o == DBNull.Value) return DateTime.MinValue;
             if (o is DateTime) return (DateTime)o;
             return CStrToDate(o.ToString());
+        }
+
+        /// <summary>转为指定格式的日期字符串，空值或非日期返回空串</summary>
+        public static string CNullToDate(this object o, string format)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
+        }
+
+        /// <summary>日期字符串转为 yyyy-MM-dd，空值或非日期返回空串</summary>
+        public static string CNullToDateString(string s)
+        {
+            return CNullToDate(s, "yyyy-MM-dd");
+        }
+
+        /// <summary>日期转为 yyyy-MM-dd HH:mm:ss</summary>
+        public static string CDateToStr(this DateTime d)
+        {
+            return d.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>逗号分隔的值转为 SQL 的 IN 列表：'a','b'</summary>
+        public static string FormatIN(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return "''";
+            string[] parts = s.Split(',');
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = "'" + CStrToSqlStr(parts[i].Trim().Trim('\'')) + "'";
+            return string.Join(",", parts);
+        }
+
+        /// <summary>数字编号补零到指定位数</summary>
+        public static string GetCodeFormat(int number, int length)
+        {
+            return number.ToString().PadLeft(length, '0');
+        }
+
+        /// <summary>
+        /// 按编码规则生成编号。规则存在 System_ParamValue（类型 roleTypeId，参数号 1），
+        /// 其中 {yyyy} {yy} {MM} {dd} {HH} {mm} {ss} 换为当前时间，{0} {1} {2} 换为 arg0..arg2，
+        /// {N..}（N 的个数为位数）换为该规则的流水号（参数号 2 保存当前流水号）。没有规则时按时间生成。
+        /// </summary>
+        public static string ConfirmRoleCode(string roleTypeId, string arg0, string arg1, string arg2)
+        {
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            string rule = spv.getParamValue(roleTypeId, "1");
+            DateTime now = DateTime.Now;
+            if (string.IsNullOrEmpty(rule))
+                return now.ToString("yyyyMMddHHmmssfff");
+            string code = rule.Replace("{yyyy}", now.ToString("yyyy")).Replace("{yy}", now.ToString("yy"))
+                .Replace("{MM}", now.ToString("MM")).Replace("{dd}", now.ToString("dd"))
+                .Replace("{HH}", now.ToString("HH")).Replace("{mm}", now.ToString("mm")).Replace("{ss}", now.ToString("ss"))
+                .Replace("{0}", arg0 ?? string.Empty).Replace("{1}", arg1 ?? string.Empty).Replace("{2}", arg2 ?? string.Empty);
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(code, "\\{(N+)\\}");
+            if (m.Success)
+            {
+                int next = CNullToInt(spv.getParamValue(roleTypeId, "2")) + 1;
+                spv.SetParamValue(CNullToInt(roleTypeId), 2, next.ToString());
+                code = code.Replace(m.Value, GetCodeFormat(next, m.Groups[1].Value.Length));
+            }
+            return code;
+        }
+
+        /// <summary>在当前页面输出提示框</summary>
+        public static void PopMsg(string msg)
+        {
+            System.Web.HttpContext ctx = System.Web.HttpContext.Current;
+            if (ctx == null) return;
+            ctx.Response.Write("<script type=\"text/javascript\">alert('" + (msg ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n") + "');</script>");
         }
 
         public static DateTime CStrToDate(string s)

@@ -1,4 +1,9 @@
+using System;
+using System.Collections;
 using System.Data;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 
 namespace COSystemLib.Base
@@ -25,6 +30,131 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>多条记录的分隔符（保存串中记录与记录之间）</summary>
+        public static readonly char[] ars = { 'ζ' };
+
+        /// <summary>保存串转为 Hashtable：字段名与值以 "\t" 分开，字段与字段以 "㊣" 分开</summary>
+        public static Hashtable Str2HashTable(string s)
+        {
+            Hashtable ht = new Hashtable();
+            if (string.IsNullOrEmpty(s)) return ht;
+            foreach (string field in s.Split('㊣'))
+            {
+                int i = field.IndexOf('\t');
+                if (i <= 0) continue;
+                string name = field.Substring(0, i).Trim();
+                if (name.Length > 0)
+                    ht[name] = field.Substring(i + 1);
+            }
+            return ht;
+        }
+
+        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        public static ParameterList Hashtable2Pl(Hashtable ht)
+        {
+            ParameterList pl = new ParameterList();
+            if (ht == null) return pl;
+            foreach (DictionaryEntry e in ht)
+            {
+                string v = e.Value as string;
+                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
+            }
+            return pl;
+        }
+
+        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
+        {
+            ParameterList pl = new ParameterList();
+            if (ht == null) return pl;
+            foreach (DictionaryEntry e in ht)
+                pl.addParameter(e.Key.ToString(), e.Value);
+            return pl;
+        }
+
+        private static readonly Regex SqlVariable = new Regex("^@[A-Za-z_][A-Za-z0-9_]*$");
+
+        /// <summary>值转为 SQL 常量：null 为 NULL，GetDate() 与 @变量 原样，数字原样，日期与字符串加引号</summary>
+        public static string SqlValue(object v)
+        {
+            if (v == null || v == DBNull.Value) return "NULL";
+            if (v is DateTime) return "'" + ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss.fff") + "'";
+            if (v is bool) return (bool)v ? "1" : "0";
+            if (v is int || v is long || v is short || v is byte || v is decimal || v is double || v is float)
+                return Convert.ToString(v, CultureInfo.InvariantCulture);
+            string s = v.ToString();
+            if (string.Equals(s.Trim(), "GetDate()", StringComparison.OrdinalIgnoreCase) || SqlVariable.IsMatch(s.Trim()))
+                return s.Trim();
+            return "N'" + s.Replace("'", "''") + "'";
+        }
+
+        private static string SqlColumn(object key)
+        {
+            return "[" + key.ToString().Trim().TrimStart('@').Replace("]", "]]") + "]";
+        }
+
+        /// <summary>Insert 语句，不带变量声明（可多条放在一个批次、块中）</summary>
+        public static string GetInsertSql1(Hashtable ht, string table)
+        {
+            StringBuilder cols = new StringBuilder(), vals = new StringBuilder();
+            foreach (DictionaryEntry e in ht)
+            {
+                if (cols.Length > 0) { cols.Append(','); vals.Append(','); }
+                cols.Append(SqlColumn(e.Key));
+                vals.Append(SqlValue(e.Value));
+            }
+            return "Insert Into " + table + "(" + cols + ") Values(" + vals + ") \n";
+        }
+
+        /// <summary>Insert 语句，新记录的标识放在变量 @ID 中</summary>
+        public static string GetInsertSql(Hashtable ht, string table)
+        {
+            return "Declare @ID bigint \n" + GetInsertSql1(ht, table) + "Select @ID=SCOPE_IDENTITY() \n";
+        }
+
+        /// <summary>Update 的 Set 部分：列=值,列=值</summary>
+        public static string HashTable2UpdateSql(Hashtable ht)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DictionaryEntry e in ht)
+            {
+                if (sb.Length > 0) sb.Append(',');
+                sb.Append(SqlColumn(e.Key)).Append('=').Append(SqlValue(e.Value));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>按 ID 更新一条记录</summary>
+        public static string GetUpdateSql(Hashtable ht, string table, long id)
+        {
+            return GetUpdateSql(ht, table, "And ID=" + id);
+        }
+
+        /// <summary>按条件（以 And 开头）更新</summary>
+        public static string GetUpdateSql(Hashtable ht, string table, string where)
+        {
+            return "Update " + table + " Set " + HashTable2UpdateSql(ht) + " Where 1=1 " + where + " \n";
+        }
+
+        /// <summary>某列的值以逗号连起来</summary>
+        public static string Table2Str(DataTable dt, string column)
+        {
+            if (dt == null || !dt.Columns.Contains(column)) return string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (sb.Length > 0) sb.Append(',');
+                sb.Append(PublicFuction.CNullToStr(dr[column]));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>空串转为 SQL 的 NULL，其他原样</summary>
+        public static string IsNull(string s)
+        {
+            return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using COSystemLib.Base;
-using COSystemLib.LogSystem;
 using COSystemLib;
 
 namespace Hr.Assess

@@ -6,7 +6,6 @@ namespace HumanResourceLib.HumanInfo
     using System.Data.SqlClient;
     using System.Data;
     using COSystemLib.Base;
-    using COSystemLib.Operation.HumanInfo;
     using COSystemLib.Ado;
     using System.Collections;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using COSystemLib;
+using Ado = COSystemLib.Ado;
 using COSystemLib.Base;
 
 namespace HumanResourceLib.HumanInfo

@@ -5,7 +5,6 @@ using System.Data;
 using System.Text;
 using COSystemLib;
 using COSystemLib.Ado;
-using COSystemLib.XmlSys;
 using COSystemLib.Base;
 
 namespace HumanResourceLib.HumanInfo

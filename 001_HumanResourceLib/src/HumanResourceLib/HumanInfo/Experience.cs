@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 using COSystemLib;
-using COSystemLib.Adapter;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 namespace HumanResourceLib.HumanInfo

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
+using Ado = COSystemLib.Ado;
 
 
 namespace HumanResourceLib.HumanInfo

@@ -10,8 +10,6 @@ using COSystemLib.Base;
 using PublicFuction = COSystemLib.Base.PublicFuction;
 using HumanInfo = HumanResourceLib.HumanInfo ;
 using Ado = COSystemLib.Ado ;
-using PrintNew = HumanResourceLib.Salary.PrintNew;
-using COSystemLib.Properties;
 namespace HumanResourceLib.Salary
 {
     public class BankSet : BusinessBase

@@ -6,12 +6,10 @@ using System.Data.SqlClient;
 
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Properties;
 
 using PublicFuction = COSystemLib.Base.PublicFuction;
 using HumanInfo = HumanResourceLib.HumanInfo ;
 using Ado = COSystemLib.Ado ;
-using PrintNew = HumanResourceLib.Salary.PrintNew;
 
 namespace HumanResourceLib.Salary
 {

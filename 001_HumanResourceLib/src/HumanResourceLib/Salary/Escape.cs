@@ -4,11 +4,9 @@ using System.Data.SqlClient;
 
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Properties;
 using PublicFuction = COSystemLib.Base.PublicFuction;
 using HumanInfo = HumanResourceLib.HumanInfo ;
 using Ado = COSystemLib.Ado ;
-using PrintNew = HumanResourceLib.Salary.PrintNew;
 namespace HumanResourceLib.Salary
 {
     public class Escape : BusinessBase

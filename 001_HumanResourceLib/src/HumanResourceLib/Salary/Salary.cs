@@ -3,6 +3,7 @@ using System.Data;
 using System.Text;
 using System.Collections;
 using COSystemLib;
+using Base = COSystemLib.Base; using Ado = COSystemLib.Ado; using Tools = COSystemLib.Tools;
 using System.Web;
 using COSystemLib.Tools;
 using System.Data.SqlTypes;

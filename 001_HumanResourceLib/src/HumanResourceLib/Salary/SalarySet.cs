@@ -10,11 +10,8 @@ using System.Web.UI.HtmlControls;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using COSystemLib;
-using COSystemLib.Bcx;
 using Newtonsoft.Json.Linq;
 
-using HumanResourceLib.Welfare;
-using HumanResourceLib.SocialSecurity;
 using System.Collections;
 namespace HumanResourceLib.Salary
 {

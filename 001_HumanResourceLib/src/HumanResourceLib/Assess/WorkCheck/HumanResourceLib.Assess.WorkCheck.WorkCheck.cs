@@ -8,9 +8,6 @@ using COSystemLib.Ado;
 using COSystemLib;
 using System.Data.SqlClient;
 using HumanResourceLib;
-using COSystemLib.Configuration;
-using COSystemLib.Lang;
-using COSystemLib.ErrorCodes;
 
 
 

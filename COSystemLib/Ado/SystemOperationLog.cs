@@ -1,0 +1,32 @@
+using System;
+using System.Data;
+using COSystemLib.Base;
+
+namespace COSystemLib.Ado
+{
+    /// <summary>
+    /// 操作日志（System_OperationLog）
+    /// </summary>
+    public class SystemOperationLog
+    {
+        /// <summary>记一条当前用户的操作日志</summary>
+        public ReturnCode add(string content)
+        {
+            return add(content, string.Empty, string.Empty, 0);
+        }
+
+        /// <summary>记一条操作日志，并注明业务编码与业务记录（键名、键值）</summary>
+        public ReturnCode add(string content, string businessCode, string keyName, long keyValue)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            pl.addParameter("@Content", content ?? string.Empty);
+            pl.addParameter("@BusinessCode", businessCode ?? string.Empty);
+            pl.addParameter("@KeyName", keyName ?? string.Empty);
+            pl.addParameter("@KeyValue", SqlDbType.BigInt, 0, keyValue);
+            pl.addParameter("@IP", SystemUsers.UserHostAddress);
+            return DataSource.Execute("Insert Into System_OperationLog(UserID,Content,BusinessCode,KeyName,KeyValue,IP,CreateTime) "
+                + "Values(@UserID,@Content,@BusinessCode,@KeyName,@KeyValue,@IP,GetDate())", pl);
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Data;
+using COSystemLib.Base;
+
+namespace COSystemLib.Business
+{
+    /// <summary>
+    /// 类别树的一个节点
+    /// </summary>
+    public class KindItem
+    {
+        public string KindId;
+        public string KindName;
+        /// <summary>层次，根为 0</summary>
+        public int Layer;
+        public KindItem[] Childs = new KindItem[0];
+    }
+
+    /// <summary>
+    /// 资讯类别树（WEB_ResourceKind：KindID，Parent 上级，KindName，OrderStr），根类别号 01000000
+    /// </summary>
+    public class KindTree
+    {
+        public const string RootId = "01000000";
+        private KindItem _root;
+
+        public KindItem Root
+        {
+            get
+            {
+                if (_root == null) _root = Load();
+                return _root;
+            }
+        }
+
+        private static KindItem Load()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select KindID,Parent,KindName From WEB_ResourceKind Order By OrderStr,KindID", null, dt);
+            Dictionary<string, List<DataRow>> byParent = new Dictionary<string, List<DataRow>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                string parent = PublicFuction.CNullToStr(dr["Parent"]);
+                if (!byParent.ContainsKey(parent)) byParent[parent] = new List<DataRow>();
+                byParent[parent].Add(dr);
+            }
+            KindItem root = new KindItem { KindId = RootId, KindName = string.Empty, Layer = 0 };
+            Fill(root, byParent, new HashSet<string> { RootId });
+            return root;
+        }
+
+        private static void Fill(KindItem item, Dictionary<string, List<DataRow>> byParent, HashSet<string> seen)
+        {
+            List<DataRow> rows;
+            if (!byParent.TryGetValue(item.KindId, out rows)) return;
+            List<KindItem> childs = new List<KindItem>();
+            foreach (DataRow dr in rows)
+            {
+                string id = PublicFuction.CNullToStr(dr["KindID"]);
+                if (!seen.Add(id)) continue;
+                KindItem child = new KindItem { KindId = id, KindName = PublicFuction.CNullToStr(dr["KindName"]), Layer = item.Layer + 1 };
+                Fill(child, byParent, seen);
+                childs.Add(child);
+            }
+            item.Childs = childs.ToArray();
+        }
+    }
+}

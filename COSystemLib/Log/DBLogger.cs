@@ -1,0 +1,42 @@
+using System;
+using System.Data;
+using COSystemLib.Ado;
+using COSystemLib.Base;
+
+namespace COSystemLib.Log
+{
+    /// <summary>
+    /// 日志接口
+    /// </summary>
+    public interface ILogger
+    {
+        void LogException(string message, Exception ex);
+        void LogMessage(string message);
+    }
+
+    /// <summary>
+    /// 写入数据库（System_Log）的日志
+    /// </summary>
+    public class DBLogger : ILogger
+    {
+        public void LogException(string message, Exception ex)
+        {
+            Write("Exception", message, ex == null ? string.Empty : ex.ToString());
+        }
+
+        public void LogMessage(string message)
+        {
+            Write("Message", message, string.Empty);
+        }
+
+        private static void Write(string type, string message, string detail)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@LogType", type);
+            pl.addParameter("@Message", message ?? string.Empty);
+            pl.addParameter("@Detail", detail);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            DataSource.Execute("Insert Into System_Log(LogType,Message,Detail,UserID,CreateTime) Values(@LogType,@Message,@Detail,@UserID,GetDate())", pl);
+        }
+    }
+}
