@@ -10,8 +10,9 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600130', '活�
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600115', '信息采集', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600152', '报名批次', 1)
 GO
--- Registration code rule 10601501: HD + date + 4-digit serial
-INSERT INTO System_RoleCode (RoleCodeID, Prefix, DateFormat, SerialLength, CurrentDate, CurrentNo) VALUES ('10601501', 'HD', 'yyyyMMdd', 4, '', 0)
+-- Registration code rule 10601501 (PublicFuction.ConfirmRoleCode): HD + date + 4-digit serial; 2 holds the serial
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 1, 'HD{yyyy}{MM}{dd}{NNNN}', '报名号规则', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 2, '0', '报名号流水', 1)
 GO
 -- Registration status names (10601505)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 1, '1', '已报名', 1)

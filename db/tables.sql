@@ -1,6 +1,6 @@
 -- Tables and views the code reads and writes (T-SQL). One CREATE TABLE each; GO separates batches.
 
--- ===== Framework: system parameters, code rules, back-office rights, files =====
+-- ===== Framework: system parameters, back-office rights, files =====
 CREATE TABLE System_ParamValue (
     ID int IDENTITY(1,1) PRIMARY KEY,
     ParamTypeID bigint NOT NULL,
@@ -8,15 +8,6 @@ CREATE TABLE System_ParamValue (
     ParamValue nvarchar(500) NULL,
     ParamValueName nvarchar(200) NULL,
     ParamFlag int NULL DEFAULT 1
-)
-GO
-CREATE TABLE System_RoleCode (
-    RoleCodeID nvarchar(20) NOT NULL PRIMARY KEY,
-    Prefix nvarchar(20) NULL,
-    DateFormat nvarchar(20) NULL,
-    SerialLength int NULL,
-    CurrentDate nvarchar(20) NULL,
-    CurrentNo int NULL
 )
 GO
 CREATE TABLE System_UserRight (

@@ -68,7 +68,7 @@ namespace COSystemLib.Base
             return (int)CNullToDec(o);
         }
 
-        public static long CNullToInt64(object o)
+        public static long CNullToInt64(this object o)
         {
             return (long)CNullToDec(o);
         }
@@ -86,6 +86,75 @@ namespace COSystemLib.Base
             if (o == null || o == DBNull.Value) return DateTime.MinValue;
             if (o is DateTime) return (DateTime)o;
             return CStrToDate(o.ToString());
+        }
+
+        /// <summary>转为指定格式的日期字符串，空值或非日期返回空串</summary>
+        public static string CNullToDate(this object o, string format)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
+        }
+
+        /// <summary>日期字符串转为 yyyy-MM-dd，空值或非日期返回空串</summary>
+        public static string CNullToDateString(string s)
+        {
+            return CNullToDate(s, "yyyy-MM-dd");
+        }
+
+        /// <summary>日期转为 yyyy-MM-dd HH:mm:ss</summary>
+        public static string CDateToStr(this DateTime d)
+        {
+            return d.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>逗号分隔的值转为 SQL 的 IN 列表：'a','b'</summary>
+        public static string FormatIN(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return "''";
+            string[] parts = s.Split(',');
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = "'" + CStrToSqlStr(parts[i].Trim().Trim('\'')) + "'";
+            return string.Join(",", parts);
+        }
+
+        /// <summary>数字编号补零到指定位数</summary>
+        public static string GetCodeFormat(int number, int length)
+        {
+            return number.ToString().PadLeft(length, '0');
+        }
+
+        /// <summary>
+        /// 按编码规则生成编号。规则存在 System_ParamValue（类型 roleTypeId，参数号 1），
+        /// 其中 {yyyy} {yy} {MM} {dd} {HH} {mm} {ss} 换为当前时间，{0} {1} {2} 换为 arg0..arg2，
+        /// {N..}（N 的个数为位数）换为该规则的流水号（参数号 2 保存当前流水号）。没有规则时按时间生成。
+        /// </summary>
+        public static string ConfirmRoleCode(string roleTypeId, string arg0, string arg1, string arg2)
+        {
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            string rule = spv.getParamValue(roleTypeId, "1");
+            DateTime now = DateTime.Now;
+            if (string.IsNullOrEmpty(rule))
+                return now.ToString("yyyyMMddHHmmssfff");
+            string code = rule.Replace("{yyyy}", now.ToString("yyyy")).Replace("{yy}", now.ToString("yy"))
+                .Replace("{MM}", now.ToString("MM")).Replace("{dd}", now.ToString("dd"))
+                .Replace("{HH}", now.ToString("HH")).Replace("{mm}", now.ToString("mm")).Replace("{ss}", now.ToString("ss"))
+                .Replace("{0}", arg0 ?? string.Empty).Replace("{1}", arg1 ?? string.Empty).Replace("{2}", arg2 ?? string.Empty);
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(code, "\\{(N+)\\}");
+            if (m.Success)
+            {
+                int next = CNullToInt(spv.getParamValue(roleTypeId, "2")) + 1;
+                spv.SetParamValue(CNullToInt(roleTypeId), 2, next.ToString());
+                code = code.Replace(m.Value, GetCodeFormat(next, m.Groups[1].Value.Length));
+            }
+            return code;
+        }
+
+        /// <summary>在当前页面输出提示框</summary>
+        public static void PopMsg(string msg)
+        {
+            System.Web.HttpContext ctx = System.Web.HttpContext.Current;
+            if (ctx == null) return;
+            ctx.Response.Write("<script type=\"text/javascript\">alert('" + (msg ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n") + "');</script>");
         }
 
         public static DateTime CStrToDate(string s)
@@ -110,68 +179,14 @@ namespace COSystemLib.Base
             return s == null ? string.Empty : s.Replace("'", "''");
         }
 
-        /// <summary>按格式输出日期；空值或无效日期返回空串</summary>
-        public static string CNullToDate(object o, string format)
-        {
-            DateTime d = CNullToDate(o);
-            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
-        }
-
         /// <summary>
-        /// 取编码规则（System_RoleCode）的下一个编号，不占用：返回 "前缀&amp;日期段&amp;流水号"
+        /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
+        /// 供 ConfirmRoleCode 换入规则中的 {0} {1} {2}；没有的参数为空串
         /// </summary>
-        public static string GetRoleCode(string roleCodeId)
+        public static string GetRoleCode(string roleTypeId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@RoleCodeID", roleCodeId);
-            System.Data.DataTable dt = new System.Data.DataTable();
-            COSystemLib.DataSource.Query("Select Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
-            string prefix = string.Empty, dateFormat = "yyyyMMdd", current = string.Empty;
-            int length = 4, no = 0;
-            if (dt.Rows.Count > 0)
-            {
-                prefix = CNullToStr(dt.Rows[0]["Prefix"]);
-                if (CNullToStr(dt.Rows[0]["DateFormat"]).Length > 0) dateFormat = CNullToStr(dt.Rows[0]["DateFormat"]);
-                if (CNullToInt(dt.Rows[0]["SerialLength"]) > 0) length = CNullToInt(dt.Rows[0]["SerialLength"]);
-                current = CNullToStr(dt.Rows[0]["CurrentDate"]);
-                no = CNullToInt(dt.Rows[0]["CurrentNo"]);
-            }
-            string datePart = DateTime.Now.ToString(dateFormat);
-            if (current != datePart) no = 0;
-            return prefix + "&" + datePart + "&" + (no + 1).ToString().PadLeft(length, '0');
-        }
-
-        /// <summary>
-        /// 确认占用编号：记下该日期段已用到的流水号（已被占用时顺延），返回 "前缀&amp;日期段&amp;流水号"
-        /// </summary>
-        public static string ConfirmRoleCode(string roleCodeId, string prefix, string datePart, string serial)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@RoleCodeID", roleCodeId);
-            System.Data.DataTable dt = new System.Data.DataTable();
-            COSystemLib.DataSource.Query("Select CurrentDate,CurrentNo,SerialLength From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
-            int no = CStrToInt(serial);
-            int length = serial == null || serial.Length == 0 ? 4 : serial.Length;
-            if (dt.Rows.Count == 0)
-            {
-                if (string.IsNullOrEmpty(datePart)) datePart = DateTime.Now.ToString("yyyyMMdd");
-                if (no < 1) no = 1;
-                pl.addParameter("@Prefix", prefix ?? string.Empty);
-                pl.addParameter("@CurrentDate", datePart);
-                pl.addParameter("@CurrentNo", no);
-                pl.addParameter("@SerialLength", length);
-                COSystemLib.DataSource.Execute("Insert Into System_RoleCode(RoleCodeID,Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo) Values(@RoleCodeID,@Prefix,'yyyyMMdd',@SerialLength,@CurrentDate,@CurrentNo)", pl);
-            }
-            else
-            {
-                if (string.IsNullOrEmpty(datePart)) datePart = CNullToStr(dt.Rows[0]["CurrentDate"]);
-                if (CNullToStr(dt.Rows[0]["CurrentDate"]) == datePart && CNullToInt(dt.Rows[0]["CurrentNo"]) >= no)
-                    no = CNullToInt(dt.Rows[0]["CurrentNo"]) + 1;
-                pl.addParameter("@CurrentDate", datePart);
-                pl.addParameter("@CurrentNo", no);
-                COSystemLib.DataSource.Execute("Update System_RoleCode Set CurrentDate=@CurrentDate,CurrentNo=@CurrentNo Where RoleCodeID=@RoleCodeID", pl);
-            }
-            return (prefix ?? string.Empty) + "&" + datePart + "&" + no.ToString().PadLeft(length, '0');
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
         }
     }
 }

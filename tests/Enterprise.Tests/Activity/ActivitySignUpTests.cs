@@ -42,7 +42,7 @@ namespace Enterprise.Tests.Activity
 
         private static string Person(int i, string name, string mobile, long id = 0)
         {
-            return "ID" + i + "=" + id + "&MemberName" + i + "=" + Uri.EscapeDataString(name) + "&Mobile" + i + "=" + mobile;
+            return "ID" + i + "\t" + id + "㊣MemberName" + i + "\t" + name + "㊣Mobile" + i + "\t" + mobile;
         }
 
         [Fact]
@@ -57,8 +57,8 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("请准时参加", form);
 
             string reply = ActivitySite.Post(_site, "SelraTra/Activity/ActivitySingUpInfo.aspx?method=registeredit", SignUpForm(classId, "0",
-                Person(1, "张三", "13800000001") + "&" + Person(2, "李四", "13800000002"),
-                "Invoice0=&BillCompanyName0=" + Uri.EscapeDataString("示例公司") + "&BillTaxpayer0=91110000&BillPeopleNum0=2&BillMoney0=600&BillAddress0=a&BillPhone0=1&BillBank0=b&BillMail0=c"));
+                Person(1, "张三", "13800000001") + "㊣" + Person(2, "李四", "13800000002"),
+                "Invoice0\t㊣BillCompanyName0\t示例公司㊣BillTaxpayer0\t91110000㊣BillPeopleNum0\t2㊣BillMoney0\t600㊣BillAddress0\ta㊣BillPhone0\t1㊣BillBank0\tb㊣BillMail0\tc"));
             Assert.Equal("{value:0,text:\"" + "%u5B8C%u6210%u62A5%u540D" + "\"}", reply); // 完成报名
 
             long regId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
@@ -91,7 +91,7 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "full" + classId);
             string url = "SelraTra/Activity/ActivitySingUpInfo.aspx?method=registeredit";
 
-            string reply = ActivitySite.Post(_site, url, SignUpForm(classId, "0", Person(1, "赵一", "1") + "&" + Person(2, "钱二", "2") + "&" + Person(3, "孙三", "3"), ""));
+            string reply = ActivitySite.Post(_site, url, SignUpForm(classId, "0", Person(1, "赵一", "1") + "㊣" + Person(2, "钱二", "2") + "㊣" + Person(3, "孙三", "3"), ""));
             Assert.StartsWith("{value:-1001,", reply); // only two places in the batch
             Assert.Null(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
 
