@@ -124,7 +124,13 @@ CREATE TABLE WEB_Resource (
     IsShowVisit int NULL,
     IsMeetSite int NULL,
     IsInvoice int NULL,
-    IsWMeal int NULL
+    IsWMeal int NULL,
+    TopPoint int NULL,
+    ImgFileID bigint NULL,
+    FromBy nvarchar(100) NULL,
+    Keywords nvarchar(200) NULL,
+    StartDate datetime NULL,
+    LimitDay int NULL
 )
 GO
 CREATE TABLE Register_WebResourceActivity (
@@ -270,5 +276,128 @@ CREATE TABLE Register_Invoice (
     BillUrl nvarchar(300) NULL,
     BillRstMark nvarchar(300) NULL,
     CreateDate datetime NULL
+)
+GO
+
+-- ===== Appraisal applications (ActivityBase tables) =====
+CREATE TABLE Register_AdvancedCommunity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedGarden (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedManager (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedServicer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_IntegrityActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_ThemeActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_ThemeActivityItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThemeActivityID bigint NULL,
+    City nvarchar(50) NULL,
+    AreaName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    ContentDate nvarchar(20) NULL,
+    ItemType nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    Tel nvarchar(50) NULL,
+    OtherUnit nvarchar(200) NULL
 )
 GO

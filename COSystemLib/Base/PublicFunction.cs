@@ -182,5 +182,36 @@ namespace COSystemLib.Base
         {
             return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
+
+        /// <summary>表转为 JSON 数组，日期只取 yyyy-MM-dd，空值为空串（页面表单回填用）</summary>
+        public static string Data2JsonNew(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v == null || v == DBNull.Value ? (object)string.Empty : v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : v;
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>模板中的 {列名} 换成数据行该列的值（HTML 编码，日期为 yyyy-MM-dd）</summary>
+        public static string Replace(string template, DataRow dr)
+        {
+            if (string.IsNullOrEmpty(template) || dr == null) return template;
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                string s = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : PublicFuction.CNullToStr(v);
+                template = template.Replace("{" + dc.ColumnName + "}", System.Web.HttpUtility.HtmlEncode(s));
+            }
+            return template;
+        }
     }
 }

@@ -34,5 +34,23 @@ namespace RegisterManager.Activity
             DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件取会员活动申报，条件以 A 引用 Register_WebResourceActivity、B 引用 WEB_Resource（可带 order by）</summary>
+        public DataTable GetResourceActivity(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,B.Title,B.TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>按 ID 取会员活动申报</summary>
+        public DataTable Get(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_WebResourceActivity Where ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }
