@@ -20,7 +20,25 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
-        public DataTable queryParam(int paramTypeId)
+        public DataTable queryParam(long paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件（以 and 开头）查询参数，按参数号排序</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + condition + " Order By ParamValueID", null, dt);
+            return dt;
+        }
+
+        /// <summary>某类型的参数（ParamValue 值，ParamValueName 名称）</summary>
+        public DataTable GetParamValueName(string paramTypeId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ParamTypeID", paramTypeId);

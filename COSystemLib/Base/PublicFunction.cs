@@ -26,5 +26,31 @@ namespace COSystemLib.Base
             }
             return rc;
         }
+
+        /// <summary>按 JavaScript 的 unescape 还原：%XX 与 %uXXXX，其余字符原样</summary>
+        public static string unescape(string s)
+        {
+            if (string.IsNullOrEmpty(s) || s.IndexOf('%') < 0) return s ?? string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+            int n;
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '%' && i + 5 < s.Length && s[i + 1] == 'u'
+                    && int.TryParse(s.Substring(i + 2, 4), System.Globalization.NumberStyles.HexNumber, null, out n))
+                {
+                    sb.Append((char)n);
+                    i += 5;
+                }
+                else if (s[i] == '%' && i + 2 < s.Length
+                    && int.TryParse(s.Substring(i + 1, 2), System.Globalization.NumberStyles.HexNumber, null, out n))
+                {
+                    sb.Append((char)n);
+                    i += 2;
+                }
+                else
+                    sb.Append(s[i]);
+            }
+            return sb.ToString();
+        }
     }
 }

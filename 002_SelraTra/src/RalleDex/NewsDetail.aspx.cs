@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using COSystemLib.Base;
-using Microsoft.Office.Interop;
 
 namespace RalleDex
 {

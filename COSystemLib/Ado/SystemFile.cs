@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Text;
+using System.Web;
+using COSystemLib.Base;
+
+namespace COSystemLib.Ado
+{
+    /// <summary>
+    /// 系统文件（System_File：ID 文件号，FileID 一组文件的编号，FileName 文件名，URL 地址，FileSize 大小）
+    /// </summary>
+    public class SystemFile
+    {
+        /// <summary>取一组文件（FileID），按上传先后排序</summary>
+        public DataTable QueryFile(long fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, fileID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_File with(nolock) Where FileID=@FileID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>一组文件的下载列表（HTML），链接到下载页，文件号加密</summary>
+        public string GetDownFileList(long fileID)
+        {
+            DataTable dt = QueryFile(fileID);
+            string appPath = HttpContext.Current == null || HttpContext.Current.Request.ApplicationPath == "/" ? "" : HttpContext.Current.Request.ApplicationPath;
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow dr in dt.Rows)
+            {
+                string fileName = PublicFuction.CNullToStr(dr["FileName"]);
+                sb.Append("<div><a class=\"File\" target=\"_blank\" href=\"" + appPath + "/SystemManager/system/downFile.aspx?ID="
+                    + HttpUtility.UrlEncode(PublicFuction.Encrypt(PublicFuction.CNullToStr(dr["ID"]))) + "\">");
+                sb.Append("<span style=\"background-image:url(" + appPath + "/images/file/" + GetFileType(fileName) + ");\"></span>");
+                sb.Append(HttpUtility.HtmlEncode(fileName) + "(" + GetFileSize(PublicFuction.CNullToInt64(dr["FileSize"])) + ")</a></div>");
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>按扩展名取文件类型图标名，如 doc.gif；未知类型为 file.gif</summary>
+        public string GetFileType(string fileName)
+        {
+            string ext = Path.GetExtension(fileName ?? string.Empty).TrimStart('.').ToLower();
+            switch (ext)
+            {
+                case "doc": case "docx": return "doc.gif";
+                case "xls": case "xlsx": return "xls.gif";
+                case "ppt": case "pptx": return "ppt.gif";
+                case "pdf": return "pdf.gif";
+                case "txt": return "txt.gif";
+                case "rar": case "zip": case "7z": return "rar.gif";
+                case "jpg": case "jpeg": case "gif": case "png": case "bmp": return "img.gif";
+                default: return "file.gif";
+            }
+        }
+
+        /// <summary>文件大小的显示文字：B、KB、MB</summary>
+        public string GetFileSize(long size)
+        {
+            if (size < 1024) return size + "B";
+            if (size < 1024 * 1024) return Math.Round(size / 1024.0, 2) + "KB";
+            return Math.Round(size / 1024.0 / 1024.0, 2) + "MB";
+        }
+    }
+}
