@@ -40,4 +40,9 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('7085', N'广告图片', '0', 1, 52)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('100001', N'专家库', '0', 1, 60)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('10600125', N'服务指南', '0', 1, 61)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108000', N'协会资讯', '0', 1, 70)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107001', N'信用动态', '0', 1, 71)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107002', N'信用政策', '0', 1, 72)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107003', N'信用公示', '0', 1, 73)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107004', N'信用知识', '0', 1, 74)
 GO

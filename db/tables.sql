@@ -54,6 +54,6 @@ CREATE TABLE WEB_Resource (
     FileID bigint NOT NULL DEFAULT (0),
     Hits int NOT NULL DEFAULT (0),
     Status int NOT NULL DEFAULT (1),
-    CreateTime datetime NULL DEFAULT (getdate())
+    CreateDate datetime NULL DEFAULT (getdate())
 )
 GO

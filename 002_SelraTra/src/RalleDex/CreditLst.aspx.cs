@@ -9,7 +9,6 @@ using RalleDex.Bll;
 using COSystemLib;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.Text;
 
 namespace RalleDex
 {
