@@ -45,4 +45,10 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107002', N'信用政策', '0', 1, 72)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107003', N'信用公示', '0', 1, 73)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107004', N'信用知识', '0', 1, 74)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('109005', N'协会动态', '0', 1, 80)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('109006', N'通知公告', '0', 1, 81)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108011', N'学习园地', '108000', 2, 82)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108021', N'题库练习', '108000', 2, 83)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108031', N'考试信息', '108000', 2, 84)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108041', N'学分查询', '108000', 2, 85)
 GO
