@@ -28,5 +28,28 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        public DataTable queryParam(long paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取参数，where 为以 and 开头的附加条件（调用方拼好的 SQL 片段）</summary>
+        public DataTable queryParam(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + where + " Order By ParamTypeID,ParamValueID", dt);
+            return dt;
+        }
+
+        /// <summary>按条件取参数（同 queryParam(string)）</summary>
+        public DataTable selectParam(string where)
+        {
+            return queryParam(where);
+        }
     }
 }

@@ -109,5 +109,13 @@ namespace COSystemLib.Base
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }
+
+        /// <summary>转为可空日期，不是日期时为 null</summary>
+        public static DateTime? CStrToNullableDate(string s)
+        {
+            DateTime d;
+            if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
+            return d;
+        }
     }
 }

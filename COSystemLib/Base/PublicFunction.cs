@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Data;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 
 namespace COSystemLib.Base
@@ -25,6 +28,34 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>
+        /// 页面提交的编辑串转为 Hashtable：各项以“∮”分隔，每项“字段名§值”（与页面取数时输出的格式相同）；
+        /// 多张表之间另以“ζ”分隔，由调用方先拆开。
+        /// </summary>
+        public static Hashtable Str2HashTable(string str)
+        {
+            Hashtable ht = new Hashtable();
+            if (string.IsNullOrEmpty(str)) return ht;
+            foreach (string item in str.Split('∮'))
+            {
+                if (item.Length == 0) continue;
+                int i = item.IndexOf('§');
+                string key = (i < 0 ? item : item.Substring(0, i)).Trim();
+                if (key.Length == 0) continue;
+                ht[key] = i < 0 ? string.Empty : item.Substring(i + 1);
+            }
+            return ht;
+        }
+
+        private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
+        /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
+        public static bool IsNotXsslParam(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return true;
+            return !XssPattern.IsMatch(str);
         }
     }
 }

@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Text;
+using System.Web;
+using COSystemLib;
+using COSystemLib.Ado;
+using COSystemLib.Base;
+
+namespace RegisterManagerLib
+{
+    /// <summary>
+    /// 服务平台会员账号（Register_Member）
+    /// </summary>
+    public class Member
+    {
+        /// <summary>当前登录会员（Session["WEBUserID"]）</summary>
+        private static long CurrentID
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                return ctx == null || ctx.Session == null ? 0 : PublicFuction.CNullToInt64(ctx.Session["WEBUserID"]);
+            }
+        }
+
+        /// <summary>按条件取会员，where 为以 And 开头的条件，A 为 Register_Member，B 为单位会员状态</summary>
+        public DataTable Query(string where)
+        {
+            string strSQL = @"Select A.*,B.Status As CompanyMemberStatus
+                        From Register_Member A with(nolock)
+                            left join Register_CompanyMember_Status B with(nolock) on A.ID=B.MemberID
+                        Where 1=1 " + where;
+            DataTable dt = new DataTable();
+            DataSource.Query(strSQL, dt);
+            return dt;
+        }
+
+        /// <summary>当前登录会员的资料，未登录或不存在时为 null</summary>
+        public DataRow GetMember()
+        {
+            if (CurrentID <= 0) return null;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", CurrentID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member with(nolock) Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+        }
+
+        /// <summary>登录名已被使用的个数</summary>
+        public int ChkMember(string registerID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RegisterID", SqlDbType.VarChar, 100, registerID ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(*) From Register_Member with(nolock) Where RegisterID=@RegisterID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// 新增会员：表中各项即 Register_Member 的字段，密码加密保存；登录名不能重复。
+        /// 成功时 Code 为新会员的 ID。未指明是否启用时，需审核的网站（RegType 15）注册后待启用。
+        /// </summary>
+        public ReturnCode Add(Hashtable table)
+        {
+            ReturnCode rc = new ReturnCode();
+            string registerID = PublicFuction.CNullToStr(table["RegisterID"]).Trim();
+            if (registerID.Length > 0 && ChkMember(registerID) > 0)
+            {
+                rc.Code = -2;
+                rc.Summary = "已经存在\"" + registerID + "\"登录名";
+                return rc;
+            }
+            if (table.ContainsKey("PassWord"))
+                table["PassWord"] = PublicFuction.Encrypt(PublicFuction.CNullToStr(table["PassWord"]));
+            if (!table.ContainsKey("IsUsing"))
+                table["IsUsing"] = PublicFuction.CNullToInt(new SystemParamValue().getParamValue("10403015", "0")) == 15 ? 0 : 1;
+            if (!table.ContainsKey("RegDate"))
+                table["RegDate"] = DateTime.Now;
+
+            HashSet<string> columns = Columns();
+            StringBuilder names = new StringBuilder(), values = new StringBuilder();
+            ParameterList pl = new ParameterList();
+            foreach (DictionaryEntry de in table)
+            {
+                string name = de.Key.ToString();
+                if (!columns.Contains(name.ToLower()) || name.Equals("ID", StringComparison.OrdinalIgnoreCase)) continue;
+                names.Append(names.Length > 0 ? "," : "").Append("[" + name + "]");
+                values.Append(values.Length > 0 ? "," : "").Append("@" + name);
+                pl.addParameter("@" + name, de.Value);
+            }
+            DataTable dt = new DataTable();
+            rc = DataSource.Query("Insert Into Register_Member(" + names + ") Values(" + values + ") Select SCOPE_IDENTITY() As ID", pl, dt);
+            if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+            {
+                rc.Code = PublicFuction.CNullToInt(dt.Rows[0]["ID"]);
+                rc.Summary = "注册成功";
+            }
+            return rc;
+        }
+
+        /// <summary>修改当前登录会员的密码：原密码须正确</summary>
+        public ReturnCode PassWord(string oldPassWord, string newPassWord)
+        {
+            ReturnCode rc = new ReturnCode();
+            if (CurrentID <= 0)
+            {
+                rc.Code = -444;
+                rc.Summary = "登录已过期，请重新登录";
+                return rc;
+            }
+            if (string.IsNullOrEmpty(newPassWord))
+            {
+                rc.Code = -1;
+                rc.Summary = "新密码不能为空";
+                return rc;
+            }
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", CurrentID);
+            pl.addParameter("@OldPassWord", SqlDbType.VarChar, 500, PublicFuction.Encrypt(oldPassWord ?? string.Empty));
+            pl.addParameter("@PassWord", SqlDbType.VarChar, 500, PublicFuction.Encrypt(newPassWord));
+            DataTable dt = new DataTable();
+            rc = DataSource.Query(@"Update Register_Member Set PassWord=@PassWord,ChargePwdDate=GETDATE() Where ID=@ID And PassWord=@OldPassWord
+Select @@ROWCOUNT As Num", pl, dt);
+            if (rc.Code != ReturnCode.Success) return rc;
+            if (dt.Rows.Count == 0 || PublicFuction.CNullToInt(dt.Rows[0]["Num"]) == 0)
+            {
+                rc.Code = -1;
+                rc.Summary = "原密码不正确";
+            }
+            return rc;
+        }
+
+        /// <summary>单位会员状态（Register_CompanyMember_Status.Status），没有时为 0</summary>
+        public int GetMemberType(string where)
+        {
+            DataTable dt = Query(where);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0]["CompanyMemberStatus"]) : 0;
+        }
+
+        /// <summary>会员的注册类型（Register_Member.RegisterType）</summary>
+        public string GetRegisterType(string memberID)
+        {
+            DataTable dt = ByID(memberID);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["RegisterType"]) : "";
+        }
+
+        /// <summary>单位名称加管理员姓名</summary>
+        public string GetZwhName(string memberID)
+        {
+            DataTable dt = ByID(memberID);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["MemberName"]) + PublicFuction.CNullToStr(dt.Rows[0]["LinkMan"]) : "";
+        }
+
+        private DataTable ByID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member with(nolock) Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>Register_Member 的字段名（小写）</summary>
+        private static HashSet<string> Columns()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 0 * From Register_Member", dt);
+            HashSet<string> set = new HashSet<string>();
+            foreach (DataColumn c in dt.Columns) set.Add(c.ColumnName.ToLower());
+            return set;
+        }
+    }
+}
