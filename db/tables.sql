@@ -1,92 +1,215 @@
--- 每张表、视图一条 CREATE TABLE（T-SQL），以 GO 分批。
-
--- ===== 系统参数与日志 =====
-CREATE TABLE System_ParamValue (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ParamTypeID bigint NOT NULL,
-    ParamValueID varchar(50) NOT NULL,
-    ParamValue nvarchar(2000) NULL,
-    ParamValueName nvarchar(200) NULL,
-    ParamFlag int NULL DEFAULT 0
-)
-GO
-CREATE TABLE System_OperationLog (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint NULL,
-    Summary nvarchar(2000) NULL,
-    OperatorDate datetime NULL,
-    IP varchar(100) NULL,
-    TypeID int NULL
-)
-GO
-CREATE TABLE System_UserFunction (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint NOT NULL,
-    FunctionID varchar(50) NOT NULL,
-    CanModify int NULL DEFAULT 0
-)
-GO
-CREATE TABLE System_File (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    FileName nvarchar(500) NULL,
-    FilePath nvarchar(1000) NULL,
-    FileType varchar(50) NULL,
-    FileSize bigint NULL,
-    KindID bigint NULL,
-    ResourceID bigint NULL,
-    CreateDate datetime NULL
-)
-GO
-
--- ===== 会员账号（登录、注册、密码、会员首页）=====
+-- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
 CREATE TABLE Register_Member (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID varchar(100) NULL,
-    PassWord varchar(500) NULL,
-    MemberName nvarchar(200) NULL,
-    MemberID bigint NULL,
-    MainMemberID bigint NULL DEFAULT 0,
-    MemberType int NULL DEFAULT 0,
-    RegisterType varchar(50) NULL,
-    CompanyType varchar(50) NULL,
-    MemberServices varchar(20) NULL,
-    WorkDept nvarchar(200) NULL,
+    RegisterID nvarchar(50) NOT NULL,
+    PassWord nvarchar(200) NULL,
+    MemberName nvarchar(100) NULL,
+    MemberType int NULL,
+    MainMemberID bigint NULL,
+    MemberID nvarchar(50) NULL,
+    WorkDept nvarchar(100) NULL,
+    WorkCompany nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    IsMember int NULL,
+    MemberServices nvarchar(20) NULL,
+    IsStopMember int NULL,
+    FileLogo nvarchar(500) NULL,
+    Mobile nvarchar(20) NULL,
+    IsUsing int NULL,
+    LoginError int NULL,
+    ChargePwdDate datetime NULL,
+    RegisterDate datetime NULL,
     LinkMan nvarchar(100) NULL,
-    Mobile varchar(50) NULL,
-    Phone varchar(50) NULL,
-    Fax varchar(50) NULL,
-    Email varchar(200) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Email nvarchar(200) NULL,
     Address nvarchar(500) NULL,
-    PostCode varchar(20) NULL,
+    PostCode nvarchar(20) NULL,
     ShengFen nvarchar(50) NULL,
     QualificationLevel nvarchar(50) NULL,
-    CompanyInfo nvarchar(2000) NULL,
-    FileLogo bigint NULL,
-    IsUsing int NULL DEFAULT 1,
-    IsStopMember int NULL DEFAULT 0,
-    LoginError int NULL DEFAULT 0,
-    ChargePwdDate datetime NULL,
     VerificationCode nvarchar(50) NULL,
-    VerificationCodeUpdateTime datetime NULL,
-    RegDate datetime NULL
+    VerificationCodeUpdateTime datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,
-    MemberType int NULL DEFAULT 0,
-    Status int NULL DEFAULT 0
+    MemberType int NULL,
+    CurMemberType int NULL,
+    Status int NOT NULL DEFAULT 0,
+    GeneralStatus int NULL,
+    IsRepresent int NULL,
+    RepresentDate datetime NULL,
+    SubmitDate datetime NULL,
+    SubmitSource int NULL,
+    CheckerDate datetime NULL,
+    CheckerRemark nvarchar(500) NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyMember (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,
+    StatusID bigint NOT NULL,
     CompanyName nvarchar(200) NULL,
-    MemberType int NULL,
-    Status int NULL DEFAULT 0,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    LegalPerson nvarchar(50) NULL,
+    FoundDate datetime NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    Address nvarchar(200) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactJob nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    ContactMail nvarchar(100) NULL,
+    Telephone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    CompanyIntro nvarchar(2000) NULL,
+    BusinessLicenseFile nvarchar(500) NULL,
+    GeneralManagerFile nvarchar(500) NULL,
+    ApplicationFormFile nvarchar(500) NULL,
+    CompanyInfoFile nvarchar(500) NULL,
+    CouncilID bigint NULL,
+    EexCouncilID bigint NULL,
+    DeputySecretaryID bigint NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberSecond (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    CType int NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    EmployeeNum int NULL,
+    Remark nvarchar(2000) NULL,
+    ModifyUserID bigint NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Logs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    UserID bigint NULL,
+    UserName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberNewProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    buildArea decimal(18,2) NULL,
+    Address nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberRecommen (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    CompanyMemberID bigint NULL,
+    MemberType int NOT NULL,
+    Status int NOT NULL DEFAULT 0,
+    SubmitDate datetime NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
     CreateDate datetime NULL
 )
 GO
+CREATE TABLE Register_CompanyMember_Message (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PowerType nvarchar(50) NULL,
+    StartDate datetime NULL,
+    ValidDays int NULL,
+    FileIDs nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberFee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeeYear int NOT NULL,
+    Fee decimal(18,2) NULL,
+    Status int NULL,
+    PayDate datetime NULL
+)
+GO
+CREATE TABLE Register_ExpressRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    SendDate datetime NULL,
+    Content nvarchar(500) NULL,
+    ExpressCompany nvarchar(50) NULL,
+    ExpressNo nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_CompanyDeveloperInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    UserID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleRight (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    ModuleCode nvarchar(20) NOT NULL,
+    CanView int NULL,
+    CanAdd int NULL,
+    CanModify int NULL,
+    CanDelete int NULL
+)
+GO
+CREATE TABLE System_Log (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL
+)
+GO
+-- ===== 会员 end =====
+
+-- ===== 会员账号：登录、注册、短信 =====
+-- System_ParamValue: ParamTypeID 参数类型，ParamValueID 参数号，ParamValue 值，ParamValueName 名称，ParamFlag 标志
+CREATE TABLE System_ParamValue (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ParamTypeID bigint NOT NULL,
+    ParamValueID varchar(50) NOT NULL,
+    ParamValue nvarchar(500) NULL,
+    ParamValueName nvarchar(200) NULL,
+    ParamFlag int NULL DEFAULT 0,
+    Status int NULL DEFAULT 1,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
+CREATE TABLE System_OperationLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NULL,
+    Content nvarchar(2000) NULL,
+    Summary nvarchar(2000) NULL,
+    BusinessCode nvarchar(50) NULL,
+    KeyName nvarchar(50) NULL,
+    KeyValue bigint NULL,
+    IP varchar(100) NULL,
+    TypeID int NULL,
+    OperatorDate datetime NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_IPErrorCount: 某 IP 5 分钟内的登录错误次数
 CREATE TABLE System_IPErrorCount (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     IP varchar(100) NULL,
@@ -94,6 +217,7 @@ CREATE TABLE System_IPErrorCount (
     ErrorCount int NULL
 )
 GO
+-- System_SendMessage: 待发短信队列（SendStatus 0 待发）
 CREATE TABLE System_SendMessage (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     Mobile varchar(50) NULL,
@@ -104,30 +228,36 @@ CREATE TABLE System_SendMessage (
     SendStatus int NULL DEFAULT 0
 )
 GO
-
--- ===== 服务平台资源（通知、活动）=====
+-- WEB_ResourceKind / WEB_Resource: 信息栏目与信息（服务平台的培训、会议、活动通知也在其中）
 CREATE TABLE WEB_ResourceKind (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    KindID bigint NOT NULL,
-    KindName nvarchar(200) NULL,
-    Flag int NULL DEFAULT 1
+    KindID varchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    Parent varchar(20) NOT NULL DEFAULT ('0'),
+    AncestorID varchar(200) NULL,
+    Layer int NOT NULL DEFAULT (1),
+    Flag int NOT NULL DEFAULT (2),
+    Status int NOT NULL DEFAULT (1),
+    OrderID int NOT NULL DEFAULT (0),
+    LinkUrl nvarchar(500) NULL
 )
 GO
 CREATE TABLE WEB_Resource (
     ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
-    KindID bigint NULL,
+    KindID varchar(20) NOT NULL,
     TypeID int NULL,
-    Title nvarchar(500) NULL,
-    Content nvarchar(max) NULL,
-    PublicDate datetime NULL,
-    StartDate datetime NULL,
+    Title nvarchar(300) NOT NULL,
+    Content ntext NULL,
+    PublicDate datetime NULL DEFAULT (getdate()),
+    StartDate datetime NULL DEFAULT (getdate()),
     EndDate datetime NULL,
-    Flag int NULL DEFAULT 1,
-    TopPoint int NULL DEFAULT 0,
-    OrderID int NULL DEFAULT 0,
-    Hits int NULL DEFAULT 0
+    TopPoint int NOT NULL DEFAULT (0),
+    OrderID int NOT NULL DEFAULT (0),
+    Hits int NOT NULL DEFAULT (0),
+    Status int NOT NULL DEFAULT (1),
+    CreateDate datetime NULL DEFAULT (getdate())
 )
 GO
+-- Register_WebResourceActivity: 会员对活动的报名/申报
 CREATE TABLE Register_WebResourceActivity (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     ResourceID bigint NULL,
@@ -138,3 +268,4 @@ CREATE TABLE Register_WebResourceActivity (
     CreateDate datetime NULL
 )
 GO
+-- ===== 会员账号 end =====

@@ -4,7 +4,7 @@ using COSystemLib.Base;
 namespace COSystemLib.Ado
 {
     /// <summary>
-    /// 系统操作日志（System_OperationLog：UserID 操作人，Summary 内容，OperatorDate 时间，IP，TypeID 类别）
+    /// 系统操作日志（System_OperationLog）
     /// </summary>
     public class SystemOperationLog
     {
@@ -20,7 +20,7 @@ namespace COSystemLib.Ado
             pl.addParameter("@Summary", summary ?? string.Empty);
             pl.addParameter("@IP", ip ?? string.Empty);
             pl.addParameter("@TypeID", PublicFuction.CNullToInt(typeId));
-            return DataSource.Execute("Insert Into System_OperationLog(UserID,Summary,OperatorDate,IP,TypeID) Values(@UserID,@Summary,GETDATE(),@IP,@TypeID)", pl);
+            return DataSource.Execute("Insert Into System_OperationLog(UserID,Content,Summary,IP,TypeID,OperatorDate,CreateTime) Values(@UserID,@Summary,@Summary,@IP,@TypeID,GETDATE(),GETDATE())", pl);
         }
 
         public ReturnCode add(string userId, string summary, string ip)

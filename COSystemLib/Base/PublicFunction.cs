@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Text.RegularExpressions;
+using System.Web;
 using Newtonsoft.Json;
 
 namespace COSystemLib.Base
@@ -31,20 +32,21 @@ namespace COSystemLib.Base
         }
 
         /// <summary>
-        /// 页面提交的编辑串转为 Hashtable：各项以“∮”分隔，每项“字段名§值”（与页面取数时输出的格式相同）；
-        /// 多张表之间另以“ζ”分隔，由调用方先拆开。
+        /// 页面提交的保存串转为 Hashtable：键值对以 &amp; 分隔，键与值以 = 分隔，值经 escape/encodeURIComponent 编码
         /// </summary>
         public static Hashtable Str2HashTable(string str)
         {
             Hashtable ht = new Hashtable();
             if (string.IsNullOrEmpty(str)) return ht;
-            foreach (string item in str.Split('∮'))
+            foreach (string pair in str.Split('&'))
             {
-                if (item.Length == 0) continue;
-                int i = item.IndexOf('§');
-                string key = (i < 0 ? item : item.Substring(0, i)).Trim();
+                if (pair.Length == 0) continue;
+                int i = pair.IndexOf('=');
+                string key = i < 0 ? pair : pair.Substring(0, i);
+                string value = i < 0 ? string.Empty : pair.Substring(i + 1);
+                key = HttpUtility.UrlDecode(key).Trim();
                 if (key.Length == 0) continue;
-                ht[key] = i < 0 ? string.Empty : item.Substring(i + 1);
+                ht[key] = HttpUtility.UrlDecode(value);
             }
             return ht;
         }

@@ -4,48 +4,55 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Web;
-using COSystemLib;
 using COSystemLib.Ado;
+using COSystemLib;
 using COSystemLib.Base;
 
 namespace RegisterManagerLib
 {
     /// <summary>
-    /// 服务平台会员账号（Register_Member）
+    /// 会员账号（Register_Member）
     /// </summary>
     public class Member
     {
-        /// <summary>当前登录会员（Session["WEBUserID"]）</summary>
-        private static long CurrentID
-        {
-            get
-            {
-                HttpContext ctx = HttpContext.Current;
-                return ctx == null || ctx.Session == null ? 0 : PublicFuction.CNullToInt64(ctx.Session["WEBUserID"]);
-            }
-        }
-
-        /// <summary>按条件取会员，where 为以 And 开头的条件，A 为 Register_Member，B 为单位会员状态</summary>
+        /// <summary>按条件（" And A.xxx=..."，表别名 A）查会员账号，带当前会员状态</summary>
         public DataTable Query(string where)
         {
-            string strSQL = @"Select A.*,B.Status As CompanyMemberStatus
-                        From Register_Member A with(nolock)
-                            left join Register_CompanyMember_Status B with(nolock) on A.ID=B.MemberID
-                        Where 1=1 " + where;
             DataTable dt = new DataTable();
-            DataSource.Query(strSQL, dt);
+            DataSource.Query(@"Select A.*,B.Status CompanyMemberStatus From Register_Member A
+                Left Join Register_CompanyMember_Status B On B.ID=(Select Max(S.ID) From Register_CompanyMember_Status S Where S.MemberID=A.ID)
+                Where 1=1 " + where, dt);
             return dt;
         }
 
-        /// <summary>当前登录会员的资料，未登录或不存在时为 null</summary>
+        /// <summary>当前登录会员（Session["WEBUserID"]）的账号记录，未登录或不存在时为 null</summary>
         public DataRow GetMember()
         {
-            if (CurrentID <= 0) return null;
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", CurrentID);
-            DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_Member with(nolock) Where ID=@ID", pl, dt);
+            object id = HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["WEBUserID"];
+            if (id == null) return null;
+            DataTable dt = Query(" And A.ID=" + PublicFuction.CNullToInt64(id));
             return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+        }
+
+        /// <summary>按条件（表别名 A）取会员的账号类型 MemberType，没有时为 0</summary>
+        public int GetMemberType(string where)
+        {
+            DataTable dt = Query(where);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0]["MemberType"]) : 0;
+        }
+
+        /// <summary>会员的注册类型 RegisterType</summary>
+        public string GetRegisterType(string memberID)
+        {
+            DataTable dt = Query(" And A.ID=" + PublicFuction.CNullToInt64(memberID));
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["RegisterType"]) : "";
+        }
+
+        /// <summary>单位名称：单位名称+管理员姓名</summary>
+        public string GetZwhName(string memberID)
+        {
+            DataTable dt = Query(" And A.ID=" + PublicFuction.CNullToInt64(memberID));
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["WorkCompany"]) + PublicFuction.CNullToStr(dt.Rows[0]["MemberName"]) : "";
         }
 
         /// <summary>登录名已被使用的个数</summary>
@@ -76,8 +83,8 @@ namespace RegisterManagerLib
                 table["PassWord"] = PublicFuction.Encrypt(PublicFuction.CNullToStr(table["PassWord"]));
             if (!table.ContainsKey("IsUsing"))
                 table["IsUsing"] = PublicFuction.CNullToInt(new SystemParamValue().getParamValue("10403015", "0")) == 15 ? 0 : 1;
-            if (!table.ContainsKey("RegDate"))
-                table["RegDate"] = DateTime.Now;
+            if (!table.ContainsKey("RegisterDate"))
+                table["RegisterDate"] = DateTime.Now;
 
             HashSet<string> columns = Columns();
             StringBuilder names = new StringBuilder(), values = new StringBuilder();
@@ -132,36 +139,6 @@ Select @@ROWCOUNT As Num", pl, dt);
             return rc;
         }
 
-        /// <summary>单位会员状态（Register_CompanyMember_Status.Status），没有时为 0</summary>
-        public int GetMemberType(string where)
-        {
-            DataTable dt = Query(where);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0]["CompanyMemberStatus"]) : 0;
-        }
-
-        /// <summary>会员的注册类型（Register_Member.RegisterType）</summary>
-        public string GetRegisterType(string memberID)
-        {
-            DataTable dt = ByID(memberID);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["RegisterType"]) : "";
-        }
-
-        /// <summary>单位名称加管理员姓名</summary>
-        public string GetZwhName(string memberID)
-        {
-            DataTable dt = ByID(memberID);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["MemberName"]) + PublicFuction.CNullToStr(dt.Rows[0]["LinkMan"]) : "";
-        }
-
-        private DataTable ByID(string memberID)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
-            DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_Member with(nolock) Where ID=@ID", pl, dt);
-            return dt;
-        }
-
         /// <summary>Register_Member 的字段名（小写）</summary>
         private static HashSet<string> Columns()
         {
@@ -170,6 +147,16 @@ Select @@ROWCOUNT As Num", pl, dt);
             HashSet<string> set = new HashSet<string>();
             foreach (DataColumn c in dt.Columns) set.Add(c.ColumnName.ToLower());
             return set;
+        }
+
+        /// <summary>当前登录会员的 ID，未登录为 0</summary>
+        private static long CurrentID
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                return ctx == null || ctx.Session == null ? 0 : PublicFuction.CNullToInt64(ctx.Session["WEBUserID"]);
+            }
         }
     }
 }
