@@ -83,5 +83,11 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件取参数（同 queryParam(string)）</summary>
+        public DataTable selectParam(string where)
+        {
+            return queryParam(where);
+        }
     }
 }

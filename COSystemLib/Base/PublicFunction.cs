@@ -182,5 +182,14 @@ namespace COSystemLib.Base
             }
             return sb.ToString();
         }
+
+        private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
+        /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
+        public static bool IsNotXsslParam(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return true;
+            return !XssPattern.IsMatch(str);
+        }
     }
 }
