@@ -28,5 +28,25 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+    
+        /// <summary>取某类型某参数号的参数值（默认参数号 1），没有时返回空串</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId = 1)
+        {
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
+        }
+
+        /// <summary>按条件（" and ..."）查参数，按参数号排序</summary>
+        public DataTable selectParam(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + where + " Order By ParamTypeID,ParamValueID", dt);
+            return dt;
+        }
+
+        /// <summary>按条件（" and ..."）查参数</summary>
+        public DataTable queryParam(string where)
+        {
+            return selectParam(where);
+        }
     }
 }

@@ -88,6 +88,18 @@ namespace COSystemLib.Base
             return CStrToDate(o.ToString());
         }
 
+        public static byte CNullToByte(object o)
+        {
+            return (byte)CNullToDec(o);
+        }
+
+        /// <summary>日期转为 yyyy-MM-dd，空值或无效日期返回空串</summary>
+        public static string CNullToDateString(object o)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd");
+        }
+
         public static DateTime CStrToDate(string s)
         {
             DateTime d;

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Specialized;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
@@ -5,18 +7,172 @@ using COSystemLib.Base;
 namespace RegisterManager.CompanyMember
 {
     /// <summary>
-    /// 单位会员（Register_CompanyMember）
+    /// 单位会员（Register_CompanyMember）：入会申请表，StatusID 指向当前的会员状态记录（Register_CompanyMember_Status）
     /// </summary>
     public class CompanyMember
     {
-        /// <summary>取某会员（Register_Member.ID）的单位会员资料</summary>
+        /// <summary>申请表中不由表单填写的列</summary>
+        private static readonly string[] KeyColumns = { "ID", "MemberID", "StatusID", "CreateDate", "ModifyDate" };
+
+        /// <summary>取某会员（Register_Member.ID）的单位会员资料，带当前状态、会员类型等状态列</summary>
         public DataTable GetCompanyMember(string memberID)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@MemberID", memberID);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_CompanyMember Where MemberID=@MemberID", pl, dt);
+            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.RepresentDate,
+                    B.SubmitDate,B.CheckerDate,B.CheckerRemark,B.QuitDate
+                From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
             return dt;
+        }
+
+        /// <summary>按单位会员ID取资料（带状态列）</summary>
+        public DataTable GetCompanyMemberByID(string companyMemberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(companyMemberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.SubmitDate
+                From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员账号资料（Register_Member），URL 为企业标志地址</summary>
+        public DataTable GetRegister_MemberByID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,A.FileLogo URL From Register_Member A Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>推荐记录（理事/常务理事推荐）是否存在</summary>
+        public bool JudgeIsOrNotRecommen(string recommenID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(recommenID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyMemberRecommen Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
+        /// <summary>某单位会员申报的管理项目</summary>
+        public DataTable GetNewProjectsByCompanyMemberId(string companyMemberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CompanyMemberID", PublicFuction.CNullToInt64(companyMemberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyMemberNewProject Where CompanyMemberID=@CompanyMemberID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>入会申请第二步（Register_CompanyMemberSecond）的条数，条件以 " and " 开头</summary>
+        public int GetSumMemberSecond(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyMemberSecond Where 1=1 " + where, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// 保存入会申请表（第一步）：id 小于等于 0 时新建申请及其状态记录（未提交），否则修改；
+        /// 已退会的申请重新开一条状态记录。表单中与表列同名的字段写入该列，MemberType 写入状态记录。
+        /// </summary>
+        public ReturnCode SocSave(NameValueCollection form, ref long id, long webUserID, long userID, string userName, string remark)
+        {
+            DataTable cols = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From Register_CompanyMember", cols);
+            if (rc.Code != ReturnCode.Success) return rc;
+
+            long statusID = 0;
+            int status = 0;
+            long memberID = webUserID;
+            if (id > 0)
+            {
+                DataTable cur = GetCompanyMemberByID(id.ToString());
+                if (cur.Rows.Count == 0) return new ReturnCode(-1, "申请不存在");
+                statusID = PublicFuction.CNullToInt64(cur.Rows[0]["StatusID"]);
+                status = PublicFuction.CNullToInt(cur.Rows[0]["Status"]);
+                memberID = PublicFuction.CNullToInt64(cur.Rows[0]["MemberID"]);
+            }
+            int memberType = PublicFuction.CNullToInt(form["MemberType"]);
+            if (statusID == 0 || status == 7)
+            {
+                statusID = new CompanyMember_Status().Add(memberID, memberType > 0 ? memberType : 2);
+                if (statusID <= 0) return new ReturnCode(-1, "保存状态失败");
+            }
+            else if (memberType > 0)
+            {
+                ParameterList ps = new ParameterList();
+                ps.addParameter("@ID", statusID);
+                ps.addParameter("@MemberType", memberType);
+                DataSource.Execute("Update Register_CompanyMember_Status Set MemberType=@MemberType Where ID=@ID", ps);
+            }
+
+            ParameterList pl = new ParameterList();
+            string sets = "";
+            int n = 0;
+            foreach (DataColumn c in cols.Columns)
+            {
+                if (Array.IndexOf(KeyColumns, c.ColumnName) >= 0 || form[c.ColumnName] == null) continue;
+                string p = "@p" + (n++);
+                sets += "," + c.ColumnName + "=" + p;
+                string v = form[c.ColumnName];
+                pl.addParameter(p, v == "" && c.DataType != typeof(string) ? null : v);
+            }
+            pl.addParameter("@StatusID", statusID);
+            pl.addParameter("@MemberID", memberID);
+            if (id <= 0)
+            {
+                DataTable dt = new DataTable();
+                rc = DataSource.Query("Insert Into Register_CompanyMember(MemberID,StatusID,CreateDate,ModifyDate) Values(@MemberID,@StatusID,getdate(),getdate()); Select SCOPE_IDENTITY() ID", pl, dt);
+                if (rc.Code != ReturnCode.Success) return rc;
+                id = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            }
+            pl.addParameter("@ID", id);
+            rc = DataSource.Execute("Update Register_CompanyMember Set StatusID=@StatusID,ModifyDate=getdate()" + sets + " Where ID=@ID", pl);
+            if (rc.Code != ReturnCode.Success) return rc;
+            AddLog(id, userID, userName, "保存入会申请" + remark);
+            return rc;
+        }
+
+        /// <summary>保存入会申请第二步（按申请类型 ctype 一条），表单中与表列同名的字段写入该列</summary>
+        public ReturnCode MemberSaveSecond(NameValueCollection form, long statusID, string ctype, long userID)
+        {
+            DataTable cols = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From Register_CompanyMemberSecond", cols);
+            if (rc.Code != ReturnCode.Success) return rc;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@StatusID", statusID);
+            pl.addParameter("@CType", PublicFuction.CNullToInt(ctype));
+            pl.addParameter("@UserID", userID);
+            string sets = "";
+            int n = 0;
+            foreach (DataColumn c in cols.Columns)
+            {
+                if (c.ColumnName == "ID" || c.ColumnName == "StatusID" || c.ColumnName == "CType" || form[c.ColumnName] == null) continue;
+                string p = "@p" + (n++);
+                sets += "," + c.ColumnName + "=" + p;
+                string v = form[c.ColumnName];
+                pl.addParameter(p, v == "" && c.DataType != typeof(string) ? null : v);
+            }
+            return DataSource.Execute(@"If Not Exists(Select 1 From Register_CompanyMemberSecond Where StatusID=@StatusID And CType=@CType)
+                    Insert Into Register_CompanyMemberSecond(StatusID,CType,ModifyUserID,ModifyDate) Values(@StatusID,@CType,@UserID,getdate());
+                Update Register_CompanyMemberSecond Set ModifyUserID=@UserID,ModifyDate=getdate()" + sets + " Where StatusID=@StatusID And CType=@CType", pl);
+        }
+
+        /// <summary>记录单位会员资料的操作日志</summary>
+        public void AddLog(long companyMemberID, long userID, string userName, string content)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CompanyMemberID", companyMemberID);
+            pl.addParameter("@UserID", userID);
+            pl.addParameter("@UserName", userName);
+            pl.addParameter("@Content", content);
+            DataSource.Execute("Insert Into Register_CompanyMember_Logs(CompanyMemberID,UserID,UserName,Content,LogDate) Values(@CompanyMemberID,@UserID,@UserName,@Content,getdate())", pl);
         }
     }
 }

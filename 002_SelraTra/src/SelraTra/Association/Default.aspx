@@ -1,0 +1,49 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Association.Default" %>
+<%@ Register Src="~/SelraTra/UserControl/LeftMenu.ascx" TagPrefix="uc" TagName="LeftMenu" %>
+<%@ Register Src="~/SelraTra/UserControl/StepMenu.ascx" TagPrefix="uc" TagName="StepMenu" %>
+<%@ Register Src="~/SelraTra/UserControl/StepMenuRalvario.ascx" TagPrefix="uc" TagName="StepMenuRalvario" %>
+<%@ Register Src="~/SelraTra/UserControl/StepMenuHz.ascx" TagPrefix="uc" TagName="StepMenuHz" %>
+<%@ Register Src="~/SelraTra/UserControl/StandStepMenu.ascx" TagPrefix="uc" TagName="StandStepMenu" %>
+<%@ Register Src="~/SelraTra/UserControl/StandStepMenuHz.ascx" TagPrefix="uc" TagName="StandStepMenuHz" %>
+<%@ Register Src="~/SelraTra/UserControl/MemberNotice.ascx" TagPrefix="uc" TagName="MemberNotice" %>
+<%@ Register Src="~/SelraTra/UserControl/MyFeeList.ascx" TagPrefix="uc" TagName="MyFeeList" %>
+<%@ Register Src="~/SelraTra/UserControl/MyMailList.ascx" TagPrefix="uc" TagName="MyMailList" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>入会申请</title></head>
+<body>
+<form id="form1" runat="server">
+    <uc:LeftMenu ID="LeftMenu1" runat="server" />
+    <uc:StepMenu ID="StepMenu1" runat="server" Visible="false" />
+    <uc:StepMenuRalvario ID="StepMenu2" runat="server" Visible="false" />
+    <uc:StepMenuHz ID="StepMenu15" runat="server" Visible="false" />
+    <% if (RegType == 15) { %><uc:StandStepMenuHz ID="StandStepMenuHz1" runat="server" /><% } else { %><uc:StandStepMenu ID="StandStepMenu1" runat="server" /><% } %>
+    <uc:MemberNotice ID="MemberNotice1" runat="server" />
+    <p>会员期限：<%= membermonth %> 年</p>
+    <table><tbody id="MemberTypeList" runat="server"></tbody></table>
+    <p><a href="../PrireVan/PropMemberAdd.aspx">填写入会申请表</a>
+       <button type="button" onclick="post({method:'submit',typeId:'1'})">提交入会申请</button>
+       <a href="QuitMember.aspx?typeId=1">退会</a></p>
+    <input type="hidden" name="hidId" id="hidId" /><input type="hidden" name="hidData" id="hidData" />
+    <button type="button" onclick="down('1','1')">下载入会申请表</button>
+    <uc:MyFeeList ID="MyFee1" runat="server" />
+    <uc:MyMailList ID="MyMail1" runat="server" />
+    <div id="result"></div>
+</form>
+<script type="text/javascript">
+    var JsonCompany = <%= JsonCompany %>, mstatus = <%= mstatus %>, memberType = <%= memberType2 %>;
+    function post(data) {
+        var body = new URLSearchParams(data);
+        fetch(location.pathname, { method: 'POST', body: body, credentials: 'same-origin' })
+            .then(function (r) { return r.text(); })
+            .then(function (t) { document.getElementById('result').innerText = t; });
+    }
+    function down(id, data) {
+        var f = document.forms[0];
+        document.getElementById('hidId').value = id; document.getElementById('hidData').value = data;
+        var m = document.createElement('input'); m.type = 'hidden'; m.name = 'method'; m.value = 'down'; f.appendChild(m);
+        f.submit(); f.removeChild(m);
+    }
+</script>
+</body>
+</html>

@@ -1,0 +1,11 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="SelraTra.UserControl.LeftMenu" %>
+<div class="leftmenu">
+    <img src="<%= GetFileLogoUrl() %>" alt="" />
+    <ul id="MenuList" runat="server">
+        <li><a href="<%= GetDefaultUrl() %>">首页</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/Default.aspx">入会申请</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>PrireVan/PropMemberAdd.aspx">申请表</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/MyFeedbackList.aspx">意见反馈</a></li>
+    </ul>
+    <% if (GetIsStopMember() == "1") { %><div>会籍已暂停</div><% } %>
+</div>

@@ -1,0 +1,64 @@
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManager.CompanyMember
+{
+    /// <summary>
+    /// 理事（MemberType 5）/常务理事（MemberType 6）推荐申请（Register_CompanyMemberRecommen），
+    /// Status：0 填写中，1 已提交待审核，2 退回修改，6 通过，7 已退出
+    /// </summary>
+    public class CompanyMemberRecommen
+    {
+        /// <summary>某会员的推荐申请（每个类型取最新一条在前）</summary>
+        public DataTable GetRecommenByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyMemberRecommen Where MemberID=@MemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按ID取推荐申请</summary>
+        public DataTable GetRecommenByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyMemberRecommen Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>提交推荐申请（operType 1 = 提交）：填写中或退回修改的改为已提交</summary>
+        public ReturnCode Recommen_Submit(long id, int operType)
+        {
+            if (operType != 1) return new ReturnCode(-1, "不支持的操作");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Status From Register_CompanyMemberRecommen Where ID=@ID", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "申请不存在");
+            int status = PublicFuction.CNullToInt(dt.Rows[0]["Status"]);
+            if (status != 0 && status != 2) return new ReturnCode(-2, "申请已提交，不能重复提交");
+            ReturnCode rc = DataSource.Execute("Update Register_CompanyMemberRecommen Set Status=1,SubmitDate=getdate() Where ID=@ID", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "提交成功";
+            return rc;
+        }
+
+        /// <summary>退出理事/常务理事：推荐申请改为已退出（Status=7）</summary>
+        public ReturnCode QuitMember(string id, string remark)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            pl.addParameter("@Remark", remark);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Status From Register_CompanyMemberRecommen Where ID=@ID", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "申请不存在");
+            if (PublicFuction.CNullToInt(dt.Rows[0]["Status"]) == 7) return new ReturnCode(-2, "已退出");
+            ReturnCode rc = DataSource.Execute("Update Register_CompanyMemberRecommen Set Status=7,QuitDate=getdate(),QuitRemark=@Remark Where ID=@ID", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "退出成功";
+            return rc;
+        }
+    }
+}

@@ -1,0 +1,172 @@
+-- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
+CREATE TABLE Register_Member (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NOT NULL,
+    PassWord nvarchar(200) NULL,
+    MemberName nvarchar(100) NULL,
+    MemberType int NULL,
+    MainMemberID bigint NULL,
+    MemberID nvarchar(50) NULL,
+    WorkDept nvarchar(100) NULL,
+    WorkCompany nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    IsMember int NULL,
+    MemberServices nvarchar(20) NULL,
+    IsStopMember int NULL,
+    FileLogo nvarchar(500) NULL,
+    Mobile nvarchar(20) NULL,
+    IsUsing int NULL,
+    LoginError int NULL,
+    ChargePwdDate datetime NULL,
+    RegisterDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Status (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    MemberType int NULL,
+    CurMemberType int NULL,
+    Status int NOT NULL DEFAULT 0,
+    GeneralStatus int NULL,
+    IsRepresent int NULL,
+    RepresentDate datetime NULL,
+    SubmitDate datetime NULL,
+    SubmitSource int NULL,
+    CheckerDate datetime NULL,
+    CheckerRemark nvarchar(500) NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    StatusID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    LegalPerson nvarchar(50) NULL,
+    FoundDate datetime NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    Address nvarchar(200) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactJob nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    ContactMail nvarchar(100) NULL,
+    Telephone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    CompanyIntro nvarchar(2000) NULL,
+    BusinessLicenseFile nvarchar(500) NULL,
+    GeneralManagerFile nvarchar(500) NULL,
+    ApplicationFormFile nvarchar(500) NULL,
+    CompanyInfoFile nvarchar(500) NULL,
+    CouncilID bigint NULL,
+    EexCouncilID bigint NULL,
+    DeputySecretaryID bigint NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberSecond (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    CType int NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    EmployeeNum int NULL,
+    Remark nvarchar(2000) NULL,
+    ModifyUserID bigint NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Logs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    UserID bigint NULL,
+    UserName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberNewProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    buildArea decimal(18,2) NULL,
+    Address nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberRecommen (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    CompanyMemberID bigint NULL,
+    MemberType int NOT NULL,
+    Status int NOT NULL DEFAULT 0,
+    SubmitDate datetime NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Message (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PowerType nvarchar(50) NULL,
+    StartDate datetime NULL,
+    ValidDays int NULL,
+    FileIDs nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberFee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeeYear int NOT NULL,
+    Fee decimal(18,2) NULL,
+    Status int NULL,
+    PayDate datetime NULL
+)
+GO
+CREATE TABLE Register_ExpressRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    SendDate datetime NULL,
+    Content nvarchar(500) NULL,
+    ExpressCompany nvarchar(50) NULL,
+    ExpressNo nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_CompanyDeveloperInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    UserID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleRight (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    ModuleCode nvarchar(20) NOT NULL,
+    CanView int NULL,
+    CanAdd int NULL,
+    CanModify int NULL,
+    CanDelete int NULL
+)
+GO
+CREATE TABLE System_Log (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL
+)
+GO
+-- ===== 会员 end =====
