@@ -119,7 +119,7 @@ CREATE TABLE Register_CompanyMember_Message (
     PowerType nvarchar(50) NULL,
     StartDate datetime NULL,
     ValidDays int NULL,
-    FileIDs nvarchar(200) NULL
+    FileID bigint NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberFee (
@@ -167,6 +167,49 @@ CREATE TABLE System_Log (
     Content nvarchar(max) NULL,
     LogLevel int NULL,
     LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_Feedback (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeedbackTitle nvarchar(200) NULL,
+    FeedbackContent nvarchar(2000) NULL,
+    ReplyContent nvarchar(2000) NULL,
+    ReplyDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 以下为会员页面所读的公共表（系统参数、信息类别、信息、附件）
+CREATE TABLE System_ParamValue (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ParamTypeID bigint NOT NULL,
+    ParamValueID int NOT NULL,
+    ParamValue nvarchar(500) NULL,
+    ParamValueName nvarchar(200) NULL,
+    ParamFlag int NULL,
+    Status int NULL
+)
+GO
+CREATE TABLE WEB_ResourceKind (
+    KindID bigint PRIMARY KEY,
+    Parent bigint NULL,
+    KindName nvarchar(100) NULL
+)
+GO
+CREATE TABLE WEB_Resource (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    KindID bigint NULL,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PublicDate datetime NULL
+)
+GO
+CREATE TABLE System_File (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FileID bigint NOT NULL,
+    FileName nvarchar(200) NULL,
+    URL nvarchar(500) NULL,
+    FileSize bigint NULL
 )
 GO
 -- ===== 会员 end =====

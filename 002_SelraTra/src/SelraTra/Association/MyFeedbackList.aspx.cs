@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using RegisterManagerLib;
 using COSystemLib.Base;
-using RegisterManagerLib.Common;
 using AjaxPro;
 using System.Collections;
 using Microsoft.JScript;

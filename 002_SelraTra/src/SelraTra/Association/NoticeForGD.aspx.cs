@@ -4,8 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using SelraTra.Common;
-using RegisterManager.Contact;
-using RegisterManager.Common;
 
 namespace SelraTra.Association
 {
