@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Membership
+{
+    [Collection("Site")]
+    public class ApplicationTests
+    {
+        private readonly SiteFixture _site;
+
+        public ApplicationTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>A member who registered fills in the application form, submits it and sees its status.</summary>
+        [Fact]
+        public void RegisteredMember_AppliesSubmitsAndSeesStatus()
+        {
+            using (var m = new Member(_site))
+            {
+                Assert.Contains("申请状态：未申请", m.Get("SelraTra/Association/Default.aspx"));
+                Assert.Contains("name=\"CompanyName\"", m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"));
+
+                string saved = m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyMemberID", "",
+                    "CompanyName", "示例物业公司", "MemberType", "5", "LegalPerson", "张三", "FoundDate", "2001-05-01", "ContactJob", "总经理");
+                Assert.StartsWith("0§", saved);
+                string form = m.Get("SelraTra/PrireVan/PropMemberAdd.aspx");
+                Assert.Contains("value=\"示例物业公司\"", form);
+                Assert.Contains("<option value=\"5\" selected=\"selected\">", form);
+                Assert.Contains("data-status=\"0\"", m.Get("SelraTra/Association/Default.aspx"));
+                Assert.Equal("00001", m.Scalar("Select MemberServices From Register_Member Where ID=@p0", m.ID));
+
+                Assert.Contains("\"Code\":100", m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1"));
+                Assert.Contains("\"Code\":-2", m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1"));
+                Assert.Contains("申请状态：已提交，待审核", m.Get("SelraTra/Association/Default.aspx"));
+                Assert.DoesNotContain("onclick=\"save()\"", m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"));
+
+                byte[] doc = m.PostForBytes("SelraTra/Association/Default.aspx", "method", "down", "hidId", "1", "hidData", "1");
+                using (var zip = new ZipArchive(new MemoryStream(doc)))
+                using (var r = new StreamReader(zip.GetEntry("word/document.xml").Open()))
+                {
+                    string xml = r.ReadToEnd();
+                    Assert.Contains("示例物业公司", xml);
+                    Assert.Contains("张三", xml);
+                }
+            }
+        }
+
+        /// <summary>A submitted member quits; the status moves to 7 and the form starts afresh.</summary>
+        [Fact]
+        public void QuitMember_MovesStatusToQuitAndFormStartsAfresh()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "退会测试公司");
+                m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1");
+                long statusId = Convert.ToInt64(m.Scalar("Select Max(ID) From Register_CompanyMember_Status Where MemberID=@p0", m.ID));
+                Assert.Contains("value=\"" + statusId + "\"", m.Get("SelraTra/Association/QuitMember.aspx?typeId=1"));
+
+                Assert.Contains("\"Code\":100", m.Post("SelraTra/Association/QuitMember.aspx", "method", "save", "typeId", "1", "id", statusId.ToString(), "remark", "业务调整"));
+                Assert.Contains("申请状态：已退会", m.Get("SelraTra/Association/Default.aspx"));
+                Assert.DoesNotContain("退会测试公司", m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"));
+                Assert.Contains("\"Code\":-2", m.Post("SelraTra/Association/QuitMember.aspx", "method", "save", "typeId", "1", "id", statusId.ToString(), "remark", ""));
+            }
+        }
+
+        /// <summary>The AjaxPro request to be a representative enterprise sets IsRepresent to 2.</summary>
+        [Fact]
+        public void SetIsRepresent_MarksTheStatusRecord()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "代表企业");
+                m.Ajax("SelraTra.Association.Default", "SetIsRepresent", "{}");
+                Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+            }
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Enterprise.Tests.Membership
+{
+    /// <summary>
+    /// A member's browser on the site the fixture started: registers and logs in a fresh account
+    /// through the credit platform's sign-up (Login.aspx?Code=2), keeps its own cookies.
+    /// </summary>
+    public sealed class Member : IDisposable
+    {
+        private readonly SiteFixture _site;
+        public HttpClient Client { get; }
+        public string UserName { get; }
+
+        public Member(SiteFixture site)
+        {
+            _site = site;
+            Client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+            {
+                BaseAddress = new Uri(site.BaseUrl),
+                Timeout = TimeSpan.FromMinutes(3),
+            };
+            UserName = "m" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            string r = Get("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=2&UserName=" + UserName + "&PassWord=abc12345");
+            Assert.Contains("\"Code\":11", r);
+        }
+
+        public long ID
+        {
+            get { return Convert.ToInt64(Scalar("Select ID From Register_Member Where RegisterID=@p0", UserName)); }
+        }
+
+        public string Get(string url)
+        {
+            using (HttpResponseMessage r = Client.GetAsync(url).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        public string Post(string url, params string[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < fields.Length; i += 2)
+                form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+            using (HttpResponseMessage r = Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        public byte[] PostForBytes(string url, params string[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < fields.Length; i += 2)
+                form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+            using (HttpResponseMessage r = Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
+                return r.Content.ReadAsByteArrayAsync().Result;
+        }
+
+        /// <summary>An AjaxPro call as the page's proxy script makes it.</summary>
+        public string Ajax(string type, string method, string json)
+        {
+            var req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",SelraTra.ashx")
+            {
+                Content = new StringContent(json, Encoding.UTF8, "text/plain"),
+            };
+            req.Headers.Add("X-AjaxPro-Method", method);
+            using (HttpResponseMessage r = Client.SendAsync(req).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>Runs SQL on the site's database file through the SQL Server stand-in.</summary>
+        public object Scalar(string sql, params object[] args)
+        {
+            DbProviderFactory f = SqlServerStandInFactory.Instance;
+            using (DbConnection conn = f.CreateConnection())
+            {
+                conn.ConnectionString = "Data Source=" + Path.Combine(_site.SiteDir, "App_Data", "Enterprise.db");
+                conn.Open();
+                using (DbCommand cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = sql;
+                    for (int i = 0; i < args.Length; i++)
+                    {
+                        DbParameter p = f.CreateParameter();
+                        p.ParameterName = "@p" + i;
+                        p.Value = args[i] ?? DBNull.Value;
+                        cmd.Parameters.Add(p);
+                    }
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Client.Dispose();
+        }
+    }
+}
