@@ -163,10 +163,11 @@ CREATE TABLE System_RoleRight (
 GO
 CREATE TABLE System_Log (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    Title nvarchar(200) NULL,
-    Content nvarchar(max) NULL,
-    LogLevel int NULL,
-    LogDate datetime NULL
+    LogType nvarchar(20) NULL,
+    Message nvarchar(500) NULL,
+    Detail nvarchar(max) NULL,
+    UserID bigint NULL,
+    CreateTime datetime NULL
 )
 GO
 CREATE TABLE Register_Feedback (

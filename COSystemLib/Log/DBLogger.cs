@@ -1,44 +1,51 @@
 using System;
+using System.Data;
+using COSystemLib.Ado;
 using COSystemLib.Base;
 
 namespace COSystemLib.Log
 {
-    /// <summary>日志接口</summary>
+    /// <summary>
+    /// 日志接口
+    /// </summary>
     public interface ILogger
     {
-        void LogException(string title, Exception ex);
-        void LogMessage(string title, string message);
-    }
-
-    /// <summary>日志记录器基类</summary>
-    public abstract class Logger : ILogger
-    {
-        public abstract void LogException(string title, Exception ex);
-        public abstract void LogMessage(string title, string message);
+        void LogException(string message, Exception ex);
+        void LogMessage(string message);
     }
 
     /// <summary>
-    /// 写入数据库的日志（System_Log）
+    /// 日志记录器基类
+    /// </summary>
+    public abstract class Logger : ILogger
+    {
+        public abstract void LogException(string message, Exception ex);
+        public abstract void LogMessage(string message);
+    }
+
+    /// <summary>
+    /// 写入数据库（System_Log）的日志
     /// </summary>
     public class DBLogger : Logger
     {
-        public override void LogException(string title, Exception ex)
+        public override void LogException(string message, Exception ex)
         {
-            Write(title, ex == null ? string.Empty : ex.ToString(), 2);
+            Write("Exception", message, ex == null ? string.Empty : ex.ToString());
         }
 
-        public override void LogMessage(string title, string message)
+        public override void LogMessage(string message)
         {
-            Write(title, message, 1);
+            Write("Message", message, string.Empty);
         }
 
-        private static void Write(string title, string content, int level)
+        private static void Write(string type, string message, string detail)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@Title", title);
-            pl.addParameter("@Content", content);
-            pl.addParameter("@LogLevel", level);
-            DataSource.Execute("Insert Into System_Log(Title,Content,LogLevel,LogDate) Values(@Title,@Content,@LogLevel,getdate())", pl);
+            pl.addParameter("@LogType", type);
+            pl.addParameter("@Message", message ?? string.Empty);
+            pl.addParameter("@Detail", detail);
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            DataSource.Execute("Insert Into System_Log(LogType,Message,Detail,UserID,CreateTime) Values(@LogType,@Message,@Detail,@UserID,GetDate())", pl);
         }
     }
 }
