@@ -58,7 +58,8 @@ CREATE TABLE WEB_Resource (
     Status int NOT NULL DEFAULT (1),
     CreateDate datetime NULL DEFAULT (getdate()),
     TypeID int NULL,
-    EndDate datetime NULL
+    EndDate datetime NULL,
+    ID bigint IDENTITY(1,1) PRIMARY KEY
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -192,7 +193,8 @@ CREATE TABLE Register_CompanyMember_Message (
     PowerType nvarchar(50) NULL,
     StartDate datetime NULL,
     ValidDays int NULL,
-    FileIDs nvarchar(200) NULL
+    FileIDs nvarchar(200) NULL,
+    FileID bigint NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberFee (
@@ -239,7 +241,12 @@ CREATE TABLE System_Log (
     Title nvarchar(200) NULL,
     Content nvarchar(max) NULL,
     LogLevel int NULL,
-    LogDate datetime NULL
+    LogDate datetime NULL,
+    LogType nvarchar(20) NULL,
+    Message nvarchar(500) NULL,
+    Detail nvarchar(max) NULL,
+    UserID bigint NULL,
+    CreateTime datetime NULL
 )
 GO
 -- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
@@ -284,6 +291,16 @@ CREATE TABLE Register_WebResourceActivity (
     TypeID int NULL,
     Title nvarchar(500) NULL,
     Status int NULL DEFAULT 0,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_Feedback (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeedbackTitle nvarchar(200) NULL,
+    FeedbackContent nvarchar(2000) NULL,
+    ReplyContent nvarchar(2000) NULL,
+    ReplyDate datetime NULL,
     CreateDate datetime NULL
 )
 GO

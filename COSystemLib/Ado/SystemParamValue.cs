@@ -89,5 +89,13 @@ namespace COSystemLib.Ado
         {
             return queryParam(where);
         }
+
+    
+        /// <summary>取某类型某参数号的参数值（默认参数号 1），没有时返回空串</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId = 1)
+        {
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
+        }
+
     }
 }
