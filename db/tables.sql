@@ -59,7 +59,7 @@ CREATE TABLE WEB_Resource (
     CreateDate datetime NULL DEFAULT (getdate()),
     TypeID int NULL,
     EndDate datetime NULL,
-    ID bigint IDENTITY(1,1) PRIMARY KEY
+    ID AS (ResourceID)
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====

@@ -16,6 +16,7 @@ namespace Enterprise.Tests.Site
     public sealed class SiteFixture : IDisposable
     {
         private readonly Process _process;
+        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
         public string BaseUrl { get; private set; }
         public string SiteDir { get; private set; }
         public CookieContainer Cookies { get; private set; }
@@ -47,6 +48,8 @@ namespace Enterprise.Tests.Site
             psi.EnvironmentVariables["SITE_DIR"] = SiteDir;
             psi.EnvironmentVariables["NO_BUILD"] = "1";
             _process = Process.Start(psi);
+            _process.OutputDataReceived += (o, e) => { lock (_output) _output.AppendLine(e.Data); };
+            _process.ErrorDataReceived += (o, e) => { lock (_output) _output.AppendLine(e.Data); };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
             BaseUrl = "http://127.0.0.1:" + port + "/";
@@ -64,7 +67,7 @@ namespace Enterprise.Tests.Site
             DateTime until = DateTime.Now.AddMinutes(2);
             while (DateTime.Now < until)
             {
-                Assert.False(_process.HasExited, "the start script ended early");
+                Assert.False(_process.HasExited, "the start script ended early: " + _output);
                 try
                 {
                     // nginx answers 502 until fastcgi-mono-server4 listens
