@@ -20,7 +20,9 @@ namespace Enterprise.Tests.Site
         [Fact]
         public void MakeCheckImage_DrawsFourCharacterCodeAndKeepsItInCookie()
         {
-            byte[] body = _site.Client.GetByteArrayAsync("MakeCheckImage.aspx").Result;
+            System.Net.Http.HttpResponseMessage response = _site.Client.GetAsync("MakeCheckImage.aspx").Result;
+            byte[] body = response.Content.ReadAsByteArrayAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(body));
 
             using (Bitmap bmp = new Bitmap(new MemoryStream(body)))
             {
@@ -33,7 +35,7 @@ namespace Enterprise.Tests.Site
                 Assert.True(dark > 20, "no code drawn on the image");
             }
             Cookie cookie = _site.Cookies.GetCookies(new System.Uri(_site.BaseUrl)).Cast<Cookie>().Single(c => c.Name == "LastCHKCODE");
-            string code = PublicFuction.Decrypt(WebUtility.UrlDecode(cookie.Value));
+            string code = PublicFuction.Decrypt(cookie.Value);
             Assert.Matches("^[0-9A-Z]{4}$", code);
         }
     }
