@@ -570,7 +570,10 @@ CREATE TABLE Register_IntegrityActivity (
     ManYi nvarchar(50) NULL,
     SenderType nvarchar(50) NULL,
     OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    Content ntext NULL,
+    applydegree nvarchar(50) NULL,
+    companydegree nvarchar(20) NULL,
+    ConstructionQuality nvarchar(20) NULL
 )
 GO
 CREATE TABLE Register_ThemeActivity (
@@ -602,5 +605,34 @@ CREATE TABLE Register_ThemeActivityItem (
     Contact nvarchar(50) NULL,
     Tel nvarchar(50) NULL,
     OtherUnit nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHonor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    respectname nvarchar(200) NULL,
+    degree nvarchar(50) NULL,
+    department nvarchar(200) NULL,
+    ontime nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_IntegrityProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Region nvarchar(100) NULL,
+    Area nvarchar(50) NULL,
+    Telphone nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Respect nvarchar(200) NULL,
+    Address nvarchar(300) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHistory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NULL,
+    IntegrityID bigint NULL,
+    CreateDate datetime NULL
 )
 GO

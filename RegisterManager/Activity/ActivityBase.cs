@@ -168,10 +168,99 @@ namespace RegisterManager.Activity
         public AdvancedServicer(string tableName) : base(tableName) { }
     }
 
-    /// <summary>诚信承诺申报</summary>
+    /// <summary>
+    /// 诚信承诺申报，带荣誉（Register_IntegrityHonor）与项目（Register_IntegrityProject），
+    /// 会员可把一次申报留作下次填写的参考（Register_IntegrityHistory）
+    /// </summary>
     public class IntegrityActivity : ActivityBase
     {
         public IntegrityActivity(string tableName) : base(tableName) { }
+
+        /// <summary>保存申报（同 Save），返回申报表 ID</summary>
+        public ReturnCode NewSave(Hashtable ht, ref long id, long memberId)
+        {
+            return Save(ht, ref id, memberId);
+        }
+
+        /// <summary>会员最近一次申报（条件以 A 引用申报表、B 引用会员活动申报）</summary>
+        public DataTable GetOldInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(SelectSql + where + " Order By B.CreateDate Desc,A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>记下会员留作参考的申报</summary>
+        public ReturnCode SetMemberHistory(long memberId, long integrityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", memberId);
+            pl.addParameter("@IntegrityID", integrityId);
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            return DataSource.Execute("Delete From Register_IntegrityHistory Where MemberID=@MemberID\nInsert Into Register_IntegrityHistory(MemberID,IntegrityID,CreateDate) Values(@MemberID,@IntegrityID,@Now)", pl);
+        }
+
+        /// <summary>会员留作参考的申报</summary>
+        public DataTable GetMemberHistory(long memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", memberId);
+            DataTable dt = new DataTable();
+            DataSource.Query(SelectSql + " And A.ID In(Select IntegrityID From Register_IntegrityHistory Where MemberID=@MemberID)", pl, dt);
+            return dt;
+        }
+
+        /// <summary>保存一条荣誉或项目（table 为 Register_IntegrityHonor 或 Register_IntegrityProject）：ht["id"] 大于 0 时修改，否则新增到 ht["IntegrityID"] 下</summary>
+        public ReturnCode SaveHonorAndProject(Hashtable ht, string table, ref long id)
+        {
+            if (table != "Register_IntegrityHonor" && table != "Register_IntegrityProject") return new ReturnCode(-1, "表名有误");
+            ParameterList pl = new ParameterList();
+            List<string> cols = Columns(table, ht, pl, "ID", "IntegrityID");
+            long rowId = PublicFuction.CNullToInt64(ht["id"] ?? ht["ID"]);
+            if (rowId > 0)
+            {
+                id = rowId;
+                pl.addParameter("@ID", rowId);
+                if (cols.Count == 0) return new ReturnCode(ReturnCode.Success, string.Empty);
+                return DataSource.Execute("Update " + table + " Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ID", pl);
+            }
+            long integrityId = PublicFuction.CNullToInt64(ht["IntegrityID"]);
+            if (integrityId < 1) return new ReturnCode(-1, "请先保存诚信承诺申报");
+            pl.addParameter("@IntegrityID", integrityId);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Insert Into " + table + "(IntegrityID" + (cols.Count > 0 ? "," + string.Join(",", cols) : "") +
+                ") Values(@IntegrityID" + (cols.Count > 0 ? ",@" + string.Join(",@", cols) : "") + ") Select SCOPE_IDENTITY() As ID", pl, dt);
+            if (rc.Code >= 0 && dt.Rows.Count > 0) id = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            return rc;
+        }
+
+        public ReturnCode DelHonor(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            return DataSource.Execute("Delete From Register_IntegrityHonor Where ID=@ID", pl);
+        }
+
+        public ReturnCode DelProject(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            return DataSource.Execute("Delete From Register_IntegrityProject Where ID=@ID", pl);
+        }
+
+        /// <summary>申报的荣誉（表 0）与项目（表 1）</summary>
+        public DataSet GetHonorAndProjectByIntegrityID(string integrityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@IntegrityID", PublicFuction.CNullToInt64(integrityId));
+            DataSet ds = new DataSet();
+            DataTable honor = new DataTable("Honor"), project = new DataTable("Project");
+            DataSource.Query("Select * From Register_IntegrityHonor Where IntegrityID=@IntegrityID Order By ID", pl, honor);
+            DataSource.Query("Select * From Register_IntegrityProject Where IntegrityID=@IntegrityID Order By ID", pl, project);
+            ds.Tables.Add(honor);
+            ds.Tables.Add(project);
+            return ds;
+        }
     }
 
     /// <summary>主题活动申报，带活动明细（Register_ThemeActivityItem）</summary>

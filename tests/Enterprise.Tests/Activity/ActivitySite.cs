@@ -34,6 +34,19 @@ namespace Enterprise.Tests.Activity
             }
         }
 
+        /// <summary>The text of a Word (.docx) download, runs joined by "|".</summary>
+        public static string WordText(SiteFixture site, string url)
+        {
+            byte[] body = site.Client.GetByteArrayAsync(url).Result;
+            using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(new MemoryStream(body)))
+            using (Stream s = zip.GetEntry("word/document.xml").Open())
+            {
+                System.Xml.Linq.XDocument doc = System.Xml.Linq.XDocument.Load(s);
+                System.Xml.Linq.XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+                return string.Join("|", System.Linq.Enumerable.Select(doc.Descendants(w + "t"), t => t.Value));
+            }
+        }
+
         public static string Post(SiteFixture site, string url, Dictionary<string, string> form)
         {
             using (HttpResponseMessage r = site.Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)

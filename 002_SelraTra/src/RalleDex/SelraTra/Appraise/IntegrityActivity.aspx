@@ -1,0 +1,37 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Appraise.IntegrityActivity" %>
+<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<!DOCTYPE html>
+<html>
+<head><title>诚信承诺申报</title></head>
+<body>
+    <uc:LeftMenu ID="LeftMenu1" runat="server" />
+    <h1><%= strTitle %></h1>
+    <input type="hidden" id="activityId" runat="server" />
+    <form method="post" action="IntegrityActivity.aspx?method=save">
+        <input type="hidden" id="txtid" name="id" runat="server" />
+        <input type="hidden" id="txtresourceId" name="ResourceID" runat="server" />
+        <p>项目名称 <input type="text" name="ProjectName" /></p>
+        <p>所在区域 <input type="text" name="region" /></p>
+        <p>申报等级 <input type="text" name="applydegree" /></p>
+        <p>申报说明 <textarea name="Content"></textarea></p>
+        <p><label><input type="checkbox" name="isHistory" value="1" />留作下次申报参考</label></p>
+        <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select> <input type="submit" value="提交" /></p>
+    </form>
+    <h2>所获荣誉</h2>
+    <table class="gridlist" id="honorList"><tr><th>荣誉名称</th><th>等级</th><th>颁发部门</th><th>时间</th><th>操作</th></tr><asp:Literal ID="litHonor" runat="server" /></table>
+    <form method="post" action="IntegrityActivity.aspx?method=saveHonor">
+        <input type="hidden" name="IntegrityID" value="<%= txtid.Value %>" />
+        荣誉名称 <input type="text" name="respectname" /> 等级 <input type="text" name="degree" /> 颁发部门 <input type="text" name="department" /> 时间 <input type="text" name="ontime" />
+        <input type="submit" value="保存荣誉" />
+    </form>
+    <h2>在管项目</h2>
+    <table class="gridlist" id="projectList"><tr><th>项目名称</th><th>类型</th><th>区域</th><th>面积</th><th>电话</th><th>项目经理</th><th>荣誉</th><th>操作</th></tr><asp:Literal ID="litProject" runat="server" /></table>
+    <form method="post" action="IntegrityActivity.aspx?method=saveProject">
+        <input type="hidden" name="IntegrityID" value="<%= txtid.Value %>" />
+        项目名称 <input type="text" name="ProjectName" /> 类型 <input type="text" name="ProjectType" /> 区域 <input type="text" name="Region" /> 面积 <input type="text" name="Area" />
+        电话 <input type="text" name="Telphone" /> 项目经理 <input type="text" name="Manager" /> 荣誉 <input type="text" name="Respect" /> 地址 <input type="text" name="Address" />
+        <input type="submit" value="保存项目" />
+    </form>
+    <script type="text/javascript">var data = <%= jsonActivity %>, old = <%= jsonOldActivity %>, isMember = '<%= IsMember %>';</script>
+</body>
+</html>

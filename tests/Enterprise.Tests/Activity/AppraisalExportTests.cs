@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class AppraisalExportTests
+    {
+        private readonly SiteFixture _site;
+
+        public AppraisalExportTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private long NewAppraisal(int typeId, string title)
+        {
+            return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', " + typeId + ", N'" + title + "', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+        }
+
+        [Fact]
+        public void IntegrityApplication_WithHonourAndProject_KeptAsHistoryAndExportedToWord()
+        {
+            long resourceId = NewAppraisal(6, "诚信承诺评选");
+            ActivitySite.RegisterAndLogIn(_site, "integrity" + resourceId);
+            string url = "SelraTra/Appraise/IntegrityActivity.aspx?method=";
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "save", new Dictionary<string, string> { { "id", "" }, { "ResourceID", resourceId.ToString() }, { "ProjectName", "诚信花园" }, { "Region", "南山" }, { "isHistory", "1" } }));
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            string integrityId = Convert.ToString(ActivitySite.Sql(_site, "SELECT ID FROM Register_IntegrityActivity WHERE WebResourceActivityID=" + activityId));
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "saveHonor", new Dictionary<string, string> { { "IntegrityID", integrityId }, { "respectname", "优秀企业" }, { "degree", "市级" } }));
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "saveProject", new Dictionary<string, string> { { "IntegrityID", integrityId }, { "ProjectName", "一号项目" }, { "Manager", "王经理" } }));
+
+            string page = _site.Client.GetStringAsync("SelraTra/Appraise/IntegrityActivity.aspx?resourceId=" + resourceId).Result;
+            Assert.Contains("<td>优秀企业</td>", page);
+            Assert.Contains("<td>一号项目</td>", page);
+            Assert.Contains("诚信花园", _site.Client.GetStringAsync(url + "saveHistory").Result);
+
+            string doc = ActivitySite.WordText(_site, "SelraTra/Appraise/download.aspx?method=Integrity&id=" + activityId);
+            Assert.Contains("项目名称||诚信花园", doc);
+            Assert.Contains("所在区域||南山", doc);
+        }
+
+        [Fact]
+        public void ThemeActivityExport_ListsTheActivityItemsInTheTable()
+        {
+            long resourceId = NewAppraisal(7, "与业主同心");
+            ActivitySite.RegisterAndLogIn(_site, "theme" + resourceId);
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Appraise/ThemeActivity.aspx?method=save", new Dictionary<string, string> { { "ResourceID", resourceId.ToString() }, { "ProjectName", "同心" } }));
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            string themeId = Convert.ToString(ActivitySite.Sql(_site, "SELECT ID FROM Register_ThemeActivity WHERE WebResourceActivityID=" + activityId));
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Appraise/ThemeActivity.aspx?method=SaveItem", new Dictionary<string, string> { { "ThemeActivityID", themeId }, { "City", "深圳" }, { "Content", "义诊" }, { "Tel", "123" } }));
+
+            string doc = ActivitySite.WordText(_site, "SelraTra/Appraise/download.aspx?method=Theme&id=" + activityId);
+            Assert.Contains("项目名称||同心", doc);
+            Assert.Contains("联系人|电话|深圳|义诊|123", doc);
+        }
+    }
+}
