@@ -443,7 +443,7 @@ CREATE TABLE Register_Meeting_TrainingClassStudent (
     SignDate datetime NULL
 )
 GO
-CREATE TABLE Register_Meeting_Hotel (
+CREATE TABLE Register_Resource_MeetDatePlaces (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TrainingClassID bigint NULL,
     HotelID bigint NULL,
@@ -451,17 +451,28 @@ CREATE TABLE Register_Meeting_Hotel (
     HotelDate nvarchar(20) NULL,
     StandRoomSum int NULL,
     SingRoomSum int NULL,
-    Type int NULL
+    Type int NULL,
+    StateID int NULL DEFAULT 1,
+    ViewState int NULL DEFAULT 1,
+    OrderID int NULL DEFAULT 1,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
 )
 GO
-CREATE TABLE Register_Meeting_MemberRegisterHotel (
+CREATE TABLE Register_Meeting_HotelList (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberRegisterID bigint NULL,
     TrainingClassID bigint NULL,
+    TrainingClassStudentID bigint NULL,
     HotelID bigint NULL,
     HotelDate nvarchar(20) NULL,
-    StandRoom int NULL,
-    SingRoom int NULL
+    StandRoom decimal(18,2) NULL,
+    SingRoom decimal(18,2) NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
 )
 GO
 CREATE TABLE Register_Invoice (

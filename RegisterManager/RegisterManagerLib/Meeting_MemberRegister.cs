@@ -12,7 +12,7 @@ namespace RegisterManagerLib
 {
     /// <summary>
     /// 会议、培训、活动报名（Register_Meeting_MemberRegister），报名的批次（Register_Meeting_MemberRegisterTrainingClass）、
-    /// 人员（Register_Meeting_TrainingClassStudent）、住宿（Register_Meeting_MemberRegisterHotel）与发票（Register_Invoice）。
+    /// 人员（Register_Meeting_TrainingClassStudent）、住宿（Register_Meeting_HotelList）与发票（Register_Invoice）。
     /// 报名状态：1 已报名，2 已取消，3 已确认，4 退回修改，5 已删除。
     /// </summary>
     public class Meeting_MemberRegister
@@ -79,25 +79,25 @@ Where M.MemberID=@MemberID And M.ID<>@MemberRegisterID And M.Status Not In(2,5) 
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
         }
 
-        /// <summary>批次的住宿酒店与日期（Register_Meeting_Hotel），条件直接引用列</summary>
+        /// <summary>批次的住宿酒店与日期（Register_Resource_MeetDatePlaces），条件直接引用列</summary>
         public DataTable GetMeetDatePlaces(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_Meeting_Hotel Where 1=1 " + where + " Order By HotelDate", dt);
+            DataSource.Query("Select * From Register_Resource_MeetDatePlaces Where 1=1 " + where + " Order By HotelDate", dt);
             return dt;
         }
 
         /// <summary>
         /// 酒店每日的房间数（StandRoomSum 标间、SingRoomSum 单间）与已订数（StandRoom 住标间人数、SingRoom 单间数）；
-        /// where 以别名 a 引用 Register_Meeting_Hotel，registerWhere 以别名 b 引用已订记录（用于不计本报名）
+        /// where 以别名 a 引用 Register_Resource_MeetDatePlaces，registerWhere 以别名 b 引用已订记录（用于不计本报名）
         /// </summary>
         public DataTable GetHotelList(string where, string registerWhere)
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select a.HotelID,a.HotelName,a.HotelDate,Max(a.StandRoomSum) As StandRoomSum,Max(a.SingRoomSum) As SingRoomSum,
  IsNull(Sum(b.StandRoom),0) As StandRoom,IsNull(Sum(b.SingRoom),0) As SingRoom
-From Register_Meeting_Hotel a Left Join Register_Meeting_MemberRegisterHotel b On a.TrainingClassID=b.TrainingClassID And a.HotelID=b.HotelID And a.HotelDate=b.HotelDate " + registerWhere + @"
- And b.MemberRegisterID In(Select ID From Register_Meeting_MemberRegister Where Status Not In(2,5))
+From Register_Resource_MeetDatePlaces a Left Join Register_Meeting_HotelList b On a.TrainingClassID=b.TrainingClassID And a.HotelID=b.HotelID And a.HotelDate=b.HotelDate " + registerWhere + @"
+ And IsNull(b.Type,0)=0 And b.MemberRegisterID In(Select ID From Register_Meeting_MemberRegister Where Status Not In(2,5))
 Where 1=1 " + where + " Group By a.HotelID,a.HotelName,a.HotelDate Order By a.HotelDate", dt);
             return dt;
         }
@@ -231,7 +231,7 @@ Where C.TrainingClassID In(" + classIds + ") And M.ID<>@MemberRegisterID And M.S
             pd.addParameter("@MemberRegisterID", regId);
             DataSource.Execute("Delete From Register_Meeting_TrainingClassStudent Where MemberRegisterID=@MemberRegisterID", pd);
             DataSource.Execute("Delete From Register_Meeting_MemberRegisterTrainingClass Where MemberRegisterID=@MemberRegisterID", pd);
-            DataSource.Execute("Delete From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@MemberRegisterID", pd);
+            DataSource.Execute("Delete From Register_Meeting_HotelList Where MemberRegisterID=@MemberRegisterID", pd);
             foreach (DataRow c in classes.Rows)
             {
                 decimal price = discount ? PublicFuction.CNullToDec(c["DiscountPrice"]) : PublicFuction.CNullToDec(c["Price"]);
@@ -270,7 +270,7 @@ Where C.TrainingClassID In(" + classIds + ") And M.ID<>@MemberRegisterID And M.S
                     ph.addParameter("@HotelDate", p[0].Trim());
                     ph.addParameter("@StandRoom", PublicFuction.CStrToInt(p[1]));
                     ph.addParameter("@SingRoom", PublicFuction.CStrToInt(p[2]));
-                    DataSource.Execute("Insert Into Register_Meeting_MemberRegisterHotel(MemberRegisterID,TrainingClassID,HotelID,HotelDate,StandRoom,SingRoom) Values(@MemberRegisterID,@TrainingClassID,@HotelID,@HotelDate,@StandRoom,@SingRoom)", ph);
+                    DataSource.Execute("Insert Into Register_Meeting_HotelList(MemberRegisterID,TrainingClassID,HotelID,HotelDate,StandRoom,SingRoom) Values(@MemberRegisterID,@TrainingClassID,@HotelID,@HotelDate,@StandRoom,@SingRoom)", ph);
                 }
             }
 
@@ -301,7 +301,7 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
             pl.addParameter("@ID", memberRegisterId);
             ReturnCode rc = DataSource.Execute(@"Delete From Register_Meeting_TrainingClassStudent Where MemberRegisterID=@ID
 Delete From Register_Meeting_MemberRegisterTrainingClass Where MemberRegisterID=@ID
-Delete From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@ID
+Delete From Register_Meeting_HotelList Where MemberRegisterID=@ID
 Delete From Register_Invoice Where RegisterID=@ID And IsNull(Kind,0)=0
 Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             return rc;

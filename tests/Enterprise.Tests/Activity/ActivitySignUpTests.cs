@@ -25,7 +25,7 @@ namespace Enterprise.Tests.Activity
         {
             resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, Hits, MemberType, WarmTips, IsRadioTrainingClass, IsShowHotel, IsShowInvoice) VALUES ('10600130', 1, N'会员开放日', N'<p>活动介绍</p>', GETDATE(), 0, '0', N'请准时参加', 0, 1, 1) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             long classId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_Meeting_TrainingClass (ResourceID, TrainingClassName, StudyDate, StudyDateEnd, TrainingBeginDate, TrainingEndDate, RegisterBeginDate, RegisterEndDate, StudyPlace, Price, DiscountPrice, StudentCount, HotelCount, MemberType, Status) VALUES (" + resourceId + ", N'第一批', '2099-03-01', '2099-03-02', '2099-03-01', '2099-03-02', '2000-01-01', '2099-02-28', N'会展中心', 300, 200, 2, 10, 0, 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
-            ActivitySite.Sql(_site, "INSERT INTO Register_Meeting_Hotel (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type) VALUES (" + classId + ", 7, N'会展酒店', '2099-03-01', 5, 2, 0)");
+            ActivitySite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type) VALUES (" + classId + ", 7, N'会展酒店', '2099-03-01', 5, 2, 0)");
             return classId;
         }
 
@@ -65,7 +65,7 @@ namespace Enterprise.Tests.Activity
             string code = (string)ActivitySite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ID=" + regId);
             Assert.Equal(600m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT ShouldBalance FROM Register_Meeting_MemberRegister WHERE ID=" + regId)));
             Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));
-            Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT StandRoom FROM Register_Meeting_MemberRegisterHotel WHERE MemberRegisterID=" + regId)));
+            Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT StandRoom FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + regId)));
             Assert.Equal("示例公司", ActivitySite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE RegisterID=" + regId));
             Assert.True(File.Exists(Path.Combine(_site.SiteDir, "SelraTra", "Activity", "QCodeImg", code + ".jpg")));
 
