@@ -81,10 +81,11 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 GO
 
 -- ===== Activities =====
--- Site kinds: activity registration (10600130), information collection (10600115), batches (10600152)
+-- Site kinds: activity registration (10600130), information collection (10600115), batches (10600152), meetings (10600103)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600130', '活动报名', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600115', '信息采集', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600152', '报名批次', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600103', '会议报名', 1)
 GO
 -- Registration code rule 10601501 (PublicFuction.ConfirmRoleCode): HD + date + 4-digit serial; 2 holds the serial
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 1, 'HD{yyyy}{MM}{dd}{NNNN}', '报名号规则', 1)

@@ -248,5 +248,11 @@ namespace COSystemLib.Base
             if (string.IsNullOrEmpty(str)) return true;
             return !XssPattern.IsMatch(str);
         }
+
+        /// <summary>转为数值（同 PublicFuction.CNullToDec）</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
+        }
     }
 }

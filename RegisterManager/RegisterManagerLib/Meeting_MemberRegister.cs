@@ -59,7 +59,7 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
+            DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
  W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
             return dt;
@@ -292,6 +292,28 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
                     PublicFuction.CNullToDate(r[4], "yyyy-MM-dd HH:mm:ss"), PublicFuction.CNullToStr(r[5]));
             }
             return new ReturnCode(ReturnCode.Success, string.Empty);
+        }
+
+        /// <summary>保存会议报名（新增或修改），参数与返回同 TorvevioRegister</summary>
+        public ReturnCode ZzsRegister(Hashtable ht, out DataTable dt)
+        {
+            return TorvevioRegister(ht, out dt);
+        }
+
+        /// <summary>批次可选的住宿地点与日期（Register_Resource_MeetDatePlaces：StateID 1 启用，ViewState 1 显示），条件直接引用列</summary>
+        public DataTable GetMeetDPlaces(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Resource_MeetDatePlaces Where 1=1 " + where + " Order By OrderID,HotelID,HotelDate", dt);
+            return dt;
+        }
+
+        /// <summary>报名订下的住宿（Register_Meeting_HotelList），条件直接引用列</summary>
+        public DataTable GetMHotelList(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Meeting_HotelList Where 1=1 " + where + " Order By HotelDate", dt);
+            return dt;
         }
 
         /// <summary>删除报名及其批次、人员、住宿与发票</summary>

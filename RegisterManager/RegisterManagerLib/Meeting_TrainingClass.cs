@@ -20,7 +20,7 @@ namespace RegisterManagerLib
             pl.addParameter("@ResourceID", resourceId);
             pl.addParameter("@MemberID", memberId);
             pl.addParameter("@Now", SqlDbType.DateTime, 8, System.DateTime.Now);
-            string sql = @"Select A.*,
+            string sql = @"Select A.*,A.ID As TrainingClassID,
  IsNull(S.RegisterAmount,0) As RegisterAmount,
  Case When A.RegisterEndDate Is Not Null And A.RegisterEndDate<@Now Then 1 When A.RegisterBeginDate Is Not Null And A.RegisterBeginDate>@Now Then 1 Else 0 End As OverDate,
  Case When IsNull(R.RegCount,0)>0 Then 1 Else 0 End As OverReg,

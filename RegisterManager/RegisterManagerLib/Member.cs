@@ -170,6 +170,12 @@ Select @@ROWCOUNT As Num", pl, dt);
             return dt;
         }
 
+        /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
+        public ReturnCode AddOrEditNew(Hashtable ht, int id)
+        {
+            return AddOrEdit(ht, id);
+        }
+
         /// <summary>
         /// 新增（id 小于 1）或修改会员；只写 Register_Member 中存在的列。新增后 ht["ID"] 为新会员的 ID
         /// </summary>
