@@ -97,5 +97,16 @@ namespace COSystemLib.Ado
             return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
         }
 
+
+
+        /// <summary>某类型的全部参数，按参数号排序</summary>
+        public DataTable queryParam(int paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
     }
 }

@@ -198,5 +198,16 @@ namespace COSystemLib.Base
             if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
             return d;
         }
+
+
+        /// <summary>
+        /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
+        /// 供 ConfirmRoleCode 换入规则中的 {0} {1} {2}；没有的参数为空串
+        /// </summary>
+        public static string GetRoleCode(string roleTypeId)
+        {
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
+        }
     }
 }

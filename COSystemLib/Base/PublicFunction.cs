@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Web;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -30,6 +31,31 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>表转为 JSON 数组：每行一个对象，列名为键</summary>
+        public static string Data2Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            return JsonConvert.SerializeObject(dt);
+        }
+
+        /// <summary>表转为 JSON 数组，值一律为字符串（空值为空串，日期为 yyyy-MM-dd HH:mm:ss），供页面脚本直接填表单</summary>
+        public static string Data3Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, string> row = new System.Collections.Generic.Dictionary<string, string>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : PublicFuction.CNullToStr(v);
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
         }
 
         /// <summary>多条记录的分隔符（保存串中记录与记录之间）</summary>

@@ -161,5 +161,48 @@ Select @@ROWCOUNT As Num", pl, dt);
                 return ctx == null || ctx.Session == null ? 0 : PublicFuction.CNullToInt64(ctx.Session["WEBUserID"]);
             }
         }
+
+
+        /// <summary>会员及其单位资料，条件以别名 B 引用 Register_Member、A 引用 Register_CompanyMember</summary>
+        public DataTable QueryComPanyInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,B.ID As MemberID,B.MemberName,B.RegisterID,B.Mobile,B.Phone,B.Email,B.Address,B.PostCode,B.Fax From Register_Member B Left Join Register_CompanyMember A On A.MemberID=B.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 新增（id 小于 1）或修改会员；只写 Register_Member 中存在的列。新增后 ht["ID"] 为新会员的 ID
+        /// </summary>
+        public ReturnCode AddOrEdit(Hashtable ht, int id)
+        {
+            DataTable schema = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From Register_Member", schema);
+            if (rc.Code < 0) return rc;
+            ParameterList pl = new ParameterList();
+            List<string> cols = new List<string>();
+            foreach (DictionaryEntry de in ht)
+            {
+                string col = de.Key.ToString();
+                if (string.Equals(col, "ID", System.StringComparison.OrdinalIgnoreCase) || !schema.Columns.Contains(col)) continue;
+                cols.Add(schema.Columns[col].ColumnName);
+                object v = de.Value;
+                if (v is string && ((string)v).Length == 0 && schema.Columns[col].DataType != typeof(string)) v = null;
+                pl.addParameter("@" + schema.Columns[col].ColumnName, v);
+            }
+            if (id > 0)
+            {
+                pl.addParameter("@ID", id);
+                if (cols.Count == 0) return new ReturnCode(ReturnCode.Success, string.Empty);
+                rc = DataSource.Execute("Update Register_Member Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ID", pl);
+                ht["ID"] = id;
+                return rc;
+            }
+            DataTable dt = new DataTable();
+            rc = DataSource.Query("Insert Into Register_Member(" + string.Join(",", cols) + ") Values(" + string.Join(",", cols.ConvertAll(c => "@" + c)) + ") Select SCOPE_IDENTITY() As ID", pl, dt);
+            if (rc.Code >= 0 && dt.Rows.Count > 0)
+                ht["ID"] = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            return rc;
+        }
     }
 }

@@ -64,5 +64,24 @@ namespace RegisterManagerLib
         {
             return QueryKindResource2(kindID, top, where, memberID, true);
         }
+
+
+        /// <summary>某栏目最新的 top 条信息，另加条件（以别名 A 引用 WEB_Resource）</summary>
+        public DataTable QueryKindResource(string kindId, int top, string where)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", kindId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 And A.KindID=@KindID " + where + " Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取信息，条件以别名 A 引用 WEB_Resource（只取已发布栏目的）</summary>
+        public DataTable Query(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,B.KindName From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 " + where + " Order By A.PublicDate Desc,A.ID Desc", dt);
+            return dt;
+        }
     }
 }
