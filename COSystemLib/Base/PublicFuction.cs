@@ -174,7 +174,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>转为 SQL 字符串常量的内容（单引号加倍）</summary>
-        public static string CStrToSqlStr(string s)
+        public static string CStrToSqlStr(this string s)
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }

@@ -14,7 +14,7 @@ namespace COSystemLib.Base
     public static partial class PublicFunction
     {
         /// <summary>结果转为 JSON：{"Code":..,"Summary":"..","Message":".."}</summary>
-        public static string Code2Json(ReturnCode code)
+        public static string Code2Json(this ReturnCode code)
         {
             return JsonConvert.SerializeObject(code);
         }
@@ -164,6 +164,40 @@ namespace COSystemLib.Base
         {
             if (string.IsNullOrEmpty(str)) return true;
             return !XssPattern.IsMatch(str);
+        }
+
+        /// <summary>按 JavaScript escape 编码：字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX</summary>
+        public static string escape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || "@*_+-./".IndexOf(c) >= 0)
+                    sb.Append(c);
+                else if (c < 256)
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>按 JavaScript unescape 解码 %XX 与 %uXXXX，其余原样</summary>
+        public static string unescape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < str.Length; i++)
+            {
+                int v;
+                if (str[i] == '%' && i + 5 < str.Length && str[i + 1] == 'u' && int.TryParse(str.Substring(i + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                { sb.Append((char)v); i += 5; }
+                else if (str[i] == '%' && i + 2 < str.Length && int.TryParse(str.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                { sb.Append((char)v); i += 2; }
+                else sb.Append(str[i]);
+            }
+            return sb.ToString();
         }
     }
 }

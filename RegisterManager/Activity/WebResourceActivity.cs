@@ -38,5 +38,18 @@ namespace RegisterManager.Activity
             if (rc.Code == ReturnCode.Success) rc.Summary = "短信已发送";
             return rc;
         }
+
+        /// <summary>验证码是否有效：30 分钟内向该手机加入过同类别、同内容的短信</summary>
+        public bool VerifyCode(string mobile, string content, string messageType)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", SqlDbType.VarChar, 50, mobile ?? string.Empty);
+            pl.addParameter("@Content", SqlDbType.NVarChar, 1000, content ?? string.Empty);
+            pl.addParameter("@MessageType", SqlDbType.NVarChar, 100, messageType ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From System_SendMessage with(nolock)
+                Where Mobile=@Mobile And Content=@Content And MessageType=@MessageType And DateDiff(mi,CreateDate,GETDATE())<=30", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.Web;
 
 
 

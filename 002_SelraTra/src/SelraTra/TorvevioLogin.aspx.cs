@@ -6,7 +6,6 @@ using COSystemLib.Base;
 using COSystemLib.Ado;
 using COSystemLib;
 using System.Data;
-using RegisterManager.Group;
 using RegisterManager.CompanyMember;
 namespace SelraTra
 {

@@ -1,7 +1,6 @@
 using COSystemLib;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using RalleDex.Common;
 using log4net;
 using Microsoft.JScript;
 using RegisterManagerLib;

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.Web;
 using RegisterManager.CompanyMember;
 namespace RalleDex.SelraTra
 {
