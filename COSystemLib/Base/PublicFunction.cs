@@ -209,21 +209,5 @@ namespace COSystemLib.Base
             return sb.ToString();
         }
 
-        /// <summary>按 JavaScript unescape 解码 %XX 与 %uXXXX，其余原样</summary>
-        public static string unescape(string str)
-        {
-            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < str.Length; i++)
-            {
-                int v;
-                if (str[i] == '%' && i + 5 < str.Length && str[i + 1] == 'u' && int.TryParse(str.Substring(i + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
-                { sb.Append((char)v); i += 5; }
-                else if (str[i] == '%' && i + 2 < str.Length && int.TryParse(str.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
-                { sb.Append((char)v); i += 2; }
-                else sb.Append(str[i]);
-            }
-            return sb.ToString();
-        }
     }
 }
