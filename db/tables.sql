@@ -93,7 +93,10 @@ CREATE TABLE Register_Member (
     ShengFen nvarchar(50) NULL,
     QualificationLevel nvarchar(50) NULL,
     VerificationCode nvarchar(50) NULL,
-    VerificationCodeUpdateTime datetime NULL
+    VerificationCodeUpdateTime datetime NULL,
+    RegisterMobile nvarchar(20) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
@@ -111,7 +114,9 @@ CREATE TABLE Register_CompanyMember_Status (
     CheckerRemark nvarchar(500) NULL,
     QuitDate datetime NULL,
     QuitRemark nvarchar(500) NULL,
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    ImportType int NULL,
+    FillType int NULL
 )
 GO
 CREATE TABLE Register_CompanyMember (

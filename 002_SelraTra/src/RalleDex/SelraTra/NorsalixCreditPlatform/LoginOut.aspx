@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.NorsalixCreditPlatform.LoginOut" %>
+<!DOCTYPE html>
+<html>
+<head><title>退出</title></head>
+<body><form id="form1" runat="server"></form></body>
+</html>
