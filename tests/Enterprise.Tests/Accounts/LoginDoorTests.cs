@@ -1,0 +1,63 @@
+using System.Net;
+using Enterprise.Tests.Site;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests.Accounts
+{
+    [Collection("Site")]
+    public class LoginDoorTests
+    {
+        private readonly SiteFixture _site;
+
+        public LoginDoorTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Theory]
+        [InlineData("SelraTra/FenmerexLogin.aspx", 10)]
+        [InlineData("SelraTra/CdLogin.aspx", 10)]
+        [InlineData("SelraTra/CreLogin.aspx", 10)]
+        [InlineData("SelraTra/BelriraLogin.aspx", 10)]
+        [InlineData("SelraTra/GyLogin.aspx", 10)]
+        [InlineData("SelraTra/LorririoLogin.aspx", 10)]
+        [InlineData("SelraTra/QuaderioLogin.aspx", 1)]
+        [InlineData("SelraTra/SolbezoLogin.aspx", 10)]
+        [InlineData("SelraTra/TorvevioLogin.aspx", 1)]
+        [InlineData("SelraTra/HfLogin.aspx", 10)]
+        [InlineData("SelraTra/RalvarioLogin.aspx", 1)]
+        public void EachDoor_LogsARegisteredAccountIntoTheMemberPages(string door, int code)
+        {
+            string name = "door" + door.GetHashCode().ToString("x");
+            using (AccountClient reg = new AccountClient(_site))
+                Assert.Contains("value:0", reg.Register(name, "pw123456"));
+            using (AccountClient b = new AccountClient(_site))
+            {
+                JObject r = b.PostJson(door + "?Code=1", "UserName", name, "PassWord", "pw123456", "IsMember", "0");
+                Assert.Equal(code, (int)r["Code"]);
+                Assert.Equal(HttpStatusCode.OK, b.Get("SelraTra/Password.aspx").StatusCode);
+                Assert.True((int)b.PostJson(door + "?Code=1", "UserName", name, "PassWord", "wrong", "IsMember", "0")["Code"] < 0);
+            }
+        }
+
+        [Fact]
+        public void PersonalRegistration_SmsCodeFromTheSendQueue_RegistersAndLogsInByMobile()
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                b.Get("SelraTra/RegisterPerson.aspx");
+                Assert.Equal(100, (int)b.PostJson("SelraTra/RegisterPerson.aspx?Code=SendSMS", "Mobile", "13900000011")["Code"]);
+                string sms = (string)b.Sql("SELECT Content FROM System_SendMessage WHERE Mobile='13900000011' ORDER BY ID DESC");
+                string code = System.Text.RegularExpressions.Regex.Match(sms, "[0-9]{6}").Value;
+
+                string wrong = b.Ajax("SelraTra/", "SelraTra.RegisterPerson", "Regist", new { SaveString = AccountClient.SaveString("RegisterID", "13900000011", "Mobile", "13900000011", "PassWord", "pw123456", "MemberName", "个人", "Code", "000000") });
+                Assert.Contains("-100", wrong);
+                string ok = b.Ajax("SelraTra/", "SelraTra.RegisterPerson", "Regist", new { SaveString = AccountClient.SaveString("RegisterID", "13900000011", "Mobile", "13900000011", "PassWord", "pw123456", "MemberName", "个人", "Code", code) });
+                Assert.Contains("Code:100", ok);
+            }
+            using (AccountClient c = new AccountClient(_site))
+                Assert.Equal(100, (int)c.PostJson("SelraTra/Login.aspx?Code=2", "Mobile", "13900000011", "PassWord", "pw123456")["Code"]);
+        }
+    }
+}
