@@ -157,6 +157,18 @@ namespace COSystemLib.Base
             ctx.Response.Write("<script type=\"text/javascript\">alert('" + (msg ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n") + "');</script>");
         }
 
+        public static byte CNullToByte(object o)
+        {
+            return (byte)CNullToDec(o);
+        }
+
+        /// <summary>日期值转为 yyyy-MM-dd，空值或非日期返回空串</summary>
+        public static string CNullToDateString(object o)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd");
+        }
+
         public static DateTime CStrToDate(string s)
         {
             DateTime d;
