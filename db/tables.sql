@@ -131,7 +131,10 @@ CREATE TABLE Register_Member (
     EntAddress nvarchar(300) NULL,
     EntPhone nvarchar(50) NULL,
     EntFax nvarchar(50) NULL,
-    EntEmail nvarchar(100) NULL
+    EntEmail nvarchar(100) NULL,
+    RegisterMobile nvarchar(20) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
@@ -149,7 +152,9 @@ CREATE TABLE Register_CompanyMember_Status (
     CheckerRemark nvarchar(500) NULL,
     QuitDate datetime NULL,
     QuitRemark nvarchar(500) NULL,
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    ImportType int NULL,
+    FillType int NULL
 )
 GO
 CREATE TABLE Register_CompanyMember (

@@ -15,7 +15,7 @@ namespace COSystemLib.Base
     public static partial class PublicFunction
     {
         /// <summary>结果转为 JSON：{"Code":..,"Summary":"..","Message":".."}</summary>
-        public static string Code2Json(ReturnCode code)
+        public static string Code2Json(this ReturnCode code)
         {
             return JsonConvert.SerializeObject(code);
         }
@@ -217,5 +217,23 @@ namespace COSystemLib.Base
             if (string.IsNullOrEmpty(str)) return true;
             return !XssPattern.IsMatch(str);
         }
+
+        /// <summary>按 JavaScript escape 编码：字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX</summary>
+        public static string escape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || "@*_+-./".IndexOf(c) >= 0)
+                    sb.Append(c);
+                else if (c < 256)
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
+        }
+
     }
 }
