@@ -62,5 +62,36 @@ namespace Enterprise.Tests.Membership
                 Assert.DoesNotContain("增加培训场次", m.Get("SelraTra/Association/MyFeedbackList.aspx"));
             }
         }
+
+        /// <summary>For association type 6 the hub's fee list offers the Word payment notice, filled for the member's type.</summary>
+        [Fact]
+        public void FeeNotice_DownloadsWordFilledForMemberType()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "缴费公司", "MemberType", "5");
+                m.Scalar("Insert Into Register_CompanyMemberFee(MemberID,FeeYear,Fee,Status,PayDate) Values(@p0,2023,6000,1,getdate())", m.ID);
+                object regType = m.Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015");
+                m.Scalar("Update System_ParamValue Set ParamValue='6' Where ParamTypeID=10403015");
+                try
+                {
+                    string hub = m.Get("SelraTra/Association/Default.aspx");
+                    Assert.Contains("<td>2023</td><td>6000</td><td>已缴</td>", hub);
+                    string viewState = System.Text.RegularExpressions.Regex.Match(hub, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+                    byte[] doc = m.PostForBytes("SelraTra/Association/Default.aspx", "__VIEWSTATE", viewState, "__EVENTTARGET", "MyFee1$LinkButton1", "__EVENTARGUMENT", "");
+                    using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(doc)))
+                    using (var r = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
+                    {
+                        string xml = r.ReadToEnd();
+                        Assert.Contains("缴费公司", xml);
+                        Assert.Contains("24000", xml);
+                    }
+                }
+                finally
+                {
+                    m.Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015", regType);
+                }
+            }
+        }
     }
 }
