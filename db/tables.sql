@@ -6,9 +6,9 @@ CREATE TABLE System_ParamValue (
     ParamValueID varchar(50) NOT NULL,
     ParamValue nvarchar(500) NULL,
     ParamValueName nvarchar(200) NULL,
-    ParamFlag int NULL DEFAULT (1),
-    Status int NULL DEFAULT (1),
-    CreateTime datetime NULL DEFAULT (getdate())
+    CreateTime datetime NULL DEFAULT (getdate()),
+    ParamFlag int NULL DEFAULT 0,
+    Status int NULL DEFAULT 1
 )
 GO
 -- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
@@ -56,7 +56,10 @@ CREATE TABLE WEB_Resource (
     FileID bigint NOT NULL DEFAULT (0),
     Hits int NOT NULL DEFAULT (0),
     Status int NOT NULL DEFAULT (1),
-    CreateDate datetime NULL DEFAULT (getdate())
+    CreateDate datetime NULL DEFAULT (getdate()),
+    TypeID int NULL,
+    EndDate datetime NULL,
+    ID AS (ResourceID)
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -81,7 +84,17 @@ CREATE TABLE Register_Member (
     IsUsing int NULL,
     LoginError int NULL,
     ChargePwdDate datetime NULL,
-    RegisterDate datetime NULL
+    RegisterDate datetime NULL,
+    LinkMan nvarchar(100) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Email nvarchar(200) NULL,
+    Address nvarchar(500) NULL,
+    PostCode nvarchar(20) NULL,
+    ShengFen nvarchar(50) NULL,
+    QualificationLevel nvarchar(50) NULL,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
@@ -180,6 +193,7 @@ CREATE TABLE Register_CompanyMember_Message (
     PowerType nvarchar(50) NULL,
     StartDate datetime NULL,
     ValidDays int NULL,
+    FileIDs nvarchar(200) NULL,
     FileID bigint NULL
 )
 GO
@@ -224,11 +238,60 @@ CREATE TABLE System_RoleRight (
 GO
 CREATE TABLE System_Log (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL,
     LogType nvarchar(20) NULL,
     Message nvarchar(500) NULL,
     Detail nvarchar(max) NULL,
     UserID bigint NULL,
     CreateTime datetime NULL
+)
+GO
+-- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
+CREATE TABLE System_OperationLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NULL,
+    Content nvarchar(2000) NULL,
+    Summary nvarchar(2000) NULL,
+    BusinessCode nvarchar(50) NULL,
+    KeyName nvarchar(50) NULL,
+    KeyValue bigint NULL,
+    IP varchar(100) NULL,
+    TypeID int NULL,
+    OperatorDate datetime NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_IPErrorCount: 某 IP 5 分钟内的登录错误次数
+CREATE TABLE System_IPErrorCount (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IP varchar(100) NULL,
+    UpdateTime datetime NULL,
+    ErrorCount int NULL
+)
+GO
+-- System_SendMessage: 待发短信队列（SendStatus 0 待发）
+CREATE TABLE System_SendMessage (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Mobile varchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    SendType int NULL,
+    MessageType nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    SendStatus int NULL DEFAULT 0
+)
+GO
+-- Register_WebResourceActivity: 会员对活动的报名/申报
+CREATE TABLE Register_WebResourceActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    MemberID bigint NULL,
+    TypeID int NULL,
+    Title nvarchar(500) NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE Register_Feedback (
@@ -241,4 +304,3 @@ CREATE TABLE Register_Feedback (
     CreateDate datetime NULL
 )
 GO
--- ===== 会员 end =====
