@@ -23,7 +23,7 @@ namespace RegisterManagerLib
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query("Select *,ResourceID ID From WEB_Resource Where ResourceID=@ID", pl, dt);
+            DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
             return dt;
         }
 
@@ -31,11 +31,11 @@ namespace RegisterManagerLib
         public DataTable QueryKindResource(string kindID, int top)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@KindID", kindID);
+            pl.addParameter("@KindID", PublicFuction.CNullToInt64(kindID));
             pl.addParameter("@Top", top);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID ID From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID
-                Where (A.KindID=@KindID Or B.Parent=@KindID) Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            DataSource.Query(@"Select Top (@Top) A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID
+                Where (A.KindID=@KindID Or B.Parent=@KindID) Order By A.PublicDate Desc,A.ID Desc", pl, dt);
             return dt;
         }
 
