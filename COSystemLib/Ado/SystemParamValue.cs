@@ -28,5 +28,27 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+    
+
+        /// <summary>
+        /// 文件存放路径（参数类型 typeId 的首个参数值）；相对路径按站点根目录展开，末尾带目录分隔符
+        /// </summary>
+        public DataTable SelectFilePath(long typeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", typeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValue From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            foreach (DataRow dr in dt.Rows)
+            {
+                string path = PublicFuction.CNullToStr(dr[0]);
+                if (!System.IO.Path.IsPathRooted(path) && System.Web.HttpRuntime.AppDomainAppPath != null)
+                    path = System.IO.Path.Combine(System.Web.HttpRuntime.AppDomainAppPath, path);
+                if (!path.EndsWith("/") && !path.EndsWith("\\"))
+                    path += System.IO.Path.DirectorySeparatorChar;
+                dr[0] = path;
+            }
+            return dt;
+        }
     }
 }

@@ -36,6 +36,18 @@ namespace COSystemLib.Base
             Set(new Parameter { Name = name, DbType = type, Size = size, Value = value, Direction = direction });
         }
 
+        /// <summary>加一个不带值的参数（多用于输出参数，随后设置 Direction）</summary>
+        public void addParameter(string name, SqlDbType type, int size)
+        {
+            Set(new Parameter { Name = name, DbType = type, Size = size });
+        }
+
+        /// <summary>按加入的次序取参数</summary>
+        public Parameter getParameter(int index)
+        {
+            return this[index];
+        }
+
         /// <summary>取参数（执行后为输出参数的值）</summary>
         public object this[string name]
         {

@@ -1,0 +1,357 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManager.Activity
+{
+    /// <summary>
+    /// 企业诚信申报（Register_CompanyDeveloperInfo 申报主表，Register_CompanyProject 在管项目）
+    /// 申报状态 Status：空/0 填报中，2 已上报待审核，1 项目审核通过（区县初审），3 区县通过，4 区县未通过，5 市级通过，6 市级未通过，7 省级未通过
+    /// </summary>
+    public class CompanyDeveloperInfo
+    {
+        #region 省市区街道
+        /// <summary>省份（System_Area 第一层）</summary>
+        public DataTable GetProvinces2()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaCode,AreaName From System_Area Where Layer=1 Order By AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>下级地区</summary>
+        public DataTable GetCitys2(string areaCode)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParentAreaCode", PublicFuction.CNullToStr(areaCode));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaCode,AreaName From System_Area Where ParentAreaCode=@ParentAreaCode Order By AreaCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>区县下的街道</summary>
+        public DataTable GetStreets(string countyCode)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CountyCode", PublicFuction.CNullToStr(countyCode));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select StreetCode,StreetName From Streets Where CountyCode=@CountyCode Order By StreetCode", pl, dt);
+            return dt;
+        }
+        #endregion
+
+        #region 申报与项目
+        /// <summary>
+        /// 删除附件后清空对应字段：basicInfo 为申报主表的附件字段，projectInfo 为项目的附件字段
+        /// </summary>
+        public ReturnCode UpdateFileInfo(string projectId, string developId, string fileType, string deleteOrigin)
+        {
+            string[] projectFiles = { "ContractFile", "HouseFile", "OldFile" };
+            string[] developFiles = { "BusinessLicenseFile", "TaxProofFile", "SocialSecurityFile" };
+            bool isProject = deleteOrigin == "projectInfo";
+            string column = Array.Find(isProject ? projectFiles : developFiles, c => string.Equals(c, fileType, StringComparison.OrdinalIgnoreCase));
+            if (column == null)
+                return new ReturnCode(-1, "附件类别不正确");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", isProject ? projectId : developId);
+            return DataSource.Execute("Update " + (isProject ? "Register_CompanyProject" : "Register_CompanyDeveloperInfo") + " Set " + column + "='' Where ID=@ID", pl);
+        }
+
+        /// <summary>项目编号是否已被使用</summary>
+        public bool SelectSameProjectCode(string projectCode)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ProjectCode", projectCode);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyProject Where ProjectCode=@ProjectCode", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
+        /// <summary>
+        /// 保存项目：字典中与 Register_CompanyProject 同名的键写入对应列；id 为空新增，否则修改。
+        /// 物业类型可由 PropertyType/buildArea/CostStandard/ProjectHomeNum（逗号分隔，一一对应）组成 SonProperty。
+        /// </summary>
+        public ReturnCode SaveProjectForZjCredit(Dictionary<string, string> dc, ref string msg)
+        {
+            DataTable schema = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From Register_CompanyProject", schema);
+            if (rc.Code < 0) { msg = rc.Summary; return rc; }
+
+            if (!dc.ContainsKey("SonProperty") && dc.ContainsKey("PropertyType"))
+                dc["SonProperty"] = BuildSonProperty(dc);
+            if (!dc.ContainsKey("developId") || string.IsNullOrEmpty(dc["developId"]))
+            {
+                msg = "申报编号为空";
+                return new ReturnCode(-1, msg);
+            }
+            string id = dc.ContainsKey("id") ? dc["id"] : "";
+            ParameterList pl = new ParameterList();
+            List<string> cols = new List<string>();
+            foreach (KeyValuePair<string, string> kv in dc)
+            {
+                DataColumn col = schema.Columns[kv.Key];
+                if (col == null || col.ColumnName.Equals("ID", StringComparison.OrdinalIgnoreCase)) continue;
+                if (!string.IsNullOrEmpty(id) && (col.ColumnName == "ProjectCode" || col.ColumnName == "CreateDate" || col.ColumnName == "CompanyMemberID")) continue;
+                cols.Add(col.ColumnName);
+                pl.addParameter("@" + col.ColumnName, string.IsNullOrEmpty(kv.Value) && col.DataType != typeof(string) ? null : kv.Value);
+            }
+            string sql;
+            if (string.IsNullOrEmpty(id))
+                sql = "Insert Into Register_CompanyProject (" + string.Join(",", cols) + ") Values (@" + string.Join(",@", cols) + ")";
+            else
+            {
+                sql = "Update Register_CompanyProject Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ProjectID";
+                pl.addParameter("@ProjectID", id);
+            }
+            rc = DataSource.Execute(sql, pl);
+            msg = rc.Code < 0 ? rc.Summary : "保存成功";
+            return rc;
+        }
+
+        private static string BuildSonProperty(Dictionary<string, string> dc)
+        {
+            string[] types = dc["PropertyType"].Split(',');
+            string[] areas = dc.ContainsKey("buildArea") ? dc["buildArea"].Split(',') : new string[0];
+            string[] costs = dc.ContainsKey("CostStandard") ? dc["CostStandard"].Split(',') : new string[0];
+            string[] homes = dc.ContainsKey("ProjectHomeNum") ? dc["ProjectHomeNum"].Split(',') : new string[0];
+            StringBuilder sb = new StringBuilder("<Root>");
+            for (int i = 0; i < types.Length; i++)
+            {
+                sb.AppendFormat("<Item PropertyType=\"{0}\" buildArea=\"{1}\" CostStandard=\"{2}\" ProjectHomeNum=\"{3}\" />",
+                    PublicFuction.CNullToInt(types[i]),
+                    PublicFuction.CStrToDec(i < areas.Length ? areas[i] : "0"),
+                    PublicFuction.CStrToDec(i < costs.Length ? costs[i] : "0"),
+                    PublicFuction.CNullToInt(i < homes.Length ? homes[i] : "0"));
+            }
+            return sb.Append("</Root>").ToString();
+        }
+
+        private const string ProjectSelect = @"Select P.*,A1.AreaName p,A2.AreaName c,A3.AreaName a,S.StreetName s
+                From Register_CompanyProject P
+                left join System_Area A1 on A1.AreaCode=P.Province
+                left join System_Area A2 on A2.AreaCode=P.City
+                left join System_Area A3 on A3.AreaCode=P.Area
+                left join Streets S on S.StreetCode=P.Street ";
+
+        /// <summary>某申报的全部项目</summary>
+        public DataTable GetProjectsByDevelopId2(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", developId);
+            DataTable dt = new DataTable();
+            DataSource.Query(ProjectSelect + "Where P.developId=@developId Order By P.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某申报中审核员所管辖区县（System_Users.AreaCode）内的项目</summary>
+        public DataTable GetProjectsByDevelopIdAndArea(string developId, string userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", developId);
+            pl.addParameter("@UserID", PublicFuction.CNullToInt(userId));
+            DataTable dt = new DataTable();
+            DataSource.Query(ProjectSelect + "Where P.developId=@developId And P.Area In (Select AreaCode From System_Users Where UserID=@UserID) Order By P.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>单个项目（含省市区名称 province/city/county）</summary>
+        public DataTable GetProjectInfoByPid(string projectId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", projectId);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select P.*,A1.AreaName province,A2.AreaName city,A3.AreaName county From Register_CompanyProject P
+                left join System_Area A1 on A1.AreaCode=P.Province
+                left join System_Area A2 on A2.AreaCode=P.City
+                left join System_Area A3 on A3.AreaCode=P.Area
+                Where P.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>删除项目</summary>
+        public ReturnCode DelProject(string projectId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", projectId);
+            ReturnCode rc = DataSource.Execute("Delete From Register_CompanyProject Where ID=@ID", pl);
+            if (rc.Code > 0) rc.Summary = "删除成功";
+            return rc;
+        }
+
+        /// <summary>申报全部信息：基本信息、优良信息、不良信息、项目</summary>
+        public DataSet GetDevelopAllInfo(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            DataSet ds = new DataSet();
+            DataSource.Query(@"Select * From Register_CompanyDeveloperInfo Where ID=@ID;
+                Select N.*,T.TypeName From Register_NegativeInfo N left join Register_TypeValue_Integral T on T.ID=N.IntegralID Where N.DevelopID=@ID And N.Type=1 Order By N.ID;
+                Select N.* From Register_NegativeInfo N Where N.DevelopID=@ID And N.Type=0 Order By N.ID;
+                Select * From Register_CompanyProject Where developId=@ID Order By ID", pl, ds);
+            return ds;
+        }
+
+        /// <summary>申报状态（Status）</summary>
+        public string GetDevelopRecordState(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Status From Register_CompanyDeveloperInfo Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>退回前的审核状态（BeforeStatus），从未审核过为空</summary>
+        public string GetBeforeStatus(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select BeforeStatus From Register_CompanyDeveloperInfo Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>未上传合同附件的项目</summary>
+        public DataTable CheckFileState(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", developId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID,ProjectName From Register_CompanyProject Where developId=@developId And IsNull(ContractFile,'')='' Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>完成申报：状态改为已上报（2），记录上报时间</summary>
+        public ReturnCode FinishDeclareInfo(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            pl.addParameter("@SubmitDate", SqlDbType.DateTime, 8, DateTime.Now);
+            return DataSource.Execute("Update Register_CompanyDeveloperInfo Set Status=2,SubmitDate=@SubmitDate Where ID=@ID And IsNull(Status,0) In (0,4,6,7)", pl);
+        }
+
+        /// <summary>按项目重算申报的项目数和总建筑面积</summary>
+        public void UpdateProjectNumAndArea(ReturnCode rc, string developId, string type)
+        {
+            DataTable dt = GetProjectsByDevelopId2(developId);
+            decimal area = 0;
+            foreach (DataRow dr in dt.Rows)
+                area += SumBuildArea(PublicFuction.CNullToStr(dr["SonProperty"]));
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            pl.addParameter("@ProjectNum", dt.Rows.Count);
+            pl.addParameter("@ProjectArea", SqlDbType.Decimal, 18, area);
+            ReturnCode r = DataSource.Execute("Update Register_CompanyDeveloperInfo Set ProjectNum=@ProjectNum,ProjectArea=@ProjectArea Where ID=@ID", pl);
+            if (rc != null) { rc.Code = r.Code; rc.Summary = r.Summary; }
+        }
+
+        /// <summary>SonProperty（&lt;Root&gt;&lt;Item buildArea=".."/&gt;&lt;/Root&gt;）中建筑面积之和</summary>
+        public static decimal SumBuildArea(string sonProperty)
+        {
+            decimal area = 0;
+            if (string.IsNullOrEmpty(sonProperty)) return 0;
+            try
+            {
+                foreach (System.Xml.Linq.XElement e in System.Xml.Linq.XElement.Parse(sonProperty).Elements())
+                    area += PublicFuction.CNullToDec(e.Attribute("buildArea") == null ? null : e.Attribute("buildArea").Value);
+            }
+            catch (System.Xml.XmlException) { }
+            return area;
+        }
+
+        /// <summary>写申报操作日志</summary>
+        public ReturnCode AddDevelopOperateLogs(string userId, string developId, string type, string content)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToStr(userId));
+            pl.addParameter("@DevelopID", PublicFuction.CNullToStr(developId));
+            pl.addParameter("@Type", PublicFuction.CNullToStr(type));
+            pl.addParameter("@Content", content);
+            pl.addParameter("@CreateDate", SqlDbType.DateTime, 8, DateTime.Now);
+            return DataSource.Execute("Insert Into Register_DevelopOperateLogs (UserID,DevelopID,Type,Content,CreateDate) Values (@UserID,@DevelopID,@Type,@Content,@CreateDate)", pl);
+        }
+        #endregion
+
+        #region 审核与公示
+        /// <summary>审核员的角色名（System_Roles.RoleName），不是审核员为空</summary>
+        public string GetCheckerName(string userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToInt(userId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 c.RoleName From System_RoleUser b join System_Roles c on b.RoleID=c.RoleID
+                Where b.UserID=@UserID Order By c.RoleID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>审核员的角色编号，逗号分隔</summary>
+        public string GetRoleIDString(string userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToInt(userId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select RoleID From System_RoleUser Where UserID=@UserID Order By RoleID", pl, dt);
+            List<string> ids = new List<string>();
+            foreach (DataRow dr in dt.Rows) ids.Add(PublicFuction.CNullToStr(dr[0]));
+            return string.Join(",", ids);
+        }
+
+        /// <summary>企业自评分（CompanyScore）作为区县评分</summary>
+        public void UpdateCompanyScoresToCounty(ReturnCode rc, string developId)
+        {
+            CopyScore(rc, developId, "CompanyScore", "CountyScore");
+        }
+
+        /// <summary>区县评分作为市级评分</summary>
+        public void UpdateCountyScoresToCity(ReturnCode rc, string developId)
+        {
+            CopyScore(rc, developId, "CountyScore", "CityScore");
+        }
+
+        /// <summary>市级评分作为省级评分</summary>
+        public void UpdateCityScoresToProvince(ReturnCode rc, string developId)
+        {
+            CopyScore(rc, developId, "CityScore", "ProvinceScore");
+        }
+
+        private static void CopyScore(ReturnCode rc, string developId, string from, string to)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", developId);
+            ReturnCode r = DataSource.Execute("Update Register_CompanyDeveloperInfo Set " + to + "=" + from + " Where ID=@ID", pl);
+            if (rc != null) { rc.Code = r.Code; rc.Summary = r.Summary; }
+        }
+
+        /// <summary>
+        /// 公示：publishState 1 公示，0 取消公示；single 为一条申报，否则为 developIds 中逗号分隔的多条
+        /// </summary>
+        public ReturnCode PublishInfo(string userId, string developId, string publishState, string mode, string developIds)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@PublishState", PublicFuction.CNullToInt(publishState));
+            pl.addParameter("@PublishUserID", PublicFuction.CNullToStr(userId));
+            pl.addParameter("@PublishDate", SqlDbType.DateTime, 8, DateTime.Now);
+            string where;
+            if (mode == "single")
+            {
+                pl.addParameter("@ID", developId);
+                where = "ID=@ID";
+            }
+            else
+            {
+                List<string> ids = new List<string>();
+                foreach (string s in PublicFuction.CNullToStr(developIds).Split(','))
+                    if (PublicFuction.CNullToInt64(s) > 0) ids.Add(PublicFuction.CNullToInt64(s).ToString());
+                if (ids.Count == 0) return new ReturnCode(-1, "没有要公示的申报");
+                where = "ID In (" + string.Join(",", ids) + ")";
+            }
+            ReturnCode rc = DataSource.Execute("Update Register_CompanyDeveloperInfo Set PublishState=@PublishState,PublishUserID=@PublishUserID,PublishDate=@PublishDate Where " + where, pl);
+            if (rc.Code > 0) rc.Code = ReturnCode.Success;
+            return rc;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data;
+using System.Text;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManager.Activity
+{
+    /// <summary>
+    /// 诚信建设信息采集（CreditReportingMain 年度上报主表，CreditProject 物业服务项目清单，CreditOperateLogs 操作日志）
+    /// 上报状态 ReportingStatus 见 ProjectStatus
+    /// </summary>
+    public class CreditInfoProject
+    {
+        /// <summary>某会员在某次上报活动中的上报主表编号（没有时新建）</summary>
+        public string GetMainID(string resourceID, string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", SqlDbType.NVarChar, 20, resourceID);
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, userID);
+            DataTable dt = new DataTable();
+            DataSource.RunProc("Credit_GetMainID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ID"]) : string.Empty;
+        }
+
+        /// <summary>上报的全部项目（含省市名称 ProvinceName/CityName 与上报状态 ReportingStatus）</summary>
+        public DataTable GetProjectsByMainID(string mainID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select P.*,A1.AreaName ProvinceName,A2.AreaName CityName,M.ReportingStatus
+                From CreditProject P
+                join CreditReportingMain M on M.ID=P.MainID
+                left join System_Area A1 on A1.AreaCode=P.Province
+                left join System_Area A2 on A2.AreaCode=P.City
+                Where P.MainID=@MainID Order By P.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>单个项目</summary>
+        public DataTable GetProjectByID(string projectID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(projectID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CreditProject Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>删除项目（上报主表处于可修改状态时）</summary>
+        public ReturnCode DeleteProject(string projectID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(projectID));
+            ReturnCode rc = DataSource.Execute(@"Delete From CreditProject Where ID=@ID
+                And MainID In (Select ID From CreditReportingMain Where ReportingStatus In (3,4,5))", pl);
+            rc.Summary = rc.Code > 0 ? "删除成功" : rc.Summary;
+            return rc;
+        }
+
+        /// <summary>
+        /// 保存一个物业服务项目：表单 ProjectID 为空新增，否则修改；mainID 为空时取（或新建）本会员本次上报的主表。
+        /// 物业类型由 PropertyType/buildArea/CostStandard（多值，一一对应）组成 SonProperty。
+        /// </summary>
+        public ReturnCode SaveCreditInfoProject(NameValueCollection form, string mainID, string resourceID, int type, string userID)
+        {
+            if (PublicFuction.CNullToInt64(mainID) <= 0)
+                mainID = GetMainID(resourceID, userID);
+            if (PublicFuction.CNullToInt64(mainID) <= 0)
+                return new ReturnCode(-1, "上报信息不存在");
+
+            string[] types = (form["PropertyType"] ?? "").Split(',');
+            string[] areas = (form["buildArea"] ?? "").Split(',');
+            string[] costs = (form["CostStandard"] ?? "").Split(',');
+            StringBuilder son = new StringBuilder("<Root>");
+            for (int i = 0; i < types.Length; i++)
+            {
+                if (PublicFuction.CNullToInt(types[i]) <= 0) continue;
+                son.AppendFormat("<Item PropertyType=\"{0}\" buildArea=\"{1}\" CostStandard=\"{2}\" />",
+                    PublicFuction.CNullToInt(types[i]),
+                    PublicFuction.CStrToDec(i < areas.Length ? areas[i] : "0"),
+                    PublicFuction.CStrToDec(i < costs.Length ? costs[i] : "0"));
+            }
+            son.Append("</Root>");
+            if (son.ToString() == "<Root></Root>")
+                return new ReturnCode(-1, "请填写物业类型");
+
+            string[] fields = { "Province", "City", "ProjectName", "ContractDeadline", "PropertyServiceFeesRate", "ChargeMethod", "OwnerCommitteeMember",
+                "IsInformationDisclosure", "IsrefuseClassification", "IsPartyOrganization", "IsAffordableHousing", "IsOldResidentialArea", "Honor", "HonorFile" };
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+                pl.addParameter("@" + f, PublicFuction.CNullToStr(form[f]));
+            pl.addParameter("@SonProperty", son.ToString());
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@ResourceID", PublicFuction.CNullToStr(resourceID));
+            pl.addParameter("@UserID", PublicFuction.CNullToStr(userID));
+            pl.addParameter("@Type", type);
+            pl.addParameter("@Status", ProjectStatus.UnSending);
+            pl.addParameter("@CreateDate", SqlDbType.DateTime, 8, DateTime.Now);
+            long projectID = PublicFuction.CNullToInt64(form["ProjectID"]);
+            string sql;
+            if (projectID <= 0)
+                sql = "Insert Into CreditProject (MainID,ResourceID,UserID,Type,Status,CreateDate,SonProperty," + string.Join(",", fields) + ") Values (@MainID,@ResourceID,@UserID,@Type,@Status,@CreateDate,@SonProperty,@" + string.Join(",@", fields) + ")";
+            else
+            {
+                pl.addParameter("@ID", projectID);
+                sql = "Update CreditProject Set SonProperty=@SonProperty," + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f)) + " Where ID=@ID And MainID=@MainID";
+            }
+            // 只有填报中、未通过或退回的上报可以修改
+            sql = "If Exists (Select 1 From CreditReportingMain Where ID=@MainID And CreateMemberID=@UserID And ReportingStatus In (3,4,5))\n" + sql;
+            return DataSource.Execute(sql, pl);
+        }
+
+        /// <summary>按项目重算上报主表的项目数和总建筑面积</summary>
+        public ReturnCode UpdateProjectNumAndArea(string mainID, string resourceID, int type, string userID)
+        {
+            if (PublicFuction.CNullToInt64(mainID) <= 0)
+                mainID = GetMainID(resourceID, userID);
+            DataTable dt = GetProjectsByMainID(mainID);
+            decimal area = 0;
+            foreach (DataRow dr in dt.Rows)
+                area += CompanyDeveloperInfo.SumBuildArea(PublicFuction.CNullToStr(dr["SonProperty"]));
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@ProjectNum", dt.Rows.Count);
+            pl.addParameter("@ProjectArea", SqlDbType.Decimal, 18, area);
+            return DataSource.Execute("Update CreditReportingMain Set ProjectNum=@ProjectNum,ProjectArea=@ProjectArea Where ID=@ID", pl);
+        }
+
+        /// <summary>会员最近的导入错误（Wygl_Charge_CalcError）</summary>
+        public DataTable GetProjectError(string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToStr(userID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Wygl_Charge_CalcError Where UserID=@UserID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>写上报操作日志</summary>
+        public ReturnCode AddDevelopOperateLogs(string userID, string mainID, ProjectLogType logType, string content)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToStr(userID));
+            pl.addParameter("@MainID", PublicFuction.CNullToStr(mainID));
+            pl.addParameter("@LogType", (int)logType);
+            pl.addParameter("@Content", content);
+            pl.addParameter("@CreateDate", SqlDbType.DateTime, 8, DateTime.Now);
+            return DataSource.Execute("Insert Into CreditOperateLogs (UserID,MainID,LogType,Content,CreateDate) Values (@UserID,@MainID,@LogType,@Content,@CreateDate)", pl);
+        }
+    }
+}
