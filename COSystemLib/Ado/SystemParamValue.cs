@@ -30,6 +30,14 @@ namespace COSystemLib.Ado
         }
     
 
+        /// <summary>按条件（" and ..."）取参数，按参数类型、参数号排序</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + condition + " Order By ParamTypeID,ParamValueID", dt);
+            return dt;
+        }
+
         /// <summary>
         /// 文件存放路径（参数类型 typeId 的首个参数值）；相对路径按站点根目录展开，末尾带目录分隔符
         /// </summary>

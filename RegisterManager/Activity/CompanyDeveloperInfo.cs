@@ -262,6 +262,16 @@ namespace RegisterManager.Activity
             return area;
         }
 
+        /// <summary>会员最近的项目导入错误（Wygl_Charge_CalcError）</summary>
+        public DataTable GetProjectError(string userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", PublicFuction.CNullToStr(userId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Wygl_Charge_CalcError Where UserID=@UserID Order By ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>写申报操作日志</summary>
         public ReturnCode AddDevelopOperateLogs(string userId, string developId, string type, string content)
         {

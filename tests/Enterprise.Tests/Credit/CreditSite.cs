@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Enterprise.Tests.Credit
+{
+    /// <summary>
+    /// Helpers for the credit page tests: a member signed up and logged in through the credit platform's
+    /// login page (its own cookies), and SQL on the site's database through the SQL Server stand-in.
+    /// </summary>
+    public sealed class CreditSite
+    {
+        private readonly SiteFixture _site;
+        public HttpClient Client { get; private set; }
+        public string MemberID { get; private set; }
+
+        public CreditSite(SiteFixture site, string userName)
+        {
+            _site = site;
+            Client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+            {
+                BaseAddress = new Uri(site.BaseUrl),
+                Timeout = TimeSpan.FromMinutes(3),
+            };
+            string answer = Post("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=2", "UserName", userName, "PassWord", "abc12345");
+            Assert.Contains("\"Code\":11", answer);
+            MemberID = Scalar("SELECT ID FROM Register_Member WHERE RegisterID=@p0", userName).ToString();
+        }
+
+        public string Get(string url)
+        {
+            using (HttpResponseMessage r = Client.GetAsync(url).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        public string Post(string url, params string[] nameValues)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < nameValues.Length; i += 2)
+                form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
+            using (HttpResponseMessage r = Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        private DbCommand Command(DbConnection conn, string sql, object[] args)
+        {
+            DbCommand cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            for (int i = 0; i < args.Length; i++)
+            {
+                DbParameter p = cmd.CreateParameter();
+                p.ParameterName = "@p" + i;
+                p.Value = args[i] ?? DBNull.Value;
+                cmd.Parameters.Add(p);
+            }
+            return cmd;
+        }
+
+        private DbConnection Open()
+        {
+            DbConnection conn = SqlServerStandInFactory.Instance.CreateConnection();
+            conn.ConnectionString = "Data Source=" + Path.Combine(_site.SiteDir, "App_Data", "Enterprise.db");
+            conn.Open();
+            return conn;
+        }
+
+        /// <summary>Runs T-SQL on the site's database; @p0, @p1 ... are the arguments</summary>
+        public object Scalar(string sql, params object[] args)
+        {
+            using (DbConnection conn = Open())
+            using (DbCommand cmd = Command(conn, sql, args))
+                return cmd.ExecuteScalar();
+        }
+
+        public DataRow Row(string sql, params object[] args)
+        {
+            using (DbConnection conn = Open())
+            using (DbCommand cmd = Command(conn, sql, args))
+            {
+                DataTable dt = new DataTable();
+                dt.Load(cmd.ExecuteReader());
+                Assert.True(dt.Rows.Count > 0, "no row for: " + sql);
+                return dt.Rows[0];
+            }
+        }
+    }
+}
