@@ -256,3 +256,16 @@ CREATE TABLE CreditOperateLogs (
     CreateDate datetime NULL
 )
 GO
+-- 申报所属的活动记录（Status=5 已公示；FinalTotal 最终得分，CreRank 信用等级）
+CREATE TABLE Register_WebResourceActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    MemberID bigint NULL,
+    Status int NULL,
+    CreateDate datetime NULL,
+    AuditRemark nvarchar(1000) NULL,
+    EndAuditRemark nvarchar(1000) NULL,
+    FinalTotal decimal(18,2) NULL,
+    CreRank nvarchar(10) NULL
+)
+GO

@@ -359,8 +359,30 @@ namespace RegisterManager.Activity
                 where = "ID In (" + string.Join(",", ids) + ")";
             }
             ReturnCode rc = DataSource.Execute("Update Register_CompanyDeveloperInfo Set PublishState=@PublishState,PublishUserID=@PublishUserID,PublishDate=@PublishDate Where " + where, pl);
+            if (rc.Code < 0) return rc;
+            // 公示时把最终得分（省、市、区县、企业自评依次取有值的）与信用等级写入申报所属的活动记录（Status=5 已公示），取消公示时活动退回待公示（4）
+            DataTable dt = new DataTable();
+            DataSource.Query("Select WebResourceActivityID,Coalesce(ProvinceScore,CityScore,CountyScore,CompanyScore,0) FinalScore From Register_CompanyDeveloperInfo Where " + where, pl, dt);
+            bool publish = PublicFuction.CNullToInt(publishState) == 1;
+            foreach (DataRow dr in dt.Rows)
+            {
+                decimal score = PublicFuction.CNullToDec(dr["FinalScore"]);
+                ParameterList pa = new ParameterList();
+                pa.addParameter("@ID", PublicFuction.CNullToInt64(dr["WebResourceActivityID"]));
+                pa.addParameter("@Status", publish ? 5 : 4);
+                pa.addParameter("@FinalTotal", SqlDbType.Decimal, 18, score);
+                pa.addParameter("@CreRank", GetCreRank(score));
+                DataSource.Execute(publish ? "Update Register_WebResourceActivity Set Status=@Status,FinalTotal=@FinalTotal,CreRank=@CreRank Where ID=@ID"
+                    : "Update Register_WebResourceActivity Set Status=@Status Where ID=@ID", pa);
+            }
             if (rc.Code > 0) rc.Code = ReturnCode.Success;
             return rc;
+        }
+
+        /// <summary>信用等级：40 分及以上 AAA，30 AA，20 A，10 B，其余 C</summary>
+        public static string GetCreRank(decimal score)
+        {
+            return score >= 40 ? "AAA" : score >= 30 ? "AA" : score >= 20 ? "A" : score >= 10 ? "B" : "C";
         }
         #endregion
     }

@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Credit
+{
+    /// <summary>County and city reviewers audit a submitted declaration through CreditManage/AjaxProject.aspx, then publish it.</summary>
+    [Collection("Site")]
+    public class CreditReviewTests
+    {
+        private readonly SiteFixture _site;
+
+        public CreditReviewTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Reviewers_PassProjectAndDeclaration_PublishGivesRank()
+        {
+            CreditSite member = new CreditSite(_site, "zjreview1");
+            string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (MemberID,Status) VALUES (@p0,2); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+            string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,WebResourceActivityID,CompanyName,YearCapital,Status,ProjectNum,ProjectArea)
+                VALUES (@p0,@p1,N'湖滨物业',3000,0,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+            string projectId = member.Scalar(@"INSERT INTO Register_CompanyProject (developId,ProjectName,Area,status,ContractFile,SonProperty)
+                VALUES (@p0,N'湖滨花园','330106',0,'CFile_2.pdf','<Root><Item PropertyType=""2"" buildArea=""2500000"" CostStandard=""3"" ProjectHomeNum=""900"" /></Root>'); SELECT SCOPE_IDENTITY()", developId).ToString();
+            string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'西湖区审核员','330106'); SELECT SCOPE_IDENTITY()").ToString();
+            string role = member.Scalar("INSERT INTO System_Roles (RoleName) VALUES (N'区县审核员'); SELECT SCOPE_IDENTITY()").ToString();
+            member.Scalar("INSERT INTO System_RoleUser (RoleID,UserID) VALUES (@p0,@p1)", role, reviewer);
+            const string ajax = "SelraTra/CreditManage/AjaxProject.aspx?method=";
+            Assert.Contains("\"result\":true", member.Get(ajax + "PutUpDevelopInfo&type=&userId=" + member.MemberID + "&developId=" + developId));
+
+            // 区县审核员只看到本区县的项目，逐个审核
+            Assert.Contains("湖滨花园", member.Get(ajax + "GetProjects&type=projectFirstCheck&viewType=&userId=" + reviewer + "&developId=" + developId));
+            Assert.Contains("\"result\":true", member.Get(ajax + "PassProjectItem&passType=0&type=projectFirstCheck&id=" + projectId + "&userId=" + reviewer + "&developId=" + developId));
+            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT status FROM Register_CompanyProject WHERE ID=@p0", projectId)));
+
+            // 不是审核员的不能审核
+            Assert.Contains("\"result\":false", member.Get(ajax + "CheckPass&status=3&AuditRemark=&type=projectFirstCheck&userId=999&developId=" + developId));
+
+            Assert.Contains("\"result\":true", member.Get(ajax + "CheckPass&status=3&AuditRemark=&type=projectFirstCheck&userId=" + reviewer + "&developId=" + developId));
+            DataRow row = member.Row("SELECT Status,AuditRemark,CompanyScore,CountyScore,CityScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId);
+            Assert.Equal(3, Convert.ToInt32(row["Status"]));
+            Assert.Equal("区县审核员：同意。", row["AuditRemark"]);
+            // 项目 1 分 + 面积 250 万平方米 20 分 + 注册资本 3000 万元 10 分
+            Assert.Equal(31m, Convert.ToDecimal(row["CompanyScore"]));
+            Assert.Equal(31m, Convert.ToDecimal(row["CityScore"]));
+
+            Assert.Contains("\"result\":true", member.Get(ajax + "PublishInfo&publishState=1&userId=" + reviewer + "&developId=" + developId));
+            DataRow act = member.Row("SELECT Status,FinalTotal,CreRank FROM Register_WebResourceActivity WHERE ID=@p0", activityId);
+            Assert.Equal(5, Convert.ToInt32(act["Status"]));
+            Assert.Equal("AA", act["CreRank"]);
+        }
+    }
+}
