@@ -18,5 +18,15 @@ namespace RegisterManager.CompanyMember
             DataSource.Query("Select * From Register_CompanyMember Where MemberID=@MemberID", pl, dt);
             return dt;
         }
+
+        /// <summary>会员账号资料（Register_Member），URL 为企业标志地址</summary>
+        public DataTable GetRegister_MemberByID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,A.FileLogo URL From Register_Member A Where A.ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }

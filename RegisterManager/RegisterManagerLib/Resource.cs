@@ -1,0 +1,68 @@
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManagerLib
+{
+    /// <summary>
+    /// 网站信息（WEB_Resource）与信息类别（WEB_ResourceKind）
+    /// </summary>
+    public class Resource
+    {
+        /// <summary>按条件（" and A.xxx"，类别表别名 A）查信息类别</summary>
+        public DataTable QueryKindList(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.* From WEB_ResourceKind A Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>按ID取信息</summary>
+        public DataTable GetResourceById(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某类别（含下级类别）最新的 top 条信息</summary>
+        public DataTable QueryKindResource(string kindID, int top)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToInt64(kindID));
+            pl.addParameter("@Top", top);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.* From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID
+                Where (A.KindID=@KindID Or B.Parent=@KindID) Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 某栏目在发布期内的信息，附当前会员的报名数（SignUpCount，Register_WebResourceActivity）；
+        /// onlyOpen 为 true 时只取未截止的。where 为以 and 开头的条件，A 为 WEB_Resource。
+        /// </summary>
+        public DataTable QueryKindResource2(string kindID, int top, string where, string memberID, bool onlyOpen)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID As ID,
+                    (Select Count(*) From Register_WebResourceActivity S Where S.ResourceID=A.ResourceID And S.MemberID=@MemberID) As SignUpCount
+                From WEB_Resource A
+                Where A.KindID=@KindID And A.Status=1 And (A.StartDate Is Null Or A.StartDate<=GETDATE()) "
+                + (onlyOpen ? " And (A.EndDate Is Null Or A.EndDate>=GETDATE()) " : "")
+                + where + " Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>同 QueryKindResource2，只取未截止的</summary>
+        public DataTable GdQueryKindResource(string kindID, int top, string where, string memberID)
+        {
+            return QueryKindResource2(kindID, top, where, memberID, true);
+        }
+    }
+}
