@@ -5,15 +5,22 @@ using System.Data;
 namespace COSystemLib.Base
 {
     /// <summary>
-    /// 一个 SQL 参数
+    /// 一个 SQL 参数；方向与值存放在一个 SqlParameter 中，调用方可把参数转换为 SqlParameter 设置方向（输出参数）
     /// </summary>
     public class Parameter
     {
-        public string Name;
+        private readonly System.Data.SqlClient.SqlParameter _sql = new System.Data.SqlClient.SqlParameter();
+
+        public string Name { get { return _sql.ParameterName; } set { _sql.ParameterName = value; } }
         public SqlDbType? DbType;
-        public int Size;
-        public object Value;
-        public ParameterDirection Direction = ParameterDirection.Input;
+        public int Size { get { return _sql.Size; } set { _sql.Size = value; } }
+        public object Value { get { return _sql.Value; } set { _sql.Value = value; } }
+        public ParameterDirection Direction { get { return _sql.Direction; } set { _sql.Direction = value; } }
+
+        public static explicit operator System.Data.SqlClient.SqlParameter(Parameter p)
+        {
+            return p == null ? null : p._sql;
+        }
     }
 
     /// <summary>

@@ -1,9 +1,7 @@
 using Aspose.Words;
-using AspNetPager;
 using COSystemLib;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using HttpCode;
 using RegisterManager.Activity;
 using System;
 using System.Collections;
@@ -420,7 +418,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 }
 
                 bool flag = true;
-                string projectStr = userId + Request.Form["Area"].ToString() + Request.Form["Street"].ToString();
+                string projectStr = GetDevelopInfo(developId, type).Rows[0]["MemberID"].ToString() + Request.Form["Area"].ToString() + Request.Form["Street"].ToString();
                 string randomCode = "";
                 while (flag)
                 {
@@ -1371,6 +1369,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             //调用存储过程 
             ParameterList paramList = new ParameterList();
             paramList.addParameter("@ErrMsg", SqlDbType.NVarChar, 50);
+            paramList.getParameter(0).Direction = ParameterDirection.Output;
             paramList.addParameter("@MainID", SqlDbType.NVarChar, 20, mainID);
             paramList.addParameter("@ResourceID", SqlDbType.NVarChar, 20, resourceID);
             paramList.addParameter("@UserID", SqlDbType.NVarChar, 10, UserID);

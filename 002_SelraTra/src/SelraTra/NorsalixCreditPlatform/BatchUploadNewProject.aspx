@@ -1,0 +1,11 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.NorsalixCreditPlatform.BatchUploadNewProject" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>批量导入项目</title></head>
+<body>
+    <form id="form1" runat="server" enctype="multipart/form-data">
+        <input type="file" name="file" />
+        <input type="submit" value="导入" />
+    </form>
+</body>
+</html>
