@@ -488,3 +488,32 @@ CREATE TABLE CreditOperateLogs (
     CreateDate datetime NULL
 )
 GO
+-- 诚信平台预填报（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过；AreaCodes 经营地区，逗号分隔的省份编码）
+CREATE TABLE CreditPreReporting (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CreditCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    AreaCodes nvarchar(500) NULL,
+    BusinessLicense nvarchar(20) NULL,
+    ReportingStatus int NOT NULL DEFAULT(1),
+    AuditStatus int NULL,
+    AuditRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 信用评级记录（Status：0/1 待审核，2 审核通过，4 审核不通过）
+CREATE TABLE CreditRatingRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    MemberID nvarchar(20) NULL,
+    CreditRating nvarchar(10) NULL,
+    Score decimal(18,2) NULL,
+    Status int NOT NULL DEFAULT(0),
+    NorsalixAuditDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO

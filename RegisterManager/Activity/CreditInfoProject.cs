@@ -151,5 +151,57 @@ namespace RegisterManager.Activity
             pl.addParameter("@CreateDate", SqlDbType.DateTime, 8, DateTime.Now);
             return DataSource.Execute("Insert Into CreditOperateLogs (UserID,MainID,LogType,Content,CreateDate) Values (@UserID,@MainID,@LogType,@Content,@CreateDate)", pl);
         }
+        #region 预填报、评级与公示
+        /// <summary>会员的预填报（最新一条）：ReportingStatus 1 已上报待审核，2 审核通过，3 审核不通过</summary>
+        public DataTable GetCreditInfoPreByMemberId(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CreateMemberID", PublicFuction.CNullToStr(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 * From CreditPreReporting Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员审核通过的年度上报，最新的在前</summary>
+        public DataTable GetCreditInfoReportingMainByMemberId(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CreateMemberID", PublicFuction.CNullToStr(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CreditReportingMain Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员的评级记录（Status 0/1 待审核，2 审核通过，4 审核不通过），最新的在前</summary>
+        public DataTable GetCreditInfoReportingRecordByMemberId(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToStr(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CreditRatingRecord Where MemberID=@MemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 信用公示：审核通过的评级记录（a），其年度上报（d）与预填报（c，经营地区 AreaCodes）；where 为调用方拼好的条件，分页从 0 起
+        /// </summary>
+        public DataTable GetCreditPublicityByQuery(int pageSize, int pageIndex, string where, ref int count)
+        {
+            string from = @" From CreditRatingRecord a
+                join CreditReportingMain d on d.ID=a.MainID
+                left join CreditPreReporting c on c.ID=(Select Max(ID) From CreditPreReporting Where CreateMemberID=d.CreateMemberID)
+                Where a.Status=2 " + where;
+            DataTable dtCount = new DataTable();
+            DataSource.Query("Select Count(1)" + from, dtCount);
+            count = dtCount.Rows.Count > 0 ? PublicFuction.CNullToInt(dtCount.Rows[0][0]) : 0;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Begin", pageIndex * pageSize);
+            pl.addParameter("@End", (pageIndex + 1) * pageSize);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From (Select a.ID,d.CompanyName,a.CreditRating,a.Score,a.NorsalixAuditDate,Year(a.NorsalixAuditDate) RatingYear,c.AreaCodes,
+                ROW_NUMBER() Over (Order By a.NorsalixAuditDate Desc,a.ID Desc) RowNum" + from + ") T Where RowNum>@Begin And RowNum<=@End Order By RowNum", pl, dt);
+            return dt;
+        }
+        #endregion
     }
 }
