@@ -247,7 +247,8 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     ProvinceScore decimal(18,2) NULL,
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
-    PublishDate datetime NULL
+    PublishDate datetime NULL,
+    CompanyCity nvarchar(20) NULL
 )
 GO
 CREATE TABLE System_RoleUser (

@@ -10,8 +10,6 @@ using System.Web.UI.HtmlControls;
 
 using COSystemLib.Base;
 using COSystemLib.Log;
-using COSystemLib.TreeView;
-using COSystemLib.Data;
 using COSystemLib;
 using Aspose.Words;
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Credit
 {
-    /// <summary>County and city reviewers audit a submitted declaration through CreditManage/AjaxProject.aspx, then publish it.</summary>
+    /// <summary>County and city reviewers audit a submitted declaration through CreditManage/AjaxProject.aspx, then publish it to the public rating lists.</summary>
     [Collection("Site")]
     public class CreditReviewTests
     {
@@ -21,8 +21,8 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "zjreview1");
             string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (MemberID,Status) VALUES (@p0,2); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
-            string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,WebResourceActivityID,CompanyName,YearCapital,Status,ProjectNum,ProjectArea)
-                VALUES (@p0,@p1,N'湖滨物业',3000,0,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+            string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,WebResourceActivityID,CompanyName,CompanyCity,YearCapital,Status,ProjectNum,ProjectArea)
+                VALUES (@p0,@p1,N'湖滨物业','330100',3000,0,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
             string projectId = member.Scalar(@"INSERT INTO Register_CompanyProject (developId,ProjectName,Area,status,ContractFile,SonProperty)
                 VALUES (@p0,N'湖滨花园','330106',0,'CFile_2.pdf','<Root><Item PropertyType=""2"" buildArea=""2500000"" CostStandard=""3"" ProjectHomeNum=""900"" /></Root>'); SELECT SCOPE_IDENTITY()", developId).ToString();
             string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'西湖区审核员','330106'); SELECT SCOPE_IDENTITY()").ToString();
@@ -51,6 +51,10 @@ namespace Enterprise.Tests.Credit
             DataRow act = member.Row("SELECT Status,FinalTotal,CreRank FROM Register_WebResourceActivity WHERE ID=@p0", activityId);
             Assert.Equal(5, Convert.ToInt32(act["Status"]));
             Assert.Equal("AA", act["CreRank"]);
+
+            // 公示后出现在信用评价企业与项目名单中
+            Assert.Matches("湖滨物业</td><td>AA</td>", _site.Client.GetStringAsync("CompanyQuery.aspx").Result);
+            Assert.Matches("湖滨花园</td><td>湖滨物业</td><td>杭州市</td><td>AA</td>", _site.Client.GetStringAsync("ProjectQuery.aspx").Result);
         }
     }
 }

@@ -13,7 +13,7 @@
         <ul>
             <asp:Repeater ID="rptNewsList" runat="server">
                 <ItemTemplate>
-                    <li><a href="NewInfoContent.aspx?NewsID=<%# Eval("ResourceID") %>"><%# Eval("Title") %></a></li>
+                    <li><a href="NewInfoContent.aspx?NewsID=<%# Eval("NewsID") %>"><%# Eval("NewsTitle") %></a></li>
                 </ItemTemplate>
             </asp:Repeater>
         </ul>
