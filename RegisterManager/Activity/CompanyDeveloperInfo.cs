@@ -13,6 +13,16 @@ namespace RegisterManager.Activity
     /// </summary>
     public class CompanyDeveloperInfo
     {
+        /// <summary>某会员的申报信息，最新的在前</summary>
+        public DataTable GetBymemberid(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyDeveloperInfo Where MemberID=@MemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
         #region 省市区街道
         /// <summary>省份（System_Area 第一层）</summary>
         public DataTable GetProvinces2()

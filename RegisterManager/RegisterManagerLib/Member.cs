@@ -5,6 +5,9 @@ using System.Data;
 using System.Text;
 using System.Web;
 using COSystemLib.Ado;
+
+using System.Data;
+using System.Web;
 using COSystemLib;
 using COSystemLib.Base;
 
