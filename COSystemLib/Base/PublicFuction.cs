@@ -186,10 +186,19 @@ namespace COSystemLib.Base
         }
 
         /// <summary>转为 SQL 字符串常量的内容（单引号加倍）</summary>
-        public static string CStrToSqlStr(string s)
+        public static string CStrToSqlStr(this string s)
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }
+
+        /// <summary>转为可空日期，不是日期时为 null</summary>
+        public static DateTime? CStrToNullableDate(string s)
+        {
+            DateTime d;
+            if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
+            return d;
+        }
+
 
         /// <summary>
         /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
@@ -199,14 +208,6 @@ namespace COSystemLib.Base
         {
             COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
             return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
-        }
-
-        /// <summary>转为可空日期，不是日期时为 null</summary>
-        public static DateTime? CStrToNullableDate(string s)
-        {
-            DateTime d;
-            if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
-            return d;
         }
     }
 }

@@ -162,18 +162,13 @@ Select @@ROWCOUNT As Num", pl, dt);
             }
         }
 
+
         /// <summary>会员及其单位资料，条件以别名 B 引用 Register_Member、A 引用 Register_CompanyMember</summary>
         public DataTable QueryComPanyInfo(string where)
         {
             DataTable dt = new DataTable();
             DataSource.Query("Select A.*,B.ID As MemberID,B.MemberName,B.RegisterID,B.Mobile,B.Phone,B.Email,B.Address,B.PostCode,B.Fax From Register_Member B Left Join Register_CompanyMember A On A.MemberID=B.ID Where 1=1 " + where, dt);
             return dt;
-        }
-
-        /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
-        public ReturnCode AddOrEditNew(Hashtable ht, int id)
-        {
-            return AddOrEdit(ht, id);
         }
 
         /// <summary>
@@ -208,6 +203,12 @@ Select @@ROWCOUNT As Num", pl, dt);
             if (rc.Code >= 0 && dt.Rows.Count > 0)
                 ht["ID"] = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
             return rc;
+        }
+
+        /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
+        public ReturnCode AddOrEditNew(Hashtable ht, int id)
+        {
+            return AddOrEdit(ht, id);
         }
     }
 }

@@ -65,6 +65,7 @@ namespace RegisterManagerLib
             return QueryKindResource2(kindID, top, where, memberID, true);
         }
 
+
         /// <summary>某栏目最新的 top 条信息，另加条件（以别名 A 引用 WEB_Resource）</summary>
         public DataTable QueryKindResource(string kindId, int top, string where)
         {
