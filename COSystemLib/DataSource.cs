@@ -140,7 +140,10 @@ namespace COSystemLib
                     }
                     else
                     {
-                        cmd.ExecuteNonQuery();
+                        // 调用方不要结果时，仍读取结果集，以取末一个结果集的 NS_Code/NS_Summary
+                        DataSet scratch = new DataSet();
+                        da.Fill(scratch);
+                        if (scratch.Tables.Count > 0) last = scratch.Tables[scratch.Tables.Count - 1];
                     }
                     return Done(ReadBack(cmd, pl), last);
                 }

@@ -1,11 +1,13 @@
 -- Rows the jobs need: parameters, a department, an administrator.
 SET IDENTITY_INSERT System_Department ON
 GO
-INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,AncestorName,OrderStr,deptAbbreviation) VALUES(1,N'总部',0,N'总部','001','ZB')
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(1,N'总部',0,0,1,'1',N'总部','001','ZB')
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(2,N'客服部',1,1,2,'1,2',N'总部/客服部','001002','KF')
 GO
 INSERT INTO System_Users(UserName,certificateName,DepartmentID,Post,Business,UserStatus) VALUES(N'管理员','admin',1,'1','1','1')
 GO
 INSERT INTO System_UserDepartmentRight(UserID,DepartmentID) VALUES(1,1)
+INSERT INTO System_UserDepartmentRight(UserID,DepartmentID) VALUES(1,2)
 GO
 -- 奖惩类别（10405001）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405001,1,'1',N'奖励')
@@ -14,4 +16,16 @@ GO
 -- 考核周期（10405005）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405005,1,'1',N'月度')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405005,2,'2',N'年度')
+GO
+-- BPM 数据库名（100801/2）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(100801,2,'BPM',N'BPM数据库')
+GO
+-- 岗位（30）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderId) VALUES(30,3,'3',N'客服',1)
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderId) VALUES(30,4,'4',N'文员',2)
+GO
+-- 日历日类型（10401502）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,1,'1',N'工作日')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,2,'2',N'休息日')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,3,'3',N'节假日')
 GO

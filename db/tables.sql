@@ -27,8 +27,12 @@ CREATE TABLE System_Department(
     DepartmentID bigint IDENTITY(1,1) PRIMARY KEY,
     DepartmentName nvarchar(100),
     ParentID bigint DEFAULT(0),
+    FatherDepartmentID bigint DEFAULT(0),
+    Layer int DEFAULT(1),
+    AncestorID nvarchar(500),
     AncestorName nvarchar(500),
     OrderStr nvarchar(100),
+    Status int DEFAULT(1),
     deptAbbreviation nvarchar(20)
 )
 GO
@@ -51,12 +55,12 @@ GO
 CREATE TABLE System_OperationLog(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    Content nvarchar(max),
-    BusinessCode nvarchar(50),
-    KeyName nvarchar(50),
-    KeyValue bigint,
+    Summary nvarchar(max),
+    OperatorDate datetime DEFAULT(getdate()),
     IP nvarchar(50),
-    CreateTime datetime DEFAULT(getdate())
+    TypeID nvarchar(50),
+    KeyName nvarchar(50),
+    KeyValue bigint
 )
 GO
 CREATE TABLE System_Log(
@@ -298,5 +302,170 @@ CREATE TABLE Hr_TrainingUserAssessAnti(
     AssessUserID bigint,
     AssessDate datetime,
     Remark nvarchar(500)
+)
+GO
+-- ===== Functions =====
+-- 把以分隔符连起的串拆成行（F1）
+CREATE FUNCTION f_splitstr(@SourceSql varchar(8000), @StrSeprate varchar(10))
+RETURNS @temp TABLE(F1 varchar(100))
+AS
+BEGIN
+    DECLARE @i int
+    SET @SourceSql = RTRIM(LTRIM(@SourceSql))
+    SET @i = CHARINDEX(@StrSeprate, @SourceSql)
+    WHILE @i >= 1
+    BEGIN
+        IF @i > 1 INSERT @temp VALUES(LEFT(@SourceSql, @i - 1))
+        SET @SourceSql = SUBSTRING(@SourceSql, @i + LEN(@StrSeprate), 8000)
+        SET @i = CHARINDEX(@StrSeprate, @SourceSql)
+    END
+    IF @SourceSql <> '' INSERT @temp VALUES(@SourceSql)
+    RETURN
+END
+GO
+-- 用户在某功能（@RightCode）下可管辖的部门：System_UserDepartmentRight 中的部门
+CREATE FUNCTION F_GetUserDeparetmentRight(@RightCode varchar(50), @UserID bigint)
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT DISTINCT DepartmentID FROM System_UserDepartmentRight WHERE UserID = @UserID
+    RETURN
+END
+GO
+-- 用户可管辖的部门及其上级部门，另加 0（不属任何部门的公共记录）
+CREATE FUNCTION Get_UserDepartmentRightFather(@UserID bigint)
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT 0
+    INSERT @temp(DepartmentID) SELECT DISTINCT DepartmentID FROM System_UserDepartmentRight WHERE UserID = @UserID
+    WHILE @@ROWCOUNT > 0
+        INSERT @temp(DepartmentID)
+        SELECT DISTINCT D.FatherDepartmentID FROM System_Department D
+        WHERE D.DepartmentID IN (SELECT DepartmentID FROM @temp) AND D.FatherDepartmentID > 0
+          AND D.FatherDepartmentID NOT IN (SELECT DepartmentID FROM @temp)
+    RETURN
+END
+GO
+
+-- ===== HR: attendance (HumanResourceLib.Assess.WorkCheck) =====
+-- 考勤种类（TypeID 1 按颜色显示，2 按标记显示；Units 0 次数 1 工作日 2 工时）
+CREATE TABLE HR_WorkCheckType(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkCheckID bigint,
+    WorkCheckName nvarchar(50),
+    TypeID nvarchar(10),
+    Mark nvarchar(10),
+    color nvarchar(20),
+    Units int DEFAULT(1),
+    summary nvarchar(200),
+    OrderID int DEFAULT(0)
+)
+GO
+-- 工资项
+CREATE TABLE HR_SalarySet(
+    SalaryID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryName nvarchar(50),
+    OrderID int DEFAULT(0)
+)
+GO
+-- 工资计算临时表：工资项与考勤种类各占一列（由 HR_Salary_CreateSalaryTemp 补列）
+CREATE TABLE HR_SalaryTotalTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SalaryMonth datetime
+)
+GO
+CREATE TABLE HR_SalaryTotalTempForSY(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SalaryMonth datetime
+)
+GO
+-- 考勤员
+CREATE TABLE HR_WorkCheckUsers(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 需报审考勤的部门
+CREATE TABLE HR_WorkCheckDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint,
+    CanEdited int DEFAULT(1)
+)
+GO
+-- 考勤月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
+CREATE TABLE HR_WorkCheckAudit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditMonth datetime,
+    CurrAuditMonth datetime,
+    DepartmentID bigint,
+    TrialDepartmentID bigint,
+    AuditStatus int DEFAULT(0),
+    TaskID bigint,
+    CreateBy bigint,
+    CreateDate datetime,
+    CheckUserID bigint,
+    AuditBy bigint,
+    AuditUserID bigint,
+    AuditDate datetime,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkCheckAuditList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditID bigint,
+    DepartmentID bigint,
+    AuditMonth datetime
+)
+GO
+-- 工作日历（WorkID 日历号；WorkTypeID 为参数 10401502 的参数号：1 工作日 2 休息日 3 节假日）
+CREATE TABLE HR_WorkDay(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int DEFAULT(0),
+    WorkDate datetime,
+    WorkDay datetime,
+    WorkTypeID int,
+    summary nvarchar(50),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 日历的打卡时段
+CREATE TABLE HR_WorkDayCheckTime(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int,
+    BeginTime nvarchar(10),
+    EndTime nvarchar(10),
+    OnBeginTime nvarchar(10),
+    OnEndTime nvarchar(10),
+    OffBeginTime nvarchar(10),
+    OffEndTime nvarchar(10)
+)
+GO
+-- 岗位所用的日历
+CREATE TABLE HR_WorkDayPost(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int,
+    PostID int,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+
+-- ===== BPM database (named by System_ParamValue 100801/2; same instance) =====
+CREATE TABLE BPMInstTasks(
+    TaskID bigint PRIMARY KEY,
+    ProcessName nvarchar(100),
+    State nvarchar(20),            -- Running / Approved / Rejected / Aborted
+    OwnerAccount nvarchar(50),
+    CreateAt datetime DEFAULT(getdate()),
+    FinishAt datetime
 )
 GO

@@ -20,13 +20,13 @@ namespace COSystemLib.Ado
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            pl.addParameter("@Content", content ?? string.Empty);
-            pl.addParameter("@BusinessCode", businessCode ?? string.Empty);
+            pl.addParameter("@Summary", content ?? string.Empty);
+            pl.addParameter("@TypeID", businessCode ?? string.Empty);
             pl.addParameter("@KeyName", keyName ?? string.Empty);
             pl.addParameter("@KeyValue", SqlDbType.BigInt, 0, keyValue);
             pl.addParameter("@IP", SystemUsers.UserHostAddress);
-            return DataSource.Execute("Insert Into System_OperationLog(UserID,Content,BusinessCode,KeyName,KeyValue,IP,CreateTime) "
-                + "Values(@UserID,@Content,@BusinessCode,@KeyName,@KeyValue,@IP,GetDate())", pl);
+            return DataSource.Execute("Insert Into System_OperationLog(UserID,Summary,OperatorDate,IP,TypeID,KeyName,KeyValue) "
+                + "Values(@UserID,@Summary,GetDate(),@IP,@TypeID,@KeyName,@KeyValue)", pl);
         }
     }
 }

@@ -5,6 +5,7 @@ using Hr.Assess;
 using Hr.Punishments;
 using Hr.Training;
 using Xunit;
+using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
@@ -15,17 +16,6 @@ namespace Enterprise.Tests.Hr
         public AssessPunishTrainingTests(HrDatabase db)
         {
             HrDatabase.Login(1);
-        }
-
-        /// <summary>submit returns 0 on success</summary>
-        private static void Ok(BusinessBase b, int result)
-        {
-            Assert.True(result == 0, "submit: " + result + " " + (b.LastCode == null ? "no code" : b.LastCode.Code + " " + b.LastCode.Summary));
-        }
-
-        private static void Exec(string sql)
-        {
-            Assert.Equal(ReturnCode.Success, DataSource.Execute(sql).Code);
         }
 
         [Fact]

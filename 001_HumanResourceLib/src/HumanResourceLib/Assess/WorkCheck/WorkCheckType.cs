@@ -156,7 +156,7 @@ namespace HumanResourceLib.Assess.WorkCheck
         public int update(string workCheckName, string color, string summary, string TypeID, string Mark, string units, string id)
         {
             this.Parameters.addParameter("@workCheckName", workCheckName);
-            this.Parameters.addParameter("@TypeID", "2");
+            this.Parameters.addParameter("@TypeID", TypeID != null && TypeID.Equals("2") ? "2" : "1");
             this.Parameters.addParameter("@Mark", Mark);
             this.Parameters.addParameter("@color", color);
             if (units != null && !units.Equals(""))
