@@ -18,6 +18,7 @@ CREATE TABLE System_Users(
     OrderID int DEFAULT(0),
     workDate datetime,
     OwnerGroupID nvarchar(100),
+    WorkClassID bigint,                -- 默认班制
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
     LastGetDate datetime
@@ -467,5 +468,116 @@ CREATE TABLE BPMInstTasks(
     OwnerAccount nvarchar(50),
     CreateAt datetime DEFAULT(getdate()),
     FinishAt datetime
+)
+GO
+
+-- ===== HR: shifts (HumanResourceLib.WorkClass) =====
+-- 班次（时间为 HH:mm；OnTimeNType/OffTimeNType 0 当天 1 次日；TypeID 0 普通 1 休息）
+CREATE TABLE HR_WorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID nvarchar(50),
+    ClassName nvarchar(50),
+    ClassShortName nvarchar(20),
+    OnTime1 nvarchar(10), OffTime1 nvarchar(10),
+    OnTime2 nvarchar(10), OffTime2 nvarchar(10),
+    OnTime3 nvarchar(10), OffTime3 nvarchar(10),
+    OnTime1Type int DEFAULT(0), OffTime1Type int DEFAULT(0),
+    OnTime2Type int DEFAULT(0), OffTime2Type int DEFAULT(0),
+    OnTime3Type int DEFAULT(0), OffTime3Type int DEFAULT(0),
+    RestTime decimal(18,2) DEFAULT(0),
+    WorkHours decimal(18,2) DEFAULT(0),
+    WorkCheckID bigint,
+    PostID nvarchar(500),
+    ApplyDepartmentID nvarchar(500),
+    DepartmentID bigint DEFAULT(0),
+    TypeID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    CreateUserID bigint,
+    UpdateDate datetime,
+    UpdateUserID bigint,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkClass_Post(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    PostID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_WorkClass_ApplyDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    DepartmentID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 用户常用班次
+CREATE TABLE HR_WorkClass_UserCommon(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    UserID bigint,
+    CreateDate datetime DEFAULT(getdate())
+)
+GO
+-- 倒班（CycClassID 为班次 ID 依次以逗号连起，末尾带逗号）
+CREATE TABLE HR_CycWorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CycClassName nvarchar(50),
+    CycClassID nvarchar(1000),
+    DepartmentID bigint DEFAULT(0),
+    UpdateDate datetime,
+    UpdateUserID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 员工每天的班次
+CREATE TABLE HR_UserWorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID nvarchar(50),
+    PostID nvarchar(50),
+    BusinessID nvarchar(50),
+    ClassID bigint,
+    CycIndex int DEFAULT(0),
+    CycWorkClassID bigint,
+    WorkDate datetime,
+    IsCheck int DEFAULT(0),
+    UpdateUserID bigint,
+    UpdateDate datetime DEFAULT(getdate())
+)
+GO
+-- 员工月度排班说明与出勤天数
+CREATE TABLE HR_WorkClassInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    CheckMonth nvarchar(6),
+    WorkDay decimal(18,2) DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 排班月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
+CREATE TABLE HR_WorkClassAudit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditMonth datetime,
+    AuditDepartmentID bigint,
+    AuditStatus int DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    AuditUserID bigint,
+    AuditTime datetime,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkClassAuditList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditID bigint,
+    DepartmentID bigint,
+    AuditMonth datetime
 )
 GO

@@ -347,11 +347,11 @@ namespace HumanResourceLib.WorkClass
                     Sql.Append("Insert Into HR_UserWorkClass(UserID,DepartmentID,PostID,BusinessID,ClassID,CycWorkClassID,WorkDate,UpdateUserID)\n" +
                             "Select A.UserID,A.DepartmentID,A.Post,A.Business, \n" +
                             ClassID + "," + CycID + ",'" + BeginDate.ToString("yyyy-MM-dd") + "'," + (HttpContext.Current.Session["UserID"] != null ? HttpContext.Current.Session["UserID"].ToString() : "0") + " \n" +
-                            " From System_Users A WITH(NOLOCK) Where A.UserID=" + UserID + " \n");
-                    BeginDate = BeginDate.AddDays(1);
+                            " From System_Users A WITH(NOLOCK) Where A.UserID IN(" + UserID + ") \n");
                 }
+                if (!arrBeginCyc[i].Equals(string.Empty)) BeginDate = BeginDate.AddDays(1);
             }
-            string[] cycClassID = CycClassID.Split(',');
+            string[] cycClassID = CycClassID.TrimEnd(',').Split(',');
             int j = 0;
             while (BeginDate <= EndDate)
             {
@@ -362,7 +362,7 @@ namespace HumanResourceLib.WorkClass
                     Sql.Append("Insert Into HR_UserWorkClass(UserID,DepartmentID,PostID,BusinessID,ClassID,CycWorkClassID,WorkDate,UpdateUserID)\n" +
                                "Select A.UserID,A.DepartmentID,A.Post,A.Business, \n" +
                                ClassID + "," + CycID + ",'" + BeginDate.ToString("yyyy-MM-dd") + "'," + (HttpContext.Current.Session["UserID"] != null ? HttpContext.Current.Session["UserID"].ToString() : "0") + " \n" +
-                               " From System_Users A WITH(NOLOCK) Where A.UserID=" + UserID + " \n");
+                               " From System_Users A WITH(NOLOCK) Where A.UserID IN(" + UserID + ") \n");
                 }
                 BeginDate = BeginDate.AddDays(1);
                 j = j < cycClassID.Length - 1 ? j + 1 : 0;

@@ -227,13 +227,13 @@ Order By T.RowIndex
             if (ht["PostID"] != null && ht["PostID"].ToString() != "")
             {
                 SqlContent += @" INSERT INTO HR_WorkClass_Post(ClassID,PostID,CreateUserID,CreateDate) 
- Select @ID,F1,'" + SystemUsers.UserID + @"',GETDATE() FROM dbo.f_splitstr(@PostIDList,',') \n";
+ Select @ID,F1,'" + SystemUsers.UserID + @"',GETDATE() FROM dbo.f_splitstr(@PostIDList,',') ";
                 pl.addParameter("@PostIDList", SqlDbType.VarChar, 0, ht["PostID"].ToString());
             }
             if (ht["ApplyDepartmentID"] != null && ht["ApplyDepartmentID"].ToString() != "")
             {
                 SqlContent += @" INSERT INTO HR_WorkClass_ApplyDepartment(ClassID,DepartmentID,CreateUserID,CreateDate) 
- Select @ID,F1,'" + SystemUsers.UserID + @"',GETDATE() FROM dbo.f_splitstr(@ApplyDepartmentIDList,',') \n";
+ Select @ID,F1,'" + SystemUsers.UserID + @"',GETDATE() FROM dbo.f_splitstr(@ApplyDepartmentIDList,',') ";
                 pl.addParameter("@ApplyDepartmentIDList", SqlDbType.VarChar, 0, ht["ApplyDepartmentID"].ToString());
             }
 
@@ -309,7 +309,7 @@ Order By T.RowIndex
                 DataTable Dt = new DataTable();
                 foreach (string item in ID.Split(','))
                 {
-                    Sql = "SELECT CycClassName FROM HR_CycWorkClass WHERE CycClassID LIKE '%,' + @Item + ',%' \n";
+                    Sql = "SELECT CycClassName FROM HR_CycWorkClass WHERE ','+CycClassID LIKE '%,' + @Item + ',%' \n";
                     ParameterList itemPl = new ParameterList();
                     itemPl.addParameter("@Item", SqlDbType.VarChar, 0, item);
                     r = DataSource.Query(Sql, itemPl, Dt);

@@ -1,0 +1,98 @@
+using System;
+using System.Collections;
+using System.Data;
+using HumanResourceLib.WorkClass;
+using Xunit;
+using static Enterprise.Tests.Hr.HrTest;
+
+namespace Enterprise.Tests.Hr
+{
+    /// <summary>Jobs 9, 10, 11: shift definitions, shift scheduling, shift schedule approval.</summary>
+    [Collection("HrDatabase")]
+    public class ShiftTests
+    {
+        public ShiftTests(HrDatabase db)
+        {
+            HrDatabase.Login(1);
+        }
+
+        private static long AddClass(string name, string on, string off)
+        {
+            WorkClass wc = new WorkClass();
+            Hashtable ht = new Hashtable { { "ClassName", name }, { "ClassShortName", name.Substring(0, 1) }, { "OnTime1", on }, { "OffTime1", off }, { "DepartmentID", "2" }, { "PostID", "3,4" }, { "ApplyDepartmentID", "2" } };
+            Success(wc.Add(ht));
+            return Convert.ToInt64(Rows("Select Max(ID) From HR_WorkClass Where ClassName=N'" + name + "'").Rows[0][0]);
+        }
+
+        [Fact]
+        public void ShiftsAndCyclesAndAShiftInACycleCannotBeDeleted()
+        {
+            long day = AddClass("白班甲", "08:00", "17:00");
+            long night = AddClass("夜班甲", "20:00", "08:00");
+            WorkClass wc = new WorkClass();
+            DataTable q = wc.Query(" And a.ID=" + day);
+            Assert.Equal("客服部", q.Rows[0]["DepartmentName"]);
+            Assert.Equal(2, Rows("Select * From HR_WorkClass_Post Where ClassID=" + day).Rows.Count);
+
+            CycWorkClass cyc = new CycWorkClass();
+            Success(cyc.Add("两班倒", day + "," + night, "", 2));
+            DataTable cycles = cyc.Query(" And a.CycClassName='两班倒'");
+            Assert.Equal(day + "," + night + ",", cycles.Rows[0]["CycClassIDName"]);
+            DataTable members = cyc.QueryClassName(cycles.Rows[0]["CycClassIDName"].ToString());
+            Assert.Equal("白班甲", members.Rows[0]["ClassName"]);
+            Assert.Equal("夜班甲", members.Rows[1]["ClassName"]);
+
+            // the first shift of a cycle is in use as much as the last
+            Assert.Equal(-100, wc.Delete(day.ToString()).Code);
+            Assert.Equal(-100, wc.Delete(night.ToString()).Code);
+            Success(cyc.Delete(cycles.Rows[0]["ID"].ToString()));
+            Success(wc.Delete(day.ToString()));
+            Assert.Empty(wc.Query(" And a.ID=" + day).Rows);
+        }
+
+        [Fact]
+        public void SchedulingByCycleForSeveralEmployeesKeepsRestDays()
+        {
+            long early = AddClass("早班乙", "07:00", "15:00");
+            long late = AddClass("晚班乙", "15:00", "23:00");
+            Exec("Insert Into System_Users(UserName,DepartmentID,Post,Business) Values(N'排班甲',2,'3','1')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,Post,Business) Values(N'排班乙',2,'3','1')");
+            DataTable users = Rows("Select UserID From System_Users Where UserName IN(N'排班甲',N'排班乙') Order By UserID");
+            string ids = users.Rows[0][0] + "," + users.Rows[1][0];
+
+            UserWorkClass uwc = new UserWorkClass();
+            // first day is a rest day, then the cycle early, late, rest
+            Success(uwc.AddWorkClass("0", early + "," + late + ",0,", "1", new DateTime(2024, 7, 1), new DateTime(2024, 7, 7), ids));
+            DataTable plan = uwc.Query(users.Rows[0][0].ToString(), new DateTime(2024, 7, 1), new DateTime(2024, 7, 7));
+            Assert.Equal(4, plan.Rows.Count);                       // 7-2 early, 7-3 late, 7-5 early, 7-6 late
+            DataRow[] second = plan.Select("WorkDate='2024-07-02'");
+            Assert.Equal(early, Convert.ToInt64(second[0]["ClassID"]));
+            Assert.Equal(late, Convert.ToInt64(plan.Select("WorkDate='2024-07-06'")[0]["ClassID"]));
+            Assert.Equal(4, uwc.Query(users.Rows[1][0].ToString(), new DateTime(2024, 7, 1), new DateTime(2024, 7, 7)).Rows.Count);
+
+            // change one day by hand and note the month
+            string u = users.Rows[0][0].ToString();
+            Success(uwc.Save("UserID\t" + u + "㊣DepartmentID\t2㊣BusinessID\t1㊣PostID\t3㊣ClassID\t" + late + "㊣CycIDX\t0㊣Date\t2024-07-01ζ"
+                + "UserID\t" + u + "㊣DepartmentID\t2㊣Remark\t调休㊣WorkDay\t21㊣CheckMonth\t2024-07-01"));
+            Assert.Equal(late, Convert.ToInt64(uwc.Query(u, new DateTime(2024, 7, 1), new DateTime(2024, 7, 1)).Rows[0]["ClassID"]));
+            Assert.Equal(21m, Convert.ToDecimal(Rows("Select WorkDay From HR_WorkClassInfo Where UserID=" + u + " And CheckMonth='202407'").Rows[0][0]));
+        }
+
+        [Fact]
+        public void ScheduleApprovalPerDepartmentAndMonth()
+        {
+            WorkClassAudit audit = new WorkClassAudit();
+            Success(audit.Audit(new Hashtable { { "@Type", "1" }, { "@AuditMonth", "2024-08-01" }, { "@DepartmentID", "2" } }));
+            Assert.Equal(-2, audit.Audit(new Hashtable { { "@Type", "1" }, { "@AuditMonth", "2024-08-09" }, { "@DepartmentID", "2" } }).Code);
+            DataTable list = audit.query(" And wca.AuditMonth='2024-08-01'");
+            Assert.Equal("待审核", list.Rows[0]["AuditStatusName"]);
+            string id = list.Rows[0]["ID"].ToString();
+            Assert.Equal("客服部", audit.QueryList(" And A.AuditID=" + id).Rows[0]["DepartmentName"]);
+
+            Success(audit.Audit(new Hashtable { { "@Type", "3" }, { "@AuditID", id }, { "@Remark", "班次不全" } }));
+            Assert.Equal("未通过", audit.query(" And wca.ID=" + id).Rows[0]["AuditStatusName"]);
+            Success(audit.Audit(new Hashtable { { "@Type", "4" }, { "@AuditID", id } }));
+            Assert.Empty(audit.query(" And wca.ID=" + id).Rows);
+        }
+    }
+}
