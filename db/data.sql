@@ -29,3 +29,17 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,2,'2',N'休息日')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,3,'3',N'节假日')
 GO
+-- 考勤月结（2024 年各月按自然月）
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202401,'2024-01-01','2024-01-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202402,'2024-02-01','2024-02-29')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202403,'2024-03-01','2024-03-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202404,'2024-04-01','2024-04-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202405,'2024-05-01','2024-05-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202406,'2024-06-01','2024-06-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202407,'2024-07-01','2024-07-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202408,'2024-08-01','2024-08-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202409,'2024-09-01','2024-09-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202410,'2024-10-01','2024-10-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202411,'2024-11-01','2024-11-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202412,'2024-12-01','2024-12-31')
+GO

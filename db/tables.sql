@@ -360,6 +360,10 @@ CREATE TABLE HR_WorkCheckType(
     color nvarchar(20),
     Units int DEFAULT(1),
     summary nvarchar(200),
+    Flag int DEFAULT(1),
+    IsYear int DEFAULT(0),                 -- 1 计入年假
+    IsRecord int DEFAULT(0),               -- 1 迟到早退记次
+    ExchangingHolidayType int DEFAULT(0),  -- 1 调休存入 2 调休使用
     OrderID int DEFAULT(0)
 )
 GO
@@ -579,5 +583,88 @@ CREATE TABLE HR_WorkClassAuditList(
     AuditID bigint,
     DepartmentID bigint,
     AuditMonth datetime
+)
+GO
+
+-- 考勤记录：每人每天每种考勤一行（Number 为天数或次数）
+CREATE TABLE HR_WorkCheck(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WorkCheckType bigint,
+    Number decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CheckDate datetime,
+    CheckTime nvarchar(20),
+    BeginDate datetime,
+    EndDate datetime,
+    trueTime decimal(18,2) DEFAULT(0),
+    trueDay decimal(18,2) DEFAULT(0),
+    CheckBy bigint,
+    TaskID bigint,
+    RecordID int DEFAULT(0),
+    DepartmentID nvarchar(50),
+    IsEdited int DEFAULT(0),
+    LateTimes int DEFAULT(0),
+    LeaveEarlyTimes int DEFAULT(0)
+)
+GO
+-- 员工月度考勤汇总（CheckMonth 为 yyyyMM）
+CREATE TABLE HR_WorkCheckInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckMonth int,
+    WorkDay decimal(18,2) DEFAULT(0),
+    RealDay decimal(18,2) DEFAULT(0),
+    Other0 decimal(18,2) DEFAULT(0),
+    Other1 decimal(18,2) DEFAULT(0),
+    OrdinaryOvertime decimal(18,2) DEFAULT(0),
+    NationalOvertime decimal(18,2) DEFAULT(0),
+    WeekendOvertime decimal(18,2) DEFAULT(0),
+    ForgetClock decimal(18,2) DEFAULT(0),
+    LateTimes int DEFAULT(0),
+    LeaveEarlyTimes int DEFAULT(0),
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    DepartmentID nvarchar(50)
+)
+GO
+-- 考勤修改日志（OperateType 1 新增 2 修改前的记录）
+CREATE TABLE HR_WorkCheckLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckDate datetime,
+    Summary nvarchar(1000),
+    OperatorDate datetime,
+    DepartmentID bigint,
+    DepartmentName nvarchar(100),
+    AncestorName nvarchar(500),
+    AncestorID nvarchar(500),
+    WCUserID bigint,
+    WCUserName nvarchar(50),
+    WorkCheckTypeID bigint,
+    WorkCheckName nvarchar(50),
+    OperateType int,
+    Number decimal(18,2),
+    TaskID bigint
+)
+GO
+-- 考勤月结（CloseMonth 为 yyyyMM，考勤月的起止日期）
+CREATE TABLE HR_MonthClosing(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CloseMonth int,
+    BeginDate datetime,
+    EndDate datetime,
+    IsClose int DEFAULT(0)
+)
+GO
+-- 年假（YearDays 应休天数，UseDays 已休天数）
+CREATE TABLE HR_WorkCheckYear(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckYear int,
+    YearDays decimal(18,2) DEFAULT(0),
+    UseDays decimal(18,2) DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
 )
 GO

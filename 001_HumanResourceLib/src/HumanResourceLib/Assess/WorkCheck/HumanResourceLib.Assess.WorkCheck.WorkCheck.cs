@@ -492,7 +492,7 @@ Select UserID,CheckMonth,WorkDay,RealDay,Other0,Other1,OrdinaryOvertime,National
 
                 sb.Append(@"
 if(@@error != 0) rollback
-commit tran 
+else commit tran 
 ");
                 if (ht.Count > 0)
                 {
