@@ -668,3 +668,82 @@ CREATE TABLE HR_WorkCheckYear(
     CreateTime datetime DEFAULT(getdate())
 )
 GO
+
+-- ===== BPM forms of attendance (filled in BPM; TaskID is the BPM task) =====
+-- 请假单
+CREATE TABLE HR_BPM_WorkCheckQingjia(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    WorkCheckType bigint,                 -- 请假种类（HR_WorkCheckType.ID）
+    Days decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 外出单
+CREATE TABLE HR_BPM_WorkCheckGoOut(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    Address nvarchar(200),
+    Hours decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 异常打卡单
+CREATE TABLE HR_BPM_WorkCheckUnual(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    CheckTime nvarchar(20),              -- 应打卡时间
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 考勤变更单
+CREATE TABLE HR_BPM_WorkCheckChange(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    ChangeID bigint,                      -- 变更后的考勤种类
+    Number decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 加班单
+CREATE TABLE HR_BPM_WorkCheckOverTime(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    OverTimeType int,                     -- 1 平时 2 周末 3 节假日
+    Hours decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 调班单
+CREATE TABLE HR_BPM_WorkClassAdjust(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    OldClassID bigint,
+    NewClassID bigint,
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
