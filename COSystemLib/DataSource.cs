@@ -14,7 +14,8 @@ namespace COSystemLib
     {
         private static DbProviderFactory _factory;
 
-        private static DbProviderFactory Factory
+        /// <summary>配置的数据提供程序（其他库连接另一个同类数据库时也用它）</summary>
+        public static DbProviderFactory Factory
         {
             get
             {

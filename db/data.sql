@@ -43,3 +43,9 @@ INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202410,'2024-10
 INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202411,'2024-11-01','2024-11-30')
 INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202412,'2024-12-01','2024-12-31')
 GO
+-- 中控考勤同步（10401551：1 是否同步，2 中控库连接串（加密），3 同步运行锁）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,1,'0',N'中控考勤同步')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,2,'',N'中控库连接串')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,3,'0',N'同步运行中')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401552,1,'0',N'每次同步都统计考勤')
+GO

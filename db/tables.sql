@@ -43,7 +43,8 @@ CREATE TABLE System_ParamValue(
     ParamValueID bigint NOT NULL,
     ParamValue nvarchar(4000),
     ParamValueName nvarchar(200),
-    OrderId int DEFAULT(0)
+    OrderId int DEFAULT(0),
+    CreateTime datetime DEFAULT(getdate())
 )
 GO
 -- 用户可管辖的部门
@@ -745,5 +746,119 @@ CREATE TABLE HR_BPM_WorkClassAdjust(
     NewClassID bigint,
     Reason nvarchar(1000),
     CreateTime datetime DEFAULT(getdate())
+)
+GO
+
+-- ===== HR: attendance machines and the ZKTeco sync (HumanResourceLib.Assess.WorkCheck.App) =====
+-- 考勤机（AppCode 为设备序列号；DepartmentID 为所在区域）
+CREATE TABLE HR_WorkCheckInstallation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppCode nvarchar(100),
+    AppName nvarchar(100),
+    Brands nvarchar(20),
+    DataType nvarchar(20),
+    IP nvarchar(50),
+    DepartmentID bigint,
+    ManageUserID bigint,
+    Status int DEFAULT(1),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    LastMethodTime datetime,
+    LastConnTime datetime,
+    SyncTime datetime,
+    LastGetDate datetime,
+    fw_version nvarchar(50),
+    Remark nvarchar(500)
+)
+GO
+-- 考勤机的打卡权限（TypeID 0 所有人 1 指定员工 2 指定部门；CID 为员工或部门）
+CREATE TABLE HR_WorkCheckInstallationMethod(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppID bigint,
+    TypeID int,
+    CID bigint DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 按权限算出的可在考勤机打卡的员工（IsSync 是否已同步到中控）
+CREATE TABLE HR_WorkCheckInstallationUser(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppID bigint,
+    UserID bigint,
+    IsSync int DEFAULT(0),
+    SyncTime datetime
+)
+GO
+-- 打卡记录（LogID 为中控记录号）
+CREATE TABLE HR_WorkCheckRecord(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserCode nvarchar(50),
+    UserID bigint,
+    CheckTime datetime,
+    IP nvarchar(50),
+    AppID bigint,
+    LogID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    CreateUserID bigint
+)
+GO
+-- 待传中控的数据（Flag 0 待传 1 已传）
+CREATE TABLE HR_WorkCheckInstallationToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SN nvarchar(100),
+    AppName nvarchar(100),
+    AreaID nvarchar(50),
+    Status int,
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE System_UsersToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    UserCode nvarchar(50),
+    UserName nvarchar(50),
+    DepartmentID nvarchar(50),
+    UserStatus nvarchar(10),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_WorkCheckUserAreaToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AreaID nvarchar(50),
+    Status int DEFAULT(1),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_WorkCheckAreaToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AreaID nvarchar(50),
+    AreaName nvarchar(100),
+    FatherAreaID nvarchar(50),
+    Status int DEFAULT(1),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate()),
+    LastSyncTime datetime
+)
+GO
+-- 手机打卡的 WiFi 与位置
+CREATE TABLE HR_WorkCheckWifi(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WifiName nvarchar(100),
+    Mac nvarchar(50),
+    DepartmentID bigint
+)
+GO
+CREATE TABLE HR_WorkCheckLocation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    LocationName nvarchar(100),
+    Longitude decimal(18,6),
+    Latitude decimal(18,6),
+    Distance int,
+    DepartmentID bigint
 )
 GO

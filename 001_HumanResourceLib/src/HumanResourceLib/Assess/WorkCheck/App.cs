@@ -1029,8 +1029,9 @@ End
         /// <summary>
         /// 处理考勤记录
         /// </summary>
-        static void WorkCheckRecordProcess(System.Data.DataTable dt)
+        static int WorkCheckRecordProcess(System.Data.DataTable dt)
         {
+            int done = 0;
             StringBuilder sb = new StringBuilder();
             ReturnCode code = new ReturnCode();
 
@@ -1080,6 +1081,7 @@ End
                 if (code.Code < 0) continue;
 
                 code = ExecuteDataSet(string.Format("UPDATE HR_WorkCheckRecord SET Flag=1,ProcessingTime=getdate() WHERE ID ={0}", ID));
+                if (code.Code > 0) done++;
 
                 if (IsAutoExpress && code.Code > 0)
                 {
@@ -1093,6 +1095,7 @@ End
                     DataSource.Execute(string.Format(sql), null);
                 }
             }
+            return done;
         }
 
         /// <summary>
@@ -1149,10 +1152,9 @@ End
             DataTable dt = DataQuery(sql);
             if (dt != null && dt.Rows.Count > 0)
             {
-                //处理
-                WorkCheckRecordProcess(dt);
-
-                GetWorkCheckInfo();
+                //处理；没有一条处理成功时停止，免得无限递归
+                if (WorkCheckRecordProcess(dt) > 0)
+                    GetWorkCheckInfo();
             }
         }
 
@@ -1171,10 +1173,9 @@ FROM HR_WorkCheckRecord A WITH(NOLOCK) Where A.Flag=0 And ID>={0}", ID);
             System.Data.DataTable dt = DataQuery(sql);
             if (dt != null && dt.Rows.Count > 0)
             {
-                //处理
-                WorkCheckRecordProcess(dt);
-
-                GetWorkCheckInfo(ID + 100);
+                //处理；没有一条处理成功时停止，免得无限递归
+                if (WorkCheckRecordProcess(dt) > 0)
+                    GetWorkCheckInfo(ID + 100);
             }
         }
 
@@ -1268,16 +1269,19 @@ FROM HR_WorkCheckRecord A WITH(NOLOCK) Where A.Flag=0 And ID>={0}", ID);
         /// <returns></returns>
         static ReturnCode ExecuteDataSet(string sql, ref System.Data.DataTable dt)
         {
-            SqlConnection conn = null;
+            System.Data.Common.DbConnection conn = null;
             DataSet ds = new DataSet();
             ReturnCode code = new ReturnCode();
             try
             {
-                conn = new SqlConnection(ConnectionString);
+                conn = DataSource.Factory.CreateConnection();
+                conn.ConnectionString = ConnectionString;
                 if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
-                SqlCommand cmd = new SqlCommand(sql, conn);
+                System.Data.Common.DbCommand cmd = conn.CreateCommand();
+                cmd.CommandText = sql;
                 cmd.CommandType = CommandType.Text;
-                SqlDataAdapter myData = new SqlDataAdapter(cmd);
+                System.Data.Common.DbDataAdapter myData = DataSource.Factory.CreateDataAdapter();
+                myData.SelectCommand = cmd;
                 myData.Fill(ds);
                 if (ds.Tables.Count > 0)
                     dt = ds.Tables[0];
