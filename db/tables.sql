@@ -1,4 +1,310 @@
--- Tables and views the code reads and writes (T-SQL). GO separates batches.
+-- 系统参数、文件与门户资讯（栏目、信息）
+-- System_ParamValue: ParamTypeID 参数类型，ParamValueID 参数号，ParamValue 值，ParamValueName 名称
+CREATE TABLE System_ParamValue (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ParamTypeID bigint NOT NULL,
+    ParamValueID varchar(50) NOT NULL,
+    ParamValue nvarchar(500) NULL,
+    ParamValueName nvarchar(200) NULL,
+    CreateTime datetime NULL DEFAULT (getdate()),
+    ParamFlag int NULL DEFAULT 0,
+    Status int NULL DEFAULT 1,
+    OrderId int NULL DEFAULT 0
+)
+GO
+-- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
+CREATE TABLE System_File (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FileID bigint NOT NULL DEFAULT (0),
+    FileName nvarchar(200) NULL,
+    URL nvarchar(500) NULL,
+    FileSize bigint NULL DEFAULT (0),
+    CreateUserID bigint NULL DEFAULT (0),
+    [datetime] datetime NULL DEFAULT (getdate())
+)
+GO
+-- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
+CREATE TABLE WEB_ResourceKind (
+    KindID varchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    Parent varchar(20) NOT NULL DEFAULT ('0'),
+    AncestorID varchar(200) NULL,
+    Layer int NOT NULL DEFAULT (1),
+    Flag int NOT NULL DEFAULT (2),
+    Status int NOT NULL DEFAULT (1),
+    OrderID int NOT NULL DEFAULT (0),
+    LinkUrl nvarchar(500) NULL
+)
+GO
+-- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
+CREATE TABLE WEB_Resource (
+    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    KindID varchar(20) NOT NULL,
+    Title nvarchar(300) NOT NULL,
+    TitleStyle nvarchar(50) NULL,
+    Content ntext NULL,
+    Author nvarchar(100) NULL,
+    Source nvarchar(200) NULL,
+    PublicDate datetime NULL DEFAULT (getdate()),
+    StartDate datetime NULL DEFAULT (getdate()),
+    LimitDay int NOT NULL DEFAULT (0),
+    TopPoint int NOT NULL DEFAULT (0),
+    OrderID int NOT NULL DEFAULT (0),
+    URL nvarchar(500) NULL,
+    IsUseURL int NOT NULL DEFAULT (0),
+    ImageUrl nvarchar(500) NULL,
+    ImgFileID bigint NOT NULL DEFAULT (0),
+    FileID bigint NOT NULL DEFAULT (0),
+    Hits int NOT NULL DEFAULT (0),
+    Status int NOT NULL DEFAULT (1),
+    CreateDate datetime NULL DEFAULT (getdate()),
+    TypeID int NULL,
+    EndDate datetime NULL,
+    ID AS (ResourceID)
+)
+GO
+-- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
+CREATE TABLE Register_Member (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NOT NULL,
+    PassWord nvarchar(200) NULL,
+    MemberName nvarchar(100) NULL,
+    MemberType int NULL,
+    MainMemberID bigint NULL,
+    MemberID nvarchar(50) NULL,
+    WorkDept nvarchar(100) NULL,
+    WorkCompany nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    IsMember int NULL,
+    MemberServices nvarchar(20) NULL,
+    IsStopMember int NULL,
+    FileLogo nvarchar(500) NULL,
+    Mobile nvarchar(20) NULL,
+    IsUsing int NULL,
+    LoginError int NULL,
+    ChargePwdDate datetime NULL,
+    RegisterDate datetime NULL,
+    LinkMan nvarchar(100) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Email nvarchar(200) NULL,
+    Address nvarchar(500) NULL,
+    PostCode nvarchar(20) NULL,
+    ShengFen nvarchar(50) NULL,
+    QualificationLevel nvarchar(50) NULL,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Status (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    MemberType int NULL,
+    CurMemberType int NULL,
+    Status int NOT NULL DEFAULT 0,
+    GeneralStatus int NULL,
+    IsRepresent int NULL,
+    RepresentDate datetime NULL,
+    SubmitDate datetime NULL,
+    SubmitSource int NULL,
+    CheckerDate datetime NULL,
+    CheckerRemark nvarchar(500) NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    StatusID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    LegalPerson nvarchar(50) NULL,
+    FoundDate datetime NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    Address nvarchar(200) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactJob nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    ContactMail nvarchar(100) NULL,
+    Telephone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    CompanyIntro nvarchar(2000) NULL,
+    BusinessLicenseFile nvarchar(500) NULL,
+    GeneralManagerFile nvarchar(500) NULL,
+    ApplicationFormFile nvarchar(500) NULL,
+    CompanyInfoFile nvarchar(500) NULL,
+    CouncilID bigint NULL,
+    EexCouncilID bigint NULL,
+    DeputySecretaryID bigint NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberSecond (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    CType int NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    EmployeeNum int NULL,
+    Remark nvarchar(2000) NULL,
+    ModifyUserID bigint NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Logs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    UserID bigint NULL,
+    UserName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberNewProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    buildArea decimal(18,2) NULL,
+    Address nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberRecommen (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    CompanyMemberID bigint NULL,
+    MemberType int NOT NULL,
+    Status int NOT NULL DEFAULT 0,
+    SubmitDate datetime NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Message (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PowerType nvarchar(50) NULL,
+    StartDate datetime NULL,
+    ValidDays int NULL,
+    FileIDs nvarchar(200) NULL,
+    FileID bigint NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberFee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeeYear int NOT NULL,
+    Fee decimal(18,2) NULL,
+    Status int NULL,
+    PayDate datetime NULL
+)
+GO
+CREATE TABLE Register_ExpressRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    SendDate datetime NULL,
+    Content nvarchar(500) NULL,
+    ExpressCompany nvarchar(50) NULL,
+    ExpressNo nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_CompanyDeveloperInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    UserID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleRight (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    ModuleCode nvarchar(20) NOT NULL,
+    CanView int NULL,
+    CanAdd int NULL,
+    CanModify int NULL,
+    CanDelete int NULL
+)
+GO
+CREATE TABLE System_Log (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL,
+    LogType nvarchar(20) NULL,
+    Message nvarchar(500) NULL,
+    Detail nvarchar(max) NULL,
+    UserID bigint NULL,
+    CreateTime datetime NULL
+)
+GO
+-- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
+CREATE TABLE System_OperationLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NULL,
+    Content nvarchar(2000) NULL,
+    Summary nvarchar(2000) NULL,
+    BusinessCode nvarchar(50) NULL,
+    KeyName nvarchar(50) NULL,
+    KeyValue bigint NULL,
+    IP varchar(100) NULL,
+    TypeID bigint NULL,
+    OperatorDate datetime NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_IPErrorCount: 某 IP 5 分钟内的登录错误次数
+CREATE TABLE System_IPErrorCount (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IP varchar(100) NULL,
+    UpdateTime datetime NULL,
+    ErrorCount int NULL
+)
+GO
+-- System_SendMessage: 待发短信队列（SendStatus 0 待发）
+CREATE TABLE System_SendMessage (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Mobile varchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    SendType int NULL,
+    MessageType nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    SendStatus int NULL DEFAULT 0
+)
+GO
+-- Register_WebResourceActivity: 会员对活动的报名/申报
+CREATE TABLE Register_WebResourceActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    MemberID bigint NULL,
+    TypeID int NULL,
+    Title nvarchar(500) NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_Feedback (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeedbackTitle nvarchar(200) NULL,
+    FeedbackContent nvarchar(2000) NULL,
+    ReplyContent nvarchar(2000) NULL,
+    ReplyDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
 
 -- ===== System (shared) =====
 CREATE TABLE System_Users(
@@ -37,50 +343,11 @@ CREATE TABLE System_Department(
     deptAbbreviation nvarchar(20)
 )
 GO
-CREATE TABLE System_ParamValue(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ParamTypeID bigint NOT NULL,
-    ParamValueID bigint NOT NULL,
-    ParamValue nvarchar(4000),
-    ParamValueName nvarchar(200),
-    OrderId int DEFAULT(0),
-    CreateTime datetime DEFAULT(getdate())
-)
-GO
 -- 用户可管辖的部门
 CREATE TABLE System_UserDepartmentRight(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint NOT NULL,
     DepartmentID bigint NOT NULL
-)
-GO
-CREATE TABLE System_OperationLog(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint,
-    Summary nvarchar(max),
-    OperatorDate datetime DEFAULT(getdate()),
-    IP nvarchar(50),
-    TypeID nvarchar(50),
-    KeyName nvarchar(50),
-    KeyValue bigint
-)
-GO
-CREATE TABLE System_Log(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    LogType nvarchar(20),
-    Message nvarchar(max),
-    Detail nvarchar(max),
-    UserID bigint,
-    CreateTime datetime DEFAULT(getdate())
-)
-GO
-CREATE TABLE System_File(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    FileID bigint DEFAULT(0),
-    FileName nvarchar(200),
-    FilePath nvarchar(500),
-    CreateUserID bigint,
-    CreateTime datetime DEFAULT(getdate())
 )
 GO
 -- 表格列设置（导出用）

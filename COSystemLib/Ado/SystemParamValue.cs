@@ -57,7 +57,7 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
-        public DataTable queryParam(int paramTypeId)
+        public DataTable queryParam(long paramTypeId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ParamTypeID", paramTypeId);
@@ -65,5 +65,37 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件（以 and 开头）查询参数，按参数号排序</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + condition + " Order By ParamValueID", null, dt);
+            return dt;
+        }
+
+        /// <summary>某类型的参数（ParamValue 值，ParamValueName 名称）</summary>
+        public DataTable GetParamValueName(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取参数（同 queryParam(string)）</summary>
+        public DataTable selectParam(string where)
+        {
+            return queryParam(where);
+        }
+
+    
+        /// <summary>取某类型某参数号的参数值（默认参数号 1），没有时返回空串</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId = 1)
+        {
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
+        }
+
     }
 }

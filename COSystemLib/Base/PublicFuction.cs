@@ -157,6 +157,18 @@ namespace COSystemLib.Base
             ctx.Response.Write("<script type=\"text/javascript\">alert('" + (msg ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n") + "');</script>");
         }
 
+        public static byte CNullToByte(object o)
+        {
+            return (byte)CNullToDec(o);
+        }
+
+        /// <summary>日期值转为 yyyy-MM-dd，空值或非日期返回空串</summary>
+        public static string CNullToDateString(object o)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd");
+        }
+
         public static DateTime CStrToDate(string s)
         {
             DateTime d;
@@ -177,6 +189,14 @@ namespace COSystemLib.Base
         public static string CStrToSqlStr(string s)
         {
             return s == null ? string.Empty : s.Replace("'", "''");
+        }
+
+        /// <summary>转为可空日期，不是日期时为 null</summary>
+        public static DateTime? CStrToNullableDate(string s)
+        {
+            DateTime d;
+            if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
+            return d;
         }
     }
 }
