@@ -82,8 +82,8 @@ GO
 -- ===== HR：部门、管理员与人事参数 =====
 SET IDENTITY_INSERT System_Department ON
 GO
-INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(1,N'总部',0,0,1,'1',N'总部','001','ZB')
-INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(2,N'客服部',1,1,2,'1,2',N'总部/客服部','001002','KF')
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(1,N'总部',0,0,1,'',N'总部','001','ZB')
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(2,N'客服部',1,1,2,'1|',N'总部/客服部','001002','KF')
 GO
 INSERT INTO System_Users(UserName,certificateName,DepartmentID,Post,Business,UserStatus) VALUES(N'管理员','admin',1,'1','1','1')
 GO
@@ -129,4 +129,8 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,2,'',N'中控库连接串')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,3,'0',N'同步运行中')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401552,1,'0',N'每次同步都统计考勤')
+GO
+-- 人事档案：是否生成档案编号（10400530），花名册排序（10400520：0 按部门 1 按员工序号）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400530,1,'1',N'生成档案编号')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
 GO

@@ -325,6 +325,9 @@ CREATE TABLE System_Users(
     workDate datetime,
     OwnerGroupID nvarchar(100),
     WorkClassID bigint,                -- 默认班制
+    WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
+    worktype nvarchar(20),
+    eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
     LastGetDate datetime
@@ -1127,5 +1130,27 @@ CREATE TABLE HR_WorkCheckLocation(
     Latitude decimal(18,6),
     Distance int,
     DepartmentID bigint
+)
+GO
+
+-- ===== HR: employee records (HumanResourceLib.HumanInfo) =====
+-- 员工兼职的其他部门
+CREATE TABLE System_UserDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 花名册的保存查询
+CREATE TABLE HR_UserRosterSearch(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SearchName nvarchar(100),
+    Condition nvarchar(max),
+    CreateTime datetime DEFAULT(getdate())
 )
 GO

@@ -51,20 +51,17 @@ namespace COSystemLib.Base
             return ht;
         }
 
-        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        /// <summary>Hashtable 转为参数列表：键去掉首尾空白并补上 @，值原样传入</summary>
         public static ParameterList Hashtable2Pl(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
             if (ht == null) return pl;
             foreach (DictionaryEntry e in ht)
-            {
-                string v = e.Value as string;
-                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
-            }
+                pl.addParameter(e.Key.ToString().Trim(), e.Value);
             return pl;
         }
 
-        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        /// <summary>Hashtable 转为参数列表，键与值都原样传入</summary>
         public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
         {
             ParameterList pl = new ParameterList();

@@ -312,12 +312,12 @@ namespace HumanResourceLib.HumanInfo
             {
                 if (departmentId.IndexOf(",")>0)
                 {
-                    strSql += string.Format(" and A.UserID IN(  \r\nSelect A.UserID From System_Users A WITH(NOLOCK) Where A.DepartmentID In ({0}\r\n                    Union \r\nSelect UserID From System_UserDepartment WITH(NOLOCK) Where DepartmentID In ({0}) \r\n)  ", InLiterals(departmentId));
+                    strSql += string.Format(" and A.UserID IN(  \r\nSelect A.UserID From System_Users A WITH(NOLOCK) Where A.DepartmentID In ({0})\r\n                    Union \r\nSelect UserID From System_UserDepartment WITH(NOLOCK) Where DepartmentID In ({0}) \r\n)  ", InLiterals(departmentId));
                 }
                 else
                 {
                     //按人员归属查看下属人员
-                    strSql += " and A.UserID IN(  \r\nSelect UserID From  System_Users A WITH(NOLOCK) Where A.DepartmentID IN(                \r\n    Select \r\n    d1.DepartmentID \r\n    From System_department d WITH(NOLOCK)\r\n    left join System_department d1 WITH(NOLOCK) on d1.AncestorID+d1.departmentid+''|'' like d.AncestorID+d.DepartmentID+''|%''\r\n    where d.DepartmentID={0} \r\n    )\r\nUnion\r\nSelect UserID From System_UserDepartment WITH(NOLOCK) Where DepartmentID IN(                    \r\n    Select \r\n    d1.DepartmentID \r\n    From System_department d WITH(NOLOCK)\r\n    left join System_department d1 WITH(NOLOCK) on d1.AncestorID+d1.departmentid+''|'' like d.AncestorID+d.DepartmentID+''|%''\r\n    where d.DepartmentID={0} \r\n)\r\n) ";
+                    strSql += string.Format(" and A.UserID IN(  \r\nSelect UserID From  System_Users A WITH(NOLOCK) Where A.DepartmentID IN(                \r\n    Select \r\n    d1.DepartmentID \r\n    From System_department d WITH(NOLOCK)\r\n    left join System_department d1 WITH(NOLOCK) on d1.AncestorID+d1.departmentid+'|' like d.AncestorID+d.DepartmentID+'|%'\r\n    where d.DepartmentID={0} \r\n    )\r\nUnion\r\nSelect UserID From System_UserDepartment WITH(NOLOCK) Where DepartmentID IN(                    \r\n    Select \r\n    d1.DepartmentID \r\n    From System_department d WITH(NOLOCK)\r\n    left join System_department d1 WITH(NOLOCK) on d1.AncestorID+d1.departmentid+'|' like d.AncestorID+d.DepartmentID+'|%'\r\n    where d.DepartmentID={0} \r\n)\r\n) ", PublicFuction.CNullToInt64(departmentId));
                 }
             }
             if (beginDate != null && beginDate != "")
