@@ -134,3 +134,11 @@ GO
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400530,1,'1',N'生成档案编号')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
 GO
+-- 学历（5）、学位（10400535）、人事手续类别（10400506）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,1,'1',N'本科')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,2,'2',N'硕士研究生')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,1,'1',N'学士')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,2,'2',N'硕士')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,1,'1',N'档案')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,2,'2',N'社保')
+GO

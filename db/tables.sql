@@ -1154,3 +1154,90 @@ CREATE TABLE HR_UserRosterSearch(
     CreateTime datetime DEFAULT(getdate())
 )
 GO
+-- 学历（ChangeLevel 学历 参数 5，Degree 学位 参数 10400535，IsFirstDegree 是否最高学历）
+CREATE TABLE HR_Education(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    GraduateSchool nvarchar(100),
+    GraduateMajor nvarchar(100),
+    GraduateDate datetime,
+    ChangeLevel nvarchar(20),
+    Degree nvarchar(20),
+    ForeignLang nvarchar(100),
+    IsFirstDegree int DEFAULT(0),
+    FileID bigint,
+    FileName nvarchar(200),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 工作经历
+CREATE TABLE HR_WorkExperience(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WorkDate nvarchar(50),
+    Dept nvarchar(100),
+    Job nvarchar(100),
+    Remark nvarchar(500),
+    FireReason nvarchar(500),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 家庭成员
+CREATE TABLE HR_FamilyInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    MemberName nvarchar(50),
+    Relation nvarchar(20),
+    Age int,
+    Birthday datetime,
+    WorkDep nvarchar(100),
+    Phone nvarchar(50),
+    Mobile nvarchar(50),
+    Bank nvarchar(20),
+    BankCode nvarchar(50),
+    Addresss nvarchar(200),
+    ZipCode nvarchar(20),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 临时工/劳务信息
+CREATE TABLE hr_FLInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    FLKind nvarchar(50),
+    FLDate datetime,
+    FLDescription nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 人事手续（TypeId 参数 10400506；InOrOut 1 转入 2 转出 3 终结 4 其他）
+CREATE TABLE HR_ProcedureInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    TypeId nvarchar(20),
+    InOrOut int,
+    ProcedureDate datetime,
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterTime datetime
+)
+GO
+-- 轮岗
+CREATE TABLE HR_JobRotation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    PostID nvarchar(20),
+    BeginDate datetime,
+    EndDate datetime,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO

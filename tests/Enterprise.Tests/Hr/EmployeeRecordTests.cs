@@ -41,5 +41,63 @@ namespace Enterprise.Tests.Hr
             Assert.Single(saved.Rows);
             Assert.Equal(" And A.DepartmentID=2 And A.isDifficulty=1", saved.Rows[0]["ParamValue"]);
         }
+
+        [Fact]
+        public void FileSubRecordsEducationExperienceFamilyAndTemporaryWork()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'档案甲',2)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'档案甲'").Rows[0][0].ToString();
+
+            Education edu = new Education();
+            Success(edu.Save("UserID\t" + u + "㊣GraduateSchool\t某大学㊣ChangeLevel\t1㊣Degree\t1㊣GraduateDate\t2012-07-01㊣IsFirstDegree\t1"));
+            Success(edu.Save("UserID\t" + u + "㊣GraduateSchool\t某研究院㊣ChangeLevel\t2㊣Degree\t2㊣GraduateDate\t2015-07-01㊣IsFirstDegree\t1"));
+            DataTable e = edu.Query(" And A.UserID=" + u + " Order By A.GraduateDate");
+            Assert.Equal(2, e.Rows.Count);
+            Assert.Equal("本科", e.Rows[0]["LevelName"]);
+            Assert.Equal("硕士", e.Rows[1]["degreeName"]);
+            // only the latest one is the highest degree
+            Assert.Equal(0, System.Convert.ToInt32(e.Rows[0]["IsFirstDegree"]));
+            Assert.Equal(1, System.Convert.ToInt32(e.Rows[1]["IsFirstDegree"]));
+            Assert.Equal("管理员", e.Rows[1]["RegisterPersonName"]);
+
+            Experience exp = new Experience();
+            Ok(exp, exp.add(u, "2015-2020", "某公司", "客服", "", "合同到期", "1"));
+            Assert.Equal("某公司", exp.findByUserID(u).Rows[0]["Dept"]);
+
+            FamilyInfo fam = new FamilyInfo();
+            Success(fam.Save("UserID\t" + u + "㊣MemberName\t家属甲㊣Relation\t配偶㊣Mobile\t13800000000"));
+            DataTable f = fam.findByUserID(u);
+            Assert.Equal("家属甲", f.Rows[0]["MemberName"]);
+            Success(fam.Delete(f.Rows[0]["ID"].ToString()));
+            Assert.Empty(fam.findByUserID(u).Rows);
+
+            FLInfo fl = new FLInfo();
+            Success(fl.Save("UserID\t" + u + "㊣FLKind\t劳务㊣FLDate\t2024-05-06㊣FLDescription\t暑期"));
+            DataTable t = fl.findByUserID(u);
+            Assert.Equal("2024-05-06", t.Rows[0]["FLDate"]);
+        }
+
+        [Fact]
+        public void HrProceduresAndJobRotation()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'轮岗甲',1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'轮岗甲'").Rows[0][0].ToString();
+
+            ProcedureInfo proc = new ProcedureInfo();
+            Success(proc.Save("UserID\t" + u + "㊣TypeId\t2㊣InOrOut\t1㊣ProcedureDate\t2024-03-01"));
+            DataTable p = proc.Query(" And A.UserID=" + u);
+            Assert.Equal("社保", p.Rows[0]["TypeName"]);
+            Assert.Equal("转入", p.Rows[0]["InOrOutName"]);
+
+            JobRotation rot = new JobRotation();
+            Success(rot.Save("UserID\t" + u + "㊣DepartmentID\t2㊣BeginDate\t2024-04-01㊣EndDate\t2024-06-30"));
+            DataTable r = rot.Query(" And A.UserID=" + u);
+            Assert.Equal("客服部", r.Rows[0]["DepartmentName"]);
+            Success(rot.Save("ID\t" + r.Rows[0]["ID"] + "㊣EndDate\t2024-07-31"));
+            Assert.Equal(new System.DateTime(2024, 7, 31), System.Convert.ToDateTime(rot.Query(" And A.UserID=" + u).Rows[0]["EndDate"]));
+            Success(rot.Delete(r.Rows[0]["ID"].ToString()));
+            Assert.Empty(rot.Query(" And A.UserID=" + u).Rows);
+            Assert.Single(Rows("Select * From System_OperationLog Where KeyName='UserID' And KeyValue=" + u).Rows);
+        }
     }
 }
