@@ -142,3 +142,8 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,1,'1',N'档案')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,2,'2',N'社保')
 GO
+-- 离职类别（22）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,1,'1',N'辞职')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,2,'2',N'辞退')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,3,'3',N'商调')
+GO

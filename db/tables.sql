@@ -1241,3 +1241,21 @@ CREATE TABLE HR_JobRotation(
     UpdateDate datetime
 )
 GO
+-- 离职申请（FireID 申请号，FireType 离职类别 参数 22，FileID 附件组）
+CREATE TABLE HR_Fire(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FireID bigint,
+    Title nvarchar(200),
+    UserID bigint,
+    DepartmentID bigint,
+    FireType nvarchar(20),
+    WorkEndDate datetime,
+    Remark nvarchar(1000),
+    OperatorUserID bigint,
+    CancleCN nvarchar(10),
+    IsDifficulty nvarchar(10),
+    CertificateName nvarchar(50),
+    FileID bigint,
+    OperationDate datetime
+)
+GO

@@ -99,5 +99,32 @@ namespace Enterprise.Tests.Hr
             Assert.Empty(rot.Query(" And A.UserID=" + u).Rows);
             Assert.Single(Rows("Select * From System_OperationLog Where KeyName='UserID' And KeyValue=" + u).Rows);
         }
+
+        [Fact]
+        public void ResignationApplicationsGetNumbersAndAttachmentGroups()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,certificateName) Values(N'离职甲',2,'KF009')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'离职甲'").Rows[0][0].ToString();
+            Fire fire = new Fire();
+            long fileId;
+            long first = fire.add("离职申请", u, "2", "1", "2024-08-31", "个人原因", "1", "1", "3", "KF009", out fileId);
+            Assert.True(first > 0, fire.LastCode == null ? "" : fire.LastCode.Summary);
+            Assert.True(fileId > 0);
+            long fileId2;
+            long second = fire.add("离职申请", u, "2", "2", "2024-09-30", null, "1", "0", "3", "KF009", out fileId2);
+            Assert.Equal(first + 1, second);
+
+            DataTable list = fire.query("A.UserID=" + u);
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("辞退", list.Rows[0]["ParamValueName"]);        // latest end date first
+            Assert.Equal("2024-08-31", list.Rows[1]["NewWorkEndDate"]);
+
+            Ok(fire, fire.findbyFireId(first.ToString()));
+            Assert.Equal("个人原因", fire.dataSet.Tables[0].Rows[0]["Remark"]);
+            Ok(fire, fire.update("离职申请", u, "2", "1", "2024-09-15", "改期", "1", list.Rows[1]["ID"].ToString()));
+            Assert.Equal("改期", fire.query("A.FireID=" + first).Rows[0]["Remark"]);
+            Ok(fire, fire.delete(System.Convert.ToInt64(list.Rows[0]["ID"])));
+            Assert.Single(fire.query("A.UserID=" + u).Rows);
+        }
     }
 }
