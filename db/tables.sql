@@ -1259,3 +1259,33 @@ CREATE TABLE HR_Fire(
     OperationDate datetime
 )
 GO
+-- 人事变动（TypeID：1 入职 2 调动 3 转正 4 离职 5 复职；ChangeFlag 四位标记部门/岗位/业务/薪级是否变动；IsRun 是否已生效）
+CREATE TABLE HR_ChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TypeID int,
+    Title nvarchar(200),
+    UserID bigint,
+    NowDep nvarchar(50), NowPost nvarchar(50), NowBusiness nvarchar(50), NowSalaryLevel nvarchar(50), NowGradeLevel nvarchar(50),
+    NewDep nvarchar(50), NewPost nvarchar(50), NewBusiness nvarchar(50), NewSalaryLevel nvarchar(50), NewGradeLevel nvarchar(50),
+    NowDepDate datetime,
+    NewDepDate datetime,
+    Summary nvarchar(1000),
+    UserStatus nvarchar(10),
+    IsCancleWorkNo nvarchar(20),
+    WorkNo nvarchar(50),
+    ForceDate datetime,
+    SalaryEndDate datetime,
+    OtherInfo nvarchar(1000),
+    IsRun bit DEFAULT(0),
+    ChangeFlag nvarchar(10),
+    OperatorUser bigint,
+    OperatorDate datetime,
+    DimissionReasonID nvarchar(20),
+    DimissionReason nvarchar(500)
+)
+GO
+-- 每个员工最近一次离职记录
+CREATE VIEW HR_ChangeDetail_View AS
+SELECT A.* FROM HR_ChangeDetail A
+WHERE A.TypeID = 4 AND NOT EXISTS(SELECT 1 FROM HR_ChangeDetail B WHERE B.UserID = A.UserID AND B.TypeID = 4 AND B.ID > A.ID)
+GO

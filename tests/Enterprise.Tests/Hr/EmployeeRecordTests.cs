@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using HumanResourceLib.HumanInfo;
 using Xunit;
 using static Enterprise.Tests.Hr.HrTest;
@@ -125,6 +126,33 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("改期", fire.query("A.FireID=" + first).Rows[0]["Remark"]);
             Ok(fire, fire.delete(System.Convert.ToInt64(list.Rows[0]["ID"])));
             Assert.Single(fire.query("A.UserID=" + u).Rows);
+        }
+
+        [Fact]
+        public void PersonnelChangesAndTheLastResignation()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,Post) Values(N'变动甲',1,'4')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'变动甲'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            // a transfer to customer service, then the resignation
+            Ok(cd, cd.add("2", "调动", u, "1", "4", "", "", "2", "3", "", "", "调到客服部", "1", null, "2024-02-01", "1"));
+            Ok(cd, cd.add("4", "离职", u, "2", "3", "", "", "", "1", "", "", "个人原因", "3", "1", "2024-10-31", "1"));
+
+            DataTable all = cd.Query(" And A.UserID=" + u);
+            Assert.Equal(2, all.Rows.Count);
+            Assert.Equal("1100", all.Rows[0]["ChangeFlag"]);
+            Assert.Equal(true, all.Rows[0]["IsRun"]);
+
+            Assert.Equal("离职", cd.LastChargeDetail(u, "2,4").Rows[0]["Title"]);
+            Assert.Equal("调动", cd.LastChargeDetail(u, "2").Rows[0]["Title"]);
+            // without an employee: the latest change of the kinds asked for
+            Assert.Equal("4", cd.LastChargeDetail("", "4").Rows[0]["TypeID"].ToString());
+
+            // resignations only, also when no condition is given
+            DataTable fired = cd.query(null);
+            Assert.NotEmpty(fired.Rows);
+            Assert.All(fired.Rows.Cast<DataRow>(), r => Assert.Equal("4", r["TypeID"].ToString()));
+            Assert.Equal("个人原因", Rows("Select Summary From HR_ChangeDetail_View Where UserID=" + u).Rows[0][0]);
         }
     }
 }

@@ -311,10 +311,10 @@ namespace HumanResourceLib.HumanInfo
         public DataTable LastChargeDetail(string UserID, string TypeID)
         {
             string sql = " Select Top 1 A.* \n"
-                + " From HR_ChangeDetail A WITH(NOLOCK) \n";
+                + " From HR_ChangeDetail A WITH(NOLOCK) Where 1=1 \n";
             if (UserID != null && !UserID.Equals(""))
             {
-                sql += " Where UserID ='" + SqlStr(UserID) + "' \n";
+                sql += " And UserID ='" + SqlStr(UserID) + "' \n";
             }
             if (TypeID != null && !TypeID.Equals(""))
             {
@@ -357,10 +357,7 @@ namespace HumanResourceLib.HumanInfo
              + "LEFT JOIN System_users B WITH(NOLOCK) on A.UserID = B.UserID \n"
              + "LEFT JOIN System_department C WITH(NOLOCK) on A.NowDep = C.DepartmentID \n"
              + "LEFT JOIN System_ParamValue D on A.NewPost = D.ParamValue AND D.ParamTypeID=22";
-            if (condition != null)
-            {
-                sql += " WHERE " + condition;
-            }
+            sql += " WHERE " + (condition ?? "1=1");
             sql += " and A.typeId=4 order by A.NowDepDate desc \n";
             DataTable dt = new DataTable();
             DataSource.Query(sql, null, dt);
