@@ -147,3 +147,10 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,2,'2',N'辞退')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,3,'3',N'商调')
 GO
+-- 合同状态（10400505）、合同类别（10405011）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,1,'1',N'签订')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,2,'2',N'续签')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,3,'3',N'解除')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,1,'1',N'固定期限')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,2,'2',N'无固定期限')
+GO

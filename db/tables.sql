@@ -1289,3 +1289,26 @@ CREATE VIEW HR_ChangeDetail_View AS
 SELECT A.* FROM HR_ChangeDetail A
 WHERE A.TypeID = 4 AND NOT EXISTS(SELECT 1 FROM HR_ChangeDetail B WHERE B.UserID = A.UserID AND B.TypeID = 4 AND B.ID > A.ID)
 GO
+-- 劳动合同（ContractID 合同号；Status 参数 10400505：1 签订 2 续签 3 解除；ContractType 参数 10405011；SignStatus 参数 10400509）
+CREATE TABLE HR_Contract(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ContractID bigint,
+    ContractCode nvarchar(50),
+    UserID bigint,
+    SignStatus nvarchar(10),
+    SignDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    ProbationDate datetime,
+    ContractType nvarchar(10),
+    ContractTimeType nvarchar(10),
+    ContractWorkType nvarchar(10),
+    IsAgreement nvarchar(10),
+    Status nvarchar(10),
+    BalkDate datetime,
+    ErrorInfo nvarchar(500),
+    OperatorUserID bigint,
+    RegisterDateTime datetime,
+    Remark nvarchar(1000)
+)
+GO

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Linq;
+using COSystemLib.Base;
 using HumanResourceLib.HumanInfo;
 using Xunit;
 using static Enterprise.Tests.Hr.HrTest;
@@ -153,6 +154,35 @@ namespace Enterprise.Tests.Hr
             Assert.NotEmpty(fired.Rows);
             Assert.All(fired.Rows.Cast<DataRow>(), r => Assert.Equal("4", r["TypeID"].ToString()));
             Assert.Equal("个人原因", Rows("Select Summary From HR_ChangeDetail_View Where UserID=" + u).Rows[0][0]);
+        }
+
+        [Fact]
+        public void ContractsValidityOverlapAndTermination()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'合同甲',2,1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'合同甲'").Rows[0][0].ToString();
+            Contract c = new Contract();
+            Ok(c, c.add("HT-01", u, "1", "2018-01-01", "2018-01-01", "2020-12-31", "1", "", "1", "1", "0", ""));
+            Ok(c, c.add("HT-02", u, "1", "2021-01-01", "2021-01-01", "2099-12-31", "1", "", "1", "1", "0", ""));
+            DataTable list = c.find(u);
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("无效", list.Select("ContractCode='HT-01'")[0]["IsValid"]);
+            Assert.Equal("有效", list.Select("ContractCode='HT-02'")[0]["IsValid"]);
+            Assert.Equal("固定期限", list.Rows[0]["ContractTypeName"]);
+            Assert.Equal(Rows("Select Max(ContractID) From HR_Contract").Rows[0][0], System.Convert.ToInt64(c.getMaxBusinessId()));
+
+            Assert.Equal(100, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
+            Ok(c, c.add("HT-03", u, "1", "2024-01-01", "2024-01-01", "2025-12-31", "1", "", "1", "1", "0", ""));
+            ReturnCode overlap = c.CheckContract(new System.Collections.Hashtable { { "@Users", u } });
+            Assert.Equal(-1, overlap.Code);
+            Assert.Equal("合同期间与其他合同重叠", overlap.Summary);
+
+            // terminating the new one clears the overlap
+            string id = c.Query(" And A.ContractCode='HT-03'").Rows[0]["ID"].ToString();
+            Ok(c, c.Balk("2024-02-01", "试签", id));
+            Assert.Equal("解除", c.Query(" And A.ID=" + id).Rows[0]["StatusName"]);
+            Assert.Equal(100, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
+            Assert.Equal(100, c.delete(System.Convert.ToInt64(id)));
         }
     }
 }
