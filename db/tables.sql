@@ -309,6 +309,7 @@ GO
 -- ===== System (shared) =====
 CREATE TABLE System_Users(
     UserID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID AS (UserID),
     UserName nvarchar(50),
     certificateName nvarchar(50),      -- 工号
     RecordCode nvarchar(50),
@@ -326,6 +327,8 @@ CREATE TABLE System_Users(
     OwnerGroupID nvarchar(100),
     WorkClassID bigint,                -- 默认班制
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
+    IsBlackList nvarchar(1) DEFAULT('0'),
+    Children datetime,                 -- 离职日期
     worktype nvarchar(20),
     eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
@@ -1309,6 +1312,15 @@ CREATE TABLE HR_Contract(
     ErrorInfo nvarchar(500),
     OperatorUserID bigint,
     RegisterDateTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 黑名单中的外部人员
+CREATE TABLE HR_BlackList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    OrderID int DEFAULT(0),
     Remark nvarchar(1000)
 )
 GO

@@ -184,5 +184,27 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(100, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
             Assert.Equal(100, c.delete(System.Convert.ToInt64(id)));
         }
+
+        [Fact]
+        public void BlacklistHoldsFormerStaffAndOutsiders()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,PostTitle) Values(N'黑名甲',2,3,'110101199001010011')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'黑名甲'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            Ok(cd, cd.add("4", "离职", u, "2", "3", "", "", "", "2", "", "", "旷工", "3", "2", "2024-05-31", "1"));
+
+            BlackList black = new BlackList();
+            Success(black.AddBlackList(u));
+            Success(black.Add(new System.Collections.Hashtable { { "UserName", "外来乙" }, { "PostTitle", "110101199202020022" }, { "Remark", "虚假材料" } }, new System.Collections.Hashtable()));
+
+            DataTable list = black.QueryForBlack(" And A.IsblackList='1'", null, " And dtBlack.UserName IN(N'黑名甲',N'外来乙')", null);
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("黑名甲", list.Rows[0]["UserName"]);
+            Assert.Equal("辞退", list.Rows[0]["fireTypeName"]);
+            Assert.Equal("是", list.Rows[1]["IsblackListStr"]);
+
+            Success(black.DelBlackList(u));
+            Assert.Single(black.QueryForBlack(" And A.IsblackList='1'", null, " And dtBlack.UserName IN(N'黑名甲',N'外来乙')", null).Rows);
+        }
     }
 }
