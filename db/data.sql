@@ -154,3 +154,8 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,1,'1',N'固定期限')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,2,'2',N'无固定期限')
 GO
+-- 评优结果（1040051180）、考核类别（1040051140）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,1,'1',N'优秀')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,2,'2',N'合格')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051140,1,'1',N'年度考核')
+GO

@@ -328,6 +328,7 @@ CREATE TABLE System_Users(
     WorkClassID bigint,                -- 默认班制
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
     IsBlackList nvarchar(1) DEFAULT('0'),
+    GradeLevel nvarchar(20),
     Children datetime,                 -- 离职日期
     worktype nvarchar(20),
     eduLevel nvarchar(20),
@@ -1321,6 +1322,61 @@ CREATE TABLE HR_BlackList(
     UserName nvarchar(50),
     PostTitle nvarchar(50),
     OrderID int DEFAULT(0),
+    Remark nvarchar(1000)
+)
+GO
+-- 员工评优（EvaluationID 评价 参数 1040051180，Kind 类别 1040051192，KindDate 期间 1040051196）
+CREATE TABLE HR_UserEvaluation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    EvaluationID nvarchar(20),
+    Kind nvarchar(20),
+    KindDate nvarchar(20),
+    EvaluationYear int,
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    UpdatePerson bigint,
+    UpdateDateTime datetime
+)
+GO
+-- 考核记录（AssessmentKindID 参数 1040051140）
+CREATE TABLE HR_Assessment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AssessmentKindID nvarchar(20),
+    AssessmentDate datetime,
+    Score decimal(18,2),
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    UpdateUserID bigint,
+    UpdateTime datetime
+)
+GO
+-- 年度考评结果填报（BPM 表单的 TaskID 与本次填报的 GUID）：正式表与暂存表
+CREATE TABLE HR_YearEvaluationFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    EvaluationYear int,
+    EvaluationID nvarchar(20),
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_YearEvaluationFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    EvaluationYear int,
+    EvaluationID nvarchar(20),
     Remark nvarchar(1000)
 )
 GO

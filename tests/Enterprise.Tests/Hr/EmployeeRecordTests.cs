@@ -206,5 +206,33 @@ namespace Enterprise.Tests.Hr
             Success(black.DelBlackList(u));
             Assert.Single(black.QueryForBlack(" And A.IsblackList='1'", null, " And dtBlack.UserName IN(N'黑名甲',N'外来乙')", null).Rows);
         }
+
+        [Fact]
+        public void EvaluationsAssessmentsAndTheYearlyResultsForm()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,PostTitle) Values(N'评优甲',2,'110101198501010033')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'评优甲'").Rows[0][0].ToString();
+
+            Evaluation ev = new Evaluation();
+            Success(ev.Save("UserID\t" + u + "㊣EvaluationID\t2㊣EvaluationYear\t2023"));
+            Assert.Equal("合格", ev.findByUserID(u).Rows[0]["EvaluationName"]);
+
+            Assessment asm = new Assessment();
+            Success(asm.Save("UserID\t" + u + "㊣AssessmentKindID\t1㊣Score\t92"));
+            Assert.Equal("年度考核", asm.Query(" And A.UserID=" + u).Rows[0]["AssessmentKindName"]);
+
+            // the yearly results form: a wrong name is refused, the rest goes to the employee's evaluations
+            UserYearEvaluationResult form = new UserYearEvaluationResult();
+            Assert.Equal("证件号码和姓名不匹配", form.Save(new System.Collections.Hashtable { { "UserName", "别人" }, { "PostTitle", "110101198501010033" }, { "TaskID", "T1" }, { "GUID", "G0" } }).Summary);
+            Success(form.SaveTemp(new System.Collections.Hashtable { { "TaskID", "T9" }, { "GUID", "G1" }, { "UserName", "评优甲" }, { "PostTitle", "110101198501010033" }, { "EvaluationYear", "2023" }, { "EvaluationID", "1" } }));
+            Success(form.SaveTemp(new System.Collections.Hashtable { { "TaskID", "T9" }, { "GUID", "G1" }, { "UserName", "查无此人" }, { "PostTitle", "1" }, { "EvaluationYear", "2023" }, { "EvaluationID", "1" } }));
+            DataTable refused = form.SaveAll("T9", "G1");
+            Assert.Single(refused.Rows);
+            Assert.Equal("查无此人", refused.Rows[0]["UserName"]);
+            Assert.Single(form.Query("T9", "G1").Rows);
+            DataTable mine = ev.findByUserID(u);
+            Assert.Single(mine.Rows);
+            Assert.Equal("优秀", mine.Rows[0]["EvaluationName"]);
+        }
     }
 }
