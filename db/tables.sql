@@ -329,6 +329,9 @@ CREATE TABLE System_Users(
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
+    IsTrain int DEFAULT(0),            -- 是否在岗前培训中
+    TrainBeginDate datetime,
+    TrainEndDate datetime,
     Children datetime,                 -- 离职日期
     worktype nvarchar(20),
     eduLevel nvarchar(20),
@@ -1378,5 +1381,56 @@ CREATE TABLE HR_YearEvaluationFillTemp(
     EvaluationYear int,
     EvaluationID nvarchar(20),
     Remark nvarchar(1000)
+)
+GO
+-- 员工培训经历（Kind 参数 1040051199）
+CREATE TABLE HR_UserTraining(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    DepartmentName nvarchar(100),
+    PostID nvarchar(20),
+    TrainingDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    TrainingCompany nvarchar(100),
+    TrainingType nvarchar(50),
+    TrainingContent nvarchar(1000),
+    TrainintResult nvarchar(200),
+    IsCertificate nvarchar(10),
+    Kind nvarchar(20),
+    Remark nvarchar(1000),
+    UpdateDate datetime,
+    UpdateUserID bigint
+)
+GO
+-- 转岗培训（IsDel 1 已删）
+CREATE TABLE HR_PostTrain(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    NowBusinessID nvarchar(20), NewBusinessID nvarchar(20),
+    NowDep bigint, NewDep bigint,
+    NowPostID nvarchar(20), NowGradeLevelID nvarchar(20),
+    TrainBeginDate datetime,
+    TrainEndDate datetime,
+    Summary nvarchar(1000),
+    GreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime,
+    IsDel int DEFAULT(0)
+)
+GO
+-- 资格认证（AuthenticationProjectID 参数 10405045，AuthenticationResults 参数 260000）
+CREATE TABLE HR_Authentication(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AuthenticationDate datetime,
+    AuthenticationProjectID nvarchar(20),
+    AuthenticationPeriod nvarchar(50),
+    AuthenticationResults nvarchar(20),
+    EvaluationResults nvarchar(200),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
 )
 GO

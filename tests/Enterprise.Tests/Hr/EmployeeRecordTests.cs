@@ -234,5 +234,34 @@ namespace Enterprise.Tests.Hr
             Assert.Single(mine.Rows);
             Assert.Equal("优秀", mine.Rows[0]["EvaluationName"]);
         }
+
+        [Fact]
+        public void TrainingRecordsPostTrainingAndCertifications()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,Business,Post) Values(N'培训甲',1,'1','4')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'培训甲'").Rows[0][0].ToString();
+
+            HumanResourceLib.Training.UserTraining tr = new HumanResourceLib.Training.UserTraining();
+            Ok(tr, tr.add(u, "1", "总部", "4", "2023-05-01", "某培训中心", "1", "服务礼仪", "合格", "1", "", "", "", "2023-05-01", "2023-05-03", "1"));
+            Assert.Equal("外部培训", tr.findByUserID(u).Rows[0]["KindName"]);
+
+            UserPostTrain post = new UserPostTrain();
+            System.Collections.Hashtable ht = new System.Collections.Hashtable { { "ID", "" }, { "UserID", u }, { "NewBusinessID", "2" }, { "NewDep", "2" },
+                { "TrainBeginDate", "2024-01-01" }, { "TrainEndDate", "2099-01-31" }, { "Summary", "转客服" } };
+            Success(post.Save(ht));
+            DataTable p = post.find(u);
+            Assert.Equal("总部", p.Rows[0]["NowDepName"]);          // taken from the employee as he is now
+            Assert.Equal("客服部", p.Rows[0]["NewDepName"]);
+            Assert.Equal(1, System.Convert.ToInt32(Rows("Select IsTrain From System_Users Where UserID=" + u).Rows[0][0]));
+            Success(post.Delete(p.Rows[0]["ID"].ToString(), u));
+            Assert.Empty(post.find(u).Rows);
+            Assert.Equal(0, System.Convert.ToInt32(Rows("Select IsTrain From System_Users Where UserID=" + u).Rows[0][0]));
+
+            Authentication auth = new Authentication();
+            Ok(auth, auth.add(u, "2024-06-01", "1", "2年", "1", "良好", "1"));
+            DataTable a = auth.findByUserID(u);
+            Assert.Equal("岗位技能", a.Rows[0]["AuthenticationProject"]);
+            Assert.Equal("通过", a.Rows[0]["AuthenticationResultsName"]);
+        }
     }
 }
