@@ -9,7 +9,8 @@ CREATE TABLE System_ParamValue (
     CreateTime datetime NULL DEFAULT (getdate()),
     ParamFlag int NULL DEFAULT 0,
     Status int NULL DEFAULT 1,
-    OrderId int NULL DEFAULT 0
+    OrderId int NULL DEFAULT 0,
+    fatherParamTypeID nvarchar(50) NULL    -- 上级参数值（如证书名称所属的证书类型）
 )
 GO
 -- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
@@ -329,6 +330,7 @@ CREATE TABLE System_Users(
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
+    Sex nvarchar(10),
     IsTrain int DEFAULT(0),            -- 是否在岗前培训中
     TrainBeginDate datetime,
     TrainEndDate datetime,
@@ -1432,5 +1434,56 @@ CREATE TABLE HR_Authentication(
     EvaluationResults nvarchar(200),
     RegisterPerson bigint,
     RegisterDateTime datetime
+)
+GO
+-- 资格证书（CertificateType 参数 10405010，CertificateName 参数 10400537（上级为类型），CertificateLevel 参数 10400538）
+CREATE TABLE HR_Certificate(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CertificateType nvarchar(20),
+    CertificateName nvarchar(20),
+    CertificateLevel nvarchar(20),
+    CertificateNo nvarchar(100),
+    TransferDate datetime,
+    ValidDateStart datetime,
+    ValidDate datetime,
+    ByDep nvarchar(100),
+    ReimburseAmount decimal(18,2),
+    DeductionAmount decimal(18,2),
+    TrainingRule nvarchar(500),
+    ServiceTimeStart datetime,
+    ServiceTimeEnd datetime,
+    FileID bigint, FileName nvarchar(200),
+    FileIDByContract bigint, FileNameByContract nvarchar(200),
+    IsBorrowed int DEFAULT(0),
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 证书借阅（IsGiveBack 是否已还）
+CREATE TABLE HR_CertificateBorrow(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    OwnUserID bigint,
+    CertificateNo nvarchar(100),
+    BorrowUserID bigint,
+    BorrowDeptNo bigint,
+    BorrowDate datetime,
+    ExpectGiveBackDate datetime,
+    GiveBackDate datetime,
+    IsGiveBack int DEFAULT(0),
+    Remark nvarchar(1000)
+)
+GO
+-- 证书复查
+CREATE TABLE HR_CertificateReCheck(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    OwnUserID bigint,
+    CertificateNo nvarchar(100),
+    RecheckDate datetime,
+    NextRecheckDate datetime,
+    Result nvarchar(200),
+    Remark nvarchar(1000),
+    CreateDate datetime
 )
 GO

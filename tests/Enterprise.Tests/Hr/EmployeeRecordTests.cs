@@ -263,5 +263,42 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("岗位技能", a.Rows[0]["AuthenticationProject"]);
             Assert.Equal("通过", a.Rows[0]["AuthenticationResultsName"]);
         }
+
+        [Fact]
+        public void CertificatesLendingReturnRechecksAndValidity()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'证书甲',2,1)");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'借阅乙',1,1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'证书甲'").Rows[0][0].ToString();
+            string b = Rows("Select UserID From System_Users Where UserName=N'借阅乙'").Rows[0][0].ToString();
+
+            Certificate cert = new Certificate();
+            Success(cert.Save("UserID\t" + u + "㊣CertificateType\t1㊣CertificateName\t1㊣CertificateLevel\t1㊣CertificateNo\tWY-001㊣TransferDate\t2020-01-01㊣ValidDate\t2099-12-31"));
+            Success(cert.Save("UserID\t" + u + "㊣CertificateType\t1㊣CertificateName\t1㊣CertificateNo\tWY-000㊣TransferDate\t2010-01-01㊣ValidDate\t2015-12-31"));
+            DataTable mine = cert.findByUserID(u);
+            Assert.Equal("物业管理师", mine.Select("CertificateNo='WY-001'")[0]["CertificateNameName"]);
+            Assert.Equal("中级", mine.Select("CertificateNo='WY-001'")[0]["CertificateLevelName"]);
+            DataTable valid = cert.findCertificate("A.UserID=" + u, "1");
+            Assert.Equal("有效", valid.Select("CertificateNo='WY-001'")[0]["IsValid"]);
+            Assert.Equal("无效", valid.Select("CertificateNo='WY-000'")[0]["IsValid"]);
+
+            string certId = mine.Select("CertificateNo='WY-001'")[0]["ID"].ToString();
+            Success(cert.Borrow(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "BorrowUserID", b }, { "BorrowDeptNo", "1" },
+                { "BorrowDate", "2024-03-01" }, { "ExpectGiveBackDate", "2024-03-15" }, { "IsGiveBack", "0" } }, certId));
+            Assert.Equal(1, System.Convert.ToInt32(cert.Query(" And A.ID=" + certId).Rows[0]["IsBorrowed"]));
+            DataTable history = cert.QueryHistory(certId);
+            Assert.Equal("借阅乙", history.Rows[0]["UserName"]);
+            string borrowId = history.Rows[0]["ID"].ToString();
+            Assert.Equal("是", cert.QueryForBack(borrowId).Rows[0]["isBorrowedName"]);
+
+            Success(cert.Back(new System.Collections.Hashtable { { "GiveBackDate", "2024-03-10" }, { "IsGiveBack", "1" } }, borrowId, certId));
+            Assert.Equal(0, System.Convert.ToInt32(cert.Query(" And A.ID=" + certId).Rows[0]["IsBorrowed"]));
+            Assert.Equal("是", cert.QueryHistory(certId).Rows[0]["IsGiveBackName"]);
+
+            Success(cert.RecheckAdd(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "RecheckDate", "2024-06-01" }, { "Result", "合格" } }));
+            DataTable re = cert.QueryForRecheck(u, "WY-001");
+            Assert.Equal("物业管理师", re.Rows[0]["CertificateNameName"]);
+            Assert.Equal("合格", re.Rows[0]["Result"]);
+        }
     }
 }
