@@ -331,6 +331,8 @@ CREATE TABLE System_Users(
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
     Sex nvarchar(10),
+    BankType nvarchar(20),
+    BankCode nvarchar(50),
     IsTrain int DEFAULT(0),            -- 是否在岗前培训中
     TrainBeginDate datetime,
     TrainEndDate datetime,
@@ -1485,5 +1487,47 @@ CREATE TABLE HR_CertificateReCheck(
     Result nvarchar(200),
     Remark nvarchar(1000),
     CreateDate datetime
+)
+GO
+-- 员工保险（InsuranceType 参数 10400503；InsuranceInfo 参数 10405008：1 参保 2 退保 3 终止 4 转个人卡）
+CREATE TABLE HR_Insurance(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    InsuranceType nvarchar(20),
+    InsuranceInfo nvarchar(10),
+    EndDate datetime,
+    ChargeDate datetime,
+    DueDate datetime,
+    Money decimal(18,2) DEFAULT(0),
+    OutDate datetime,
+    OutInfo nvarchar(10),
+    LinkID bigint,
+    RegisterPerson bigint,
+    RegisterTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 定级（PerLevel 原薪级、NowLevel 新薪级，参数 27）
+CREATE TABLE HR_FixSalary(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    PerLevel nvarchar(20),
+    NowLevel nvarchar(20),
+    FixSalaryDate datetime,
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 工资卡变动（银行 参数 29）
+CREATE TABLE HR_BankChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    OldBankType nvarchar(20), OldBankCode nvarchar(50),
+    NewBankType nvarchar(20), NewBankCode nvarchar(50),
+    ChangeDate datetime,
+    Remark nvarchar(500),
+    ActionUserID bigint,
+    ActionTime datetime DEFAULT(getdate())
 )
 GO

@@ -300,5 +300,42 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("物业管理师", re.Rows[0]["CertificateNameName"]);
             Assert.Equal("合格", re.Rows[0]["Result"]);
         }
+
+        [Fact]
+        public void InsuranceSalaryGradeAndBankCardChanges()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,BankType,BankCode) Values(N'保险甲',2,'1','6222000011112222')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'保险甲'").Rows[0][0].ToString();
+
+            Insurance ins = new Insurance();
+            Ok(ins, ins.add("1", u, "1", "2023-12-31", "2023-01-01", "500", "1", "", ""));
+            Ok(ins, ins.add("1", u, "1", "2024-12-31", "2024-01-01", "520", "1", "", ""));
+            DataTable i = ins.Query(" And A.UserID=" + u);
+            Assert.Equal(2, i.Rows.Count);
+            Assert.Equal("养老保险", i.Rows[0]["TypeName"]);
+            Assert.Equal("参保", i.Rows[0]["InfoName"]);
+            Assert.Equal(0, System.Convert.ToInt32(i.Rows[0]["IsEnd"]));
+            Assert.Equal(1, System.Convert.ToInt32(i.Rows[1]["IsEnd"]));      // the latest of the kind
+            Assert.Equal(new System.DateTime(2024, 12, 31), ins.UserMaxDate(System.Convert.ToInt64(u)));
+
+            FixSalary fix = new FixSalary();
+            Ok(fix, fix.add(u, "1", "2", "2024-07-01", "1", "晋级"));
+            DataTable f = fix.find(u);
+            Assert.Equal("一级", f.Rows[0]["preLevelName"]);
+            Assert.Equal("二级", f.Rows[0]["nowLevelName"]);
+
+            BankChange bank = new BankChange();
+            Success(bank.Add(new System.Collections.Hashtable { { "@UserID", u }, { "@NewBankType", "2" }, { "@NewBankCode", "6217000033334444" }, { "@ChangeDate", "2024-05-01" }, { "@Remark", "换卡" } }));
+            Assert.Equal("6217000033334444", Rows("Select BankCode From System_Users Where UserID=" + u).Rows[0][0]);
+            // an earlier change date than the last one is refused
+            Assert.Equal(-100, bank.Add(new System.Collections.Hashtable { { "@UserID", u }, { "@NewBankType", "1" }, { "@NewBankCode", "1" }, { "@ChangeDate", "2024-04-01" }, { "@Remark", "" } }).Code);
+            DataTable report = bank.Report(new System.Collections.Hashtable { { "@UserID", "1" }, { "@Users", u } });
+            Assert.Equal("工商银行", report.Rows[0]["OldBankTypeName"]);
+            Assert.Equal("建设银行", report.Rows[0]["NewBankTypeName"]);
+            // undo the change: the old card comes back
+            Success(bank.Back(System.Convert.ToInt64(report.Rows[0]["ID"])));
+            Assert.Equal("6222000011112222", Rows("Select BankCode From System_Users Where UserID=" + u).Rows[0][0]);
+            Assert.Empty(bank.Query(" And A.UserID=" + u).Rows);
+        }
     }
 }
