@@ -1531,3 +1531,37 @@ CREATE TABLE HR_BankChangeDetail(
     ActionTime datetime DEFAULT(getdate())
 )
 GO
+-- 业务费用分配：参与的部门，部门×业务线的费用（Amount，-1 为兼）、系数（Rated）、工资折算（Salary），费用修改日志，用户的查询业务线
+CREATE TABLE HR_BusinessDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint
+)
+GO
+CREATE TABLE HR_BusinessDepartmentList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    BusinessID bigint,
+    Amount decimal(18,2),
+    Rated decimal(18,4),
+    Salary decimal(18,2),
+    UserID bigint
+)
+GO
+CREATE TABLE HR_BusinessDepartmentLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    BusinessID bigint,
+    OldMoney decimal(18,2),
+    NewMoney decimal(18,2),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_BusinessDepartmentUserQuery(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    BusinessID nvarchar(1000),
+    TypeID int
+)
+GO

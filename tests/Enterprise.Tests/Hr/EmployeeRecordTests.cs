@@ -337,5 +337,32 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("6222000011112222", Rows("Select BankCode From System_Users Where UserID=" + u).Rows[0][0]);
             Assert.Empty(bank.Query(" And A.UserID=" + u).Rows);
         }
+
+        [Fact]
+        public void BusinessFeeCoefficientAndSalaryPerDepartmentAndLine()
+        {
+            BusinessDepartment bd = new BusinessDepartment();
+            Assert.Equal("成功设置1个部门", bd.Add("2").Summary);
+            Assert.Equal("客服部", bd.Query(" And A.DepartmentID=2").Rows[0]["DepartmentName"]);
+
+            BusinessDepartmentList list = new BusinessDepartmentList();
+            Success(list.UserSave("DepartmentID\t2㊣BusinessID\t1㊣Money\t3000"));
+            Success(list.UserSave("DepartmentID\t2㊣BusinessID\t1㊣Money\t3500ζDepartmentID\t2㊣BusinessID\t2㊣Money\t兼"));
+            Success(list.UserSave1("DepartmentID\t2㊣BusinessID\t1㊣Money\t1.25"));
+            Success(list.UserSave2("DepartmentID\t2㊣BusinessID\t1㊣Money\t4200.50"));
+            DataRow line = list.Query(" And A.DepartmentID=2 And A.BusinessID=1").Rows[0];
+            Assert.Equal(3500m, System.Convert.ToDecimal(line["Amount"]));
+            Assert.Equal(1.25m, System.Convert.ToDecimal(line["Rated"]));   // the coefficient keeps its decimals
+            Assert.Equal(-1m, System.Convert.ToDecimal(list.Query(" And A.DepartmentID=2 And A.BusinessID=2").Rows[0]["Amount"]));
+            DataTable log = list.QueryUserWellLog(" And A.DepartmentID=2 And A.BusinessID=1");
+            Assert.Equal(2, log.Rows.Count);
+            Assert.Equal(3000m, System.Convert.ToDecimal(log.Rows[0]["OldMoney"]));
+            Assert.Equal("物业服务", log.Rows[0]["BusinessName"]);
+
+            BusinessDepartmentUserQuery q = new BusinessDepartmentUserQuery();
+            Success(q.QueryGridSave(new System.Collections.Hashtable { { "BusinessID", "1,2" } }, 1));
+            Success(q.QueryGridSave(new System.Collections.Hashtable { { "BusinessID", "2" } }, 1));
+            Assert.Equal("2", q.Query(" And A.UserID=1 And A.TypeID=1").Rows[0]["BusinessID"]);
+        }
     }
 }

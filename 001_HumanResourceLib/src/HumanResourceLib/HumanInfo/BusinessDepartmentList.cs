@@ -131,7 +131,7 @@ End
                         long BusinessID = (ht["BusinessID"] != null) ? PublicFuction.CNullToInt64(ht["BusinessID"]) : 0;//ParamValue值
                         if (BusinessID > 0 && DepartmentID > 0)
                         {
-                            int Money = (ht["Money"] != null) ? (ht["Money"].ToString().Equals("兼") ? -1 : PublicFuction.CNullToInt(ht["Money"])) : 0;
+                            decimal Money = (ht["Money"] != null) ? (ht["Money"].ToString().Equals("兼") ? -1 : PublicFuction.CNullToDec(ht["Money"])) : 0;
 
                             SQL.Append(@"IF Exists(Select 1 From HR_BusinessDepartmentList WITH(NOLOCK) Where DepartmentID=" + DepartmentID + " And BusinessID=" + BusinessID + @") 
 Begin 
