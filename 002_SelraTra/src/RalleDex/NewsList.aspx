@@ -1,7 +1,7 @@
 <%@ Page Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" Inherits="RalleDex.NewsList" Title="资讯列表" %>
 <%@ Register Src="~/control/navSearch.ascx" TagPrefix="uc" TagName="navSearch" %>
 <%@ Register Src="~/control/hotNews.ascx" TagPrefix="uc" TagName="hotNews" %>
-<%@ Register Assembly="Wuqi.Webdiyer" Namespace="Wuqi.Webdiyer" TagPrefix="webdiyer" %>
+<%@ Register Assembly="AspNetPager" Namespace="Wuqi.Webdiyer" TagPrefix="webdiyer" %>
 <asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"></asp:Content>
 <asp:Content ID="cMain" ContentPlaceHolderID="Main" runat="server">
     <uc:navSearch ID="ucNavSearch" runat="server" />

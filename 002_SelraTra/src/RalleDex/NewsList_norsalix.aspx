@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/Site_norsalix.Master" AutoEventWireup="true" Inherits="RalleDex.NewsList_norsalix" Title="资讯列表" %>
-<%@ Register Assembly="Wuqi.Webdiyer" Namespace="Wuqi.Webdiyer" TagPrefix="webdiyer" %>
+<%@ Register Assembly="AspNetPager" Namespace="Wuqi.Webdiyer" TagPrefix="webdiyer" %>
 <asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"></asp:Content>
 <asp:Content ID="cMain" ContentPlaceHolderID="Main" runat="server">
     <div class="classImg"><%= strImg %></div>

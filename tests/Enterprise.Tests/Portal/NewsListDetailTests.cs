@@ -1,0 +1,83 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Portal
+{
+    [Collection("Site")]
+    public class NewsListDetailTests
+    {
+        private readonly SiteFixture _site;
+
+        public NewsListDetailTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        static string[] Titles(string html, string mark)
+        {
+            return Regex.Matches(html, mark + @"\d+").Cast<Match>().Select(m => m.Value).Distinct().ToArray();
+        }
+
+        [Fact]
+        public void NewsSection_ListsKindNewestFirstAndPages()
+        {
+            string kind = PortalData.NewKind(_site, "分页栏目");
+            for (int i = 1; i <= 12; i++)
+                PortalData.AddNews(_site, kind, "分页资讯" + i, "", i);
+            string url = "NewsSection.aspx?NewsClassID=" + kind;
+
+            string page1 = _site.Client.GetStringAsync(url).Result;
+            Assert.Contains("首页 > 分页栏目", page1);
+            Assert.Equal(Enumerable.Range(1, 10).Select(i => "分页资讯" + i), Titles(page1, "分页资讯"));
+
+            string page2 = PortalData.PostBack(_site, url, page1, "aspNetPager", "2");
+            Assert.Equal(new[] { "分页资讯11", "分页资讯12" }, Titles(page2, "分页资讯"));
+        }
+
+        [Fact]
+        public void NewsList_norsalix_PagesThroughKind()
+        {
+            string kind = PortalData.NewKind(_site, "资讯栏目");
+            for (int i = 1; i <= 11; i++)
+                PortalData.AddNews(_site, kind, "列表资讯" + i, "", i);
+            string url = "NewsList_norsalix.aspx?NewsClassID=" + kind;
+
+            string page1 = _site.Client.GetStringAsync(url).Result;
+            Assert.Equal(10, Titles(page1, "列表资讯").Length);
+            Assert.Equal(new[] { "列表资讯11" }, Titles(PortalData.PostBack(_site, url, page1, "ctl00$Main$aspNetPager", "2"), "列表资讯"));
+        }
+
+        [Fact]
+        public void NewsDetail_ShowsArticleUnescapedAndCountsHits()
+        {
+            string kind = PortalData.NewKind(_site, "详情栏目");
+            long id = PortalData.AddNews(_site, kind, "详情资讯", "%u6B63%u6587 text");
+
+            string html = _site.Client.GetStringAsync("NewsDetail.aspx?NewsID=" + id).Result;
+            Assert.Contains("详情资讯", html);
+            Assert.Contains("正文 text", html);
+            Assert.Contains("首页 > 详情栏目", html);
+            Assert.Equal(1, PortalData.Hits(_site, id));
+
+            html = _site.Client.GetStringAsync("NewsDetail.aspx?NewsID=" + id).Result;
+            Assert.Contains("浏览次数：<span class=\"hits\">1</span>", html);
+            Assert.Equal(2, PortalData.Hits(_site, id));
+        }
+
+        [Fact]
+        public void CreditInfo_LinksPreviousAndNextOfTheKind()
+        {
+            string kind = PortalData.NewKind(_site, "信用栏目");
+            long older = PortalData.AddNews(_site, kind, "较早一篇");
+            long id = PortalData.AddNews(_site, kind, "当前一篇");
+            long newer = PortalData.AddNews(_site, kind, "较新一篇");
+
+            string html = _site.Client.GetStringAsync("CreditInfo.aspx?NewsID=" + id).Result;
+            Assert.Contains("当前一篇", html);
+            Assert.Matches("上一篇：<a href=\"CreditInfo.aspx\\?NewsID=" + newer + "\">较新一篇", html);
+            Assert.Matches("下一篇：<a href=\"CreditInfo.aspx\\?NewsID=" + older + "\">较早一篇", html);
+        }
+    }
+}
