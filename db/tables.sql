@@ -6,6 +6,9 @@ CREATE TABLE System_ParamValue (
     ParamValueID varchar(50) NOT NULL,
     ParamValue nvarchar(500) NULL,
     ParamValueName nvarchar(200) NULL,
+    ParamFlag int NULL DEFAULT (0),
+    Status int NULL DEFAULT (1),
+    OrderId int NULL DEFAULT (0),
     CreateTime datetime NULL DEFAULT (getdate())
 )
 GO
@@ -15,9 +18,15 @@ CREATE TABLE System_File (
     FileID bigint NOT NULL DEFAULT (0),
     FileName nvarchar(200) NULL,
     URL nvarchar(500) NULL,
+    FilePath nvarchar(1000) NULL,
+    FileType varchar(50) NULL,
     FileSize bigint NULL DEFAULT (0),
+    KindID bigint NULL,
+    ResourceID bigint NULL,
     CreateUserID bigint NULL DEFAULT (0),
-    [datetime] datetime NULL DEFAULT (getdate())
+    [datetime] datetime NULL DEFAULT (getdate()),
+    CreateDate datetime NULL DEFAULT (getdate()),
+    CreateTime datetime NULL DEFAULT (getdate())
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -37,13 +46,16 @@ GO
 CREATE TABLE WEB_Resource (
     ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
     KindID varchar(20) NOT NULL,
+    TypeID int NULL,
     Title nvarchar(300) NOT NULL,
     TitleStyle nvarchar(50) NULL,
+    Summary nvarchar(1000) NULL,
     Content ntext NULL,
     Author nvarchar(100) NULL,
     Source nvarchar(200) NULL,
     PublicDate datetime NULL DEFAULT (getdate()),
     StartDate datetime NULL DEFAULT (getdate()),
+    EndDate datetime NULL,
     LimitDay int NOT NULL DEFAULT (0),
     TopPoint int NOT NULL DEFAULT (0),
     OrderID int NOT NULL DEFAULT (0),
@@ -54,6 +66,7 @@ CREATE TABLE WEB_Resource (
     FileID bigint NOT NULL DEFAULT (0),
     Hits int NOT NULL DEFAULT (0),
     Status int NOT NULL DEFAULT (1),
+    Flag int NULL DEFAULT (1),
     CreateDate datetime NULL DEFAULT (getdate())
 )
 GO
