@@ -12,6 +12,14 @@ namespace COSystemLib.Ado
     /// </summary>
     public class SystemFile
     {
+        /// <summary>取一个新的附件组编号</summary>
+        public long getFileId()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select IsNull(Max(FileID),0)+1 From System_File", null, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 1;
+        }
+
         /// <summary>取一组文件（FileID），按上传先后排序</summary>
         public DataTable QueryFile(long fileID)
         {
