@@ -182,5 +182,39 @@ namespace COSystemLib.Base
         {
             return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
+
+        private static readonly System.Text.RegularExpressions.Regex SqlWords = new System.Text.RegularExpressions.Regex(
+            @"('|--|;|/\*|\*/|\b(select|insert|update|delete|drop|truncate|exec|execute|union|declare|xp_)\b)",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        private static readonly System.Text.RegularExpressions.Regex XssWords = new System.Text.RegularExpressions.Regex(
+            @"(<\s*/?\s*(script|iframe|object|embed|img|svg|style|link)\b|javascript\s*:|vbscript\s*:|\bon[a-z]+\s*=)",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>参数中没有 SQL 注入的字符与关键字时为 true</summary>
+        public static bool IsSqlParam(string s)
+        {
+            return string.IsNullOrEmpty(s) || !SqlWords.IsMatch(s);
+        }
+
+        /// <summary>参数中没有脚本（XSS）内容时为 true</summary>
+        public static bool IsNotXsslParam(string s)
+        {
+            return string.IsNullOrEmpty(s) || !XssWords.IsMatch(s);
+        }
+
+        /// <summary>去掉参数中的 SQL 注入字符与关键字</summary>
+        public static string NoSQl(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : SqlWords.Replace(s, "");
+        }
+
+        /// <summary>去掉 HTML 标签与 &amp;nbsp; 等实体</summary>
+        public static string NoHTML(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            s = System.Text.RegularExpressions.Regex.Replace(s, @"<[^>]*>", "");
+            return System.Text.RegularExpressions.Regex.Replace(s, @"&(nbsp|#160|lt|gt|amp|quot);", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
     }
 }

@@ -1,0 +1,44 @@
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Portal
+{
+    [Collection("Site")]
+    public class NewsSearchTests
+    {
+        private readonly SiteFixture _site;
+
+        public NewsSearchTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void NewsSearch_FindsTitlesWithAnySegmentedWord()
+        {
+            PortalData.AddNews(_site, "9050", "锅炉巡检记录");
+            PortalData.AddNews(_site, "9070", "巡检制度汇编");
+
+            // escape("锅炉巡检")
+            string html = _site.Client.GetStringAsync("NewsSearch.aspx?KeyWord=%u9505%u7089%u5DE1%u68C0").Result;
+            Assert.Contains("锅炉巡检,锅炉,炉巡,巡检", html);
+            Assert.Contains("锅炉巡检记录", html);
+            Assert.Contains("巡检制度汇编", html);
+        }
+
+        [Fact]
+        public void FacSearch_LimitsToTheKindsGivenAndRefusesSql()
+        {
+            PortalData.AddNews(_site, "9080", "消防栓维护指南");
+            PortalData.AddNews(_site, "9090", "消防栓技术参数");
+
+            string html = _site.Client.GetStringAsync("FacSearch.aspx?Site=9080&KeyWord=%u6D88%u9632%u6813").Result;
+            Assert.Contains("消防栓维护指南", html);
+            Assert.DoesNotContain("消防栓技术参数", html);
+
+            html = _site.Client.GetStringAsync("FacSearch.aspx?Site=0&KeyWord=x'%20or%201=1--").Result;
+            Assert.Contains("传入的参数存在非法字符", html);
+            Assert.DoesNotContain("消防栓", html);
+        }
+    }
+}
