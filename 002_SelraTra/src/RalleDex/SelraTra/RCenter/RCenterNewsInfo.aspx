@@ -1,0 +1,14 @@
+<%@ Page Language="C#" MasterPageFile="RCenterMasterPage.Master" AutoEventWireup="true" Inherits="RalleDex.SelraTra.RCenter.RCenterNewsInfo" Title="资讯" %>
+<asp:Content ID="c1" ContentPlaceHolderID="Page_Content" runat="server">
+    <h2><asp:Label ID="txtTitel" runat="server"></asp:Label></h2>
+    <asp:Repeater ID="rptNewsInfo" runat="server">
+        <ItemTemplate>
+            <h1 class="newsTitle"><%# Eval("NewsTitle") %></h1>
+            <div class="newsDate">发布时间：<%# Eval("NewsDate", "{0:yyyy-MM-dd}") %> 浏览次数：<span class="hits"><%# Eval("Hits") %></span></div>
+            <div class="newsContent"><%# Eval("NewsContent") %></div>
+            <div class="fileList"><%# GetFile(Convert.ToInt64(Eval("FileID"))) %></div>
+        </ItemTemplate>
+    </asp:Repeater>
+    <div class="upper">上一篇：<asp:Repeater ID="Repeater1" runat="server"><ItemTemplate><a href="RCenterNewsInfo.aspx?NewsID=<%# Eval("NewsID") %>"><%# CutStrLen(Eval("NewsTitle").ToString(), 60) %></a></ItemTemplate></asp:Repeater></div>
+    <div class="lower">下一篇：<asp:Repeater ID="Repeater2" runat="server"><ItemTemplate><a href="RCenterNewsInfo.aspx?NewsID=<%# Eval("NewsID") %>"><%# CutStrLen(Eval("NewsTitle").ToString(), 60) %></a></ItemTemplate></asp:Repeater></div>
+</asp:Content>
