@@ -28,5 +28,26 @@ namespace COSystemLib.Ado
             return DataSource.Execute("Insert Into System_OperationLog(UserID,Content,BusinessCode,KeyName,KeyValue,IP,CreateTime) "
                 + "Values(@UserID,@Content,@BusinessCode,@KeyName,@KeyValue,@IP,GetDate())", pl);
         }
+
+        /// <summary>记一条服务平台日志（登录等），操作人、来源 IP 由调用方给出</summary>
+        /// <param name="userId">操作人（服务平台会员为 0）</param>
+        /// <param name="content">内容</param>
+        /// <param name="ip">来源 IP</param>
+        /// <param name="typeId">类别（2 服务平台登录），记入 BusinessCode</param>
+        public ReturnCode add(string userId, string content, string ip, string typeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
+            pl.addParameter("@Content", content ?? string.Empty);
+            pl.addParameter("@BusinessCode", typeId ?? string.Empty);
+            pl.addParameter("@IP", ip ?? string.Empty);
+            return DataSource.Execute("Insert Into System_OperationLog(UserID,Content,BusinessCode,KeyName,KeyValue,IP,CreateTime) "
+                + "Values(@UserID,@Content,@BusinessCode,'',0,@IP,GetDate())", pl);
+        }
+
+        public ReturnCode add(string userId, string content, string ip)
+        {
+            return add(userId, content, ip, "0");
+        }
     }
 }

@@ -83,5 +83,19 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件取参数（同 queryParam(string)）</summary>
+        public DataTable selectParam(string where)
+        {
+            return queryParam(where);
+        }
+
+    
+        /// <summary>取某类型某参数号的参数值（默认参数号 1），没有时返回空串</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId = 1)
+        {
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
+        }
+
     }
 }

@@ -15,16 +15,25 @@ namespace COSystemLib.Log
     }
 
     /// <summary>
+    /// 日志记录器基类
+    /// </summary>
+    public abstract class Logger : ILogger
+    {
+        public abstract void LogException(string message, Exception ex);
+        public abstract void LogMessage(string message);
+    }
+
+    /// <summary>
     /// 写入数据库（System_Log）的日志
     /// </summary>
-    public class DBLogger : ILogger
+    public class DBLogger : Logger
     {
-        public void LogException(string message, Exception ex)
+        public override void LogException(string message, Exception ex)
         {
             Write("Exception", message, ex == null ? string.Empty : ex.ToString());
         }
 
-        public void LogMessage(string message)
+        public override void LogMessage(string message)
         {
             Write("Message", message, string.Empty);
         }
