@@ -37,6 +37,27 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void NewsList_PagesKindAndNewsInfo_ShowsArticleCountingHits()
+        {
+            string kind = PortalData.NewKind(_site, "主站栏目");
+            long id = 0;
+            for (int i = 1; i <= 11; i++)
+                id = PortalData.AddNews(_site, kind, "主站资讯" + i, "", i);
+            string url = "NewsList.aspx?NewsClassID=" + kind;
+
+            string page1 = _site.Client.GetStringAsync(url).Result;
+            Assert.Contains("首页－主站栏目", page1);
+            Assert.Equal(10, Titles(page1, "主站资讯").Length);
+            Assert.Equal(new[] { "主站资讯11" }, Titles(PortalData.PostBack(_site, url, page1, "ctl00$Main$aspNetPager", "2"), "主站资讯"));
+
+            _site.Client.GetStringAsync("NewsInfo.aspx?NewsID=" + id).Wait();
+            string info = _site.Client.GetStringAsync("NewsInfo.aspx?NewsID=" + id).Result;
+            Assert.Contains("主站资讯11", info);
+            Assert.Contains("浏览次数：<span class=\"hits\">1</span>", info);
+            Assert.Equal(2, PortalData.Hits(_site, id));
+        }
+
+        [Fact]
         public void NewsList_norsalix_PagesThroughKind()
         {
             string kind = PortalData.NewKind(_site, "资讯栏目");

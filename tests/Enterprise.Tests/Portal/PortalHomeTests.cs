@@ -14,6 +14,21 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void Default_ShowsNewsOfTheKindsItBindsAndTheVoiceTicker()
+        {
+            // Sections read through getNewsByTypeID are not cached, unlike the GetTopAll ones.
+            PortalData.AddNews(_site, "2060", "系统公告新");
+            PortalData.AddNews(_site, "503010", "工作动态新");
+            PortalData.AddNews(_site, "2010", "协会声音新");
+
+            string html = _site.Client.GetStringAsync("Default.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptlishigonggao\">(?:(?!b_rpt).)*系统公告新", html);
+            Assert.Matches("(?s)id=\"b_rpt503010\">(?:(?!b_rpt).)*工作动态新", html);
+            Assert.Contains("协会声音新", html);
+            Assert.Contains("证书查询", html);
+        }
+
+        [Fact]
         public void FacDefault_ShowsNewsOfEachKindAndSlideImages()
         {
             PortalData.AddNews(_site, "9070", "设施政策新");
