@@ -91,15 +91,15 @@ namespace RalleDex
             TimeSpan elapsedTime = new TimeSpan();
 
             DataSet ds = new DataSet();
-            if (Cache["indexData"] == null)
+            if (Cache["JnindexData"] == null)
             {
                 ds = new Web_NewsInfo().JnGetTopAll();
                 DateTime dt = System.DateTime.Now.AddMinutes(5);
-                Cache.Insert("indexData", ds, null, dt, System.Web.Caching.Cache.NoSlidingExpiration);
+                Cache.Insert("JnindexData", ds, null, dt, System.Web.Caching.Cache.NoSlidingExpiration);
             }
             else
             {
-                ds = (DataSet)Cache["indexData"];
+                ds = (DataSet)Cache["JnindexData"];
             }
             rptFocus.DataSource = ds.Tables[0];
             rptFocus.DataBind();

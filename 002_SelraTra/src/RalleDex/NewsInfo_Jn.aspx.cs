@@ -9,7 +9,6 @@ using RalleDex.control;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.Dal;
 
 namespace RalleDex
 {

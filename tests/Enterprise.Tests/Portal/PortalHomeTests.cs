@@ -14,6 +14,19 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void DefaultJn_ShowsTopAndRestOfEachSectionAndMemberLinks()
+        {
+            PortalData.AddNews(_site, "1203", "济南动态旧", "", 1);
+            PortalData.AddNews(_site, "1203", "济南动态新");
+            PortalData.AddNews(_site, "1013", "济南会员单位");
+
+            string html = _site.Client.GetStringAsync("Default_Jn.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptTopic_top\">(?:(?!b_rpt).)*济南动态新", html);
+            Assert.Matches("(?s)id=\"b_rptTopic\">(?:(?!b_rpt).)*济南动态旧", html);
+            Assert.Contains("济南会员单位", html);
+        }
+
+        [Fact]
         public void Default_ShowsNewsOfTheKindsItBindsAndTheVoiceTicker()
         {
             // Sections read through getNewsByTypeID are not cached, unlike the GetTopAll ones.
