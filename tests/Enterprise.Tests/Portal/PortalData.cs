@@ -54,6 +54,14 @@ namespace Enterprise.Tests.Portal
             return Convert.ToInt32(Run(site, "SELECT Hits FROM WEB_Resource WHERE ResourceID=@p0", id));
         }
 
+        /// <summary>Sets the association type (System_ParamValue 10403015); returns the previous one</summary>
+        public static string SetRegType(SiteFixture site, string regType)
+        {
+            string old = Convert.ToString(Run(site, "SELECT ParamValue FROM System_ParamValue WHERE ParamTypeID=10403015 AND ParamValueID='1'"));
+            Run(site, "UPDATE System_ParamValue SET ParamValue=@p0 WHERE ParamTypeID=10403015 AND ParamValueID='1'", regType);
+            return old;
+        }
+
         /// <summary>Posts the page back as the pager link does: its hidden fields plus __EVENTTARGET/__EVENTARGUMENT</summary>
         public static string PostBack(SiteFixture site, string url, string html, string target, string argument)
         {

@@ -14,6 +14,28 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void HfMemberDefault_ShowsHefeiSectionsAndDefaultSendsHefeiThere()
+        {
+            PortalData.AddNews(_site, "1022", "合肥行业新");
+            PortalData.AddNews(_site, "10600155", "合肥培训新");
+
+            string html = _site.Client.GetStringAsync("HfMember/Default.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptTopic_top\">(?:(?!b_rpt).)*合肥行业新", html);
+            Assert.Matches("(?s)id=\"b_rpt10600155\">(?:(?!b_rpt).)*合肥培训新", html);
+
+            string old = PortalData.SetRegType(_site, "10");
+            try
+            {
+                using (var r = _site.Client.GetAsync("Default.aspx").Result)
+                    Assert.EndsWith("/HfMember/Default.aspx", r.Headers.Location.OriginalString);
+            }
+            finally
+            {
+                PortalData.SetRegType(_site, old);
+            }
+        }
+
+        [Fact]
         public void DefaultJn_ShowsTopAndRestOfEachSectionAndMemberLinks()
         {
             PortalData.AddNews(_site, "1203", "济南动态旧", "", 1);

@@ -109,15 +109,15 @@ namespace RalleDex.HfMember
             // The top DataSet is shared by all visitors. It expires five minutes after it is
             // stored, and reads do not renew it, so edits to those sections can take up to five
             // minutes to appear.
-            if (Cache["indexData"] == null)
+            if (Cache["HfindexData"] == null)
             {
                 dstop = bllNews.HfGetTopAll();
                 var expiration = DateTime.Now.AddMinutes(5);//绝对时间5分钟
-                Cache.Insert("indexData", dstop, null, expiration, System.Web.Caching.Cache.NoSlidingExpiration);
+                Cache.Insert("HfindexData", dstop, null, expiration, System.Web.Caching.Cache.NoSlidingExpiration);
             }
             else
             {
-                dstop = (DataSet)Cache["indexData"];
+                dstop = (DataSet)Cache["HfindexData"];
             }
             // Tables 0 to 9 are taken by position from the HfGetTopAll DataSet. Every repeater
             // below depends on that result-set order staying the same.
