@@ -1,4 +1,5 @@
 using System.Data;
+using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using COSystemLib.Ado;
 using COSystemLib.Base;
@@ -6,29 +7,26 @@ using COSystemLib.Base;
 namespace COSystemLib
 {
     /// <summary>
-    /// 把某类型的系统参数（System_ParamValue）绑定到下拉框：文本为 ParamValueName，值按 valueKind 取。
-    /// valueKind：1 取 ParamValueID，7 取 ParamValueName，其它取 ParamValue。
+    /// 把某类系统参数（System_ParamValue）绑定到下拉框：值为参数号（ParamValueID），文本为名称（ParamValueName），并选中给定的值。
+    /// 方式 7 为“参数号/名称”；其它方式以参数值（ParamValue）为值。
     /// </summary>
     public class BindData
     {
-        public BindData(string paramTypeId, ListControl list, int valueKind)
-            : this(paramTypeId, list, valueKind, null)
+        public BindData(string paramTypeId, object control, int mode, string selectedValue)
         {
-        }
-
-        public BindData(string paramTypeId, ListControl list, int valueKind, string selectedValue)
-        {
-            DataTable dt = new SystemParamValue().queryParam(PublicFuction.CNullToInt(paramTypeId));
-            list.Items.Clear();
-            foreach (DataRow r in dt.Rows)
+            DataTable dt = new SystemParamValue().selectParam(" and ParamTypeID='" + PublicFuction.CStrToSqlStr(paramTypeId) + "' ");
+            ListItemCollection items = null;
+            if (control is HtmlSelect) items = ((HtmlSelect)control).Items;
+            else if (control is ListControl) items = ((ListControl)control).Items;
+            if (items == null) return;
+            items.Clear();
+            foreach (DataRow dr in dt.Rows)
             {
-                string text = PublicFuction.CNullToStr(r["ParamValueName"]);
-                string value = valueKind == 1 ? PublicFuction.CNullToStr(r["ParamValueID"])
-                    : valueKind == 7 ? text : PublicFuction.CNullToStr(r["ParamValue"]);
-                list.Items.Add(new ListItem(text, value));
+                string value = mode == 7 ? PublicFuction.CNullToStr(dr["ParamValueID"]) : PublicFuction.CNullToStr(dr["ParamValue"]);
+                ListItem li = new ListItem(PublicFuction.CNullToStr(dr["ParamValueName"]), value);
+                if (!string.IsNullOrEmpty(selectedValue) && value == selectedValue) li.Selected = true;
+                items.Add(li);
             }
-            if (!string.IsNullOrEmpty(selectedValue) && list.Items.FindByValue(selectedValue) != null)
-                list.SelectedValue = selectedValue;
         }
     }
 }

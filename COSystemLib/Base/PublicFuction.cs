@@ -186,7 +186,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>转为 SQL 字符串常量的内容（单引号加倍）</summary>
-        public static string CStrToSqlStr(string s)
+        public static string CStrToSqlStr(this string s)
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }
@@ -197,6 +197,17 @@ namespace COSystemLib.Base
             DateTime d;
             if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
             return d;
+        }
+
+
+        /// <summary>
+        /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
+        /// 供 ConfirmRoleCode 换入规则中的 {0} {1} {2}；没有的参数为空串
+        /// </summary>
+        public static string GetRoleCode(string roleTypeId)
+        {
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
         }
     }
 }

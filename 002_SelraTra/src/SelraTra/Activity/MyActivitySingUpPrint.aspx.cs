@@ -2,7 +2,6 @@ namespace SelraTra.Activity
 {
     using System;
     using SelraTra.Common;
-    using WebKit;
     using System.Data;
     using COSystemLib;
     using COSystemLib.Base;
@@ -10,7 +9,6 @@ namespace SelraTra.Activity
     using Microsoft.JScript;
     using ThoughtWorks.QRCode.Codec;
     using System.IO;
-    using COSystemLib.Base.Json;
     using RegisterManagerLib;
 
     public class MyActivitySingUpPrint : BasePage
@@ -41,13 +39,13 @@ namespace SelraTra.Activity
                        
                         if (string.IsNullOrEmpty(imgName))
                         {
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Activity\\QCodeImg";
+                            string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Activity", "QCodeImg");
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path);
                             }
                             string targetImgName = System.Guid.NewGuid().ToString() + ".jpg";
-                            CreateSaveQRCode(str, path + "\\" + targetImgName);
+                            CreateSaveQRCode(str, Path.Combine(path, targetImgName));
                             sb.AppendFormat("update Register_Meeting_TrainingClassStudent set QRCodeImageName='{0}' where id={1};",
                                 targetImgName, PublicFuction.CNullToInt64(studentId));
                             string sqlToken = sb.ToString();
@@ -58,14 +56,14 @@ namespace SelraTra.Activity
                         }
                         else
                         {
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Activity\\QCodeImg";
+                            string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Activity", "QCodeImg");
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            if (!File.Exists(path + "\\" + imgName))
+                            if (!File.Exists(Path.Combine(path, imgName)))
                             {
-                                CreateSaveQRCode(str, path + "\\" + imgName);
+                                CreateSaveQRCode(str, Path.Combine(path, imgName));
                             }
                         }
                     }
