@@ -22,7 +22,12 @@ CREATE TABLE System_File (
     FileSize bigint NULL DEFAULT (0),
     CreateUserID bigint NULL DEFAULT (0),
     [datetime] datetime NULL DEFAULT (getdate()),
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    FilePath nvarchar(1000) NULL,
+    FileType varchar(50) NULL,
+    KindID bigint NULL,
+    ResourceID bigint NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -78,7 +83,9 @@ CREATE TABLE WEB_Resource (
     IsInvoice int NULL,
     IsWMeal int NULL,
     FromBy nvarchar(100) NULL,
-    Keywords nvarchar(200) NULL
+    Keywords nvarchar(200) NULL,
+    Summary nvarchar(1000) NULL,
+    Flag int NULL DEFAULT (1)
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -2143,5 +2150,26 @@ CREATE TABLE HR_BusinessDepartmentUserQuery(
     UserID bigint,
     BusinessID nvarchar(1000),
     TypeID int
+)
+GO
+CREATE TABLE Register_Meeting_Hotel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    Type int NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegisterHotel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom int NULL,
+    SingRoom int NULL
 )
 GO
