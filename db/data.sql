@@ -95,3 +95,9 @@ INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, Typ
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('04', '0', N'标准制定', 3)
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('05', '0', N'行业表彰', 2)
 GO
+
+-- ===== Materials =====
+-- 10570501：资料邮寄方式（参数值为邮费）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '1', '0', N'快递到付')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '2', '10', N'邮寄')
+GO

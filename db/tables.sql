@@ -534,3 +534,49 @@ CREATE TABLE Register_Feedback (
     CreateDate datetime NULL
 )
 GO
+
+-- ===== Materials: subscription orders =====
+-- 征订的资料（PostType 2 按邮寄方式 10570501 计邮费；Status 1 征订中）
+CREATE TABLE Register_MaterialOrder (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialName nvarchar(200) NOT NULL,
+    MaterialTitle nvarchar(200) NULL,
+    MaterialYear nvarchar(10) NULL,
+    UnitPrice decimal(18,2) NULL,
+    Postage decimal(18,2) NULL,
+    PostType int NULL,
+    Remark nvarchar(max) NULL,
+    MailRemark nvarchar(1000) NULL,
+    Attachment nvarchar(20) NULL,
+    LimitDate datetime NULL,
+    Status int NULL DEFAULT(1),
+    CreateDate datetime NULL DEFAULT(getdate())
+)
+GO
+-- 会员的征订订单（PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付；BookList/BillList 为 XML）
+CREATE TABLE Register_MaterialOrderBook (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialOrderID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    EMail nvarchar(100) NULL,
+    PayDate datetime NULL,
+    TransName nvarchar(100) NULL,
+    TransWay int NULL,
+    ContactName nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    IsBill int NULL,
+    BookNum int NULL,
+    PayPrice decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL DEFAULT(0),
+    PayStatus int NULL DEFAULT(0),
+    Status int NULL DEFAULT(0),
+    CheckRemark nvarchar(500) NULL,
+    BookList nvarchar(max) NULL,
+    BillList nvarchar(max) NULL,
+    CreateUserID bigint NULL,
+    CreateDate datetime NULL,
+    UpdateDate datetime NULL
+)
+GO

@@ -116,5 +116,13 @@ namespace COSystemLib.Ado
         {
             return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
         }
+
+        /// <summary>后台网站地址（appSettings BackWebUrl，未设置时为本站地址 SystemAddress），资料介绍中的图片从这里取</summary>
+        public string GetBackWebUrl()
+        {
+            string url = System.Configuration.ConfigurationManager.AppSettings["BackWebUrl"];
+            if (string.IsNullOrEmpty(url)) url = System.Configuration.ConfigurationManager.AppSettings["SystemAddress"];
+            return url ?? string.Empty;
+        }
     }
 }

@@ -191,5 +191,29 @@ namespace COSystemLib.Base
             if (string.IsNullOrEmpty(str)) return true;
             return !XssPattern.IsMatch(str);
         }
+
+        /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
+        public static string Data3Json(DataTable dt, string[] columns)
+        {
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            if (dt != null)
+            {
+                foreach (DataRow dr in dt.Rows)
+                {
+                    System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                    foreach (string c in columns)
+                        row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
+                    rows.Add(row);
+                }
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>文本转为 HTML：编码特殊字符，换行转为 &lt;br/&gt;</summary>
+        public static string ToHtml(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
+        }
     }
 }

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Data;
-using RegisterManager.Journal;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 using Newtonsoft.Json;

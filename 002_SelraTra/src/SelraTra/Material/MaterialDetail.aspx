@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Material.MaterialDetail" %>
+<%@ Register Src="~/SelraTra/UserControl/LeftMenu.ascx" TagPrefix="uc" TagName="LeftMenu" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>资料详情</title></head>
+<body>
+    <form id="form1" runat="server">
+        <uc:LeftMenu ID="LeftMenu1" runat="server" />
+        <h2 id="hTitle" runat="server"></h2>
+        <img id="mPic" runat="server" src="/" alt="" />
+        <p>名称：<span id="spanMaterialName" runat="server"></span></p>
+        <p>单价：<span id="spanUnitPrice" runat="server"></span>元</p>
+        <p>邮费：<span id="spanPostage" runat="server"></span>元/<span id="spanMailType" runat="server"></span></p>
+        <div id="mailRemark" runat="server"></div>
+        <div class="detail"><%= detail %></div>
+        <% if (limitDate >= DateTime.Today) { %><a href="MaterialBookNews.aspx?mid=<%= HttpUtility.UrlEncode(id) %>">我要征订</a><% } %>
+        <table>
+            <tr><th>订单</th><th>数量</th><th>金额</th><th>订购日期</th><th>操作</th></tr>
+            <% if (list != null) foreach (System.Data.DataRow dr in list.Rows) { %>
+            <tr><td><%= dr["ID"] %></td><td><%= dr["BookNum"] %></td><td><%= dr["PayPrice"] %></td><td><%= COSystemLib.Base.PublicFuction.CNullToDate(dr["CreateDate"]).ToString("yyyy-MM-dd") %></td>
+                <td><a href="MaterialBookNews.aspx?mid=<%= dr["MaterialOrderID"] %>&amp;bid=<%= dr["ID"] %>">查看</a></td></tr>
+            <% } %>
+        </table>
+    </form>
+</body>
+</html>
