@@ -212,7 +212,13 @@ CREATE TABLE Register_ExpressRecord (
     SendDate datetime NULL,
     Content nvarchar(500) NULL,
     ExpressCompany nvarchar(50) NULL,
-    ExpressNo nvarchar(50) NULL
+    ExpressNo nvarchar(50) NULL,
+    Title nvarchar(200) NULL,
+    SendName nvarchar(50) NULL,
+    ExpressDate datetime NULL,
+    AcceptName nvarchar(50) NULL,
+    AcceptAddress nvarchar(300) NULL,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyDeveloperInfo (

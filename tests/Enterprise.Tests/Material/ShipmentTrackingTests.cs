@@ -1,0 +1,37 @@
+using Enterprise.Tests.Credit;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Material
+{
+    /// <summary>A member sees the parcels the association mailed (Material/MailList) and one parcel's details (Material/MailDetail).</summary>
+    [Collection("Site")]
+    public class ShipmentTrackingTests
+    {
+        private readonly SiteFixture _site;
+
+        public ShipmentTrackingTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Member_SeesMailedParcelsAndDetail()
+        {
+            CreditSite member = new CreditSite(_site, "mail1");
+            string id = member.Scalar(@"INSERT INTO Register_ExpressRecord (MemberID,Title,ExpressCompany,ExpressNo,SendDate,SendName,AcceptName,AcceptAddress,Content,CreateDate)
+                VALUES (@p0,N'2024年会刊',N'顺丰速运','SF1234567890','2024-05-06',N'协会秘书处',N'张三',N'杭州市西湖区',N'会刊两本','2024-05-06'); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+            member.Scalar("INSERT INTO Register_ExpressRecord (MemberID,Title,ExpressNo,SendDate) VALUES (0,N'别家的邮件','YT000','2024-05-06')");
+
+            string list = member.Get("SelraTra/Material/MailList.aspx?id=" + member.MemberID);
+            Assert.Contains("2024年会刊", list);
+            Assert.Contains("SF1234567890", list);
+            Assert.DoesNotContain("别家的邮件", list);
+
+            string detail = member.Get("SelraTra/Material/MailDetail.aspx?id=" + id);
+            Assert.Contains("SF1234567890", detail);
+            Assert.Contains("杭州市西湖区", detail);
+            Assert.Contains("协会秘书处", detail);
+        }
+    }
+}
