@@ -44,10 +44,18 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>一个订单（支付状态 Status）</summary>
+        /// <summary>一个订单（支付状态 Status，会员单位名称 SCompanyName，在线支付的商户订单号 TradeNo = 1057 + 订单号）</summary>
         public DataTable GetMaterialOrderBook(string id)
         {
-            return GetMaterialOrderBookByID(id);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select B.*,A.MaterialName,IsNull(C.CompanyName,B.CompanyName) SCompanyName,'1057'+Right('000000'+Convert(varchar(20),B.ID),6) TradeNo
+                From Register_MaterialOrderBook B
+                left join Register_MaterialOrder A on A.ID=B.MaterialOrderID
+                left join Register_CompanyMember C on C.MemberID=B.MemberID
+                Where B.ID=@ID", pl, dt);
+            return dt;
         }
 
         /// <summary>会员对某种资料的订单</summary>
