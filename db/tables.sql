@@ -586,3 +586,35 @@ CREATE TABLE Register_MaterialOrderBook (
     UpdateDate datetime NULL
 )
 GO
+
+-- ===== Member welfare =====
+-- 会员福利（WelfareType：0 礼券编码，1 文章；EndDate 之后为过期）
+CREATE TABLE Register_Welfare (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareTitle nvarchar(200) NOT NULL,
+    WelfareType int NOT NULL DEFAULT(1),
+    Introduction nvarchar(1000) NULL,
+    FileUrl nvarchar(500) NULL,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+-- 福利领取记录（列的次序为页面按位置插入的次序）
+CREATE TABLE Register_WelfareGetCondition (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    MemberId bigint NOT NULL,
+    CodeString nvarchar(100) NULL,
+    GetTime nvarchar(20) NULL
+)
+GO
+-- 礼券编码（MemberId 为空表示未领取）
+CREATE TABLE Register_WelfareCode (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    CodeString nvarchar(100) NOT NULL,
+    MemberId bigint NULL,
+    GetTime datetime NULL
+)
+GO

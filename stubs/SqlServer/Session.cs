@@ -356,6 +356,22 @@ namespace SqlServerStandIn
             return cols.TryGetValue(column, out t) ? t : null;
         }
 
+        /// <summary>The columns of a table with an identity column, in order, without it; null when it has none.</summary>
+        internal string[] ColumnsBesideIdentity(string table)
+        {
+            if (!HasIdentity(table)) return null;
+            var names = new List<string>();
+            string identity = null;
+            using (var c = Command("PRAGMA table_info(" + "\"" + table.Replace("\"", "\"\"") + "\")", new KeyValuePair<string, object>[0]))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                {
+                    if (Convert.ToInt64(r["pk"]) == 1 && string.Equals(Convert.ToString(r["type"]), "INTEGER", StringComparison.OrdinalIgnoreCase)) identity = Convert.ToString(r["name"]);
+                    else names.Add(Convert.ToString(r["name"]));
+                }
+            return identity == null ? null : names.ToArray();
+        }
+
         bool HasIdentity(string table)
         {
             bool b;

@@ -260,6 +260,9 @@ namespace SqlServerStandIn
         {
             table = Target(ins.Target);
             string cols = ins.Columns.Count > 0 ? " (" + string.Join(",", ins.Columns.Select(c => Q(c.MultiPartIdentifier.Identifiers.Last().Value))) + ")" : "";
+            // T-SQL: without a column list the values fill every column but the identity column
+            string[] named = ins.Columns.Count == 0 ? session.ColumnsBesideIdentity(table) : null;
+            if (named != null) cols = " (" + string.Join(",", named.Select(Q)) + ")";
             string head = Ctes(ctes) + "INSERT INTO " + Q(table) + cols + " ";
             switch (ins.InsertSource)
             {
