@@ -101,3 +101,19 @@ GO
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '1', '0', N'快递到付')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '2', '10', N'邮寄')
 GO
+
+-- ===== Member surveys =====
+-- 4010/1：一键表决所用的调研计划名称；该计划的一个问题与“同意”“不同意”两个答案
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (4010, '1', N'会员一键表决', N'一键表决调研计划')
+INSERT INTO CRM_InvestPlan (PlanName, InvestType) VALUES (N'会员一键表决', 3)
+GO
+INSERT INTO CRM_InvestItem (InvestID, ParentID, ItemName, OrderID) SELECT ID, 0, N'表决', 1 FROM CRM_InvestPlan WHERE PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestQuestionGroup (InvestItemID, GroupName, orderByID) SELECT I.ID, N'表决', 1 FROM CRM_InvestItem I JOIN CRM_InvestPlan P ON P.ID = I.InvestID WHERE P.PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestQuestion (QuestionGroupID, QuestionName, QuestionType, IsShow, IsMainQuestion)
+SELECT G.ID, N'是否同意本次表决事项', 1, 1, '1' FROM CRM_InvestQuestionGroup G JOIN CRM_InvestItem I ON I.ID = G.InvestItemID JOIN CRM_InvestPlan P ON P.ID = I.InvestID WHERE P.PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
+INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'不同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
+GO

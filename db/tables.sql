@@ -141,7 +141,8 @@ CREATE TABLE Register_CompanyMember (
     EexCouncilID bigint NULL,
     DeputySecretaryID bigint NULL,
     CreateDate datetime NULL,
-    ModifyDate datetime NULL
+    ModifyDate datetime NULL,
+    GeneralManager nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -616,5 +617,74 @@ CREATE TABLE Register_WelfareCode (
     CodeString nvarchar(100) NOT NULL,
     MemberId bigint NULL,
     GetTime datetime NULL
+)
+GO
+
+-- ===== Member surveys =====
+-- 调研计划、调研项（ParentID 上级项）、问题组、问题、答案
+CREATE TABLE CRM_InvestPlan (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlanName nvarchar(200) NOT NULL,
+    InvestType int NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+CREATE TABLE CRM_InvestItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestID bigint NOT NULL,
+    ParentID bigint NULL DEFAULT(0),
+    ItemName nvarchar(200) NULL,
+    OrderID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestionGroup (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestItemID bigint NOT NULL,
+    GroupName nvarchar(200) NULL,
+    orderByID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestion (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionGroupID bigint NOT NULL,
+    QuestionName nvarchar(500) NULL,
+    QuestionType int NULL,
+    IsShow int NULL DEFAULT(1),
+    IsMainQuestion nvarchar(1) NULL DEFAULT('1')
+)
+GO
+CREATE TABLE CRM_InvestAnswer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionID bigint NOT NULL,
+    AnswerName nvarchar(200) NULL,
+    LinkQuestionID bigint NULL
+)
+GO
+-- 答卷（RowID 问卷填写人，一键表决记 MemberID）
+CREATE TABLE CRM_InvestResult (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RowID nvarchar(20) NULL,
+    QuestionID bigint NULL,
+    AnswerID bigint NULL,
+    AnswerValue nvarchar(500) NULL,
+    AnswerString nvarchar(max) NULL,
+    OpDate datetime NULL,
+    TeachingEvaluationID bigint NULL,
+    TrainingEvalID bigint NULL,
+    MemberID nvarchar(20) NULL
+)
+GO
+-- 会员问卷填写状态（ID 为会员号；InvestStatus 1 已填完）
+CREATE TABLE CRM_InvestSwatch (
+    ID bigint NOT NULL,
+    InvestType int NOT NULL,
+    InvestStatus int NULL DEFAULT(0)
+)
+GO
+CREATE TABLE CRM_InvestOtherContent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestType int NOT NULL,
+    OrderID int NOT NULL,
+    Content nvarchar(max) NULL
 )
 GO
