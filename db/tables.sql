@@ -195,7 +195,8 @@ CREATE TABLE Register_CompanyMember (
     DeputySecretaryID bigint NULL,
     CreateDate datetime NULL,
     ModifyDate datetime NULL,
-    CompanyCategory nvarchar(100) NULL
+    CompanyCategory nvarchar(100) NULL,
+    GeneralManager nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -266,7 +267,13 @@ CREATE TABLE Register_ExpressRecord (
     SendDate datetime NULL,
     Content nvarchar(500) NULL,
     ExpressCompany nvarchar(50) NULL,
-    ExpressNo nvarchar(50) NULL
+    ExpressNo nvarchar(50) NULL,
+    Title nvarchar(200) NULL,
+    SendName nvarchar(50) NULL,
+    ExpressDate datetime NULL,
+    AcceptName nvarchar(50) NULL,
+    AcceptAddress nvarchar(300) NULL,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyDeveloperInfo (
@@ -2171,5 +2178,152 @@ CREATE TABLE Register_Meeting_MemberRegisterHotel (
     HotelDate nvarchar(20) NULL,
     StandRoom int NULL,
     SingRoom int NULL
+)
+GO
+
+-- ===== Materials: subscription orders =====
+-- 征订的资料（PostType 2 按邮寄方式 10570501 计邮费；Status 1 征订中）
+CREATE TABLE Register_MaterialOrder (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialName nvarchar(200) NOT NULL,
+    MaterialTitle nvarchar(200) NULL,
+    MaterialYear nvarchar(10) NULL,
+    UnitPrice decimal(18,2) NULL,
+    Postage decimal(18,2) NULL,
+    PostType int NULL,
+    Remark nvarchar(max) NULL,
+    MailRemark nvarchar(1000) NULL,
+    Attachment nvarchar(20) NULL,
+    LimitDate datetime NULL,
+    Status int NULL DEFAULT(1),
+    CreateDate datetime NULL DEFAULT(getdate())
+)
+GO
+-- 会员的征订订单（PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付；BookList/BillList 为 XML）
+CREATE TABLE Register_MaterialOrderBook (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialOrderID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    EMail nvarchar(100) NULL,
+    PayDate datetime NULL,
+    TransName nvarchar(100) NULL,
+    TransWay int NULL,
+    ContactName nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    IsBill int NULL,
+    BookNum int NULL,
+    PayPrice decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL DEFAULT(0),
+    PayStatus int NULL DEFAULT(0),
+    Status int NULL DEFAULT(0),
+    CheckRemark nvarchar(500) NULL,
+    BookList nvarchar(max) NULL,
+    BillList nvarchar(max) NULL,
+    CreateUserID bigint NULL,
+    CreateDate datetime NULL,
+    UpdateDate datetime NULL
+)
+GO
+
+-- ===== Member welfare =====
+-- 会员福利（WelfareType：0 礼券编码，1 文章；EndDate 之后为过期）
+CREATE TABLE Register_Welfare (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareTitle nvarchar(200) NOT NULL,
+    WelfareType int NOT NULL DEFAULT(1),
+    Introduction nvarchar(1000) NULL,
+    FileUrl nvarchar(500) NULL,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+-- 福利领取记录（列的次序为页面按位置插入的次序）
+CREATE TABLE Register_WelfareGetCondition (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    MemberId bigint NOT NULL,
+    CodeString nvarchar(100) NULL,
+    GetTime nvarchar(20) NULL
+)
+GO
+-- 礼券编码（MemberId 为空表示未领取）
+CREATE TABLE Register_WelfareCode (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    CodeString nvarchar(100) NOT NULL,
+    MemberId bigint NULL,
+    GetTime datetime NULL
+)
+GO
+
+-- ===== Member surveys =====
+-- 调研计划、调研项（ParentID 上级项）、问题组、问题、答案
+CREATE TABLE CRM_InvestPlan (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlanName nvarchar(200) NOT NULL,
+    InvestType int NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+CREATE TABLE CRM_InvestItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestID bigint NOT NULL,
+    ParentID bigint NULL DEFAULT(0),
+    ItemName nvarchar(200) NULL,
+    OrderID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestionGroup (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestItemID bigint NOT NULL,
+    GroupName nvarchar(200) NULL,
+    orderByID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestion (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionGroupID bigint NOT NULL,
+    QuestionName nvarchar(500) NULL,
+    QuestionType int NULL,
+    IsShow int NULL DEFAULT(1),
+    IsMainQuestion nvarchar(1) NULL DEFAULT('1')
+)
+GO
+CREATE TABLE CRM_InvestAnswer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionID bigint NOT NULL,
+    AnswerName nvarchar(200) NULL,
+    LinkQuestionID bigint NULL
+)
+GO
+-- 答卷（RowID 问卷填写人，一键表决记 MemberID）
+CREATE TABLE CRM_InvestResult (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RowID nvarchar(20) NULL,
+    QuestionID bigint NULL,
+    AnswerID bigint NULL,
+    AnswerValue nvarchar(500) NULL,
+    AnswerString nvarchar(max) NULL,
+    OpDate datetime NULL,
+    TeachingEvaluationID bigint NULL,
+    TrainingEvalID bigint NULL,
+    MemberID nvarchar(20) NULL
+)
+GO
+-- 会员问卷填写状态（ID 为会员号；InvestStatus 1 已填完）
+CREATE TABLE CRM_InvestSwatch (
+    ID bigint NOT NULL,
+    InvestType int NOT NULL,
+    InvestStatus int NULL DEFAULT(0)
+)
+GO
+CREATE TABLE CRM_InvestOtherContent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestType int NOT NULL,
+    OrderID int NOT NULL,
+    Content nvarchar(max) NULL
 )
 GO
