@@ -261,7 +261,11 @@ CREATE TABLE Register_Meeting_MemberRegisterHotel (
     HotelID bigint NULL,
     HotelDate nvarchar(20) NULL,
     StandRoom int NULL,
-    SingRoom int NULL
+    SingRoom int NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
 )
 GO
 CREATE TABLE Register_Invoice (
@@ -279,5 +283,23 @@ CREATE TABLE Register_Invoice (
     BillUrl nvarchar(300) NULL,
     BillRstMark nvarchar(300) NULL,
     CreateDate datetime NULL
+)
+GO
+
+-- ===== Meetings and training =====
+-- 会议批次的住宿酒店与每日用餐（HotelDate 为 yyyyMMdd；OrderID 1 为每日一行的用餐设置）
+CREATE TABLE Register_Resource_MeetDatePlaces (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    OrderID int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL,
+    StateID int NULL,
+    ViewState int NULL,
+    Type int NULL
 )
 GO

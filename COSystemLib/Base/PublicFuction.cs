@@ -134,7 +134,12 @@ namespace COSystemLib.Base
             string rule = spv.getParamValue(roleTypeId, "1");
             DateTime now = DateTime.Now;
             if (string.IsNullOrEmpty(rule))
+            {
+                // 没有参数规则时，按 GetRoleCode 取得的 前缀、日期段、流水号 在 System_RoleCode 中占用编号
+                if (!string.IsNullOrEmpty(arg1) || !string.IsNullOrEmpty(arg2))
+                    return ConfirmRoleCodeSerial(roleTypeId, arg0, arg1, arg2);
                 return now.ToString("yyyyMMddHHmmssfff");
+            }
             string code = rule.Replace("{yyyy}", now.ToString("yyyy")).Replace("{yy}", now.ToString("yy"))
                 .Replace("{MM}", now.ToString("MM")).Replace("{dd}", now.ToString("dd"))
                 .Replace("{HH}", now.ToString("HH")).Replace("{mm}", now.ToString("mm")).Replace("{ss}", now.ToString("ss"))
@@ -179,13 +184,6 @@ namespace COSystemLib.Base
             return s == null ? string.Empty : s.Replace("'", "''");
         }
 
-        /// <summary>按格式输出日期；空值或无效日期返回空串</summary>
-        public static string CNullToDate(object o, string format)
-        {
-            DateTime d = CNullToDate(o);
-            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
-        }
-
         /// <summary>
         /// 取编码规则（System_RoleCode）的下一个编号，不占用：返回 "前缀&amp;日期段&amp;流水号"
         /// </summary>
@@ -211,9 +209,9 @@ namespace COSystemLib.Base
         }
 
         /// <summary>
-        /// 确认占用编号：记下该日期段已用到的流水号（已被占用时顺延），返回 "前缀&amp;日期段&amp;流水号"
+        /// 编码规则（System_RoleCode）确认占用编号：记下该日期段已用到的流水号（已被占用时顺延），返回 "前缀&amp;日期段&amp;流水号"
         /// </summary>
-        public static string ConfirmRoleCode(string roleCodeId, string prefix, string datePart, string serial)
+        private static string ConfirmRoleCodeSerial(string roleCodeId, string prefix, string datePart, string serial)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@RoleCodeID", roleCodeId);

@@ -181,5 +181,11 @@ namespace COSystemLib.Base
         {
             return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
+
+        /// <summary>转为 decimal，空值或无效为 0</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
+        }
     }
 }

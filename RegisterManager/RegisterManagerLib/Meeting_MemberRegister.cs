@@ -53,14 +53,15 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             return dt;
         }
 
-        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）</summary>
+        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）与所报批次（TrainingClassID）</summary>
         public DataTable GetMemberRigister(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
- W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
+ W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal,
+ (Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
             return dt;
         }
@@ -292,6 +293,31 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
                     PublicFuction.CNullToDate(r[4], "yyyy-MM-dd HH:mm:ss"), PublicFuction.CNullToStr(r[5]));
             }
             return new ReturnCode(ReturnCode.Success, string.Empty);
+        }
+
+        /// <summary>
+        /// 会议报名（新增或修改），与活动报名同一规则：人数、住宿名额、人员重复报名的检查，会员价，批次、人员、住宿的保存。
+        /// 参数与返回同 TorvevioRegister。
+        /// </summary>
+        public ReturnCode ZzsRegister(Hashtable ht, out DataTable dt)
+        {
+            return TorvevioRegister(ht, out dt);
+        }
+
+        /// <summary>报名已订的住宿（Register_Meeting_MemberRegisterHotel），HotelDate 为 yyyyMMdd，条件直接引用列</summary>
+        public DataTable GetMHotelList(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Meeting_MemberRegisterHotel Where 1=1 " + where + " Order By HotelDate", dt);
+            return dt;
+        }
+
+        /// <summary>批次的住宿酒店（Register_Resource_MeetDatePlaces，每家一行），条件直接引用列</summary>
+        public DataTable GetMeetDPlaces(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select HotelID,Max(HotelName) As HotelName,Max(ViewState) As ViewState,Max(StateID) As StateID From Register_Resource_MeetDatePlaces Where 1=1 " + where + " Group By HotelID Order By HotelID", dt);
+            return dt;
         }
 
         /// <summary>删除报名及其批次、人员、住宿与发票</summary>

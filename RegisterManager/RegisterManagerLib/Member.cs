@@ -101,5 +101,11 @@ namespace RegisterManagerLib
                 ht["ID"] = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
             return rc;
         }
+
+        /// <summary>报名人员的新增或修改（同 AddOrEdit）；新增后 ht["ID"] 为新人员的 ID</summary>
+        public ReturnCode AddOrEditNew(Hashtable ht, int id)
+        {
+            return AddOrEdit(ht, id);
+        }
     }
 }

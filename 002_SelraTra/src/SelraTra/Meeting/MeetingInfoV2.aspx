@@ -1,0 +1,40 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Meeting.MeetingInfoV2" %>
+<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<!DOCTYPE html>
+<html>
+<head><title>会议报名</title></head>
+<body>
+    <uc:LeftMenu ID="LeftMenu1" runat="server" />
+    <form id="form1" runat="server">
+        <asp:Label ID="lblMsg" runat="server" Visible="false" />
+        <asp:Repeater ID="Repeater1" runat="server">
+            <ItemTemplate>
+                <h1 class="title"><%# Eval("Title") %></h1>
+                <div class="content"><%# Eval("Content") %></div>
+                <%# GetFileList(Eval("FileID")) %>
+                <div id="trainingClass"><%# Eval("TrainingClass") %></div>
+            </ItemTemplate>
+        </asp:Repeater>
+        <div id="divWarmTips" runat="server"></div>
+        <div id="divTrainDays" runat="server"></div>
+        <div id="divHotelName" runat="server"></div>
+        <div id="divHotelDays" runat="server"></div>
+        <input type="hidden" id="InDate" runat="server" />
+        <input type="hidden" id="OutDate" runat="server" />
+        <input type="hidden" id="LunchFee" runat="server" />
+        <input type="hidden" id="HotelMealsFee" runat="server" />
+        <select id="EducationHidden" runat="server"></select>
+        <select id="MajorHidden" runat="server"></select>
+        <select id="JobTitleHidden" runat="server"></select>
+        <input type="file" id="Photo" runat="server" />
+        <input type="hidden" id="MRegister" value="<%= MRegister %>" />
+        <script type="text/javascript">
+            var MJSON = <%= MJSON %>, TJSON = <%= TJSON %>, NJSON = <%= NJSON %>, BillJSON = <%= BillJSON %>, TrainJson = <%= TrainJson %>;
+            var IsShowHotel = '<%= IsShowHotel %>', HotelDateModify = '<%= HotelDateModify %>', IsHotelFeeUnion = '<%= IsHotelFeeUnion %>', IsShowMeals = '<%= IsShowMeals %>';
+            var RegPeopleNum = '<%= RegPeopleNum %>', IsShowVisit = '<%= IsShowVisit %>', IsMeetSite = '<%= IsMeetSite %>', IsInvoice = '<%= IsInvoice %>', IsWMeal = '<%= IsWMeal %>';
+            var IsShowInvoice = '<%= IsShowInvoice %>', IsShowFileAttach = '<%= IsShowFileAttach %>', IsStatus = '<%= IsStatus %>', method = '<%= method %>';
+            var Bill = { BillType: '<%= BillType %>', BillTaxpayer: '<%= BillTaxpayer %>', BillAddress: '<%= BillAddress %>', BillCredit: '<%= BillCredit %>', BillTele: '<%= BillTele %>', BillReciever: '<%= BillReciever %>', InvoiceSendType: '<%= InvoiceSendType %>' };
+        </script>
+    </form>
+</body>
+</html>
