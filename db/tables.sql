@@ -133,7 +133,9 @@ CREATE TABLE WEB_Resource (
     IsShowVisit int NULL,
     IsMeetSite int NULL,
     IsInvoice int NULL,
-    IsWMeal int NULL
+    IsWMeal int NULL,
+    DepartmentID bigint NULL,
+    ViewState int NULL
 )
 GO
 CREATE TABLE Register_WebResourceActivity (
@@ -282,6 +284,9 @@ CREATE TABLE Register_Invoice (
     BillMail nvarchar(100) NULL,
     BillUrl nvarchar(300) NULL,
     BillRstMark nvarchar(300) NULL,
+    BillType int NULL,
+    BillState int NULL,
+    ImageFileID bigint NULL,
     CreateDate datetime NULL
 )
 GO

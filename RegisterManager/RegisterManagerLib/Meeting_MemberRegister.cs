@@ -410,5 +410,21 @@ Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Sta
 Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
             return dt;
         }
+
+        /// <summary>
+        /// 会员的会议报名列表（WEB_Resource 类别 10600103），条件以别名 A 引用报名。
+        /// 带 Content（会议标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数
+        /// </summary>
+        public DataTable Query(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID) As stuNum,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum
+From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID
+Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Status
+Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate Desc", dt);
+            return dt;
+        }
     }
 }

@@ -50,5 +50,40 @@ namespace RegisterManagerLib
             DataSource.Query("Select A.*,B.KindName From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID Where B.Flag=1 " + where + " Order By A.PublicDate Desc,A.ID Desc", dt);
             return dt;
         }
+
+        /// <summary>
+        /// 某类别（会议 10600103 等）最新的 top 条信息，条件以别名 A 引用 WEB_Resource；
+        /// 附带 StudyDate（最早批次的开始日期）与 RegisterEndDate（最晚的报名截止日期）
+        /// </summary>
+        public DataTable QueryMeeting(string kindId, int top, string where)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", kindId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top " + top + @" A.*,(Select Min(C.StudyDate) From Register_Meeting_TrainingClass C Where C.ResourceID=A.ID) As StudyDate,
+ (Select Max(C.RegisterEndDate) From Register_Meeting_TrainingClass C Where C.ResourceID=A.ID) As RegisterEndDate
+From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员的会员类型（Register_CompanyMember_Status.MemberType），没有时为空串</summary>
+        public string GetUserMemberType(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select MemberType From Register_CompanyMember_Status Where MemberID=@MemberID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>会员的注册类型（Register_Member.RegisterType）</summary>
+        public string GetRegisterType(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select RegisterType From Register_Member Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
     }
 }

@@ -49,7 +49,7 @@ join Register_Meeting_MemberRegisterTrainingClass g on a.ID = g.MemberRegisterID
 Left Join Register_Meeting_TrainingClass f on g.TrainingClassID = f.ID
 Left join WEB_Resource W on W.ID = f.ResourceID
 Left Join system_file sfile on Invoice.ImageFileID=sfile.FileID
-where 1 = 1  and b.id = '" + sUserID + @"'";
+where 1 = 1 and isnull(Invoice.Kind,0)=0 and b.id = '" + sUserID + @"'";
             DataTable pDt1 = new DataTable();
             COSystemLib.DataSource.Query(msql, null, pDt1);
             rptIntegral.DataSource = pDt1;
@@ -71,7 +71,7 @@ join Register_MemberRegisterTrainingClass g on a.ID = g.MemberRegisterID
 Left Join Register_TrainingClass f on g.TrainingClassID = f.ID
 Left join WEB_Resource W on W.ID = f.ResourceID
 Left Join system_file sfile on Invoice.ImageFileID=sfile.FileID
-where 1 = 1  and b.id = '" + sUserID + @"'";
+where 1 = 1 and Invoice.Kind=1 and b.id = '" + sUserID + @"'";
             pDt1 = new DataTable();
             COSystemLib.DataSource.Query(msql, null, pDt1);
             rptIntegral_training.DataSource = pDt1;

@@ -58,7 +58,7 @@ namespace SelraTra.Meeting
                         if (string.IsNullOrEmpty(ImageName))
                         {
                             //要生成的二维码文件名
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Meeting\\QCodeImg";
+                            string path = System.IO.Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg");
                             if (!System.IO.Directory.Exists(path))
                             {
                                 System.IO.Directory.CreateDirectory(path);
@@ -68,7 +68,7 @@ namespace SelraTra.Meeting
                             // A GUID name keeps files from different attendees and requests from
                             // overwriting each other.
                             string saveName = System.Guid.NewGuid().ToString() + ".jpg";
-                            CreateSaveQRCode(Qcode, path + "\\" + saveName);
+                            CreateSaveQRCode(Qcode, System.IO.Path.Combine(path, saveName));
 
                             sb.AppendFormat("update Register_Meeting_TrainingClassStudent set QRCodeImageName='{0}' where id={1};", saveName, TrainingStuID);
 
@@ -82,16 +82,16 @@ namespace SelraTra.Meeting
                         else 
                         {
                             //要生成的二维码文件名
-                            string path = Request.PhysicalApplicationPath + "SelraTra\\Meeting\\QCodeImg";
+                            string path = System.IO.Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg");
                             if (!System.IO.Directory.Exists(path))
                             {
                                 System.IO.Directory.CreateDirectory(path);
                             }
                             // If a name is stored but the file is gone, the image is regenerated
                             // under that same name so the stored name stays valid.
-                            if (!System.IO.File.Exists(path + "\\" + ImageName))
+                            if (!System.IO.File.Exists(System.IO.Path.Combine(path, ImageName)))
                             {
-                                CreateSaveQRCode(Qcode, path + "\\" + ImageName);
+                                CreateSaveQRCode(Qcode, System.IO.Path.Combine(path, ImageName));
                             }
                         }
                     }

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using SqlServerStandIn;
+using Xunit;
+
+namespace Enterprise.Tests.Meeting
+{
+    /// <summary>Rows put into the running site's database, and a member logged in through the site.</summary>
+    internal static class MeetingSite
+    {
+        /// <summary>Runs T-SQL on the site's database; returns the first value of the last result (e.g. SCOPE_IDENTITY()).</summary>
+        public static object Sql(SiteFixture site, string sql)
+        {
+            using (DbConnection conn = SqlServerStandInFactory.Instance.CreateConnection())
+            {
+                conn.ConnectionString = "Data Source=" + Path.Combine(site.SiteDir, "App_Data", "Enterprise.db");
+                conn.Open();
+                DbCommand cmd = conn.CreateCommand();
+                cmd.CommandText = sql;
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>A meeting (kind 10600103) with one open batch; returns (resource id, batch id).</summary>
+        public static long[] AddMeeting(SiteFixture site, string title, int studentCount)
+        {
+            Sql(site, "IF NOT EXISTS(SELECT 1 FROM WEB_ResourceKind WHERE KindID='10600103') INSERT INTO WEB_ResourceKind(KindID,KindName,Flag) VALUES('10600103',N'会议',1)");
+            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass) VALUES('10600103',N'" + title + "',N'通知',GETDATE(),0,1,1,0) SELECT SCOPE_IDENTITY()"));
+            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_Meeting_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "第一批','2030-05-10','2030-05-11','2030-05-10','2030-05-11','2030-05-01',N'会议中心',800,600," + studentCount + ",0,0) SELECT SCOPE_IDENTITY()"));
+            return new[] { res, cls };
+        }
+
+        /// <summary>A new browser: registers a member through the login page (Code=2), which logs it in.</summary>
+        public static HttpClient NewMember(SiteFixture site, string userName)
+        {
+            HttpClient c = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = new Uri(site.BaseUrl), Timeout = TimeSpan.FromMinutes(3) };
+            string r = c.GetStringAsync("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=2&UserName=" + userName + "&PassWord=abc12345").Result;
+            Assert.Contains("\"Code\":11", r);
+            return c;
+        }
+
+        public static string Post(HttpClient c, string url, params string[] nameValues)
+        {
+            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < nameValues.Length; i += 2) form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
+            return c.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>A save string: fields joined by ㊣, name and value by a tab.</summary>
+        public static string SaveString(params string[] nameValues)
+        {
+            List<string> parts = new List<string>();
+            for (int i = 0; i < nameValues.Length; i += 2) parts.Add(nameValues[i] + "\t" + nameValues[i + 1]);
+            return string.Join("㊣", parts);
+        }
+
+        /// <summary>Decodes the QR code in an image.</summary>
+        public static string DecodeQr(byte[] image)
+        {
+            using (Bitmap bmp = new Bitmap(new MemoryStream(image)))
+            {
+                ZXing.Result r = new ZXing.BarcodeReader().Decode(bmp);
+                Assert.NotNull(r);
+                return r.Text;
+            }
+        }
+    }
+}
