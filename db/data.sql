@@ -37,3 +37,13 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (105513, 2, '2', '会员', 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (105513, 5, '5', '理事', 1)
 GO
+
+-- ===== Meetings and training =====
+-- Meeting kind (10600103) and training kind (10600101)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600103', '会议报名', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600101', '培训报名', 1)
+GO
+-- Attendee job titles on the association-4 forms (107020)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 1, '1', '项目经理', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 99, '99', '其他', 1)
+GO

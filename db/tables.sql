@@ -93,7 +93,9 @@ CREATE TABLE Register_CompanyMember (
     CompanyName nvarchar(200) NULL,
     CompanyType nvarchar(50) NULL,
     CompanyCategory nvarchar(100) NULL,
-    Status int NULL
+    Status int NULL,
+    LegalPerson nvarchar(50) NULL,
+    RegisterType nvarchar(20) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
@@ -172,7 +174,11 @@ CREATE TABLE Register_Meeting_TrainingClass (
     CMemberType nvarchar(50) NULL,
     CompanyCategory nvarchar(100) NULL,
     CCMemberType nvarchar(50) NULL,
-    Status int NULL
+    Status int NULL,
+    RegisterType nvarchar(20) NULL,
+    ZwhName nvarchar(500) NULL,
+    HotelPrice decimal(18,2) NULL,
+    TrainingEndDateContent nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegister (
@@ -242,7 +248,10 @@ CREATE TABLE Register_Meeting_TrainingClassStudent (
     MemberID bigint NULL,
     QRCodeImageName nvarchar(100) NULL,
     IsSign int NULL,
-    SignDate datetime NULL
+    SignDate datetime NULL,
+    IsMeal int NULL,
+    IsVisit int NULL,
+    IsHotel int NULL
 )
 GO
 CREATE TABLE Register_Meeting_Hotel (
@@ -263,11 +272,7 @@ CREATE TABLE Register_Meeting_MemberRegisterHotel (
     HotelID bigint NULL,
     HotelDate nvarchar(20) NULL,
     StandRoom int NULL,
-    SingRoom int NULL,
-    Type int NULL,
-    HasBreakfast int NULL,
-    HasLunch int NULL,
-    HasDinner int NULL
+    SingRoom int NULL
 )
 GO
 CREATE TABLE Register_Invoice (
@@ -287,6 +292,8 @@ CREATE TABLE Register_Invoice (
     BillType int NULL,
     BillState int NULL,
     ImageFileID bigint NULL,
+    BillContact nvarchar(100) NULL,
+    BillCredit nvarchar(100) NULL,
     CreateDate datetime NULL
 )
 GO
@@ -306,5 +313,21 @@ CREATE TABLE Register_Resource_MeetDatePlaces (
     StateID int NULL,
     ViewState int NULL,
     Type int NULL
+)
+GO
+-- 会议报名的住宿明细：每人每天一行（TrainingClassStudentID），或整条报名的（TrainingClassStudentID 为空），含是否用餐
+CREATE TABLE Register_Meeting_HotelList (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    MemberRegisterID bigint NULL,
+    TrainingClassStudentID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom decimal(18,2) NULL,
+    SingRoom decimal(18,2) NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
 )
 GO

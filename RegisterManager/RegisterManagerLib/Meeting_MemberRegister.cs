@@ -36,7 +36,7 @@ namespace RegisterManagerLib
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,B.ResourceID,B.TrainingClassName,B.TrainingClassType,B.Remark As TrainingClassRemark,B.StudyDate,B.StudyDateEnd,B.TrainingBeginDate,B.TrainingEndDate,
- B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,M.fileAttach,M.RegisterID
+ B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,B.HotelPrice,M.fileAttach,M.RegisterID
 From Register_Meeting_MemberRegisterTrainingClass A Left Join Register_Meeting_TrainingClass B On A.TrainingClassID=B.ID
 Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1 " + where + " Order By A.ID", dt);
             return dt;
@@ -59,7 +59,7 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
+            DataSource.Query(@"Select A.*,W.Title,W.Content,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
  W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal,
  (Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
@@ -296,19 +296,27 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
         }
 
         /// <summary>
-        /// 会议报名（新增或修改），与活动报名同一规则：人数、住宿名额、人员重复报名的检查，会员价，批次、人员、住宿的保存。
+        /// 会议报名（新增或修改），与活动报名同一规则：人数、住宿名额、人员重复报名的检查，会员价，批次、人员、住宿的保存；住宿另记入住宿明细。
         /// 参数与返回同 TorvevioRegister。
         /// </summary>
         public ReturnCode ZzsRegister(Hashtable ht, out DataTable dt)
         {
-            return TorvevioRegister(ht, out dt);
+            ReturnCode rc = TorvevioRegister(ht, out dt);
+            if (rc.Code < 0 || dt.Rows.Count == 0) return rc;
+            // 整条报名的住宿另记入住宿明细（不分人员），供修改页读出
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberRegisterID", PublicFuction.CNullToInt64(dt.Rows[0]["registerid"]));
+            DataSource.Execute(@"Delete From Register_Meeting_HotelList Where MemberRegisterID=@MemberRegisterID And TrainingClassStudentID Is Null
+Insert Into Register_Meeting_HotelList(TrainingClassID,MemberRegisterID,HotelID,HotelDate,StandRoom,SingRoom,Type)
+Select TrainingClassID,MemberRegisterID,HotelID,HotelDate,StandRoom,SingRoom,0 From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@MemberRegisterID", pl);
+            return rc;
         }
 
-        /// <summary>报名已订的住宿（Register_Meeting_MemberRegisterHotel），HotelDate 为 yyyyMMdd，条件直接引用列</summary>
+        /// <summary>报名的住宿明细（Register_Meeting_HotelList），HotelDate 为 yyyyMMdd，条件直接引用列</summary>
         public DataTable GetMHotelList(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_Meeting_MemberRegisterHotel Where 1=1 " + where + " Order By HotelDate", dt);
+            DataSource.Query("Select * From Register_Meeting_HotelList Where 1=1 " + where + " Order By HotelDate", dt);
             return dt;
         }
 
@@ -320,7 +328,7 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
             return dt;
         }
 
-        /// <summary>删除报名及其批次、人员、住宿与发票</summary>
+        /// <summary>删除报名及其批次、人员、住宿（含住宿明细）与发票</summary>
         public ReturnCode Del(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
@@ -328,6 +336,7 @@ From Register_Meeting_MemberRegister A Left Join Register_Member P On A.MemberID
             ReturnCode rc = DataSource.Execute(@"Delete From Register_Meeting_TrainingClassStudent Where MemberRegisterID=@ID
 Delete From Register_Meeting_MemberRegisterTrainingClass Where MemberRegisterID=@ID
 Delete From Register_Meeting_MemberRegisterHotel Where MemberRegisterID=@ID
+Delete From Register_Meeting_HotelList Where MemberRegisterID=@ID
 Delete From Register_Invoice Where RegisterID=@ID And IsNull(Kind,0)=0
 Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             return rc;

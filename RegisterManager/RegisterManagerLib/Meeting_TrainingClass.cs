@@ -10,7 +10,7 @@ namespace RegisterManagerLib
     public class Meeting_TrainingClass
     {
         /// <summary>
-        /// 某信息（WEB_Resource）下的批次，条件以别名 A 引用批次表。附带：TrainingClassID 批次 ID，RegisterAmount 已报名人数，
+        /// 某信息（WEB_Resource）下的批次，条件以别名 A 引用批次表。附带：TrainingClassID 批次 ID，Title 信息标题，RegisterAmount 已报名人数，
         /// OverDate 报名已截止，OverReg 该会员已报名，OverStudent 人数已满，OverHotel 住宿已满（1 是 0 否）。
         /// 取消（2）与删除（5）的报名不计。
         /// </summary>
@@ -20,13 +20,13 @@ namespace RegisterManagerLib
             pl.addParameter("@ResourceID", resourceId);
             pl.addParameter("@MemberID", memberId);
             pl.addParameter("@Now", SqlDbType.DateTime, 8, System.DateTime.Now);
-            string sql = @"Select A.*,A.ID As TrainingClassID,
+            string sql = @"Select A.*,A.ID As TrainingClassID,W.Title,
  IsNull(S.RegisterAmount,0) As RegisterAmount,
  Case When A.RegisterEndDate Is Not Null And A.RegisterEndDate<@Now Then 1 When A.RegisterBeginDate Is Not Null And A.RegisterBeginDate>@Now Then 1 Else 0 End As OverDate,
  Case When IsNull(R.RegCount,0)>0 Then 1 Else 0 End As OverReg,
  Case When IsNull(A.StudentCount,0)>0 And IsNull(S.RegisterAmount,0)>=A.StudentCount Then 1 Else 0 End As OverStudent,
  Case When IsNull(A.HotelCount,0)>0 And IsNull(S.HotelAmount,0)>=A.HotelCount Then 1 Else 0 End As OverHotel
-From Register_Meeting_TrainingClass A
+From Register_Meeting_TrainingClass A Left Join WEB_Resource W On A.ResourceID=W.ID
 Left Join (Select C.TrainingClassID,Count(T.ID) As RegisterAmount,Sum(Case When IsNull(M.IsHotel,0)=1 Then 1 Else 0 End) As HotelAmount
   From Register_Meeting_MemberRegisterTrainingClass C Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID
   Inner Join Register_Meeting_TrainingClassStudent T On T.MemberRegisterTrainingClassID=C.ID

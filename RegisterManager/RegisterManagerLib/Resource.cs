@@ -85,5 +85,16 @@ From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate D
             DataSource.Query("Select RegisterType From Register_Member Where ID=@ID", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+
+        /// <summary>会员是否为其单位的法定代表人（单位会员资料 LegalPerson 与会员姓名相同；单位取会员本身或其主会员的）</summary>
+        public bool IsOrNotMemberRepresentative(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From Register_Member M Inner Join Register_CompanyMember C On C.MemberID In(M.ID,M.MainMemberID,M.FatherMemberID)
+Where M.ID=@ID And IsNull(C.LegalPerson,'')<>'' And C.LegalPerson=M.MemberName", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }

@@ -1,4 +1,4 @@
--- 保存报名的一张发票：@ID 大于 0 时修改，否则新增
+-- 保存报名的一张发票：@ID 大于 0 时修改，否则新增；@BillContact（发票联系人）、@BillType（1 专用发票）、@BillCredit 只有部分页面传入
 CREATE PROCEDURE Register_Meeting_AddOrUpdInvoice
     @ID bigint,
     @BillCompanyName nvarchar(200),
@@ -10,16 +10,20 @@ CREATE PROCEDURE Register_Meeting_AddOrUpdInvoice
     @BillBank nvarchar(200),
     @BillMail nvarchar(100),
     @kind int,
-    @RegisterID bigint
+    @RegisterID bigint,
+    @BillContact nvarchar(100) = NULL,
+    @BillType int = NULL,
+    @BillCredit nvarchar(100) = NULL
 AS
 BEGIN
     IF @ID > 0
         UPDATE Register_Invoice SET BillCompanyName=@BillCompanyName, BillTaxpayer=@BillTaxpayer, BillPeopleNum=@BillPeopleNum, BillMoney=@BillMoney,
-            BillAddress=@BillAddress, BillPhone=@BillPhone, BillBank=@BillBank, BillMail=@BillMail
+            BillAddress=@BillAddress, BillPhone=@BillPhone, BillBank=@BillBank, BillMail=@BillMail, BillContact=IsNull(@BillContact, BillContact),
+            BillType=IsNull(@BillType, BillType), BillCredit=IsNull(@BillCredit, BillCredit)
         WHERE ID=@ID AND RegisterID=@RegisterID
     ELSE
-        INSERT INTO Register_Invoice (RegisterID, Kind, BillCompanyName, BillTaxpayer, BillPeopleNum, BillMoney, BillAddress, BillPhone, BillBank, BillMail, CreateDate)
-        VALUES (@RegisterID, @kind, @BillCompanyName, @BillTaxpayer, @BillPeopleNum, @BillMoney, @BillAddress, @BillPhone, @BillBank, @BillMail, GETDATE())
+        INSERT INTO Register_Invoice (RegisterID, Kind, BillCompanyName, BillTaxpayer, BillPeopleNum, BillMoney, BillAddress, BillPhone, BillBank, BillMail, BillContact, BillType, BillCredit, CreateDate)
+        VALUES (@RegisterID, @kind, @BillCompanyName, @BillTaxpayer, @BillPeopleNum, @BillMoney, @BillAddress, @BillPhone, @BillBank, @BillMail, @BillContact, @BillType, @BillCredit, GETDATE())
     RETURN 0
 END
 GO

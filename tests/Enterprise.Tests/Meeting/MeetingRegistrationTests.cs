@@ -18,12 +18,17 @@ namespace Enterprise.Tests.Meeting
 
         private string Register(HttpClient c, long cls, string mid, params string[] people)
         {
-            return MeetingSite.Post(c, "SelraTra/Meeting/MeetingInfoV2.aspx?method=registeredit",
-                "INCID", cls + ",", "MID", mid, "IsHotel", "0", "ContactName", "王五", "ContactPhone", "13900000000",
+            return Register(c, "MeetingInfoV2", cls, mid, people);
+        }
+
+        private string Register(HttpClient c, string page, long cls, string mid, params string[] people)
+        {
+            return MeetingSite.Post(c, "SelraTra/Meeting/" + page + ".aspx?method=registeredit",
+                "INCID", cls + ",", "MID", mid, "IsHotel", "0", "LunchFee", "0", "ContactName", "王五", "ContactPhone", "13900000000",
                 "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/",
                 "StudentID", MeetingSite.SaveString(people),
                 "BillList", MeetingSite.SaveString("Invoice0", "", "BillCompanyName0", "甲公司", "BillTaxpayer0", "91110000", "BillPeopleNum0", "2",
-                    "BillMoney0", "1600", "BillAddress0", "北京", "BillPhone0", "010-1", "BillBank0", "工行", "BillMail0", "a@b.c"));
+                    "BillMoney0", "1600", "BillAddress0", "北京", "BillPhone0", "010-1", "BillBank0", "工行", "BillMail0", "a@b.c", "BillContact0", "赵六", "BillType0", "2", "BillCredit0", ""));
         }
 
         [Fact]
@@ -82,6 +87,27 @@ namespace Enterprise.Tests.Meeting
             Assert.StartsWith("{value:0,", Register(c, m[1], "0", "MemberName1", "甲", "Mobile1", "13700000001"));
             Assert.StartsWith("{value:-1,", Register(c, m[1], "0", "MemberName1", "乙", "Mobile1", "13700000002"));
             Assert.Contains("你已经报名", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Result);
+        }
+
+        [Theory]
+        [InlineData("MeetingInfoV2_Norsalix")]
+        [InlineData("MeetingInfoV2_wh")]
+        [InlineData("MeetingInfoV2_zzs")]
+        [InlineData("ZzsMeetingInfo")]
+        public void EveryAssociationForm_RegistersEditsAndCancels(string page)
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "会议" + page, 10);
+            HttpClient c = MeetingSite.NewMember(_site, "m" + page.Length + DateTime.Now.Ticks % 1000000);
+            Assert.Contains("value=\"" + m[1] + "\"", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?ID=" + m[0]).Result);
+
+            Assert.StartsWith("{value:0,", Register(c, page, m[1], "0", "MemberName1", "张三", "Mobile1", "13800000001", "IsMeal1", "0", "Is_Hotel1", "0", "DateList1", ""));
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+            if (page != "ZzsMeetingInfo") // that form takes no invoices
+                Assert.Equal("甲公司", MeetingSite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE Kind=0 AND RegisterID=" + reg));
+            Assert.Contains("张三", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=edit&cid=" + reg).Result);
+
+            Assert.StartsWith("{value:0,", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=del&ID=" + reg).Result);
+            Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
     }
 }

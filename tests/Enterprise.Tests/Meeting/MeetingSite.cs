@@ -30,9 +30,8 @@ namespace Enterprise.Tests.Meeting
         /// <summary>A meeting (kind 10600103) with one open batch; returns (resource id, batch id).</summary>
         public static long[] AddMeeting(SiteFixture site, string title, int studentCount)
         {
-            Sql(site, "IF NOT EXISTS(SELECT 1 FROM WEB_ResourceKind WHERE KindID='10600103') INSERT INTO WEB_ResourceKind(KindID,KindName,Flag) VALUES('10600103',N'会议',1)");
             long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass) VALUES('10600103',N'" + title + "',N'通知',GETDATE(),0,1,1,0) SELECT SCOPE_IDENTITY()"));
-            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_Meeting_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "第一批','2030-05-10','2030-05-11','2030-05-10','2030-05-11','2030-05-01',N'会议中心',800,600," + studentCount + ",0,0) SELECT SCOPE_IDENTITY()"));
+            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_Meeting_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,CMemberType,HotelPrice,LunchPrice,Status) VALUES(" + res + ",N'" + title + "第一批','2030-05-10','2030-05-11','2030-05-10','2030-05-11','2030-05-01',N'会议中心',800,600," + studentCount + ",0,'0',0,0,0) SELECT SCOPE_IDENTITY()"));
             return new[] { res, cls };
         }
 

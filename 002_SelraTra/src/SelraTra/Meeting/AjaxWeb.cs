@@ -4,22 +4,11 @@ using System.Data;
 using COSystemLib.Base;
 using COSystemLib;
 using System.Text;
-using Registered.MELBETRO;
-using Registered.Presentation.Common;
 using SelraTra.Common;
-using COSystemLib.Presentation.Bussiness;
-using MELBETRO.Presentation.Meeting;
 using SelraTra.Meeting;
 using Newtonsoft.Json.Linq;
-using Registered.Model.Common;
-using MELBETRO.Presentation.TrainingClass;
 using RegisterManagerLib;
 using System.Transactions;
-using MELBETRO.Model;
-using Sino.PhoneAPI;
-using MELBETRO.BLL.RegisterManage;
-using MELBETRO.Controller.RegisterManage;
-using Registered.Model;
 
 namespace SelraTra.Meeting
 {

@@ -29,11 +29,36 @@
         <input type="file" id="Photo" runat="server" />
         <input type="hidden" id="MRegister" value="<%= MRegister %>" />
         <script type="text/javascript">
-            var MJSON = <%= MJSON %>, TJSON = <%= TJSON %>, NJSON = <%= NJSON %>, BillJSON = <%= BillJSON %>, TrainJson = <%= TrainJson %>;
-            var IsShowHotel = '<%= IsShowHotel %>', HotelDateModify = '<%= HotelDateModify %>', IsHotelFeeUnion = '<%= IsHotelFeeUnion %>', IsShowMeals = '<%= IsShowMeals %>';
-            var RegPeopleNum = '<%= RegPeopleNum %>', IsShowVisit = '<%= IsShowVisit %>', IsMeetSite = '<%= IsMeetSite %>', IsInvoice = '<%= IsInvoice %>', IsWMeal = '<%= IsWMeal %>';
-            var IsShowInvoice = '<%= IsShowInvoice %>', IsShowFileAttach = '<%= IsShowFileAttach %>', IsStatus = '<%= IsStatus %>', method = '<%= method %>';
-            var Bill = { BillType: '<%= BillType %>', BillTaxpayer: '<%= BillTaxpayer %>', BillAddress: '<%= BillAddress %>', BillCredit: '<%= BillCredit %>', BillTele: '<%= BillTele %>', BillReciever: '<%= BillReciever %>', InvoiceSendType: '<%= InvoiceSendType %>' };
+            var MJSON = <%= MJSON %>;
+            var TJSON = <%= TJSON %>;
+            var NJSON = <%= NJSON %>;
+            var BillJSON = <%= BillJSON %>;
+            var TrainJson = <%= TrainJson %>;
+            var IsShowHotel = '<%= IsShowHotel %>';
+            var HotelDateModify = '<%= HotelDateModify %>';
+            var IsHotelFeeUnion = '<%= IsHotelFeeUnion %>';
+            var IsShowMeals = '<%= IsShowMeals %>';
+            var RegPeopleNum = '<%= RegPeopleNum %>';
+            var IsShowVisit = '<%= IsShowVisit %>';
+            var IsMeetSite = '<%= IsMeetSite %>';
+            var IsInvoice = '<%= IsInvoice %>';
+            var IsWMeal = '<%= IsWMeal %>';
+            var MRegister = '<%= MRegister %>';
+            var IsStatus = '<%= IsStatus %>';
+            var method = '<%= method %>';
+            var BillType = '<%= BillType %>';
+            var BillMail = '<%= BillMail %>';
+            var BillTaxpayer = '<%= BillTaxpayer %>';
+            var BillAddress = '<%= BillAddress %>';
+            var BillTele = '<%= BillTele %>';
+            var BillReciever = '<%= BillReciever %>';
+            var InvoiceSendType = '<%= InvoiceSendType %>';
+            var BillCredit = '<%= BillCredit %>';
+            var IsShowInvoice = '<%= IsShowInvoice %>';
+            var IsShowFileAttach = '<%= IsShowFileAttach %>';
+            var fileAttach = '<%= fileAttach %>';
+            var FileList = '<%= FileList %>';
+            var NewFileID = '<%= NewFileID %>';
         </script>
     </form>
 </body>

@@ -11,12 +11,9 @@ using COSystemLib.Ado;
 using RegisterManagerLib;
 using System.Text;
 using System.Data;
-using RegisterManagerLib.DataEntity;
 using System.Data.SqlClient;
-using RegisterManagerLib.DBDao;
 using COSystemLib.Base;
 
-using  IExpUsers=AdministrationLib.DataObject.IExpUsers;
 using RalleDex.SelraTra.UserControl;
 
 namespace SelraTra.Meeting
