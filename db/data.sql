@@ -47,3 +47,13 @@ GO
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 1, '1', '项目经理', 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 99, '99', '其他', 1)
 GO
+-- Training registration code rule 10601502: PX + date + 4-digit serial
+INSERT INTO System_RoleCode (RoleCodeID, Prefix, DateFormat, SerialLength, CurrentDate, CurrentNo) VALUES ('10601502', 'PX', 'yyyyMMdd', 4, '', 0)
+GO
+-- Point kinds (10704020: ParamValueID = kind code, ParamValue = points)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 2, '3', '参加会议', 1)
+GO
+-- Job title list on the training forms selects its sixth entry (10400501)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 5, '5', '员级', 1)
+GO

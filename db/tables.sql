@@ -84,7 +84,18 @@ CREATE TABLE Register_Member (
     EntPhone nvarchar(50) NULL,
     EntFax nvarchar(50) NULL,
     EntEmail nvarchar(100) NULL,
-    ShengFen nvarchar(50) NULL
+    ShengFen nvarchar(50) NULL,
+    District nvarchar(50) NULL,
+    OfficeProjectName nvarchar(100) NULL,
+    OfficeProjectAddress nvarchar(200) NULL,
+    HomeAddress nvarchar(200) NULL,
+    TaxRegistNo nvarchar(100) NULL,
+    TaxRegistBankAccount nvarchar(100) NULL,
+    TaxRegistBank nvarchar(100) NULL,
+    ProjectName nvarchar(2000) NULL,
+    Age nvarchar(20) NULL,
+    Nation nvarchar(50) NULL,
+    BirthDay nvarchar(20) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember (
@@ -137,7 +148,8 @@ CREATE TABLE WEB_Resource (
     IsInvoice int NULL,
     IsWMeal int NULL,
     DepartmentID bigint NULL,
-    ViewState int NULL
+    ViewState int NULL,
+    IntegralType int NULL
 )
 GO
 CREATE TABLE Register_WebResourceActivity (
@@ -329,5 +341,102 @@ CREATE TABLE Register_Meeting_HotelList (
     HasBreakfast int NULL,
     HasLunch int NULL,
     HasDinner int NULL
+)
+GO
+-- 培训班次
+CREATE TABLE Register_TrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    TrainingClassName nvarchar(200) NULL,
+    TrainingClassType nvarchar(50) NULL,
+    Remark nvarchar(1000) NULL,
+    StudyDate nvarchar(50) NULL,
+    StudyDateEnd nvarchar(50) NULL,
+    TrainingBeginDate datetime NULL,
+    TrainingEndDate datetime NULL,
+    RegisterBeginDate datetime NULL,
+    RegisterEndDate datetime NULL,
+    StudyPlace nvarchar(300) NULL,
+    Price decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL,
+    LunchPrice decimal(18,2) NULL,
+    HotelMealsPrice decimal(18,2) NULL,
+    HotelPrice decimal(18,2) NULL,
+    StudentCount int NULL,
+    HotelCount int NULL,
+    MemberType int NULL,
+    CMemberType nvarchar(50) NULL,
+    Status int NULL
+)
+GO
+-- 培训报名
+CREATE TABLE Register_MemberRegister (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NULL,
+    MemberID bigint NULL,
+    ResourceID bigint NULL,
+    RegisterDate datetime NULL,
+    Status int NULL,
+    Remark nvarchar(1000) NULL,
+    ShouldBalance decimal(18,2) NULL,
+    DiscountBalance decimal(18,2) NULL,
+    ActuralBalance decimal(18,2) NULL,
+    IsMeal int NULL,
+    IsHotel int NULL,
+    HotelFee decimal(18,2) NULL,
+    LunchFee decimal(18,2) NULL,
+    RegisterFee decimal(18,2) NULL,
+    HotelMealsFee decimal(18,2) NULL,
+    InDate nvarchar(20) NULL,
+    OutDate nvarchar(20) NULL,
+    BankFile nvarchar(300) NULL,
+    ContactName nvarchar(100) NULL,
+    ContactMobile nvarchar(100) NULL,
+    CertificateSendType nvarchar(100) NULL,
+    CertificateAddress nvarchar(300) NULL,
+    InvoiceSendType nvarchar(100) NULL,
+    InvoiceSendAddress nvarchar(300) NULL,
+    InvoiceSendPName nvarchar(100) NULL,
+    InvoiceSendMobile nvarchar(100) NULL,
+    IsTemporaryStorage nvarchar(10) NULL,
+    CerMailAddr nvarchar(300) NULL,
+    CerMailPName nvarchar(100) NULL,
+    CerMailMobile nvarchar(100) NULL,
+    HotelID nvarchar(100) NULL,
+    DateList nvarchar(4000) NULL,
+    Cooperate nvarchar(4000) NULL,
+    ThirdGroupID nvarchar(100) NULL
+)
+GO
+CREATE TABLE Register_MemberRegisterTrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    TrainingClassName nvarchar(200) NULL,
+    Amount int NULL,
+    Balance decimal(18,2) NULL
+)
+GO
+-- 培训学员：StudentNo 为考号（报名号-序号），Is_Hotel 住宿标准（0 不住，1 单间，2 双人间）
+CREATE TABLE Register_TrainingClassStudent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterTrainingClassID bigint NULL,
+    MemberRegisterID bigint NULL,
+    MemberID bigint NULL,
+    Is_Hotel int NULL,
+    StudentNo nvarchar(60) NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    IsSign int NULL
+)
+GO
+-- 会员单位积分
+CREATE TABLE Register_CompanyScore (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NULL,
+    YearTerm nvarchar(20) NULL,
+    TypeCode nvarchar(20) NULL,
+    TypeValue decimal(18,2) NULL,
+    TypeName nvarchar(300) NULL,
+    CreateDate datetime NULL
 )
 GO

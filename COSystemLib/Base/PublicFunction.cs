@@ -187,5 +187,29 @@ namespace COSystemLib.Base
         {
             return PublicFuction.CNullToDec(o);
         }
+
+        /// <summary>按 JavaScript 的 unescape 解码：%uXXXX 与 %XX，其他字符原样</summary>
+        public static string unescape(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
+            StringBuilder sb = new StringBuilder(s.Length);
+            for (int i = 0; i < s.Length; i++)
+            {
+                int v;
+                if (s[i] == '%' && i + 5 < s.Length && s[i + 1] == 'u' && int.TryParse(s.Substring(i + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                {
+                    sb.Append((char)v);
+                    i += 5;
+                }
+                else if (s[i] == '%' && i + 2 < s.Length && int.TryParse(s.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                {
+                    sb.Append((char)v);
+                    i += 2;
+                }
+                else
+                    sb.Append(s[i]);
+            }
+            return sb.ToString();
+        }
     }
 }

@@ -12,6 +12,7 @@ namespace COSystemLib.Log
     {
         void LogException(string message, Exception ex);
         void LogMessage(string message);
+        void LogDebugTime(string message);
     }
 
     /// <summary>
@@ -27,6 +28,12 @@ namespace COSystemLib.Log
         public void LogMessage(string message)
         {
             Write("Message", message, string.Empty);
+        }
+
+        /// <summary>调试日志，带写入时刻（毫秒）</summary>
+        public void LogDebugTime(string message)
+        {
+            Write("Debug", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message, string.Empty);
         }
 
         private static void Write(string type, string message, string detail)

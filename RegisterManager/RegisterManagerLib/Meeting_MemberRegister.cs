@@ -435,5 +435,25 @@ Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Sta
 Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate Desc", dt);
             return dt;
         }
+
+        /// <summary>培训报名所报培训是否显示发票（WEB_Resource.IsShowInvoice），按培训报名（Register_MemberRegister）ID</summary>
+        public string GetInvoiceShowState(string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select W.IsShowInvoice From Register_MemberRegister A Inner Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>培训是否显示发票（WEB_Resource.IsShowInvoice），按培训（WEB_Resource）ID</summary>
+        public string GetInvoiceShowState2(string resourceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(resourceId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select IsShowInvoice From WEB_Resource Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
     }
 }

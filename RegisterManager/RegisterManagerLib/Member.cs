@@ -107,5 +107,15 @@ namespace RegisterManagerLib
         {
             return AddOrEdit(ht, id);
         }
+
+        /// <summary>培训报名的学员资料，条件以别名 A3 引用 Register_MemberRegisterTrainingClass（A 为人员，A2 为学员）；带 Is_Hotel 与报名的 ThirdGroupID</summary>
+        public DataTable QueryStudentByMemberRegisterID(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,A2.Is_Hotel,A4.ThirdGroupID From Register_Member A Inner Join Register_TrainingClassStudent A2 On A.ID=A2.MemberID
+Inner Join Register_MemberRegisterTrainingClass A3 On A2.MemberRegisterTrainingClassID=A3.ID Left Join Register_MemberRegister A4 On A3.MemberRegisterID=A4.ID
+Where 1=1 " + where + " Order By A2.ID", dt);
+            return dt;
+        }
     }
 }

@@ -96,5 +96,15 @@ From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate D
 Where M.ID=@ID And IsNull(C.LegalPerson,'')<>'' And C.LegalPerson=M.MemberName", pl, dt);
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
         }
+
+        /// <summary>某类别（培训 10600101 等）最新的 top 条信息，条件以别名 A 引用 WEB_Resource</summary>
+        public DataTable HzQueryKindResource(string kindId, int top, string where)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", kindId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate Desc,A.ID Desc", pl, dt);
+            return dt;
+        }
     }
 }

@@ -39,7 +39,7 @@ namespace SelraTra.Training
                         string temp = stuNo + "#" + dt.Rows[i]["WorkCompany"] + "#" + dt.Rows[i]["MemberName"] + "#" + dt.Rows[i]["CardID"] + "#" + dt.Rows[i]["Mobile"];//考号#单位#姓名#身份证#手机号
 
                         //二维码路径
-                        string path = Request.PhysicalApplicationPath + @"SelraTra\Training\QCodeImg";
+                        string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Training", "QCodeImg");
                         // A new name is generated and stored only when the row has none; later
                         // loads reuse that name.
                         if (string.IsNullOrEmpty(imgname))//判断是否生成过二维码，如果是就略过
@@ -49,7 +49,7 @@ namespace SelraTra.Training
                                 Directory.CreateDirectory(path);
                             }
                             imgname = System.Guid.NewGuid().ToString() + ".jpg";
-                            CreateSaveQRCode(temp, path + @"\" + imgname);
+                            CreateSaveQRCode(temp, Path.Combine(path, imgname));
                             //1.2 保存表中
                             long stuIdValue;
                             // A non-numeric student ID gives 0, so the update matches id 0.
@@ -65,10 +65,10 @@ namespace SelraTra.Training
                             }
                             // If a stored image file is missing, it is rebuilt under the same
                             // name, so the saved name stays valid.
-                            if (!File.Exists(path + @"\" + imgname))
+                            if (!File.Exists(Path.Combine(path, imgname)))
                             {
                                 QRCodeEncoder encoder = new QRCodeEncoder();
-                                encoder.EncodeAndSave(temp, path + @"\" + imgname);
+                                encoder.EncodeAndSave(temp, Path.Combine(path, imgname));
                             }
                         }
                     }

@@ -256,7 +256,7 @@ namespace SelraTra.Training
                     if (RegType == 9)
                     {
                         //如果是供应商报名，发放积分
-                        Integral integral = new Integral();
+                        COSystemLib.Ado.Integral integral = new COSystemLib.Ado.Integral();
                         DataTable dt = integral.GetScoreByResourceId(ResourceID);
                         //检验积分是否已发放
                         bool integralStatus = integral.CheckIntegralStatus(ResourceID, memberID.ToString());

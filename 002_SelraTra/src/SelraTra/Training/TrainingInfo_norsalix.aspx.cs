@@ -158,11 +158,11 @@ namespace SelraTra.Training
                         DataSource.RunProc("Register_TrainingRegistPer", mParam, dtMem);
                         MList += dtMem.Rows[0][0] + "," + t[19] + "," + ct[3] + ",0," + t[19] + "§";
 
-                        DataTable table = new Integral().GetScoreByResourceId(rid);
-                        bool flag = new Integral().CheckIntegralStatus(rid, memID.ToString());
+                        DataTable table = new COSystemLib.Ado.Integral().GetScoreByResourceId(rid);
+                        bool flag = new COSystemLib.Ado.Integral().CheckIntegralStatus(rid, memID.ToString());
                         if (table.Rows.Count > 0 && !flag)
                         {
-                            ReturnCode returnCode = new Integral().AddCompanyScore(memID.ToString(), DateTime.Now.Year.ToString(), table.Rows[0]["TypeCode"].ToString(), table.Rows[0]["TypeValue"].ToString(), table.Rows[0]["TypeName"].ToString());
+                            ReturnCode returnCode = new COSystemLib.Ado.Integral().AddCompanyScore(memID.ToString(), DateTime.Now.Year.ToString(), table.Rows[0]["TypeCode"].ToString(), table.Rows[0]["TypeValue"].ToString(), table.Rows[0]["TypeName"].ToString());
                         }
 
                         ht["MemberName" + i] = dtMem.Rows[0][0];
@@ -197,7 +197,7 @@ namespace SelraTra.Training
                         }
                         else
                         {
-                            Response.Write(JsonConvert.SerializeObject(new r<int, string>(9010, typeJson)));
+                            Response.Write(JsonConvert.SerializeObject(new { status = 9010, msg = typeJson }));
                             Response.End();
                         }
                     }
@@ -250,11 +250,11 @@ namespace SelraTra.Training
                     {
                         SaveInvoice(ht2, dtRegist.Rows[0][0].ToString());
 
-                        Response.Write(JsonConvert.SerializeObject(new q<int>(445)));
+                        Response.Write(JsonConvert.SerializeObject(new { status = 445 }));
                     }
                     else
                     {
-                        Response.Write(JsonConvert.SerializeObject(new r<int, string>(9010, "重复报名")));
+                        Response.Write(JsonConvert.SerializeObject(new { status = 9010, msg = "重复报名" }));
                     }
 
                     Response.End();

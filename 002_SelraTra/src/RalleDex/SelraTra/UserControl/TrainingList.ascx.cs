@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManagerLib;
 using SelraTra.Common;
-using SelraTra.Core;
 
 namespace RalleDex.SelraTra.UserControl
 {

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using COSystemLib;
 using COSystemLib.Base;
 using RegisterManagerLib;
-using AdministrationLib;
 using Newtonsoft.Json;
 using COSystemLib.Ado;
 

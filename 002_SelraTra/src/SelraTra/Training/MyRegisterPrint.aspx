@@ -1,0 +1,10 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Training.MyRegisterPrint" %>
+<!DOCTYPE html>
+<html>
+<head><title>培训报到通知</title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:Literal ID="litContent" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,94 @@
+using System.Data;
+using System.Text;
+using System.Web;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManagerLib
+{
+    /// <summary>
+    /// 培训报名（Register_MemberRegister），报名的班次（Register_MemberRegisterTrainingClass）、学员（Register_TrainingClassStudent）与发票（Register_Invoice，Kind 1）。
+    /// 报名状态：1 已报名，2 已取消，3 已确认，4 退回修改，5 已删除。
+    /// </summary>
+    public class MemberRegister
+    {
+        /// <summary>删除报名及其班次、学员与发票</summary>
+        public ReturnCode Delete(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            return DataSource.Execute(@"Delete From Register_TrainingClassStudent Where MemberRegisterID=@ID
+Delete From Register_MemberRegisterTrainingClass Where MemberRegisterID=@ID
+Delete From Register_Invoice Where RegisterID=@ID And Kind=1
+Delete From Register_MemberRegister Where ID=@ID", pl);
+        }
+
+        /// <summary>一条报名，带所报培训的住宿设置（IsShowHotel、HotelDateModify、IsHotelFeeUnion）与标题</summary>
+        public DataTable GetMemberRigister(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,W.Title,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowInvoice
+From Register_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员最近一次的报名（联系人、证书与发票寄送信息），条件以别名 a 引用 Register_MemberRegister</summary>
+        public DataTable GetOldRigister(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 a.* From Register_MemberRegister a Where 1=1 " + where + " Order By a.RegisterDate Desc,a.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>报名是否属于当前登录会员</summary>
+        public bool IsMyTrainingClass(long memberRegisterId)
+        {
+            HttpContext ctx = HttpContext.Current;
+            string member = ctx == null || ctx.Session == null ? null : PublicFuction.CNullToStr(ctx.Session["WEBUserID"]);
+            if (string.IsNullOrEmpty(member) || memberRegisterId < 1) return false;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(member));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From Register_MemberRegister Where ID=@ID And MemberID=@MemberID", pl, dt);
+            return dt.Rows.Count > 0;
+        }
+
+        /// <summary>报名的学员：TrainingStuID、StudentNo（考号）、QRCodeImageName 与人员资料（姓名、单位、身份证、手机）</summary>
+        public DataTable QueryByMemberRegisterID(string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select T.ID As TrainingStuID,T.StudentNo,T.QRCodeImageName,T.Is_Hotel,P.MemberName,P.WorkCompany,P.CardID,P.Mobile,B.TrainingClassName
+From Register_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID
+Left Join Register_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID Left Join Register_TrainingClass B On C.TrainingClassID=B.ID
+Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>报到通知的内容（HTML）：报名号、所报班次与每位学员的二维码（QCodeImg/图片名）</summary>
+        public string GetPrintContent2(string memberRegisterId)
+        {
+            DataTable reg = GetMemberRigister(PublicFuction.CNullToInt64(memberRegisterId));
+            if (reg.Rows.Count == 0) return string.Empty;
+            DataRow r = reg.Rows[0];
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<h2>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(r["Title"])) + "</h2>");
+            sb.Append("<p>报名号：" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(r["RegisterID"])) + "　报名时间：" + PublicFuction.CNullToDate(r["RegisterDate"], "yyyy-MM-dd HH:mm") + "</p>");
+            sb.Append("<table class=\"gridlist\"><tr><th>班次</th><th>姓名</th><th>单位</th><th>手机</th><th>考号</th><th>二维码</th></tr>");
+            foreach (DataRow s in QueryByMemberRegisterID(memberRegisterId).Rows)
+            {
+                string img = PublicFuction.CNullToStr(s["QRCodeImageName"]);
+                sb.Append("<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["TrainingClassName"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["MemberName"])) +
+                    "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["WorkCompany"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["Mobile"])) +
+                    "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(s["StudentNo"])) + "</td><td>" +
+                    (img.Length > 0 ? "<img src=\"QCodeImg/" + HttpUtility.HtmlAttributeEncode(img) + "\" />" : string.Empty) + "</td></tr>");
+            }
+            sb.Append("</table>");
+            return sb.ToString();
+        }
+    }
+}
