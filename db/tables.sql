@@ -149,7 +149,9 @@ CREATE TABLE WEB_Resource (
     IsWMeal int NULL,
     DepartmentID bigint NULL,
     ViewState int NULL,
-    IntegralType int NULL
+    IntegralType int NULL,
+    IsShowCerMailAddr int NULL,
+    CooperateList nvarchar(1000) NULL
 )
 GO
 CREATE TABLE Register_WebResourceActivity (

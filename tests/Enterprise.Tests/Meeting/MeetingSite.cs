@@ -35,6 +35,19 @@ namespace Enterprise.Tests.Meeting
             return new[] { res, cls };
         }
 
+        /// <summary>A training (kind 10600101) awarding point kind 1 (5 points), with one open class; returns (resource id, class id).</summary>
+        public static long[] AddTraining(SiteFixture site, string title)
+        {
+            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass,IntegralType) VALUES('10600101',N'" + title + "',N'通知',GETDATE(),0,0,1,0,1) SELECT SCOPE_IDENTITY()"));
+            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "一班','2030-06-01','2030-06-03','2030-05-20',N'培训中心',500,400,5,0,0) SELECT SCOPE_IDENTITY()"));
+            return new[] { res, cls };
+        }
+
+        public static long MemberId(SiteFixture site, string userName)
+        {
+            return Convert.ToInt64(Sql(site, "SELECT ID FROM Register_Member WHERE RegisterID='" + userName + "'"));
+        }
+
         /// <summary>A new browser: registers a member through the login page (Code=2), which logs it in.</summary>
         public static HttpClient NewMember(SiteFixture site, string userName)
         {
