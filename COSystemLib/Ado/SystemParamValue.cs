@@ -28,5 +28,19 @@ namespace COSystemLib.Ado
             DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
             return dt;
         }
+
+        /// <summary>按条件（以 " and ..." 开头）取参数，按参数类型、参数号排序</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + condition + " Order By ParamTypeID,ParamValueID", null, dt);
+            return dt;
+        }
+
+        /// <summary>后台网站地址（参数 10403015/9），上传的图片等文件在其下</summary>
+        public string GetBackWebUrl()
+        {
+            return getParamValue("10403015", "9");
+        }
     }
 }

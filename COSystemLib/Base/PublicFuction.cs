@@ -88,6 +88,19 @@ namespace COSystemLib.Base
             return CStrToDate(o.ToString());
         }
 
+        /// <summary>转为日期并按格式输出；空值或不是日期时返回空串</summary>
+        public static string CNullToDate(object o, string format)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString(format);
+        }
+
+        /// <summary>日期转为 yyyy-MM-dd；空值或不是日期时返回空串</summary>
+        public static string CNullToDateString(object o)
+        {
+            return CNullToDate(o, "yyyy-MM-dd");
+        }
+
         public static DateTime CStrToDate(string s)
         {
             DateTime d;

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Text;
+using System.Web;
 using Newtonsoft.Json;
 
 namespace COSystemLib.Base
@@ -25,6 +28,61 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
+        public static string Data3Json(DataTable dt, string[] columns)
+        {
+            List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
+            if (dt != null)
+            {
+                foreach (DataRow dr in dt.Rows)
+                {
+                    Dictionary<string, object> row = new Dictionary<string, object>();
+                    foreach (string c in columns)
+                        row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
+                    rows.Add(row);
+                }
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>按 JavaScript 的 unescape 解码（%XX 与 %uXXXX）</summary>
+        public static string unescape(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
+            StringBuilder sb = new StringBuilder(s.Length);
+            for (int i = 0; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '%' && i + 5 < s.Length && s[i + 1] == 'u' && IsHex(s, i + 2, 4))
+                {
+                    sb.Append((char)System.Convert.ToInt32(s.Substring(i + 2, 4), 16));
+                    i += 5;
+                }
+                else if (c == '%' && i + 2 < s.Length && IsHex(s, i + 1, 2))
+                {
+                    sb.Append((char)System.Convert.ToInt32(s.Substring(i + 1, 2), 16));
+                    i += 2;
+                }
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        private static bool IsHex(string s, int start, int len)
+        {
+            for (int i = start; i < start + len; i++)
+                if (!System.Uri.IsHexDigit(s[i])) return false;
+            return true;
+        }
+
+        /// <summary>文本转为 HTML：编码后换行变为 &lt;br/&gt;，空格变为 &amp;nbsp;</summary>
+        public static string ToHtml(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            return HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
     }
 }

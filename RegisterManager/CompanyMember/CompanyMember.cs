@@ -18,5 +18,18 @@ namespace RegisterManager.CompanyMember
             DataSource.Query("Select * From Register_CompanyMember Where MemberID=@MemberID", pl, dt);
             return dt;
         }
+
+        /// <summary>会员（Register_Member）及其单位的类型、简介与标志图片地址（URL）</summary>
+        public DataTable GetRegister_MemberByID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,C.CompanyType,C.CompanyInfo,F.URL From Register_Member A
+                               Left Join Register_CompanyMember C On C.MemberID=A.ID
+                               Left Join System_File F On F.FileID=C.LogoFileID
+                               Where A.ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }

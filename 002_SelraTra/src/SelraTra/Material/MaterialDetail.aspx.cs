@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Data;
-using RegisterManager.Journal;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 using Newtonsoft.Json;
@@ -72,7 +71,7 @@ namespace SelraTra.Material
                     mPic.Src = mPic.Src + GetFile(PublicFuction.CNullToStr(dr["Attachment"]));
                     mailRemark.InnerHtml = PublicFunction.ToHtml(PublicFuction.CNullToStr(dr["MailRemark"]));
                     hTitle.InnerText = PublicFuction.CNullToStr(dr["MaterialTitle"]);
-                    spanMailType.InnerText = PublicFuction.CNullToInt(dr["MaterialTitle"]) == 1 ? "每笔" : "每本";
+                    spanMailType.InnerText = PublicFuction.CNullToInt(dr["MailType"]) == 1 ? "每笔" : "每本";
                 }
                 list = bllMaterialOrder.GetMaterialOrderBooks(id, WEBUserID);
             }

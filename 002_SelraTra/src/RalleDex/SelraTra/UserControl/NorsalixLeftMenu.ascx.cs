@@ -6,8 +6,6 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManagerLib;
 using SelraTra.Common;
-using SelraTra.Core;
-using COSystemLib.Log;
 
 namespace RalleDex.SelraTra.UserControl
 {

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace RegisterManager.CompanyMember
+{
+    /// <summary>
+    /// 协会给会员的寄件记录（Register_ExpressRecord）
+    /// </summary>
+    public class ExpressRecord
+    {
+        /// <summary>按条件（以 " and ..." 开头）分页取寄件记录；pageIndex 从 0 起</summary>
+        public DataTable GetOrderExpressRecords(int pageSize, int pageIndex, string condition, string orderBy, out int recordCount)
+        {
+            string from = " From Register_ExpressRecord Where 1=1 " + condition;
+            DataTable dtCount = new DataTable();
+            DataSource.Query("Select Count(1)" + from, null, dtCount);
+            recordCount = dtCount.Rows.Count > 0 ? PublicFuction.CNullToInt(dtCount.Rows[0][0]) : 0;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Skip", pageSize * pageIndex);
+            pl.addParameter("@Size", pageSize);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select *" + from + " Order By " + (string.IsNullOrEmpty(orderBy) ? "ExpressDate Desc,ID Desc" : orderBy)
+                + " Offset @Skip Rows Fetch Next @Size Rows Only", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某会员的寄件记录</summary>
+        public DataTable GetExpressRecords(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_ExpressRecord Where MemberID=@MemberID Order By ExpressDate Desc,ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>寄件记录明细，ids 为逗号分隔的记录号</summary>
+        public DataTable GetExpressRecordDetail(string ids)
+        {
+            DataTable dt = new DataTable();
+            string list = IdList(ids);
+            if (list.Length > 0)
+                DataSource.Query("Select * From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
+            return dt;
+        }
+
+        /// <summary>制证所的寄件明细（物流公司为 ExpressName，发货时间为 SendDate），ids 为逗号分隔的记录号</summary>
+        public DataTable GetExRecordDetailZzs(string ids)
+        {
+            DataTable dt = new DataTable();
+            string list = IdList(ids);
+            if (list.Length > 0)
+                DataSource.Query(@"Select ID,ExpressNo,ExpressCompany ExpressName,Title,SendName,ExpressDate SendDate,AcceptName,
+                                          AcceptAddress,Content,CreateDate
+                                   From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
+            return dt;
+        }
+
+        /// <summary>逗号分隔的号码，只留数字</summary>
+        private static string IdList(string ids)
+        {
+            List<string> list = new List<string>();
+            foreach (string s in (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                long n;
+                if (long.TryParse(s.Trim(), out n)) list.Add(n.ToString());
+            }
+            return string.Join(",", list);
+        }
+    }
+}
