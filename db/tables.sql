@@ -39,6 +39,10 @@ CREATE TABLE Register_Member (
     IsStopMember int NULL,
     ZwhName nvarchar(200) NULL,
     Mobile nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    WorkCompany nvarchar(200) NULL,
+    PostCode nvarchar(20) NULL,
+    Address nvarchar(300) NULL,
     WeChatID nvarchar(200) NULL,
     ChargePwdDate datetime NULL,
     RegisterDate datetime NULL
@@ -122,9 +126,9 @@ CREATE TABLE Register_MaterialOrderBook (
     BillTitle nvarchar(200) NULL,
     BookNum int NULL,
     PayPrice decimal(18,2) NULL,
-    DiscountPrice decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL DEFAULT 0,
+    ActuralPrice decimal(18,2) NULL,
     PayStatus int NULL,
-    Status int NULL,
     CheckRemark nvarchar(500) NULL,
     MaterialType int NULL,
     MailType nvarchar(20) NULL,
@@ -133,6 +137,8 @@ CREATE TABLE Register_MaterialOrderBook (
     BookList nvarchar(max) NULL,
     BillList nvarchar(max) NULL,
     TradeNo nvarchar(100) NULL,
+    SendStatus int NULL,
+    ExpressID nvarchar(200) NULL,
     IsDelete int NULL,
     CreateUserID bigint NULL,
     CreateDate datetime NULL
@@ -151,5 +157,16 @@ CREATE TABLE Register_ExpressRecord (
     AcceptAddress nvarchar(300) NULL,
     Content nvarchar(max) NULL,
     CreateDate datetime NULL
+)
+GO
+-- 在线支付流水
+CREATE TABLE Register_TradePay (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TradeNo nvarchar(100) NULL,
+    TransactionNo nvarchar(100) NULL,
+    GoodName nvarchar(200) NULL,
+    Status int NULL,
+    PayType nvarchar(50) NULL,
+    CreateDate datetime NULL DEFAULT GETDATE()
 )
 GO

@@ -7,7 +7,7 @@ using System.Text;
 namespace COSystemLib.Base
 {
     /// <summary>
-    /// 公共函数：类型转换与加解密
+    /// 公共函数：类型转换与加解密（转换与解密也可作扩展方法调用：obj.CNullToStr()、str.Decrypt()）
     /// </summary>
     public static partial class PublicFuction
     {
@@ -32,7 +32,7 @@ namespace COSystemLib.Base
         }
 
         /// <summary>解密 Encrypt 的结果；不是密文时返回空串</summary>
-        public static string Decrypt(string text)
+        public static string Decrypt(this string text)
         {
             if (string.IsNullOrEmpty(text)) return string.Empty;
             try
@@ -58,22 +58,22 @@ namespace COSystemLib.Base
             }
         }
 
-        public static string CNullToStr(object o)
+        public static string CNullToStr(this object o)
         {
             return o == null || o == DBNull.Value ? string.Empty : o.ToString();
         }
 
-        public static int CNullToInt(object o)
+        public static int CNullToInt(this object o)
         {
             return (int)CNullToDec(o);
         }
 
-        public static long CNullToInt64(object o)
+        public static long CNullToInt64(this object o)
         {
             return (long)CNullToDec(o);
         }
 
-        public static decimal CNullToDec(object o)
+        public static decimal CNullToDec(this object o)
         {
             if (o == null || o == DBNull.Value) return 0;
             if (o is bool) return (bool)o ? 1 : 0;
@@ -81,7 +81,7 @@ namespace COSystemLib.Base
             return decimal.TryParse(o.ToString().Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : 0;
         }
 
-        public static DateTime CNullToDate(object o)
+        public static DateTime CNullToDate(this object o)
         {
             if (o == null || o == DBNull.Value) return DateTime.MinValue;
             if (o is DateTime) return (DateTime)o;

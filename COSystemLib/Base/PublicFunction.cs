@@ -47,6 +47,29 @@ namespace COSystemLib.Base
             return JsonConvert.SerializeObject(rows);
         }
 
+        /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
+        public static string DR2Json(DataRow dr)
+        {
+            Dictionary<string, object> row = new Dictionary<string, object>();
+            foreach (DataColumn c in dr.Table.Columns)
+                row[c.ColumnName] = dr[c] == System.DBNull.Value ? null : dr[c];
+            return JsonConvert.SerializeObject(row);
+        }
+
+        /// <summary>按 JavaScript 的 escape 编码（字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX）</summary>
+        public static string escape(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
+            StringBuilder sb = new StringBuilder(s.Length * 2);
+            foreach (char c in s)
+            {
+                if (c < 128 && (char.IsLetterOrDigit(c) || "@*_+-./".IndexOf(c) >= 0)) sb.Append(c);
+                else if (c < 256) sb.Append('%').Append(((int)c).ToString("X2"));
+                else sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
+        }
+
         /// <summary>按 JavaScript 的 unescape 解码（%XX 与 %uXXXX）</summary>
         public static string unescape(string s)
         {

@@ -35,17 +35,21 @@ namespace RegisterManager.CompanyMember
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,A.Postage,A.PostType
+            DataSource.Query(@"Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,A.Postage,A.PostType,C.CompanyName SCompanyName
                                From Register_MaterialOrderBook B
                                Left Join Register_MaterialOrder A On A.ID=B.MaterialOrderID
+                               Left Join Register_CompanyMember C On C.MemberID=B.MemberID
                                Where B.ID=@ID And IsNull(B.IsDelete,0)=0", pl, dt);
             return dt;
         }
 
-        /// <summary>取一张征订单（含审核状态 Status）</summary>
+        /// <summary>取一张征订单，Status 为其缴费状态（PayStatus，1 已完成）</summary>
         public DataTable GetMaterialOrderBook(string id)
         {
-            return GetMaterialOrderBookByID(id);
+            DataTable dt = GetMaterialOrderBookByID(id);
+            dt.Columns.Add("Status", typeof(int));
+            foreach (DataRow dr in dt.Rows) dr["Status"] = PublicFuction.CNullToInt(dr["PayStatus"]);
+            return dt;
         }
 
         /// <summary>某会员对某资料的征订单</summary>
@@ -76,6 +80,25 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>手机端：按条件（以 " and ..." 开头，A 为征订单，可用会员的 WeChatID）取征订单，带资料名称</summary>
+        public DataTable GetMaterialInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.MaterialName,B.UnitPrice From Register_MaterialOrderBook A
+                               Inner Join Register_MaterialOrder B On B.ID=A.MaterialOrderID
+                               Inner Join Register_Member M On M.ID=A.MemberID
+                               Where IsNull(A.IsDelete,0)=0 " + condition + " Order By A.CreateDate Desc", null, dt);
+            return dt;
+        }
+
+        /// <summary>手机端：按条件（以 " and ..." 开头）找会员（Register_Member）</summary>
+        public DataTable FindMemberInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + condition, null, dt);
+            return dt;
+        }
+
         /// <summary>按条件（以 " and ..." 开头，B 为征订单，A 为资料）分页取征订单；pageIndex 从 0 起</summary>
         public DataTable GetOrderBookByQuery(int pageSize, int pageIndex, string condition, string orderBy, out int recordCount)
         {
@@ -89,7 +112,7 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@Skip", pageSize * pageIndex);
             pl.addParameter("@Size", pageSize);
             DataTable dt = new DataTable();
-            DataSource.Query("Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,B.PayPrice-IsNull(B.DiscountPrice,0) ActuralPrice" + from
+            DataSource.Query("Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice" + from
                 + " Order By " + (string.IsNullOrEmpty(orderBy) ? "B.ID Desc" : orderBy)
                 + " Offset @Skip Rows Fetch Next @Size Rows Only", pl, dt);
             return dt;
@@ -147,8 +170,8 @@ namespace RegisterManager.CompanyMember
                     pl.addParameter("@PayStatus", SqlDbType.Int, 4, 0);
                     names.Add("PayStatus");
                 }
-                string sql = "Insert Into Register_MaterialOrderBook(" + string.Join(",", names) + ",Status,IsDelete,CreateDate) Values(@"
-                    + string.Join(",@", names) + ",0,0,GetDate());Select Scope_Identity() ID";
+                string sql = "Insert Into Register_MaterialOrderBook(" + string.Join(",", names) + ",IsDelete,CreateDate) Values(@"
+                    + string.Join(",@", names) + ",0,GetDate());Select Scope_Identity() ID";
                 DataTable dt = new DataTable();
                 rc = DataSource.Query(sql, pl, dt);
                 if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)

@@ -29,6 +29,23 @@ namespace RegisterManagerLib
             return dt;
         }
 
+        /// <summary>按条件（以 " and ..." 开头）取会员资料（手机端按 WeChatID 找会员）</summary>
+        public DataTable GetMemberInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + condition, null, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 手机端按手机号登记会员（存储过程 Register_Member_UpPhoneMember）：参数 @Mobile, @MemberName, @PostCode, @Phone,
+        /// @Address, @WorkCompany, @WeChatID, @PassWord；没有该手机号的会员时新增，有时更新资料与微信号
+        /// </summary>
+        public ReturnCode UpPhoneMember(ParameterList pl)
+        {
+            return DataSource.RunProc("Register_Member_UpPhoneMember", pl);
+        }
+
         /// <summary>会员的入会状态（Register_CompanyMember_Status.Status），没有时为 0</summary>
         public int GetMemberType(string condition)
         {

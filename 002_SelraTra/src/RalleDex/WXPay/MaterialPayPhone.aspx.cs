@@ -36,12 +36,12 @@ namespace RalleDex.WXPay
             DataTable dt = bllOrder.GetMaterialOrderBookByID(BookID.ToString());
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
-                jsApiPay.total_fee = (PublicFuction.CNullToDec(dt.Rows[0]["PayPrice"]) * 100).CNullToInt();//总金额
+                jsApiPay.total_fee = ((PublicFuction.CNullToDec(dt.Rows[0]["PayPrice"]) - PublicFuction.CNullToDec(dt.Rows[0]["DiscountPrice"])) * 100).CNullToInt();//总金额
                 jsApiPay.goods_tag = PublicFuction.CNullToStr(dt.Rows[0]["MaterialName"]);//商品标记
             }
             if (string.IsNullOrEmpty(jsApiPay.openid) || string.IsNullOrEmpty(jsApiPay.goods_tag) || jsApiPay.total_fee < 1)
             {
-                Response.Write("<a href=\"../Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + BookID + "\" style='color:#FF0000;font-size:20px'>页面传参出错,点击返回重试</a>");
+                Response.Write("<a href=\"../Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + Server.UrlEncode(PublicFuction.Encrypt(BookID.ToString())) + "\" style='color:#FF0000;font-size:20px'>页面传参出错,点击返回重试</a>");
             }
             else
             {
@@ -52,7 +52,7 @@ namespace RalleDex.WXPay
                 }
                 catch (Exception)
                 {
-                    Response.Write("<a href=\"../Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + BookID + "\" style='color:#FF0000;font-size:20px'>下单失败，点击返回重试</a>");
+                    Response.Write("<a href=\"../Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + Server.UrlEncode(PublicFuction.Encrypt(BookID.ToString())) + "\" style='color:#FF0000;font-size:20px'>下单失败，点击返回重试</a>");
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace RalleDex.WXPay
                     }
                     else
                     {
-                        decimal PriceCount = dr["PayPrice"].CNullToDec();
+                        decimal PriceCount = dr["PayPrice"].CNullToDec() - dr["DiscountPrice"].CNullToDec();
                         string MaterialName = dr["MaterialName"].CNullToStr();
                         string TradeNo = WxPayApi.GenerateOutTradeNo("1057" + sOrderBookID.PadLeft(6, '0'));
                         NativePay nativePay = new NativePay();

@@ -1,7 +1,5 @@
 using COSystemLib.Ado;
-using COSystemLib.BLL;
 using COSystemLib.Base;
-using COSystemLib.Model;
 using RegisterManager.CompanyMember;
 using RegisterManagerLib;
 using System;

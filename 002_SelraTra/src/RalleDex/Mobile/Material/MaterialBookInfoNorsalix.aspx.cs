@@ -1,4 +1,3 @@
-using COSystemLib.Tools;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

@@ -4,13 +4,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using COSystemLib.Base;
 using System.Data;
-using COSystemLib.Denlef;
 using System.Xml;
 using System.Web.SessionState;
-using COSystemLib.Excel;
-using Microsoft.Office.Interop.Word;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 namespace RalleDex.Mobile.Material
 {
     public partial class MaterialBookShow : System.Web.UI.Page

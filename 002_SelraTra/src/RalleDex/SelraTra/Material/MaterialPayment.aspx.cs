@@ -34,7 +34,7 @@ namespace RalleDex.SelraTra.Material
                     MaterialName.InnerText = COSystemLib.Base.PublicFuction.CNullToStr(row["MaterialName"]);
                     PriceCount.InnerText = COSystemLib.Base.PublicFuction.CNullToStr(row["PayPrice"]);
                     CompanyName.InnerText = COSystemLib.Base.PublicFuction.CNullToStr(row["SCompanyName"]);
-                    decimal tmpPayPrice = COSystemLib.Base.PublicFuction.CNullToDec(row["PayPrice"]);
+                    decimal tmpPayPrice = COSystemLib.Base.PublicFuction.CNullToDec(row["PayPrice"]) - COSystemLib.Base.PublicFuction.CNullToDec(row["DiscountPrice"]);
 
                     string product_name = COSystemLib.Base.PublicFuction.CNullToStr(row["MaterialName"]);
 

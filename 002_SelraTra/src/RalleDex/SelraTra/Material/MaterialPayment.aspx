@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.Material.MaterialPayment" %>
+<!DOCTYPE html>
+<html>
+<head><title>在线付款</title></head>
+<body>
+<form id="form1" runat="server">
+    <p>资料：<span id="MaterialName" runat="server"></span></p>
+    <p>单位：<span id="CompanyName" runat="server"></span></p>
+    <p>金额：<span id="PriceCount" runat="server"></span> 元</p>
+    <asp:Image ID="ImagePay" runat="server" AlternateText="微信扫码支付" />
+</form>
+</body>
+</html>

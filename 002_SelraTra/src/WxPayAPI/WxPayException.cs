@@ -1,0 +1,11 @@
+using System;
+
+namespace WxPayAPI
+{
+    public class WxPayException : Exception
+    {
+        public WxPayException(string msg) : base(msg)
+        {
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Xml;
+using COSystemLib.Base;
+using Enterprise.Tests.Site;
+using Xunit;
+using static Enterprise.Tests.Material.MaterialSite;
+
+namespace Enterprise.Tests.Material
+{
+    /// <summary>Mobile material orders and their WeChat payment, against the WeChat Pay stand-in the site serves.</summary>
+    [Collection("Site")]
+    public class MaterialPaymentTests
+    {
+        private readonly SiteFixture _site;
+
+        public MaterialPaymentTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>Orders a material from the mobile pages (WeChat test id, member found by mobile); returns the order ID.</summary>
+        private long MobileOrder(HttpClient c, long mid, string mobile)
+        {
+            Get(c, "Mobile/Material/MaterialBookNorsalix.aspx?ID=" + mid);
+            Assert.Contains("\"RegisterID\":\"" + mobile + "\"", Post(c, "Mobile/Material/MaterialBookInfoNorsalix.aspx?ID=" + mid,
+                "Action", "find", "Type", "1", "Mobile", mobile, "MemberName", "赵六", "CompanyName", "某物业"));
+            string book = "<Root><Items><MailType>2</MailType><MailPrice>10.00</MailPrice><PostCode>100000</PostCode><EachPrice>80.00</EachPrice><ContactName>赵六</ContactName>"
+                + "<ContactMobile>" + mobile + "</ContactMobile><MailAddress>某路2号</MailAddress><Item><Book SMoth=\"\" EMoth=\"\" BookNum=\"1\" BookSum=\"1\" /></Item></Items></Root>";
+            string r = Post(c, "Mobile/Material/MaterialBookInfoNorsalix.aspx?ID=" + mid, "Action", "save", "ID", mid.ToString(), "BookID", "",
+                "CompanyName", "某物业", "Phone", "010", "PayDate", "", "TransName", "赵六", "TransWay", "3", "IsBill", "1", "BillTitle", "某物业",
+                "BookNum", "1", "PayPrice", "90.00", "BookList", Escape(Escape(book)));
+            Assert.Contains("\"status\":100", r);
+            return long.Parse(Regex.Match(r, "\"msg\":\"(\\d+)\"").Groups[1].Value);
+        }
+
+        [Fact]
+        public void Mobile_OrderThenPayWithWeChat_PaidOnlyAfterWeChatSaysSo()
+        {
+            HttpClient c = NewClient(_site);
+            long mid = AddMaterial(_site, "手机征订资料", 80);
+            long bid = MobileOrder(c, mid, "139" + DateTime.Now.ToString("HHmmssff"));
+            string enc = WebUtility.UrlEncode(PublicFuction.Encrypt(bid.ToString()));
+            Assert.Contains("手机征订资料", Get(c, "Mobile/Material/MaterialBookNorsalix.aspx?ID=" + mid));
+            Assert.Contains("待审核", Get(c, "Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + enc));
+
+            // 协会审核：待缴费，优惠 10 元
+            Sql(_site, "UPDATE Register_MaterialOrderBook SET PayStatus=2, DiscountPrice=10 WHERE ID=@p0", bid);
+            Assert.Contains("id=\"btnPay\"", Get(c, "Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + enc));
+            string pay = Get(c, "WXPay/MaterialBookShowNorsalix.aspx?BID=" + enc);
+            string prepay = Regex.Match(pay, "prepay_id=(wx[0-9a-f]+)").Groups[1].Value;
+            Assert.NotEqual("", prepay);
+
+            // 微信未确认支付：订单仍待缴费
+            Assert.Contains("订单未支付", Post(c, "WXPay/MaterialBookShowNorsalix.aspx?Action=paysuccess&BID=" + enc));
+            Assert.Equal(2, Convert.ToInt32(Sql(_site, "SELECT PayStatus FROM Register_MaterialOrderBook WHERE ID=@p0", bid).Rows[0][0]));
+
+            // 测试自己让微信支付替身记为已付，再通知页面
+            Assert.Contains("SUCCESS", Get(c, "wxpay-standin/standin/pay?prepay_id=" + prepay));
+            Assert.Contains("\"Item1\":100", Post(c, "WXPay/MaterialBookShowNorsalix.aspx?Action=paysuccess&BID=" + enc));
+            DataTable book = Sql(_site, "SELECT PayStatus, ActuralPrice, TradeNo FROM Register_MaterialOrderBook WHERE ID=@p0", bid);
+            Assert.Equal(1, Convert.ToInt32(book.Rows[0]["PayStatus"]));
+            Assert.Equal(80m, Convert.ToDecimal(book.Rows[0]["ActuralPrice"]));
+            string tradeNo = book.Rows[0]["TradeNo"].ToString();
+            Assert.NotEqual("", tradeNo);
+            Assert.Equal(1, Sql(_site, "SELECT * FROM Register_TradePay WHERE TradeNo=@p0 AND Status=1", tradeNo).Rows.Count);
+
+            // 对账单：按实付 80 元（应缴 90 减优惠 10）收款
+            UseStandIn();
+            string bill = WxPayAPI.DownloadBill.Run(DateTime.Now.ToString("yyyyMMdd"), "ALL");
+            Assert.Contains("`" + tradeNo + ",", bill);
+            Assert.Contains("`80.00,`手机征订资料", bill);
+        }
+
+        [Fact]
+        public void NativePay_ShowsQrCodeForUnpaidOrder()
+        {
+            HttpClient c = NewClient(_site);
+            long member = Login(_site, c);
+            long mid = AddMaterial(_site, "扫码资料", 40);
+            long bid = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, TransWay, IsDelete, CreateDate)
+                VALUES (@p0, @p1, 1, 50, 5, 2, 3, 0, GETDATE()); SELECT SCOPE_IDENTITY()", mid, member).Rows[0][0]);
+
+            Assert.Contains("ZFwindow('" + bid + "'", Get(c, "SelraTra/Material/Default.aspx"));
+            foreach (string page in new[] { "WXPay/MaterialPayment.aspx?bid=" + bid, "SelraTra/Material/MaterialPayment.aspx?bid=" + bid + "&mid=" + mid })
+            {
+                string html = Get(c, page);
+                Assert.Contains("扫码资料", html);
+                string src = WebUtility.HtmlDecode(Regex.Match(html, "id=\"ImagePay\" src=\"([^\"]+)\"").Groups[1].Value);
+                Assert.Contains("MakeQRCode.aspx?data=weixin", src);
+                byte[] png = c.GetByteArrayAsync(new Uri(new Uri(_site.BaseUrl + page), src)).Result;
+                Assert.Equal(0x89, png[0]);
+            }
+            Assert.Equal("2", Get(c, "SelraTra/Material/Default.aspx?method=getstatus&id=" + bid));
+        }
+
+        [Fact]
+        public void DownloadBill_DayWithoutPayments_SaysNoBill()
+        {
+            UseStandIn();
+            Assert.Contains("No Bill Exist", WxPayAPI.DownloadBill.Run("20000101", "ALL"));
+        }
+
+        /// <summary>Points the pay library at the site's WeChat Pay stand-in with the site's merchant settings.</summary>
+        private void UseStandIn()
+        {
+            XmlDocument config = new XmlDocument();
+            config.Load(Path.Combine(_site.SiteDir, "web.config"));
+            Func<string, string> setting = k => config.SelectSingleNode("/configuration/appSettings/add[@key='" + k + "']/@value").Value;
+            WxPayAPI.WxPayConfig.API_URL = _site.BaseUrl + "wxpay-standin/";
+            WxPayAPI.WxPayConfig.APPID = setting("appidString");
+            WxPayAPI.WxPayConfig.MCHID = setting("WxPayMchId");
+            WxPayAPI.WxPayConfig.KEY = setting("WxPayKey");
+        }
+    }
+}
