@@ -1,91 +1,734 @@
--- Tables and views the code reads and writes (T-SQL). Each table once; a part adds the columns it uses.
-
--- ===== System, members and site information (used by the member-centre base page and login) =====
+-- 系统参数、文件与门户资讯（栏目、信息）
+-- System_ParamValue: ParamTypeID 参数类型，ParamValueID 参数号，ParamValue 值，ParamValueName 名称
 CREATE TABLE System_ParamValue (
-    ID int IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
     ParamTypeID bigint NOT NULL,
-    ParamValueID nvarchar(50) NOT NULL,
+    ParamValueID varchar(50) NOT NULL,
     ParamValue nvarchar(500) NULL,
-    ParamValueName nvarchar(200) NULL
+    ParamValueName nvarchar(200) NULL,
+    CreateTime datetime NULL DEFAULT (getdate()),
+    ParamFlag int NULL DEFAULT 0,
+    Status int NULL DEFAULT 1
 )
 GO
+-- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
 CREATE TABLE System_File (
-    FileID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FileID bigint NOT NULL DEFAULT (0),
     FileName nvarchar(200) NULL,
     URL nvarchar(500) NULL,
+    FileSize bigint NULL DEFAULT (0),
+    CreateUserID bigint NULL DEFAULT (0),
+    [datetime] datetime NULL DEFAULT (getdate()),
     CreateDate datetime NULL
 )
 GO
-CREATE TABLE System_UserPower (
-    ID int IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint NOT NULL,
-    FunctionID nvarchar(20) NOT NULL,
-    CanView int NULL,
-    CanModify int NULL,
-    CanDelete int NULL
+-- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
+CREATE TABLE WEB_ResourceKind (
+    KindID varchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    Parent varchar(20) NOT NULL DEFAULT ('0'),
+    AncestorID varchar(200) NULL,
+    Layer int NOT NULL DEFAULT (1),
+    Flag int NOT NULL DEFAULT (2),
+    Status int NOT NULL DEFAULT (1),
+    OrderID int NOT NULL DEFAULT (0),
+    LinkUrl nvarchar(500) NULL
 )
 GO
+-- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
+CREATE TABLE WEB_Resource (
+    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    KindID varchar(20) NOT NULL,
+    Title nvarchar(300) NOT NULL,
+    TitleStyle nvarchar(50) NULL,
+    Content ntext NULL,
+    Author nvarchar(100) NULL,
+    Source nvarchar(200) NULL,
+    PublicDate datetime NULL DEFAULT (getdate()),
+    StartDate datetime NULL DEFAULT (getdate()),
+    LimitDay int NOT NULL DEFAULT (0),
+    TopPoint int NOT NULL DEFAULT (0),
+    OrderID int NOT NULL DEFAULT (0),
+    URL nvarchar(500) NULL,
+    IsUseURL int NOT NULL DEFAULT (0),
+    ImageUrl nvarchar(500) NULL,
+    ImgFileID bigint NOT NULL DEFAULT (0),
+    FileID bigint NOT NULL DEFAULT (0),
+    Hits int NOT NULL DEFAULT (0),
+    Status int NOT NULL DEFAULT (1),
+    CreateDate datetime NULL DEFAULT (getdate()),
+    TypeID int NULL,
+    EndDate datetime NULL,
+    ID AS (ResourceID),
+    MemberType nvarchar(50) NULL,
+    WarmTips nvarchar(2000) NULL,
+    IsRadioTrainingClass int NULL,
+    IsShowFileAttach int NULL,
+    IsShowHotel int NULL,
+    HotelDateModify int NULL,
+    IsHotelFeeUnion int NULL,
+    IsShowInvoice int NULL,
+    IsShowMeals int NULL,
+    RegPeopleNum int NULL,
+    IsShowVisit int NULL,
+    IsMeetSite int NULL,
+    IsInvoice int NULL,
+    IsWMeal int NULL
+)
+GO
+-- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
 CREATE TABLE Register_Member (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID nvarchar(100) NULL,
+    RegisterID nvarchar(50) NOT NULL,
     PassWord nvarchar(200) NULL,
-    MemberName nvarchar(200) NULL,
-    MemberID nvarchar(50) NULL,
-    MainMemberID bigint NULL,
+    MemberName nvarchar(100) NULL,
     MemberType int NULL,
+    MainMemberID bigint NULL,
+    MemberID nvarchar(50) NULL,
     WorkDept nvarchar(100) NULL,
-    MemberServices nvarchar(10) NULL,
-    IsMember int NULL,
-    IsStopMember int NULL,
-    ZwhName nvarchar(200) NULL,
-    Mobile nvarchar(50) NULL,
-    Phone nvarchar(50) NULL,
     WorkCompany nvarchar(200) NULL,
-    PostCode nvarchar(20) NULL,
-    Address nvarchar(300) NULL,
-    WeChatID nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    IsMember int NULL,
+    MemberServices nvarchar(20) NULL,
+    IsStopMember int NULL,
+    FileLogo nvarchar(500) NULL,
+    Mobile nvarchar(20) NULL,
+    IsUsing int NULL,
+    LoginError int NULL,
     ChargePwdDate datetime NULL,
-    RegisterDate datetime NULL
+    RegisterDate datetime NULL,
+    LinkMan nvarchar(100) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Email nvarchar(200) NULL,
+    Address nvarchar(500) NULL,
+    PostCode nvarchar(20) NULL,
+    ShengFen nvarchar(50) NULL,
+    QualificationLevel nvarchar(50) NULL,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL,
+    FatherMemberID bigint NULL,
+    LogoFileID bigint NULL,
+    CardID nvarchar(50) NULL,
+    Sex nvarchar(10) NULL,
+    Education nvarchar(50) NULL,
+    BeginWorkDate nvarchar(20) NULL,
+    JobTitle nvarchar(50) NULL,
+    OtherJobTitle nvarchar(50) NULL,
+    Certificate int NULL,
+    JobTitleYears nvarchar(20) NULL,
+    Major nvarchar(50) NULL,
+    OtherMajor nvarchar(50) NULL,
+    IsHotel int NULL,
+    IsWMeal int NULL,
+    MeetSite nvarchar(100) NULL,
+    PhotoIDFile nvarchar(300) NULL,
+    EntName nvarchar(200) NULL,
+    EntPostCode nvarchar(20) NULL,
+    EntAddress nvarchar(300) NULL,
+    EntPhone nvarchar(50) NULL,
+    EntFax nvarchar(50) NULL,
+    EntEmail nvarchar(100) NULL,
+    RegisterMobile nvarchar(20) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    WeChatID nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,
     MemberType int NULL,
-    Status int NULL
+    CurMemberType int NULL,
+    Status int NOT NULL DEFAULT 0,
+    GeneralStatus int NULL,
+    IsRepresent int NULL,
+    RepresentDate datetime NULL,
+    SubmitDate datetime NULL,
+    SubmitSource int NULL,
+    CheckerDate datetime NULL,
+    CheckerRemark nvarchar(500) NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL,
+    ImportType int NULL,
+    FillType int NULL
 )
 GO
 CREATE TABLE Register_CompanyMember (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,
+    StatusID bigint NOT NULL,
     CompanyName nvarchar(200) NULL,
-    RegisterType nvarchar(100) NULL,
-    CompanyType nvarchar(50) NULL,
-    CompanyInfo nvarchar(max) NULL,
-    LogoFileID bigint NULL,
-    ContactName nvarchar(100) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    LegalPerson nvarchar(50) NULL,
+    FoundDate datetime NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    Address nvarchar(200) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactJob nvarchar(50) NULL,
     ContactMobile nvarchar(50) NULL,
-    ContactTelephone nvarchar(50) NULL,
     ContactMail nvarchar(100) NULL,
+    Telephone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    CompanyIntro nvarchar(2000) NULL,
+    BusinessLicenseFile nvarchar(500) NULL,
+    GeneralManagerFile nvarchar(500) NULL,
+    ApplicationFormFile nvarchar(500) NULL,
+    CompanyInfoFile nvarchar(500) NULL,
+    CouncilID bigint NULL,
+    EexCouncilID bigint NULL,
+    DeputySecretaryID bigint NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL,
+    CompanyCategory nvarchar(100) NULL,
+    ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    Telephone nvarchar(50) NULL,
-    ManagerMail nvarchar(100) NULL,
+    ManagerMail nvarchar(100) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberSecond (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    CType int NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    EmployeeNum int NULL,
+    Remark nvarchar(2000) NULL,
+    ModifyUserID bigint NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Logs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    UserID bigint NULL,
+    UserName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberNewProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    buildArea decimal(18,2) NULL,
+    Address nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberRecommen (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    CompanyMemberID bigint NULL,
+    MemberType int NOT NULL,
+    Status int NOT NULL DEFAULT 0,
+    SubmitDate datetime NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Message (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PowerType nvarchar(50) NULL,
+    StartDate datetime NULL,
+    ValidDays int NULL,
+    FileIDs nvarchar(200) NULL,
+    FileID bigint NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberFee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeeYear int NOT NULL,
+    Fee decimal(18,2) NULL,
+    Status int NULL,
+    PayDate datetime NULL
+)
+GO
+CREATE TABLE Register_ExpressRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    SendDate datetime NULL,
+    Content nvarchar(500) NULL,
+    ExpressCompany nvarchar(50) NULL,
+    ExpressNo nvarchar(50) NULL,
+    Title nvarchar(300) NULL,
+    ExpressDate datetime NULL,
+    SendName nvarchar(100) NULL,
+    AcceptName nvarchar(100) NULL,
+    AcceptAddress nvarchar(300) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyDeveloperInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    WebResourceActivityID bigint NULL,
+    CompanyName nvarchar(200) NULL,
+    CorporationCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    RegisterType nvarchar(50) NULL,
+    Address nvarchar(300) NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    Area nvarchar(20) NULL,
+    YearCapital decimal(18,2) NULL,
+    MemberType int NULL,
+    BusinessLicenseFile nvarchar(200) NULL,
+    TaxProofFile nvarchar(200) NULL,
+    SocialSecurityFile nvarchar(200) NULL,
+    Status int NULL,
+    BeforeStatus nvarchar(10) NULL,
+    SubmitDate datetime NULL,
+    AuditRemark nvarchar(max) NULL,
+    ProjectNum int NULL,
+    ProjectArea decimal(18,2) NULL,
+    BasicInfoScore decimal(18,2) NULL,
+    ExcellentScore decimal(18,2) NULL,
+    NegativeScore decimal(18,2) NULL,
+    CompanyScore decimal(18,2) NULL,
+    CountyScore decimal(18,2) NULL,
+    CityScore decimal(18,2) NULL,
+    ProvinceScore decimal(18,2) NULL,
+    PublishState int NULL,
+    PublishUserID nvarchar(20) NULL,
+    PublishDate datetime NULL,
+    CompanyCity nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_RoleUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    UserID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleRight (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    ModuleCode nvarchar(20) NOT NULL,
+    CanView int NULL,
+    CanAdd int NULL,
+    CanModify int NULL,
+    CanDelete int NULL
+)
+GO
+CREATE TABLE System_Log (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL,
+    LogType nvarchar(20) NULL,
+    Message nvarchar(500) NULL,
+    Detail nvarchar(max) NULL,
+    UserID bigint NULL,
+    CreateTime datetime NULL
+)
+GO
+-- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
+CREATE TABLE System_OperationLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NULL,
+    Content nvarchar(2000) NULL,
+    Summary nvarchar(2000) NULL,
+    BusinessCode nvarchar(50) NULL,
+    KeyName nvarchar(50) NULL,
+    KeyValue bigint NULL,
+    IP varchar(100) NULL,
+    TypeID int NULL,
+    OperatorDate datetime NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_IPErrorCount: 某 IP 5 分钟内的登录错误次数
+CREATE TABLE System_IPErrorCount (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IP varchar(100) NULL,
+    UpdateTime datetime NULL,
+    ErrorCount int NULL
+)
+GO
+-- System_SendMessage: 待发短信队列（SendStatus 0 待发）
+CREATE TABLE System_SendMessage (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Mobile varchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    SendType int NULL,
+    MessageType nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    SendStatus int NULL DEFAULT 0
+)
+GO
+-- Register_WebResourceActivity: 会员对活动的报名/申报
+CREATE TABLE Register_WebResourceActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    MemberID bigint NULL,
+    TypeID int NULL,
+    Title nvarchar(500) NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL,
+    AuditRemark nvarchar(1000) NULL,
+    EndAuditRemark nvarchar(1000) NULL,
+    FinalTotal decimal(18,2) NULL,
+    CreRank nvarchar(10) NULL
+)
+GO
+CREATE TABLE Register_Feedback (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeedbackTitle nvarchar(200) NULL,
+    FeedbackContent nvarchar(2000) NULL,
+    ReplyContent nvarchar(2000) NULL,
+    ReplyDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE System_UserRight (
+    ID int IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    FunctionID nvarchar(20) NOT NULL,
+    RightQuery int NULL,
+    RightAdd int NULL,
+    RightModify int NULL,
+    RightDelete int NULL
+)
+GO
+CREATE TABLE Register_Meeting_TrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    TrainingClassName nvarchar(200) NULL,
+    TrainingClassType nvarchar(50) NULL,
+    Remark nvarchar(1000) NULL,
+    StudyDate nvarchar(20) NULL,
+    StudyDateEnd nvarchar(20) NULL,
+    TrainingBeginDate datetime NULL,
+    TrainingEndDate datetime NULL,
+    RegisterBeginDate datetime NULL,
+    RegisterEndDate datetime NULL,
+    StudyPlace nvarchar(300) NULL,
+    Price decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL,
+    LunchPrice decimal(18,2) NULL,
+    HotelMealsPrice decimal(18,2) NULL,
+    StudentCount int NULL,
+    HotelCount int NULL,
+    MemberType int NULL,
+    CMemberType nvarchar(50) NULL,
+    CompanyCategory nvarchar(100) NULL,
+    CCMemberType nvarchar(50) NULL,
     Status int NULL
 )
 GO
-CREATE TABLE WEB_ResourceKind (
-    KindID nvarchar(20) PRIMARY KEY,
-    KindName nvarchar(100) NULL,
-    ParentID nvarchar(20) NULL
+CREATE TABLE Register_Meeting_MemberRegister (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NULL,
+    MemberID bigint NULL,
+    ResourceID bigint NULL,
+    RegisterDate datetime NULL,
+    Status int NULL,
+    Remark nvarchar(1000) NULL,
+    ShouldBalance decimal(18,2) NULL,
+    DiscountBalance decimal(18,2) NULL,
+    ActuralBalance decimal(18,2) NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    PayMode nvarchar(10) NULL,
+    BuyBook nvarchar(10) NULL,
+    ReceiveBookWay nvarchar(10) NULL,
+    ReceiveReceiptWay nvarchar(10) NULL,
+    IsHotel int NULL,
+    IsMeal int NULL,
+    IsVisit int NULL,
+    InDate nvarchar(20) NULL,
+    OutDate nvarchar(20) NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    DateList nvarchar(1000) NULL,
+    Days int NULL,
+    LunchFee nvarchar(20) NULL,
+    HotelMealsFee nvarchar(20) NULL,
+    BankFile nvarchar(300) NULL,
+    InvoiceName nvarchar(200) NULL,
+    InvoiceContent nvarchar(500) NULL,
+    InvoiceInfo nvarchar(500) NULL,
+    BillCredit nvarchar(100) NULL,
+    BillType nvarchar(20) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillMail nvarchar(100) NULL,
+    BillTele nvarchar(50) NULL,
+    BillReciever nvarchar(100) NULL,
+    InvoiceSendType nvarchar(20) NULL,
+    ContactName nvarchar(100) NULL,
+    ContactPhone nvarchar(50) NULL,
+    fileAttach nvarchar(300) NULL,
+    fileAttachName nvarchar(300) NULL,
+    specialRequirements nvarchar(1000) NULL,
+    agencyId nvarchar(20) NULL,
+    billHead nvarchar(200) NULL,
+    billNeed nvarchar(10) NULL,
+    billLinkMan nvarchar(100) NULL,
+    billPhone nvarchar(50) NULL
 )
 GO
-CREATE TABLE WEB_Resource (
+CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    KindID nvarchar(20) NULL,
-    Title nvarchar(300) NULL,
-    Content nvarchar(max) NULL,
-    Hits int NULL,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    Amount int NULL,
+    Price decimal(18,2) NULL,
+    Balance decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_Meeting_TrainingClassStudent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterTrainingClassID bigint NULL,
+    MemberRegisterID bigint NULL,
+    MemberID bigint NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    IsSign int NULL,
+    SignDate datetime NULL
+)
+GO
+CREATE TABLE Register_Meeting_Hotel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    Type int NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegisterHotel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom int NULL,
+    SingRoom int NULL
+)
+GO
+CREATE TABLE Register_Invoice (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NULL,
+    Kind int NULL,
+    BillCompanyName nvarchar(200) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillPeopleNum int NULL,
+    BillMoney decimal(18,2) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillPhone nvarchar(50) NULL,
+    BillBank nvarchar(200) NULL,
+    BillMail nvarchar(100) NULL,
+    BillUrl nvarchar(300) NULL,
+    BillRstMark nvarchar(300) NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Credit declaration, review and publicity: areas, streets, reviewers, declarations =====
+CREATE TABLE System_Area (
+    AreaCode nvarchar(20) NOT NULL PRIMARY KEY,
+    AreaName nvarchar(100) NOT NULL,
+    ParentAreaCode nvarchar(20) NULL,
+    Layer int NULL
+)
+GO
+CREATE TABLE Streets (
+    StreetCode nvarchar(20) NOT NULL PRIMARY KEY,
+    StreetName nvarchar(100) NOT NULL,
+    CountyCode nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_Users (
+    UserID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserName nvarchar(100) NULL,
+    AreaCode nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_Roles (
+    RoleID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleName nvarchar(100) NULL
+)
+GO
+CREATE TABLE Register_CompanyProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    developId bigint NOT NULL,
+    CompanyMemberID nvarchar(20) NULL,
+    ProjectCode nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    Area nvarchar(20) NULL,
+    Street nvarchar(20) NULL,
+    Address nvarchar(300) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractBeginDate nvarchar(20) NULL,
+    ContractCloseDate nvarchar(20) NULL,
+    CompanyName nvarchar(200) NULL,
+    DevelopName nvarchar(200) NULL,
+    ProjectPerson nvarchar(50) NULL,
+    ProjectManagePhone nvarchar(50) NULL,
+    IsOld int NULL,
+    IsSecurity int NULL,
+    YearCapital decimal(18,2) NULL,
+    CostPercent decimal(18,2) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    ContractFile nvarchar(200) NULL,
+    HouseFile nvarchar(200) NULL,
+    OldFile nvarchar(200) NULL,
+    AuditRemark nvarchar(500) NULL
+)
+GO
+-- 优良信息 Type=1，不良信息 Type=0
+CREATE TABLE Register_NegativeInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DevelopID bigint NOT NULL,
+    Type int NOT NULL,
+    DetailType int NULL,
+    IntegralID bigint NULL,
+    Level nvarchar(50) NULL,
+    AppearDate nvarchar(20) NULL,
+    CertificateNo nvarchar(100) NULL,
+    Froms nvarchar(200) NULL,
+    Remark nvarchar(500) NULL,
+    NegativeScore decimal(18,2) NULL,
+    AuditStatus int NULL
+)
+GO
+-- 优良事实与不良行为的分值
+CREATE TABLE Register_TypeValue_Integral (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TypeCode nvarchar(20) NOT NULL,
+    ParentTypeCode nvarchar(20) NULL,
+    TypeName nvarchar(200) NULL,
+    TypeValue decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_DevelopOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    DevelopID nvarchar(20) NULL,
+    Type nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 项目导入的错误记录
+CREATE TABLE Wygl_Charge_CalcError (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
+CREATE TABLE CreditReportingMain (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID nvarchar(20) NULL,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    ReportingStatus int NOT NULL DEFAULT(4),
+    ProjectStatus int NULL,
+    ProjectNum int NULL,
+    ProjectArea decimal(18,2) NULL,
+    SystemScore decimal(18,2) NULL,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 物业服务项目清单
+CREATE TABLE CreditProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    UserID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractDeadline nvarchar(50) NULL,
+    PropertyServiceFeesRate nvarchar(20) NULL,
+    ChargeMethod nvarchar(20) NULL,
+    OwnerCommitteeMember nvarchar(20) NULL,
+    IsInformationDisclosure nvarchar(20) NULL,
+    IsrefuseClassification nvarchar(20) NULL,
+    IsPartyOrganization nvarchar(20) NULL,
+    IsAffordableHousing nvarchar(20) NULL,
+    IsOldResidentialArea nvarchar(20) NULL,
+    Honor nvarchar(20) NULL,
+    HonorFile nvarchar(20) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 物业服务（顾问服务）：顾问服务与合同储备项目数、面积
+CREATE TABLE CreditPropertyServiceProjects (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    UserID nvarchar(20) NULL,
+    ConsultantNum int NULL,
+    ConsultantArea decimal(18,2) NULL,
+    ContractReserveNum int NULL,
+    ContractReserveArea decimal(18,2) NULL,
+    UpdateDate datetime NULL
+)
+GO
+CREATE TABLE CreditOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    MainID nvarchar(20) NULL,
+    LogType int NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信平台预填报（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过；AreaCodes 经营地区，逗号分隔的省份编码）
+CREATE TABLE CreditPreReporting (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CreditCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    AreaCodes nvarchar(500) NULL,
+    BusinessLicense nvarchar(20) NULL,
+    ReportingStatus int NOT NULL DEFAULT(1),
+    AuditStatus int NULL,
+    AuditRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 信用评级记录（Status：0/1 待审核，2 审核通过，4 审核不通过）
+CREATE TABLE CreditRatingRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    MemberID nvarchar(20) NULL,
+    CreditRating nvarchar(10) NULL,
+    Score decimal(18,2) NULL,
+    Status int NOT NULL DEFAULT(0),
+    NorsalixAuditDate datetime NULL,
     CreateDate datetime NULL
 )
 GO
@@ -141,21 +784,6 @@ CREATE TABLE Register_MaterialOrderBook (
     ExpressID nvarchar(200) NULL,
     IsDelete int NULL,
     CreateUserID bigint NULL,
-    CreateDate datetime NULL
-)
-GO
--- 协会给会员的寄件记录
-CREATE TABLE Register_ExpressRecord (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberID bigint NULL,
-    Title nvarchar(300) NULL,
-    ExpressNo nvarchar(100) NULL,
-    ExpressCompany nvarchar(100) NULL,
-    ExpressDate datetime NULL,
-    SendName nvarchar(100) NULL,
-    AcceptName nvarchar(100) NULL,
-    AcceptAddress nvarchar(300) NULL,
-    Content nvarchar(max) NULL,
     CreateDate datetime NULL
 )
 GO

@@ -1,7 +1,11 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Text;
 using System.Web;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 
 namespace COSystemLib.Base
@@ -12,7 +16,7 @@ namespace COSystemLib.Base
     public static partial class PublicFunction
     {
         /// <summary>结果转为 JSON：{"Code":..,"Summary":"..","Message":".."}</summary>
-        public static string Code2Json(ReturnCode code)
+        public static string Code2Json(this ReturnCode code)
         {
             return JsonConvert.SerializeObject(code);
         }
@@ -28,6 +32,208 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>表转为 JSON 数组：每行一个对象，列名为键</summary>
+        public static string Data2Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            return JsonConvert.SerializeObject(dt);
+        }
+
+        /// <summary>表转为 JSON 数组，值一律为字符串（空值为空串，日期为 yyyy-MM-dd HH:mm:ss），供页面脚本直接填表单</summary>
+        public static string Data3Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, string> row = new System.Collections.Generic.Dictionary<string, string>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : PublicFuction.CNullToStr(v);
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>多条记录的分隔符（保存串中记录与记录之间）</summary>
+        public static readonly char[] ars = { 'ζ' };
+
+        /// <summary>保存串转为 Hashtable：字段名与值以 "\t" 分开，字段与字段以 "㊣" 分开</summary>
+        public static Hashtable Str2HashTable(string s)
+        {
+            Hashtable ht = new Hashtable();
+            if (string.IsNullOrEmpty(s)) return ht;
+            foreach (string field in s.Split('㊣'))
+            {
+                int i = field.IndexOf('\t');
+                if (i <= 0) continue;
+                string name = field.Substring(0, i).Trim();
+                if (name.Length > 0)
+                    ht[name] = field.Substring(i + 1);
+            }
+            return ht;
+        }
+
+        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        public static ParameterList Hashtable2Pl(Hashtable ht)
+        {
+            ParameterList pl = new ParameterList();
+            if (ht == null) return pl;
+            foreach (DictionaryEntry e in ht)
+            {
+                string v = e.Value as string;
+                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
+            }
+            return pl;
+        }
+
+        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
+        {
+            ParameterList pl = new ParameterList();
+            if (ht == null) return pl;
+            foreach (DictionaryEntry e in ht)
+                pl.addParameter(e.Key.ToString(), e.Value);
+            return pl;
+        }
+
+        private static readonly Regex SqlVariable = new Regex("^@[A-Za-z_][A-Za-z0-9_]*$");
+
+        /// <summary>值转为 SQL 常量：null 为 NULL，GetDate() 与 @变量 原样，数字原样，日期与字符串加引号</summary>
+        public static string SqlValue(object v)
+        {
+            if (v == null || v == DBNull.Value) return "NULL";
+            if (v is DateTime) return "'" + ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss.fff") + "'";
+            if (v is bool) return (bool)v ? "1" : "0";
+            if (v is int || v is long || v is short || v is byte || v is decimal || v is double || v is float)
+                return Convert.ToString(v, CultureInfo.InvariantCulture);
+            string s = v.ToString();
+            if (string.Equals(s.Trim(), "GetDate()", StringComparison.OrdinalIgnoreCase) || SqlVariable.IsMatch(s.Trim()))
+                return s.Trim();
+            return "N'" + s.Replace("'", "''") + "'";
+        }
+
+        private static string SqlColumn(object key)
+        {
+            return "[" + key.ToString().Trim().TrimStart('@').Replace("]", "]]") + "]";
+        }
+
+        /// <summary>Insert 语句，不带变量声明（可多条放在一个批次、块中）</summary>
+        public static string GetInsertSql1(Hashtable ht, string table)
+        {
+            StringBuilder cols = new StringBuilder(), vals = new StringBuilder();
+            foreach (DictionaryEntry e in ht)
+            {
+                if (cols.Length > 0) { cols.Append(','); vals.Append(','); }
+                cols.Append(SqlColumn(e.Key));
+                vals.Append(SqlValue(e.Value));
+            }
+            return "Insert Into " + table + "(" + cols + ") Values(" + vals + ") \n";
+        }
+
+        /// <summary>Insert 语句，新记录的标识放在变量 @ID 中</summary>
+        public static string GetInsertSql(Hashtable ht, string table)
+        {
+            return "Declare @ID bigint \n" + GetInsertSql1(ht, table) + "Select @ID=SCOPE_IDENTITY() \n";
+        }
+
+        /// <summary>Update 的 Set 部分：列=值,列=值</summary>
+        public static string HashTable2UpdateSql(Hashtable ht)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DictionaryEntry e in ht)
+            {
+                if (sb.Length > 0) sb.Append(',');
+                sb.Append(SqlColumn(e.Key)).Append('=').Append(SqlValue(e.Value));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>按 ID 更新一条记录</summary>
+        public static string GetUpdateSql(Hashtable ht, string table, long id)
+        {
+            return GetUpdateSql(ht, table, "And ID=" + id);
+        }
+
+        /// <summary>按条件（以 And 开头）更新</summary>
+        public static string GetUpdateSql(Hashtable ht, string table, string where)
+        {
+            return "Update " + table + " Set " + HashTable2UpdateSql(ht) + " Where 1=1 " + where + " \n";
+        }
+
+        /// <summary>某列的值以逗号连起来</summary>
+        public static string Table2Str(DataTable dt, string column)
+        {
+            if (dt == null || !dt.Columns.Contains(column)) return string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (sb.Length > 0) sb.Append(',');
+                sb.Append(PublicFuction.CNullToStr(dr[column]));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>空串转为 SQL 的 NULL，其他原样</summary>
+        public static string IsNull(string s)
+        {
+            return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
+        }
+
+        /// <summary>按 JavaScript 的 unescape 还原：%XX 与 %uXXXX，其余字符原样</summary>
+        public static string unescape(string s)
+        {
+            if (string.IsNullOrEmpty(s) || s.IndexOf('%') < 0) return s ?? string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+            int n;
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '%' && i + 5 < s.Length && s[i + 1] == 'u'
+                    && int.TryParse(s.Substring(i + 2, 4), System.Globalization.NumberStyles.HexNumber, null, out n))
+                {
+                    sb.Append((char)n);
+                    i += 5;
+                }
+                else if (s[i] == '%' && i + 2 < s.Length
+                    && int.TryParse(s.Substring(i + 1, 2), System.Globalization.NumberStyles.HexNumber, null, out n))
+                {
+                    sb.Append((char)n);
+                    i += 2;
+                }
+                else
+                    sb.Append(s[i]);
+            }
+            return sb.ToString();
+        }
+
+        private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
+        /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
+        public static bool IsNotXsslParam(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return true;
+            return !XssPattern.IsMatch(str);
+        }
+
+        /// <summary>按 JavaScript escape 编码：字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX</summary>
+        public static string escape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || "@*_+-./".IndexOf(c) >= 0)
+                    sb.Append(c);
+                else if (c < 256)
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
         }
 
         /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
@@ -56,56 +262,11 @@ namespace COSystemLib.Base
             return JsonConvert.SerializeObject(row);
         }
 
-        /// <summary>按 JavaScript 的 escape 编码（字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX）</summary>
-        public static string escape(string s)
-        {
-            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
-            StringBuilder sb = new StringBuilder(s.Length * 2);
-            foreach (char c in s)
-            {
-                if (c < 128 && (char.IsLetterOrDigit(c) || "@*_+-./".IndexOf(c) >= 0)) sb.Append(c);
-                else if (c < 256) sb.Append('%').Append(((int)c).ToString("X2"));
-                else sb.Append("%u").Append(((int)c).ToString("X4"));
-            }
-            return sb.ToString();
-        }
-
-        /// <summary>按 JavaScript 的 unescape 解码（%XX 与 %uXXXX）</summary>
-        public static string unescape(string s)
-        {
-            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
-            StringBuilder sb = new StringBuilder(s.Length);
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '%' && i + 5 < s.Length && s[i + 1] == 'u' && IsHex(s, i + 2, 4))
-                {
-                    sb.Append((char)System.Convert.ToInt32(s.Substring(i + 2, 4), 16));
-                    i += 5;
-                }
-                else if (c == '%' && i + 2 < s.Length && IsHex(s, i + 1, 2))
-                {
-                    sb.Append((char)System.Convert.ToInt32(s.Substring(i + 1, 2), 16));
-                    i += 2;
-                }
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
-        }
-
-        private static bool IsHex(string s, int start, int len)
-        {
-            for (int i = start; i < start + len; i++)
-                if (!System.Uri.IsHexDigit(s[i])) return false;
-            return true;
-        }
-
         /// <summary>文本转为 HTML：编码后换行变为 &lt;br/&gt;，空格变为 &amp;nbsp;</summary>
         public static string ToHtml(string s)
         {
             if (string.IsNullOrEmpty(s)) return string.Empty;
-            return HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
+            return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
     }
 }

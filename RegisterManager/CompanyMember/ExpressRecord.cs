@@ -7,7 +7,7 @@ using COSystemLib.Base;
 namespace RegisterManager.CompanyMember
 {
     /// <summary>
-    /// 协会给会员的寄件记录（Register_ExpressRecord）
+    /// 协会寄给会员的邮件记录（Register_ExpressRecord：SendDate 寄出日期，ExpressDate 发货日期）
     /// </summary>
     public class ExpressRecord
     {
@@ -27,13 +27,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>某会员的寄件记录</summary>
+        /// <summary>某会员的邮件记录，按寄出日期倒序</summary>
         public DataTable GetExpressRecords(string memberId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_ExpressRecord Where MemberID=@MemberID Order By ExpressDate Desc,ID Desc", pl, dt);
+            DataSource.Query("Select * From Register_ExpressRecord Where MemberID=@MemberID Order By SendDate Desc,ID Desc", pl, dt);
             return dt;
         }
 
@@ -47,15 +47,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>制证所的寄件明细（物流公司为 ExpressName，发货时间为 SendDate），ids 为逗号分隔的记录号</summary>
+        /// <summary>制证所的寄件明细（物流公司另名 ExpressName），ids 为逗号分隔的记录号</summary>
         public DataTable GetExRecordDetailZzs(string ids)
         {
             DataTable dt = new DataTable();
             string list = IdList(ids);
             if (list.Length > 0)
-                DataSource.Query(@"Select ID,ExpressNo,ExpressCompany ExpressName,Title,SendName,ExpressDate SendDate,AcceptName,
-                                          AcceptAddress,Content,CreateDate
-                                   From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
+                DataSource.Query("Select *,ExpressCompany ExpressName From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
             return dt;
         }
 

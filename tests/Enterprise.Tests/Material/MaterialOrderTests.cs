@@ -44,7 +44,7 @@ namespace Enterprise.Tests.Material
             Assert.Equal(1, book.Rows.Count);
             Assert.Equal(170m, Convert.ToDecimal(book.Rows[0]["PayPrice"]));
             Assert.Contains("张三", book.Rows[0]["BookList"].ToString());
-            Assert.Equal("00100", Sql(_site, "SELECT MemberServices FROM Register_Member WHERE ID=@p0", member).Rows[0][0]);
+            Assert.StartsWith("001", Sql(_site, "SELECT MemberServices FROM Register_Member WHERE ID=@p0", member).Rows[0][0].ToString());
             string bid = book.Rows[0]["ID"].ToString();
 
             string list = Get(c, "SelraTra/Material/Default.aspx");

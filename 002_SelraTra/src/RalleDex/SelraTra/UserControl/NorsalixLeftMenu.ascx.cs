@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManagerLib;
 using SelraTra.Common;
+using COSystemLib.Log;
 
 namespace RalleDex.SelraTra.UserControl
 {
