@@ -798,3 +798,34 @@ CREATE TABLE Register_TradePay (
     CreateDate datetime NULL DEFAULT GETDATE()
 )
 GO
+
+-- ===== Member welfare =====
+-- 会员福利（WelfareType 0 礼券编码 / 1 文章；EndDate 之后为过期；Status 1 发布）
+CREATE TABLE Register_Welfare (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareTitle nvarchar(200) NULL,
+    WelfareType int NULL,
+    Introduction nvarchar(max) NULL,
+    FileUrl nvarchar(500) NULL,
+    EndDate datetime NULL,
+    Status int NULL,
+    CreateDate datetime NULL DEFAULT GETDATE()
+)
+GO
+-- 福利领取记录（列的次序为领取时插入的次序：WelfareId, MemberId, CodeString, GetTime）
+CREATE TABLE Register_WelfareGetCondition (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NULL,
+    MemberId bigint NULL,
+    CodeString nvarchar(100) NULL,
+    GetTime datetime NULL
+)
+GO
+-- 礼券福利的券码（MemberId 为领取的会员，未领取为空）
+CREATE TABLE Register_WelfareCode (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    CodeString nvarchar(100) NOT NULL,
+    MemberId bigint NULL
+)
+GO

@@ -356,6 +356,18 @@ namespace SqlServerStandIn
             return cols.TryGetValue(column, out t) ? t : null;
         }
 
+        /// <summary>The columns an INSERT without a column list fills: all but the IDENTITY column, as in SQL Server.</summary>
+        internal List<string> InsertColumns(string table)
+        {
+            if (!HasIdentity(table)) return null;
+            var list = new List<string>();
+            using (var c = Command("PRAGMA table_info(" + Translator.Q(table) + ")", new KeyValuePair<string, object>[0]))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                    if (Convert.ToInt64(r["pk"], CultureInfo.InvariantCulture) == 0) list.Add(Convert.ToString(r["name"], CultureInfo.InvariantCulture));
+            return list;
+        }
+
         bool HasIdentity(string table)
         {
             bool b;

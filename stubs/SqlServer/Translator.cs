@@ -260,6 +260,8 @@ namespace SqlServerStandIn
         {
             table = Target(ins.Target);
             string cols = ins.Columns.Count > 0 ? " (" + string.Join(",", ins.Columns.Select(c => Q(c.MultiPartIdentifier.Identifiers.Last().Value))) + ")" : "";
+            List<string> fill = ins.Columns.Count == 0 && ins.Target is NamedTableReference ? session.InsertColumns(table) : null;
+            if (fill != null) cols = " (" + string.Join(",", fill.Select(Q)) + ")";
             string head = Ctes(ctes) + "INSERT INTO " + Q(table) + cols + " ";
             switch (ins.InsertSource)
             {
