@@ -142,3 +142,7 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '2', '10', N'邮寄')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '3', '0', N'自提')
 GO
+
+-- 一键表决的调查计划名称（4010/1）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (4010, '1', N'会员表决', N'表决计划')
+GO

@@ -189,7 +189,8 @@ CREATE TABLE Register_CompanyMember (
     ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    ManagerMail nvarchar(100) NULL
+    ManagerMail nvarchar(100) NULL,
+    GeneralManager nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -827,5 +828,94 @@ CREATE TABLE Register_WelfareCode (
     WelfareId bigint NOT NULL,
     CodeString nvarchar(100) NOT NULL,
     MemberId bigint NULL
+)
+GO
+
+-- ===== Member surveys (questionnaires and the one-click poll, plan named by param 4010/1) =====
+CREATE TABLE CRM_InvestPlan (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlanName nvarchar(200) NULL,
+    InvestType int NULL,
+    IsAnonymous int NULL,
+    InvestTarget nvarchar(200) NULL,
+    InvestRemark nvarchar(max) NULL,
+    Status int NULL DEFAULT 1,
+    CreateDate datetime NULL DEFAULT GETDATE()
+)
+GO
+CREATE TABLE CRM_InvestItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestID bigint NULL,
+    ParentID bigint NULL DEFAULT 0,
+    InvestItemName nvarchar(200) NULL,
+    Layer int NULL DEFAULT 1
+)
+GO
+-- QuestionGroupType 2 双向矩阵
+CREATE TABLE CRM_InvestQuestionGroup (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestItemID bigint NULL,
+    QuestionGroupType int NULL DEFAULT 1,
+    QuestionGroupName nvarchar(200) NULL,
+    ForwardGroupID bigint NULL DEFAULT 0,
+    DependenceGroupID bigint NULL DEFAULT 0,
+    OrderByID int NULL DEFAULT 0
+)
+GO
+-- QuestionKind 1 单选 2 多选 3 填空 4 单选加填空 5 多选加填空 7 模板 8 组合
+CREATE TABLE CRM_InvestQuestion (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionGroupID bigint NULL,
+    QuestionOrder nvarchar(20) NULL,
+    QuestionName nvarchar(500) NULL,
+    QuestionKind int NULL,
+    IsGotta int NULL DEFAULT 0,
+    MinAnswerCount int NULL DEFAULT 0,
+    MaxAnswerCount int NULL DEFAULT 0,
+    MaxInputLength int NULL DEFAULT 200,
+    ValidateExpression nvarchar(200) NULL DEFAULT '',
+    IsShow int NULL DEFAULT 1,
+    IsMainQuestion varchar(1) NULL DEFAULT '1'
+)
+GO
+CREATE TABLE CRM_InvestAnswer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionID bigint NULL,
+    AnswerType int NULL DEFAULT 0,
+    AnswerOrder nvarchar(20) NULL DEFAULT '',
+    AnswerName nvarchar(200) NULL,
+    AnswerImage nvarchar(200) NULL DEFAULT '',
+    DisplayType nvarchar(200) NULL DEFAULT '[Name]',
+    LinkQuestionID bigint NULL DEFAULT 0,
+    AnswerSonType varchar(1) NULL DEFAULT '0',
+    ParentID bigint NULL DEFAULT 0,
+    IsLeaf varchar(1) NULL DEFAULT '0'
+)
+GO
+-- 回答：RowID 为答卷的会员号（问卷），表决记在 MemberID
+CREATE TABLE CRM_InvestResult (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RowID bigint NULL,
+    QuestionID bigint NULL,
+    AnswerID bigint NULL,
+    AnswerValue nvarchar(max) NULL,
+    AnswerString nvarchar(max) NULL,
+    OpDate datetime NULL,
+    TeachingEvaluationID bigint NULL,
+    TrainingEvalID bigint NULL,
+    MemberID nvarchar(50) NULL
+)
+GO
+-- 问卷前后的说明页（OrderID 小于 0 为答题前的说明）
+CREATE TABLE CRM_InvestOtherContent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestType int NULL,
+    OrderID int NULL,
+    Content nvarchar(max) NULL
+)
+GO
+CREATE TABLE CRM_InvestSwatch (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestStatus int NULL
 )
 GO

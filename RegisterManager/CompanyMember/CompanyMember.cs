@@ -174,5 +174,15 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@Content", content);
             DataSource.Execute("Insert Into Register_CompanyMember_Logs(CompanyMemberID,UserID,UserName,Content,LogDate) Values(@CompanyMemberID,@UserID,@UserName,@Content,getdate())", pl);
         }
+
+        /// <summary>会员单位的总经理（Register_CompanyMember.GeneralManager）</summary>
+        public string GetGeneralManager(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select GeneralManager From Register_CompanyMember Where MemberID=@MemberID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
     }
 }

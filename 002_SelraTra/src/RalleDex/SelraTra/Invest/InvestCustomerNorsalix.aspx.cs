@@ -11,10 +11,6 @@ using System.Text;
 
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Model;
-using COSystemLib.Model.Business;
-using COSystemLib.DataType;
-using COSystemLib.Condition;
 using Microsoft.JScript;
 
 namespace RalleDex.SelraTra.Invest

@@ -1,0 +1,82 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+using static Enterprise.Tests.Material.MaterialSite;
+
+namespace Enterprise.Tests.Material
+{
+    [Collection("Site")]
+    public class SurveyTests
+    {
+        private readonly SiteFixture _site;
+
+        public SurveyTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private long Id(string sql, params object[] args)
+        {
+            return Convert.ToInt64(Sql(_site, sql + "; SELECT SCOPE_IDENTITY()", args).Rows[0][0]);
+        }
+
+        /// <summary>A plan with one single-choice question; returns the question ID and the first answer ID.</summary>
+        private long[] Plan(string name, int investType, string answer1, string answer2)
+        {
+            long plan = Id("INSERT INTO CRM_InvestPlan (PlanName, InvestType, IsAnonymous, InvestRemark) VALUES (@p0, @p1, 0, '')", name, investType);
+            long item = Id("INSERT INTO CRM_InvestItem (InvestID, InvestItemName, Layer) VALUES (@p0, '服务', 1)", plan);
+            long group = Id("INSERT INTO CRM_InvestQuestionGroup (InvestItemID, QuestionGroupType, QuestionGroupName) VALUES (@p0, 1, '第一部分')", item);
+            long question = Id("INSERT INTO CRM_InvestQuestion (QuestionGroupID, QuestionOrder, QuestionName, QuestionKind) VALUES (@p0, '1', '您是否满意', 1)", group);
+            long a1 = Id("INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) VALUES (@p0, @p1)", question, answer1);
+            Id("INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) VALUES (@p0, @p1)", question, answer2);
+            return new[] { question, a1 };
+        }
+
+        [Fact]
+        public void Questionnaire_AnswerIsSavedAndShownAsAnswered()
+        {
+            int type = 900 + new Random().Next(99);
+            long[] q = Plan("满意度调查" + type, type, "满意", "不满意");
+            HttpClient c = NewClient(_site);
+            long member = Login(_site, c);
+
+            Assert.Contains("InvestList.aspx?InvestType=" + type, Get(c, "SelraTra/Invest/InvestDefault.aspx"));
+            string page = Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type);
+            Assert.Contains("name=AnswersFor_" + q[0], page);
+            Assert.Contains("\"code\":200", Get(c, "SelraTra/Invest/InvestAjax.aspx?method=CheckWriteStatus&InvestType=" + type).ToLower());
+
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/RalleDex.SelraTra.Invest.InvestCustomer,SelraTra.ashx")
+            {
+                Content = new StringContent("{\"RowID\":\"" + member + "\",\"AnswerInfo\":\"" + q[0] + "￡" + q[1] + "￡\",\"InvestType\":\"" + type + "\"}", Encoding.UTF8, "text/plain"),
+            };
+            req.Headers.Add("X-AjaxPro-Method", "SaveAnswer");
+            string saved = Uri.UnescapeDataString(c.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+            Assert.Contains("\"result\":\"\"", saved);
+
+            Assert.Contains("您已经填写过问卷", Get(c, "SelraTra/Invest/InvestAjax.aspx?method=CheckWriteStatus&InvestType=" + type));
+            Assert.Contains("id=Answer_" + q[0] + "_" + q[1] + "_0 name=AnswersFor_" + q[0] + " checked", Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type));
+        }
+
+        [Fact]
+        public void Poll_AgreeButtonRecordsTheMembersVote()
+        {
+            if (Sql(_site, "SELECT ID FROM CRM_InvestPlan WHERE PlanName='会员表决'").Rows.Count == 0)
+                Plan("会员表决", 10, "同意", "不同意");
+            HttpClient c = NewClient(_site);
+            long member = Login(_site, c);
+            Assert.Contains("未参与", Get(c, "SelraTra/InvestAjax.aspx?method=CheckIfJoin"));
+
+            string page = Get(c, "SelraTra/InvestPage.aspx");
+            string viewState = Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            Assert.Contains("感谢您的参与", Post(c, "SelraTra/InvestPage.aspx", "__VIEWSTATE", viewState, "agree", "同意"));
+
+            Assert.Contains("已参与", Get(c, "SelraTra/InvestAjax.aspx?method=CheckIfJoin"));
+            Assert.Contains("已参与", Get(c, "SelraTra/Invest/InvestAjax.aspx?method=CheckIfJoin"));
+            Assert.Equal("同意", Sql(_site, @"SELECT A.AnswerName FROM CRM_InvestResult R INNER JOIN CRM_InvestAnswer A ON A.ID=R.AnswerID
+                                              WHERE R.MemberID=@p0", member.ToString()).Rows[0][0]);
+        }
+    }
+}
