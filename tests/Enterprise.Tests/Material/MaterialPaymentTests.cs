@@ -55,6 +55,9 @@ namespace Enterprise.Tests.Material
             string prepay = Regex.Match(pay, "prepay_id=(wx[0-9a-f]+)").Groups[1].Value;
             Assert.NotEqual("", prepay);
 
+            // 另一支付页（按订单号下单）：按实付金额下单，给出调起支付的参数
+            Assert.Contains("\"package\":\"prepay_id=wx", Get(c, "WXPay/MaterialPayPhone.aspx?bookid=" + bid));
+
             // 微信未确认支付：订单仍待缴费
             Assert.Contains("订单未支付", Post(c, "WXPay/MaterialBookShowNorsalix.aspx?Action=paysuccess&BID=" + enc));
             Assert.Equal(2, Convert.ToInt32(Sql(_site, "SELECT PayStatus FROM Register_MaterialOrderBook WHERE ID=@p0", bid).Rows[0][0]));
@@ -74,6 +77,23 @@ namespace Enterprise.Tests.Material
             string bill = WxPayAPI.DownloadBill.Run(DateTime.Now.ToString("yyyyMMdd"), "ALL");
             Assert.Contains("`" + tradeNo + ",", bill);
             Assert.Contains("`80.00,`手机征订资料", bill);
+        }
+
+        [Fact]
+        public void Mobile_VariantPagesShowMaterialAndParcels()
+        {
+            HttpClient c = NewClient(_site);
+            long mid = AddMaterial(_site, "手机资料变体", 60);
+            Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBook.aspx?ID=" + mid));
+            Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBookInfo.aspx?ID=" + mid));
+            Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialPhoneBookNorsalix.aspx?ID=" + mid + "&openid=wx-variant"));
+            using (HttpResponseMessage r = NewClient(_site).GetAsync("Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid).Result)
+                Assert.Contains("/Mobile/MainPhone/PhoneAppid.aspx?purl=", r.Headers.Location.ToString());
+            long express = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, SendDate, SendName, AcceptName, AcceptAddress, Content)
+                VALUES (1, '资料', 'YT7788', '圆通', '2026-02-01', '协会', '赵六', '某路2号', ''); SELECT SCOPE_IDENTITY()").Rows[0][0]);
+            string detail = Get(c, "Mobile/Material/MaterialBookExpress.aspx?CType=2&IDS=" + express);
+            Assert.Contains("YT7788", detail);
+            Assert.Contains("2026-02-01", detail);
         }
 
         [Fact]
