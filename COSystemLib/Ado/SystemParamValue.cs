@@ -131,10 +131,13 @@ namespace COSystemLib.Ado
             return dt;
         }
 
-        /// <summary>后台网站地址（参数 10403015/9），上传的图片等文件在其下</summary>
+
+        /// <summary>后台网站地址（appSettings BackWebUrl，未设置时为本站地址 SystemAddress），资料介绍中的图片从这里取</summary>
         public string GetBackWebUrl()
         {
-            return getParamValue("10403015", "9");
+            string url = System.Configuration.ConfigurationManager.AppSettings["BackWebUrl"];
+            if (string.IsNullOrEmpty(url)) url = System.Configuration.ConfigurationManager.AppSettings["SystemAddress"];
+            return url ?? string.Empty;
         }
     }
 }

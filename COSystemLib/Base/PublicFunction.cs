@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using System.Web;
 using System.Globalization;
@@ -78,20 +77,17 @@ namespace COSystemLib.Base
             return ht;
         }
 
-        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        /// <summary>Hashtable 转为参数列表：键去掉首尾空白并补上 @，值原样传入</summary>
         public static ParameterList Hashtable2Pl(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
             if (ht == null) return pl;
             foreach (DictionaryEntry e in ht)
-            {
-                string v = e.Value as string;
-                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
-            }
+                pl.addParameter(e.Key.ToString().Trim(), e.Value);
             return pl;
         }
 
-        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        /// <summary>Hashtable 转为参数列表，键与值都原样传入</summary>
         public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
@@ -210,6 +206,30 @@ namespace COSystemLib.Base
             return sb.ToString();
         }
 
+        private static readonly System.Text.RegularExpressions.Regex SqlWords = new System.Text.RegularExpressions.Regex(
+            @"('|--|;|/\*|\*/|\b(select|insert|update|delete|drop|truncate|exec|execute|union|declare|xp_)\b)",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>参数中没有 SQL 注入的字符与关键字时为 true</summary>
+        public static bool IsSqlParam(string s)
+        {
+            return string.IsNullOrEmpty(s) || !SqlWords.IsMatch(s);
+        }
+
+        /// <summary>去掉参数中的 SQL 注入字符与关键字</summary>
+        public static string NoSQl(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : SqlWords.Replace(s, "");
+        }
+
+        /// <summary>去掉 HTML 标签与 &amp;nbsp; 等实体</summary>
+        public static string NoHTML(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            s = System.Text.RegularExpressions.Regex.Replace(s, @"<[^>]*>", "");
+            return System.Text.RegularExpressions.Regex.Replace(s, @"&(nbsp|#160|lt|gt|amp|quot);", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
+
         private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
@@ -236,15 +256,54 @@ namespace COSystemLib.Base
             return sb.ToString();
         }
 
+
+        /// <summary>表转为 JSON 数组，日期只取 yyyy-MM-dd，空值为空串（页面表单回填用）</summary>
+        public static string Data2JsonNew(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v == null || v == DBNull.Value ? (object)string.Empty : v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : v;
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>模板中的 {列名} 换成数据行该列的值（HTML 编码，日期为 yyyy-MM-dd）</summary>
+        public static string Replace(string template, DataRow dr)
+        {
+            if (string.IsNullOrEmpty(template) || dr == null) return template;
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                string s = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : PublicFuction.CNullToStr(v);
+                template = template.Replace("{" + dc.ColumnName + "}", System.Web.HttpUtility.HtmlEncode(s));
+            }
+            return template;
+        }
+
+        /// <summary>转为数值（同 PublicFuction.CNullToDec）</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
+        }
+
+
         /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
         public static string Data3Json(DataTable dt, string[] columns)
         {
-            List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
             if (dt != null)
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    Dictionary<string, object> row = new Dictionary<string, object>();
+                    System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
                     foreach (string c in columns)
                         row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
                     rows.Add(row);
@@ -253,20 +312,20 @@ namespace COSystemLib.Base
             return JsonConvert.SerializeObject(rows);
         }
 
-        /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
-        public static string DR2Json(DataRow dr)
-        {
-            Dictionary<string, object> row = new Dictionary<string, object>();
-            foreach (DataColumn c in dr.Table.Columns)
-                row[c.ColumnName] = dr[c] == System.DBNull.Value ? null : dr[c];
-            return JsonConvert.SerializeObject(row);
-        }
-
-        /// <summary>文本转为 HTML：编码后换行变为 &lt;br/&gt;，空格变为 &amp;nbsp;</summary>
+        /// <summary>文本转为 HTML：编码特殊字符，换行转为 &lt;br/&gt;</summary>
         public static string ToHtml(string s)
         {
             if (string.IsNullOrEmpty(s)) return string.Empty;
             return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
+        }
+
+        /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
+        public static string DR2Json(DataRow dr)
+        {
+            System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+            foreach (DataColumn c in dr.Table.Columns)
+                row[c.ColumnName] = dr[c] == System.DBNull.Value ? null : dr[c];
+            return JsonConvert.SerializeObject(row);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@Skip", pageSize * pageIndex);
             pl.addParameter("@Size", pageSize);
             DataTable dt = new DataTable();
-            DataSource.Query("Select *" + from + " Order By " + (string.IsNullOrEmpty(orderBy) ? "ExpressDate Desc,ID Desc" : orderBy)
+            DataSource.Query("Select *" + from + " Order By " + (string.IsNullOrEmpty(orderBy) ? "SendDate Desc,ID Desc" : orderBy)
                 + " Offset @Skip Rows Fetch Next @Size Rows Only", pl, dt);
             return dt;
         }

@@ -9,7 +9,8 @@ namespace RegisterManager.CompanyMember
 {
     /// <summary>
     /// 资料征订：资料（Register_MaterialOrder，A）与会员的征订单（Register_MaterialOrderBook，B）。
-    /// 订单 PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；1、2 时会员不能再修改。
+    /// 订单 PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；1、2 时会员不能再修改、删除。
+    /// Status：0 未支付，1 已支付（在线支付）。
     /// </summary>
     public class MaterialOrder
     {
@@ -43,12 +44,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>取一张征订单，Status 为其缴费状态（PayStatus，1 已完成）</summary>
+        /// <summary>取一张征订单（支付状态 Status；在线支付的商户订单号 TradeNo，未支付时为 1057 + 六位订单号）</summary>
         public DataTable GetMaterialOrderBook(string id)
         {
             DataTable dt = GetMaterialOrderBookByID(id);
-            dt.Columns.Add("Status", typeof(int));
-            foreach (DataRow dr in dt.Rows) dr["Status"] = PublicFuction.CNullToInt(dr["PayStatus"]);
+            foreach (DataRow dr in dt.Rows)
+                if (PublicFuction.CNullToStr(dr["TradeNo"]) == "")
+                    dr["TradeNo"] = "1057" + PublicFuction.CNullToStr(dr["ID"]).PadLeft(6, '0');
             return dt;
         }
 
@@ -65,7 +67,7 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>可征订的资料（发布中、未过截止日期），带该会员已订的份数</summary>
+        /// <summary>可征订的资料（发布中、未过截止日期），带该会员对每种资料的订单数 OrderCount</summary>
         public DataTable GetMaterials(string memberId)
         {
             ParameterList pl = new ParameterList();
@@ -73,9 +75,9 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@Today", SqlDbType.DateTime, 8, DateTime.Today);
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,(Select Count(1) From Register_MaterialOrderBook B
-                                          Where B.MaterialOrderID=A.ID And B.MemberID=@MemberID And IsNull(B.IsDelete,0)=0) BookCount
+                                          Where B.MaterialOrderID=A.ID And B.MemberID=@MemberID And IsNull(B.IsDelete,0)=0) OrderCount
                                From Register_MaterialOrder A
-                               Where A.Status=1 And (A.LimitDate Is Null Or A.LimitDate>=@Today)
+                               Where IsNull(A.Status,1)=1 And (A.LimitDate Is Null Or A.LimitDate>=@Today)
                                Order By A.CreateDate Desc", pl, dt);
             return dt;
         }
@@ -155,6 +157,9 @@ namespace RegisterManager.CompanyMember
                     case "MaterialOrderID": case "MemberID": case "CreateUserID":
                         pl.addParameter("@" + c, SqlDbType.BigInt, 8, PublicFuction.CNullToInt64(v));
                         break;
+                    case "BookList": case "BillList":
+                        pl.addParameter("@" + c, SqlDbType.NVarChar, -1, s.Length == 0 ? "<Root/>" : s);
+                        break;
                     default:
                         pl.addParameter("@" + c, SqlDbType.NVarChar, -1, s);
                         break;
@@ -170,8 +175,8 @@ namespace RegisterManager.CompanyMember
                     pl.addParameter("@PayStatus", SqlDbType.Int, 4, 0);
                     names.Add("PayStatus");
                 }
-                string sql = "Insert Into Register_MaterialOrderBook(" + string.Join(",", names) + ",IsDelete,CreateDate) Values(@"
-                    + string.Join(",@", names) + ",0,GetDate());Select Scope_Identity() ID";
+                string sql = "Insert Into Register_MaterialOrderBook(" + string.Join(",", names) + ",Status,DiscountPrice,IsDelete,CreateDate) Values(@"
+                    + string.Join(",@", names) + ",0,0,0,GetDate());Select Scope_Identity() ID";
                 DataTable dt = new DataTable();
                 rc = DataSource.Query(sql, pl, dt);
                 if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
@@ -187,7 +192,7 @@ namespace RegisterManager.CompanyMember
                     return new ReturnCode(-1, "订单已审核，不能修改！") { Message = "订单已审核，不能修改！" };
                 List<string> sets = names.ConvertAll(c => c + "=@" + c);
                 pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
-                rc = DataSource.Execute("Update Register_MaterialOrderBook Set " + string.Join(",", sets) + " Where ID=@ID", pl);
+                rc = DataSource.Execute("Update Register_MaterialOrderBook Set UpdateDate=GetDate()," + string.Join(",", sets) + " Where ID=@ID", pl);
             }
             if (rc.Code == ReturnCode.Success)
                 rc.Message = id.ToString();
@@ -196,13 +201,13 @@ namespace RegisterManager.CompanyMember
             return rc;
         }
 
-        /// <summary>删除本会员未锁定（PayStatus 不为 1、2）的征订单（标记删除）</summary>
+        /// <summary>删除未确认缴费（PayStatus 不为 1、2）的征订单</summary>
         public ReturnCode DelBook(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(@"Update Register_MaterialOrderBook Set IsDelete=1
+            ReturnCode rc = DataSource.Query(@"Delete From Register_MaterialOrderBook
                                                Where ID=@ID And IsNull(PayStatus,0) Not In (1,2);
                                                Select @@RowCount Cnt", pl, dt);
             if (rc.Code != ReturnCode.Success)
@@ -210,7 +215,7 @@ namespace RegisterManager.CompanyMember
             else if (dt.Rows.Count == 0 || PublicFuction.CNullToInt(dt.Rows[0][0]) == 0)
             {
                 rc.Code = -1;
-                rc.Message = "订单已审核，不能删除！";
+                rc.Message = "订单已确认缴费，不能删除！";
             }
             else
                 rc.Message = "删除成功！";

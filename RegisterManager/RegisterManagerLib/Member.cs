@@ -221,5 +221,11 @@ Select @@ROWCOUNT As Num", pl, dt);
         {
             return DataSource.RunProc("Register_Member_UpPhoneMember", pl);
         }
+
+        /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
+        public ReturnCode AddOrEditNew(Hashtable ht, int id)
+        {
+            return AddOrEdit(ht, id);
+        }
     }
 }

@@ -1,25 +1,30 @@
+using System;
 using System.Data;
 using COSystemLib;
+using COSystemLib.Ado;
 using COSystemLib.Base;
 
 namespace WyglClass.Invest
 {
     /// <summary>
-    /// 问卷调查：调查计划（CRM_InvestPlan）下分项目（CRM_InvestItem）、题组（CRM_InvestQuestionGroup）、
-    /// 题目（CRM_InvestQuestion）、答案（CRM_InvestAnswer），会员的回答记在 CRM_InvestResult。
-    /// 一键表决（同意/不同意）的计划名称为参数 4010/1。
+    /// 会员调研（CRM_InvestPlan 调研计划 → CRM_InvestItem → CRM_InvestQuestionGroup → CRM_InvestQuestion → CRM_InvestAnswer；
+    /// CRM_InvestResult 答卷，CRM_InvestSwatch 会员问卷填写状态）。一键表决为参数 4010/1 所名的计划中的问题，答案按名称（同意/不同意）选取。
     /// </summary>
     public class InvestPlan
     {
-        /// <summary>表决计划的全部答案（带题目号）</summary>
-        private const string PollAnswers = @"Select A.ID AnswerID,A.QuestionID,A.AnswerName From CRM_InvestAnswer A
-            Inner Join CRM_InvestQuestion Q On Q.ID=A.QuestionID
-            Inner Join CRM_InvestQuestionGroup G On G.ID=Q.QuestionGroupID
-            Inner Join CRM_InvestItem I On I.ID=G.InvestItemID
-            Inner Join CRM_InvestPlan P On P.ID=I.InvestID
-            Where P.PlanName=(Select ParamValue From System_ParamValue Where ParamTypeID=4010 And ParamValueID='1')";
+        private const string PlanAnswers = @"Select A.ID AnswerID,A.QuestionID From CRM_InvestAnswer A
+            join CRM_InvestQuestion Q on Q.ID=A.QuestionID
+            join CRM_InvestQuestionGroup G on G.ID=Q.QuestionGroupID
+            join CRM_InvestItem I on I.ID=G.InvestItemID
+            join CRM_InvestPlan P on P.ID=I.InvestID
+            Where P.PlanName=@PlanName";
 
-        /// <summary>发布中的调查计划</summary>
+        private static string PollPlanName()
+        {
+            return new SystemParamValue().getParamValue("4010", "1");
+        }
+
+        /// <summary>发布中的调研计划（问卷列表）</summary>
         public DataTable GetInvestList()
         {
             DataTable dt = new DataTable();
@@ -27,50 +32,45 @@ namespace WyglClass.Invest
             return dt;
         }
 
-        /// <summary>会员（RowID 为会员号）是否已回答过该类型（InvestType）的问卷</summary>
-        public bool IfWriteDone(string investType, string memberId)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@InvestType", PublicFuction.CNullToInt(investType));
-            pl.addParameter("@RowID", PublicFuction.CNullToInt64(memberId));
-            DataTable dt = new DataTable();
-            DataSource.Query(@"Select Count(1) From CRM_InvestResult R
-                               Inner Join CRM_InvestQuestion Q On Q.ID=R.QuestionID
-                               Inner Join CRM_InvestQuestionGroup G On G.ID=Q.QuestionGroupID
-                               Inner Join CRM_InvestItem I On I.ID=G.InvestItemID
-                               Inner Join CRM_InvestPlan P On P.ID=I.InvestID
-                               Where P.InvestType=@InvestType And R.RowID=@RowID", pl, dt);
-            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
-        }
-
-        /// <summary>记下会员的表决（答案名称，如 同意/不同意）；会员再次表决时以新的为准</summary>
+        /// <summary>保存会员对一键表决的选择（答案名称），再次表决时以最后一次为准</summary>
         public ReturnCode SaveInvestResult(string answerName, string memberId)
         {
+            if (string.IsNullOrEmpty(memberId)) return new ReturnCode(-1, "请先登录") { Message = "请先登录" };
             ParameterList pl = new ParameterList();
-            pl.addParameter("@AnswerName", answerName ?? string.Empty);
+            pl.addParameter("@PlanName", PollPlanName());
+            pl.addParameter("@AnswerName", PublicFuction.CNullToStr(answerName));
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(PollAnswers + " And A.AnswerName=@AnswerName", pl, dt);
-            if (rc.Code != ReturnCode.Success) return rc;
-            if (dt.Rows.Count == 0 || PublicFuction.CNullToInt64(memberId) <= 0)
-                return new ReturnCode(-1, "表决项不存在！") { Message = "表决项不存在！" };
-            ParameterList ins = new ParameterList();
-            ins.addParameter("@QuestionID", PublicFuction.CNullToInt64(dt.Rows[0]["QuestionID"]));
-            ins.addParameter("@AnswerID", PublicFuction.CNullToInt64(dt.Rows[0]["AnswerID"]));
-            ins.addParameter("@MemberID", PublicFuction.CNullToStr(PublicFuction.CNullToInt64(memberId)));
-            rc = DataSource.Execute(@"Delete From CRM_InvestResult Where MemberID=@MemberID And QuestionID=@QuestionID;
-                Insert Into CRM_InvestResult(RowID,QuestionID,AnswerID,OpDate,TeachingEvaluationID,TrainingEvalID,MemberID)
-                Values(0,@QuestionID,@AnswerID,GetDate(),0,0,@MemberID)", ins);
-            rc.Message = rc.Code == ReturnCode.Success ? "感谢您的参与！" : rc.Summary;
+            DataSource.Query(PlanAnswers + " And A.AnswerName=@AnswerName", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "调研选项不存在") { Message = "调研选项不存在" };
+            pl.addParameter("@QuestionID", PublicFuction.CNullToInt64(dt.Rows[0]["QuestionID"]));
+            pl.addParameter("@AnswerID", PublicFuction.CNullToInt64(dt.Rows[0]["AnswerID"]));
+            pl.addParameter("@MemberID", memberId);
+            ReturnCode rc = DataSource.Execute(@"Delete From CRM_InvestResult Where MemberID=@MemberID And QuestionID=@QuestionID
+                Insert Into CRM_InvestResult (RowID,QuestionID,AnswerID,OpDate,TeachingEvaluationID,TrainingEvalID,MemberID)
+                Values ('',@QuestionID,@AnswerID,GetDate(),0,0,@MemberID)", pl);
+            rc.Message = rc.Code > 0 ? "感谢您的参与" : rc.Summary;
             return rc;
         }
 
-        /// <summary>会员是否已参与表决</summary>
+        /// <summary>会员是否已参与一键表决</summary>
         public bool CheckIfJoin(string memberId)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@MemberID", PublicFuction.CNullToStr(PublicFuction.CNullToInt64(memberId)));
+            pl.addParameter("@PlanName", PollPlanName());
+            pl.addParameter("@MemberID", PublicFuction.CNullToStr(memberId));
             DataTable dt = new DataTable();
-            DataSource.Query("Select Count(1) From CRM_InvestResult Where MemberID=@MemberID And AnswerID In (Select AnswerID From (" + PollAnswers + ") X)", pl, dt);
+            DataSource.Query("Select Count(1) From CRM_InvestResult R Where R.MemberID=@MemberID And R.AnswerID In (Select AnswerID From (" + PlanAnswers + ") T)", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
+        /// <summary>会员是否已填完某类问卷（CRM_InvestSwatch.InvestStatus=1）</summary>
+        public bool IfWriteDone(string investType, string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            pl.addParameter("@InvestType", PublicFuction.CNullToInt(investType));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From CRM_InvestSwatch Where ID=@ID And InvestType=@InvestType And InvestStatus=1", pl, dt);
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
         }
     }

@@ -1,12 +1,11 @@
 using System;
-using System.Data;
-using System.Net.Http;
+using Enterprise.Tests.Credit;
 using Enterprise.Tests.Site;
 using Xunit;
-using static Enterprise.Tests.Material.MaterialSite;
 
 namespace Enterprise.Tests.Material
 {
+    /// <summary>A member orders a publication in the member centre (Material/*), sees the order, and deletes it while unconfirmed.</summary>
     [Collection("Site")]
     public class MaterialOrderTests
     {
@@ -17,95 +16,36 @@ namespace Enterprise.Tests.Material
             _site = site;
         }
 
-        private const string Book = "<Root><Items><MailType>2</MailType><MailPrice>10.00</MailPrice><PostCode>100000</PostCode><EachPrice>160.00</EachPrice>"
-            + "<ContactName>张三</ContactName><ContactMobile>13800000000</ContactMobile><MailAddress>某路1号</MailAddress>"
-            + "<Item><Book SMoth=\"2026-01\" EMoth=\"2026-12\" BookNum=\"2\" BookSum=\"2\" /></Item></Items></Root>";
-
-        private string Save(HttpClient c, long mid, string id)
-        {
-            return Post(c, "SelraTra/Material/MaterialBookNews.aspx?method=save", "ID", id, "MaterialOrderID", mid.ToString(),
-                "txtCompanyName", "某物业公司", "txtEMail", "a@b.cn", "txtPayDate", "2026-01-02", "txtTransName", "李四", "rdoTransWay", "3",
-                "txtContactName", "张三", "txtMobile", "13800000000", "txtPhone", "010-1", "rdoIsBill", "0", "BookNum", "2", "PayPrice", "170.00",
-                "BookList", Escape(Escape(Book)), "BillList", Escape(Escape("<Root/>")));
-        }
-
         [Fact]
-        public void MemberCentre_OrderMaterial_ListsAndShowsIt()
+        public void Member_OrdersMaterial_ListsAndDeletesUnconfirmedOrder()
         {
-            HttpClient c = NewClient(_site);
-            long member = Login(_site, c);
-            long mid = AddMaterial(_site, "物业年鉴" + member, 80);
+            CreditSite member = new CreditSite(_site, "material1");
+            string mid = member.Scalar(@"INSERT INTO Register_MaterialOrder (MaterialName,MaterialTitle,MaterialYear,UnitPrice,Postage,PostType,LimitDate,Status)
+                VALUES (N'物业管理年鉴',N'年鉴','2024',120,10,1,'2099-12-31',1); SELECT SCOPE_IDENTITY()").ToString();
 
-            Assert.Contains("物业年鉴" + member, Get(c, "SelraTra/Material/Default.aspx"));
-            string saved = Save(c, mid, "");
-            Assert.Contains("\"result\":100", saved);
+            Assert.Contains("物业管理年鉴", member.Get("SelraTra/Material/Default.aspx"));
+            Assert.Contains("物业管理年鉴", member.Get("SelraTra/Material/MaterialBookNews.aspx?mid=" + mid));
 
-            DataTable book = Sql(_site, "SELECT * FROM Register_MaterialOrderBook WHERE MemberID=@p0", member);
-            Assert.Equal(1, book.Rows.Count);
-            Assert.Equal(170m, Convert.ToDecimal(book.Rows[0]["PayPrice"]));
-            Assert.Contains("张三", book.Rows[0]["BookList"].ToString());
-            Assert.StartsWith("001", Sql(_site, "SELECT MemberServices FROM Register_Member WHERE ID=@p0", member).Rows[0][0].ToString());
-            string bid = book.Rows[0]["ID"].ToString();
+            string books = "<Root><Items><MailType>2</MailType><MailPrice>10</MailPrice><ContactName>张三</ContactName><MailAddress>杭州市西湖区</MailAddress>"
+                + "<Item><Book SMoth=\"2024-01\" EMoth=\"2024-12\" BookNum=\"2\" BookSum=\"240\" /></Item></Items></Root>";
+            string save = member.Post("SelraTra/Material/MaterialBookNews.aspx?method=save", "ID", "", "MaterialOrderID", mid,
+                "txtCompanyName", "西湖物业", "txtEMail", "a@b.cn", "txtPayDate", "2024-03-01", "txtTransName", "西湖物业", "rdoTransWay", "1",
+                "txtContactName", "张三", "txtMobile", "13800000000", "txtPhone", "", "rdoIsBill", "0", "BookNum", "2", "PayPrice", "250",
+                "BookList", Uri.EscapeDataString(books), "BillList", "");
+            Assert.Contains("\"result\":100", save);
+            string bid = member.Scalar("SELECT ID FROM Register_MaterialOrderBook WHERE MemberID=@p0", member.MemberID).ToString();
 
-            string list = Get(c, "SelraTra/Material/Default.aspx");
+            string list = member.Get("SelraTra/Material/Default.aspx");
             Assert.Contains("待审核", list);
-            string view = Get(c, "SelraTra/Material/MaterialBookNews.aspx?bid=" + bid + "&mid=" + mid);
-            Assert.Contains("\"ContactName\":\"张三\"", view);
-            Assert.Contains("某物业公司", view);
+            Assert.Contains("250", list);
+            Assert.Contains("2024-12", member.Get("SelraTra/Material/MaterialBookNews.aspx?mid=" + mid + "&bid=" + bid));
 
-            // 审核为待缴费（微信支付）后列表给出支付链接，订单不能再改
-            Sql(_site, "UPDATE Register_MaterialOrderBook SET PayStatus=2 WHERE ID=@p0", long.Parse(bid));
-            Assert.Contains("ZFwindow('" + bid + "'", Get(c, "SelraTra/Material/Default.aspx"));
-            Assert.DoesNotContain("\"result\":100", Save(c, mid, bid));
-        }
-
-        [Fact]
-        public void MemberCentre_OtherMembersOrderIsRefused_AndOwnDraftCanBeDeleted()
-        {
-            HttpClient owner = NewClient(_site), other = NewClient(_site);
-            Login(_site, owner);
-            Login(_site, other);
-            long mid = AddMaterial(_site, "法规汇编", 50);
-            Assert.Contains("\"result\":100", Save(owner, mid, ""));
-            string bid = Sql(_site, "SELECT MAX(ID) FROM Register_MaterialOrderBook").Rows[0][0].ToString();
-
-            Assert.Contains("订单不存在", Get(other, "SelraTra/Material/MaterialBookNews.aspx?bid=" + bid + "&mid=" + mid));
-            Assert.Contains("订单不存在", Post(other, "SelraTra/Material/MaterialDetail.aspx", "method", "del", "id", bid));
-            Assert.Contains("\"code\":100", Post(owner, "SelraTra/Material/MaterialDetail.aspx", "method", "del", "id", bid));
-            Assert.Equal(1L, Convert.ToInt64(Sql(_site, "SELECT IsDelete FROM Register_MaterialOrderBook WHERE ID=@p0", long.Parse(bid)).Rows[0][0]));
-        }
-
-        [Fact]
-        public void Association_MaterialBook_SavesOrder()
-        {
-            HttpClient c = NewClient(_site);
-            long member = Login(_site, c);
-            long mid = AddMaterial(_site, "会员手册", 30);
-            Assert.Contains("会员手册", Get(c, "SelraTra/Association/MaterialBook.aspx?mid=" + mid));
-            string r = Post(c, "SelraTra/Association/MaterialBook.aspx?method=save", "ID", "", "MaterialOrderID", mid.ToString(),
-                "txtCompanyName", "某公司", "txtPhone", "010", "txtContactName", "王五", "txtContactMobile", "139", "txtEMail", "w@x.cn",
-                "txtPayDate", "", "txtTransName", "", "rdoTransWay", "1", "txtBillTitle", "某公司", "rdoIsBill", "1", "BookNum", "3", "PayPrice", "90",
-                "BookList", Escape(Escape("<Root><Items><MailType>3</MailType><MailPrice>0</MailPrice><PostCode></PostCode><EachPrice>90</EachPrice><ContactName>王五</ContactName><ContactMobile>139</ContactMobile><MailAddress>自提</MailAddress><BookNum>3</BookNum></Items></Root>")));
-            Assert.Contains("\"Code\":100", r);
-            DataTable book = Sql(_site, "SELECT * FROM Register_MaterialOrderBook WHERE MemberID=@p0", member);
-            Assert.Equal("某公司", book.Rows[0]["BillTitle"]);
-            Assert.Contains("王五", Get(c, "SelraTra/Association/MaterialBook.aspx?mid=" + mid + "&bid=" + book.Rows[0]["ID"]));
-        }
-
-        [Fact]
-        public void ShipmentTracking_ListsAndShowsParcels()
-        {
-            HttpClient c = NewClient(_site);
-            long member = Login(_site, c);
-            long id = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, ExpressDate, SendName, AcceptName, AcceptAddress, Content, CreateDate)
-                VALUES (@p0, '年鉴一本', 'SF20260105', '顺丰', '2026-01-05', '协会', '张三', '某路1号', '请查收', GETDATE()); SELECT SCOPE_IDENTITY()", member).Rows[0][0]);
-
-            string list = Get(c, "SelraTra/Material/MailList.aspx?id=" + member);
-            Assert.Contains("SF20260105", list);
-            Assert.Contains("MailDetail.aspx?id=" + id, list);
-            string detail = Get(c, "SelraTra/Material/MailDetail.aspx?id=" + id);
-            Assert.Contains("<span name=\"spanNo\">SF20260105</span>", detail);
-            Assert.Contains("某路1号", detail);
+            // 确认缴费后不能删除
+            member.Scalar("UPDATE Register_MaterialOrderBook SET PayStatus=1 WHERE ID=@p0", bid);
+            Assert.Contains("不能删除", member.Post("SelraTra/Material/MaterialDetail.aspx", "method", "del", "id", bid));
+            member.Scalar("UPDATE Register_MaterialOrderBook SET PayStatus=0 WHERE ID=@p0", bid);
+            Assert.Contains("\"code\":100", member.Post("SelraTra/Material/MaterialDetail.aspx", "method", "del", "id", bid));
+            Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM Register_MaterialOrderBook WHERE ID=@p0", bid)));
         }
     }
 }

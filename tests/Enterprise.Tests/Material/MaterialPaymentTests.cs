@@ -102,8 +102,8 @@ namespace Enterprise.Tests.Material
             HttpClient c = NewClient(_site);
             long member = Login(_site, c);
             long mid = AddMaterial(_site, "扫码资料", 40);
-            long bid = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, TransWay, IsDelete, CreateDate)
-                VALUES (@p0, @p1, 1, 50, 5, 2, 3, 0, GETDATE()); SELECT SCOPE_IDENTITY()", mid, member).Rows[0][0]);
+            long bid = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, Status, TransWay, CreateDate)
+                VALUES (@p0, @p1, 1, 50, 5, 2, 0, 3, GETDATE()); SELECT SCOPE_IDENTITY()", mid, member).Rows[0][0]);
 
             Assert.Contains("ZFwindow('" + bid + "'", Get(c, "SelraTra/Material/Default.aspx"));
             foreach (string page in new[] { "WXPay/MaterialPayment.aspx?bid=" + bid, "SelraTra/Material/MaterialPayment.aspx?bid=" + bid + "&mid=" + mid })
@@ -115,7 +115,7 @@ namespace Enterprise.Tests.Material
                 byte[] png = c.GetByteArrayAsync(new Uri(new Uri(_site.BaseUrl + page), src)).Result;
                 Assert.Equal(0x89, png[0]);
             }
-            Assert.Equal("2", Get(c, "SelraTra/Material/Default.aspx?method=getstatus&id=" + bid));
+            Assert.Equal("0", Get(c, "SelraTra/Material/Default.aspx?method=getstatus&id=" + bid));
         }
 
         [Fact]

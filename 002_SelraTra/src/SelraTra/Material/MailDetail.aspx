@@ -1,12 +1,12 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Material.MailDetail" %>
-<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<%@ Register Src="~/SelraTra/UserControl/LeftMenu.ascx" TagPrefix="uc" TagName="LeftMenu" %>
 <!DOCTYPE html>
 <html>
-<head><title>邮寄详情</title></head>
+<head><meta charset="utf-8" /><title>发货详情</title></head>
 <body>
-<form id="form1" runat="server">
-    <uc:LeftMenu ID="LeftMenu1" runat="server" />
-    <asp:Literal ID="MailDetailList" runat="server" />
-</form>
+    <form id="form1" runat="server">
+        <uc:LeftMenu ID="LeftMenu1" runat="server" />
+        <asp:Literal ID="MailDetailList" runat="server" />
+    </form>
 </body>
 </html>
