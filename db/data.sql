@@ -338,3 +338,8 @@ GO
 -- Job title list on the training forms selects its sixth entry (10400501)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 5, '5', '员级', 1)
 GO
+
+-- 资料征订：后台网站地址（10403015/9，资料图片在其下），自提（10570501/3）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10403015, '9', '', N'后台地址')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '3', '0', N'自提')
+GO
