@@ -371,6 +371,18 @@ namespace SqlServerStandIn
             return b;
         }
 
+        /// <summary>The columns an INSERT without a column list fills: all but the IDENTITY column (SQL Server's rule); null when the table has none.</summary>
+        internal List<string> InsertColumns(string table)
+        {
+            if (!HasIdentity(table)) return null;
+            var cols = new List<string>();
+            string schema = table.StartsWith("#") || table.StartsWith("@") ? "'temp'" : "'main'";
+            using (var c = Command("SELECT name FROM pragma_table_info(@t, " + schema + ") WHERE pk = 0 OR upper(type) <> 'INTEGER' ORDER BY cid", new[] { new KeyValuePair<string, object>("@t", table) }))
+            using (var r = c.ExecuteReader())
+                while (r.Read()) cols.Add(r.GetString(0));
+            return cols;
+        }
+
         static string ObjectName(string name)
         {
             string n = name.Trim();
@@ -529,9 +541,16 @@ namespace SqlServerStandIn
                     case UpdateStatement up:
                         {
                             var tr = new Translator(this, scope);
-                            string table;
-                            string sql = tr.Update(up.UpdateSpecification, up.WithCtesAndXmlNamespaces, out table);
-                            Affected(NonQuery(sql, tr));
+                            string table, varSelect;
+                            string sql = tr.Update(up.UpdateSpecification, up.WithCtesAndXmlNamespaces, out table, out varSelect);
+                            int rows = 0;
+                            if (varSelect != null)
+                            {
+                                var targets = up.UpdateSpecification.SetClauses.OfType<AssignmentSetClause>().Where(c => c.Variable != null).ToList();
+                                rows = AssignRows(varSelect, tr, targets.Select(t => t.Variable).ToList(), targets.Select(t => AssignmentKind.Equals).ToList(), scope);
+                            }
+                            if (sql != null) Affected(NonQuery(sql, tr));
+                            else Affected(rows);
                             return Flow.Normal;
                         }
                     case DeleteStatement del:
@@ -651,30 +670,36 @@ namespace SqlServerStandIn
                 if (spec != null && spec.SelectElements.Any(e => e is SelectSetVariable))
                 {
                     var targets = spec.SelectElements.Select(e => e as SelectSetVariable ?? throw new StandInException("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.")).ToList();
-                    var vars = targets.Select(t => scope.Get(t.Variable.Name) ?? throw new StandInException("Must declare the scalar variable \"" + t.Variable.Name + "\".")).ToList();
-                    int rows = 0;
-                    using (var c = Command(sql, tr.Params))
-                    using (var r = c.ExecuteReader())
-                        while (r.Read())
-                        {
-                            rows++;
-                            for (int i = 0; i < vars.Count; i++)
-                            {
-                                object value = TsqlValues.ToStore(Get(r, i));
-                                if (targets[i].AssignmentKind == AssignmentKind.AddEquals)
-                                    value = TsqlValues.Kind(vars[i].Type) == 's'
-                                        ? (TsqlValues.IsNull(vars[i].Value) || TsqlValues.IsNull(value) ? (object)DBNull.Value : TsqlValues.ToText(vars[i].Value) + TsqlValues.ToText(value))
-                                        : (object)(Convert.ToDouble(vars[i].Value, Inv) + Convert.ToDouble(value, Inv));
-                                vars[i].Value = Coerce(vars[i].Type, value);
-                            }
-                        }
-                    RowCount = rows;
+                    RowCount = AssignRows(sql, tr, targets.Select(t => t.Variable).ToList(), targets.Select(t => t.AssignmentKind).ToList(), scope);
                     return;
                 }
                 var result = Read(sql, tr, tr.SelectTypes);
                 results.Add(result);
                 RowCount = result.Rows.Count;
             }
+        }
+
+        /// <summary>Runs a SELECT whose columns are assigned to variables, row by row (the last row's values stay); returns the row count.</summary>
+        int AssignRows(string sql, Translator tr, List<VariableReference> targets, List<AssignmentKind> kinds, Scope scope)
+        {
+            var vars = targets.Select(t => scope.Get(t.Name) ?? throw new StandInException("Must declare the scalar variable \"" + t.Name + "\".")).ToList();
+            int rows = 0;
+            using (var c = Command(sql, tr.Params))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                {
+                    rows++;
+                    for (int i = 0; i < vars.Count; i++)
+                    {
+                        object value = TsqlValues.ToStore(Get(r, i));
+                        if (kinds[i] == AssignmentKind.AddEquals)
+                            value = TsqlValues.Kind(vars[i].Type) == 's'
+                                ? (TsqlValues.IsNull(vars[i].Value) || TsqlValues.IsNull(value) ? (object)DBNull.Value : TsqlValues.ToText(vars[i].Value) + TsqlValues.ToText(value))
+                                : (object)(Convert.ToDouble(vars[i].Value, Inv) + Convert.ToDouble(value, Inv));
+                        vars[i].Value = Coerce(vars[i].Type, value);
+                    }
+                }
+            return rows;
         }
 
         void SelectInto(string table, ResultSet rs, Scope scope)

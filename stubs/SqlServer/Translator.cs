@@ -27,6 +27,9 @@ namespace SqlServerStandIn
         /// <summary>Tables in scope for column type lookups: alias to table name, innermost query last.</summary>
         readonly List<List<KeyValuePair<string, string>>> froms = new List<List<KeyValuePair<string, string>>>();
         int queryDepth;
+        /// <summary>While translating SET @v = ... of an UPDATE: the columns assigned before it (name to new value SQL) and the target's alias.</summary>
+        Dictionary<string, string> newValues;
+        string newValuesAlias;
 
         internal Translator(Session session, Scope scope)
         {
@@ -259,7 +262,7 @@ namespace SqlServerStandIn
         internal string Insert(InsertSpecification ins, WithCtesAndXmlNamespaces ctes, out string table)
         {
             table = Target(ins.Target);
-            string cols = ins.Columns.Count > 0 ? " (" + string.Join(",", ins.Columns.Select(c => Q(c.MultiPartIdentifier.Identifiers.Last().Value))) + ")" : "";
+            string cols = InsertColumns(ins, table);
             string head = Ctes(ctes) + "INSERT INTO " + Q(table) + cols + " ";
             switch (ins.InsertSource)
             {
@@ -272,10 +275,17 @@ namespace SqlServerStandIn
             throw NotSupported(ins.InsertSource);
         }
 
+        /// <summary>The column list of an INSERT; without one, every column but the IDENTITY column.</summary>
+        string InsertColumns(InsertSpecification ins, string table)
+        {
+            var names = ins.Columns.Count > 0 ? ins.Columns.Select(c => c.MultiPartIdentifier.Identifiers.Last().Value).ToList() : session.InsertColumns(table);
+            return names != null ? " (" + string.Join(",", names.Select(Q)) + ")" : "";
+        }
+
         internal string InsertHead(InsertSpecification ins, int columnCount, out string table)
         {
             table = Target(ins.Target);
-            string cols = ins.Columns.Count > 0 ? " (" + string.Join(",", ins.Columns.Select(c => Q(c.MultiPartIdentifier.Identifiers.Last().Value))) + ")" : "";
+            string cols = InsertColumns(ins, table);
             return "INSERT INTO " + Q(table) + cols + " VALUES (" + string.Join(",", Enumerable.Range(0, columnCount).Select(i => "@__r" + i.ToString(Inv))) + ")";
         }
 
@@ -329,11 +339,17 @@ namespace SqlServerStandIn
             return false;
         }
 
-        internal string Update(UpdateSpecification u, WithCtesAndXmlNamespaces ctes, out string table)
+        /// <summary>
+        /// UPDATE; <paramref name="varSelect"/> gets the SELECT of the values that SET @v = ... assigns (null when none), read before the update:
+        /// a column assigned earlier in the SET list stands for its new value there, as SQL Server gives it.
+        /// Returns null when the SET list only assigns variables.
+        /// </summary>
+        internal string Update(UpdateSpecification u, WithCtesAndXmlNamespaces ctes, out string table, out string varSelect)
         {
             string alias;
             var sets = u.SetClauses.Select(c => c as AssignmentSetClause ?? throw NotSupported(c)).ToList();
-            if (sets.Any(s => s.Variable != null)) throw NotSupported(u);
+            var cols = sets.Where(s => s.Column != null).ToList();
+            varSelect = null;
             if (u.FromClause == null || !FromTarget(u.FromClause, u.Target, out alias, out table))
             {
                 table = Target(u.Target);
@@ -348,8 +364,11 @@ namespace SqlServerStandIn
                         from = " FROM " + string.Join(", ", u.FromClause.TableReferences.Select(t => TableRef(t, fctx)));
                         ctx.AddRange(fctx);
                     }
-                    string set = string.Join(", ", sets.Select(s => Q(s.Column.MultiPartIdentifier.Identifiers.Last().Value) + " = " + SetValue(s)));
-                    return Ctes(ctes) + "UPDATE " + Q(table) + " SET " + set + from + (u.WhereClause != null ? " WHERE " + Bool(u.WhereClause.SearchCondition) : "");
+                    string where = u.WhereClause != null ? " WHERE " + Bool(u.WhereClause.SearchCondition) : "";
+                    if (sets.Any(s => s.Variable != null)) varSelect = Ctes(ctes) + "SELECT " + VariableValues(sets, table) + " FROM " + Q(table) + (from.Length > 0 ? ", " + from.Substring(6) : "") + where;
+                    if (cols.Count == 0) return null;
+                    string set = string.Join(", ", cols.Select(s => Q(s.Column.MultiPartIdentifier.Identifiers.Last().Value) + " = " + SetValue(s)));
+                    return Ctes(ctes) + "UPDATE " + Q(table) + " SET " + set + from + where;
                 }
                 finally { froms.RemoveAt(froms.Count - 1); }
             }
@@ -358,14 +377,38 @@ namespace SqlServerStandIn
             try
             {
                 string src = string.Join(", ", u.FromClause.TableReferences.Select(t => TableRef(t, fc)));
+                string where = u.WhereClause != null ? " WHERE " + Bool(u.WhereClause.SearchCondition) : "";
+                if (sets.Any(s => s.Variable != null)) varSelect = Ctes(ctes) + "SELECT " + VariableValues(sets, alias) + " FROM " + src + where;
+                if (cols.Count == 0) return null;
                 var vals = new List<string>();
-                for (int i = 0; i < sets.Count; i++) vals.Add(SetValue(sets[i]) + " AS " + Q("__v" + i.ToString(Inv)));
-                string inner = "SELECT " + Q(alias) + ".rowid AS " + Q("__rid") + ", " + string.Join(", ", vals) + " FROM " + src
-                    + (u.WhereClause != null ? " WHERE " + Bool(u.WhereClause.SearchCondition) : "");
-                string set = string.Join(", ", sets.Select((s, i) => Q(s.Column.MultiPartIdentifier.Identifiers.Last().Value) + " = " + Q("__s") + "." + Q("__v" + i.ToString(Inv))));
+                for (int i = 0; i < cols.Count; i++) vals.Add(SetValue(cols[i]) + " AS " + Q("__v" + i.ToString(Inv)));
+                string inner = "SELECT " + Q(alias) + ".rowid AS " + Q("__rid") + ", " + string.Join(", ", vals) + " FROM " + src + where;
+                string set = string.Join(", ", cols.Select((s, i) => Q(s.Column.MultiPartIdentifier.Identifiers.Last().Value) + " = " + Q("__s") + "." + Q("__v" + i.ToString(Inv))));
                 return Ctes(ctes) + "UPDATE " + Q(table) + " SET " + set + " FROM (" + inner + ") AS " + Q("__s") + " WHERE " + Q(table) + ".rowid = " + Q("__s") + "." + Q("__rid");
             }
             finally { froms.RemoveAt(froms.Count - 1); }
+        }
+
+        /// <summary>The values of the SET list's variable assignments, in order; a column assigned before stands for its new value.</summary>
+        string VariableValues(List<AssignmentSetClause> sets, string alias)
+        {
+            var values = new List<string>();
+            var assigned = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (var s in sets)
+            {
+                if (s.Variable != null && s.Column == null)
+                {
+                    newValues = assigned;
+                    newValuesAlias = alias;
+                    try { values.Add(Expr(s.NewValue)); }
+                    finally { newValues = null; }
+                    continue;
+                }
+                string v = SetValue(s);
+                assigned[s.Column.MultiPartIdentifier.Identifiers.Last().Value] = v;
+                if (s.Variable != null) values.Add(v);   // SET @v = col = expr
+            }
+            return string.Join(", ", values);
         }
 
         string SetValue(AssignmentSetClause s)
@@ -618,6 +661,9 @@ namespace SqlServerStandIn
             type = null;
             if (c.ColumnType == Microsoft.SqlServer.TransactSql.ScriptDom.ColumnType.Wildcard) return "*";
             var ids = c.MultiPartIdentifier.Identifiers;
+            string nv;
+            if (newValues != null && (ids.Count == 1 || string.Equals(ids[ids.Count - 2].Value, newValuesAlias, StringComparison.OrdinalIgnoreCase))
+                && newValues.TryGetValue(ids.Last().Value, out nv)) return "(" + nv + ")";
             if (ids.Count == 1)
             {
                 type = ColumnType(null, ids[0].Value);

@@ -153,5 +153,31 @@ namespace Enterprise.Tests.SqlServer
             Assert.Equal(0, Convert.ToInt32(Command("SELECT COUNT(*) FROM WEB_Resource").ExecuteScalar()));
             Execute("BEGIN TRAN DELETE WEB_Resource IF @@TRANCOUNT > 0 COMMIT");
         }
+
+        [Fact]
+        public void UpdateSetAssignsVariablesFromTheUpdatedRow()
+        {
+            Execute("INSERT INTO WEB_Resource(Title, KindId) VALUES ('a', 4), ('b', 9)");
+            var cmd = Command(@"DECLARE @old int, @new int, @both int
+                UPDATE WEB_Resource WITH(ROWLOCK) SET @old = KindId, KindId = ISNULL(KindId, 0) + 1, @new = KindId WHERE Title = @t
+                UPDATE WEB_Resource SET @both = Price = KindId * 2 WHERE Title = @t
+                SELECT @old, @new, @both, @@ROWCOUNT");
+            cmd.Parameters.Add(Param("@t", DbType.String, "a"));
+            var r = Fill(cmd).Tables[0].Rows[0].ItemArray;
+            Assert.Equal(new object[] { 4, 5, 10, 1 }, new[] { r[0], r[1], Convert.ToInt32(r[2]), r[3] });
+            Assert.Equal(10m, Command("SELECT Price FROM WEB_Resource WHERE Title = 'a'").ExecuteScalar());
+        }
+
+        [Fact]
+        public void InsertWithoutColumnListSkipsIdentity()
+        {
+            Execute("INSERT INTO WEB_Resource VALUES ('x', 7, GETDATE(), '1')");
+            var cmd = Command("INSERT INTO dbo.WEB_Resource VALUES (@t, 8, NULL, 2) SELECT SCOPE_IDENTITY()");
+            cmd.Parameters.Add(Param("@t", DbType.String, "y"));
+            Assert.Equal(2m, cmd.ExecuteScalar());
+            var t = Fill(Command("SELECT ResourceID, Title, KindId, Price FROM WEB_Resource ORDER BY ResourceID")).Tables[0];
+            Assert.Equal(new object[] { 1L, "x", 7, 1m }, t.Rows[0].ItemArray);
+            Assert.Equal(new object[] { 2L, "y", 8, 2m }, t.Rows[1].ItemArray);
+        }
     }
 }
