@@ -30,6 +30,8 @@ namespace SqlServerStandIn
         /// <summary>While translating SET @v = ... of an UPDATE: the columns assigned before it (name to new value SQL) and the target's alias.</summary>
         Dictionary<string, string> newValues;
         string newValuesAlias;
+        /// <summary>OUTER APPLY (query) alias of the queries in scope: alias to its query, read column by column as correlated subqueries.</summary>
+        Dictionary<string, QueryExpression> applies = new Dictionary<string, QueryExpression>(StringComparer.OrdinalIgnoreCase);
 
         internal Translator(Session session, Scope scope)
         {
@@ -114,6 +116,8 @@ namespace SqlServerStandIn
         {
             var ctx = new List<KeyValuePair<string, string>>();
             froms.Add(ctx);
+            var savedApplies = applies;
+            applies = new Dictionary<string, QueryExpression>(applies, StringComparer.OrdinalIgnoreCase);
             try
             {
                 var sb = new StringBuilder("SELECT ");
@@ -141,7 +145,11 @@ namespace SqlServerStandIn
                 else sb.Append(Offset(q.OffsetClause));
                 return sb.ToString();
             }
-            finally { froms.RemoveAt(froms.Count - 1); }
+            finally
+            {
+                froms.RemoveAt(froms.Count - 1);
+                applies = savedApplies;
+            }
         }
 
         string Offset(OffsetClause o)
@@ -205,6 +213,13 @@ namespace SqlServerStandIn
                         }
                         string a = TableRef(j.FirstTableReference, ctx), b = TableRef(j.SecondTableReference, ctx);
                         return a + " " + kind + " " + b + " ON " + Bool(j.SearchCondition);
+                    }
+                case UnqualifiedJoin u when u.UnqualifiedJoinType == UnqualifiedJoinType.OuterApply && u.SecondTableReference is QueryDerivedTable ad && ad.Alias != null:
+                    // OUTER APPLY (SELECT TOP 1 ...) b: SQLite has no lateral join; each b.col becomes a correlated subquery (at most one row, as the code uses it)
+                    {
+                        string first = TableRef(u.FirstTableReference, ctx);
+                        applies[ad.Alias.Value] = ad.QueryExpression;
+                        return first;
                     }
                 case UnqualifiedJoin u:
                     if (u.UnqualifiedJoinType != UnqualifiedJoinType.CrossJoin) throw NotSupported(u);
@@ -670,6 +685,8 @@ namespace SqlServerStandIn
                 return Q(ids[0].Value);
             }
             string qual = ids[ids.Count - 2].Value, col = ids[ids.Count - 1].Value;
+            QueryExpression apply;
+            if (applies.TryGetValue(qual, out apply)) return "(SELECT " + Q(col) + " FROM (" + Query(apply, false) + "))";
             type = ColumnType(qual, col);
             return Q(qual) + "." + Q(col);
         }
