@@ -105,7 +105,8 @@ namespace SqlServerStandIn
             // the catalog views the code queries (sysobjects / syscolumns), over SQLite's own catalog
             Raw("CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type"
                 + " FROM sqlite_master WHERE type IN ('table','view') UNION ALL SELECT rowid + 1000000, name, kind, kind FROM __tsql_objects");
-            Raw("CREATE TEMP VIEW syscolumns AS SELECT m.rowid AS id, p.name AS name, p.cid + 1 AS colid FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view')");
+            // cdefault 0: SQLite keeps no named default constraints
+            Raw("CREATE TEMP VIEW syscolumns AS SELECT m.rowid AS id, p.name AS name, p.cid + 1 AS colid, 0 AS cdefault FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view')");
         }
 
         public void Dispose()
@@ -573,6 +574,21 @@ namespace SqlServerStandIn
                             Invalidate();
                             return Flow.Normal;
                         }
+                    case AlterTableDropTableElementStatement ad:
+                        {
+                            string table = ad.SchemaObjectName.BaseIdentifier.Value;
+                            foreach (var e in ad.AlterTableDropTableElements)
+                            {
+                                if (e.TableElementType != TableElementType.Column)   // SQLite keeps no named constraints
+                                    throw new StandInException("'" + e.Name.Value + "' is not a constraint. Could not drop constraint.");
+                                Raw("DROP TRIGGER IF EXISTS " + Translator.Q("__dt_" + table + "_i"));
+                                Raw("DROP TRIGGER IF EXISTS " + Translator.Q("__dt_" + table + "_u"));
+                                Raw("ALTER TABLE " + Translator.Q(table) + " DROP COLUMN " + Translator.Q(e.Name.Value));
+                                DateTriggers(table, table.StartsWith("#"));
+                            }
+                            Invalidate();
+                            return Flow.Normal;
+                        }
                     case CreateViewStatement cv: CreateView(cv, false); return Flow.Normal;
                     case AlterViewStatement av: CreateView(av, true); return Flow.Normal;
                     case ProcedureStatementBody p:
@@ -787,6 +803,7 @@ namespace SqlServerStandIn
             using (var c = Command("SELECT name FROM pragma_table_info(@t, " + (temp ? "'temp'" : "'main'") + ") WHERE upper(type)='DATETIME'", new[] { new KeyValuePair<string, object>("@t", table) }))
             using (var r = c.ExecuteReader())
                 while (r.Read()) dates.Add(r.GetString(0));
+            if (dates.Count == 0) return;
             string t = Translator.Q(table);
             string set = string.Join(", ", dates.Select(d => Translator.Q(d) + " = tsql_dt(" + Translator.Q(d) + ")"));
             string when = string.Join(" OR ", dates.Select(d => "NEW." + Translator.Q(d) + " IS NOT tsql_dt(NEW." + Translator.Q(d) + ")"));
@@ -882,6 +899,7 @@ namespace SqlServerStandIn
             }
             object rv;
             if (string.Equals(name, "sp_executesql", StringComparison.OrdinalIgnoreCase)) rv = ExecuteSql(args);
+            else if (string.Equals(name, "sp_rename", StringComparison.OrdinalIgnoreCase)) rv = Rename(args);
             else rv = CallProcedure(name, args);
             foreach (var a in args)
                 if (a.Output && a.Target != null) a.Target.Value = Coerce(a.Target.Type, a.Value);
@@ -906,6 +924,22 @@ namespace SqlServerStandIn
                 Unbind(header, args.Skip(2).ToList(), scope);
             }
             else RunBatch(sql, scope);
+            return 0L;
+        }
+
+        /// <summary>sp_rename 'table', 'new name' / sp_rename 'table.column', 'new name', 'COLUMN'</summary>
+        object Rename(List<ProcArg> args)
+        {
+            if (args.Count < 2) throw new StandInException("Procedure or function 'sp_rename' expects parameter '@newname', which was not supplied.");
+            string obj = TsqlValues.ToText(args[0].Value), to = TsqlValues.ToText(args[1].Value);
+            if (args.Count > 2 && string.Equals(TsqlValues.ToText(args[2].Value).Trim(), "COLUMN", StringComparison.OrdinalIgnoreCase))
+            {
+                int dot = obj.LastIndexOf('.');
+                if (dot < 0) throw new StandInException("Either the parameter @objname is ambiguous or the claimed @objtype (COLUMN) is wrong.");
+                Raw("ALTER TABLE " + Translator.Q(ObjectName(obj.Substring(0, dot))) + " RENAME COLUMN " + Translator.Q(ObjectName(obj.Substring(dot + 1))) + " TO " + Translator.Q(to));
+            }
+            else Raw("ALTER TABLE " + Translator.Q(ObjectName(obj)) + " RENAME TO " + Translator.Q(to));
+            Invalidate();
             return 0L;
         }
 

@@ -807,6 +807,7 @@ namespace SqlServerStandIn
                     case "quotename": type = "nvarchar"; return "('[' || " + Args(ps) + " || ']')";
                     case "scope_identity": case "ident_current": type = "decimal(38,0)"; return Param(session.LastIdentity);
                     case "object_id": type = "int"; return "tsql_object_id(" + Args(ps) + ")";
+                    case "object_name": type = "nvarchar"; return "(SELECT name FROM sysobjects WHERE id = " + Args(ps) + ")";
                     case "db_name": type = "nvarchar"; return "'main'";
                     case "count": case "count_big":
                         type = "int";
