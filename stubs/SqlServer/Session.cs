@@ -105,7 +105,8 @@ namespace SqlServerStandIn
             // the catalog views the code queries (sysobjects / syscolumns), over SQLite's own catalog
             Raw("CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type"
                 + " FROM sqlite_master WHERE type IN ('table','view') UNION ALL SELECT rowid + 1000000, name, kind, kind FROM __tsql_objects");
-            Raw("CREATE TEMP VIEW syscolumns AS SELECT m.rowid AS id, p.name AS name, p.cid + 1 AS colid FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view')");
+            // cdefault 0: SQLite keeps no named default constraints
+            Raw("CREATE TEMP VIEW syscolumns AS SELECT m.rowid AS id, p.name AS name, p.cid + 1 AS colid, 0 AS cdefault FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view')");
         }
 
         public void Dispose()
@@ -356,22 +357,6 @@ namespace SqlServerStandIn
             return cols.TryGetValue(column, out t) ? t : null;
         }
 
-        /// <summary>The columns of a table with an identity column, in order, without it; null when it has none.</summary>
-        internal string[] ColumnsBesideIdentity(string table)
-        {
-            if (!HasIdentity(table)) return null;
-            var names = new List<string>();
-            string identity = null;
-            using (var c = Command("PRAGMA table_info(" + "\"" + table.Replace("\"", "\"\"") + "\")", new KeyValuePair<string, object>[0]))
-            using (var r = c.ExecuteReader())
-                while (r.Read())
-                {
-                    if (Convert.ToInt64(r["pk"]) == 1 && string.Equals(Convert.ToString(r["type"]), "INTEGER", StringComparison.OrdinalIgnoreCase)) identity = Convert.ToString(r["name"]);
-                    else names.Add(Convert.ToString(r["name"]));
-                }
-            return identity == null ? null : names.ToArray();
-        }
-
         bool HasIdentity(string table)
         {
             bool b;
@@ -385,6 +370,18 @@ namespace SqlServerStandIn
                 identityTables[table] = b;
             }
             return b;
+        }
+
+        /// <summary>The columns an INSERT without a column list fills: all but the IDENTITY column (SQL Server's rule); null when the table has none.</summary>
+        internal List<string> InsertColumns(string table)
+        {
+            if (!HasIdentity(table)) return null;
+            var cols = new List<string>();
+            string schema = table.StartsWith("#") || table.StartsWith("@") ? "'temp'" : "'main'";
+            using (var c = Command("SELECT name FROM pragma_table_info(@t, " + schema + ") WHERE pk = 0 OR upper(type) <> 'INTEGER' ORDER BY cid", new[] { new KeyValuePair<string, object>("@t", table) }))
+            using (var r = c.ExecuteReader())
+                while (r.Read()) cols.Add(r.GetString(0));
+            return cols;
         }
 
         static string ObjectName(string name)
@@ -545,9 +542,16 @@ namespace SqlServerStandIn
                     case UpdateStatement up:
                         {
                             var tr = new Translator(this, scope);
-                            string table;
-                            string sql = tr.Update(up.UpdateSpecification, up.WithCtesAndXmlNamespaces, out table);
-                            Affected(NonQuery(sql, tr));
+                            string table, varSelect;
+                            string sql = tr.Update(up.UpdateSpecification, up.WithCtesAndXmlNamespaces, out table, out varSelect);
+                            int rows = 0;
+                            if (varSelect != null)
+                            {
+                                var targets = up.UpdateSpecification.SetClauses.OfType<AssignmentSetClause>().Where(c => c.Variable != null).ToList();
+                                rows = AssignRows(varSelect, tr, targets.Select(t => t.Variable).ToList(), targets.Select(t => AssignmentKind.Equals).ToList(), scope);
+                            }
+                            if (sql != null) Affected(NonQuery(sql, tr));
+                            else Affected(rows);
                             return Flow.Normal;
                         }
                     case DeleteStatement del:
@@ -567,6 +571,21 @@ namespace SqlServerStandIn
                             var dates = new List<string>();
                             foreach (var col in tr.Columns(at.Definition, dates)) Raw("ALTER TABLE " + Translator.Q(table) + " ADD COLUMN " + col);
                             if (dates.Count > 0) DateTriggers(table, table.StartsWith("#"));
+                            Invalidate();
+                            return Flow.Normal;
+                        }
+                    case AlterTableDropTableElementStatement ad:
+                        {
+                            string table = ad.SchemaObjectName.BaseIdentifier.Value;
+                            foreach (var e in ad.AlterTableDropTableElements)
+                            {
+                                if (e.TableElementType != TableElementType.Column)   // SQLite keeps no named constraints
+                                    throw new StandInException("'" + e.Name.Value + "' is not a constraint. Could not drop constraint.");
+                                Raw("DROP TRIGGER IF EXISTS " + Translator.Q("__dt_" + table + "_i"));
+                                Raw("DROP TRIGGER IF EXISTS " + Translator.Q("__dt_" + table + "_u"));
+                                Raw("ALTER TABLE " + Translator.Q(table) + " DROP COLUMN " + Translator.Q(e.Name.Value));
+                                DateTriggers(table, table.StartsWith("#"));
+                            }
                             Invalidate();
                             return Flow.Normal;
                         }
@@ -667,30 +686,36 @@ namespace SqlServerStandIn
                 if (spec != null && spec.SelectElements.Any(e => e is SelectSetVariable))
                 {
                     var targets = spec.SelectElements.Select(e => e as SelectSetVariable ?? throw new StandInException("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.")).ToList();
-                    var vars = targets.Select(t => scope.Get(t.Variable.Name) ?? throw new StandInException("Must declare the scalar variable \"" + t.Variable.Name + "\".")).ToList();
-                    int rows = 0;
-                    using (var c = Command(sql, tr.Params))
-                    using (var r = c.ExecuteReader())
-                        while (r.Read())
-                        {
-                            rows++;
-                            for (int i = 0; i < vars.Count; i++)
-                            {
-                                object value = TsqlValues.ToStore(Get(r, i));
-                                if (targets[i].AssignmentKind == AssignmentKind.AddEquals)
-                                    value = TsqlValues.Kind(vars[i].Type) == 's'
-                                        ? (TsqlValues.IsNull(vars[i].Value) || TsqlValues.IsNull(value) ? (object)DBNull.Value : TsqlValues.ToText(vars[i].Value) + TsqlValues.ToText(value))
-                                        : (object)(Convert.ToDouble(vars[i].Value, Inv) + Convert.ToDouble(value, Inv));
-                                vars[i].Value = Coerce(vars[i].Type, value);
-                            }
-                        }
-                    RowCount = rows;
+                    RowCount = AssignRows(sql, tr, targets.Select(t => t.Variable).ToList(), targets.Select(t => t.AssignmentKind).ToList(), scope);
                     return;
                 }
                 var result = Read(sql, tr, tr.SelectTypes);
                 results.Add(result);
                 RowCount = result.Rows.Count;
             }
+        }
+
+        /// <summary>Runs a SELECT whose columns are assigned to variables, row by row (the last row's values stay); returns the row count.</summary>
+        int AssignRows(string sql, Translator tr, List<VariableReference> targets, List<AssignmentKind> kinds, Scope scope)
+        {
+            var vars = targets.Select(t => scope.Get(t.Name) ?? throw new StandInException("Must declare the scalar variable \"" + t.Name + "\".")).ToList();
+            int rows = 0;
+            using (var c = Command(sql, tr.Params))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                {
+                    rows++;
+                    for (int i = 0; i < vars.Count; i++)
+                    {
+                        object value = TsqlValues.ToStore(Get(r, i));
+                        if (kinds[i] == AssignmentKind.AddEquals)
+                            value = TsqlValues.Kind(vars[i].Type) == 's'
+                                ? (TsqlValues.IsNull(vars[i].Value) || TsqlValues.IsNull(value) ? (object)DBNull.Value : TsqlValues.ToText(vars[i].Value) + TsqlValues.ToText(value))
+                                : (object)(Convert.ToDouble(vars[i].Value, Inv) + Convert.ToDouble(value, Inv));
+                        vars[i].Value = Coerce(vars[i].Type, value);
+                    }
+                }
+            return rows;
         }
 
         void SelectInto(string table, ResultSet rs, Scope scope)
@@ -778,6 +803,7 @@ namespace SqlServerStandIn
             using (var c = Command("SELECT name FROM pragma_table_info(@t, " + (temp ? "'temp'" : "'main'") + ") WHERE upper(type)='DATETIME'", new[] { new KeyValuePair<string, object>("@t", table) }))
             using (var r = c.ExecuteReader())
                 while (r.Read()) dates.Add(r.GetString(0));
+            if (dates.Count == 0) return;
             string t = Translator.Q(table);
             string set = string.Join(", ", dates.Select(d => Translator.Q(d) + " = tsql_dt(" + Translator.Q(d) + ")"));
             string when = string.Join(" OR ", dates.Select(d => "NEW." + Translator.Q(d) + " IS NOT tsql_dt(NEW." + Translator.Q(d) + ")"));
@@ -873,6 +899,7 @@ namespace SqlServerStandIn
             }
             object rv;
             if (string.Equals(name, "sp_executesql", StringComparison.OrdinalIgnoreCase)) rv = ExecuteSql(args);
+            else if (string.Equals(name, "sp_rename", StringComparison.OrdinalIgnoreCase)) rv = Rename(args);
             else rv = CallProcedure(name, args);
             foreach (var a in args)
                 if (a.Output && a.Target != null) a.Target.Value = Coerce(a.Target.Type, a.Value);
@@ -897,6 +924,22 @@ namespace SqlServerStandIn
                 Unbind(header, args.Skip(2).ToList(), scope);
             }
             else RunBatch(sql, scope);
+            return 0L;
+        }
+
+        /// <summary>sp_rename 'table', 'new name' / sp_rename 'table.column', 'new name', 'COLUMN'</summary>
+        object Rename(List<ProcArg> args)
+        {
+            if (args.Count < 2) throw new StandInException("Procedure or function 'sp_rename' expects parameter '@newname', which was not supplied.");
+            string obj = TsqlValues.ToText(args[0].Value), to = TsqlValues.ToText(args[1].Value);
+            if (args.Count > 2 && string.Equals(TsqlValues.ToText(args[2].Value).Trim(), "COLUMN", StringComparison.OrdinalIgnoreCase))
+            {
+                int dot = obj.LastIndexOf('.');
+                if (dot < 0) throw new StandInException("Either the parameter @objname is ambiguous or the claimed @objtype (COLUMN) is wrong.");
+                Raw("ALTER TABLE " + Translator.Q(ObjectName(obj.Substring(0, dot))) + " RENAME COLUMN " + Translator.Q(ObjectName(obj.Substring(dot + 1))) + " TO " + Translator.Q(to));
+            }
+            else Raw("ALTER TABLE " + Translator.Q(ObjectName(obj)) + " RENAME TO " + Translator.Q(to));
+            Invalidate();
             return 0L;
         }
 
