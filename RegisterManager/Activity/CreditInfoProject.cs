@@ -162,6 +162,44 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>一条预填报</summary>
+        public DataTable GetCreditInfoPreById(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CreditPreReporting Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 保存预填报（单位名称、信用代码、法人、联系人、电话、经营地区、营业执照附件组号），状态为已上报待审核；
+        /// id 不为空时修改本会员审核未通过的那一条。返回 CreditPreReportingID
+        /// </summary>
+        public DataTable SaveCreditPreReporting(NameValueCollection form, string id, string memberID)
+        {
+            string[] fields = { "CompanyName", "CreditCode", "Corporation", "Contact", "ContactPhone", "AreaCodes", "BusinessLicense" };
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+                pl.addParameter("@" + f, PublicFuction.CNullToStr(form[f]).Trim());
+            pl.addParameter("@CreateMemberID", PublicFuction.CNullToStr(memberID));
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            string sql;
+            if (PublicFuction.CNullToInt64(id) <= 0)
+                sql = "Insert Into CreditPreReporting (CreateMemberID,ReportingStatus,CreateDate," + string.Join(",", fields) + ") Values (@CreateMemberID,1,@Now,@" + string.Join(",@", fields) + @")
+                    Select SCOPE_IDENTITY() CreditPreReportingID";
+            else
+            {
+                pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+                sql = "Update CreditPreReporting Set ReportingStatus=1,AuditStatus=Null,AuditRemark=Null," + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f))
+                    + @" Where ID=@ID And CreateMemberID=@CreateMemberID And ReportingStatus=3
+                    Select @ID CreditPreReportingID";
+            }
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, pl, dt);
+            return dt;
+        }
+
         /// <summary>会员审核通过的年度上报，最新的在前</summary>
         public DataTable GetCreditInfoReportingMainByMemberId(string memberID)
         {
