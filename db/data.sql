@@ -316,4 +316,13 @@ SELECT G.ID, N'是否同意本次表决事项', 1, 1, '1' FROM CRM_InvestQuestio
 GO
 INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
 INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'不同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
+
+-- ===== Credit grade declaration =====
+-- 10750001 申报状态，10750004 申报类别，10750006 原信用等级
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750001, '1', '1', N'填报中')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750001, '2', '2', N'已提交待审核')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750004, '1', '1', N'初次申报')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750004, '2', '2', N'晋级申报')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750006, '0', '0', N'无')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750006, '1', '1', N'A级')
 GO

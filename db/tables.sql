@@ -2327,3 +2327,58 @@ CREATE TABLE CRM_InvestOtherContent (
     Content nvarchar(max) NULL
 )
 GO
+
+-- ===== Credit grade declaration in four steps (Credit/) =====
+-- 企业基本信息（OldCreditType 原信用等级，参数 10750006；CreditType 申报类别，参数 10750004）
+CREATE TABLE Register_CreditBasic (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    OldCreditType int NULL,
+    CreditType int NULL,
+    CompanyAddress nvarchar(300) NULL,
+    Corporation nvarchar(50) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    RecommenFile nvarchar(20) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CreditProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectAddress nvarchar(300) NULL,
+    BuildialTotalArea decimal(18,2) NULL,
+    ResidentialTotalArea decimal(18,2) NULL,
+    ResidentialMultArea decimal(18,2) NULL,
+    ResidentialHighArea decimal(18,2) NULL,
+    ResidentialvillaArea decimal(18,2) NULL,
+    UnResidentialTotalArea decimal(18,2) NULL,
+    UnResidentialOfficeArea decimal(18,2) NULL,
+    UnResidentialBusinessArea decimal(18,2) NULL,
+    UnResidentialIndustryArea decimal(18,2) NULL,
+    UnResidentialOtherArea decimal(18,2) NULL,
+    ResidentialHouseNum int NULL,
+    UnResidentialHouseNum int NULL,
+    ContractStartDate nvarchar(20) NULL,
+    ContractEndDate nvarchar(20) NULL,
+    DegreeInfo nvarchar(500) NULL
+)
+GO
+-- 人员（EmployeeType 1 管理人员，2 客户）
+CREATE TABLE Register_CreditEmployee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    EmployeeType int NOT NULL,
+    EmployeeName nvarchar(50) NULL,
+    EmployeeSex nvarchar(10) NULL,
+    EmployeeDuty nvarchar(50) NULL,
+    IdentityNumber nvarchar(30) NULL,
+    EducationLevel nvarchar(50) NULL,
+    EmployeeJob nvarchar(100) NULL,
+    JobCertificate nvarchar(100) NULL,
+    Remark nvarchar(500) NULL
+)
+GO

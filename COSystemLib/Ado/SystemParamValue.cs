@@ -139,5 +139,16 @@ namespace COSystemLib.Ado
             if (string.IsNullOrEmpty(url)) url = System.Configuration.ConfigurationManager.AppSettings["SystemAddress"];
             return url ?? string.Empty;
         }
+
+        /// <summary>参数名称（ParamValueName），没有时返回空串</summary>
+        public string getParamValueName(string paramTypeId, long paramValueId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            pl.addParameter("@ParamValueID", paramValueId.ToString());
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueName From System_ParamValue Where ParamTypeID=@ParamTypeID And ParamValueID=@ParamValueID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
     }
 }

@@ -9,7 +9,6 @@ using RegisterManagerLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using System.Web.Script.Serialization;
-using COSystemLib.Ado.FileManager;
 using COSystemLib;
 using Newtonsoft.Json;
 
