@@ -2223,7 +2223,11 @@ CREATE TABLE Register_MaterialOrderBook (
     BillList nvarchar(max) NULL,
     CreateUserID bigint NULL,
     CreateDate datetime NULL,
-    UpdateDate datetime NULL
+    UpdateDate datetime NULL,
+    BillTitle nvarchar(200) NULL,
+    MailType int NULL,
+    PostCode nvarchar(20) NULL,
+    MailAddress nvarchar(300) NULL
 )
 GO
 

@@ -90,7 +90,8 @@ namespace RegisterManager.CompanyMember
         /// </summary>
         public ReturnCode SaveMaterialOrderBook(Hashtable ht)
         {
-            string[] fields = { "MaterialOrderID", "CompanyName", "EMail", "PayDate", "TransName", "TransWay", "ContactName", "Mobile", "Phone", "IsBill", "BookNum", "PayPrice", "BookList", "BillList" };
+            string[] fields = { "MaterialOrderID", "CompanyName", "EMail", "PayDate", "TransName", "TransWay", "ContactName", "Mobile", "Phone", "IsBill", "BookNum", "PayPrice", "BookList", "BillList", "BillTitle" };
+            fields = Array.FindAll(fields, f => ht.ContainsKey(f) || f == "BookList" || f == "BillList");
             long id = PublicFuction.CNullToInt64(ht["ID"]);
             long memberID = PublicFuction.CNullToInt64(ht["MemberId"]);
             if (memberID <= 0) return new ReturnCode(-1, "请先登录") { Message = "请先登录" };

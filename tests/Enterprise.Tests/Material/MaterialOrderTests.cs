@@ -31,14 +31,16 @@ namespace Enterprise.Tests.Material
             string save = member.Post("SelraTra/Material/MaterialBookNews.aspx?method=save", "ID", "", "MaterialOrderID", mid,
                 "txtCompanyName", "西湖物业", "txtEMail", "a@b.cn", "txtPayDate", "2024-03-01", "txtTransName", "西湖物业", "rdoTransWay", "1",
                 "txtContactName", "张三", "txtMobile", "13800000000", "txtPhone", "", "rdoIsBill", "0", "BookNum", "2", "PayPrice", "250",
-                "BookList", Uri.EscapeDataString(books), "BillList", "");
+                "BookList", COSystemLib.Base.PublicFunction.escape(COSystemLib.Base.PublicFunction.escape(books)), "BillList", "");
             Assert.Contains("\"result\":100", save);
             string bid = member.Scalar("SELECT ID FROM Register_MaterialOrderBook WHERE MemberID=@p0", member.MemberID).ToString();
 
             string list = member.Get("SelraTra/Material/Default.aspx");
             Assert.Contains("待审核", list);
             Assert.Contains("250", list);
-            Assert.Contains("2024-12", member.Get("SelraTra/Material/MaterialBookNews.aspx?mid=" + mid + "&bid=" + bid));
+            string order = member.Get("SelraTra/Material/MaterialBookNews.aspx?mid=" + mid + "&bid=" + bid);
+            Assert.Contains("2024-12", order);
+            Assert.Contains("杭州市西湖区", order);
 
             // 确认缴费后不能删除
             member.Scalar("UPDATE Register_MaterialOrderBook SET PayStatus=1 WHERE ID=@p0", bid);
