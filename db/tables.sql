@@ -373,6 +373,22 @@ CREATE TABLE Register_WebResourceActivity (
     CreRank nvarchar(10) NULL
 )
 GO
+CREATE TABLE Register_WebResource_PropertyServiceBasicInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    ContinuityNumber int NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
+CREATE TABLE Register_WebResource_PropertyServiceInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    ContinuityNumber int NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
 CREATE TABLE Register_Feedback (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,

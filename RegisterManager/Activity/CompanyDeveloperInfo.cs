@@ -181,6 +181,26 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>
+        /// 删除会员的活动申报（Register_WebResourceActivity.ID）及其申报信息、项目、优良/不良信息；已上报（2）、审核通过（3）、已公示（5）的不能删除
+        /// </summary>
+        public ReturnCode del(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select IsNull(Status,0) From Register_WebResourceActivity Where ID=@ID", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+            int status = PublicFuction.CNullToInt(dt.Rows[0][0]);
+            if (status == 2 || status == 3 || status == 5) return new ReturnCode(-1, "申报已上报，不能删除");
+            ReturnCode rc = DataSource.Execute(@"Delete From Register_CompanyProject Where developId In (Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID);
+                Delete From Register_NegativeInfo Where DevelopID In (Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID);
+                Delete From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID;
+                Delete From Register_WebResourceActivity Where ID=@ID", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "删除成功";
+            return rc;
+        }
+
         /// <summary>删除项目</summary>
         public ReturnCode DelProject(string projectId)
         {

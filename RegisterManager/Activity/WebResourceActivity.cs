@@ -85,6 +85,27 @@ namespace RegisterManager.Activity
         }
 
 
+        /// <summary>改会员活动申报的状态（如 2 上报）</summary>
+        public ReturnCode UpdateWebResourceActivityStatus(string status, string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Status", PublicFuction.CNullToInt(status));
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            ReturnCode rc = DataSource.Execute("Update Register_WebResourceActivity Set Status=@Status Where ID=@ID", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "上报成功";
+            return rc;
+        }
+
+        /// <summary>活动申报（Register_WebResourceActivity.ID）下申报信息的项目数</summary>
+        public string GetSumProject(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyProject Where developId In (Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID)", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]).ToString() : "0";
+        }
+
         /// <summary>验证码是否有效：30 分钟内向该手机加入过同类别、同内容的短信</summary>
         public bool VerifyCode(string mobile, string content, string messageType)
         {
