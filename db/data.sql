@@ -86,8 +86,9 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 GO
 
 -- ===== Activities =====
--- Site kinds: activity registration (10600130), information collection (10600115), batches (10600152)
+-- Site kinds: activity registration (10600130), meetings (10600103), information collection (10600115), batches (10600152)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600130', '活动报名', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600103', '会议报名', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600115', '信息采集', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600152', '报名批次', 1)
 GO

@@ -74,7 +74,9 @@ CREATE TABLE WEB_Resource (
     IsShowVisit int NULL,
     IsMeetSite int NULL,
     IsInvoice int NULL,
-    IsWMeal int NULL
+    IsWMeal int NULL,
+    FromBy nvarchar(100) NULL,
+    Keywords nvarchar(200) NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -409,140 +411,6 @@ CREATE TABLE System_UserRight (
     RightDelete int NULL
 )
 GO
-CREATE TABLE Register_Meeting_TrainingClass (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ResourceID bigint NULL,
-    TrainingClassName nvarchar(200) NULL,
-    TrainingClassType nvarchar(50) NULL,
-    Remark nvarchar(1000) NULL,
-    StudyDate nvarchar(20) NULL,
-    StudyDateEnd nvarchar(20) NULL,
-    TrainingBeginDate datetime NULL,
-    TrainingEndDate datetime NULL,
-    RegisterBeginDate datetime NULL,
-    RegisterEndDate datetime NULL,
-    StudyPlace nvarchar(300) NULL,
-    Price decimal(18,2) NULL,
-    DiscountPrice decimal(18,2) NULL,
-    LunchPrice decimal(18,2) NULL,
-    HotelMealsPrice decimal(18,2) NULL,
-    StudentCount int NULL,
-    HotelCount int NULL,
-    MemberType int NULL,
-    CMemberType nvarchar(50) NULL,
-    CompanyCategory nvarchar(100) NULL,
-    CCMemberType nvarchar(50) NULL,
-    Status int NULL
-)
-GO
-CREATE TABLE Register_Meeting_MemberRegister (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID nvarchar(50) NULL,
-    MemberID bigint NULL,
-    ResourceID bigint NULL,
-    RegisterDate datetime NULL,
-    Status int NULL,
-    Remark nvarchar(1000) NULL,
-    ShouldBalance decimal(18,2) NULL,
-    DiscountBalance decimal(18,2) NULL,
-    ActuralBalance decimal(18,2) NULL,
-    QRCodeImageName nvarchar(100) NULL,
-    PayMode nvarchar(10) NULL,
-    BuyBook nvarchar(10) NULL,
-    ReceiveBookWay nvarchar(10) NULL,
-    ReceiveReceiptWay nvarchar(10) NULL,
-    IsHotel int NULL,
-    IsMeal int NULL,
-    IsVisit int NULL,
-    InDate nvarchar(20) NULL,
-    OutDate nvarchar(20) NULL,
-    HotelID bigint NULL,
-    HotelName nvarchar(200) NULL,
-    DateList nvarchar(1000) NULL,
-    Days int NULL,
-    LunchFee nvarchar(20) NULL,
-    HotelMealsFee nvarchar(20) NULL,
-    BankFile nvarchar(300) NULL,
-    InvoiceName nvarchar(200) NULL,
-    InvoiceContent nvarchar(500) NULL,
-    InvoiceInfo nvarchar(500) NULL,
-    BillCredit nvarchar(100) NULL,
-    BillType nvarchar(20) NULL,
-    BillTaxpayer nvarchar(100) NULL,
-    BillAddress nvarchar(300) NULL,
-    BillMail nvarchar(100) NULL,
-    BillTele nvarchar(50) NULL,
-    BillReciever nvarchar(100) NULL,
-    InvoiceSendType nvarchar(20) NULL,
-    ContactName nvarchar(100) NULL,
-    ContactPhone nvarchar(50) NULL,
-    fileAttach nvarchar(300) NULL,
-    fileAttachName nvarchar(300) NULL,
-    specialRequirements nvarchar(1000) NULL,
-    agencyId nvarchar(20) NULL,
-    billHead nvarchar(200) NULL,
-    billNeed nvarchar(10) NULL,
-    billLinkMan nvarchar(100) NULL,
-    billPhone nvarchar(50) NULL
-)
-GO
-CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberRegisterID bigint NULL,
-    TrainingClassID bigint NULL,
-    Amount int NULL,
-    Price decimal(18,2) NULL,
-    Balance decimal(18,2) NULL
-)
-GO
-CREATE TABLE Register_Meeting_TrainingClassStudent (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberRegisterTrainingClassID bigint NULL,
-    MemberRegisterID bigint NULL,
-    MemberID bigint NULL,
-    QRCodeImageName nvarchar(100) NULL,
-    IsSign int NULL,
-    SignDate datetime NULL
-)
-GO
-CREATE TABLE Register_Meeting_Hotel (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    TrainingClassID bigint NULL,
-    HotelID bigint NULL,
-    HotelName nvarchar(200) NULL,
-    HotelDate nvarchar(20) NULL,
-    StandRoomSum int NULL,
-    SingRoomSum int NULL,
-    Type int NULL
-)
-GO
-CREATE TABLE Register_Meeting_MemberRegisterHotel (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberRegisterID bigint NULL,
-    TrainingClassID bigint NULL,
-    HotelID bigint NULL,
-    HotelDate nvarchar(20) NULL,
-    StandRoom int NULL,
-    SingRoom int NULL
-)
-GO
-CREATE TABLE Register_Invoice (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID bigint NULL,
-    Kind int NULL,
-    BillCompanyName nvarchar(200) NULL,
-    BillTaxpayer nvarchar(100) NULL,
-    BillPeopleNum int NULL,
-    BillMoney decimal(18,2) NULL,
-    BillAddress nvarchar(300) NULL,
-    BillPhone nvarchar(50) NULL,
-    BillBank nvarchar(200) NULL,
-    BillMail nvarchar(100) NULL,
-    BillUrl nvarchar(300) NULL,
-    BillRstMark nvarchar(300) NULL,
-    CreateDate datetime NULL
-)
-GO
 
 -- ===== Credit declaration, review and publicity: areas, streets, reviewers, declarations =====
 CREATE TABLE System_Area (
@@ -734,6 +602,308 @@ CREATE TABLE CreditRatingRecord (
     Score decimal(18,2) NULL,
     Status int NOT NULL DEFAULT(0),
     NorsalixAuditDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Activities: sign-up batches, registrations, attendees, hotels, invoices =====
+CREATE TABLE Register_Meeting_TrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    TrainingClassName nvarchar(200) NULL,
+    TrainingClassType nvarchar(50) NULL,
+    Remark nvarchar(1000) NULL,
+    StudyDate nvarchar(20) NULL,
+    StudyDateEnd nvarchar(20) NULL,
+    TrainingBeginDate datetime NULL,
+    TrainingEndDate datetime NULL,
+    RegisterBeginDate datetime NULL,
+    RegisterEndDate datetime NULL,
+    StudyPlace nvarchar(300) NULL,
+    Price decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL,
+    LunchPrice decimal(18,2) NULL,
+    HotelMealsPrice decimal(18,2) NULL,
+    StudentCount int NULL,
+    HotelCount int NULL,
+    MemberType int NULL,
+    CMemberType nvarchar(50) NULL,
+    CompanyCategory nvarchar(100) NULL,
+    CCMemberType nvarchar(50) NULL,
+    Status int NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegister (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NULL,
+    MemberID bigint NULL,
+    ResourceID bigint NULL,
+    RegisterDate datetime NULL,
+    Status int NULL,
+    Remark nvarchar(1000) NULL,
+    ShouldBalance decimal(18,2) NULL,
+    DiscountBalance decimal(18,2) NULL,
+    ActuralBalance decimal(18,2) NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    PayMode nvarchar(10) NULL,
+    BuyBook nvarchar(10) NULL,
+    ReceiveBookWay nvarchar(10) NULL,
+    ReceiveReceiptWay nvarchar(10) NULL,
+    IsHotel int NULL,
+    IsMeal int NULL,
+    IsVisit int NULL,
+    InDate nvarchar(20) NULL,
+    OutDate nvarchar(20) NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    DateList nvarchar(1000) NULL,
+    Days int NULL,
+    LunchFee nvarchar(20) NULL,
+    HotelMealsFee nvarchar(20) NULL,
+    BankFile nvarchar(300) NULL,
+    InvoiceName nvarchar(200) NULL,
+    InvoiceContent nvarchar(500) NULL,
+    InvoiceInfo nvarchar(500) NULL,
+    BillCredit nvarchar(100) NULL,
+    BillType nvarchar(20) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillMail nvarchar(100) NULL,
+    BillTele nvarchar(50) NULL,
+    BillReciever nvarchar(100) NULL,
+    InvoiceSendType nvarchar(20) NULL,
+    ContactName nvarchar(100) NULL,
+    ContactPhone nvarchar(50) NULL,
+    fileAttach nvarchar(300) NULL,
+    fileAttachName nvarchar(300) NULL,
+    specialRequirements nvarchar(1000) NULL,
+    agencyId nvarchar(20) NULL,
+    billHead nvarchar(200) NULL,
+    billNeed nvarchar(10) NULL,
+    billLinkMan nvarchar(100) NULL,
+    billPhone nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    Amount int NULL,
+    Price decimal(18,2) NULL,
+    Balance decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_Meeting_TrainingClassStudent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterTrainingClassID bigint NULL,
+    MemberRegisterID bigint NULL,
+    MemberID bigint NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    IsSign int NULL,
+    SignDate datetime NULL
+)
+GO
+CREATE TABLE Register_Resource_MeetDatePlaces (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    Type int NULL,
+    StateID int NULL DEFAULT 1,
+    ViewState int NULL DEFAULT 1,
+    OrderID int NULL DEFAULT 1,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Meeting_HotelList (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    TrainingClassStudentID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom decimal(18,2) NULL,
+    SingRoom decimal(18,2) NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Invoice (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NULL,
+    Kind int NULL,
+    BillCompanyName nvarchar(200) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillPeopleNum int NULL,
+    BillMoney decimal(18,2) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillPhone nvarchar(50) NULL,
+    BillBank nvarchar(200) NULL,
+    BillMail nvarchar(100) NULL,
+    BillUrl nvarchar(300) NULL,
+    BillRstMark nvarchar(300) NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Appraisal applications (ActivityBase tables) =====
+CREATE TABLE Register_AdvancedCommunity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedGarden (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedManager (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedServicer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_IntegrityActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL,
+    applydegree nvarchar(50) NULL,
+    companydegree nvarchar(20) NULL,
+    ConstructionQuality nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_ThemeActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_ThemeActivityItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThemeActivityID bigint NULL,
+    City nvarchar(50) NULL,
+    AreaName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    ContentDate nvarchar(20) NULL,
+    ItemType nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    Tel nvarchar(50) NULL,
+    OtherUnit nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHonor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    respectname nvarchar(200) NULL,
+    degree nvarchar(50) NULL,
+    department nvarchar(200) NULL,
+    ontime nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_IntegrityProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Region nvarchar(100) NULL,
+    Area nvarchar(50) NULL,
+    Telphone nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Respect nvarchar(200) NULL,
+    Address nvarchar(300) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHistory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NULL,
+    IntegrityID bigint NULL,
     CreateDate datetime NULL
 )
 GO

@@ -45,7 +45,7 @@ namespace RegisterManager.Activity
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            string sql = "Select A.*,B.Title,B.TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
+            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
             if (!string.IsNullOrEmpty(resourceID))
             {
                 pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
@@ -70,7 +70,7 @@ namespace RegisterManager.Activity
         public DataTable GetResourceActivity(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query("Select A.*,B.Title,B.TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where 1=1 " + where, dt);
+            DataSource.Query("Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where 1=1 " + where, dt);
             return dt;
         }
 

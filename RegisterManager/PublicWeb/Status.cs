@@ -5,14 +5,14 @@ namespace PublicWeb
     /// </summary>
     public class Status
     {
-        /// <summary>会员开启的业务（Register_Member.MemberServices 中的位，从 0 起）</summary>
+        /// <summary>会员开启的业务（Register_Member.MemberServices 中的位，从 1 起；2 数据填报、3 资料订购）</summary>
         public enum ServiceType
         {
-            TrainReg = 0,
             Meeting = 1,
-            Activity = 2,
+            Reporting = 2,
             Material = 3,
-            News = 4
+            TrainReg = 4,
+            Activity = 5
         }
 
         /// <summary>付费方式</summary>

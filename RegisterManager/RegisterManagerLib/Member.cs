@@ -204,5 +204,11 @@ Select @@ROWCOUNT As Num", pl, dt);
                 ht["ID"] = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
             return rc;
         }
+
+        /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
+        public ReturnCode AddOrEditNew(Hashtable ht, int id)
+        {
+            return AddOrEdit(ht, id);
+        }
     }
 }
