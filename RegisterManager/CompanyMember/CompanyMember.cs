@@ -49,6 +49,16 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>单位（Register_Member.ID）的总经理：本单位人员（MainMemberID）中职务为总经理（JobTitle 1）的姓名，没有为空</summary>
+        public string GetGeneralManager(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainMemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 MemberName From Register_Member Where MainMemberID=@MainMemberID And JobTitle='1' Order By ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
         /// <summary>推荐记录（理事/常务理事推荐）是否存在</summary>
         public bool JudgeIsOrNotRecommen(string recommenID)
         {

@@ -57,6 +57,15 @@ namespace RegisterManager.CompanyMember
             return rc;
         }
 
+        /// <summary>会员状态（别名 b）与其申请表（别名 a）按条件（" and b.xxx=..."）查询</summary>
+        public DataTable GetCompanyMemberInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.*,b.ID StatusID,b.MemberID StatusMemberID,b.MemberType,b.CurMemberType,b.Status,b.IsRepresent,b.SubmitDate,b.CheckerDate,b.CheckerRemark
+                From Register_CompanyMember_Status b Left Join Register_CompanyMember a On a.StatusID=b.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
         /// <summary>状态记录</summary>
         public StatusEntity GetEntity(long statusID)
         {

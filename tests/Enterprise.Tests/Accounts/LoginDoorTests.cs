@@ -59,5 +59,22 @@ namespace Enterprise.Tests.Accounts
             using (AccountClient c = new AccountClient(_site))
                 Assert.Equal(100, (int)c.PostJson("SelraTra/Login.aspx?Code=2", "Mobile", "13900000011", "PassWord", "pw123456")["Code"]);
         }
+
+        [Fact]
+        public void LoginWhan_MemberDoorNeedsAnAdmittedMemberType_AndRedirectsOnlyLocally()
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                b.Register("whan01", "pw123456");
+                b.Get("SelraTra/LoginOut.aspx");
+                Assert.Equal(-9010, (int)b.PostJson("SelraTra/LoginWhan.aspx?Code=1", "UserName", "whan01", "PassWord", "pw123456", "IsMember", "1")["Code"]);
+                b.Sql("INSERT INTO Register_CompanyMember_Status (MemberID,MemberType,Status,CreateDate) SELECT ID,2,6,GETDATE() FROM Register_Member WHERE RegisterID='whan01'");
+                JObject r = b.PostJson("SelraTra/LoginWhan.aspx?Code=1", "UserName", "whan01", "PassWord", "pw123456", "IsMember", "1");
+                Assert.Equal(1, (int)r["Code"]);
+                Assert.Equal("单位whan01", (string)r["Summary"]);
+                Assert.EndsWith("/SelraTra/Default.aspx", b.Get("SelraTra/LoginWhan.aspx?URL=http://elsewhere.example/").Headers.Location.ToString());
+                Assert.Equal(HttpStatusCode.OK, b.Get("SelraTra/Default.aspx").StatusCode);
+            }
+        }
     }
 }
