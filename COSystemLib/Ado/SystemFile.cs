@@ -44,6 +44,30 @@ namespace COSystemLib.Ado
             return dt;
         }
 
+        /// <summary>取一组文件（FileID）的记录（URL 为相对附件存放路径的地址）</summary>
+        public DataTable QueryFileByFileID(long fileID)
+        {
+            return QueryFile(fileID);
+        }
+
+        /// <summary>删除一组文件（FileID）：记录与附件存放路径（参数 2010）下的文件</summary>
+        public ReturnCode Del(long fileID)
+        {
+            DataTable files = QueryFile(fileID);
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, fileID);
+            ReturnCode rc = DataSource.Execute("Delete From System_File Where FileID=@FileID", pl);
+            if (rc.Code != ReturnCode.Success || files.Rows.Count == 0) return rc;
+            DataTable root = new SystemParamValue().SelectFilePath(2010);
+            if (root.Rows.Count == 0) return rc;
+            foreach (DataRow dr in files.Rows)
+            {
+                string path = PublicFuction.CNullToStr(root.Rows[0][0]) + PublicFuction.CNullToStr(dr["URL"]).TrimStart('/', '\\');
+                if (File.Exists(path)) File.Delete(path);
+            }
+            return rc;
+        }
+
         /// <summary>一组文件的下载列表（HTML），链接到下载页，文件号加密</summary>
         public string GetDownFileList(long fileID)
         {

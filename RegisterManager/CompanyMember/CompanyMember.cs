@@ -59,6 +59,21 @@ namespace RegisterManager.CompanyMember
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
+        /// <summary>设企业标志/头像：LogoFileID 记附件组号，FileLogo 记其中最后上传文件的地址；附件组里没有文件时不改</summary>
+        public ReturnCode UpdateRegister_MemberFileLogo(string memberID, int fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberID));
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, (long)fileID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 URL From System_File Where FileID=@FileID Order By ID Desc", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "请上传图片");
+            pl.addParameter("@FileLogo", PublicFuction.CNullToStr(dt.Rows[0][0]));
+            ReturnCode rc = DataSource.Execute("Update Register_Member Set LogoFileID=@FileID,FileLogo=@FileLogo Where ID=@ID", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "保存成功";
+            return rc;
+        }
+
         /// <summary>推荐记录（理事/常务理事推荐）是否存在</summary>
         public bool JudgeIsOrNotRecommen(string recommenID)
         {

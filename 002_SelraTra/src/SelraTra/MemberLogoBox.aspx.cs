@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Data;
 using System.Web;
-using COSystemLib.Common;
 using SelraTra.Common;
 using Newtonsoft.Json;
 using System.Collections.Specialized;

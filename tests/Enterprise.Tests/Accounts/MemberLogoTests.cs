@@ -1,0 +1,50 @@
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests.Accounts
+{
+    [Collection("Site")]
+    public class MemberLogoTests
+    {
+        private readonly SiteFixture _site;
+
+        public MemberLogoTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private static JObject Upload(AccountClient b, string url, string field, string fileId, string fileName, byte[] data)
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+            form.Add(new StringContent(fileId), field);
+            form.Add(new ByteArrayContent(data), field, fileName);
+            return JObject.Parse(b.Http.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void UploadedPicture_IsStored_AndShownAsTheMemberLogo()
+        {
+            byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 1, 2, 3 };
+            using (AccountClient b = new AccountClient(_site))
+            {
+                b.Register("logo01", "pw123456");
+
+                string boxId = b.Ajax("SelraTra/", "SelraTra.MemberLogoBox", "GetNewFileID", new { });
+                JObject box = Upload(b, "SelraTra/MemberLogoBox.aspx?method=save", "PictureFile", boxId, "box.png", png);
+                Assert.Equal(200, (int)box["code"]);
+                Assert.Equal(png, b.Http.GetByteArrayAsync("SelraTra/" + (string)box["message"]).Result);
+                Assert.Equal(-1, (int)Upload(b, "SelraTra/MemberLogoBox.aspx?method=save", "PictureFile", boxId, "box.txt", png)["code"]);
+
+                string logoId = b.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
+                Assert.Equal(-1, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.exe", png)["Code"]);
+                Assert.Equal(100, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png)["Code"]);
+                string home = b.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result;
+                string src = Regex.Match(home, "<img src=\"([^\"]+logo\\.png)\"").Groups[1].Value;
+                Assert.Equal(png, b.Http.GetByteArrayAsync("SelraTra/" + src).Result);
+            }
+        }
+    }
+}
