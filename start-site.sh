@@ -18,6 +18,8 @@ if [ "$SITE" != "$BUILT" ]; then
     mkdir -p "$SITE"
     (cd "$BUILT" && tar cf - --exclude=./App_Data .) | (cd "$SITE" && tar xf -)
 fi
+# The addresses of this machine that web.config names (the site's own, the stand-ins') follow the port.
+sed -i -E "s|http://127\.0\.0\.1:[0-9]+/|http://127.0.0.1:$PORT/|g" "$SITE/web.config"
 STATE="$SITE/App_Data"
 mkdir -p "$STATE/Logs"
 SQLCMD="$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe"

@@ -59,11 +59,11 @@ namespace RalleDex.Mobile.MainPhone
             {
                 if (context.Request.QueryString["auth"] == "1")
                 {
-                    context.Response.Redirect("https://open.weixin.qq.com/connect/oauth2/authorize?appid=" + appid + "&redirect_uri=" + rstrsrc + "?purl=" + purl + "&response_type=code&scope=snsapi_base&state=123#wechat_redirect");
+                    context.Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["WeChatOpenUrl"] + "connect/oauth2/authorize?appid=" + appid + "&redirect_uri=" + rstrsrc + "?purl=" + purl + "&response_type=code&scope=snsapi_base&state=123#wechat_redirect");
                 }
                 else
                 {
-                    context.Response.Redirect("https://open.weixin.qq.com/connect/oauth2/authorize?appid=" + appid + "&redirect_uri=" + rstrsrc + "?purl=" + purl + "&response_type=code&scope=snsapi_base&state=123#wechat_redirect");
+                    context.Response.Redirect(System.Configuration.ConfigurationSettings.AppSettings["WeChatOpenUrl"] + "connect/oauth2/authorize?appid=" + appid + "&redirect_uri=" + rstrsrc + "?purl=" + purl + "&response_type=code&scope=snsapi_base&state=123#wechat_redirect");
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace RalleDex.Mobile.MainPhone
 
         protected OAuth_Token Get_token(string Code)
         {
-            string result = GetJson("https://api.weixin.qq.com/sns/oauth2/access_token?appid="
+            string result = GetJson(System.Configuration.ConfigurationSettings.AppSettings["WeChatApiUrl"] + "sns/oauth2/access_token?appid="
                       + appid + "&secret=" + appsecret + "&code=" + Code + "&grant_type=authorization_code");
             OAuth_Token model = JsonHelper.ParseFromJson<OAuth_Token>(result);
 
