@@ -49,16 +49,6 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>单位（Register_Member.ID）的总经理：本单位人员（MainMemberID）中职务为总经理（JobTitle 1）的姓名，没有为空</summary>
-        public string GetGeneralManager(string memberID)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@MainMemberID", PublicFuction.CNullToInt64(memberID));
-            DataTable dt = new DataTable();
-            DataSource.Query("Select Top 1 MemberName From Register_Member Where MainMemberID=@MainMemberID And JobTitle='1' Order By ID", pl, dt);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
-        }
-
         /// <summary>设企业标志/头像：LogoFileID 记附件组号，FileLogo 记其中最后上传文件的地址；附件组里没有文件时不改</summary>
         public ReturnCode UpdateRegister_MemberFileLogo(string memberID, int fileID)
         {
@@ -198,6 +188,16 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@UserName", userName);
             pl.addParameter("@Content", content);
             DataSource.Execute("Insert Into Register_CompanyMember_Logs(CompanyMemberID,UserID,UserName,Content,LogDate) Values(@CompanyMemberID,@UserID,@UserName,@Content,getdate())", pl);
+        }
+
+        /// <summary>会员单位的总经理姓名，没有时为空串</summary>
+        public string GetGeneralManager(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 GeneralManager From Register_CompanyMember Where MemberID=@MemberID Order By ID Desc", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
     }
 }
