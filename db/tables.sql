@@ -407,6 +407,13 @@ CREATE TABLE Register_WebResource_PropertyServiceInfo (
     CreateDate datetime NULL DEFAULT (getdate())
 )
 GO
+CREATE TABLE Register_QuestionUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NOT NULL,
+    CodeId nvarchar(50) NOT NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
 CREATE TABLE Register_Feedback (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,

@@ -22,5 +22,17 @@ namespace RegisterManagerLib
                 Where A.CardID=@CardID And S.Status=6", pl, dt);
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
         }
+
+        /// <summary>
+        /// 会员登录名（Register_Member.RegisterID）对应的在线客服（Register_QuestionUser，CodeId 为客服代码），没有为 null
+        /// </summary>
+        public DataRow GetQuestionUser(string registerID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RegisterID", registerID ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 * From Register_QuestionUser Where RegisterID=@RegisterID Order By ID Desc", pl, dt);
+            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+        }
     }
 }
