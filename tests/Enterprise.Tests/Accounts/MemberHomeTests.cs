@@ -34,6 +34,11 @@ namespace Enterprise.Tests.Accounts
                 JObject del = JObject.Parse(b.Get("SelraTra/Default.aspx?method=del&typeId=1&id=" + id).Content.ReadAsStringAsync().Result);
                 Assert.Equal(100, (int)del["Code"]);
                 Assert.Equal(0, System.Convert.ToInt32(b.Sql("SELECT COUNT(*) FROM Register_WebResourceActivity WHERE Title='诚信申报home01'")));
+
+                b.Get("SelraTra/LoginOut.aspx");
+                Assert.Equal(HttpStatusCode.Redirect, b.Get("SelraTra/Default.aspx").StatusCode);
+                Assert.Equal(10, (int)b.PostJson("SelraTra/Login.aspx?Code=1", "UserName", "home01", "PassWord", "pw123456", "IsMember", "0")["Code"]);
+                Assert.Contains("单位home01", b.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result);
             }
         }
     }
