@@ -85,7 +85,9 @@ CREATE TABLE WEB_Resource (
     FromBy nvarchar(100) NULL,
     Keywords nvarchar(200) NULL,
     Summary nvarchar(1000) NULL,
-    Flag int NULL DEFAULT (1)
+    Flag int NULL DEFAULT (1),
+    DepartmentID bigint NULL,
+    ViewState int NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====

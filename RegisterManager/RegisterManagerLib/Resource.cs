@@ -59,6 +59,55 @@ namespace RegisterManagerLib
             return dt;
         }
 
+        /// <summary>
+        /// 会员中心首页的会议列表：某栏目（会议 10600103）已发布、已开始、未截止的信息，置顶的在前。
+        /// where 为以 and 开头的条件，A 为 WEB_Resource。
+        /// </summary>
+        public DataTable QueryMeeting(string kindID, int top, string where)
+        {
+            return OpenResource(kindID, top, where, false);
+        }
+
+        /// <summary>同 QueryMeeting，含下级栏目的信息（培训 10600101 及其分类）</summary>
+        public DataTable HzQueryKindResource(string kindID, int top, string where)
+        {
+            return OpenResource(kindID, top, where, true);
+        }
+
+        private static DataTable OpenResource(string kindID, int top, string where, bool withChildren)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,B.KindName From WEB_Resource A Left Join WEB_ResourceKind B On A.KindID=B.KindID
+                Where " + (withChildren ? "(A.KindID=@KindID Or B.Parent=@KindID)" : "A.KindID=@KindID") + @" And A.Status=1
+                And (A.StartDate Is Null Or A.StartDate<=GETDATE()) And (A.EndDate Is Null Or A.EndDate>=GETDATE()) "
+                + where + " Order By A.TopPoint Desc,A.OrderID,A.PublicDate Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员（Register_Member.ID）当前的会员类型（最近一条会员状态的 MemberType），没有为 "0"</summary>
+        public string GetUserMemberType(string memberID)
+        {
+            return MemberValue("Select Top 1 IsNull(MemberType,0) From Register_CompanyMember_Status Where MemberID=@MemberID Order By ID Desc", memberID, "0");
+        }
+
+        /// <summary>会员账号的注册类型（Register_Member.RegisterType）</summary>
+        public string GetRegisterType(string memberID)
+        {
+            return MemberValue("Select RegisterType From Register_Member Where ID=@MemberID", memberID, "");
+        }
+
+        private static string MemberValue(string sql, string memberID, string none)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, pl, dt);
+            return dt.Rows.Count > 0 && dt.Rows[0][0] != System.DBNull.Value ? PublicFuction.CNullToStr(dt.Rows[0][0]) : none;
+        }
+
         /// <summary>同 QueryKindResource2，只取未截止的</summary>
         public DataTable GdQueryKindResource(string kindID, int top, string where, string memberID)
         {

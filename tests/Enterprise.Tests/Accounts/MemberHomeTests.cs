@@ -41,5 +41,32 @@ namespace Enterprise.Tests.Accounts
                 Assert.Contains("单位home01", b.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result);
             }
         }
+
+        [Theory]
+        [InlineData("SelraTra/Default_Cre.aspx")]
+        [InlineData("SelraTra/LorririoDefault.aspx")]
+        [InlineData("SelraTra/FenmerexDefault.aspx")]
+        [InlineData("SelraTra/BelriraDefault.aspx")]
+        [InlineData("SelraTra/TorvevioDefault.aspx")]
+        [InlineData("SelraTra/QuaderioDefault.aspx")]
+        [InlineData("SelraTra/RalvarioDefault.aspx")]
+        public void AssociationHomePages_ShowOpenMeetings_NewsAndTheOnlineService(string home)
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                string name = "home" + home.GetHashCode().ToString("x");
+                b.Register(name, "pw123456");
+                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status,StartDate,EndDate) VALUES ('10600103',N'会议" + name + "',1,DATEADD(day,-1,GETDATE()),DATEADD(day,9,GETDATE()))");
+                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status,StartDate,EndDate) VALUES ('10600103',N'截止会议" + name + "',1,DATEADD(day,-9,GETDATE()),DATEADD(day,-1,GETDATE()))");
+                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status) VALUES ('2010',N'声音" + name + "',1)");
+                b.Sql("INSERT INTO Register_QuestionUser (RegisterID,CodeId) VALUES ('" + name + "','KF" + name + "')");
+
+                string page = b.Get(home).Content.ReadAsStringAsync().Result;
+                Assert.Contains("会议" + name + "</a>", page);
+                Assert.DoesNotContain("截止会议" + name, page);
+                Assert.Contains("声音" + name + "</a>", page);
+                Assert.Contains("KF" + name, page);
+            }
+        }
     }
 }

@@ -5,10 +5,7 @@ using System.Web.UI.WebControls;
 using RalleDex.Bll;
 using COSystemLib.Ado;
 using System.Data;
-using RalleDex.Model;
 using COSystemLib.Base;
-using COSystemLib.PageControl;
-using COSystemLib.Enum;
 using LitJson;
 
 namespace RalleDex.SelraTra
