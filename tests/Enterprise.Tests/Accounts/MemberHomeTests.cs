@@ -35,6 +35,8 @@ namespace Enterprise.Tests.Accounts
                 Assert.Equal(100, (int)del["Code"]);
                 Assert.Equal(0, System.Convert.ToInt32(b.Sql("SELECT COUNT(*) FROM Register_WebResourceActivity WHERE Title='诚信申报home01'")));
 
+                Assert.Contains("LeftMenu1_MenuList", b.Get("SelraTra/Association/MemberSearch.aspx").Content.ReadAsStringAsync().Result);
+
                 b.Get("SelraTra/LoginOut.aspx");
                 Assert.Equal(HttpStatusCode.Redirect, b.Get("SelraTra/Default.aspx").StatusCode);
                 Assert.Equal(10, (int)b.PostJson("SelraTra/Login.aspx?Code=1", "UserName", "home01", "PassWord", "pw123456", "IsMember", "0")["Code"]);
