@@ -36,7 +36,7 @@ namespace RegisterManagerLib
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,B.ResourceID,B.TrainingClassName,B.TrainingClassType,B.Remark As TrainingClassRemark,B.StudyDate,B.StudyDateEnd,B.TrainingBeginDate,B.TrainingEndDate,
- B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,M.fileAttach,M.RegisterID
+ B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,B.HotelPrice,M.fileAttach,M.RegisterID
 From Register_Meeting_MemberRegisterTrainingClass A Left Join Register_Meeting_TrainingClass B On A.TrainingClassID=B.ID
 Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1 " + where + " Order By A.ID", dt);
             return dt;
@@ -53,13 +53,13 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             return dt;
         }
 
-        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）</summary>
+        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）与所报批次（TrainingClassID）</summary>
         public DataTable GetMemberRigister(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,W.Title,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
+            DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,W.Title,W.Content,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
  W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
             return dt;
@@ -405,6 +405,53 @@ From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=
 Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Status
 Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
             return dt;
+        }
+
+        /// <summary>
+        /// 会员的会议报名列表（WEB_Resource 类别 10600103），条件以别名 A 引用报名。
+        /// 带 Content（会议标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数
+        /// </summary>
+        public DataTable Query(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID) As stuNum,
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum
+From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID
+Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Status
+Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate Desc", dt);
+            return dt;
+        }
+
+        /// <summary>培训报名所报培训是否显示发票（WEB_Resource.IsShowInvoice），按培训报名（Register_MemberRegister）ID</summary>
+        public string GetInvoiceShowState(string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select W.IsShowInvoice From Register_MemberRegister A Inner Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>培训是否显示发票（WEB_Resource.IsShowInvoice），按培训（WEB_Resource）ID</summary>
+        public string GetInvoiceShowState2(string resourceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(resourceId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select IsShowInvoice From WEB_Resource Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>培训是否要上传身份证复印件（WEB_Resource.IsShowIDCard）：按培训 ID，培训 ID 无效时按培训报名 ID 取其培训</summary>
+        public string GetIdShowState(string resourceId, string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            pl.addParameter("@RegID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select IsShowIDCard From WEB_Resource Where ID=Case When @ResourceID>0 Then @ResourceID Else (Select ResourceID From Register_MemberRegister Where ID=@RegID) End", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
     }
 }
