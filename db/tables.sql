@@ -1150,10 +1150,27 @@ CREATE TABLE System_UserDepartment(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
     DepartmentID bigint,
+    BusinessID bigint,
+    PostID bigint,
+    GradeLevelID bigint,
+    EngageNo nvarchar(100),
     BeginDate datetime,
     EndDate datetime,
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 兼职部门的历史（DeleteDate 为空的是当前的）
+CREATE TABLE System_UserDepartmentList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    BusinessID bigint,
+    PostID bigint,
+    EngageNo nvarchar(100),
+    BeginDate datetime,
+    CreateDate datetime,
+    DeleteDate datetime
 )
 GO
 -- 花名册的保存查询

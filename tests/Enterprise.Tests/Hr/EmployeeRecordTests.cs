@@ -364,5 +364,26 @@ namespace Enterprise.Tests.Hr
             Success(q.QueryGridSave(new System.Collections.Hashtable { { "BusinessID", "2" } }, 1));
             Assert.Equal("2", q.Query(" And A.UserID=1 And A.TypeID=1").Rows[0]["BusinessID"]);
         }
+
+        [Fact]
+        public void ExtraDepartmentAssignmentsAndTheirHistory()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'兼职甲',1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'兼职甲'").Rows[0][0].ToString();
+            UserDepartment ud = new UserDepartment();
+            long id;
+            Success(ud.Add(new System.Collections.Hashtable { { "UserID", u }, { "DepartmentID", "2" }, { "BusinessID", "1" }, { "PostID", "3" }, { "BeginDate", "2024-01-01" }, { "EngageNo", "P-1" } }, out id));
+            Assert.True(id > 0);
+            Assert.Equal("客服部", ud.Query(" And A.UserID=" + u).Rows[0]["DepartmentName"]);
+            DataTable h = ud.findOther(u);
+            Assert.Single(h.Rows);
+            Assert.Equal("物业服务", h.Rows[0]["BusinessName"]);
+            Assert.Equal("P-1", h.Rows[0]["EngageNo"]);
+
+            // leaving the extra department closes its history row
+            Success(ud.Del(id));
+            Assert.Empty(ud.Query(" And A.UserID=" + u).Rows);
+            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[0]["DeleteDate"]);
+        }
     }
 }

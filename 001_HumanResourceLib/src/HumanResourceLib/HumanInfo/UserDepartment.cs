@@ -69,7 +69,7 @@ namespace HumanResourceLib.HumanInfo
 
             SqlString.Append(" Declare @T int,@UserID bigint,@DepartmentID bigint,@BusinessID bigint,@BeginDate DATETIME,@EngageNo varchar(100),@PostID bigint \n");
             SqlString.Append(" select @UserID=UserID, @DepartmentID=DepartmentID,@BusinessID=BusinessID,@BeginDate=BeginDate,@EngageNo=EngageNo,@PostID=PostID from System_UserDepartment WITH(NOLOCK) Where ID=" + ID.ToString() + " \n");
-            SqlString.Append(" update System_UserDepartmentList set DeleteDate = getdate() where UserID=@UserID and DepartmentID=@DepartmentID and BusinessID=@BusinessID And PostID=@PostID and DeleteDate is null \n Update System_UserDepartment set \n");
+            SqlString.Append(" Update System_UserDepartment set \n");
 
             System.Collections.IDictionaryEnumerator IDE = ht.GetEnumerator();
             while (IDE.MoveNext())
@@ -82,6 +82,7 @@ namespace HumanResourceLib.HumanInfo
             SqlString.Append(" select @UserID1=UserID, @DepartmentID1=DepartmentID,@BusinessID1=BusinessID,@BeginDate1=BeginDate,@EngageNo1=EngageNo,@PostID1=PostID from System_UserDepartment WITH(NOLOCK) Where ID=" + ID.ToString() + " \n");
             SqlString.Append(" if (@DepartmentID <> @DepartmentID1 or @BusinessID <> @BusinessID1 or @PostID <>@PostID1) \n");
             SqlString.Append(" begin \n");
+            SqlString.Append("     update System_UserDepartmentList set DeleteDate = getdate() where UserID=@UserID and DepartmentID=@DepartmentID and BusinessID=@BusinessID And PostID=@PostID and DeleteDate is null \n");
             SqlString.Append("     insert into System_UserDepartmentList(UserID,DepartmentID,BusinessID,CreateDate,BeginDate,PostID) \n");
             SqlString.Append("     values (@UserID1,@DepartmentID1,@BusinessID1,getdate(),@BeginDate1,@PostID1) \n");
             SqlString.Append(" end \n");
