@@ -16,7 +16,7 @@ if [ -z "$NO_BUILD" ]; then
 fi
 if [ "$SITE" != "$BUILT" ]; then
     mkdir -p "$SITE"
-    cp -a "$BUILT/." "$SITE/"
+    (cd "$BUILT" && tar cf - --exclude=./App_Data .) | (cd "$SITE" && tar xf -)
 fi
 STATE="$SITE/App_Data"
 mkdir -p "$STATE/Logs"

@@ -135,8 +135,8 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
 GO
 -- 学历（5）、学位（10400535）、人事手续类别（10400506）
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,1,'1',N'本科')
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,2,'2',N'硕士研究生')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,101,'1',N'本科')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,102,'2',N'硕士研究生')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,1,'1',N'学士')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,2,'2',N'硕士')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,1,'1',N'档案')
@@ -179,7 +179,64 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,1,'1',N'工商银行')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,2,'2',N'建设银行')
 GO
--- 业务线（10400501）
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,1,'1',N'物业服务')
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,2,'2',N'会员服务')
+-- 业务线（10400501，参数值 1、2；参数号避开其他部分的行）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,101,'1',N'物业服务')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,102,'2',N'会员服务')
+GO
+-- Rows the jobs need (T-SQL).
+
+-- Which association this deployment serves (SelraTra.Common.Util.RegType): 1
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10403015, 1, '1', '网站类型', 1)
+GO
+
+-- ===== Activities =====
+-- Site kinds: activity registration (10600130), meetings (10600103), information collection (10600115), batches (10600152)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600130', '活动报名', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600103', '会议报名', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600115', '信息采集', 1)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600152', '报名批次', 1)
+GO
+-- Registration code rule 10601501 (PublicFuction.ConfirmRoleCode): HD + date + 4-digit serial; 2 holds the serial
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 1, 'HD{yyyy}{MM}{dd}{NNNN}', '报名号规则', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 2, '0', '报名号流水', 1)
+GO
+-- Registration status names (10601505)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 1, '1', '已报名', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 2, '2', '已取消', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 3, '3', '已确认', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 4, '4', '退回修改', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 5, '5', '已删除', 1)
+GO
+-- Attendee form lists: education (5), major (10400562), job title (10400501)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (5, 1, '本科', '本科', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (5, 2, '大专', '大专', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (5, 6, '其他', '其他', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400562, 1, '物业管理', '物业管理', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400562, 99, '其他', '其他', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 1, '初级', '初级', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 2, '中级', '中级', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 3, '高级', '高级', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 4, '正高级', '正高级', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 99, '其他', '其他', 1)
+GO
+-- Member type names (105513)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (105513, 1, '1', '非会员', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (105513, 2, '2', '会员', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (105513, 5, '5', '理事', 1)
+GO
+
+-- ===== Credit declaration =====
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (2010, 1, 'SelraTra/', N'附件存放路径')
+GO
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330000', N'浙江省', '0', 1)
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330100', N'杭州市', '330000', 2)
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330106', N'西湖区', '330100', 3)
+INSERT INTO Streets (StreetCode, StreetName, CountyCode) VALUES ('330106001', N'北山街道', '330106')
+GO
+-- 优良事实分值（一级分类 01-05）
+INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('01', '0', N'获得荣誉', 5)
+INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('02', '0', N'示范项目', 4)
+INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('03', '0', N'社会公益', 3)
+INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('04', '0', N'标准制定', 3)
+INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('05', '0', N'行业表彰', 2)
 GO

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -18,6 +19,19 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("Select IsNull(Max(FileID),0)+1 From System_File", null, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 1;
+        }
+
+        /// <summary>登记一个文件（字段：CreateUserID, FileID, FileName, URL, DateTime, FileSize）</summary>
+        public ReturnCode Add(Hashtable fields)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@CreateUserID", PublicFuction.CNullToInt64(fields["CreateUserID"]));
+            pl.addParameter("@FileID", PublicFuction.CNullToInt64(fields["FileID"]));
+            pl.addParameter("@FileName", PublicFuction.CNullToStr(fields["FileName"]));
+            pl.addParameter("@URL", PublicFuction.CNullToStr(fields["URL"]));
+            pl.addParameter("@DateTime", SqlDbType.DateTime, 8, PublicFuction.CNullToDate(fields["DateTime"]));
+            pl.addParameter("@FileSize", PublicFuction.CNullToInt64(fields["FileSize"]));
+            return DataSource.Execute("Insert Into System_File (CreateUserID,FileID,FileName,URL,DateTime,FileSize) Values (@CreateUserID,@FileID,@FileName,@URL,@DateTime,@FileSize)", pl);
         }
 
         /// <summary>取一组文件（FileID），按上传先后排序</summary>
@@ -70,6 +84,32 @@ namespace COSystemLib.Ado
             if (size < 1024) return size + "B";
             if (size < 1024 * 1024) return Math.Round(size / 1024.0, 2) + "KB";
             return Math.Round(size / 1024.0 / 1024.0, 2) + "MB";
+        }
+
+        /// <summary>附件列表（只看）：每个文件一个下载链接</summary>
+        public string GetEditListNewView(long fileId)
+        {
+            return FileList(fileId, false);
+        }
+
+        /// <summary>附件列表（可编辑）：每个文件一个下载链接和一个删除链接</summary>
+        public string GetEditListNew(long fileId)
+        {
+            return FileList(fileId, true);
+        }
+
+        private string FileList(long fileId, bool canDelete)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow dr in QueryFile(fileId).Rows)
+            {
+                sb.AppendFormat("<li id='file_{0}'><a href='/OfficeManagement/SystemManager/system/download.aspx?ID={0}' target='_blank'>{1}</a>",
+                    dr["ID"], HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["FileName"])));
+                if (canDelete)
+                    sb.AppendFormat("&nbsp;<a href='javascript:void(0);' class='delFile' data-id='{0}'>删除</a>", dr["ID"]);
+                sb.Append("</li>");
+            }
+            return sb.Length == 0 ? string.Empty : "<ul>" + sb + "</ul>";
         }
     }
 }

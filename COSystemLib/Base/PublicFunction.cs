@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Web;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -14,7 +15,7 @@ namespace COSystemLib.Base
     public static partial class PublicFunction
     {
         /// <summary>结果转为 JSON：{"Code":..,"Summary":"..","Message":".."}</summary>
-        public static string Code2Json(ReturnCode code)
+        public static string Code2Json(this ReturnCode code)
         {
             return JsonConvert.SerializeObject(code);
         }
@@ -30,6 +31,31 @@ namespace COSystemLib.Base
                     rc.Summary = PublicFuction.CNullToStr(dt.Rows[0]["NS_Summary"]);
             }
             return rc;
+        }
+
+        /// <summary>表转为 JSON 数组：每行一个对象，列名为键</summary>
+        public static string Data2Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            return JsonConvert.SerializeObject(dt);
+        }
+
+        /// <summary>表转为 JSON 数组，值一律为字符串（空值为空串，日期为 yyyy-MM-dd HH:mm:ss），供页面脚本直接填表单</summary>
+        public static string Data3Json(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, string> row = new System.Collections.Generic.Dictionary<string, string>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : PublicFuction.CNullToStr(v);
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
         }
 
         /// <summary>多条记录的分隔符（保存串中记录与记录之间）</summary>
@@ -187,6 +213,61 @@ namespace COSystemLib.Base
         {
             if (string.IsNullOrEmpty(str)) return true;
             return !XssPattern.IsMatch(str);
+        }
+
+        /// <summary>按 JavaScript escape 编码：字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX</summary>
+        public static string escape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || "@*_+-./".IndexOf(c) >= 0)
+                    sb.Append(c);
+                else if (c < 256)
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
+        }
+
+
+        /// <summary>表转为 JSON 数组，日期只取 yyyy-MM-dd，空值为空串（页面表单回填用）</summary>
+        public static string Data2JsonNew(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v == null || v == DBNull.Value ? (object)string.Empty : v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : v;
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>模板中的 {列名} 换成数据行该列的值（HTML 编码，日期为 yyyy-MM-dd）</summary>
+        public static string Replace(string template, DataRow dr)
+        {
+            if (string.IsNullOrEmpty(template) || dr == null) return template;
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                string s = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : PublicFuction.CNullToStr(v);
+                template = template.Replace("{" + dc.ColumnName + "}", System.Web.HttpUtility.HtmlEncode(s));
+            }
+            return template;
+        }
+
+        /// <summary>转为数值（同 PublicFuction.CNullToDec）</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
         }
     }
 }

@@ -38,5 +38,64 @@ namespace RegisterManager.Activity
             if (rc.Code == ReturnCode.Success) rc.Summary = "短信已发送";
             return rc;
         }
+
+
+        /// <summary>某会员的活动申报，resourceID 为空时取全部</summary>
+        public DataTable GetWebResourceActivity(string memberID, string resourceID = null)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
+            if (!string.IsNullOrEmpty(resourceID))
+            {
+                pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
+                sql += " And A.ResourceID=@ResourceID";
+            }
+            DataTable dt = new DataTable();
+            DataSource.Query(sql + " Order By A.CreateDate Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>活动信息（WEB_Resource），含允许参加的会员类型 MemberType</summary>
+        public DataTable GetResourceInfo(string resourceID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(resourceID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取会员活动申报，条件以 A 引用 Register_WebResourceActivity、B 引用 WEB_Resource（可带 order by）</summary>
+        public DataTable GetResourceActivity(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>按 ID 取会员活动申报</summary>
+        public DataTable Get(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_WebResourceActivity Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+
+        /// <summary>验证码是否有效：30 分钟内向该手机加入过同类别、同内容的短信</summary>
+        public bool VerifyCode(string mobile, string content, string messageType)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", SqlDbType.VarChar, 50, mobile ?? string.Empty);
+            pl.addParameter("@Content", SqlDbType.NVarChar, 1000, content ?? string.Empty);
+            pl.addParameter("@MessageType", SqlDbType.NVarChar, 100, messageType ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From System_SendMessage with(nolock)
+                Where Mobile=@Mobile And Content=@Content And MessageType=@MessageType And DateDiff(mi,CreateDate,GETDATE())<=30", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }
