@@ -2164,3 +2164,13 @@ CREATE TABLE Register_IntegrityHistory (
     CreateDate datetime NULL
 )
 GO
+-- 职员类型变动（类型 参数 10405009）
+CREATE TABLE HR_UserTypeChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    OldUserType nvarchar(20),
+    NewUserType nvarchar(20),
+    ActionUserID bigint,
+    ActionTime datetime DEFAULT(getdate())
+)
+GO

@@ -325,8 +325,29 @@ namespace SqlServerStandIn
             string key = TargetKey(target);
             foreach (var t in from.TableReferences)
                 if (FindTarget(t, key, out alias, out table)) return true;
-            // the target named by its table name while FROM gives it an alias
+            // the target named by its table name while FROM gives it an alias: as in SQL Server, the target is
+            // that FROM entry when the table appears there exactly once
+            var named = new List<NamedTableReference>();
+            foreach (var t in from.TableReferences) CollectNamed(t, named);
+            var same = named.Where(n => string.Equals(TableName(n.SchemaObject), key, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (target is NamedTableReference && same.Count == 1 && same[0].Alias != null)
+            {
+                alias = same[0].Alias.Value;
+                table = TableName(same[0].SchemaObject);
+                return true;
+            }
             return false;
+        }
+
+        static void CollectNamed(TableReference t, List<NamedTableReference> named)
+        {
+            switch (t)
+            {
+                case NamedTableReference n: named.Add(n); break;
+                case QualifiedJoin j: CollectNamed(j.FirstTableReference, named); CollectNamed(j.SecondTableReference, named); break;
+                case UnqualifiedJoin u: CollectNamed(u.FirstTableReference, named); CollectNamed(u.SecondTableReference, named); break;
+                case JoinParenthesisTableReference jp: CollectNamed(jp.Join, named); break;
+            }
         }
 
         internal string Update(UpdateSpecification u, WithCtesAndXmlNamespaces ctes, out string table)

@@ -305,6 +305,7 @@ namespace Enterprise.Tests.Hr
         public void InsuranceSalaryGradeAndBankCardChanges()
         {
             Exec("Insert Into System_Users(UserName,DepartmentID,BankType,BankCode) Values(N'保险甲',2,'1','6222000011112222')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,BankType,BankCode) Values(N'保险乙',2,'1','6222000099998888')");
             string u = Rows("Select UserID From System_Users Where UserName=N'保险甲'").Rows[0][0].ToString();
 
             Insurance ins = new Insurance();
@@ -336,6 +337,7 @@ namespace Enterprise.Tests.Hr
             Success(bank.Back(System.Convert.ToInt64(report.Rows[0]["ID"])));
             Assert.Equal("6222000011112222", Rows("Select BankCode From System_Users Where UserID=" + u).Rows[0][0]);
             Assert.Empty(bank.Query(" And A.UserID=" + u).Rows);
+            Assert.Equal("6222000099998888", Rows("Select BankCode From System_Users Where UserName=N'保险乙'").Rows[0][0]);   // nobody else's card
         }
 
         [Fact]
@@ -384,6 +386,28 @@ namespace Enterprise.Tests.Hr
             Success(ud.Del(id));
             Assert.Empty(ud.Query(" And A.UserID=" + u).Rows);
             Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[0]["DeleteDate"]);
+        }
+
+        [Fact]
+        public void EmployeeTypeChangesAndUndoingTheLatest()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,userType) Values(N'类型甲',2,'1')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,userType) Values(N'类型乙',2,'1')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'类型甲'").Rows[0][0].ToString();
+            UserTypeChange tc = new UserTypeChange();
+            Ok(tc, tc.add(u, "1", "2", "1"));
+            Exec("Update System_Users Set userType='2' Where UserID=" + u);
+            Ok(tc, tc.add(u, "2", "3", "1"));
+            Exec("Update System_Users Set userType='3' Where UserID=" + u);
+            DataTable list = tc.Query(" And A.UserID=" + u);
+            Assert.Equal("正式工", list.Rows[0]["OldUserTypeName"]);
+            Assert.Equal("劳务派遣", list.Rows[1]["NewUserTypeName"]);
+
+            Assert.Equal(-1, tc.Back(System.Convert.ToInt64(list.Rows[0]["ID"])).Code);     // not the latest
+            Success(tc.Back(System.Convert.ToInt64(list.Rows[1]["ID"])));
+            Assert.Equal("2", Rows("Select userType From System_Users Where UserID=" + u).Rows[0][0]);
+            Assert.Equal("1", Rows("Select userType From System_Users Where UserName=N'类型乙'").Rows[0][0]);
+            Assert.Single(tc.Query(" And A.UserID=" + u).Rows);
         }
     }
 }
