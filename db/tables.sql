@@ -2174,3 +2174,40 @@ CREATE TABLE HR_UserTypeChangeDetail(
     ActionTime datetime DEFAULT(getdate())
 )
 GO
+-- 员工协议（ProtocolType 参数 1040051236）
+CREATE TABLE HR_Protocol(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    ProtocolType nvarchar(20),
+    ProtocolCode nvarchar(50),
+    SignDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 人事月度分析（Month 为 yyyy-MM）：全公司与各部门的在职、入职、离职人数
+CREATE TABLE BI_HR_Month(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    [Month] nvarchar(7),
+    UserCount int DEFAULT(0),
+    JoinCount int DEFAULT(0),
+    FireCount int DEFAULT(0),
+    TurnoverRate decimal(18,4) DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE BI_HR_MonthDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MonthID bigint,
+    DepartmentID bigint,
+    UserCount int DEFAULT(0),
+    JoinCount int DEFAULT(0),
+    FireCount int DEFAULT(0)
+)
+GO

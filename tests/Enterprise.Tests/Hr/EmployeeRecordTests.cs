@@ -409,5 +409,34 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("1", Rows("Select userType From System_Users Where UserName=N'类型乙'").Rows[0][0]);
             Assert.Single(tc.Query(" And A.UserID=" + u).Rows);
         }
+
+        [Fact]
+        public void ProtocolsAndMonthlyHrAnalytics()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析甲',2,'2020-01-01')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析乙',2,'2030-03-10')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析丙',2,'2020-01-01')");
+            string a = Rows("Select UserID From System_Users Where UserName=N'分析甲'").Rows[0][0].ToString();
+            string c = Rows("Select UserID From System_Users Where UserName=N'分析丙'").Rows[0][0].ToString();
+
+            UserProtocol protocol = new UserProtocol();
+            Success(protocol.Add(new System.Collections.Hashtable { { "UserID", a }, { "ProtocolType", "1" }, { "SignDate", "2024-01-01" } }));
+            Assert.Equal("保密协议", protocol.Query(" And A.UserID=" + a).Rows[0]["ProtocolTypeName"]);
+
+            ChangeDetail cd = new ChangeDetail();
+            Ok(cd, cd.add("4", "离职", c, "2", "3", "", "", "", "1", "", "", "", "3", "1", "2030-03-20", "1"));
+
+            BI_HR bi = new BI_HR();
+            Success(bi.Cal(new System.Collections.Hashtable { { "@Month", "2030-03" } }));
+            Success(bi.Cal(new System.Collections.Hashtable { { "@Month", "2030-03" } }));   // recomputing replaces the month
+            Assert.Equal("2030-03", bi.GetLastMonth());
+            DataTable month = bi.Query(" And A.[Month]='2030-03'");
+            Assert.Single(month.Rows);
+            DataSet report = bi.Report(System.Convert.ToInt64(month.Rows[0]["ID"]));
+            DataRow dept = report.Tables[1].Select("DepartmentID=2")[0];
+            Assert.Equal(1, System.Convert.ToInt32(dept["JoinCount"]));     // 分析乙 joined in March
+            Assert.Equal(1, System.Convert.ToInt32(dept["FireCount"]));     // 分析丙 left in March
+            Assert.True(System.Convert.ToInt32(dept["UserCount"]) >= 2);    // 分析甲 and 分析乙 at the month's end
+        }
     }
 }
