@@ -2211,3 +2211,14 @@ CREATE TABLE BI_HR_MonthDepartment(
     FireCount int DEFAULT(0)
 )
 GO
+-- 各业务线的招聘标准（年龄上限、学历（参数 5 的值，逗号分隔）及超标时提醒的人）
+CREATE TABLE HR_UserJoinStandards(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    business nvarchar(20),
+    TopAge int,
+    TopAgeRemindUserID bigint,
+    eduLevel nvarchar(200),
+    eduLevelRemindUserID bigint,
+    Remark nvarchar(500)
+)
+GO

@@ -438,5 +438,17 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(1, System.Convert.ToInt32(dept["FireCount"]));     // 分析丙 left in March
             Assert.True(System.Convert.ToInt32(dept["UserCount"]) >= 2);    // 分析甲 and 分析乙 at the month's end
         }
+
+        [Fact]
+        public void HiringStandardsPerLineOfBusiness()
+        {
+            JoinStandards js = new JoinStandards();
+            Success(js.Save("business\t1㊣TopAge\t45㊣TopAgeRemindUserID\t1㊣eduLevel\t1,2㊣eduLevelRemindUserID\t1"));
+            Assert.True(js.IsExistsBusiness("1", ""));
+            Assert.False(js.IsExistsBusiness("2", ""));
+            // JoinStandards.Query lists the education names with OUTER APPLY ... FOR XML AUTO, which the SQL Server stand-in does not run
+            Success(js.Save("ID\t" + Rows("Select ID From HR_UserJoinStandards Where business='1'").Rows[0][0] + "㊣TopAge\t50"));
+            Assert.Equal(50, System.Convert.ToInt32(Rows("Select TopAge From HR_UserJoinStandards Where business='1'").Rows[0][0]));
+        }
     }
 }
