@@ -17,7 +17,7 @@ namespace COSystemLib.Business
     }
 
     /// <summary>
-    /// 资讯类别树（WEB_ResourceKind：KindID，Parent 上级，KindName，OrderStr），根类别号 01000000
+    /// 资讯类别树（WEB_ResourceKind：KindID，Parent 上级，KindName）：上级不是已有类别的（如 0、01000000）为顶级
     /// </summary>
     public class KindTree
     {
@@ -36,11 +36,14 @@ namespace COSystemLib.Business
         private static KindItem Load()
         {
             DataTable dt = new DataTable();
-            DataSource.Query("Select KindID,Parent,KindName From WEB_ResourceKind Order By OrderStr,KindID", null, dt);
+            DataSource.Query("Select KindID,Parent,KindName From WEB_ResourceKind Order By KindID", null, dt);
+            HashSet<string> ids = new HashSet<string>();
+            foreach (DataRow dr in dt.Rows) ids.Add(PublicFuction.CNullToStr(dr["KindID"]));
             Dictionary<string, List<DataRow>> byParent = new Dictionary<string, List<DataRow>>();
             foreach (DataRow dr in dt.Rows)
             {
                 string parent = PublicFuction.CNullToStr(dr["Parent"]);
+                if (!ids.Contains(parent)) parent = RootId;
                 if (!byParent.ContainsKey(parent)) byParent[parent] = new List<DataRow>();
                 byParent[parent].Add(dr);
             }

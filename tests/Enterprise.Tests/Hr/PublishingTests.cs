@@ -1,0 +1,43 @@
+using System.Data;
+using System.Web.UI.WebControls;
+using HumanResourceLib.Recruitting;
+using Xunit;
+using static Enterprise.Tests.Hr.HrTest;
+
+namespace Enterprise.Tests.Hr
+{
+    /// <summary>Job 31: info publishing (news and notices) as the site lists it.</summary>
+    [Collection("HrDatabase")]
+    public class PublishingTests
+    {
+        public PublishingTests(HrDatabase db)
+        {
+            HrDatabase.Login(1);
+        }
+
+        [Fact]
+        public void ListingCurrentItemsOfAKindAndTheKindTree()
+        {
+            Exec("Insert Into WEB_ResourceKind(KindID,KindName,Parent,Layer) Values('1060011501',N'评价采集','10600115',2)");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'会员满意度评价',1,0,0,'2024-01-01','2024-01-01')");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'置顶评价',1,1,0,'2023-01-01','2023-01-01')");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'过期评价',1,0,5,'2020-01-01','2020-01-01')");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'问卷',6,0,0,'2024-01-01','2024-01-01')");
+
+            // the condition the member centre's appraisal list passes
+            Resource res = new Resource();
+            DataTable list = res.QueryList(" and  A.KindId = '10600115' and A.TypeId<>6 and (A.LimitDay=0 or Convert(VARCHAR(10),DATEADD(day,A.LimitDay,A.StartDate),120)>=Convert(VARCHAR(10),getDate(),120))");
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("置顶评价", list.Rows[0]["Title"]);
+            Assert.Equal("信息采集", list.Rows[0]["KindName"]);
+
+            Kind kind = new Kind();
+            Assert.Equal("评价采集", kind.GetNameByKind("1060011501"));
+            DropDownList ddl = new DropDownList();
+            kind.KdSelect(ddl, "1060011501");
+            ListItem child = ddl.Items.FindByValue("1060011501");
+            Assert.Equal("--评价采集", child.Text);
+            Assert.True(child.Selected);
+        }
+    }
+}
