@@ -248,3 +248,7 @@ GO
 -- 协议类别（1040051236）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051236,1,'1',N'保密协议')
 GO
+-- 工资项类别（26）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,1,'1',N'应发')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,2,'2',N'扣款')
+GO

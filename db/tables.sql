@@ -731,11 +731,55 @@ CREATE TABLE HR_WorkCheckType(
     OrderID int DEFAULT(0)
 )
 GO
--- 工资项
+-- 工资项（SalaryID 工资项编号；SalaryType 参数 26；Expressions 计算公式；Status 1 启用）
 CREATE TABLE HR_SalarySet(
-    SalaryID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
     SalaryName nvarchar(50),
-    OrderID int DEFAULT(0)
+    IsPrint nvarchar(10),
+    OrderID int DEFAULT(0),
+    SalaryType nvarchar(10),
+    BaseSalaryID nvarchar(20),
+    Expressions nvarchar(2000),
+    DisType nvarchar(10),
+    IsEdit nvarchar(10),
+    Status int DEFAULT(1),
+    CreateUserID bigint,
+    UpdateUserID bigint,
+    UpdateTime datetime
+)
+GO
+-- 工资项的等级标准（Express 金额或公式）与其适用范围（TypeID 为范围的列名，SID 范围内的编号）
+CREATE TABLE HR_SalaryLevel(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Express nvarchar(2000),
+    Department nvarchar(1000),         -- 适用部门（逗号分隔，同时逐个记入 HR_SalaryLevelList）
+    Post nvarchar(1000),               -- 适用岗位
+    Business nvarchar(1000),           -- 适用业务线
+    SalaryLevel nvarchar(1000),        -- 适用薪级
+    UserType nvarchar(1000),           -- 适用职员类型
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_SalaryLevelList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryLevelID bigint,
+    TypeID nvarchar(50),
+    SID nvarchar(50)
+)
+GO
+-- 工资项的扣除标准与福利标准（按工资项删除）
+CREATE TABLE HR_EscapeMoney(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Money decimal(18,2)
+)
+GO
+CREATE TABLE HR_Welfare(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Percents decimal(18,4)
 )
 GO
 -- 工资计算临时表：工资项与考勤种类各占一列（由 HR_Salary_CreateSalaryTemp 补列）

@@ -107,14 +107,21 @@ namespace COSystemLib.Base
             return d.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
-        /// <summary>逗号分隔的值转为 SQL 的 IN 列表：'a','b'</summary>
+        /// <summary>
+        /// 逗号分隔的编号整理为 SQL 的 IN 列表：1,2,3（去掉引号与空白，只留整数，可放在 IN() 里，也可放在字符串常量里）；
+        /// 没有编号时为空串
+        /// </summary>
         public static string FormatIN(string s)
         {
-            if (string.IsNullOrEmpty(s)) return "''";
-            string[] parts = s.Split(',');
-            for (int i = 0; i < parts.Length; i++)
-                parts[i] = "'" + CStrToSqlStr(parts[i].Trim().Trim('\'')) + "'";
-            return string.Join(",", parts);
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            System.Collections.Generic.List<string> ids = new System.Collections.Generic.List<string>();
+            foreach (string part in s.Split(','))
+            {
+                long v;
+                if (long.TryParse(part.Trim().Trim('\'').Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out v))
+                    ids.Add(v.ToString(CultureInfo.InvariantCulture));
+            }
+            return string.Join(",", ids.ToArray());
         }
 
         /// <summary>数字编号补零到指定位数</summary>

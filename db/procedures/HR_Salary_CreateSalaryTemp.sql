@@ -1,7 +1,7 @@
 -- 工资计算临时表补列：每个工资项（HR_SalarySet.SalaryName）与考勤种类（HR_WorkCheckType.WorkCheckName）
 -- 在 HR_SalaryTotalTemp 与 HR_SalaryTotalTempForSY 中各有一个 Money 列；没有的加上。
 CREATE PROCEDURE HR_Salary_CreateSalaryTemp
-    @SalaryID bigint = 0,
+    @SalaryID varchar(200) = '',
     @UserID bigint = 0
 AS
 BEGIN
