@@ -2266,3 +2266,29 @@ CREATE TABLE HR_UserJoinStandards(
     Remark nvarchar(500)
 )
 GO
+-- 工资预警：参与的部门；部门×业务线的工资项预警（WarningType 0 区间 MinMoney–MaxMoney，1 指定金额，见明细）
+CREATE TABLE HR_SalaryWarningDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryWarningSetting(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(200),
+    DepartmentID bigint,
+    BusinessID bigint,
+    WarningType int,
+    MinMoney decimal(18,2),
+    MaxMoney decimal(18,2),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryWarningSettingList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SID bigint,
+    [Money] decimal(18,2)
+)
+GO

@@ -38,5 +38,30 @@ namespace Enterprise.Tests.Hr
             Assert.Empty(set.Query(" And A.SalaryID='S03'").Rows);
             Assert.Empty(Rows("Select * From HR_SalaryLevel Where SalaryID='S03'").Rows);
         }
+
+        [Fact]
+        public void SalaryWarningsPerDepartmentAndLine()
+        {
+            SalaryWarning w = new SalaryWarning();
+            Assert.Equal("成功设置1个部门", w.Add("2").Summary);
+            Success(w.Save("S01", "SID\t0㊣DepartmentID\t2㊣BusinessID\t1㊣WarningType\t0㊣Val\t1000-5000ζSID\t0㊣DepartmentID\t2㊣BusinessID\t2㊣WarningType\t1㊣Val\t800,1200"));
+            DataSet ds = w.Query(new System.Collections.Hashtable { { "@SalaryID", "S01" } });
+            DataRow range = ds.Tables[0].Select("BusinessID=1")[0];
+            Assert.Equal("1000-5000", range["Val"]);
+            Assert.Equal("客服部", range["DepartmentName"]);
+            Assert.Equal(2, ds.Tables[1].Rows.Count);
+
+            // change the range, drop the fixed amounts
+            string rangeId = range["SID"].ToString();
+            string fixedId = ds.Tables[0].Select("BusinessID=2")[0]["SID"].ToString();
+            Success(w.Save("S01", "SID\t" + rangeId + "㊣DepartmentID\t2㊣BusinessID\t1㊣WarningType\t0㊣Val\t1500-6000ζSID\t" + fixedId + "㊣DepartmentID\t2㊣BusinessID\t2㊣WarningType\t1㊣Val\t"));
+            ds = w.Query(new System.Collections.Hashtable { { "@SalaryID", "S01" } });
+            Assert.Equal("1500-6000", ds.Tables[0].Select("BusinessID=1")[0]["Val"]);
+            Assert.Empty(ds.Tables[0].Select("BusinessID=2"));
+            Assert.Empty(ds.Tables[1].Rows);
+            Assert.True(w.ExistsWarningDepartment("2"));
+            Success(w.Del("2"));
+            Assert.Empty(w.Query(" And A.DepartmentID=2").Rows);
+        }
     }
 }
