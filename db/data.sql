@@ -252,3 +252,7 @@ GO
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,1,'1',N'应发')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,2,'2',N'扣款')
 GO
+-- 应聘处理状态（1040051258）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,1,'1',N'面试')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,2,'2',N'录用')
+GO

@@ -2292,3 +2292,82 @@ CREATE TABLE HR_SalaryWarningSettingList(
     [Money] decimal(18,2)
 )
 GO
+
+-- ===== HR: recruitment (HumanResourceLib.Recruitting) =====
+-- 招聘岗位（Status 0 启用 1 停用；GradeLevelID 适用职级，逗号分隔，逐个记入明细）
+CREATE TABLE JOB_Post(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostName nvarchar(100),
+    GradeLevelID nvarchar(200),
+    Duty nvarchar(2000),
+    Requirement nvarchar(2000),
+    Status int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+CREATE TABLE JOB_PostGradeLevelDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostID bigint,
+    GradeLevelID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 岗位发布（Status 0 未发布 1 已发布；CloseDate 截止日；ApplyNum 投递人数）
+CREATE TABLE JOB_PostPublish(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostID bigint,
+    JobPostName nvarchar(100),
+    DepartmentID bigint,
+    Number int,
+    CloseDate datetime,
+    Status int DEFAULT(0),
+    PublishUserID bigint,
+    PublishDate datetime,
+    IsHot int DEFAULT(0),
+    IsTop int DEFAULT(0),
+    ApplyNum int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+-- 应聘人员（TypeID 0 自荐 1 推荐；Status 参数 1040051258；IsDel 1 已删）与跟进记录
+CREATE TABLE JOB_ApplicationUser(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PostPublishID bigint,
+    TypeID int DEFAULT(0),
+    Name nvarchar(50),
+    Sex nvarchar(10),
+    EduLevel nvarchar(10),
+    Mobile nvarchar(50),
+    Status int,
+    UserID bigint,
+    IsDel int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+CREATE TABLE JOB_ApplicationUserDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ApplicationID bigint,
+    Status int,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 定时提醒消息（WakeDateTime 提醒时间）
+CREATE TABLE System_TimeMessage(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ToUserID bigint,
+    SendUserID bigint,
+    [Content] nvarchar(2000),
+    Location nvarchar(500),
+    SendDateTime datetime,
+    WakeDateTime datetime,
+    BusinessDateTime datetime,
+    IsRead int DEFAULT(0),
+    Remark nvarchar(200)
+)
+GO
