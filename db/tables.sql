@@ -22,7 +22,12 @@ CREATE TABLE System_File (
     FileSize bigint NULL DEFAULT (0),
     CreateUserID bigint NULL DEFAULT (0),
     [datetime] datetime NULL DEFAULT (getdate()),
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    FilePath nvarchar(1000) NULL,
+    FileType varchar(50) NULL,
+    KindID bigint NULL,
+    ResourceID bigint NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -78,7 +83,9 @@ CREATE TABLE WEB_Resource (
     IsInvoice int NULL,
     IsWMeal int NULL,
     FromBy nvarchar(100) NULL,
-    Keywords nvarchar(200) NULL
+    Keywords nvarchar(200) NULL,
+    Summary nvarchar(1000) NULL,
+    Flag int NULL DEFAULT (1)
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -188,7 +195,8 @@ CREATE TABLE Register_CompanyMember (
     DeputySecretaryID bigint NULL,
     CreateDate datetime NULL,
     ModifyDate datetime NULL,
-    CompanyCategory nvarchar(100) NULL
+    CompanyCategory nvarchar(100) NULL,
+    GeneralManager nvarchar(50) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -259,7 +267,13 @@ CREATE TABLE Register_ExpressRecord (
     SendDate datetime NULL,
     Content nvarchar(500) NULL,
     ExpressCompany nvarchar(50) NULL,
-    ExpressNo nvarchar(50) NULL
+    ExpressNo nvarchar(50) NULL,
+    Title nvarchar(200) NULL,
+    SendName nvarchar(50) NULL,
+    ExpressDate datetime NULL,
+    AcceptName nvarchar(50) NULL,
+    AcceptAddress nvarchar(300) NULL,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE Register_CompanyDeveloperInfo (
@@ -338,7 +352,7 @@ CREATE TABLE System_OperationLog (
     KeyName nvarchar(50) NULL,
     KeyValue bigint NULL,
     IP varchar(100) NULL,
-    TypeID bigint NULL,
+    TypeID int NULL,
     OperatorDate datetime NULL,
     CreateTime datetime NULL DEFAULT (getdate())
 )
@@ -387,20 +401,43 @@ CREATE TABLE Register_Feedback (
     CreateDate datetime NULL
 )
 GO
+CREATE TABLE System_UserRight (
+    ID int IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    FunctionID nvarchar(20) NOT NULL,
+    RightQuery int NULL,
+    RightAdd int NULL,
+    RightModify int NULL,
+    RightDelete int NULL
+)
+GO
 
--- ===== System (shared) =====
-CREATE TABLE System_Users(
+-- ===== Credit declaration, review and publicity: areas, streets, reviewers, declarations =====
+CREATE TABLE System_Area (
+    AreaCode nvarchar(20) NOT NULL PRIMARY KEY,
+    AreaName nvarchar(100) NOT NULL,
+    ParentAreaCode nvarchar(20) NULL,
+    Layer int NULL
+)
+GO
+CREATE TABLE Streets (
+    StreetCode nvarchar(20) NOT NULL PRIMARY KEY,
+    StreetName nvarchar(100) NOT NULL,
+    CountyCode nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_Users (
     UserID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserName nvarchar(100) NULL,
+    AreaCode nvarchar(20) NULL,
     ID AS (UserID),
-    UserName nvarchar(100),
-    AreaCode nvarchar(20),             -- 所辖区域（街道编码）
-    certificateName nvarchar(50),      -- 工号
+    certificateName nvarchar(50),      -- 工号,
     RecordCode nvarchar(50),
     DepartmentID bigint,
     Post nvarchar(20),
     Business nvarchar(20),
     SalaryLevel nvarchar(20),
-    PostTitle nvarchar(50),            -- 证件号码
+    PostTitle nvarchar(50),            -- 证件号码,
     UserStatus nvarchar(10) DEFAULT('1'),
     userType nvarchar(20),
     isDifficulty int DEFAULT(1),
@@ -408,22 +445,497 @@ CREATE TABLE System_Users(
     OrderID int DEFAULT(0),
     workDate datetime,
     OwnerGroupID nvarchar(100),
-    WorkClassID bigint,                -- 默认班制
-    WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤
+    WorkClassID bigint,                -- 默认班制,
+    WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
     Sex nvarchar(10),
     BankType nvarchar(20),
     BankCode nvarchar(50),
-    IsTrain int DEFAULT(0),            -- 是否在岗前培训中
+    IsTrain int DEFAULT(0),            -- 是否在岗前培训中,
     TrainBeginDate datetime,
     TrainEndDate datetime,
-    Children datetime,                 -- 离职日期
+    Children datetime,                 -- 离职日期,
     worktype nvarchar(20),
     eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
     LastGetDate datetime
+)
+GO
+CREATE TABLE System_Roles (
+    RoleID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleName nvarchar(100) NULL
+)
+GO
+CREATE TABLE Register_CompanyProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    developId bigint NOT NULL,
+    CompanyMemberID nvarchar(20) NULL,
+    ProjectCode nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    Area nvarchar(20) NULL,
+    Street nvarchar(20) NULL,
+    Address nvarchar(300) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractBeginDate nvarchar(20) NULL,
+    ContractCloseDate nvarchar(20) NULL,
+    CompanyName nvarchar(200) NULL,
+    DevelopName nvarchar(200) NULL,
+    ProjectPerson nvarchar(50) NULL,
+    ProjectManagePhone nvarchar(50) NULL,
+    IsOld int NULL,
+    IsSecurity int NULL,
+    YearCapital decimal(18,2) NULL,
+    CostPercent decimal(18,2) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    ContractFile nvarchar(200) NULL,
+    HouseFile nvarchar(200) NULL,
+    OldFile nvarchar(200) NULL,
+    AuditRemark nvarchar(500) NULL
+)
+GO
+-- 优良信息 Type=1，不良信息 Type=0
+CREATE TABLE Register_NegativeInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DevelopID bigint NOT NULL,
+    Type int NOT NULL,
+    DetailType int NULL,
+    IntegralID bigint NULL,
+    Level nvarchar(50) NULL,
+    AppearDate nvarchar(20) NULL,
+    CertificateNo nvarchar(100) NULL,
+    Froms nvarchar(200) NULL,
+    Remark nvarchar(500) NULL,
+    NegativeScore decimal(18,2) NULL,
+    AuditStatus int NULL
+)
+GO
+-- 优良事实与不良行为的分值
+CREATE TABLE Register_TypeValue_Integral (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TypeCode nvarchar(20) NOT NULL,
+    ParentTypeCode nvarchar(20) NULL,
+    TypeName nvarchar(200) NULL,
+    TypeValue decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_DevelopOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    DevelopID nvarchar(20) NULL,
+    Type nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 项目导入的错误记录
+CREATE TABLE Wygl_Charge_CalcError (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
+CREATE TABLE CreditReportingMain (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID nvarchar(20) NULL,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    ReportingStatus int NOT NULL DEFAULT(4),
+    ProjectStatus int NULL,
+    ProjectNum int NULL,
+    ProjectArea decimal(18,2) NULL,
+    SystemScore decimal(18,2) NULL,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 物业服务项目清单
+CREATE TABLE CreditProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    UserID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractDeadline nvarchar(50) NULL,
+    PropertyServiceFeesRate nvarchar(20) NULL,
+    ChargeMethod nvarchar(20) NULL,
+    OwnerCommitteeMember nvarchar(20) NULL,
+    IsInformationDisclosure nvarchar(20) NULL,
+    IsrefuseClassification nvarchar(20) NULL,
+    IsPartyOrganization nvarchar(20) NULL,
+    IsAffordableHousing nvarchar(20) NULL,
+    IsOldResidentialArea nvarchar(20) NULL,
+    Honor nvarchar(20) NULL,
+    HonorFile nvarchar(20) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 物业服务（顾问服务）：顾问服务与合同储备项目数、面积
+CREATE TABLE CreditPropertyServiceProjects (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    UserID nvarchar(20) NULL,
+    ConsultantNum int NULL,
+    ConsultantArea decimal(18,2) NULL,
+    ContractReserveNum int NULL,
+    ContractReserveArea decimal(18,2) NULL,
+    UpdateDate datetime NULL
+)
+GO
+CREATE TABLE CreditOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    MainID nvarchar(20) NULL,
+    LogType int NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信平台预填报（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过；AreaCodes 经营地区，逗号分隔的省份编码）
+CREATE TABLE CreditPreReporting (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CreditCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    AreaCodes nvarchar(500) NULL,
+    BusinessLicense nvarchar(20) NULL,
+    ReportingStatus int NOT NULL DEFAULT(1),
+    AuditStatus int NULL,
+    AuditRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 信用评级记录（Status：0/1 待审核，2 审核通过，4 审核不通过）
+CREATE TABLE CreditRatingRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    MemberID nvarchar(20) NULL,
+    CreditRating nvarchar(10) NULL,
+    Score decimal(18,2) NULL,
+    Status int NOT NULL DEFAULT(0),
+    NorsalixAuditDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Activities: sign-up batches, registrations, attendees, hotels, invoices =====
+CREATE TABLE Register_Meeting_TrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    TrainingClassName nvarchar(200) NULL,
+    TrainingClassType nvarchar(50) NULL,
+    Remark nvarchar(1000) NULL,
+    StudyDate nvarchar(20) NULL,
+    StudyDateEnd nvarchar(20) NULL,
+    TrainingBeginDate datetime NULL,
+    TrainingEndDate datetime NULL,
+    RegisterBeginDate datetime NULL,
+    RegisterEndDate datetime NULL,
+    StudyPlace nvarchar(300) NULL,
+    Price decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL,
+    LunchPrice decimal(18,2) NULL,
+    HotelMealsPrice decimal(18,2) NULL,
+    StudentCount int NULL,
+    HotelCount int NULL,
+    MemberType int NULL,
+    CMemberType nvarchar(50) NULL,
+    CompanyCategory nvarchar(100) NULL,
+    CCMemberType nvarchar(50) NULL,
+    Status int NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegister (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NULL,
+    MemberID bigint NULL,
+    ResourceID bigint NULL,
+    RegisterDate datetime NULL,
+    Status int NULL,
+    Remark nvarchar(1000) NULL,
+    ShouldBalance decimal(18,2) NULL,
+    DiscountBalance decimal(18,2) NULL,
+    ActuralBalance decimal(18,2) NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    PayMode nvarchar(10) NULL,
+    BuyBook nvarchar(10) NULL,
+    ReceiveBookWay nvarchar(10) NULL,
+    ReceiveReceiptWay nvarchar(10) NULL,
+    IsHotel int NULL,
+    IsMeal int NULL,
+    IsVisit int NULL,
+    InDate nvarchar(20) NULL,
+    OutDate nvarchar(20) NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    DateList nvarchar(1000) NULL,
+    Days int NULL,
+    LunchFee nvarchar(20) NULL,
+    HotelMealsFee nvarchar(20) NULL,
+    BankFile nvarchar(300) NULL,
+    InvoiceName nvarchar(200) NULL,
+    InvoiceContent nvarchar(500) NULL,
+    InvoiceInfo nvarchar(500) NULL,
+    BillCredit nvarchar(100) NULL,
+    BillType nvarchar(20) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillMail nvarchar(100) NULL,
+    BillTele nvarchar(50) NULL,
+    BillReciever nvarchar(100) NULL,
+    InvoiceSendType nvarchar(20) NULL,
+    ContactName nvarchar(100) NULL,
+    ContactPhone nvarchar(50) NULL,
+    fileAttach nvarchar(300) NULL,
+    fileAttachName nvarchar(300) NULL,
+    specialRequirements nvarchar(1000) NULL,
+    agencyId nvarchar(20) NULL,
+    billHead nvarchar(200) NULL,
+    billNeed nvarchar(10) NULL,
+    billLinkMan nvarchar(100) NULL,
+    billPhone nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    Amount int NULL,
+    Price decimal(18,2) NULL,
+    Balance decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_Meeting_TrainingClassStudent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterTrainingClassID bigint NULL,
+    MemberRegisterID bigint NULL,
+    MemberID bigint NULL,
+    QRCodeImageName nvarchar(100) NULL,
+    IsSign int NULL,
+    SignDate datetime NULL
+)
+GO
+CREATE TABLE Register_Resource_MeetDatePlaces (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    Type int NULL,
+    StateID int NULL DEFAULT 1,
+    ViewState int NULL DEFAULT 1,
+    OrderID int NULL DEFAULT 1,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Meeting_HotelList (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    TrainingClassStudentID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom decimal(18,2) NULL,
+    SingRoom decimal(18,2) NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Invoice (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NULL,
+    Kind int NULL,
+    BillCompanyName nvarchar(200) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillPeopleNum int NULL,
+    BillMoney decimal(18,2) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillPhone nvarchar(50) NULL,
+    BillBank nvarchar(200) NULL,
+    BillMail nvarchar(100) NULL,
+    BillUrl nvarchar(300) NULL,
+    BillRstMark nvarchar(300) NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Appraisal applications (ActivityBase tables) =====
+CREATE TABLE Register_AdvancedCommunity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedGarden (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedManager (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedServicer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_IntegrityActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL,
+    applydegree nvarchar(50) NULL,
+    companydegree nvarchar(20) NULL,
+    ConstructionQuality nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_ThemeActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_ThemeActivityItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThemeActivityID bigint NULL,
+    City nvarchar(50) NULL,
+    AreaName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    ContentDate nvarchar(20) NULL,
+    ItemType nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    Tel nvarchar(50) NULL,
+    OtherUnit nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHonor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    respectname nvarchar(200) NULL,
+    degree nvarchar(50) NULL,
+    department nvarchar(200) NULL,
+    ontime nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_IntegrityProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Region nvarchar(100) NULL,
+    Area nvarchar(50) NULL,
+    Telphone nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Respect nvarchar(200) NULL,
+    Address nvarchar(300) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHistory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NULL,
+    IntegrityID bigint NULL,
+    CreateDate datetime NULL
 )
 GO
 CREATE TABLE System_Department(
@@ -731,7 +1243,7 @@ CREATE TABLE HR_WorkCheckType(
     OrderID int DEFAULT(0)
 )
 GO
--- 工资项（SalaryID 工资项编号；SalaryType 参数 26；Expressions 计算公式；Status 1 启用）
+-- 工资项
 CREATE TABLE HR_SalarySet(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     SalaryID nvarchar(20),
@@ -747,39 +1259,6 @@ CREATE TABLE HR_SalarySet(
     CreateUserID bigint,
     UpdateUserID bigint,
     UpdateTime datetime
-)
-GO
--- 工资项的等级标准（Express 金额或公式）与其适用范围（TypeID 为范围的列名，SID 范围内的编号）
-CREATE TABLE HR_SalaryLevel(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    SalaryID nvarchar(20),
-    Express nvarchar(2000),
-    Department nvarchar(1000),         -- 适用部门（逗号分隔，同时逐个记入 HR_SalaryLevelList）
-    Post nvarchar(1000),               -- 适用岗位
-    Business nvarchar(1000),           -- 适用业务线
-    SalaryLevel nvarchar(1000),        -- 适用薪级
-    UserType nvarchar(1000),           -- 适用职员类型
-    Remark nvarchar(500)
-)
-GO
-CREATE TABLE HR_SalaryLevelList(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    SalaryLevelID bigint,
-    TypeID nvarchar(50),
-    SID nvarchar(50)
-)
-GO
--- 工资项的扣除标准与福利标准（按工资项删除）
-CREATE TABLE HR_EscapeMoney(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    SalaryID nvarchar(20),
-    Money decimal(18,2)
-)
-GO
-CREATE TABLE HR_Welfare(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    SalaryID nvarchar(20),
-    Percents decimal(18,4)
 )
 GO
 -- 工资计算临时表：工资项与考勤种类各占一列（由 HR_Salary_CreateSalaryTemp 补列）
@@ -1286,19 +1765,6 @@ CREATE TABLE System_UserDepartment(
     CreateTime datetime DEFAULT(getdate())
 )
 GO
--- 兼职部门的历史（DeleteDate 为空的是当前的）
-CREATE TABLE System_UserDepartmentList(
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint,
-    DepartmentID bigint,
-    BusinessID bigint,
-    PostID bigint,
-    EngageNo nvarchar(100),
-    BeginDate datetime,
-    CreateDate datetime,
-    DeleteDate datetime
-)
-GO
 -- 花名册的保存查询
 CREATE TABLE HR_UserRosterSearch(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
@@ -1708,303 +2174,7 @@ CREATE TABLE HR_BusinessDepartmentUserQuery(
     TypeID int
 )
 GO
-CREATE TABLE System_UserRight (
-    ID int IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint NOT NULL,
-    FunctionID nvarchar(20) NOT NULL,
-    RightQuery int NULL,
-    RightAdd int NULL,
-    RightModify int NULL,
-    RightDelete int NULL
-)
-GO
-
--- ===== Credit declaration, review and publicity: areas, streets, reviewers, declarations =====
-CREATE TABLE System_Area (
-    AreaCode nvarchar(20) NOT NULL PRIMARY KEY,
-    AreaName nvarchar(100) NOT NULL,
-    ParentAreaCode nvarchar(20) NULL,
-    Layer int NULL
-)
-GO
-CREATE TABLE Streets (
-    StreetCode nvarchar(20) NOT NULL PRIMARY KEY,
-    StreetName nvarchar(100) NOT NULL,
-    CountyCode nvarchar(20) NULL
-)
-GO
-CREATE TABLE System_Roles (
-    RoleID bigint IDENTITY(1,1) PRIMARY KEY,
-    RoleName nvarchar(100) NULL
-)
-GO
-CREATE TABLE Register_CompanyProject (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    developId bigint NOT NULL,
-    CompanyMemberID nvarchar(20) NULL,
-    ProjectCode nvarchar(100) NULL,
-    CreateDate datetime NULL,
-    status int NULL,
-    Province nvarchar(20) NULL,
-    City nvarchar(20) NULL,
-    Area nvarchar(20) NULL,
-    Street nvarchar(20) NULL,
-    Address nvarchar(300) NULL,
-    ProjectName nvarchar(200) NULL,
-    SonProperty nvarchar(max) NULL,
-    ContractBeginDate nvarchar(20) NULL,
-    ContractCloseDate nvarchar(20) NULL,
-    CompanyName nvarchar(200) NULL,
-    DevelopName nvarchar(200) NULL,
-    ProjectPerson nvarchar(50) NULL,
-    ProjectManagePhone nvarchar(50) NULL,
-    IsOld int NULL,
-    IsSecurity int NULL,
-    YearCapital decimal(18,2) NULL,
-    CostPercent decimal(18,2) NULL,
-    CostType int NULL,
-    QwnersCommittee int NULL,
-    ContractFile nvarchar(200) NULL,
-    HouseFile nvarchar(200) NULL,
-    OldFile nvarchar(200) NULL,
-    AuditRemark nvarchar(500) NULL
-)
-GO
--- 优良信息 Type=1，不良信息 Type=0
-CREATE TABLE Register_NegativeInfo (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    DevelopID bigint NOT NULL,
-    Type int NOT NULL,
-    DetailType int NULL,
-    IntegralID bigint NULL,
-    Level nvarchar(50) NULL,
-    AppearDate nvarchar(20) NULL,
-    CertificateNo nvarchar(100) NULL,
-    Froms nvarchar(200) NULL,
-    Remark nvarchar(500) NULL,
-    NegativeScore decimal(18,2) NULL,
-    AuditStatus int NULL
-)
-GO
--- 优良事实与不良行为的分值
-CREATE TABLE Register_TypeValue_Integral (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    TypeCode nvarchar(20) NOT NULL,
-    ParentTypeCode nvarchar(20) NULL,
-    TypeName nvarchar(200) NULL,
-    TypeValue decimal(18,2) NULL
-)
-GO
-CREATE TABLE Register_DevelopOperateLogs (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID nvarchar(20) NULL,
-    DevelopID nvarchar(20) NULL,
-    Type nvarchar(50) NULL,
-    Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
-)
-GO
--- 项目导入的错误记录
-CREATE TABLE Wygl_Charge_CalcError (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID nvarchar(20) NULL,
-    Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
-)
-GO
--- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
-CREATE TABLE CreditReportingMain (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ResourceID nvarchar(20) NULL,
-    CreateMemberID nvarchar(20) NOT NULL,
-    CompanyName nvarchar(200) NULL,
-    ReportingStatus int NOT NULL DEFAULT(4),
-    ProjectStatus int NULL,
-    ProjectNum int NULL,
-    ProjectArea decimal(18,2) NULL,
-    SystemScore decimal(18,2) NULL,
-    CreateDate datetime NULL,
-    SubmitDate datetime NULL
-)
-GO
--- 物业服务项目清单
-CREATE TABLE CreditProject (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MainID bigint NOT NULL,
-    ResourceID nvarchar(20) NULL,
-    UserID nvarchar(20) NULL,
-    Type int NULL,
-    Status int NULL,
-    Province nvarchar(20) NULL,
-    City nvarchar(20) NULL,
-    ProjectName nvarchar(200) NULL,
-    SonProperty nvarchar(max) NULL,
-    ContractDeadline nvarchar(50) NULL,
-    PropertyServiceFeesRate nvarchar(20) NULL,
-    ChargeMethod nvarchar(20) NULL,
-    OwnerCommitteeMember nvarchar(20) NULL,
-    IsInformationDisclosure nvarchar(20) NULL,
-    IsrefuseClassification nvarchar(20) NULL,
-    IsPartyOrganization nvarchar(20) NULL,
-    IsAffordableHousing nvarchar(20) NULL,
-    IsOldResidentialArea nvarchar(20) NULL,
-    Honor nvarchar(20) NULL,
-    HonorFile nvarchar(20) NULL,
-    CreateDate datetime NULL
-)
-GO
--- 物业服务（顾问服务）：顾问服务与合同储备项目数、面积
-CREATE TABLE CreditPropertyServiceProjects (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MainID bigint NOT NULL,
-    ResourceID nvarchar(20) NULL,
-    Type int NULL,
-    Status int NULL,
-    UserID nvarchar(20) NULL,
-    ConsultantNum int NULL,
-    ConsultantArea decimal(18,2) NULL,
-    ContractReserveNum int NULL,
-    ContractReserveArea decimal(18,2) NULL,
-    UpdateDate datetime NULL
-)
-GO
-CREATE TABLE CreditOperateLogs (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    UserID nvarchar(20) NULL,
-    MainID nvarchar(20) NULL,
-    LogType int NULL,
-    Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
-)
-GO
--- 诚信平台预填报（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过；AreaCodes 经营地区，逗号分隔的省份编码）
-CREATE TABLE CreditPreReporting (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    CreateMemberID nvarchar(20) NOT NULL,
-    CompanyName nvarchar(200) NULL,
-    CreditCode nvarchar(50) NULL,
-    Corporation nvarchar(50) NULL,
-    Contact nvarchar(50) NULL,
-    ContactPhone nvarchar(50) NULL,
-    AreaCodes nvarchar(500) NULL,
-    BusinessLicense nvarchar(20) NULL,
-    ReportingStatus int NOT NULL DEFAULT(1),
-    AuditStatus int NULL,
-    AuditRemark nvarchar(500) NULL,
-    CreateDate datetime NULL
-)
-GO
--- 信用评级记录（Status：0/1 待审核，2 审核通过，4 审核不通过）
-CREATE TABLE CreditRatingRecord (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MainID bigint NOT NULL,
-    MemberID nvarchar(20) NULL,
-    CreditRating nvarchar(10) NULL,
-    Score decimal(18,2) NULL,
-    Status int NOT NULL DEFAULT(0),
-    NorsalixAuditDate datetime NULL,
-    CreateDate datetime NULL
-)
-GO
-
--- ===== Activities: sign-up batches, registrations, attendees, hotels, invoices =====
-CREATE TABLE Register_Meeting_TrainingClass (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ResourceID bigint NULL,
-    TrainingClassName nvarchar(200) NULL,
-    TrainingClassType nvarchar(50) NULL,
-    Remark nvarchar(1000) NULL,
-    StudyDate nvarchar(20) NULL,
-    StudyDateEnd nvarchar(20) NULL,
-    TrainingBeginDate datetime NULL,
-    TrainingEndDate datetime NULL,
-    RegisterBeginDate datetime NULL,
-    RegisterEndDate datetime NULL,
-    StudyPlace nvarchar(300) NULL,
-    Price decimal(18,2) NULL,
-    DiscountPrice decimal(18,2) NULL,
-    LunchPrice decimal(18,2) NULL,
-    HotelMealsPrice decimal(18,2) NULL,
-    StudentCount int NULL,
-    HotelCount int NULL,
-    MemberType int NULL,
-    CMemberType nvarchar(50) NULL,
-    CompanyCategory nvarchar(100) NULL,
-    CCMemberType nvarchar(50) NULL,
-    Status int NULL
-)
-GO
-CREATE TABLE Register_Meeting_MemberRegister (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID nvarchar(50) NULL,
-    MemberID bigint NULL,
-    ResourceID bigint NULL,
-    RegisterDate datetime NULL,
-    Status int NULL,
-    Remark nvarchar(1000) NULL,
-    ShouldBalance decimal(18,2) NULL,
-    DiscountBalance decimal(18,2) NULL,
-    ActuralBalance decimal(18,2) NULL,
-    QRCodeImageName nvarchar(100) NULL,
-    PayMode nvarchar(10) NULL,
-    BuyBook nvarchar(10) NULL,
-    ReceiveBookWay nvarchar(10) NULL,
-    ReceiveReceiptWay nvarchar(10) NULL,
-    IsHotel int NULL,
-    IsMeal int NULL,
-    IsVisit int NULL,
-    InDate nvarchar(20) NULL,
-    OutDate nvarchar(20) NULL,
-    HotelID bigint NULL,
-    HotelName nvarchar(200) NULL,
-    DateList nvarchar(1000) NULL,
-    Days int NULL,
-    LunchFee nvarchar(20) NULL,
-    HotelMealsFee nvarchar(20) NULL,
-    BankFile nvarchar(300) NULL,
-    InvoiceName nvarchar(200) NULL,
-    InvoiceContent nvarchar(500) NULL,
-    InvoiceInfo nvarchar(500) NULL,
-    BillCredit nvarchar(100) NULL,
-    BillType nvarchar(20) NULL,
-    BillTaxpayer nvarchar(100) NULL,
-    BillAddress nvarchar(300) NULL,
-    BillMail nvarchar(100) NULL,
-    BillTele nvarchar(50) NULL,
-    BillReciever nvarchar(100) NULL,
-    InvoiceSendType nvarchar(20) NULL,
-    ContactName nvarchar(100) NULL,
-    ContactPhone nvarchar(50) NULL,
-    fileAttach nvarchar(300) NULL,
-    fileAttachName nvarchar(300) NULL,
-    specialRequirements nvarchar(1000) NULL,
-    agencyId nvarchar(20) NULL,
-    billHead nvarchar(200) NULL,
-    billNeed nvarchar(10) NULL,
-    billLinkMan nvarchar(100) NULL,
-    billPhone nvarchar(50) NULL
-)
-GO
-CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberRegisterID bigint NULL,
-    TrainingClassID bigint NULL,
-    Amount int NULL,
-    Price decimal(18,2) NULL,
-    Balance decimal(18,2) NULL
-)
-GO
-CREATE TABLE Register_Meeting_TrainingClassStudent (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberRegisterTrainingClassID bigint NULL,
-    MemberRegisterID bigint NULL,
-    MemberID bigint NULL,
-    QRCodeImageName nvarchar(100) NULL,
-    IsSign int NULL,
-    SignDate datetime NULL
-)
-GO
-CREATE TABLE Register_Resource_MeetDatePlaces (
+CREATE TABLE Register_Meeting_Hotel (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TrainingClassID bigint NULL,
     HotelID bigint NULL,
@@ -2012,200 +2182,212 @@ CREATE TABLE Register_Resource_MeetDatePlaces (
     HotelDate nvarchar(20) NULL,
     StandRoomSum int NULL,
     SingRoomSum int NULL,
-    Type int NULL,
-    StateID int NULL DEFAULT 1,
-    ViewState int NULL DEFAULT 1,
-    OrderID int NULL DEFAULT 1,
-    HasBreakfast int NULL,
-    HasLunch int NULL,
-    HasDinner int NULL
+    Type int NULL
 )
 GO
-CREATE TABLE Register_Meeting_HotelList (
+CREATE TABLE Register_Meeting_MemberRegisterHotel (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberRegisterID bigint NULL,
     TrainingClassID bigint NULL,
-    TrainingClassStudentID bigint NULL,
     HotelID bigint NULL,
     HotelDate nvarchar(20) NULL,
-    StandRoom decimal(18,2) NULL,
-    SingRoom decimal(18,2) NULL,
-    Type int NULL,
-    HasBreakfast int NULL,
-    HasLunch int NULL,
-    HasDinner int NULL
-)
-GO
-CREATE TABLE Register_Invoice (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID bigint NULL,
-    Kind int NULL,
-    BillCompanyName nvarchar(200) NULL,
-    BillTaxpayer nvarchar(100) NULL,
-    BillPeopleNum int NULL,
-    BillMoney decimal(18,2) NULL,
-    BillAddress nvarchar(300) NULL,
-    BillPhone nvarchar(50) NULL,
-    BillBank nvarchar(200) NULL,
-    BillMail nvarchar(100) NULL,
-    BillUrl nvarchar(300) NULL,
-    BillRstMark nvarchar(300) NULL,
-    CreateDate datetime NULL
+    StandRoom int NULL,
+    SingRoom int NULL
 )
 GO
 
--- ===== Appraisal applications (ActivityBase tables) =====
-CREATE TABLE Register_AdvancedCommunity (
+-- ===== Materials: subscription orders =====
+-- 征订的资料（PostType 2 按邮寄方式 10570501 计邮费；Status 1 征订中）
+CREATE TABLE Register_MaterialOrder (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
+    MaterialName nvarchar(200) NOT NULL,
+    MaterialTitle nvarchar(200) NULL,
+    MaterialYear nvarchar(10) NULL,
+    UnitPrice decimal(18,2) NULL,
+    Postage decimal(18,2) NULL,
+    PostType int NULL,
+    Remark nvarchar(max) NULL,
+    MailRemark nvarchar(1000) NULL,
+    Attachment nvarchar(20) NULL,
+    LimitDate datetime NULL,
+    Status int NULL DEFAULT(1),
+    CreateDate datetime NULL DEFAULT(getdate())
+)
+GO
+-- 会员的征订订单（PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付；BookList/BillList 为 XML）
+CREATE TABLE Register_MaterialOrderBook (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialOrderID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    EMail nvarchar(100) NULL,
+    PayDate datetime NULL,
+    TransName nvarchar(100) NULL,
+    TransWay int NULL,
+    ContactName nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    IsBill int NULL,
+    BookNum int NULL,
+    PayPrice decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL DEFAULT(0),
+    PayStatus int NULL DEFAULT(0),
+    Status int NULL DEFAULT(0),
+    CheckRemark nvarchar(500) NULL,
+    BookList nvarchar(max) NULL,
+    BillList nvarchar(max) NULL,
+    CreateUserID bigint NULL,
     CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    UpdateDate datetime NULL
 )
 GO
-CREATE TABLE Register_AdvancedGarden (
+
+-- ===== Member welfare =====
+-- 会员福利（WelfareType：0 礼券编码，1 文章；EndDate 之后为过期）
+CREATE TABLE Register_Welfare (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
-    CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    WelfareTitle nvarchar(200) NOT NULL,
+    WelfareType int NOT NULL DEFAULT(1),
+    Introduction nvarchar(1000) NULL,
+    FileUrl nvarchar(500) NULL,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    Status int NULL DEFAULT(1)
 )
 GO
-CREATE TABLE Register_AdvancedManager (
+-- 福利领取记录（列的次序为页面按位置插入的次序）
+CREATE TABLE Register_WelfareGetCondition (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
-    CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    WelfareId bigint NOT NULL,
+    MemberId bigint NOT NULL,
+    CodeString nvarchar(100) NULL,
+    GetTime nvarchar(20) NULL
 )
 GO
-CREATE TABLE Register_AdvancedServicer (
+-- 礼券编码（MemberId 为空表示未领取）
+CREATE TABLE Register_WelfareCode (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
-    CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    WelfareId bigint NOT NULL,
+    CodeString nvarchar(100) NOT NULL,
+    MemberId bigint NULL,
+    GetTime datetime NULL
 )
 GO
-CREATE TABLE Register_IntegrityActivity (
+
+-- ===== Member surveys =====
+-- 调研计划、调研项（ParentID 上级项）、问题组、问题、答案
+CREATE TABLE CRM_InvestPlan (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
-    CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL,
-    applydegree nvarchar(50) NULL,
-    companydegree nvarchar(20) NULL,
-    ConstructionQuality nvarchar(20) NULL
+    PlanName nvarchar(200) NOT NULL,
+    InvestType int NULL,
+    Status int NULL DEFAULT(1)
 )
 GO
-CREATE TABLE Register_ThemeActivity (
+CREATE TABLE CRM_InvestItem (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    WebResourceActivityID bigint NULL,
-    MemberID bigint NULL,
-    CreateDate datetime NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Address nvarchar(300) NULL,
-    Area nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Telphone nvarchar(50) NULL,
-    Region nvarchar(100) NULL,
-    ManYi nvarchar(50) NULL,
-    SenderType nvarchar(50) NULL,
-    OtherSenderType nvarchar(100) NULL,
-    Content ntext NULL
+    InvestID bigint NOT NULL,
+    ParentID bigint NULL DEFAULT(0),
+    ItemName nvarchar(200) NULL,
+    OrderID int NULL
 )
 GO
-CREATE TABLE Register_ThemeActivityItem (
+CREATE TABLE CRM_InvestQuestionGroup (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    ThemeActivityID bigint NULL,
-    City nvarchar(50) NULL,
-    AreaName nvarchar(50) NULL,
-    Content nvarchar(1000) NULL,
-    ContentDate nvarchar(20) NULL,
-    ItemType nvarchar(50) NULL,
-    Contact nvarchar(50) NULL,
-    Tel nvarchar(50) NULL,
-    OtherUnit nvarchar(200) NULL
+    InvestItemID bigint NOT NULL,
+    GroupName nvarchar(200) NULL,
+    orderByID int NULL
 )
 GO
-CREATE TABLE Register_IntegrityHonor (
+CREATE TABLE CRM_InvestQuestion (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    IntegrityID bigint NULL,
-    respectname nvarchar(200) NULL,
-    degree nvarchar(50) NULL,
-    department nvarchar(200) NULL,
-    ontime nvarchar(20) NULL
+    QuestionGroupID bigint NOT NULL,
+    QuestionName nvarchar(500) NULL,
+    QuestionType int NULL,
+    IsShow int NULL DEFAULT(1),
+    IsMainQuestion nvarchar(1) NULL DEFAULT('1')
 )
 GO
-CREATE TABLE Register_IntegrityProject (
+CREATE TABLE CRM_InvestAnswer (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    IntegrityID bigint NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectType nvarchar(100) NULL,
-    Region nvarchar(100) NULL,
-    Area nvarchar(50) NULL,
-    Telphone nvarchar(50) NULL,
-    Manager nvarchar(100) NULL,
-    Respect nvarchar(200) NULL,
-    Address nvarchar(300) NULL
+    QuestionID bigint NOT NULL,
+    AnswerName nvarchar(200) NULL,
+    LinkQuestionID bigint NULL
 )
 GO
-CREATE TABLE Register_IntegrityHistory (
+-- 答卷（RowID 问卷填写人，一键表决记 MemberID）
+CREATE TABLE CRM_InvestResult (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberID bigint NULL,
-    IntegrityID bigint NULL,
-    CreateDate datetime NULL
+    RowID nvarchar(20) NULL,
+    QuestionID bigint NULL,
+    AnswerID bigint NULL,
+    AnswerValue nvarchar(500) NULL,
+    AnswerString nvarchar(max) NULL,
+    OpDate datetime NULL,
+    TeachingEvaluationID bigint NULL,
+    TrainingEvalID bigint NULL,
+    MemberID nvarchar(20) NULL
+)
+GO
+-- 会员问卷填写状态（ID 为会员号；InvestStatus 1 已填完）
+CREATE TABLE CRM_InvestSwatch (
+    ID bigint NOT NULL,
+    InvestType int NOT NULL,
+    InvestStatus int NULL DEFAULT(0)
+)
+GO
+CREATE TABLE CRM_InvestOtherContent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestType int NOT NULL,
+    OrderID int NOT NULL,
+    Content nvarchar(max) NULL
+)
+GO
+
+-- ===== HR: further employee-record, recruitment and salary tables =====
+-- 工资项的等级标准（Express 金额或公式）与其适用范围（TypeID 为范围的列名，SID 范围内的编号）
+CREATE TABLE HR_SalaryLevel(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Express nvarchar(2000),
+    Department nvarchar(1000),         -- 适用部门（逗号分隔，同时逐个记入 HR_SalaryLevelList）
+    Post nvarchar(1000),               -- 适用岗位
+    Business nvarchar(1000),           -- 适用业务线
+    SalaryLevel nvarchar(1000),        -- 适用薪级
+    UserType nvarchar(1000),           -- 适用职员类型
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_SalaryLevelList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryLevelID bigint,
+    TypeID nvarchar(50),
+    SID nvarchar(50)
+)
+GO
+-- 工资项的扣除标准与福利标准（按工资项删除）
+CREATE TABLE HR_EscapeMoney(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Money decimal(18,2)
+)
+GO
+CREATE TABLE HR_Welfare(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Percents decimal(18,4)
+)
+GO
+-- 兼职部门的历史（DeleteDate 为空的是当前的）
+CREATE TABLE System_UserDepartmentList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    BusinessID bigint,
+    PostID bigint,
+    EngageNo nvarchar(100),
+    BeginDate datetime,
+    CreateDate datetime,
+    DeleteDate datetime
 )
 GO
 -- 职员类型变动（类型 参数 10405009）
@@ -2292,7 +2474,6 @@ CREATE TABLE HR_SalaryWarningSettingList(
     [Money] decimal(18,2)
 )
 GO
-
 -- ===== HR: recruitment (HumanResourceLib.Recruitting) =====
 -- 招聘岗位（Status 0 启用 1 停用；GradeLevelID 适用职级，逗号分隔，逐个记入明细）
 CREATE TABLE JOB_Post(

@@ -206,6 +206,30 @@ namespace COSystemLib.Base
             return sb.ToString();
         }
 
+        private static readonly System.Text.RegularExpressions.Regex SqlWords = new System.Text.RegularExpressions.Regex(
+            @"('|--|;|/\*|\*/|\b(select|insert|update|delete|drop|truncate|exec|execute|union|declare|xp_)\b)",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>参数中没有 SQL 注入的字符与关键字时为 true</summary>
+        public static bool IsSqlParam(string s)
+        {
+            return string.IsNullOrEmpty(s) || !SqlWords.IsMatch(s);
+        }
+
+        /// <summary>去掉参数中的 SQL 注入字符与关键字</summary>
+        public static string NoSQl(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : SqlWords.Replace(s, "");
+        }
+
+        /// <summary>去掉 HTML 标签与 &amp;nbsp; 等实体</summary>
+        public static string NoHTML(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            s = System.Text.RegularExpressions.Regex.Replace(s, @"<[^>]*>", "");
+            return System.Text.RegularExpressions.Regex.Replace(s, @"&(nbsp|#160|lt|gt|amp|quot);", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
+
         private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
@@ -268,6 +292,31 @@ namespace COSystemLib.Base
         public static decimal CNullToDec(object o)
         {
             return PublicFuction.CNullToDec(o);
+        }
+
+
+        /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
+        public static string Data3Json(DataTable dt, string[] columns)
+        {
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            if (dt != null)
+            {
+                foreach (DataRow dr in dt.Rows)
+                {
+                    System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                    foreach (string c in columns)
+                        row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
+                    rows.Add(row);
+                }
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>文本转为 HTML：编码特殊字符，换行转为 &lt;br/&gt;</summary>
+        public static string ToHtml(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
     }
 }

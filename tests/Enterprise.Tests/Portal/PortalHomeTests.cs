@@ -1,0 +1,90 @@
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Portal
+{
+    [Collection("Site")]
+    public class PortalHomeTests
+    {
+        private readonly SiteFixture _site;
+
+        public PortalHomeTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void HfMemberDefault_ShowsHefeiSectionsAndDefaultSendsHefeiThere()
+        {
+            PortalData.AddNews(_site, "1022", "合肥行业新");
+            PortalData.AddNews(_site, "10600155", "合肥培训新");
+
+            string html = _site.Client.GetStringAsync("HfMember/Default.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptTopic_top\">(?:(?!b_rpt).)*合肥行业新", html);
+            Assert.Matches("(?s)id=\"b_rpt10600155\">(?:(?!b_rpt).)*合肥培训新", html);
+
+            string old = PortalData.SetRegType(_site, "10");
+            try
+            {
+                using (var r = _site.Client.GetAsync("Default.aspx").Result)
+                    Assert.EndsWith("/HfMember/Default.aspx", r.Headers.Location.OriginalString);
+            }
+            finally
+            {
+                PortalData.SetRegType(_site, old);
+            }
+        }
+
+        [Fact]
+        public void DefaultJn_ShowsTopAndRestOfEachSectionAndMemberLinks()
+        {
+            PortalData.AddNews(_site, "1203", "济南动态旧", "", 1);
+            PortalData.AddNews(_site, "1203", "济南动态新");
+            PortalData.AddNews(_site, "1013", "济南会员单位");
+
+            string html = _site.Client.GetStringAsync("Default_Jn.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptTopic_top\">(?:(?!b_rpt).)*济南动态新", html);
+            Assert.Matches("(?s)id=\"b_rptTopic\">(?:(?!b_rpt).)*济南动态旧", html);
+            Assert.Contains("济南会员单位", html);
+        }
+
+        [Fact]
+        public void Default_ShowsNewsOfTheKindsItBindsAndTheVoiceTicker()
+        {
+            // Sections read through getNewsByTypeID are not cached, unlike the GetTopAll ones.
+            PortalData.AddNews(_site, "2060", "系统公告新");
+            PortalData.AddNews(_site, "503010", "工作动态新");
+            PortalData.AddNews(_site, "2010", "协会声音新");
+
+            string html = _site.Client.GetStringAsync("Default.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptlishigonggao\">(?:(?!b_rpt).)*系统公告新", html);
+            Assert.Matches("(?s)id=\"b_rpt503010\">(?:(?!b_rpt).)*工作动态新", html);
+            Assert.Contains("协会声音新", html);
+            Assert.Contains("证书查询", html);
+        }
+
+        [Fact]
+        public void FacDefault_ShowsNewsOfEachKindAndSlideImages()
+        {
+            PortalData.AddNews(_site, "9070", "设施政策新");
+            PortalData.AddNews(_site, "9010", "设施轮播新");
+
+            string html = _site.Client.GetStringAsync("FacDefault.aspx").Result;
+            Assert.Contains("设施政策新", html);
+            Assert.Contains("设施轮播新", html);
+        }
+
+        [Fact]
+        public void RCenterDefault_ShowsSectionsByPositionAndTheIntroText()
+        {
+            PortalData.AddNews(_site, "108320", "政策法规新");
+            PortalData.AddNews(_site, "108200", "中心简介", "简介正文新");
+            PortalData.AddNews(_site, "501090", "资本市场新");
+
+            string html = _site.Client.GetStringAsync("RCenterDefault.aspx").Result;
+            Assert.Matches("id=\"b_rptPRegulations\">.*\\s*.*政策法规新", html);
+            Assert.Contains("简介正文新", html);
+            Assert.Contains("资本市场新", html);
+        }
+    }
+}
