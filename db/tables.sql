@@ -445,6 +445,7 @@ CREATE TABLE System_Users (
     OrderID int DEFAULT(0),
     workDate datetime,
     OwnerGroupID nvarchar(100),
+    SalaryAccountSet bigint,           -- 工资账套
     WorkClassID bigint,                -- 默认班制,
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
     IsBlackList nvarchar(1) DEFAULT('0'),
@@ -2550,5 +2551,14 @@ CREATE TABLE System_TimeMessage(
     BusinessDateTime datetime,
     IsRead int DEFAULT(0),
     Remark nvarchar(200)
+)
+GO
+-- 工资账套（SalaryItems 为工资项编号以 | 分隔并首尾带 |；AccountFlag 1 为默认账套）
+CREATE TABLE HR_SalaryAccountSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AccountName nvarchar(100),
+    SalaryItems nvarchar(2000),
+    AccountFlag nvarchar(1) DEFAULT('0'),
+    WorkCompanyID bigint
 )
 GO

@@ -63,5 +63,30 @@ namespace Enterprise.Tests.Hr
             Success(w.Del("2"));
             Assert.Empty(w.Query(" And A.DepartmentID=2").Rows);
         }
+
+        [Fact]
+        public void PayTemplatesWithOneDefaultAndTheItemsOfAnEmployee()
+        {
+            SalarySet set = new SalarySet();
+            Ok(set, set.add("T01", "绩效奖金", "1", "50", "1", null, null, "1", "0"));
+            Ok(set, set.add("T02", "通讯补贴", "1", "51", "1", null, null, "1", "0"));
+
+            SalaryAccountSet acc = new SalaryAccountSet();
+            Ok(acc, acc.add("管理岗账套", "T01|T02", "1", "0"));
+            Ok(acc, acc.add("普通岗账套", "T02", "1", "0"));          // the new default replaces the first
+            DataTable all = acc.find(" And AccountName IN('管理岗账套','普通岗账套') Order By ID");
+            Assert.Equal("|T01|T02|", all.Rows[0]["SalaryItems"]);
+            Assert.Equal("0", all.Rows[0]["AccountFlag"].ToString());
+            Assert.Equal("1", all.Rows[1]["AccountFlag"].ToString());
+
+            // an employee without a template of his own is paid by the default one
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'账套甲',2)");
+            long u = System.Convert.ToInt64(Rows("Select UserID From System_Users Where UserName=N'账套甲'").Rows[0][0]);
+            DataTable items = acc.GetUserSalarySet(u);
+            Assert.Single(items.Rows);
+            Assert.Equal("通讯补贴", items.Rows[0]["SalaryName"]);
+            Exec("Update System_Users Set SalaryAccountSet=" + all.Rows[0]["ID"] + " Where UserID=" + u);
+            Assert.Equal(2, acc.GetUserSalarySet(u).Rows.Count);
+        }
     }
 }
