@@ -2562,3 +2562,36 @@ CREATE TABLE HR_SalaryAccountSet(
     WorkCompanyID bigint
 )
 GO
+-- 人才库：求职者（IsLocked 锁定（LockUpdateUserID 锁定人），IsBlacklist 黑名单，IsPool 入库，CheckStatus 1 已审核，AttachmentID 附件组）
+CREATE TABLE WEB_JobSeeker(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(50),
+    IDType nvarchar(10),
+    IDCard nvarchar(50),
+    Sex nvarchar(10),
+    Birthday datetime,
+    Mobile nvarchar(50),
+    School nvarchar(100),
+    Speciality nvarchar(100),
+    EduLevel nvarchar(10),
+    Station nvarchar(20),
+    DepartmentID bigint,
+    AttachmentID bigint,
+    CheckStatus int DEFAULT(1),
+    ReportStatus int DEFAULT(0),
+    TaskID bigint,
+    IsLocked int DEFAULT(0),
+    LockUpdateUserID bigint,
+    LockTime datetime,
+    LockRemark nvarchar(1000),
+    IsBlacklist int DEFAULT(0),
+    BlackListCause nvarchar(1000),
+    IsPool int DEFAULT(0),
+    PoolTime datetime,
+    PoolUserID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateTime datetime
+)
+GO

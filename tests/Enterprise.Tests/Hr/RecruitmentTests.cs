@@ -53,5 +53,32 @@ namespace Enterprise.Tests.Hr
             Assert.Empty(app.Query(" And A.PostPublishID=" + pubId).Rows);
             Assert.Equal(0, System.Convert.ToInt32(pub.Query(" And A.ID=" + pubId).Rows[0]["ApplyNum"]));
         }
+
+        [Fact]
+        public void TalentPoolResumesLockingAndBlacklist()
+        {
+            JobSeeker js = new JobSeeker();
+            long id;
+            Success(js.AddJob(new Hashtable { { "Name", "求职甲" }, { "IDCard", "110101199303030044" }, { "Mobile", "13900000000" }, { "EduLevel", "1" } }, out id));
+            Assert.True(id > 0);
+            Assert.True(System.Convert.ToInt64(js.GetJobSeeker(id).Rows[0]["AttachmentID"]) > 0);
+            long again;
+            Assert.Equal(-100, js.AddJob(new Hashtable { { "Name", "求职乙" }, { "IDCard", "110101199303030044" } }, out again).Code);
+            Success(js.AddJob(new Hashtable { { "ID", id.ToString() }, { "Mobile", "13900000001" } }, out again));
+            Assert.Equal("13900000001", js.GetJobSeeker(id).Rows[0]["Mobile"]);
+
+            Pool pool = new Pool();
+            Success(pool.Save(new Hashtable { { "@CID", id.ToString() }, { "@IsPool", "1" } }));
+            Success(pool.Lock(id, "面试中", 1));
+            Assert.Equal(-2, pool.Lock(id, "我也要", 7).Code);        // someone else's lock
+            Assert.Equal(-2, pool.UnLock(id, "", 7).Code);
+            Success(pool.UnLock(id, "", 1));
+            Success(pool.SetBlackList(id, "简历造假", 1));
+            DataRow row = js.GetJobSeeker(id).Rows[0];
+            Assert.Equal(1, System.Convert.ToInt32(row["IsPool"]));
+            Assert.Equal(0, System.Convert.ToInt32(row["IsLocked"]));
+            Assert.Equal(1, System.Convert.ToInt32(row["IsBlacklist"]));
+            Assert.Equal("简历造假", row["BlackListCause"]);
+        }
     }
 }
