@@ -334,3 +334,23 @@ GO
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,1,'1',N'面试')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,2,'2',N'录用')
 GO
+
+-- ===== Meetings and training =====
+-- Meeting kind (10600103) and training kind (10600101)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600101', '培训报名', 1)
+GO
+-- Attendee job titles on the association-4 forms (107020)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 1, '1', '项目经理', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 99, '99', '其他', 1)
+GO
+-- Training registration code rule 10601502: PX + date + 4-digit serial
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 1, 'PX{yyyy}{MM}{dd}{NNNN}', '培训报名号规则', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 2, '0', '培训报名号流水', 1)
+GO
+-- Point kinds (10704020: ParamValueID = kind code, ParamValue = points)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 2, '3', '参加会议', 1)
+GO
+-- Job title list on the training forms selects its sixth entry (10400501)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 5, '5', '员级', 1)
+GO

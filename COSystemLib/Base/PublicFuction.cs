@@ -216,5 +216,7 @@ namespace COSystemLib.Base
             COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
             return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
         }
+
+
     }
 }
