@@ -38,6 +38,13 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("1", edited.Rows[0]["TypeID"].ToString());
             Assert.Equal("调休", edited.Rows[0]["WorkCheckName"]);
 
+            // a kind in use cannot be deleted
+            Exec("Insert Into HR_WorkCheck(UserID,WorkCheckType,Number,CheckDate) Values(1," + id + ",1,'2024-02-01')");
+            DataTable used = type.CheckDel(id);
+            Assert.Single(used.Rows);
+            Assert.Equal("考勤种类【调休】已有1条考勤记录", used.Rows[0]["Summary"]);
+            Exec("Delete From HR_WorkCheck Where WorkCheckType=" + id);
+            Assert.Empty(type.CheckDel(id).Rows);
             Success(type.Del(id));
             Assert.Empty(type.Query(" And A.ID=" + id).Rows);
         }

@@ -76,6 +76,13 @@ namespace Enterprise.Tests.Hr
                 + "UserID\t" + u + "㊣DepartmentID\t2㊣Remark\t调休㊣WorkDay\t21㊣CheckMonth\t2024-07-01"));
             Assert.Equal(late, Convert.ToInt64(uwc.Query(u, new DateTime(2024, 7, 1), new DateTime(2024, 7, 1)).Rows[0]["ClassID"]));
             Assert.Equal(21m, Convert.ToDecimal(Rows("Select WorkDay From HR_WorkClassInfo Where UserID=" + u + " And CheckMonth='202407'").Rows[0][0]));
+
+            // recount the scheduled working days of July: 7-1 (changed by hand), 7-2, 7-3, 7-5, 7-6
+            Success(uwc.WorkClassInfoReset(u, "2024-07-01", "2024-07-31"));
+            Assert.Equal(5m, Convert.ToDecimal(Rows("Select WorkDay From HR_WorkClassInfo Where UserID=" + u + " And CheckMonth='202407'").Rows[0][0]));
+            // leaving on 7-3 removes the later shifts
+            Success(uwc.Del(new Hashtable { { "UserID", u }, { "ForceDate", "2024-07-03" } }));
+            Assert.Equal(3, uwc.Query(u, new DateTime(2024, 7, 1), new DateTime(2024, 7, 31)).Rows.Count);
         }
 
         [Fact]
