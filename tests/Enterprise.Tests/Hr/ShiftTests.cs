@@ -80,6 +80,11 @@ namespace Enterprise.Tests.Hr
             // recount the scheduled working days of July: 7-1 (changed by hand), 7-2, 7-3, 7-5, 7-6
             Success(uwc.WorkClassInfoReset(u, "2024-07-01", "2024-07-31"));
             Assert.Equal(5m, Convert.ToDecimal(Rows("Select WorkDay From HR_WorkClassInfo Where UserID=" + u + " And CheckMonth='202407'").Rows[0][0]));
+            // copy July's plan to September (7-31 has no 9-31)
+            Success(uwc.Copy(new Hashtable { { "@Users", u }, { "@FromMonth", "2024-07" }, { "@ToMonth", "2024-09" } }));
+            DataTable sep = uwc.Query(u, new DateTime(2024, 9, 1), new DateTime(2024, 9, 30));
+            Assert.Equal(5, sep.Rows.Count);
+            Assert.Equal(early, Convert.ToInt64(sep.Select("WorkDate='2024-09-02'")[0]["ClassID"]));
             // leaving on 7-3 removes the later shifts
             Success(uwc.Del(new Hashtable { { "UserID", u }, { "ForceDate", "2024-07-03" } }));
             Assert.Equal(3, uwc.Query(u, new DateTime(2024, 7, 1), new DateTime(2024, 7, 31)).Rows.Count);
