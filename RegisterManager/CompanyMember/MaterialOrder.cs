@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
@@ -7,12 +8,19 @@ using COSystemLib.Base;
 namespace RegisterManager.CompanyMember
 {
     /// <summary>
-    /// 资料征订（Register_MaterialOrder 资料，Register_MaterialOrderBook 会员的订单）
-    /// 订单 PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付（在线支付）
+    /// 资料征订：资料（Register_MaterialOrder，A）与会员的征订单（Register_MaterialOrderBook，B）。
+    /// 订单 PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；1、2 时会员不能再修改、删除。
+    /// Status：0 未支付，1 已支付（在线支付）。
     /// </summary>
     public class MaterialOrder
     {
-        /// <summary>一种资料</summary>
+        /// <summary>征订单可由会员填写的列</summary>
+        private static readonly string[] BookColumns = {
+            "MaterialOrderID", "MemberID", "CompanyName", "EMail", "PayDate", "TransName", "TransWay", "ContactName",
+            "Mobile", "Phone", "IsBill", "BillTitle", "BookNum", "PayPrice", "PayStatus", "MaterialType",
+            "BookList", "BillList", "CreateUserID" };
+
+        /// <summary>取一种资料</summary>
         public DataTable GetMaterialByID(string id)
         {
             ParameterList pl = new ParameterList();
@@ -22,127 +30,205 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>征订中的资料（截止日期未过），附本会员对每种资料的订单数 OrderCount</summary>
-        public DataTable GetMaterials(string memberID)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            pl.addParameter("@Today", SqlDbType.DateTime, 8, DateTime.Today);
-            DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,(Select Count(1) From Register_MaterialOrderBook B Where B.MaterialOrderID=A.ID And B.MemberID=@MemberID) OrderCount
-                From Register_MaterialOrder A Where IsNull(A.Status,1)=1 And (A.LimitDate Is Null Or A.LimitDate>=@Today) Order By A.CreateDate Desc,A.ID Desc", pl, dt);
-            return dt;
-        }
-
-        /// <summary>一个订单（含资料名称）</summary>
+        /// <summary>取一张征订单（带资料名称）</summary>
         public DataTable GetMaterialOrderBookByID(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query("Select B.*,A.MaterialName,A.UnitPrice From Register_MaterialOrderBook B left join Register_MaterialOrder A on A.ID=B.MaterialOrderID Where B.ID=@ID", pl, dt);
+            DataSource.Query(@"Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,A.Postage,A.PostType,C.CompanyName SCompanyName
+                               From Register_MaterialOrderBook B
+                               Left Join Register_MaterialOrder A On A.ID=B.MaterialOrderID
+                               Left Join Register_CompanyMember C On C.MemberID=B.MemberID
+                               Where B.ID=@ID And IsNull(B.IsDelete,0)=0", pl, dt);
             return dt;
         }
 
-        /// <summary>一个订单（支付状态 Status，会员单位名称 SCompanyName，在线支付的商户订单号 TradeNo = 1057 + 订单号）</summary>
+        /// <summary>取一张征订单（支付状态 Status；在线支付的商户订单号 TradeNo，未支付时为 1057 + 六位订单号）</summary>
         public DataTable GetMaterialOrderBook(string id)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
-            DataTable dt = new DataTable();
-            DataSource.Query(@"Select B.*,A.MaterialName,IsNull(C.CompanyName,B.CompanyName) SCompanyName,'1057'+Right('000000'+Convert(varchar(20),B.ID),6) TradeNo
-                From Register_MaterialOrderBook B
-                left join Register_MaterialOrder A on A.ID=B.MaterialOrderID
-                left join Register_CompanyMember C on C.MemberID=B.MemberID
-                Where B.ID=@ID", pl, dt);
+            DataTable dt = GetMaterialOrderBookByID(id);
+            foreach (DataRow dr in dt.Rows)
+                if (PublicFuction.CNullToStr(dr["TradeNo"]) == "")
+                    dr["TradeNo"] = "1057" + PublicFuction.CNullToStr(dr["ID"]).PadLeft(6, '0');
             return dt;
         }
 
-        /// <summary>会员对某种资料的订单</summary>
-        public DataTable GetMaterialOrderBooks(string materialID, string memberID)
+        /// <summary>某会员对某资料的征订单</summary>
+        public DataTable GetMaterialOrderBooks(string materialId, string memberId)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@MaterialOrderID", PublicFuction.CNullToInt64(materialID));
-            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            pl.addParameter("@MaterialOrderID", PublicFuction.CNullToInt64(materialId));
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_MaterialOrderBook Where MaterialOrderID=@MaterialOrderID And MemberID=@MemberID Order By CreateDate Desc,ID Desc", pl, dt);
+            DataSource.Query(@"Select B.* From Register_MaterialOrderBook B
+                               Where B.MaterialOrderID=@MaterialOrderID And B.MemberID=@MemberID And IsNull(B.IsDelete,0)=0
+                               Order By B.CreateDate Desc", pl, dt);
             return dt;
         }
 
-        /// <summary>分页查询订单（B 订单，A 资料）；where 为调用方拼好的条件，分页从 0 起</summary>
-        public DataTable GetOrderBookByQuery(int pageSize, int pageIndex, string where, string orderBy, out int recordCount)
+        /// <summary>可征订的资料（发布中、未过截止日期），带该会员对每种资料的订单数 OrderCount</summary>
+        public DataTable GetMaterials(string memberId)
         {
-            string from = " From Register_MaterialOrderBook B left join Register_MaterialOrder A on A.ID=B.MaterialOrderID Where 1=1 " + where;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+            pl.addParameter("@Today", SqlDbType.DateTime, 8, DateTime.Today);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,(Select Count(1) From Register_MaterialOrderBook B
+                                          Where B.MaterialOrderID=A.ID And B.MemberID=@MemberID And IsNull(B.IsDelete,0)=0) OrderCount
+                               From Register_MaterialOrder A
+                               Where IsNull(A.Status,1)=1 And (A.LimitDate Is Null Or A.LimitDate>=@Today)
+                               Order By A.CreateDate Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>手机端：按条件（以 " and ..." 开头，A 为征订单，可用会员的 WeChatID）取征订单，带资料名称</summary>
+        public DataTable GetMaterialInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.MaterialName,B.UnitPrice From Register_MaterialOrderBook A
+                               Inner Join Register_MaterialOrder B On B.ID=A.MaterialOrderID
+                               Inner Join Register_Member M On M.ID=A.MemberID
+                               Where IsNull(A.IsDelete,0)=0 " + condition + " Order By A.CreateDate Desc", null, dt);
+            return dt;
+        }
+
+        /// <summary>手机端：按条件（以 " and ..." 开头）找会员（Register_Member）</summary>
+        public DataTable FindMemberInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + condition, null, dt);
+            return dt;
+        }
+
+        /// <summary>按条件（以 " and ..." 开头，B 为征订单，A 为资料）分页取征订单；pageIndex 从 0 起</summary>
+        public DataTable GetOrderBookByQuery(int pageSize, int pageIndex, string condition, string orderBy, out int recordCount)
+        {
+            string from = @" From Register_MaterialOrderBook B
+                             Inner Join Register_MaterialOrder A On A.ID=B.MaterialOrderID
+                             Where IsNull(B.IsDelete,0)=0 " + condition;
             DataTable dtCount = new DataTable();
-            DataSource.Query("Select Count(1)" + from, dtCount);
+            DataSource.Query("Select Count(1)" + from, null, dtCount);
             recordCount = dtCount.Rows.Count > 0 ? PublicFuction.CNullToInt(dtCount.Rows[0][0]) : 0;
             ParameterList pl = new ParameterList();
-            pl.addParameter("@Begin", pageIndex * pageSize);
-            pl.addParameter("@End", (pageIndex + 1) * pageSize);
+            pl.addParameter("@Skip", pageSize * pageIndex);
+            pl.addParameter("@Size", pageSize);
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From (Select B.*,A.MaterialName,A.MaterialTitle,ROW_NUMBER() Over (Order By " + (string.IsNullOrEmpty(orderBy) ? "B.ID Desc" : orderBy) + ") RowNum"
-                + from + ") T Where RowNum>@Begin And RowNum<=@End Order By RowNum", pl, dt);
+            DataSource.Query("Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice" + from
+                + " Order By " + (string.IsNullOrEmpty(orderBy) ? "B.ID Desc" : orderBy)
+                + " Offset @Skip Rows Fetch Next @Size Rows Only", pl, dt);
             return dt;
         }
 
         /// <summary>
-        /// 保存订单：ID 为空新增（待审核），否则修改本会员未缴费确认（PayStatus 不是 1、2）的订单
+        /// 保存征订单：没有 ID 时新增（PayStatus 0），有 ID 时修改本会员未锁定（PayStatus 不为 1、2）的订单。
+        /// 成功时 Message 为订单 ID。
         /// </summary>
-        public ReturnCode SaveMaterialOrderBook(Hashtable ht)
+        public ReturnCode SaveMaterialOrderBook(Hashtable columns)
         {
-            string[] fields = { "MaterialOrderID", "CompanyName", "EMail", "PayDate", "TransName", "TransWay", "ContactName", "Mobile", "Phone", "IsBill", "BookNum", "PayPrice", "BookList", "BillList" };
+            Hashtable ht = new Hashtable(StringComparer.OrdinalIgnoreCase);
+            foreach (DictionaryEntry e in columns) ht[e.Key.ToString()] = e.Value;
             long id = PublicFuction.CNullToInt64(ht["ID"]);
-            long memberID = PublicFuction.CNullToInt64(ht["MemberId"]);
-            if (memberID <= 0) return new ReturnCode(-1, "请先登录") { Message = "请先登录" };
+            long memberId = PublicFuction.CNullToInt64(ht["MemberID"]);
+            if (memberId <= 0)
+                return new ReturnCode(-1, "未登录！") { Message = "未登录！" };
             if (GetMaterialByID(PublicFuction.CNullToStr(ht["MaterialOrderID"])).Rows.Count == 0)
-                return new ReturnCode(-1, "资料不存在") { Message = "资料不存在" };
+                return new ReturnCode(-1, "资料不存在！") { Message = "资料不存在！" };
+
             ParameterList pl = new ParameterList();
-            foreach (string f in fields)
+            List<string> names = new List<string>();
+            foreach (string c in BookColumns)
             {
-                string v = PublicFuction.CNullToStr(ht[f]);
-                if (f == "PayDate")
-                    pl.addParameter("@PayDate", SqlDbType.DateTime, 8, PublicFuction.CStrToDate(v) == DateTime.MinValue ? (object)null : PublicFuction.CStrToDate(v));
-                else if (f == "MaterialOrderID" || f == "TransWay" || f == "IsBill" || f == "BookNum")
-                    pl.addParameter("@" + f, PublicFuction.CNullToInt64(v));
-                else if (f == "PayPrice")
-                    pl.addParameter("@PayPrice", SqlDbType.Decimal, 18, PublicFuction.CStrToDec(v));
-                else if (f == "BookList" || f == "BillList")
-                    pl.addParameter("@" + f, string.IsNullOrEmpty(v) ? "<Root/>" : v);
-                else
-                    pl.addParameter("@" + f, v);
+                if (!ht.ContainsKey(c) || (id > 0 && c == "CreateUserID")) continue;
+                object v = ht[c];
+                string s = PublicFuction.CNullToStr(v).Trim();
+                switch (c)
+                {
+                    case "PayDate":
+                        DateTime d = PublicFuction.CStrToDate(s);
+                        pl.addParameter("@" + c, SqlDbType.DateTime, 8, d == DateTime.MinValue ? (object)DBNull.Value : d);
+                        break;
+                    case "BookNum": case "TransWay": case "IsBill": case "PayStatus": case "MaterialType":
+                        pl.addParameter("@" + c, SqlDbType.Int, 4, PublicFuction.CNullToInt(v));
+                        break;
+                    case "PayPrice":
+                        pl.addParameter("@" + c, SqlDbType.Decimal, 18, PublicFuction.CNullToDec(v));
+                        break;
+                    case "MaterialOrderID": case "MemberID": case "CreateUserID":
+                        pl.addParameter("@" + c, SqlDbType.BigInt, 8, PublicFuction.CNullToInt64(v));
+                        break;
+                    case "BookList": case "BillList":
+                        pl.addParameter("@" + c, SqlDbType.NVarChar, -1, s.Length == 0 ? "<Root/>" : s);
+                        break;
+                    default:
+                        pl.addParameter("@" + c, SqlDbType.NVarChar, -1, s);
+                        break;
+                }
+                names.Add(c);
             }
-            pl.addParameter("@MemberID", memberID);
-            pl.addParameter("@CreateUserID", PublicFuction.CNullToInt64(ht["CreateUserID"]));
-            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+
             ReturnCode rc;
             if (id <= 0)
             {
-                rc = DataSource.Execute("Insert Into Register_MaterialOrderBook (MemberID,CreateUserID,CreateDate,PayStatus,Status,DiscountPrice," + string.Join(",", fields)
-                    + ") Values (@MemberID,@CreateUserID,@Now,0,0,0,@" + string.Join(",@", fields) + ")", pl);
+                if (!names.Contains("PayStatus"))
+                {
+                    pl.addParameter("@PayStatus", SqlDbType.Int, 4, 0);
+                    names.Add("PayStatus");
+                }
+                string sql = "Insert Into Register_MaterialOrderBook(" + string.Join(",", names) + ",Status,DiscountPrice,IsDelete,CreateDate) Values(@"
+                    + string.Join(",@", names) + ",0,0,0,GetDate());Select Scope_Identity() ID";
+                DataTable dt = new DataTable();
+                rc = DataSource.Query(sql, pl, dt);
+                if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+                    id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
             }
             else
             {
-                pl.addParameter("@ID", id);
-                rc = DataSource.Query("Update Register_MaterialOrderBook Set UpdateDate=@Now," + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f))
-                    + " Where ID=@ID And MemberID=@MemberID And IsNull(PayStatus,0) Not In (1,2)\nSelect @@ROWCOUNT NS_Code", pl, new DataTable());
-                if (rc.Code == 0) { rc.Code = -1; rc.Message = "订单不存在或已确认缴费，不能修改"; return rc; }
-                rc.Code = ReturnCode.Success;
+                DataTable old = GetMaterialOrderBookByID(id.ToString());
+                if (old.Rows.Count == 0 || PublicFuction.CNullToInt64(old.Rows[0]["MemberID"]) != memberId)
+                    return new ReturnCode(-1, "订单不存在！") { Message = "订单不存在！" };
+                int payStatus = PublicFuction.CNullToInt(old.Rows[0]["PayStatus"]);
+                if (payStatus == 1 || payStatus == 2)
+                    return new ReturnCode(-1, "订单已审核，不能修改！") { Message = "订单已审核，不能修改！" };
+                List<string> sets = names.ConvertAll(c => c + "=@" + c);
+                pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+                rc = DataSource.Execute("Update Register_MaterialOrderBook Set UpdateDate=GetDate()," + string.Join(",", sets) + " Where ID=@ID", pl);
             }
-            if (rc.Code > 0) rc.Message = "保存成功";
-            else rc.Message = rc.Summary;
+            if (rc.Code == ReturnCode.Success)
+                rc.Message = id.ToString();
+            else
+                rc.Message = rc.Summary;
             return rc;
         }
 
-        /// <summary>删除未确认缴费的订单</summary>
+        /// <summary>删除未确认缴费（PayStatus 不为 1、2）的征订单</summary>
         public ReturnCode DelBook(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
-            ReturnCode rc = DataSource.Query("Delete From Register_MaterialOrderBook Where ID=@ID And IsNull(PayStatus,0) Not In (1,2)\nSelect @@ROWCOUNT NS_Code", pl, new DataTable());
-            if (rc.Code > 0) { rc.Code = ReturnCode.Success; rc.Message = "删除成功"; }
-            else if (rc.Code == 0) { rc.Code = -1; rc.Message = "订单已确认缴费，不能删除"; }
-            else rc.Message = rc.Summary;
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"Delete From Register_MaterialOrderBook
+                                               Where ID=@ID And IsNull(PayStatus,0) Not In (1,2);
+                                               Select @@RowCount Cnt", pl, dt);
+            if (rc.Code != ReturnCode.Success)
+                rc.Message = rc.Summary;
+            else if (dt.Rows.Count == 0 || PublicFuction.CNullToInt(dt.Rows[0][0]) == 0)
+            {
+                rc.Code = -1;
+                rc.Message = "订单已确认缴费，不能删除！";
+            }
+            else
+                rc.Message = "删除成功！";
             return rc;
+        }
+
+        /// <summary>开通会员的某项业务（存储过程 Register_MemberSetService）</summary>
+        public bool SetService(int serviceIndex, int memberId)
+        {
+            ParameterList prl = new ParameterList();
+            prl.addParameter("@MemberID", SqlDbType.BigInt, 8, memberId);
+            prl.addParameter("@ServiceIndex", SqlDbType.SmallInt, 4, serviceIndex);
+            return DataSource.RunProc("Register_MemberSetService", prl).Code == ReturnCode.Success;
         }
     }
 }
