@@ -1,5 +1,5 @@
 -- 栏目导航：结果一为栏目本身（栏目号、名称、上级栏目号与名称、外链），
--- 结果二为所在大栏目的下级栏目（顶级栏目取其下级，否则取同级）
+-- 结果二为所在大栏目的下级栏目（顶级栏目取其下级，否则取同级），结果三为本栏目的下级栏目（子菜单）
 CREATE PROCEDURE Web_NewsClass_GetNavByID
     @NewsClassID bigint
 AS
@@ -15,9 +15,13 @@ BEGIN
     WHERE K.KindID = @KindID
     IF ISNULL(@Parent, '0') = '0'
         SET @Parent = @KindID
-    SELECT KindID AS NewsClassID, KindName AS NewsClassName, LinkUrl AS NewsClassOutLink
+    SELECT KindID AS NewsClassID, KindName AS NewsClassName, LinkUrl AS NewsClassOutLink, KindID, KindName
     FROM WEB_ResourceKind
     WHERE Parent = @Parent AND Status = 1
+    ORDER BY OrderID, KindID
+    SELECT KindID AS NewsClassID, KindName AS NewsClassName, LinkUrl AS NewsClassOutLink, KindID, KindName
+    FROM WEB_ResourceKind
+    WHERE Parent = @KindID AND Status = 1
     ORDER BY OrderID, KindID
 END
 GO

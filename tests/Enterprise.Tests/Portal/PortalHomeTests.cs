@@ -14,6 +14,19 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void Index_ShowsHangzhouLinksAndMenuWithSubmenus()
+        {
+            // The sections come from a 5-minute cache that the site's first request ("/" serves
+            // Index.aspx) fills; the link list and the menu are read on every request.
+            PortalData.AddNews(_site, "9906", "杭州链接新");
+
+            string html = _site.Client.GetStringAsync("Index.aspx").Result;
+            Assert.Contains("id=\"b_Repeater12\"", html);
+            Assert.Contains("杭州链接新", html);
+            Assert.Matches("(?s)990205\">政策法规</a>\\s*<ul class=\"sub\">(?:(?!</ul>).)*99020501\">行业法规", html);
+        }
+
+        [Fact]
         public void HfMemberDefault_ShowsHefeiSectionsAndDefaultSendsHefeiThere()
         {
             PortalData.AddNews(_site, "1022", "合肥行业新");
