@@ -214,4 +214,8 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704020', N'友情链接二', '7040', 2, 182)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704030', N'友情链接三', '7040', 2, 183)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704040', N'友情链接四', '7040', 2, 184)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3305', N'信用动态', '0', 1, 190)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3310', N'信用政策', '0', 1, 191)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3315', N'信用公示', '0', 1, 192)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3320', N'信用知识', '0', 1, 193)
 GO

@@ -8,7 +8,6 @@ using System.IO;
 using RalleDex.control;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.Dal;
 
 namespace RalleDex
 {

@@ -7,7 +7,6 @@ using System.Data;
 using RalleDex.control;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.Dal;
 
 namespace RalleDex
 {

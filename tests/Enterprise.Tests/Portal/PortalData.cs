@@ -13,7 +13,7 @@ namespace Enterprise.Tests.Portal
     /// <summary>Rows for the portal pages, written into the started site's database, and form posts back to its pages.</summary>
     internal static class PortalData
     {
-        static object Run(SiteFixture site, string sql, params object[] values)
+        public static object Run(SiteFixture site, string sql, params object[] values)
         {
             using (DbConnection conn = SqlServerStandInFactory.Instance.CreateConnection())
             {

@@ -14,6 +14,21 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void CreDefault_ShowsCreditNewsAndRatedCompaniesAndProjects()
+        {
+            PortalData.AddNews(_site, "3310", "信用政策新");
+            long year = PortalData.AddNews(_site, "3398", "2099");
+            PortalData.Run(_site, @"INSERT INTO Register_WebResourceActivity (MemberID, ResourceID, Status, FinalTotal, CreRank) VALUES (1, @p0, 5, 99, N'AAA+')
+                INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName) VALUES (1, SCOPE_IDENTITY(), N'评级开发公司')
+                INSERT INTO Register_CompanyProject (developId, ProjectName, status) VALUES (SCOPE_IDENTITY(), N'评级项目', 1)", year);
+
+            string html = _site.Client.GetStringAsync("CreDefault.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rpt3310\">(?:(?!b_rpt).)*信用政策新", html);
+            Assert.Matches("(?s)id=\"b_rptXMXX\">(?:(?!b_rpt).)*评级项目</a> 评级开发公司", html);
+            Assert.Matches("(?s)id=\"b_rptCMagazine\">(?:(?!b_rpt).)*评级开发公司</a> AAA\\+ 2099", html);
+        }
+
+        [Fact]
         public void Index_ShowsHangzhouLinksAndMenuWithSubmenus()
         {
             // The sections come from a 5-minute cache that the site's first request ("/" serves
