@@ -14,7 +14,8 @@ namespace COSystemLib
     {
         private static DbProviderFactory _factory;
 
-        private static DbProviderFactory Factory
+        /// <summary>配置的数据提供程序（其他库连接另一个同类数据库时也用它）</summary>
+        public static DbProviderFactory Factory
         {
             get
             {
@@ -140,7 +141,10 @@ namespace COSystemLib
                     }
                     else
                     {
-                        cmd.ExecuteNonQuery();
+                        // 调用方不要结果时，仍读取结果集，以取末一个结果集的 NS_Code/NS_Summary
+                        DataSet scratch = new DataSet();
+                        da.Fill(scratch);
+                        if (scratch.Tables.Count > 0) last = scratch.Tables[scratch.Tables.Count - 1];
                     }
                     return Done(ReadBack(cmd, pl), last);
                 }

@@ -77,20 +77,17 @@ namespace COSystemLib.Base
             return ht;
         }
 
-        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        /// <summary>Hashtable 转为参数列表：键去掉首尾空白并补上 @，值原样传入</summary>
         public static ParameterList Hashtable2Pl(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
             if (ht == null) return pl;
             foreach (DictionaryEntry e in ht)
-            {
-                string v = e.Value as string;
-                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
-            }
+                pl.addParameter(e.Key.ToString().Trim(), e.Value);
             return pl;
         }
 
-        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        /// <summary>Hashtable 转为参数列表，键与值都原样传入</summary>
         public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
@@ -259,5 +256,67 @@ namespace COSystemLib.Base
             return sb.ToString();
         }
 
+
+        /// <summary>表转为 JSON 数组，日期只取 yyyy-MM-dd，空值为空串（页面表单回填用）</summary>
+        public static string Data2JsonNew(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v == null || v == DBNull.Value ? (object)string.Empty : v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : v;
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>模板中的 {列名} 换成数据行该列的值（HTML 编码，日期为 yyyy-MM-dd）</summary>
+        public static string Replace(string template, DataRow dr)
+        {
+            if (string.IsNullOrEmpty(template) || dr == null) return template;
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                string s = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : PublicFuction.CNullToStr(v);
+                template = template.Replace("{" + dc.ColumnName + "}", System.Web.HttpUtility.HtmlEncode(s));
+            }
+            return template;
+        }
+
+        /// <summary>转为数值（同 PublicFuction.CNullToDec）</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
+        }
+
+
+        /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
+        public static string Data3Json(DataTable dt, string[] columns)
+        {
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            if (dt != null)
+            {
+                foreach (DataRow dr in dt.Rows)
+                {
+                    System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                    foreach (string c in columns)
+                        row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
+                    rows.Add(row);
+                }
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>文本转为 HTML：编码特殊字符，换行转为 &lt;br/&gt;</summary>
+        public static string ToHtml(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
+        }
     }
 }
