@@ -6,8 +6,6 @@ namespace RalleDex
     using COSystemLib;
     using COSystemLib.Base;
     using COSystemLib.Ado;
-    using COSystemLib.Hwp.UI;
-    using COSystemLib.Hwp.Security;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
 

@@ -7,8 +7,6 @@ namespace RalleDex
     using COSystemLib.Base;
     using COSystemLib.Ado;
     using System.Data;
-    using COSystemLib.Hwp.UI;
-    using COSystemLib.Hwp.Security;
     using System.Web.UI.WebControls;
 
     /// <summary>
