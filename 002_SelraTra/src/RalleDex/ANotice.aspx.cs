@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using SelraTra.Common;
 using RalleDex.Bll;
-using RalleDex.Model;
 using COSystemLib.Base;
 using System.Data;
 namespace RalleDex

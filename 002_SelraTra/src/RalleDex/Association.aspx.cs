@@ -11,7 +11,6 @@ using RalleDex.control;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.Text;
 namespace RalleDex
 {
     /// <summary>

@@ -58,6 +58,20 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void ANoticeAndAssociation_ShowTheKindsArticleAsTheSection()
+        {
+            string kind = PortalData.NewKind(_site, "单篇栏目");
+            PortalData.AddNews(_site, kind, "栏目正文篇", "栏目正文内容");
+
+            foreach (string page in new[] { "ANotice.aspx", "Association.aspx" })
+            {
+                string html = _site.Client.GetStringAsync(page + "?NewsClassID=" + kind).Result;
+                Assert.Contains("首页－单篇栏目", html);
+                Assert.Contains("栏目正文内容", html);
+            }
+        }
+
+        [Fact]
         public void NewsList_norsalix_PagesThroughKind()
         {
             string kind = PortalData.NewKind(_site, "资讯栏目");
