@@ -14,6 +14,24 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void SearchPages_FindTitlesAndRCenterKeepsToItsKinds()
+        {
+            PortalData.AddNews(_site, "108220", "观点谈物业税");
+            PortalData.AddNews(_site, "1030", "资讯谈物业税");
+
+            // escape("物业税")
+            foreach (string page in new[] { "Search.aspx", "HfMember/Search.aspx" })
+            {
+                string html = _site.Client.GetStringAsync(page + "?KeyWord=%u7269%u4E1A%u7A0E").Result;
+                Assert.Contains("观点谈物业税", html);
+                Assert.Contains("资讯谈物业税", html);
+            }
+            string rc = _site.Client.GetStringAsync("RCenterSearch.aspx?Site=108220&KeyWord=%u7269%u4E1A%u7A0E").Result;
+            Assert.Contains("观点谈物业税", rc);
+            Assert.DoesNotContain("资讯谈物业税", rc);
+        }
+
+        [Fact]
         public void NewsSearch_FindsTitlesWithAnySegmentedWord()
         {
             PortalData.AddNews(_site, "9050", "锅炉巡检记录");

@@ -14,6 +14,17 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void RCenterDefaultNorsalix_ShowsItsKinds()
+        {
+            PortalData.AddNews(_site, "108330", "数据分析新");
+            PortalData.AddNews(_site, "108300", "研究报告新", "报告正文开头");
+
+            string html = _site.Client.GetStringAsync("RCenterDefault_norsalix.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptAnalysis\">(?:(?!b_R|b_r).)*数据分析新", html);
+            Assert.Contains("报告正文开头", html);
+        }
+
+        [Fact]
         public void CreDefault_ShowsCreditNewsAndRatedCompaniesAndProjects()
         {
             PortalData.AddNews(_site, "3310", "信用政策新");
