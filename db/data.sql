@@ -346,3 +346,24 @@ GO
 INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
 INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'不同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
 GO
+GO
+
+-- ===== Meetings and training =====
+-- Meeting kind (10600103) and training kind (10600101)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600101', '培训报名', 1)
+GO
+-- Attendee job titles on the association-4 forms (107020)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 1, '1', '项目经理', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 99, '99', '其他', 1)
+GO
+-- Training registration code rule 10601502: PX + date + 4-digit serial
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 1, 'PX{yyyy}{MM}{dd}{NNNN}', '培训报名号规则', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 2, '0', '培训报名号流水', 1)
+GO
+-- Point kinds (10704020: ParamValueID = kind code, ParamValue = points)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 2, '3', '参加会议', 1)
+GO
+-- Job title list on the training forms selects its sixth entry (10400501)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 5, '5', '员级', 1)
+GO
