@@ -318,5 +318,11 @@ namespace COSystemLib.Base
             if (string.IsNullOrEmpty(s)) return string.Empty;
             return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
+
+        /// <summary>转义过的文本还原为 HTML（&amp;lt; 还原为 &lt; 等）</summary>
+        public static string StrToHtml(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : System.Web.HttpUtility.HtmlDecode(s);
+        }
     }
 }

@@ -16,5 +16,11 @@ namespace RegisterManager.Welfare
             if (i >= 0) url = url.Substring(i + 3);
             return url.TrimEnd('/');
         }
+
+        /// <summary>前台网站地址（带协议，不带末尾的 /），取自配置 SystemAddress</summary>
+        public string GetFrontWebUrl()
+        {
+            return (ConfigurationManager.AppSettings["SystemAddress"] ?? string.Empty).TrimEnd('/');
+        }
     }
 }

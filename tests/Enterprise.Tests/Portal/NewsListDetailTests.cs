@@ -72,6 +72,21 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void HfMemberNewsInfo_ShowsDecodedContentAndAttachmentLinks()
+        {
+            string kind = PortalData.NewKind(_site, "合肥栏目");
+            long fileId = 880000 + System.DateTime.Now.Millisecond;
+            PortalData.Run(_site, "INSERT INTO System_File (FileID, FileName, URL, FileSize) VALUES (@p0, N'附件.pdf', N'Upload/files/hf-att.pdf', 2048)", fileId);
+            long id = PortalData.AddNews(_site, kind, "合肥附件篇", "&lt;p&gt;合肥正文&lt;/p&gt;");
+            PortalData.Run(_site, "UPDATE WEB_Resource SET FileID=@p0 WHERE ResourceID=@p1", fileId, id);
+
+            string html = _site.Client.GetStringAsync("HfMember/NewsInfo.aspx?NewsID=" + id).Result;
+            Assert.Contains("<p>合肥正文</p>", html);
+            Assert.Matches("<a class=\"File\"  href=\"http://[^\"]+/Upload/files/hf-att.pdf\">hf-att.pdf</a>", html);
+            Assert.Equal(1, PortalData.Hits(_site, id));
+        }
+
+        [Fact]
         public void NewsList_norsalix_PagesThroughKind()
         {
             string kind = PortalData.NewKind(_site, "资讯栏目");
