@@ -412,6 +412,7 @@ CREATE TABLE Register_Feedback (
     MemberID bigint NOT NULL,
     FeedbackTitle nvarchar(200) NULL,
     FeedbackContent nvarchar(2000) NULL,
+    Email nvarchar(200) NULL,
     ReplyContent nvarchar(2000) NULL,
     ReplyDate datetime NULL,
     CreateDate datetime NULL

@@ -10,7 +10,7 @@ namespace RegisterManagerLib
     /// </summary>
     public class Feedback
     {
-        private static readonly string[] Columns = { "MemberID", "FeedbackTitle", "FeedbackContent" };
+        private static readonly string[] Columns = { "MemberID", "FeedbackTitle", "FeedbackContent", "Email" };
 
         /// <summary>分页查询（条件以 " and " 开头，表别名 A），pageIndex 从 0 起</summary>
         public DataTable GetByQuery(int pageSize, int pageIndex, string where, string order, out int recordCount)
@@ -33,7 +33,7 @@ namespace RegisterManagerLib
             id = 0;
             ParameterList pl = Params(data);
             DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(@"Insert Into Register_Feedback(MemberID,FeedbackTitle,FeedbackContent,CreateDate) Values(@MemberID,@FeedbackTitle,@FeedbackContent,getdate());
+            ReturnCode rc = DataSource.Query(@"Insert Into Register_Feedback(MemberID,FeedbackTitle,FeedbackContent,Email,CreateDate) Values(IsNull(@MemberID,0),@FeedbackTitle,@FeedbackContent,@Email,getdate());
                 Select SCOPE_IDENTITY() ID", pl, dt);
             if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
             {

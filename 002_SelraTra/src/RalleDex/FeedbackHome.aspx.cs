@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Base;
 using COSystemLib;
-using COSystemLib.Utility;
 using RegisterManagerLib;
 using RalleDex.Bll;
 using System.Collections;
