@@ -161,7 +161,8 @@ CREATE TABLE Register_Member (
     ProjectName nvarchar(2000) NULL,
     Age nvarchar(20) NULL,
     Nation nvarchar(50) NULL,
-    BirthDay nvarchar(20) NULL
+    BirthDay nvarchar(20) NULL,
+    WeChatID nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (
@@ -212,7 +213,11 @@ CREATE TABLE Register_CompanyMember (
     CreateDate datetime NULL,
     ModifyDate datetime NULL,
     CompanyCategory nvarchar(100) NULL,
-    GeneralManager nvarchar(50) NULL
+    GeneralManager nvarchar(50) NULL,
+    ContactTelephone nvarchar(50) NULL,
+    ContactAddress nvarchar(300) NULL,
+    PostCode nvarchar(20) NULL,
+    ManagerMail nvarchar(100) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -2225,7 +2230,8 @@ CREATE TABLE Register_MaterialOrder (
     Attachment nvarchar(20) NULL,
     LimitDate datetime NULL,
     Status int NULL DEFAULT(1),
-    CreateDate datetime NULL DEFAULT(getdate())
+    CreateDate datetime NULL DEFAULT(getdate()),
+    MailType int NULL
 )
 GO
 -- 会员的征订订单（PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付；BookList/BillList 为 XML）
@@ -2252,7 +2258,17 @@ CREATE TABLE Register_MaterialOrderBook (
     BillList nvarchar(max) NULL,
     CreateUserID bigint NULL,
     CreateDate datetime NULL,
-    UpdateDate datetime NULL
+    UpdateDate datetime NULL,
+    BillTitle nvarchar(200) NULL,
+    ActuralPrice decimal(18,2) NULL,
+    MaterialType int NULL,
+    MailType nvarchar(20) NULL,
+    PostCode nvarchar(20) NULL,
+    MailAddress nvarchar(300) NULL,
+    TradeNo nvarchar(100) NULL,
+    SendStatus int NULL,
+    ExpressID nvarchar(200) NULL,
+    IsDelete int NULL
 )
 GO
 
@@ -2266,7 +2282,8 @@ CREATE TABLE Register_Welfare (
     FileUrl nvarchar(500) NULL,
     BeginDate datetime NULL,
     EndDate datetime NULL,
-    Status int NULL DEFAULT(1)
+    Status int NULL DEFAULT(1),
+    CreateDate datetime NULL DEFAULT GETDATE()
 )
 GO
 -- 福利领取记录（列的次序为页面按位置插入的次序）
@@ -2294,7 +2311,11 @@ CREATE TABLE CRM_InvestPlan (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     PlanName nvarchar(200) NOT NULL,
     InvestType int NULL,
-    Status int NULL DEFAULT(1)
+    Status int NULL DEFAULT(1),
+    IsAnonymous int NULL,
+    InvestTarget nvarchar(200) NULL,
+    InvestRemark nvarchar(max) NULL,
+    CreateDate datetime NULL DEFAULT GETDATE()
 )
 GO
 CREATE TABLE CRM_InvestItem (
@@ -2302,14 +2323,20 @@ CREATE TABLE CRM_InvestItem (
     InvestID bigint NOT NULL,
     ParentID bigint NULL DEFAULT(0),
     ItemName nvarchar(200) NULL,
-    OrderID int NULL
+    OrderID int NULL,
+    InvestItemName nvarchar(200) NULL,
+    Layer int NULL DEFAULT 1
 )
 GO
 CREATE TABLE CRM_InvestQuestionGroup (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     InvestItemID bigint NOT NULL,
     GroupName nvarchar(200) NULL,
-    orderByID int NULL
+    orderByID int NULL,
+    QuestionGroupType int NULL DEFAULT 1,
+    QuestionGroupName nvarchar(200) NULL,
+    ForwardGroupID bigint NULL DEFAULT 0,
+    DependenceGroupID bigint NULL DEFAULT 0
 )
 GO
 CREATE TABLE CRM_InvestQuestion (
@@ -2318,14 +2345,28 @@ CREATE TABLE CRM_InvestQuestion (
     QuestionName nvarchar(500) NULL,
     QuestionType int NULL,
     IsShow int NULL DEFAULT(1),
-    IsMainQuestion nvarchar(1) NULL DEFAULT('1')
+    IsMainQuestion nvarchar(1) NULL DEFAULT('1'),
+    QuestionOrder nvarchar(20) NULL,
+    QuestionKind int NULL,
+    IsGotta int NULL DEFAULT 0,
+    MinAnswerCount int NULL DEFAULT 0,
+    MaxAnswerCount int NULL DEFAULT 0,
+    MaxInputLength int NULL DEFAULT 200,
+    ValidateExpression nvarchar(200) NULL DEFAULT ''
 )
 GO
 CREATE TABLE CRM_InvestAnswer (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     QuestionID bigint NOT NULL,
     AnswerName nvarchar(200) NULL,
-    LinkQuestionID bigint NULL
+    LinkQuestionID bigint NULL,
+    AnswerType int NULL DEFAULT 0,
+    AnswerOrder nvarchar(20) NULL DEFAULT '',
+    AnswerImage nvarchar(200) NULL DEFAULT '',
+    DisplayType nvarchar(200) NULL DEFAULT '[Name]',
+    AnswerSonType varchar(1) NULL DEFAULT '0',
+    ParentID bigint NULL DEFAULT 0,
+    IsLeaf varchar(1) NULL DEFAULT '0'
 )
 GO
 -- 答卷（RowID 问卷填写人，一键表决记 MemberID）
@@ -2451,5 +2492,73 @@ CREATE TABLE Register_CompanyScore (
     TypeValue decimal(18,2) NULL,
     TypeName nvarchar(300) NULL,
     CreateDate datetime NULL
+)
+GO
+
+-- ===== Materials, payment, surveys: tables of the mobile and WeChat pay pages and the questionnaire =====
+-- 在线支付流水
+CREATE TABLE Register_TradePay (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TradeNo nvarchar(100) NULL,
+    TransactionNo nvarchar(100) NULL,
+    GoodName nvarchar(200) NULL,
+    Status int NULL,
+    PayType nvarchar(50) NULL,
+    CreateDate datetime NULL DEFAULT GETDATE()
+)
+GO
+
+-- ===== Credit grade declaration in four steps (Credit/) =====
+-- 企业基本信息（OldCreditType 原信用等级，参数 10750006；CreditType 申报类别，参数 10750004）
+CREATE TABLE Register_CreditBasic (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    OldCreditType int NULL,
+    CreditType int NULL,
+    CompanyAddress nvarchar(300) NULL,
+    Corporation nvarchar(50) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    RecommenFile nvarchar(20) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CreditProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectAddress nvarchar(300) NULL,
+    BuildialTotalArea decimal(18,2) NULL,
+    ResidentialTotalArea decimal(18,2) NULL,
+    ResidentialMultArea decimal(18,2) NULL,
+    ResidentialHighArea decimal(18,2) NULL,
+    ResidentialvillaArea decimal(18,2) NULL,
+    UnResidentialTotalArea decimal(18,2) NULL,
+    UnResidentialOfficeArea decimal(18,2) NULL,
+    UnResidentialBusinessArea decimal(18,2) NULL,
+    UnResidentialIndustryArea decimal(18,2) NULL,
+    UnResidentialOtherArea decimal(18,2) NULL,
+    ResidentialHouseNum int NULL,
+    UnResidentialHouseNum int NULL,
+    ContractStartDate nvarchar(20) NULL,
+    ContractEndDate nvarchar(20) NULL,
+    DegreeInfo nvarchar(500) NULL
+)
+GO
+-- 人员（EmployeeType 1 管理人员，2 客户）
+CREATE TABLE Register_CreditEmployee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    EmployeeType int NOT NULL,
+    EmployeeName nvarchar(50) NULL,
+    EmployeeSex nvarchar(10) NULL,
+    EmployeeDuty nvarchar(50) NULL,
+    IdentityNumber nvarchar(30) NULL,
+    EducationLevel nvarchar(50) NULL,
+    EmployeeJob nvarchar(100) NULL,
+    JobCertificate nvarchar(100) NULL,
+    Remark nvarchar(500) NULL
 )
 GO

@@ -324,5 +324,14 @@ namespace COSystemLib.Base
         {
             return string.IsNullOrEmpty(s) ? string.Empty : System.Web.HttpUtility.HtmlDecode(s);
         }
+
+        /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
+        public static string DR2Json(DataRow dr)
+        {
+            System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+            foreach (DataColumn c in dr.Table.Columns)
+                row[c.ColumnName] = dr[c] == System.DBNull.Value ? null : dr[c];
+            return JsonConvert.SerializeObject(row);
+        }
     }
 }

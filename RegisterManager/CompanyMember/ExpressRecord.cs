@@ -1,56 +1,72 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
 
 namespace RegisterManager.CompanyMember
 {
-    /// <summary>协会寄给会员的邮件记录（Register_ExpressRecord）</summary>
+    /// <summary>
+    /// 协会寄给会员的邮件记录（Register_ExpressRecord：SendDate 寄出日期，ExpressDate 发货日期）
+    /// </summary>
     public class ExpressRecord
     {
+        /// <summary>按条件（以 " and ..." 开头）分页取寄件记录；pageIndex 从 0 起</summary>
+        public DataTable GetOrderExpressRecords(int pageSize, int pageIndex, string condition, string orderBy, out int recordCount)
+        {
+            string from = " From Register_ExpressRecord Where 1=1 " + condition;
+            DataTable dtCount = new DataTable();
+            DataSource.Query("Select Count(1)" + from, null, dtCount);
+            recordCount = dtCount.Rows.Count > 0 ? PublicFuction.CNullToInt(dtCount.Rows[0][0]) : 0;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Skip", pageSize * pageIndex);
+            pl.addParameter("@Size", pageSize);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select *" + from + " Order By " + (string.IsNullOrEmpty(orderBy) ? "SendDate Desc,ID Desc" : orderBy)
+                + " Offset @Skip Rows Fetch Next @Size Rows Only", pl, dt);
+            return dt;
+        }
+
         /// <summary>某会员的邮件记录，按寄出日期倒序</summary>
-        public DataTable GetExpressRecords(string memberID)
+        public DataTable GetExpressRecords(string memberId)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
             DataTable dt = new DataTable();
             DataSource.Query("Select * From Register_ExpressRecord Where MemberID=@MemberID Order By SendDate Desc,ID Desc", pl, dt);
             return dt;
         }
 
-        /// <summary>分页查询邮件记录；where 为调用方拼好的条件，分页从 0 起，默认按寄出日期倒序</summary>
-        public DataTable GetOrderExpressRecords(int pageSize, int pageIndex, string where, string orderBy, out int recordCount)
+        /// <summary>寄件记录明细，ids 为逗号分隔的记录号</summary>
+        public DataTable GetExpressRecordDetail(string ids)
         {
-            string from = " From Register_ExpressRecord Where 1=1 " + where;
-            DataTable dtCount = new DataTable();
-            DataSource.Query("Select Count(1)" + from, dtCount);
-            recordCount = dtCount.Rows.Count > 0 ? PublicFuction.CNullToInt(dtCount.Rows[0][0]) : 0;
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@Begin", pageIndex * pageSize);
-            pl.addParameter("@End", (pageIndex + 1) * pageSize);
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From (Select *,ROW_NUMBER() Over (Order By " + (string.IsNullOrEmpty(orderBy) ? "SendDate Desc,ID Desc" : orderBy) + ") RowNum"
-                + from + ") T Where RowNum>@Begin And RowNum<=@End Order By RowNum", pl, dt);
+            string list = IdList(ids);
+            if (list.Length > 0)
+                DataSource.Query("Select * From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
             return dt;
         }
 
-        /// <summary>一条邮件记录的发货详情</summary>
-        public DataTable GetExpressRecordDetail(string id)
+        /// <summary>制证所的寄件明细（物流公司另名 ExpressName），ids 为逗号分隔的记录号</summary>
+        public DataTable GetExRecordDetailZzs(string ids)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_ExpressRecord Where ID=@ID", pl, dt);
+            string list = IdList(ids);
+            if (list.Length > 0)
+                DataSource.Query("Select *,ExpressCompany ExpressName From Register_ExpressRecord Where ID In (" + list + ") Order By ID", null, dt);
             return dt;
         }
 
-        /// <summary>一条邮件记录的发货详情（快递公司名 ExpressName）</summary>
-        public DataTable GetExRecordDetailZzs(string id)
+        /// <summary>逗号分隔的号码，只留数字</summary>
+        private static string IdList(string ids)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
-            DataTable dt = new DataTable();
-            DataSource.Query("Select *,ExpressCompany ExpressName From Register_ExpressRecord Where ID=@ID", pl, dt);
-            return dt;
+            List<string> list = new List<string>();
+            foreach (string s in (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                long n;
+                if (long.TryParse(s.Trim(), out n)) list.Add(n.ToString());
+            }
+            return string.Join(",", list);
         }
     }
 }
