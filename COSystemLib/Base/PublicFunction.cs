@@ -331,6 +331,12 @@ namespace COSystemLib.Base
             return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
 
+        /// <summary>转义过的文本还原为 HTML（&amp;lt; 还原为 &lt; 等）</summary>
+        public static string StrToHtml(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : System.Web.HttpUtility.HtmlDecode(s);
+        }
+
         /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
         public static string DR2Json(DataRow dr)
         {
