@@ -151,7 +151,9 @@ CREATE TABLE WEB_Resource (
     ViewState int NULL,
     IntegralType int NULL,
     IsShowCerMailAddr int NULL,
-    CooperateList nvarchar(1000) NULL
+    CooperateList nvarchar(1000) NULL,
+    CompanyLimitedNum int NULL,
+    IsShowIDCard int NULL
 )
 GO
 CREATE TABLE Register_WebResourceActivity (

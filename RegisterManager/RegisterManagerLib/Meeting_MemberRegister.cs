@@ -455,5 +455,16 @@ Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate 
             DataSource.Query("Select IsShowInvoice From WEB_Resource Where ID=@ID", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+
+        /// <summary>培训是否要上传身份证复印件（WEB_Resource.IsShowIDCard）：按培训 ID，培训 ID 无效时按培训报名 ID 取其培训</summary>
+        public string GetIdShowState(string resourceId, string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            pl.addParameter("@RegID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select IsShowIDCard From WEB_Resource Where ID=Case When @ResourceID>0 Then @ResourceID Else (Select ResourceID From Register_MemberRegister Where ID=@RegID) End", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
     }
 }

@@ -8,13 +8,10 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Base;
 using COSystemLib;
-using COSystemLib.DataAccess;
 using System.Reflection;
 
 
-using RalleDex.Sooncore;
 using SelraTra.Common;
-using COSoftTrade;
 using Newtonsoft.Json;
 
 namespace RalleDex.SelraTra.Meeting

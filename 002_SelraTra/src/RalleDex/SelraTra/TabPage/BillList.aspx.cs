@@ -43,7 +43,7 @@ namespace RalleDex.SelraTra.TabPage
             strSql1 += "\r\njoin Register_Meeting_MemberRegisterTrainingClass g on a.ID = g.MemberRegisterID";
             strSql1 += "\r\nLeft Join Register_Meeting_TrainingClass f on g.TrainingClassID = f.ID";
             strSql1 += "\r\nLeft join WEB_Resource W on W.ID = f.ResourceID";
-            strSql1 += "\r\nwhere 1 = 1  and b.id = '" + Session["WEBUserID"].ToString().Replace("'", "''") + "'";
+            strSql1 += "\r\nwhere 1 = 1 and isnull(Invoice.Kind,0)=0 and b.id = '" + Session["WEBUserID"].ToString().Replace("'", "''") + "'";
             System.Data.DataTable dt1 = new System.Data.DataTable();
             COSystemLib.DataSource.Query(strSql1, null, dt1);
             rptIntegral.DataSource = dt1;
@@ -64,7 +64,7 @@ namespace RalleDex.SelraTra.TabPage
             strSql1 += "\r\njoin Register_MemberRegisterTrainingClass g on a.ID = g.MemberRegisterID";
             strSql1 += "\r\nLeft Join Register_TrainingClass f on g.TrainingClassID = f.ID";
             strSql1 += "\r\nLeft join WEB_Resource W on W.ID = f.ResourceID";
-            strSql1 += "\r\nwhere 1 = 1  and b.id = '" + Session["WEBUserID"].ToString().Replace("'", "''") + "'";
+            strSql1 += "\r\nwhere 1 = 1 and Invoice.Kind=1 and b.id = '" + Session["WEBUserID"].ToString().Replace("'", "''") + "'";
             dt1 = new System.Data.DataTable();
             COSystemLib.DataSource.Query(strSql1, null, dt1);
             rptIntegral_training.DataSource = dt1;
