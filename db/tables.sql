@@ -1,138 +1,73 @@
--- Tables and views the code reads and writes (T-SQL). One CREATE TABLE each; GO separates batches.
-
--- ===== Framework: system parameters, code rules, back-office rights, files =====
+-- 系统参数、文件与门户资讯（栏目、信息）
+-- System_ParamValue: ParamTypeID 参数类型，ParamValueID 参数号，ParamValue 值，ParamValueName 名称
 CREATE TABLE System_ParamValue (
-    ID int IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
     ParamTypeID bigint NOT NULL,
-    ParamValueID bigint NOT NULL,
+    ParamValueID varchar(50) NOT NULL,
     ParamValue nvarchar(500) NULL,
     ParamValueName nvarchar(200) NULL,
-    ParamFlag int NULL DEFAULT 1
+    CreateTime datetime NULL DEFAULT (getdate()),
+    ParamFlag int NULL DEFAULT 0,
+    Status int NULL DEFAULT 1,
+    OrderId int NULL DEFAULT 0,
+    fatherParamTypeID nvarchar(50) NULL    -- 上级参数值（如证书名称所属的证书类型）
 )
 GO
-CREATE TABLE System_RoleCode (
-    RoleCodeID nvarchar(20) NOT NULL PRIMARY KEY,
-    Prefix nvarchar(20) NULL,
-    DateFormat nvarchar(20) NULL,
-    SerialLength int NULL,
-    CurrentDate nvarchar(20) NULL,
-    CurrentNo int NULL
-)
-GO
-CREATE TABLE System_UserRight (
-    ID int IDENTITY(1,1) PRIMARY KEY,
-    UserID bigint NOT NULL,
-    FunctionID nvarchar(20) NOT NULL,
-    RightQuery int NULL,
-    RightAdd int NULL,
-    RightModify int NULL,
-    RightDelete int NULL
-)
-GO
+-- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
 CREATE TABLE System_File (
-    FileID bigint IDENTITY(1,1) PRIMARY KEY,
-    FileName nvarchar(255) NULL,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FileID bigint NOT NULL DEFAULT (0),
+    FileName nvarchar(200) NULL,
     URL nvarchar(500) NULL,
-    CreateDate datetime NULL
+    FileSize bigint NULL DEFAULT (0),
+    CreateUserID bigint NULL DEFAULT (0),
+    [datetime] datetime NULL DEFAULT (getdate()),
+    CreateDate datetime NULL,
+    FilePath nvarchar(1000) NULL,
+    FileType varchar(50) NULL,
+    KindID bigint NULL,
+    ResourceID bigint NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
 )
 GO
-
--- ===== Members =====
-CREATE TABLE Register_Member (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID nvarchar(100) NULL,
-    PassWord nvarchar(200) NULL,
-    ChargePwdDate datetime NULL,
-    RegisterDate datetime NULL,
-    MemberID nvarchar(50) NULL,
-    MainMemberID bigint NULL,
-    FatherMemberID bigint NULL,
-    MemberType int NULL,
-    RegisterType nvarchar(50) NULL,
-    MemberName nvarchar(100) NULL,
-    MemberServices nvarchar(20) NULL,
-    WorkDept nvarchar(50) NULL,
-    IsStopMember int NULL,
-    IsMember int NULL,
-    CompanyInfo nvarchar(500) NULL,
-    LogoFileID bigint NULL,
-    CardID nvarchar(50) NULL,
-    Sex nvarchar(10) NULL,
-    Education nvarchar(50) NULL,
-    BeginWorkDate nvarchar(20) NULL,
-    JobTitle nvarchar(50) NULL,
-    OtherJobTitle nvarchar(50) NULL,
-    Certificate int NULL,
-    JobTitleYears nvarchar(20) NULL,
-    Major nvarchar(50) NULL,
-    OtherMajor nvarchar(50) NULL,
-    WorkCompany nvarchar(200) NULL,
-    Address nvarchar(300) NULL,
-    PostCode nvarchar(20) NULL,
-    Email nvarchar(100) NULL,
-    Fax nvarchar(50) NULL,
-    Mobile nvarchar(50) NULL,
-    Phone nvarchar(50) NULL,
-    IsHotel int NULL,
-    IsWMeal int NULL,
-    MeetSite nvarchar(100) NULL,
-    PhotoIDFile nvarchar(300) NULL,
-    EntName nvarchar(200) NULL,
-    QualificationLevel nvarchar(50) NULL,
-    EntPostCode nvarchar(20) NULL,
-    EntAddress nvarchar(300) NULL,
-    EntPhone nvarchar(50) NULL,
-    EntFax nvarchar(50) NULL,
-    EntEmail nvarchar(100) NULL,
-    ShengFen nvarchar(50) NULL,
-    District nvarchar(50) NULL,
-    OfficeProjectName nvarchar(100) NULL,
-    OfficeProjectAddress nvarchar(200) NULL,
-    HomeAddress nvarchar(200) NULL,
-    TaxRegistNo nvarchar(100) NULL,
-    TaxRegistBankAccount nvarchar(100) NULL,
-    TaxRegistBank nvarchar(100) NULL,
-    ProjectName nvarchar(2000) NULL,
-    Age nvarchar(20) NULL,
-    Nation nvarchar(50) NULL,
-    BirthDay nvarchar(20) NULL
-)
-GO
-CREATE TABLE Register_CompanyMember (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberID bigint NULL,
-    CompanyName nvarchar(200) NULL,
-    CompanyType nvarchar(50) NULL,
-    CompanyCategory nvarchar(100) NULL,
-    Status int NULL,
-    LegalPerson nvarchar(50) NULL,
-    RegisterType nvarchar(20) NULL
-)
-GO
-CREATE TABLE Register_CompanyMember_Status (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    MemberID bigint NULL,
-    MemberType int NULL,
-    Status int NULL
-)
-GO
-
--- ===== Activities: site information, kinds, member activity returns, registrations =====
+-- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
 CREATE TABLE WEB_ResourceKind (
-    KindID nvarchar(20) NOT NULL PRIMARY KEY,
-    KindName nvarchar(100) NULL,
-    Flag int NULL
+    KindID varchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    Parent varchar(20) NOT NULL DEFAULT ('0'),
+    AncestorID varchar(200) NULL,
+    Layer int NOT NULL DEFAULT (1),
+    Flag int NOT NULL DEFAULT (2),
+    Status int NOT NULL DEFAULT (1),
+    OrderID int NOT NULL DEFAULT (0),
+    LinkUrl nvarchar(500) NULL
 )
 GO
+-- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
 CREATE TABLE WEB_Resource (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    KindID nvarchar(20) NULL,
-    TypeID int NULL,
-    Title nvarchar(300) NULL,
+    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    KindID varchar(20) NOT NULL,
+    Title nvarchar(300) NOT NULL,
+    TitleStyle nvarchar(50) NULL,
     Content ntext NULL,
-    PublicDate datetime NULL,
-    Hits int NULL,
-    FileID bigint NULL,
+    Author nvarchar(100) NULL,
+    Source nvarchar(200) NULL,
+    PublicDate datetime NULL DEFAULT (getdate()),
+    StartDate datetime NULL DEFAULT (getdate()),
+    LimitDay int NOT NULL DEFAULT (0),
+    TopPoint int NOT NULL DEFAULT (0),
+    OrderID int NOT NULL DEFAULT (0),
+    URL nvarchar(500) NULL,
+    IsUseURL int NOT NULL DEFAULT (0),
+    ImageUrl nvarchar(500) NULL,
+    ImgFileID bigint NOT NULL DEFAULT (0),
+    FileID bigint NOT NULL DEFAULT (0),
+    Hits int NOT NULL DEFAULT (0),
+    Status int NOT NULL DEFAULT (1),
+    CreateDate datetime NULL DEFAULT (getdate()),
+    TypeID int NULL,
+    EndDate datetime NULL,
+    ID AS (ResourceID),
     MemberType nvarchar(50) NULL,
     WarmTips nvarchar(2000) NULL,
     IsRadioTrainingClass int NULL,
@@ -147,6 +82,10 @@ CREATE TABLE WEB_Resource (
     IsMeetSite int NULL,
     IsInvoice int NULL,
     IsWMeal int NULL,
+    FromBy nvarchar(100) NULL,
+    Keywords nvarchar(200) NULL,
+    Summary nvarchar(1000) NULL,
+    Flag int NULL DEFAULT (1),
     DepartmentID bigint NULL,
     ViewState int NULL,
     IntegralType int NULL,
@@ -156,17 +95,567 @@ CREATE TABLE WEB_Resource (
     IsShowIDCard int NULL
 )
 GO
+-- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
+CREATE TABLE Register_Member (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NOT NULL,
+    PassWord nvarchar(200) NULL,
+    MemberName nvarchar(100) NULL,
+    MemberType int NULL,
+    MainMemberID bigint NULL,
+    MemberID nvarchar(50) NULL,
+    WorkDept nvarchar(100) NULL,
+    WorkCompany nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    IsMember int NULL,
+    MemberServices nvarchar(20) NULL,
+    IsStopMember int NULL,
+    FileLogo nvarchar(500) NULL,
+    Mobile nvarchar(20) NULL,
+    IsUsing int NULL,
+    LoginError int NULL,
+    ChargePwdDate datetime NULL,
+    RegisterDate datetime NULL,
+    LinkMan nvarchar(100) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    Email nvarchar(200) NULL,
+    Address nvarchar(500) NULL,
+    PostCode nvarchar(20) NULL,
+    ShengFen nvarchar(50) NULL,
+    QualificationLevel nvarchar(50) NULL,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL,
+    FatherMemberID bigint NULL,
+    LogoFileID bigint NULL,
+    CardID nvarchar(50) NULL,
+    Sex nvarchar(10) NULL,
+    Education nvarchar(50) NULL,
+    BeginWorkDate nvarchar(20) NULL,
+    JobTitle nvarchar(50) NULL,
+    OtherJobTitle nvarchar(50) NULL,
+    Certificate int NULL,
+    JobTitleYears nvarchar(20) NULL,
+    Major nvarchar(50) NULL,
+    OtherMajor nvarchar(50) NULL,
+    IsHotel int NULL,
+    IsWMeal int NULL,
+    MeetSite nvarchar(100) NULL,
+    PhotoIDFile nvarchar(300) NULL,
+    EntName nvarchar(200) NULL,
+    EntPostCode nvarchar(20) NULL,
+    EntAddress nvarchar(300) NULL,
+    EntPhone nvarchar(50) NULL,
+    EntFax nvarchar(50) NULL,
+    EntEmail nvarchar(100) NULL,
+    RegisterMobile nvarchar(20) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    District nvarchar(50) NULL,
+    OfficeProjectName nvarchar(100) NULL,
+    OfficeProjectAddress nvarchar(200) NULL,
+    HomeAddress nvarchar(200) NULL,
+    TaxRegistNo nvarchar(100) NULL,
+    TaxRegistBankAccount nvarchar(100) NULL,
+    TaxRegistBank nvarchar(100) NULL,
+    ProjectName nvarchar(2000) NULL,
+    Age nvarchar(20) NULL,
+    Nation nvarchar(50) NULL,
+    BirthDay nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Status (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    MemberType int NULL,
+    CurMemberType int NULL,
+    Status int NOT NULL DEFAULT 0,
+    GeneralStatus int NULL,
+    IsRepresent int NULL,
+    RepresentDate datetime NULL,
+    SubmitDate datetime NULL,
+    SubmitSource int NULL,
+    CheckerDate datetime NULL,
+    CheckerRemark nvarchar(500) NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL,
+    ImportType int NULL,
+    FillType int NULL
+)
+GO
+CREATE TABLE Register_CompanyMember (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    StatusID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    RegisterType nvarchar(20) NULL,
+    CompanyType nvarchar(20) NULL,
+    LegalPerson nvarchar(50) NULL,
+    FoundDate datetime NULL,
+    RegisteredCapital decimal(18,2) NULL,
+    Address nvarchar(200) NULL,
+    ContactName nvarchar(50) NULL,
+    ContactJob nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    ContactMail nvarchar(100) NULL,
+    Telephone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    CompanyIntro nvarchar(2000) NULL,
+    BusinessLicenseFile nvarchar(500) NULL,
+    GeneralManagerFile nvarchar(500) NULL,
+    ApplicationFormFile nvarchar(500) NULL,
+    CompanyInfoFile nvarchar(500) NULL,
+    CouncilID bigint NULL,
+    EexCouncilID bigint NULL,
+    DeputySecretaryID bigint NULL,
+    CreateDate datetime NULL,
+    ModifyDate datetime NULL,
+    CompanyCategory nvarchar(100) NULL,
+    GeneralManager nvarchar(50) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberSecond (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    CType int NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    EmployeeNum int NULL,
+    Remark nvarchar(2000) NULL,
+    ModifyUserID bigint NULL,
+    ModifyDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Logs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    UserID bigint NULL,
+    UserName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    LogDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberNewProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    buildArea decimal(18,2) NULL,
+    Address nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberRecommen (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    CompanyMemberID bigint NULL,
+    MemberType int NOT NULL,
+    Status int NOT NULL DEFAULT 0,
+    SubmitDate datetime NULL,
+    QuitDate datetime NULL,
+    QuitRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyMember_Message (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    PowerType nvarchar(50) NULL,
+    StartDate datetime NULL,
+    ValidDays int NULL,
+    FileIDs nvarchar(200) NULL,
+    FileID bigint NULL
+)
+GO
+CREATE TABLE Register_CompanyMemberFee (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeeYear int NOT NULL,
+    Fee decimal(18,2) NULL,
+    Status int NULL,
+    PayDate datetime NULL
+)
+GO
+CREATE TABLE Register_ExpressRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    SendDate datetime NULL,
+    Content nvarchar(500) NULL,
+    ExpressCompany nvarchar(50) NULL,
+    ExpressNo nvarchar(50) NULL,
+    Title nvarchar(200) NULL,
+    SendName nvarchar(50) NULL,
+    ExpressDate datetime NULL,
+    AcceptName nvarchar(50) NULL,
+    AcceptAddress nvarchar(300) NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE Register_CompanyDeveloperInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    WebResourceActivityID bigint NULL,
+    CompanyName nvarchar(200) NULL,
+    CorporationCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    CreateDate datetime NULL,
+    RegisterType nvarchar(50) NULL,
+    Address nvarchar(300) NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    Area nvarchar(20) NULL,
+    YearCapital decimal(18,2) NULL,
+    MemberType int NULL,
+    BusinessLicenseFile nvarchar(200) NULL,
+    TaxProofFile nvarchar(200) NULL,
+    SocialSecurityFile nvarchar(200) NULL,
+    Status int NULL,
+    BeforeStatus nvarchar(10) NULL,
+    SubmitDate datetime NULL,
+    AuditRemark nvarchar(max) NULL,
+    ProjectNum int NULL,
+    ProjectArea decimal(18,2) NULL,
+    BasicInfoScore decimal(18,2) NULL,
+    ExcellentScore decimal(18,2) NULL,
+    NegativeScore decimal(18,2) NULL,
+    CompanyScore decimal(18,2) NULL,
+    CountyScore decimal(18,2) NULL,
+    CityScore decimal(18,2) NULL,
+    ProvinceScore decimal(18,2) NULL,
+    PublishState int NULL,
+    PublishUserID nvarchar(20) NULL,
+    PublishDate datetime NULL,
+    CompanyCity nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_RoleUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    UserID bigint NOT NULL
+)
+GO
+CREATE TABLE System_RoleRight (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    ModuleCode nvarchar(20) NOT NULL,
+    CanView int NULL,
+    CanAdd int NULL,
+    CanModify int NULL,
+    CanDelete int NULL
+)
+GO
+CREATE TABLE System_Log (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    LogLevel int NULL,
+    LogDate datetime NULL,
+    LogType nvarchar(20) NULL,
+    Message nvarchar(500) NULL,
+    Detail nvarchar(max) NULL,
+    UserID bigint NULL,
+    CreateTime datetime NULL
+)
+GO
+-- System_OperationLog: 操作日志（服务平台登录记 UserID 0、Summary、IP、TypeID 2）
+CREATE TABLE System_OperationLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NULL,
+    Content nvarchar(2000) NULL,
+    Summary nvarchar(2000) NULL,
+    BusinessCode nvarchar(50) NULL,
+    KeyName nvarchar(50) NULL,
+    KeyValue bigint NULL,
+    IP varchar(100) NULL,
+    TypeID int NULL,
+    OperatorDate datetime NULL,
+    CreateTime datetime NULL DEFAULT (getdate())
+)
+GO
+-- System_IPErrorCount: 某 IP 5 分钟内的登录错误次数
+CREATE TABLE System_IPErrorCount (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IP varchar(100) NULL,
+    UpdateTime datetime NULL,
+    ErrorCount int NULL
+)
+GO
+-- System_SendMessage: 待发短信队列（SendStatus 0 待发）
+CREATE TABLE System_SendMessage (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Mobile varchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    SendType int NULL,
+    MessageType nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    SendStatus int NULL DEFAULT 0
+)
+GO
+-- Register_WebResourceActivity: 会员对活动的报名/申报
 CREATE TABLE Register_WebResourceActivity (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     ResourceID bigint NULL,
     MemberID bigint NULL,
-    Status int NULL,
+    TypeID int NULL,
+    Title nvarchar(500) NULL,
+    Status int NULL DEFAULT 0,
     CreateDate datetime NULL,
     AuditRemark nvarchar(1000) NULL,
     EndAuditRemark nvarchar(1000) NULL,
-    FinalTotal decimal(18,2) NULL
+    FinalTotal decimal(18,2) NULL,
+    CreRank nvarchar(10) NULL
 )
 GO
+CREATE TABLE Register_Feedback (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    FeedbackTitle nvarchar(200) NULL,
+    FeedbackContent nvarchar(2000) NULL,
+    ReplyContent nvarchar(2000) NULL,
+    ReplyDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE System_UserRight (
+    ID int IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    FunctionID nvarchar(20) NOT NULL,
+    RightQuery int NULL,
+    RightAdd int NULL,
+    RightModify int NULL,
+    RightDelete int NULL
+)
+GO
+
+-- ===== Credit declaration, review and publicity: areas, streets, reviewers, declarations =====
+CREATE TABLE System_Area (
+    AreaCode nvarchar(20) NOT NULL PRIMARY KEY,
+    AreaName nvarchar(100) NOT NULL,
+    ParentAreaCode nvarchar(20) NULL,
+    Layer int NULL
+)
+GO
+CREATE TABLE Streets (
+    StreetCode nvarchar(20) NOT NULL PRIMARY KEY,
+    StreetName nvarchar(100) NOT NULL,
+    CountyCode nvarchar(20) NULL
+)
+GO
+CREATE TABLE System_Users (
+    UserID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserName nvarchar(100) NULL,
+    AreaCode nvarchar(20) NULL,
+    ID AS (UserID),
+    certificateName nvarchar(50),      -- 工号,
+    RecordCode nvarchar(50),
+    DepartmentID bigint,
+    Post nvarchar(20),
+    Business nvarchar(20),
+    SalaryLevel nvarchar(20),
+    PostTitle nvarchar(50),            -- 证件号码,
+    UserStatus nvarchar(10) DEFAULT('1'),
+    userType nvarchar(20),
+    isDifficulty int DEFAULT(1),
+    IsSalary int DEFAULT(1),
+    OrderID int DEFAULT(0),
+    workDate datetime,
+    OwnerGroupID nvarchar(100),
+    WorkClassID bigint,                -- 默认班制,
+    WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
+    IsBlackList nvarchar(1) DEFAULT('0'),
+    GradeLevel nvarchar(20),
+    Sex nvarchar(10),
+    BankType nvarchar(20),
+    BankCode nvarchar(50),
+    IsTrain int DEFAULT(0),            -- 是否在岗前培训中,
+    TrainBeginDate datetime,
+    TrainEndDate datetime,
+    Children datetime,                 -- 离职日期,
+    worktype nvarchar(20),
+    eduLevel nvarchar(20),
+    FingerCounts int DEFAULT(0),
+    FaceCounts int DEFAULT(0),
+    LastGetDate datetime
+)
+GO
+CREATE TABLE System_Roles (
+    RoleID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleName nvarchar(100) NULL
+)
+GO
+CREATE TABLE Register_CompanyProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    developId bigint NOT NULL,
+    CompanyMemberID nvarchar(20) NULL,
+    ProjectCode nvarchar(100) NULL,
+    CreateDate datetime NULL,
+    status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    Area nvarchar(20) NULL,
+    Street nvarchar(20) NULL,
+    Address nvarchar(300) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractBeginDate nvarchar(20) NULL,
+    ContractCloseDate nvarchar(20) NULL,
+    CompanyName nvarchar(200) NULL,
+    DevelopName nvarchar(200) NULL,
+    ProjectPerson nvarchar(50) NULL,
+    ProjectManagePhone nvarchar(50) NULL,
+    IsOld int NULL,
+    IsSecurity int NULL,
+    YearCapital decimal(18,2) NULL,
+    CostPercent decimal(18,2) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    ContractFile nvarchar(200) NULL,
+    HouseFile nvarchar(200) NULL,
+    OldFile nvarchar(200) NULL,
+    AuditRemark nvarchar(500) NULL
+)
+GO
+-- 优良信息 Type=1，不良信息 Type=0
+CREATE TABLE Register_NegativeInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DevelopID bigint NOT NULL,
+    Type int NOT NULL,
+    DetailType int NULL,
+    IntegralID bigint NULL,
+    Level nvarchar(50) NULL,
+    AppearDate nvarchar(20) NULL,
+    CertificateNo nvarchar(100) NULL,
+    Froms nvarchar(200) NULL,
+    Remark nvarchar(500) NULL,
+    NegativeScore decimal(18,2) NULL,
+    AuditStatus int NULL
+)
+GO
+-- 优良事实与不良行为的分值
+CREATE TABLE Register_TypeValue_Integral (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TypeCode nvarchar(20) NOT NULL,
+    ParentTypeCode nvarchar(20) NULL,
+    TypeName nvarchar(200) NULL,
+    TypeValue decimal(18,2) NULL
+)
+GO
+CREATE TABLE Register_DevelopOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    DevelopID nvarchar(20) NULL,
+    Type nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 项目导入的错误记录
+CREATE TABLE Wygl_Charge_CalcError (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
+CREATE TABLE CreditReportingMain (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID nvarchar(20) NULL,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    ReportingStatus int NOT NULL DEFAULT(4),
+    ProjectStatus int NULL,
+    ProjectNum int NULL,
+    ProjectArea decimal(18,2) NULL,
+    SystemScore decimal(18,2) NULL,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 物业服务项目清单
+CREATE TABLE CreditProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    UserID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    SonProperty nvarchar(max) NULL,
+    ContractDeadline nvarchar(50) NULL,
+    PropertyServiceFeesRate nvarchar(20) NULL,
+    ChargeMethod nvarchar(20) NULL,
+    OwnerCommitteeMember nvarchar(20) NULL,
+    IsInformationDisclosure nvarchar(20) NULL,
+    IsrefuseClassification nvarchar(20) NULL,
+    IsPartyOrganization nvarchar(20) NULL,
+    IsAffordableHousing nvarchar(20) NULL,
+    IsOldResidentialArea nvarchar(20) NULL,
+    Honor nvarchar(20) NULL,
+    HonorFile nvarchar(20) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 物业服务（顾问服务）：顾问服务与合同储备项目数、面积
+CREATE TABLE CreditPropertyServiceProjects (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    ResourceID nvarchar(20) NULL,
+    Type int NULL,
+    Status int NULL,
+    UserID nvarchar(20) NULL,
+    ConsultantNum int NULL,
+    ConsultantArea decimal(18,2) NULL,
+    ContractReserveNum int NULL,
+    ContractReserveArea decimal(18,2) NULL,
+    UpdateDate datetime NULL
+)
+GO
+CREATE TABLE CreditOperateLogs (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID nvarchar(20) NULL,
+    MainID nvarchar(20) NULL,
+    LogType int NULL,
+    Content nvarchar(1000) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 诚信平台预填报（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过；AreaCodes 经营地区，逗号分隔的省份编码）
+CREATE TABLE CreditPreReporting (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CreateMemberID nvarchar(20) NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CreditCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    AreaCodes nvarchar(500) NULL,
+    BusinessLicense nvarchar(20) NULL,
+    ReportingStatus int NOT NULL DEFAULT(1),
+    AuditStatus int NULL,
+    AuditRemark nvarchar(500) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 信用评级记录（Status：0/1 待审核，2 审核通过，4 审核不通过）
+CREATE TABLE CreditRatingRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    MemberID nvarchar(20) NULL,
+    CreditRating nvarchar(10) NULL,
+    Score decimal(18,2) NULL,
+    Status int NOT NULL DEFAULT(0),
+    NorsalixAuditDate datetime NULL,
+    CreateDate datetime NULL
+)
+GO
+
+-- ===== Activities: sign-up batches, registrations, attendees, hotels, invoices =====
 CREATE TABLE Register_Meeting_TrainingClass (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     ResourceID bigint NULL,
@@ -270,6 +759,1436 @@ CREATE TABLE Register_Meeting_TrainingClassStudent (
     IsHotel int NULL
 )
 GO
+CREATE TABLE Register_Resource_MeetDatePlaces (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NULL,
+    HotelID bigint NULL,
+    HotelName nvarchar(200) NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    Type int NULL,
+    StateID int NULL DEFAULT 1,
+    ViewState int NULL DEFAULT 1,
+    OrderID int NULL DEFAULT 1,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Meeting_HotelList (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberRegisterID bigint NULL,
+    TrainingClassID bigint NULL,
+    TrainingClassStudentID bigint NULL,
+    HotelID bigint NULL,
+    HotelDate nvarchar(20) NULL,
+    StandRoom decimal(18,2) NULL,
+    SingRoom decimal(18,2) NULL,
+    Type int NULL,
+    HasBreakfast int NULL,
+    HasLunch int NULL,
+    HasDinner int NULL
+)
+GO
+CREATE TABLE Register_Invoice (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NULL,
+    Kind int NULL,
+    BillCompanyName nvarchar(200) NULL,
+    BillTaxpayer nvarchar(100) NULL,
+    BillPeopleNum int NULL,
+    BillMoney decimal(18,2) NULL,
+    BillAddress nvarchar(300) NULL,
+    BillPhone nvarchar(50) NULL,
+    BillBank nvarchar(200) NULL,
+    BillMail nvarchar(100) NULL,
+    BillUrl nvarchar(300) NULL,
+    BillRstMark nvarchar(300) NULL,
+    CreateDate datetime NULL,
+    BillType int NULL,
+    BillState int NULL,
+    ImageFileID bigint NULL,
+    BillContact nvarchar(100) NULL,
+    BillCredit nvarchar(100) NULL
+)
+GO
+
+-- ===== Appraisal applications (ActivityBase tables) =====
+CREATE TABLE Register_AdvancedCommunity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedGarden (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedManager (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_AdvancedServicer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_IntegrityActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL,
+    applydegree nvarchar(50) NULL,
+    companydegree nvarchar(20) NULL,
+    ConstructionQuality nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_ThemeActivity (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Address nvarchar(300) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Telphone nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    ManYi nvarchar(50) NULL,
+    SenderType nvarchar(50) NULL,
+    OtherSenderType nvarchar(100) NULL,
+    Content ntext NULL
+)
+GO
+CREATE TABLE Register_ThemeActivityItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThemeActivityID bigint NULL,
+    City nvarchar(50) NULL,
+    AreaName nvarchar(50) NULL,
+    Content nvarchar(1000) NULL,
+    ContentDate nvarchar(20) NULL,
+    ItemType nvarchar(50) NULL,
+    Contact nvarchar(50) NULL,
+    Tel nvarchar(50) NULL,
+    OtherUnit nvarchar(200) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHonor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    respectname nvarchar(200) NULL,
+    degree nvarchar(50) NULL,
+    department nvarchar(200) NULL,
+    ontime nvarchar(20) NULL
+)
+GO
+CREATE TABLE Register_IntegrityProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IntegrityID bigint NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(100) NULL,
+    Region nvarchar(100) NULL,
+    Area nvarchar(50) NULL,
+    Telphone nvarchar(50) NULL,
+    Manager nvarchar(100) NULL,
+    Respect nvarchar(200) NULL,
+    Address nvarchar(300) NULL
+)
+GO
+CREATE TABLE Register_IntegrityHistory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NULL,
+    IntegrityID bigint NULL,
+    CreateDate datetime NULL
+)
+GO
+CREATE TABLE System_Department(
+    DepartmentID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentName nvarchar(100),
+    ParentID bigint DEFAULT(0),
+    FatherDepartmentID bigint DEFAULT(0),
+    Layer int DEFAULT(1),
+    AncestorID nvarchar(500),
+    AncestorName nvarchar(500),
+    OrderStr nvarchar(100),
+    Status int DEFAULT(1),
+    deptAbbreviation nvarchar(20)
+)
+GO
+-- 用户可管辖的部门
+CREATE TABLE System_UserDepartmentRight(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    DepartmentID bigint NOT NULL
+)
+GO
+-- 表格列设置（导出用）
+CREATE TABLE System_GridColumn(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    GridID int NOT NULL,
+    ColumnCN nvarchar(100),
+    ColumnEN nvarchar(100),
+    OrderNo int DEFAULT(0)
+)
+GO
+-- 工作流业务（BusinessCode 业务编码，Status 1=审批中）
+CREATE TABLE WF_Business(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    BusinessCode bigint,
+    BusinessID bigint,
+    TaskID bigint,
+    Status int DEFAULT(0)
+)
+GO
+
+-- ===== HR: performance assessment (Hr.Assess) =====
+CREATE TABLE Hr_AssessSet(
+    AssessID bigint IDENTITY(1,1) PRIMARY KEY,
+    AssessName nvarchar(100),
+    AssessCycle nvarchar(20),
+    AssessType nvarchar(20),
+    PostID nvarchar(500),
+    PostName nvarchar(1000),
+    Remark nvarchar(500)
+)
+GO
+-- 考核项目
+CREATE TABLE Hr_AssessOfSet(
+    AssessListID bigint IDENTITY(1,1) PRIMARY KEY,
+    AssessListName nvarchar(100),
+    IsDefault int DEFAULT(0),
+    Config nvarchar(1000),
+    Remark nvarchar(500)
+)
+GO
+-- 考核种类的项目树
+CREATE TABLE Hr_AssessSetList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AssessID bigint,
+    AssessListID bigint,
+    ListID bigint,
+    FatherID nvarchar(50) DEFAULT(''),
+    LayerID int DEFAULT(1),
+    AssessScore decimal(18,2) DEFAULT(0),
+    IsAdd int DEFAULT(0),
+    Formula nvarchar(1000),
+    Remark nvarchar(500)
+)
+GO
+-- 一次考核
+CREATE TABLE Hr_AssessOf(
+    AssessOfID bigint IDENTITY(1,1) PRIMARY KEY,
+    AssessID bigint,
+    UserID bigint,
+    DepartmentID bigint,
+    PostID nvarchar(20),
+    AssessDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- 考核得分明细
+CREATE TABLE Hr_AssessOfList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AssessOfID bigint,
+    ListID nvarchar(50),
+    ListName nvarchar(100),
+    Account nvarchar(500),
+    OwnScore decimal(18,2) DEFAULT(0),
+    AssessScore decimal(18,2) DEFAULT(0),
+    ListScore decimal(18,2) DEFAULT(0),
+    FatherID nvarchar(50),
+    SourceID nvarchar(50),
+    MaxScore decimal(18,2),
+    Remark nvarchar(500)
+)
+GO
+
+-- ===== HR: rewards and punishments (Hr.Punishments) =====
+CREATE TABLE Hr_PunishmentsType(
+    PunishmentsTypeID bigint IDENTITY(1,1) PRIMARY KEY,
+    PunishmentsType nvarchar(10),          -- 1 奖励 2 惩罚（参数 10405001）
+    PunishmentsName nvarchar(100),
+    PunishmentsDepict nvarchar(500),
+    OrderID int DEFAULT(0),
+    IsEnabled nvarchar(1) DEFAULT('0')
+)
+GO
+CREATE TABLE Hr_Punishments(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PunishmentsTitle nvarchar(200),
+    PunishmentsTypeID bigint,
+    Depict nvarchar(max),
+    PunishmentsUserID bigint,
+    Deal nvarchar(max),
+    PunishmentsDate datetime,
+    AvisoDate datetime,
+    State nvarchar(10),
+    ActionUserID bigint,
+    ActionDate datetime,
+    PunishmentsMoney decimal(18,2) DEFAULT(0),
+    FlowStatus int DEFAULT(0)
+)
+GO
+
+-- ===== HR: training (Hr.Training) =====
+CREATE TABLE HR_TrainingClass(
+    ClassID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassName nvarchar(100)
+)
+GO
+CREATE TABLE HR_TrainingLesson(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    LessonID nvarchar(50),
+    LessonName nvarchar(100),
+    ClassID bigint,
+    IsMust bit DEFAULT(0),
+    LessonScore int DEFAULT(0),
+    AttendScore int DEFAULT(0),
+    ExamScore int DEFAULT(0),
+    LectureScore int DEFAULT(0),
+    TeacherID nvarchar(200),
+    TeacherName nvarchar(200),
+    Period int DEFAULT(0),
+    TrainingType nvarchar(20),
+    PostID nvarchar(500),
+    PostName nvarchar(1000),
+    DepartmentID bigint DEFAULT(0),
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_TrainingLayout(
+    LayoutID bigint IDENTITY(1,1) PRIMARY KEY,
+    LayoutName nvarchar(100),
+    LayoutYear int,
+    LayoutMonth int,
+    PlanMonth int,
+    LessonID nvarchar(500),
+    LessonName nvarchar(1000),
+    DepartmentID bigint DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_TrainingInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200),
+    TrainingType nvarchar(20),
+    TrainingPeriod nvarchar(100),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_TrainingInfo_Lesson(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InfoID bigint,
+    LessonID bigint,
+    TeacherID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_Training_TeacherLesson(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    LessonID nvarchar(50),
+    TeacherID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE Hr_TrainingTeacher(
+    TeacherID bigint IDENTITY(1,1) PRIMARY KEY,
+    TeacherName nvarchar(50),
+    UserID bigint,
+    IsIn int DEFAULT(1),
+    IsTop int DEFAULT(0),
+    LecturerLevel nvarchar(20),
+    PhotoFileID bigint DEFAULT(0),
+    Remark nvarchar(500)
+)
+GO
+-- 学员对讲师的评估
+CREATE TABLE Hr_TrainingTeacherAssess(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppriseID bigint,
+    TeacherID bigint,
+    LessonID nvarchar(50),
+    LessonScore decimal(18,2),
+    AssessScore decimal(18,2),
+    AssessUserID bigint,
+    AssessDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- 讲师对学员的评估
+CREATE TABLE Hr_TrainingUserAssess(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppriseID bigint,
+    UserID bigint,
+    LessonID nvarchar(50),
+    AttendCase nvarchar(50),
+    LessonScore decimal(18,2),
+    AttendScore decimal(18,2),
+    AssessScore decimal(18,2),
+    AssessUserID bigint,
+    AssessDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- 主管对学员培训效果的评估
+CREATE TABLE Hr_TrainingUserAssessAnti(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppriseID bigint,
+    UserID bigint,
+    ChargeUserID bigint,
+    AssessScore decimal(18,2),
+    AssessUserID bigint,
+    AssessDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- ===== Functions =====
+-- 把以分隔符连起的串拆成行（F1）
+CREATE FUNCTION f_splitstr(@SourceSql varchar(8000), @StrSeprate varchar(10))
+RETURNS @temp TABLE(F1 varchar(100))
+AS
+BEGIN
+    DECLARE @i int
+    SET @SourceSql = RTRIM(LTRIM(@SourceSql))
+    SET @i = CHARINDEX(@StrSeprate, @SourceSql)
+    WHILE @i >= 1
+    BEGIN
+        IF @i > 1 INSERT @temp VALUES(LEFT(@SourceSql, @i - 1))
+        SET @SourceSql = SUBSTRING(@SourceSql, @i + LEN(@StrSeprate), 8000)
+        SET @i = CHARINDEX(@StrSeprate, @SourceSql)
+    END
+    IF @SourceSql <> '' INSERT @temp VALUES(@SourceSql)
+    RETURN
+END
+GO
+-- 用户在某功能（@RightCode）下可管辖的部门：System_UserDepartmentRight 中的部门
+CREATE FUNCTION F_GetUserDeparetmentRight(@RightCode varchar(50), @UserID bigint)
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT DISTINCT DepartmentID FROM System_UserDepartmentRight WHERE UserID = @UserID
+    RETURN
+END
+GO
+-- 用户可管辖的部门及其上级部门，另加 0（不属任何部门的公共记录）
+CREATE FUNCTION Get_UserDepartmentRightFather(@UserID bigint)
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT 0
+    INSERT @temp(DepartmentID) SELECT DISTINCT DepartmentID FROM System_UserDepartmentRight WHERE UserID = @UserID
+    WHILE @@ROWCOUNT > 0
+        INSERT @temp(DepartmentID)
+        SELECT DISTINCT D.FatherDepartmentID FROM System_Department D
+        WHERE D.DepartmentID IN (SELECT DepartmentID FROM @temp) AND D.FatherDepartmentID > 0
+          AND D.FatherDepartmentID NOT IN (SELECT DepartmentID FROM @temp)
+    RETURN
+END
+GO
+
+-- ===== HR: attendance (HumanResourceLib.Assess.WorkCheck) =====
+-- 考勤种类（TypeID 1 按颜色显示，2 按标记显示；Units 0 次数 1 工作日 2 工时）
+CREATE TABLE HR_WorkCheckType(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkCheckID bigint,
+    WorkCheckName nvarchar(50),
+    TypeID nvarchar(10),
+    Mark nvarchar(10),
+    color nvarchar(20),
+    Units int DEFAULT(1),
+    summary nvarchar(200),
+    Flag int DEFAULT(1),
+    IsYear int DEFAULT(0),                 -- 1 计入年假
+    IsRecord int DEFAULT(0),               -- 1 迟到早退记次
+    ExchangingHolidayType int DEFAULT(0),  -- 1 调休存入 2 调休使用
+    OrderID int DEFAULT(0)
+)
+GO
+-- 工资项
+CREATE TABLE HR_SalarySet(
+    SalaryID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryName nvarchar(50),
+    OrderID int DEFAULT(0)
+)
+GO
+-- 工资计算临时表：工资项与考勤种类各占一列（由 HR_Salary_CreateSalaryTemp 补列）
+CREATE TABLE HR_SalaryTotalTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SalaryMonth datetime
+)
+GO
+CREATE TABLE HR_SalaryTotalTempForSY(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SalaryMonth datetime
+)
+GO
+-- 考勤员
+CREATE TABLE HR_WorkCheckUsers(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 需报审考勤的部门
+CREATE TABLE HR_WorkCheckDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint,
+    CanEdited int DEFAULT(1)
+)
+GO
+-- 考勤月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
+CREATE TABLE HR_WorkCheckAudit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditMonth datetime,
+    CurrAuditMonth datetime,
+    DepartmentID bigint,
+    TrialDepartmentID bigint,
+    AuditStatus int DEFAULT(0),
+    TaskID bigint,
+    CreateBy bigint,
+    CreateDate datetime,
+    CheckUserID bigint,
+    AuditBy bigint,
+    AuditUserID bigint,
+    AuditDate datetime,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkCheckAuditList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditID bigint,
+    DepartmentID bigint,
+    AuditMonth datetime
+)
+GO
+-- 工作日历（WorkID 日历号；WorkTypeID 为参数 10401502 的参数号：1 工作日 2 休息日 3 节假日）
+CREATE TABLE HR_WorkDay(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int DEFAULT(0),
+    WorkDate datetime,
+    WorkDay datetime,
+    WorkTypeID int,
+    summary nvarchar(50),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 日历的打卡时段
+CREATE TABLE HR_WorkDayCheckTime(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int,
+    BeginTime nvarchar(10),
+    EndTime nvarchar(10),
+    OnBeginTime nvarchar(10),
+    OnEndTime nvarchar(10),
+    OffBeginTime nvarchar(10),
+    OffEndTime nvarchar(10)
+)
+GO
+-- 岗位所用的日历
+CREATE TABLE HR_WorkDayPost(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WorkID int,
+    PostID int,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+
+-- ===== BPM database (named by System_ParamValue 100801/2; same instance) =====
+CREATE TABLE BPMInstTasks(
+    TaskID bigint PRIMARY KEY,
+    ProcessName nvarchar(100),
+    State nvarchar(20),            -- Running / Approved / Rejected / Aborted
+    OwnerAccount nvarchar(50),
+    CreateAt datetime DEFAULT(getdate()),
+    FinishAt datetime
+)
+GO
+
+-- ===== HR: shifts (HumanResourceLib.WorkClass) =====
+-- 班次（时间为 HH:mm；OnTimeNType/OffTimeNType 0 当天 1 次日；TypeID 0 普通 1 休息）
+CREATE TABLE HR_WorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID nvarchar(50),
+    ClassName nvarchar(50),
+    ClassShortName nvarchar(20),
+    OnTime1 nvarchar(10), OffTime1 nvarchar(10),
+    OnTime2 nvarchar(10), OffTime2 nvarchar(10),
+    OnTime3 nvarchar(10), OffTime3 nvarchar(10),
+    OnTime1Type int DEFAULT(0), OffTime1Type int DEFAULT(0),
+    OnTime2Type int DEFAULT(0), OffTime2Type int DEFAULT(0),
+    OnTime3Type int DEFAULT(0), OffTime3Type int DEFAULT(0),
+    RestTime decimal(18,2) DEFAULT(0),
+    WorkHours decimal(18,2) DEFAULT(0),
+    WorkCheckID bigint,
+    PostID nvarchar(500),
+    ApplyDepartmentID nvarchar(500),
+    DepartmentID bigint DEFAULT(0),
+    TypeID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    CreateUserID bigint,
+    UpdateDate datetime,
+    UpdateUserID bigint,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkClass_Post(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    PostID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_WorkClass_ApplyDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    DepartmentID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 用户常用班次
+CREATE TABLE HR_WorkClass_UserCommon(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint,
+    UserID bigint,
+    CreateDate datetime DEFAULT(getdate())
+)
+GO
+-- 倒班（CycClassID 为班次 ID 依次以逗号连起，末尾带逗号）
+CREATE TABLE HR_CycWorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CycClassName nvarchar(50),
+    CycClassID nvarchar(1000),
+    DepartmentID bigint DEFAULT(0),
+    UpdateDate datetime,
+    UpdateUserID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 员工每天的班次
+CREATE TABLE HR_UserWorkClass(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID nvarchar(50),
+    PostID nvarchar(50),
+    BusinessID nvarchar(50),
+    ClassID bigint,
+    CycIndex int DEFAULT(0),
+    CycWorkClassID bigint,
+    WorkDate datetime,
+    IsCheck int DEFAULT(0),
+    UpdateUserID bigint,
+    UpdateDate datetime DEFAULT(getdate())
+)
+GO
+-- 员工月度排班说明与出勤天数
+CREATE TABLE HR_WorkClassInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    CheckMonth nvarchar(6),
+    WorkDay decimal(18,2) DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 排班月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
+CREATE TABLE HR_WorkClassAudit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditMonth datetime,
+    AuditDepartmentID bigint,
+    AuditStatus int DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    AuditUserID bigint,
+    AuditTime datetime,
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_WorkClassAuditList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AuditID bigint,
+    DepartmentID bigint,
+    AuditMonth datetime
+)
+GO
+
+-- 考勤记录：每人每天每种考勤一行（Number 为天数或次数）
+CREATE TABLE HR_WorkCheck(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WorkCheckType bigint,
+    Number decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CheckDate datetime,
+    CheckTime nvarchar(20),
+    BeginDate datetime,
+    EndDate datetime,
+    trueTime decimal(18,2) DEFAULT(0),
+    trueDay decimal(18,2) DEFAULT(0),
+    CheckBy bigint,
+    TaskID bigint,
+    RecordID int DEFAULT(0),
+    DepartmentID nvarchar(50),
+    IsEdited int DEFAULT(0),
+    LateTimes int DEFAULT(0),
+    LeaveEarlyTimes int DEFAULT(0)
+)
+GO
+-- 员工月度考勤汇总（CheckMonth 为 yyyyMM）
+CREATE TABLE HR_WorkCheckInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckMonth int,
+    WorkDay decimal(18,2) DEFAULT(0),
+    RealDay decimal(18,2) DEFAULT(0),
+    Other0 decimal(18,2) DEFAULT(0),
+    Other1 decimal(18,2) DEFAULT(0),
+    OrdinaryOvertime decimal(18,2) DEFAULT(0),
+    NationalOvertime decimal(18,2) DEFAULT(0),
+    WeekendOvertime decimal(18,2) DEFAULT(0),
+    ForgetClock decimal(18,2) DEFAULT(0),
+    LateTimes int DEFAULT(0),
+    LeaveEarlyTimes int DEFAULT(0),
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    DepartmentID nvarchar(50)
+)
+GO
+-- 考勤修改日志（OperateType 1 新增 2 修改前的记录）
+CREATE TABLE HR_WorkCheckLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckDate datetime,
+    Summary nvarchar(1000),
+    OperatorDate datetime,
+    DepartmentID bigint,
+    DepartmentName nvarchar(100),
+    AncestorName nvarchar(500),
+    AncestorID nvarchar(500),
+    WCUserID bigint,
+    WCUserName nvarchar(50),
+    WorkCheckTypeID bigint,
+    WorkCheckName nvarchar(50),
+    OperateType int,
+    Number decimal(18,2),
+    TaskID bigint
+)
+GO
+-- 考勤月结（CloseMonth 为 yyyyMM，考勤月的起止日期）
+CREATE TABLE HR_MonthClosing(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CloseMonth int,
+    BeginDate datetime,
+    EndDate datetime,
+    IsClose int DEFAULT(0)
+)
+GO
+-- 年假（YearDays 应休天数，UseDays 已休天数）
+CREATE TABLE HR_WorkCheckYear(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CheckYear int,
+    YearDays decimal(18,2) DEFAULT(0),
+    UseDays decimal(18,2) DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+
+-- ===== BPM forms of attendance (filled in BPM; TaskID is the BPM task) =====
+-- 请假单
+CREATE TABLE HR_BPM_WorkCheckQingjia(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    WorkCheckType bigint,                 -- 请假种类（HR_WorkCheckType.ID）
+    Days decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 外出单
+CREATE TABLE HR_BPM_WorkCheckGoOut(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    Address nvarchar(200),
+    Hours decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 异常打卡单
+CREATE TABLE HR_BPM_WorkCheckUnual(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    CheckTime nvarchar(20),              -- 应打卡时间
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 考勤变更单
+CREATE TABLE HR_BPM_WorkCheckChange(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    ChangeID bigint,                      -- 变更后的考勤种类
+    Number decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 加班单
+CREATE TABLE HR_BPM_WorkCheckOverTime(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    OverTimeType int,                     -- 1 平时 2 周末 3 节假日
+    Hours decimal(18,2) DEFAULT(0),
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 调班单
+CREATE TABLE HR_BPM_WorkClassAdjust(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    OldClassID bigint,
+    NewClassID bigint,
+    Reason nvarchar(1000),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+
+-- ===== HR: attendance machines and the ZKTeco sync (HumanResourceLib.Assess.WorkCheck.App) =====
+-- 考勤机（AppCode 为设备序列号；DepartmentID 为所在区域）
+CREATE TABLE HR_WorkCheckInstallation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppCode nvarchar(100),
+    AppName nvarchar(100),
+    Brands nvarchar(20),
+    DataType nvarchar(20),
+    IP nvarchar(50),
+    DepartmentID bigint,
+    ManageUserID bigint,
+    Status int DEFAULT(1),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    LastMethodTime datetime,
+    LastConnTime datetime,
+    SyncTime datetime,
+    LastGetDate datetime,
+    fw_version nvarchar(50),
+    Remark nvarchar(500)
+)
+GO
+-- 考勤机的打卡权限（TypeID 0 所有人 1 指定员工 2 指定部门；CID 为员工或部门）
+CREATE TABLE HR_WorkCheckInstallationMethod(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppID bigint,
+    TypeID int,
+    CID bigint DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 按权限算出的可在考勤机打卡的员工（IsSync 是否已同步到中控）
+CREATE TABLE HR_WorkCheckInstallationUser(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AppID bigint,
+    UserID bigint,
+    IsSync int DEFAULT(0),
+    SyncTime datetime
+)
+GO
+-- 打卡记录（LogID 为中控记录号）
+CREATE TABLE HR_WorkCheckRecord(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserCode nvarchar(50),
+    UserID bigint,
+    CheckTime datetime,
+    IP nvarchar(50),
+    AppID bigint,
+    LogID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    CreateUserID bigint
+)
+GO
+-- 待传中控的数据（Flag 0 待传 1 已传）
+CREATE TABLE HR_WorkCheckInstallationToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SN nvarchar(100),
+    AppName nvarchar(100),
+    AreaID nvarchar(50),
+    Status int,
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE System_UsersToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    UserCode nvarchar(50),
+    UserName nvarchar(50),
+    DepartmentID nvarchar(50),
+    UserStatus nvarchar(10),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_WorkCheckUserAreaToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AreaID nvarchar(50),
+    Status int DEFAULT(1),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_WorkCheckAreaToZK(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AreaID nvarchar(50),
+    AreaName nvarchar(100),
+    FatherAreaID nvarchar(50),
+    Status int DEFAULT(1),
+    Flag int DEFAULT(0),
+    OperationTime datetime DEFAULT(getdate()),
+    LastSyncTime datetime
+)
+GO
+-- 手机打卡的 WiFi 与位置
+CREATE TABLE HR_WorkCheckWifi(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WifiName nvarchar(100),
+    Mac nvarchar(50),
+    DepartmentID bigint
+)
+GO
+CREATE TABLE HR_WorkCheckLocation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    LocationName nvarchar(100),
+    Longitude decimal(18,6),
+    Latitude decimal(18,6),
+    Distance int,
+    DepartmentID bigint
+)
+GO
+
+-- ===== HR: employee records (HumanResourceLib.HumanInfo) =====
+-- 员工兼职的其他部门
+CREATE TABLE System_UserDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    BeginDate datetime,
+    EndDate datetime,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 花名册的保存查询
+CREATE TABLE HR_UserRosterSearch(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    SearchName nvarchar(100),
+    Condition nvarchar(max),
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 学历（ChangeLevel 学历 参数 5，Degree 学位 参数 10400535，IsFirstDegree 是否最高学历）
+CREATE TABLE HR_Education(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    GraduateSchool nvarchar(100),
+    GraduateMajor nvarchar(100),
+    GraduateDate datetime,
+    ChangeLevel nvarchar(20),
+    Degree nvarchar(20),
+    ForeignLang nvarchar(100),
+    IsFirstDegree int DEFAULT(0),
+    FileID bigint,
+    FileName nvarchar(200),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 工作经历
+CREATE TABLE HR_WorkExperience(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WorkDate nvarchar(50),
+    Dept nvarchar(100),
+    Job nvarchar(100),
+    Remark nvarchar(500),
+    FireReason nvarchar(500),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 家庭成员
+CREATE TABLE HR_FamilyInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    MemberName nvarchar(50),
+    Relation nvarchar(20),
+    Age int,
+    Birthday datetime,
+    WorkDep nvarchar(100),
+    Phone nvarchar(50),
+    Mobile nvarchar(50),
+    Bank nvarchar(20),
+    BankCode nvarchar(50),
+    Addresss nvarchar(200),
+    ZipCode nvarchar(20),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 临时工/劳务信息
+CREATE TABLE hr_FLInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    FLKind nvarchar(50),
+    FLDate datetime,
+    FLDescription nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 人事手续（TypeId 参数 10400506；InOrOut 1 转入 2 转出 3 终结 4 其他）
+CREATE TABLE HR_ProcedureInfo(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    TypeId nvarchar(20),
+    InOrOut int,
+    ProcedureDate datetime,
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterTime datetime
+)
+GO
+-- 轮岗
+CREATE TABLE HR_JobRotation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    PostID nvarchar(20),
+    BeginDate datetime,
+    EndDate datetime,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 离职申请（FireID 申请号，FireType 离职类别 参数 22，FileID 附件组）
+CREATE TABLE HR_Fire(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FireID bigint,
+    Title nvarchar(200),
+    UserID bigint,
+    DepartmentID bigint,
+    FireType nvarchar(20),
+    WorkEndDate datetime,
+    Remark nvarchar(1000),
+    OperatorUserID bigint,
+    CancleCN nvarchar(10),
+    IsDifficulty nvarchar(10),
+    CertificateName nvarchar(50),
+    FileID bigint,
+    OperationDate datetime
+)
+GO
+-- 人事变动（TypeID：1 入职 2 调动 3 转正 4 离职 5 复职；ChangeFlag 四位标记部门/岗位/业务/薪级是否变动；IsRun 是否已生效）
+CREATE TABLE HR_ChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TypeID int,
+    Title nvarchar(200),
+    UserID bigint,
+    NowDep nvarchar(50), NowPost nvarchar(50), NowBusiness nvarchar(50), NowSalaryLevel nvarchar(50), NowGradeLevel nvarchar(50),
+    NewDep nvarchar(50), NewPost nvarchar(50), NewBusiness nvarchar(50), NewSalaryLevel nvarchar(50), NewGradeLevel nvarchar(50),
+    NowDepDate datetime,
+    NewDepDate datetime,
+    Summary nvarchar(1000),
+    UserStatus nvarchar(10),
+    IsCancleWorkNo nvarchar(20),
+    WorkNo nvarchar(50),
+    ForceDate datetime,
+    SalaryEndDate datetime,
+    OtherInfo nvarchar(1000),
+    IsRun bit DEFAULT(0),
+    ChangeFlag nvarchar(10),
+    OperatorUser bigint,
+    OperatorDate datetime,
+    DimissionReasonID nvarchar(20),
+    DimissionReason nvarchar(500)
+)
+GO
+-- 每个员工最近一次离职记录
+CREATE VIEW HR_ChangeDetail_View AS
+SELECT A.* FROM HR_ChangeDetail A
+WHERE A.TypeID = 4 AND NOT EXISTS(SELECT 1 FROM HR_ChangeDetail B WHERE B.UserID = A.UserID AND B.TypeID = 4 AND B.ID > A.ID)
+GO
+-- 劳动合同（ContractID 合同号；Status 参数 10400505：1 签订 2 续签 3 解除；ContractType 参数 10405011；SignStatus 参数 10400509）
+CREATE TABLE HR_Contract(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ContractID bigint,
+    ContractCode nvarchar(50),
+    UserID bigint,
+    SignStatus nvarchar(10),
+    SignDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    ProbationDate datetime,
+    ContractType nvarchar(10),
+    ContractTimeType nvarchar(10),
+    ContractWorkType nvarchar(10),
+    IsAgreement nvarchar(10),
+    Status nvarchar(10),
+    BalkDate datetime,
+    ErrorInfo nvarchar(500),
+    OperatorUserID bigint,
+    RegisterDateTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 黑名单中的外部人员
+CREATE TABLE HR_BlackList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    OrderID int DEFAULT(0),
+    Remark nvarchar(1000)
+)
+GO
+-- 员工评优（EvaluationID 评价 参数 1040051180，Kind 类别 1040051192，KindDate 期间 1040051196）
+CREATE TABLE HR_UserEvaluation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    EvaluationID nvarchar(20),
+    Kind nvarchar(20),
+    KindDate nvarchar(20),
+    EvaluationYear int,
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    UpdatePerson bigint,
+    UpdateDateTime datetime
+)
+GO
+-- 考核记录（AssessmentKindID 参数 1040051140）
+CREATE TABLE HR_Assessment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AssessmentKindID nvarchar(20),
+    AssessmentDate datetime,
+    Score decimal(18,2),
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    UpdateUserID bigint,
+    UpdateTime datetime
+)
+GO
+-- 年度考评结果填报（BPM 表单的 TaskID 与本次填报的 GUID）：正式表与暂存表
+CREATE TABLE HR_YearEvaluationFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    EvaluationYear int,
+    EvaluationID nvarchar(20),
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_YearEvaluationFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    EvaluationYear int,
+    EvaluationID nvarchar(20),
+    Remark nvarchar(1000)
+)
+GO
+-- 员工培训经历（Kind 参数 1040051199）
+CREATE TABLE HR_UserTraining(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    DepartmentName nvarchar(100),
+    PostID nvarchar(20),
+    TrainingDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    TrainingCompany nvarchar(100),
+    TrainingType nvarchar(50),
+    TrainingContent nvarchar(1000),
+    TrainintResult nvarchar(200),
+    IsCertificate nvarchar(10),
+    Kind nvarchar(20),
+    Remark nvarchar(1000),
+    UpdateDate datetime,
+    UpdateUserID bigint
+)
+GO
+-- 转岗培训（IsDel 1 已删）
+CREATE TABLE HR_PostTrain(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    NowBusinessID nvarchar(20), NewBusinessID nvarchar(20),
+    NowDep bigint, NewDep bigint,
+    NowPostID nvarchar(20), NowGradeLevelID nvarchar(20),
+    TrainBeginDate datetime,
+    TrainEndDate datetime,
+    Summary nvarchar(1000),
+    GreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime,
+    IsDel int DEFAULT(0)
+)
+GO
+-- 资格认证（AuthenticationProjectID 参数 10405045，AuthenticationResults 参数 260000）
+CREATE TABLE HR_Authentication(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    AuthenticationDate datetime,
+    AuthenticationProjectID nvarchar(20),
+    AuthenticationPeriod nvarchar(50),
+    AuthenticationResults nvarchar(20),
+    EvaluationResults nvarchar(200),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 资格证书（CertificateType 参数 10405010，CertificateName 参数 10400537（上级为类型），CertificateLevel 参数 10400538）
+CREATE TABLE HR_Certificate(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    CertificateType nvarchar(20),
+    CertificateName nvarchar(20),
+    CertificateLevel nvarchar(20),
+    CertificateNo nvarchar(100),
+    TransferDate datetime,
+    ValidDateStart datetime,
+    ValidDate datetime,
+    ByDep nvarchar(100),
+    ReimburseAmount decimal(18,2),
+    DeductionAmount decimal(18,2),
+    TrainingRule nvarchar(500),
+    ServiceTimeStart datetime,
+    ServiceTimeEnd datetime,
+    FileID bigint, FileName nvarchar(200),
+    FileIDByContract bigint, FileNameByContract nvarchar(200),
+    IsBorrowed int DEFAULT(0),
+    Remark nvarchar(1000),
+    RegisterPerson bigint,
+    RegisterDateTime datetime
+)
+GO
+-- 证书借阅（IsGiveBack 是否已还）
+CREATE TABLE HR_CertificateBorrow(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    OwnUserID bigint,
+    CertificateNo nvarchar(100),
+    BorrowUserID bigint,
+    BorrowDeptNo bigint,
+    BorrowDate datetime,
+    ExpectGiveBackDate datetime,
+    GiveBackDate datetime,
+    IsGiveBack int DEFAULT(0),
+    Remark nvarchar(1000)
+)
+GO
+-- 证书复查
+CREATE TABLE HR_CertificateReCheck(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    OwnUserID bigint,
+    CertificateNo nvarchar(100),
+    RecheckDate datetime,
+    NextRecheckDate datetime,
+    Result nvarchar(200),
+    Remark nvarchar(1000),
+    CreateDate datetime
+)
+GO
+-- 员工保险（InsuranceType 参数 10400503；InsuranceInfo 参数 10405008：1 参保 2 退保 3 终止 4 转个人卡）
+CREATE TABLE HR_Insurance(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    InsuranceType nvarchar(20),
+    InsuranceInfo nvarchar(10),
+    EndDate datetime,
+    ChargeDate datetime,
+    DueDate datetime,
+    Money decimal(18,2) DEFAULT(0),
+    OutDate datetime,
+    OutInfo nvarchar(10),
+    LinkID bigint,
+    RegisterPerson bigint,
+    RegisterTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 定级（PerLevel 原薪级、NowLevel 新薪级，参数 27）
+CREATE TABLE HR_FixSalary(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    PerLevel nvarchar(20),
+    NowLevel nvarchar(20),
+    FixSalaryDate datetime,
+    RegisterPerson bigint,
+    RegisterDateTime datetime,
+    Remark nvarchar(1000)
+)
+GO
+-- 工资卡变动（银行 参数 29）
+CREATE TABLE HR_BankChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    OldBankType nvarchar(20), OldBankCode nvarchar(50),
+    NewBankType nvarchar(20), NewBankCode nvarchar(50),
+    ChangeDate datetime,
+    Remark nvarchar(500),
+    ActionUserID bigint,
+    ActionTime datetime DEFAULT(getdate())
+)
+GO
+-- 业务费用分配：参与的部门，部门×业务线的费用（Amount，-1 为兼）、系数（Rated）、工资折算（Salary），费用修改日志，用户的查询业务线
+CREATE TABLE HR_BusinessDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint
+)
+GO
+CREATE TABLE HR_BusinessDepartmentList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    BusinessID bigint,
+    Amount decimal(18,2),
+    Rated decimal(18,4),
+    Salary decimal(18,2),
+    UserID bigint
+)
+GO
+CREATE TABLE HR_BusinessDepartmentLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    BusinessID bigint,
+    OldMoney decimal(18,2),
+    NewMoney decimal(18,2),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_BusinessDepartmentUserQuery(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    BusinessID nvarchar(1000),
+    TypeID int
+)
+GO
 CREATE TABLE Register_Meeting_Hotel (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TrainingClassID bigint NULL,
@@ -291,62 +2210,155 @@ CREATE TABLE Register_Meeting_MemberRegisterHotel (
     SingRoom int NULL
 )
 GO
-CREATE TABLE Register_Invoice (
+
+-- ===== Materials: subscription orders =====
+-- 征订的资料（PostType 2 按邮寄方式 10570501 计邮费；Status 1 征订中）
+CREATE TABLE Register_MaterialOrder (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    RegisterID bigint NULL,
-    Kind int NULL,
-    BillCompanyName nvarchar(200) NULL,
-    BillTaxpayer nvarchar(100) NULL,
-    BillPeopleNum int NULL,
-    BillMoney decimal(18,2) NULL,
-    BillAddress nvarchar(300) NULL,
-    BillPhone nvarchar(50) NULL,
-    BillBank nvarchar(200) NULL,
-    BillMail nvarchar(100) NULL,
-    BillUrl nvarchar(300) NULL,
-    BillRstMark nvarchar(300) NULL,
-    BillType int NULL,
-    BillState int NULL,
-    ImageFileID bigint NULL,
-    BillContact nvarchar(100) NULL,
-    BillCredit nvarchar(100) NULL,
-    CreateDate datetime NULL
+    MaterialName nvarchar(200) NOT NULL,
+    MaterialTitle nvarchar(200) NULL,
+    MaterialYear nvarchar(10) NULL,
+    UnitPrice decimal(18,2) NULL,
+    Postage decimal(18,2) NULL,
+    PostType int NULL,
+    Remark nvarchar(max) NULL,
+    MailRemark nvarchar(1000) NULL,
+    Attachment nvarchar(20) NULL,
+    LimitDate datetime NULL,
+    Status int NULL DEFAULT(1),
+    CreateDate datetime NULL DEFAULT(getdate())
+)
+GO
+-- 会员的征订订单（PayStatus：0 待审核，1 已完成，2 待缴费，3 不通过；Status：0 未支付，1 已支付；BookList/BillList 为 XML）
+CREATE TABLE Register_MaterialOrderBook (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MaterialOrderID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    EMail nvarchar(100) NULL,
+    PayDate datetime NULL,
+    TransName nvarchar(100) NULL,
+    TransWay int NULL,
+    ContactName nvarchar(50) NULL,
+    Mobile nvarchar(50) NULL,
+    Phone nvarchar(50) NULL,
+    IsBill int NULL,
+    BookNum int NULL,
+    PayPrice decimal(18,2) NULL,
+    DiscountPrice decimal(18,2) NULL DEFAULT(0),
+    PayStatus int NULL DEFAULT(0),
+    Status int NULL DEFAULT(0),
+    CheckRemark nvarchar(500) NULL,
+    BookList nvarchar(max) NULL,
+    BillList nvarchar(max) NULL,
+    CreateUserID bigint NULL,
+    CreateDate datetime NULL,
+    UpdateDate datetime NULL
+)
+GO
+
+-- ===== Member welfare =====
+-- 会员福利（WelfareType：0 礼券编码，1 文章；EndDate 之后为过期）
+CREATE TABLE Register_Welfare (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareTitle nvarchar(200) NOT NULL,
+    WelfareType int NOT NULL DEFAULT(1),
+    Introduction nvarchar(1000) NULL,
+    FileUrl nvarchar(500) NULL,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+-- 福利领取记录（列的次序为页面按位置插入的次序）
+CREATE TABLE Register_WelfareGetCondition (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    MemberId bigint NOT NULL,
+    CodeString nvarchar(100) NULL,
+    GetTime nvarchar(20) NULL
+)
+GO
+-- 礼券编码（MemberId 为空表示未领取）
+CREATE TABLE Register_WelfareCode (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WelfareId bigint NOT NULL,
+    CodeString nvarchar(100) NOT NULL,
+    MemberId bigint NULL,
+    GetTime datetime NULL
+)
+GO
+
+-- ===== Member surveys =====
+-- 调研计划、调研项（ParentID 上级项）、问题组、问题、答案
+CREATE TABLE CRM_InvestPlan (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlanName nvarchar(200) NOT NULL,
+    InvestType int NULL,
+    Status int NULL DEFAULT(1)
+)
+GO
+CREATE TABLE CRM_InvestItem (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestID bigint NOT NULL,
+    ParentID bigint NULL DEFAULT(0),
+    ItemName nvarchar(200) NULL,
+    OrderID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestionGroup (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestItemID bigint NOT NULL,
+    GroupName nvarchar(200) NULL,
+    orderByID int NULL
+)
+GO
+CREATE TABLE CRM_InvestQuestion (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionGroupID bigint NOT NULL,
+    QuestionName nvarchar(500) NULL,
+    QuestionType int NULL,
+    IsShow int NULL DEFAULT(1),
+    IsMainQuestion nvarchar(1) NULL DEFAULT('1')
+)
+GO
+CREATE TABLE CRM_InvestAnswer (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    QuestionID bigint NOT NULL,
+    AnswerName nvarchar(200) NULL,
+    LinkQuestionID bigint NULL
+)
+GO
+-- 答卷（RowID 问卷填写人，一键表决记 MemberID）
+CREATE TABLE CRM_InvestResult (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RowID nvarchar(20) NULL,
+    QuestionID bigint NULL,
+    AnswerID bigint NULL,
+    AnswerValue nvarchar(500) NULL,
+    AnswerString nvarchar(max) NULL,
+    OpDate datetime NULL,
+    TeachingEvaluationID bigint NULL,
+    TrainingEvalID bigint NULL,
+    MemberID nvarchar(20) NULL
+)
+GO
+-- 会员问卷填写状态（ID 为会员号；InvestStatus 1 已填完）
+CREATE TABLE CRM_InvestSwatch (
+    ID bigint NOT NULL,
+    InvestType int NOT NULL,
+    InvestStatus int NULL DEFAULT(0)
+)
+GO
+CREATE TABLE CRM_InvestOtherContent (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InvestType int NOT NULL,
+    OrderID int NOT NULL,
+    Content nvarchar(max) NULL
 )
 GO
 
 -- ===== Meetings and training =====
--- 会议批次的住宿酒店与每日用餐（HotelDate 为 yyyyMMdd；OrderID 1 为每日一行的用餐设置）
-CREATE TABLE Register_Resource_MeetDatePlaces (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    TrainingClassID bigint NULL,
-    HotelID bigint NULL,
-    HotelName nvarchar(200) NULL,
-    HotelDate nvarchar(20) NULL,
-    OrderID int NULL,
-    HasBreakfast int NULL,
-    HasLunch int NULL,
-    HasDinner int NULL,
-    StateID int NULL,
-    ViewState int NULL,
-    Type int NULL
-)
-GO
--- 会议报名的住宿明细：每人每天一行（TrainingClassStudentID），或整条报名的（TrainingClassStudentID 为空），含是否用餐
-CREATE TABLE Register_Meeting_HotelList (
-    ID bigint IDENTITY(1,1) PRIMARY KEY,
-    TrainingClassID bigint NULL,
-    MemberRegisterID bigint NULL,
-    TrainingClassStudentID bigint NULL,
-    HotelID bigint NULL,
-    HotelDate nvarchar(20) NULL,
-    StandRoom decimal(18,2) NULL,
-    SingRoom decimal(18,2) NULL,
-    Type int NULL,
-    HasBreakfast int NULL,
-    HasLunch int NULL,
-    HasDinner int NULL
-)
-GO
 -- 培训班次
 CREATE TABLE Register_TrainingClass (
     ID bigint IDENTITY(1,1) PRIMARY KEY,

@@ -57,6 +57,49 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
+        public DataTable queryParam(long paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件（以 and 开头）查询参数，按参数号排序</summary>
+        public DataTable queryParam(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where 1=1 " + condition + " Order By ParamValueID", null, dt);
+            return dt;
+        }
+
+        /// <summary>某类型的参数（ParamValue 值，ParamValueName 名称）</summary>
+        public DataTable GetParamValueName(string paramTypeId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取参数（同 queryParam(string)）</summary>
+        public DataTable selectParam(string where)
+        {
+            return queryParam(where);
+        }
+
+    
+        /// <summary>取某类型某参数号的参数值（默认参数号 1），没有时返回空串</summary>
+        public string GetParamValue(long paramTypeId, int paramValueId = 1)
+        {
+            return getParamValue(paramTypeId.ToString(), paramValueId.ToString());
+        }
+
+
+
+        /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(int paramTypeId)
         {
             ParameterList pl = new ParameterList();
@@ -66,18 +109,35 @@ namespace COSystemLib.Ado
             return dt;
         }
 
-        /// <summary>按条件（" and ParamTypeID=... "）取参数，按类型、参数号排序</summary>
-        public DataTable selectParam(string where)
+
+        /// <summary>
+        /// 文件存放路径（参数类型 typeId 的首个参数值）；相对路径按站点根目录展开，末尾带目录分隔符
+        /// </summary>
+        public DataTable SelectFilePath(long typeId)
         {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", typeId);
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From System_ParamValue Where 1=1 " + where + " Order By ParamTypeID,ParamValueID", dt);
+            DataSource.Query("Select ParamValue From System_ParamValue Where ParamTypeID=@ParamTypeID Order By ParamValueID", pl, dt);
+            foreach (DataRow dr in dt.Rows)
+            {
+                string path = PublicFuction.CNullToStr(dr[0]);
+                if (!System.IO.Path.IsPathRooted(path) && System.Web.HttpRuntime.AppDomainAppPath != null)
+                    path = System.IO.Path.Combine(System.Web.HttpRuntime.AppDomainAppPath, path);
+                if (!path.EndsWith("/") && !path.EndsWith("\\"))
+                    path += System.IO.Path.DirectorySeparatorChar;
+                dr[0] = path;
+            }
             return dt;
         }
 
-        /// <summary>按条件取参数（同 selectParam）</summary>
-        public DataTable queryParam(string where)
+
+        /// <summary>后台网站地址（appSettings BackWebUrl，未设置时为本站地址 SystemAddress），资料介绍中的图片从这里取</summary>
+        public string GetBackWebUrl()
         {
-            return selectParam(where);
+            string url = System.Configuration.ConfigurationManager.AppSettings["BackWebUrl"];
+            if (string.IsNullOrEmpty(url)) url = System.Configuration.ConfigurationManager.AppSettings["SystemAddress"];
+            return url ?? string.Empty;
         }
     }
 }

@@ -134,12 +134,7 @@ namespace COSystemLib.Base
             string rule = spv.getParamValue(roleTypeId, "1");
             DateTime now = DateTime.Now;
             if (string.IsNullOrEmpty(rule))
-            {
-                // 没有参数规则时，按 GetRoleCode 取得的 前缀、日期段、流水号 在 System_RoleCode 中占用编号
-                if (!string.IsNullOrEmpty(arg1) || !string.IsNullOrEmpty(arg2))
-                    return ConfirmRoleCodeSerial(roleTypeId, arg0, arg1, arg2);
                 return now.ToString("yyyyMMddHHmmssfff");
-            }
             string code = rule.Replace("{yyyy}", now.ToString("yyyy")).Replace("{yy}", now.ToString("yy"))
                 .Replace("{MM}", now.ToString("MM")).Replace("{dd}", now.ToString("dd"))
                 .Replace("{HH}", now.ToString("HH")).Replace("{mm}", now.ToString("mm")).Replace("{ss}", now.ToString("ss"))
@@ -162,6 +157,18 @@ namespace COSystemLib.Base
             ctx.Response.Write("<script type=\"text/javascript\">alert('" + (msg ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n") + "');</script>");
         }
 
+        public static byte CNullToByte(object o)
+        {
+            return (byte)CNullToDec(o);
+        }
+
+        /// <summary>日期值转为 yyyy-MM-dd，空值或非日期返回空串</summary>
+        public static string CNullToDateString(object o)
+        {
+            DateTime d = CNullToDate(o);
+            return d == DateTime.MinValue ? string.Empty : d.ToString("yyyy-MM-dd");
+        }
+
         public static DateTime CStrToDate(string s)
         {
             DateTime d;
@@ -179,66 +186,28 @@ namespace COSystemLib.Base
         }
 
         /// <summary>转为 SQL 字符串常量的内容（单引号加倍）</summary>
-        public static string CStrToSqlStr(string s)
+        public static string CStrToSqlStr(this string s)
         {
             return s == null ? string.Empty : s.Replace("'", "''");
         }
 
-        /// <summary>
-        /// 取编码规则（System_RoleCode）的下一个编号，不占用：返回 "前缀&amp;日期段&amp;流水号"
-        /// </summary>
-        public static string GetRoleCode(string roleCodeId)
+        /// <summary>转为可空日期，不是日期时为 null</summary>
+        public static DateTime? CStrToNullableDate(string s)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@RoleCodeID", roleCodeId);
-            System.Data.DataTable dt = new System.Data.DataTable();
-            COSystemLib.DataSource.Query("Select Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
-            string prefix = string.Empty, dateFormat = "yyyyMMdd", current = string.Empty;
-            int length = 4, no = 0;
-            if (dt.Rows.Count > 0)
-            {
-                prefix = CNullToStr(dt.Rows[0]["Prefix"]);
-                if (CNullToStr(dt.Rows[0]["DateFormat"]).Length > 0) dateFormat = CNullToStr(dt.Rows[0]["DateFormat"]);
-                if (CNullToInt(dt.Rows[0]["SerialLength"]) > 0) length = CNullToInt(dt.Rows[0]["SerialLength"]);
-                current = CNullToStr(dt.Rows[0]["CurrentDate"]);
-                no = CNullToInt(dt.Rows[0]["CurrentNo"]);
-            }
-            string datePart = DateTime.Now.ToString(dateFormat);
-            if (current != datePart) no = 0;
-            return prefix + "&" + datePart + "&" + (no + 1).ToString().PadLeft(length, '0');
+            DateTime d;
+            if (string.IsNullOrWhiteSpace(s) || !DateTime.TryParse(s, out d)) return null;
+            return d;
         }
 
+
         /// <summary>
-        /// 编码规则（System_RoleCode）确认占用编号：记下该日期段已用到的流水号（已被占用时顺延），返回 "前缀&amp;日期段&amp;流水号"
+        /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
+        /// 供 ConfirmRoleCode 换入规则中的 {0} {1} {2}；没有的参数为空串
         /// </summary>
-        private static string ConfirmRoleCodeSerial(string roleCodeId, string prefix, string datePart, string serial)
+        public static string GetRoleCode(string roleTypeId)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@RoleCodeID", roleCodeId);
-            System.Data.DataTable dt = new System.Data.DataTable();
-            COSystemLib.DataSource.Query("Select CurrentDate,CurrentNo,SerialLength From System_RoleCode Where RoleCodeID=@RoleCodeID", pl, dt);
-            int no = CStrToInt(serial);
-            int length = serial == null || serial.Length == 0 ? 4 : serial.Length;
-            if (dt.Rows.Count == 0)
-            {
-                if (string.IsNullOrEmpty(datePart)) datePart = DateTime.Now.ToString("yyyyMMdd");
-                if (no < 1) no = 1;
-                pl.addParameter("@Prefix", prefix ?? string.Empty);
-                pl.addParameter("@CurrentDate", datePart);
-                pl.addParameter("@CurrentNo", no);
-                pl.addParameter("@SerialLength", length);
-                COSystemLib.DataSource.Execute("Insert Into System_RoleCode(RoleCodeID,Prefix,DateFormat,SerialLength,CurrentDate,CurrentNo) Values(@RoleCodeID,@Prefix,'yyyyMMdd',@SerialLength,@CurrentDate,@CurrentNo)", pl);
-            }
-            else
-            {
-                if (string.IsNullOrEmpty(datePart)) datePart = CNullToStr(dt.Rows[0]["CurrentDate"]);
-                if (CNullToStr(dt.Rows[0]["CurrentDate"]) == datePart && CNullToInt(dt.Rows[0]["CurrentNo"]) >= no)
-                    no = CNullToInt(dt.Rows[0]["CurrentNo"]) + 1;
-                pl.addParameter("@CurrentDate", datePart);
-                pl.addParameter("@CurrentNo", no);
-                COSystemLib.DataSource.Execute("Update System_RoleCode Set CurrentDate=@CurrentDate,CurrentNo=@CurrentNo Where RoleCodeID=@RoleCodeID", pl);
-            }
-            return (prefix ?? string.Empty) + "&" + datePart + "&" + no.ToString().PadLeft(length, '0');
+            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
+            return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
         }
     }
 }

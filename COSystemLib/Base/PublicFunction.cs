@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Web;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -14,7 +15,7 @@ namespace COSystemLib.Base
     public static partial class PublicFunction
     {
         /// <summary>结果转为 JSON：{"Code":..,"Summary":"..","Message":".."}</summary>
-        public static string Code2Json(ReturnCode code)
+        public static string Code2Json(this ReturnCode code)
         {
             return JsonConvert.SerializeObject(code);
         }
@@ -76,20 +77,17 @@ namespace COSystemLib.Base
             return ht;
         }
 
-        /// <summary>Hashtable 转为参数列表（键补上 @，字符串值去掉首尾空白）</summary>
+        /// <summary>Hashtable 转为参数列表：键去掉首尾空白并补上 @，值原样传入</summary>
         public static ParameterList Hashtable2Pl(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
             if (ht == null) return pl;
             foreach (DictionaryEntry e in ht)
-            {
-                string v = e.Value as string;
-                pl.addParameter(e.Key.ToString(), v != null ? (object)v.Trim() : e.Value);
-            }
+                pl.addParameter(e.Key.ToString().Trim(), e.Value);
             return pl;
         }
 
-        /// <summary>Hashtable 转为参数列表，值原样传入</summary>
+        /// <summary>Hashtable 转为参数列表，键与值都原样传入</summary>
         public static ParameterList Hashtable2PlNoTrans(Hashtable ht)
         {
             ParameterList pl = new ParameterList();
@@ -182,34 +180,143 @@ namespace COSystemLib.Base
             return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
 
-        /// <summary>转为 decimal，空值或无效为 0</summary>
-        public static decimal CNullToDec(object o)
-        {
-            return PublicFuction.CNullToDec(o);
-        }
-
-        /// <summary>按 JavaScript 的 unescape 解码：%uXXXX 与 %XX，其他字符原样</summary>
+        /// <summary>按 JavaScript 的 unescape 还原：%XX 与 %uXXXX，其余字符原样</summary>
         public static string unescape(string s)
         {
-            if (string.IsNullOrEmpty(s)) return s ?? string.Empty;
-            StringBuilder sb = new StringBuilder(s.Length);
+            if (string.IsNullOrEmpty(s) || s.IndexOf('%') < 0) return s ?? string.Empty;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+            int n;
             for (int i = 0; i < s.Length; i++)
             {
-                int v;
-                if (s[i] == '%' && i + 5 < s.Length && s[i + 1] == 'u' && int.TryParse(s.Substring(i + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                if (s[i] == '%' && i + 5 < s.Length && s[i + 1] == 'u'
+                    && int.TryParse(s.Substring(i + 2, 4), System.Globalization.NumberStyles.HexNumber, null, out n))
                 {
-                    sb.Append((char)v);
+                    sb.Append((char)n);
                     i += 5;
                 }
-                else if (s[i] == '%' && i + 2 < s.Length && int.TryParse(s.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                else if (s[i] == '%' && i + 2 < s.Length
+                    && int.TryParse(s.Substring(i + 1, 2), System.Globalization.NumberStyles.HexNumber, null, out n))
                 {
-                    sb.Append((char)v);
+                    sb.Append((char)n);
                     i += 2;
                 }
                 else
                     sb.Append(s[i]);
             }
             return sb.ToString();
+        }
+
+        private static readonly System.Text.RegularExpressions.Regex SqlWords = new System.Text.RegularExpressions.Regex(
+            @"('|--|;|/\*|\*/|\b(select|insert|update|delete|drop|truncate|exec|execute|union|declare|xp_)\b)",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>参数中没有 SQL 注入的字符与关键字时为 true</summary>
+        public static bool IsSqlParam(string s)
+        {
+            return string.IsNullOrEmpty(s) || !SqlWords.IsMatch(s);
+        }
+
+        /// <summary>去掉参数中的 SQL 注入字符与关键字</summary>
+        public static string NoSQl(string s)
+        {
+            return string.IsNullOrEmpty(s) ? string.Empty : SqlWords.Replace(s, "");
+        }
+
+        /// <summary>去掉 HTML 标签与 &amp;nbsp; 等实体</summary>
+        public static string NoHTML(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            s = System.Text.RegularExpressions.Regex.Replace(s, @"<[^>]*>", "");
+            return System.Text.RegularExpressions.Regex.Replace(s, @"&(nbsp|#160|lt|gt|amp|quot);", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
+
+        private static readonly Regex XssPattern = new Regex(@"<\s*/?\s*(script|iframe|object|embed|img|svg|style|link|meta)\b|javascript\s*:|vbscript\s*:|on\w+\s*=|expression\s*\(|[<>""']", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
+        /// <summary>参数不含跨站脚本字符时返回 true（空值视为合法）</summary>
+        public static bool IsNotXsslParam(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return true;
+            return !XssPattern.IsMatch(str);
+        }
+
+        /// <summary>按 JavaScript escape 编码：字母数字与 @*_+-./ 不变，其余 %XX 或 %uXXXX</summary>
+        public static string escape(string str)
+        {
+            if (string.IsNullOrEmpty(str)) return str ?? string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || "@*_+-./".IndexOf(c) >= 0)
+                    sb.Append(c);
+                else if (c < 256)
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    sb.Append("%u").Append(((int)c).ToString("X4"));
+            }
+            return sb.ToString();
+        }
+
+
+        /// <summary>表转为 JSON 数组，日期只取 yyyy-MM-dd，空值为空串（页面表单回填用）</summary>
+        public static string Data2JsonNew(DataTable dt)
+        {
+            if (dt == null) return "[]";
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    object v = dr[dc];
+                    row[dc.ColumnName] = v == null || v == DBNull.Value ? (object)string.Empty : v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : v;
+                }
+                rows.Add(row);
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>模板中的 {列名} 换成数据行该列的值（HTML 编码，日期为 yyyy-MM-dd）</summary>
+        public static string Replace(string template, DataRow dr)
+        {
+            if (string.IsNullOrEmpty(template) || dr == null) return template;
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                string s = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd") : PublicFuction.CNullToStr(v);
+                template = template.Replace("{" + dc.ColumnName + "}", System.Web.HttpUtility.HtmlEncode(s));
+            }
+            return template;
+        }
+
+        /// <summary>转为数值（同 PublicFuction.CNullToDec）</summary>
+        public static decimal CNullToDec(object o)
+        {
+            return PublicFuction.CNullToDec(o);
+        }
+
+
+        /// <summary>表中指定列转为 JSON 数组：[{"列":值,...},...]</summary>
+        public static string Data3Json(DataTable dt, string[] columns)
+        {
+            System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> rows = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+            if (dt != null)
+            {
+                foreach (DataRow dr in dt.Rows)
+                {
+                    System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+                    foreach (string c in columns)
+                        row[c] = dt.Columns.Contains(c) && dr[c] != System.DBNull.Value ? dr[c] : null;
+                    rows.Add(row);
+                }
+            }
+            return JsonConvert.SerializeObject(rows);
+        }
+
+        /// <summary>文本转为 HTML：编码特殊字符，换行转为 &lt;br/&gt;</summary>
+        public static string ToHtml(string s)
+        {
+            if (string.IsNullOrEmpty(s)) return string.Empty;
+            return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
     }
 }

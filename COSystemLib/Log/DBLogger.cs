@@ -16,22 +16,32 @@ namespace COSystemLib.Log
     }
 
     /// <summary>
+    /// 日志记录器基类
+    /// </summary>
+    public abstract class Logger : ILogger
+    {
+        public abstract void LogException(string message, Exception ex);
+        public abstract void LogMessage(string message);
+        public abstract void LogDebugTime(string message);
+    }
+
+    /// <summary>
     /// 写入数据库（System_Log）的日志
     /// </summary>
-    public class DBLogger : ILogger
+    public class DBLogger : Logger
     {
-        public void LogException(string message, Exception ex)
+        public override void LogException(string message, Exception ex)
         {
             Write("Exception", message, ex == null ? string.Empty : ex.ToString());
         }
 
-        public void LogMessage(string message)
+        public override void LogMessage(string message)
         {
             Write("Message", message, string.Empty);
         }
 
         /// <summary>调试日志，带写入时刻（毫秒）</summary>
-        public void LogDebugTime(string message)
+        public override void LogDebugTime(string message)
         {
             Write("Debug", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message, string.Empty);
         }

@@ -5,16 +5,47 @@ using COSystemLib.Base;
 namespace RegisterManager.Activity
 {
     /// <summary>
-    /// 会员参加的信息采集活动（Register_WebResourceActivity）
+    /// 服务平台活动与短信（短信写入待发队列 System_SendMessage，由发送程序发出）
     /// </summary>
     public class WebResourceActivity
     {
+        /// <summary>短信模板（System_ParamValue：ParamValue 模板内容，ParamValueName 模板名称）</summary>
+        public DataTable GetMessageModal(string paramTypeId, string paramValueId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamTypeID", paramTypeId);
+            pl.addParameter("@ParamValueID", paramValueId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_ParamValue with(nolock) Where ParamTypeID=@ParamTypeID And ParamValueID=@ParamValueID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>把一条短信加入待发队列</summary>
+        /// <param name="mobile">手机号</param>
+        /// <param name="content">内容</param>
+        /// <param name="sendType">发送方式（0 立即）</param>
+        /// <param name="messageType">短信类别（模板名称）</param>
+        public ReturnCode AddToSendMessageNew(string mobile, string content, string sendType, string messageType)
+        {
+            if (string.IsNullOrEmpty(mobile) || string.IsNullOrEmpty(content))
+                return new ReturnCode(-1, "手机号或短信内容为空");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", SqlDbType.VarChar, 50, mobile);
+            pl.addParameter("@Content", SqlDbType.NVarChar, 1000, content);
+            pl.addParameter("@SendType", PublicFuction.CNullToInt(sendType));
+            pl.addParameter("@MessageType", SqlDbType.NVarChar, 100, messageType ?? string.Empty);
+            ReturnCode rc = DataSource.Execute("Insert Into System_SendMessage(Mobile,Content,SendType,MessageType,CreateDate,SendStatus) Values(@Mobile,@Content,@SendType,@MessageType,GETDATE(),0)", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "短信已发送";
+            return rc;
+        }
+
+
         /// <summary>某会员的活动申报，resourceID 为空时取全部</summary>
         public DataTable GetWebResourceActivity(string memberID, string resourceID = null)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            string sql = "Select A.*,B.Title,B.TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
+            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
             if (!string.IsNullOrEmpty(resourceID))
             {
                 pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
@@ -33,6 +64,38 @@ namespace RegisterManager.Activity
             DataTable dt = new DataTable();
             DataSource.Query("Select * From WEB_Resource Where ID=@ID", pl, dt);
             return dt;
+        }
+
+        /// <summary>按条件取会员活动申报，条件以 A 引用 Register_WebResourceActivity、B 引用 WEB_Resource（可带 order by）</summary>
+        public DataTable GetResourceActivity(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>按 ID 取会员活动申报</summary>
+        public DataTable Get(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_WebResourceActivity Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+
+        /// <summary>验证码是否有效：30 分钟内向该手机加入过同类别、同内容的短信</summary>
+        public bool VerifyCode(string mobile, string content, string messageType)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", SqlDbType.VarChar, 50, mobile ?? string.Empty);
+            pl.addParameter("@Content", SqlDbType.NVarChar, 1000, content ?? string.Empty);
+            pl.addParameter("@MessageType", SqlDbType.NVarChar, 100, messageType ?? string.Empty);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From System_SendMessage with(nolock)
+                Where Mobile=@Mobile And Content=@Content And MessageType=@MessageType And DateDiff(mi,CreateDate,GETDATE())<=30", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
         }
     }
 }

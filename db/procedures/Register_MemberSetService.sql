@@ -1,13 +1,15 @@
--- 会员开启某项业务：MemberServices 的第 @ServiceIndex 位（从 0 起）置 1
+-- 开通会员服务：把 Register_Member.MemberServices 的第 @ServiceIndex 位（从 1 起）置为 1，不足位补 0
 CREATE PROCEDURE Register_MemberSetService
     @MemberID bigint,
     @ServiceIndex smallint
 AS
 BEGIN
     DECLARE @s nvarchar(20)
-    SELECT @s = LEFT(ISNULL(MemberServices, '') + '00000', 20) FROM Register_Member WHERE ID=@MemberID
-    IF @s IS NULL RETURN -1
-    UPDATE Register_Member SET MemberServices = LEFT(@s, @ServiceIndex) + '1' + SUBSTRING(@s, @ServiceIndex + 2, 20) WHERE ID=@MemberID
-    RETURN 0
+    SELECT @s = isnull(MemberServices, '') FROM Register_Member WHERE ID = @MemberID
+    IF @s IS NULL RETURN
+    WHILE len(@s) < @ServiceIndex
+        SET @s = @s + '0'
+    SET @s = left(@s, @ServiceIndex - 1) + '1' + substring(@s, @ServiceIndex + 1, 20)
+    UPDATE Register_Member SET MemberServices = @s WHERE ID = @MemberID
 END
 GO
