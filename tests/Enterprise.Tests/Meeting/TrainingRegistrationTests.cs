@@ -66,7 +66,7 @@ namespace Enterprise.Tests.Meeting
             string user = "trB" + DateTime.Now.Ticks % 1000000;
             HttpClient c = MeetingSite.NewMember(_site, user);
             long me = MeetingSite.MemberId(_site, user);
-            MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember(MemberID,CompanyName) VALUES(" + me + ",N'积分测试公司')");
+            MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember(MemberID,StatusID,CompanyName) VALUES(" + me + ",0,N'积分测试公司')");
             Assert.Contains("value=\"" + t[1] + "\"", c.GetStringAsync("SelraTra/Training/TrainingInfo_norsalix.aspx?ID=" + t[0]).Result);
 
             string person = "张三,男,a@b.c,1,,{0},朝阳,项目A,地址A,{1},010,,税号,电话,账号,银行,{1},3,0,0,30,本科,汉,物业,1990-01-01,地址";
