@@ -163,7 +163,8 @@ CREATE TABLE Register_Member (
     ProjectName nvarchar(2000) NULL,
     Age nvarchar(20) NULL,
     Nation nvarchar(50) NULL,
-    BirthDay nvarchar(20) NULL
+    BirthDay nvarchar(20) NULL,
+    WeChatID nvarchar(100) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Status (

@@ -453,5 +453,48 @@ Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate 
             DataSource.Query(@"Select IsShowIDCard From WEB_Resource Where ID=Case When @ResourceID>0 Then @ResourceID Else (Select ResourceID From Register_MemberRegister Where ID=@RegID) End", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+
+        /// <summary>
+        /// 报名人员数：a 人员（Register_Meeting_TrainingClassStudent）、b 人员资料（Register_Member）、d 批次（Register_Meeting_TrainingClass），
+        /// 只计有效（未取消、未删除）的报名
+        /// </summary>
+        public int PhoneSignSum(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From Register_Meeting_TrainingClassStudent a Inner Join Register_Member b On a.MemberID=b.ID
+Inner Join Register_Meeting_MemberRegisterTrainingClass c On a.MemberRegisterTrainingClassID=c.ID Inner Join Register_Meeting_TrainingClass d On c.TrainingClassID=d.ID
+Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID Where m.Status Not In(2,5) " + where, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>现场签到（Register_Meeting_PhoneSign）：按姓名与手机签到批次 classId 的报名人员；返回码 1 签到成功，小于 0 为未报名或已签到</summary>
+        public ReturnCode PhoneSign(string memberName, string mobile, long classId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@resourceId", classId.ToString());
+            pl.addParameter("@MemberName", memberName);
+            pl.addParameter("@Mobile", mobile);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.RunProc("Register_Meeting_PhoneSign", pl, dt);
+            if (rc.Code < 0 && dt.Rows.Count == 0) return rc;
+            string[] r = (dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : "-1§签到失败§").Split('§');
+            return new ReturnCode(PublicFuction.CNullToInt(r[0]), r.Length > 1 ? r[1] : string.Empty);
+        }
+
+        /// <summary>把微信号绑定到人员资料（Register_Member），条件直接引用列</summary>
+        public ReturnCode ChangeMember(string weChatId, string where)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@WeChatID", weChatId);
+            return DataSource.Execute("Update Register_Member Set WeChatID=@WeChatID Where 1=1 " + where, pl);
+        }
+
+        /// <summary>人员资料（Register_Member），条件直接引用列</summary>
+        public DataTable GetMemberInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + where + " Order By ID Desc", dt);
+            return dt;
+        }
     }
 }

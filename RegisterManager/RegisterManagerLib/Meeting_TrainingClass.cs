@@ -38,5 +38,13 @@ Where A.ResourceID=@ResourceID " + where + " Order By A.ID";
             DataSource.Query(sql, pl, dt);
             return dt;
         }
+
+        /// <summary>批次及其会议（WEB_Resource 的 Title、Content），条件以别名 a 引用批次表</summary>
+        public DataTable Query(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,w.Title,w.Content,w.KindID From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where + " Order By a.ID", dt);
+            return dt;
+        }
     }
 }

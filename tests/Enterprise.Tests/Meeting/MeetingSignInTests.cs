@@ -1,0 +1,42 @@
+using System;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Meeting
+{
+    [Collection("Site")]
+    public class MeetingSignInTests
+    {
+        private readonly SiteFixture _site;
+
+        public MeetingSignInTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Attendee_SignsInByNameAndMobile_Once()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "签到会议", 10);
+            HttpClient c = MeetingSite.NewMember(_site, "sg" + DateTime.Now.Ticks % 1000000);
+            c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Wait();
+            Assert.StartsWith("{value:0,", MeetingSite.Post(c, "SelraTra/Meeting/MeetingInfoV2.aspx?method=registeredit", "INCID", m[1] + ",", "MID", "0", "IsHotel", "0",
+                "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/", "StudentID", MeetingSite.SaveString("MemberName1", "赵签", "Mobile1", "13300000001", "MemberName2", "钱签", "Mobile2", "13300000002")));
+
+            HttpClient phone = new HttpClient { BaseAddress = new Uri(_site.BaseUrl) };
+            Assert.Contains("签到会议第一批", phone.GetStringAsync("Mobile/Regist/RegistSingn2.aspx?ID=" + m[1]).Result);
+            string first = COSystemLib.Base.PublicFunction.unescape(MeetingSite.Post(phone, "Mobile/Regist/RegistSingn2.aspx?Action=save", "MemberName", "赵签", "Mobile", "13300000001"));
+            Assert.StartsWith("1§0§", first);
+            Assert.Contains("签到成功", first);
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON T.MemberID=P.ID WHERE T.IsSign=1 AND P.Mobile='13300000001'")));
+
+            string again = phone.GetStringAsync("Mobile/Regist/PhoneRegist.ashx?classid=" + m[1] + "&username=" + Uri.EscapeDataString("赵签") + "&mobile=13300000001&callbackparam=cb").Result;
+            Assert.StartsWith("cb({ReturnCode:-2,", again);
+            string other = phone.GetStringAsync("Mobile/Regist/PhoneRegist.ashx?classid=" + m[1] + "&username=" + Uri.EscapeDataString("钱签") + "&mobile=13300000002&callbackparam=cb").Result;
+            Assert.StartsWith("cb({ReturnCode:1,", other);
+            string nobody = phone.GetStringAsync("Mobile/Regist/PhoneRegist.ashx?classid=" + m[1] + "&username=x&mobile=1&callbackparam=cb").Result;
+            Assert.StartsWith("cb({ReturnCode:-1,", nobody);
+        }
+    }
+}
