@@ -333,3 +333,6 @@ GO
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 2, '3', '参加会议', 1)
 GO
+-- Shake contest: the meeting batch (Register_Meeting_TrainingClass.ID) the contest runs for (107010, 1); set before a restart
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107010, 1, '0', '摇一摇比赛批次', 1)
+GO

@@ -2457,3 +2457,11 @@ CREATE TABLE Register_CompanyScore (
     CreateDate datetime NULL
 )
 GO
+-- 摇一摇比赛成绩：ClassID 比赛的批次，WechatID 参赛者微信号，RankSum 摇动次数
+CREATE TABLE Register_MemberRank (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint NULL,
+    WechatID nvarchar(100) NULL,
+    RankSum int NULL
+)
+GO
