@@ -496,5 +496,57 @@ Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID Where m.
             DataSource.Query("Select * From Register_Member Where 1=1 " + where + " Order By ID Desc", dt);
             return dt;
         }
+
+        /// <summary>
+        /// 人员在批次中的有效报名：k 为人员（Register_Meeting_TrainingClassStudent），f 为批次（Register_Meeting_TrainingClass）。
+        /// 带 RegisterID 报名号、MemberName、Mobile、EntName、MeetSite、QRCodeImageName（人员的报到二维码）、TrainingStuID
+        /// </summary>
+        public DataTable WeChatQuery(string studentWhere, string classWhere)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select m.ID As MemberRegisterID,m.RegisterID,m.RegisterDate,m.Status,f.TrainingClassName,w.Title,p.MemberName,p.Mobile,p.EntName,p.MeetSite,
+ k.QRCodeImageName,k.ID As TrainingStuID,k.IsSign
+From Register_Meeting_TrainingClassStudent k Inner Join Register_Meeting_MemberRegisterTrainingClass c On k.MemberRegisterTrainingClassID=c.ID
+Inner Join Register_Meeting_TrainingClass f On c.TrainingClassID=f.ID Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID
+Left Join Register_Member p On k.MemberID=p.ID Left Join WEB_Resource w On f.ResourceID=w.ID
+Where m.Status Not In(2,5) " + studentWhere + classWhere + " Order By k.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>微信号对应人员最近一条有效报名的报名号（RegisterID）与人员 ID（TrainingStuID），条件直接引用 Register_Member 的列</summary>
+        public DataTable GetQrMemInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 m.RegisterID,k.ID As TrainingStuID From Register_Meeting_TrainingClassStudent k
+Inner Join Register_Meeting_MemberRegister m On k.MemberRegisterID=m.ID
+Where m.Status Not In(2,5) And k.MemberID In(Select ID From Register_Member Where 1=1 " + where + ") Order By k.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 微信报名：ht 带 WeChatID、TrainingClassID、RegisterID（报名号）、MemberName、Mobile、EntName、SiteType，可带 Province、City。
+        /// 先保存人员（Register_Meeting_PhoneRegistPer），再报名（Register_Meeting_PhoneRegist）；dt 为报名一行（见存储过程）
+        /// </summary>
+        public ReturnCode mRegister(Hashtable ht, out DataTable dt)
+        {
+            dt = new DataTable();
+            ParameterList pp = new ParameterList();
+            pp.addParameter("@WeChatID", PublicFuction.CNullToStr(HtValue(ht, "WeChatID")));
+            pp.addParameter("@MemberName", PublicFuction.CNullToStr(HtValue(ht, "MemberName")));
+            pp.addParameter("@Mobile", PublicFuction.CNullToStr(HtValue(ht, "Mobile")));
+            pp.addParameter("@EntName", PublicFuction.CNullToStr(HtValue(ht, "EntName")));
+            pp.addParameter("@Province", PublicFuction.CNullToStr(HtValue(ht, "Province")));
+            pp.addParameter("@City", PublicFuction.CNullToStr(HtValue(ht, "City")));
+            pp.addParameter("@SiteType", PublicFuction.CNullToStr(HtValue(ht, "SiteType")));
+            DataTable person = new DataTable();
+            ReturnCode rc = DataSource.RunProc("Register_Meeting_PhoneRegistPer", pp, person);
+            if (rc.Code < 0) return rc;
+            if (person.Rows.Count == 0) return new ReturnCode(-1, "保存报名人员失败");
+            ParameterList pr = new ParameterList();
+            pr.addParameter("@TrainingClassID", PublicFuction.CNullToInt64(HtValue(ht, "TrainingClassID")));
+            pr.addParameter("@MemberID", PublicFuction.CNullToInt64(person.Rows[0][0]));
+            pr.addParameter("@RegisterID", PublicFuction.CNullToStr(HtValue(ht, "RegisterID")));
+            return DataSource.RunProc("Register_Meeting_PhoneRegist", pr, dt);
+        }
     }
 }

@@ -46,5 +46,16 @@ Where A.ResourceID=@ResourceID " + where + " Order By A.ID";
             DataSource.Query("Select a.*,w.Title,w.Content,w.KindID From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where + " Order By a.ID", dt);
             return dt;
         }
+
+        /// <summary>手机报名页的批次：批次、会议标题与内容、已报名人数（RegisterAmount），条件以别名 a 引用批次表</summary>
+        public DataTable mQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.*,w.Title,w.Content,
+ (Select Count(T.ID) From Register_Meeting_TrainingClassStudent T Inner Join Register_Meeting_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID
+   Inner Join Register_Meeting_MemberRegister M On C.MemberRegisterID=M.ID Where C.TrainingClassID=a.ID And M.Status Not In(2,5)) As RegisterAmount
+From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where + " Order By a.ID", dt);
+            return dt;
+        }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Web;
 using System.Web.Security;
 using Aspose.Words;
-using Aspose.Words.BuildingBlocks;
 using COSystemLib;
 using COSystemLib.Base;
 using QRCodeLib;
@@ -90,7 +89,7 @@ namespace RalleDex.Mobile.Meet
             ht["SiteType"] = SiteType;
             Bll.mRegister(ht, out dt);
 
-            string QRCodeSaveDir = Request.PhysicalApplicationPath.Replace("\\", "\\\\") + "SelraTra\\Meeting\\QCodeImg\\";
+            string QRCodeSaveDir = System.IO.Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg") + System.IO.Path.DirectorySeparatorChar;
             //生成二维码
 
             GenerateCode(dt, QRCodeSaveDir);

@@ -99,7 +99,7 @@ where m.id = " + ID;
                 DataTable dt2 = Bll.WeChatQuery(" and k.MemberID=" + dt_0.Rows[0]["ID"], " and f.ID=" + ID);
                 if (dt2 != null && dt2.Rows.Count > 0)
                 {
-                    string QRCodeSaveDir = Request.PhysicalApplicationPath + "SelraTra\\Meeting\\QCodeImg\\";
+                    string QRCodeSaveDir = System.IO.Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg") + System.IO.Path.DirectorySeparatorChar;
                     if (!System.IO.File.Exists(QRCodeSaveDir + dt2.Rows[0]["QRCodeImageName"]))//生成二维码
                     {
                         DataTable dtQrMemInfo = Bll.GetQrMemInfo(" and WeChatID='" + this.RegisterWXID.Replace("'", "''") + "'");
@@ -174,7 +174,7 @@ where m.id = " + ID;
             ht["SiteType"] = SiteType;
             Bll.mRegister(ht, out dt);
 
-            string QRCodeSaveDir = Request.PhysicalApplicationPath + "SelraTra\\Meeting\\QCodeImg\\";
+            string QRCodeSaveDir = System.IO.Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg") + System.IO.Path.DirectorySeparatorChar;
             //生成二维码
             GenerateCode(dt.Rows[0]["QRCodeImageName"].ToString(), dt.Rows[0]["RegisterID"].ToString(), dt.Rows[0]["TrainingStuID"].ToString(), QRCodeSaveDir);
             Response.Clear();
