@@ -27,7 +27,8 @@ CREATE TABLE System_File (
     FileType varchar(50) NULL,
     KindID bigint NULL,
     ResourceID bigint NULL,
-    CreateTime datetime NULL DEFAULT (getdate())
+    CreateTime datetime NULL DEFAULT (getdate()),
+    Hits int NULL
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -684,7 +685,8 @@ CREATE TABLE Register_Meeting_TrainingClass (
     RegisterType nvarchar(20) NULL,
     ZwhName nvarchar(500) NULL,
     HotelPrice decimal(18,2) NULL,
-    TrainingEndDateContent nvarchar(200) NULL
+    TrainingEndDateContent nvarchar(200) NULL,
+    RegisterEndDateContent nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegister (

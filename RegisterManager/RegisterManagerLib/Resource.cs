@@ -139,5 +139,18 @@ Where M.ID=@ID And IsNull(C.LegalPerson,'')<>'' And C.LegalPerson=M.MemberName",
             DataSource.Query("Select Top " + top + " A.* From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate Desc,A.ID Desc", pl, dt);
             return dt;
         }
+
+        /// <summary>
+        /// 信息的附件下载列表：A 为信息（WEB_Resource），K 为栏目（WEB_ResourceKind），F 为附件（System_File，按 A.FileID 一组）。
+        /// 带 FID（附件 ID）、FileName、FileSize、FileHits（下载次数）与信息的 Title、PublicDate
+        /// </summary>
+        public DataTable QueryDownload(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.ID,A.Title,A.PublicDate,A.KindID,F.ID As FID,F.FileName,F.FileSize,IsNull(F.Hits,0) As FileHits
+From WEB_Resource A Left Join WEB_ResourceKind K On A.KindID=K.KindID Left Join System_File F On F.FileID=A.FileID And A.FileID>0
+Where 1=1 " + where + " Order By A.PublicDate Desc,A.ID Desc,F.ID", dt);
+            return dt;
+        }
     }
 }

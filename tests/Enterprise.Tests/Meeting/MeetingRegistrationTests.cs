@@ -109,5 +109,18 @@ namespace Enterprise.Tests.Meeting
             Assert.StartsWith("{value:0,", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=del&ID=" + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
+
+        [Fact]
+        public void Notice_ShowsBatchesAndAttachments_AndCountsHits()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "通知会议", 10);
+            MeetingSite.Sql(_site, "INSERT INTO System_File(FileID,FileName,URL,FileSize) VALUES(" + (900000 + m[0]) + ",N'会议议程.pdf','SelraTra/upload/a.pdf',2048)");
+            MeetingSite.Sql(_site, "UPDATE WEB_Resource SET FileID=" + (900000 + m[0]) + ",Hits=3 WHERE ID=" + m[0]);
+            string page = new HttpClient().GetStringAsync(_site.BaseUrl + "SelraTra/Meeting/Show.aspx?ID=" + m[0]).Result;
+            Assert.Contains("通知会议第一批", page);
+            Assert.Contains("会议议程.pdf", page);
+            Assert.Contains("gomeetinginfo(" + m[0] + ")", page);
+            Assert.Equal(4, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT Hits FROM WEB_Resource WHERE ID=" + m[0])));
+        }
     }
 }
