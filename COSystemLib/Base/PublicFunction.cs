@@ -318,5 +318,14 @@ namespace COSystemLib.Base
             if (string.IsNullOrEmpty(s)) return string.Empty;
             return System.Web.HttpUtility.HtmlEncode(s).Replace("\r\n", "<br/>").Replace("\n", "<br/>").Replace(" ", "&nbsp;");
         }
+
+        /// <summary>一行数据转为 JSON 对象：{"列":值,...}</summary>
+        public static string DR2Json(DataRow dr)
+        {
+            System.Collections.Generic.Dictionary<string, object> row = new System.Collections.Generic.Dictionary<string, object>();
+            foreach (DataColumn c in dr.Table.Columns)
+                row[c.ColumnName] = dr[c] == System.DBNull.Value ? null : dr[c];
+            return JsonConvert.SerializeObject(row);
+        }
     }
 }
