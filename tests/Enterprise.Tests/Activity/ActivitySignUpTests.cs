@@ -66,7 +66,7 @@ namespace Enterprise.Tests.Activity
             Assert.Equal(600m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT ShouldBalance FROM Register_Meeting_MemberRegister WHERE ID=" + regId)));
             Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));
             Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT StandRoom FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + regId)));
-            Assert.Equal("示例公司", ActivitySite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE RegisterID=" + regId));
+            Assert.Equal("示例公司", ActivitySite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId));
             Assert.True(File.Exists(Path.Combine(_site.SiteDir, "SelraTra", "Activity", "QCodeImg", code + ".jpg")));
 
             string list = _site.Client.GetStringAsync("SelraTra/Activity/MyActivitySingUpDefault.aspx").Result;

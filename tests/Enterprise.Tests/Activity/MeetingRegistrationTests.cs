@@ -45,7 +45,7 @@ namespace Enterprise.Tests.Activity
 
             long regId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
             string code = (string)ActivitySite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ID=" + regId);
-            Assert.Equal("会议公司", ActivitySite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE RegisterID=" + regId));
+            Assert.Equal("会议公司", ActivitySite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId));
             Assert.Contains("selected  >会议酒店", _site.Client.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?method=edit&cid=" + regId).Result);
 
             string print = _site.Client.GetStringAsync("SelraTra/Meeting/MyRegisterPrint.aspx?ID=" + regId).Result;
