@@ -27,7 +27,8 @@ CREATE TABLE System_File (
     FileType varchar(50) NULL,
     KindID bigint NULL,
     ResourceID bigint NULL,
-    CreateTime datetime NULL DEFAULT (getdate())
+    CreateTime datetime NULL DEFAULT (getdate()),
+    Hits int NULL
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -90,7 +91,9 @@ CREATE TABLE WEB_Resource (
     ViewState int NULL,
     IntegralType int NULL,
     IsShowCerMailAddr int NULL,
-    CooperateList nvarchar(1000) NULL
+    CooperateList nvarchar(1000) NULL,
+    CompanyLimitedNum int NULL,
+    IsShowIDCard int NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -711,7 +714,8 @@ CREATE TABLE Register_Meeting_TrainingClass (
     RegisterType nvarchar(20) NULL,
     ZwhName nvarchar(500) NULL,
     HotelPrice decimal(18,2) NULL,
-    TrainingEndDateContent nvarchar(200) NULL
+    TrainingEndDateContent nvarchar(200) NULL,
+    RegisterEndDateContent nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegister (
@@ -2851,5 +2855,13 @@ CREATE TABLE Register_CreditEmployee (
     EmployeeJob nvarchar(100) NULL,
     JobCertificate nvarchar(100) NULL,
     Remark nvarchar(500) NULL
+)
+GO
+-- 摇一摇比赛成绩：ClassID 比赛的批次，WechatID 参赛者微信号，RankSum 摇动次数
+CREATE TABLE Register_MemberRank (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint NULL,
+    WechatID nvarchar(100) NULL,
+    RankSum int NULL
 )
 GO
