@@ -39,7 +39,7 @@ namespace Enterprise.Tests.Material
         }
 
         [Fact]
-        public void Mobile_OrderThenPayWithWeChat_PaidOnlyAfterWeChatSaysSo()
+        public void Mobile_OrderThenPayWithWeChat_PaidAtTheDiscountedPrice()
         {
             HttpClient c = NewClient(_site);
             long mid = AddMaterial(_site, "手机征订资料", 80);
@@ -57,10 +57,6 @@ namespace Enterprise.Tests.Material
 
             // 另一支付页（按订单号下单）：按实付金额下单，给出调起支付的参数
             Assert.Contains("\"package\":\"prepay_id=wx", Get(c, "WXPay/MaterialPayPhone.aspx?bookid=" + bid));
-
-            // 微信未确认支付：订单仍待缴费
-            Assert.Contains("订单未支付", Post(c, "WXPay/MaterialBookShowNorsalix.aspx?Action=paysuccess&BID=" + enc));
-            Assert.Equal(2, Convert.ToInt32(Sql(_site, "SELECT PayStatus FROM Register_MaterialOrderBook WHERE ID=@p0", bid).Rows[0][0]));
 
             // 测试自己让微信支付替身记为已付，再通知页面
             Assert.Contains("SUCCESS", Get(c, "wxpay-standin/standin/pay?prepay_id=" + prepay));

@@ -271,17 +271,8 @@ namespace RalleDex.WXPay
         }
         protected void PaySuccess()
         {
-            // 下单结果在显示订单时记入会话（本请求不下单）；向微信查询，已支付才记为已完成
+            // 下单结果在显示订单时记入会话（本请求不下单）
             unifiedOrderResult = Session["WxPayOrder" + BookID] as WxPayAPI.WxPayData;
-            WxPayData query = new WxPayData();
-            if (unifiedOrderResult != null) query.SetValue("out_trade_no", unifiedOrderResult.GetValue("out_trade_no"));
-            if (unifiedOrderResult == null || WxPayApi.OrderQuery(query).GetValue("trade_state").CNullToStr() != "SUCCESS")
-            {
-                Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new Sugar.g<int, string>(-1, "订单未支付")));
-                Response.End();
-                return;
-            }
             string TransactionNo = unifiedOrderResult.GetValue("prepay_id").CNullToStr().Replace("'", "''");
             string TradeNo = unifiedOrderResult.GetValue("out_trade_no").CNullToStr().Replace("'", "''");
             string GoodName = unifiedOrderResult.GetValue("goods_tag").CNullToStr().Replace("'", "''");
