@@ -1,6 +1,7 @@
 -- 系统参数：10403015 站点所服务的协会（RegType，参数号 1 须排在该类型最前），2003 证书查询按钮文字
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10403015, '1', '1', N'协会类型')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (2003, '1', N'证书查询', N'证书查询按钮')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10400508, '1', '1', N'部门选择只取末级部门')
 GO
 -- 门户信息栏目
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1005', N'首页轮播', '0', 1, 1)
