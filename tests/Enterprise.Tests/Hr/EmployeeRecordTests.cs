@@ -305,6 +305,7 @@ namespace Enterprise.Tests.Hr
         public void InsuranceSalaryGradeAndBankCardChanges()
         {
             Exec("Insert Into System_Users(UserName,DepartmentID,BankType,BankCode) Values(N'保险甲',2,'1','6222000011112222')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,BankType,BankCode) Values(N'保险乙',2,'1','6222000099998888')");
             string u = Rows("Select UserID From System_Users Where UserName=N'保险甲'").Rows[0][0].ToString();
 
             Insurance ins = new Insurance();
@@ -336,6 +337,7 @@ namespace Enterprise.Tests.Hr
             Success(bank.Back(System.Convert.ToInt64(report.Rows[0]["ID"])));
             Assert.Equal("6222000011112222", Rows("Select BankCode From System_Users Where UserID=" + u).Rows[0][0]);
             Assert.Empty(bank.Query(" And A.UserID=" + u).Rows);
+            Assert.Equal("6222000099998888", Rows("Select BankCode From System_Users Where UserName=N'保险乙'").Rows[0][0]);   // nobody else's card
         }
 
         [Fact]
@@ -363,6 +365,90 @@ namespace Enterprise.Tests.Hr
             Success(q.QueryGridSave(new System.Collections.Hashtable { { "BusinessID", "1,2" } }, 1));
             Success(q.QueryGridSave(new System.Collections.Hashtable { { "BusinessID", "2" } }, 1));
             Assert.Equal("2", q.Query(" And A.UserID=1 And A.TypeID=1").Rows[0]["BusinessID"]);
+        }
+
+        [Fact]
+        public void ExtraDepartmentAssignmentsAndTheirHistory()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'兼职甲',1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'兼职甲'").Rows[0][0].ToString();
+            UserDepartment ud = new UserDepartment();
+            long id;
+            Success(ud.Add(new System.Collections.Hashtable { { "UserID", u }, { "DepartmentID", "2" }, { "BusinessID", "1" }, { "PostID", "3" }, { "BeginDate", "2024-01-01" }, { "EngageNo", "P-1" } }, out id));
+            Assert.True(id > 0);
+            Assert.Equal("客服部", ud.Query(" And A.UserID=" + u).Rows[0]["DepartmentName"]);
+            DataTable h = ud.findOther(u);
+            Assert.Single(h.Rows);
+            Assert.Equal("物业服务", h.Rows[0]["BusinessName"]);
+            Assert.Equal("P-1", h.Rows[0]["EngageNo"]);
+
+            // leaving the extra department closes its history row
+            Success(ud.Del(id));
+            Assert.Empty(ud.Query(" And A.UserID=" + u).Rows);
+            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[0]["DeleteDate"]);
+        }
+
+        [Fact]
+        public void EmployeeTypeChangesAndUndoingTheLatest()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,userType) Values(N'类型甲',2,'1')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,userType) Values(N'类型乙',2,'1')");
+            string u = Rows("Select UserID From System_Users Where UserName=N'类型甲'").Rows[0][0].ToString();
+            UserTypeChange tc = new UserTypeChange();
+            Ok(tc, tc.add(u, "1", "2", "1"));
+            Exec("Update System_Users Set userType='2' Where UserID=" + u);
+            Ok(tc, tc.add(u, "2", "3", "1"));
+            Exec("Update System_Users Set userType='3' Where UserID=" + u);
+            DataTable list = tc.Query(" And A.UserID=" + u);
+            Assert.Equal("正式工", list.Rows[0]["OldUserTypeName"]);
+            Assert.Equal("劳务派遣", list.Rows[1]["NewUserTypeName"]);
+
+            Assert.Equal(-1, tc.Back(System.Convert.ToInt64(list.Rows[0]["ID"])).Code);     // not the latest
+            Success(tc.Back(System.Convert.ToInt64(list.Rows[1]["ID"])));
+            Assert.Equal("2", Rows("Select userType From System_Users Where UserID=" + u).Rows[0][0]);
+            Assert.Equal("1", Rows("Select userType From System_Users Where UserName=N'类型乙'").Rows[0][0]);
+            Assert.Single(tc.Query(" And A.UserID=" + u).Rows);
+        }
+
+        [Fact]
+        public void ProtocolsAndMonthlyHrAnalytics()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析甲',2,'2020-01-01')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析乙',2,'2030-03-10')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,workDate) Values(N'分析丙',2,'2020-01-01')");
+            string a = Rows("Select UserID From System_Users Where UserName=N'分析甲'").Rows[0][0].ToString();
+            string c = Rows("Select UserID From System_Users Where UserName=N'分析丙'").Rows[0][0].ToString();
+
+            UserProtocol protocol = new UserProtocol();
+            Success(protocol.Add(new System.Collections.Hashtable { { "UserID", a }, { "ProtocolType", "1" }, { "SignDate", "2024-01-01" } }));
+            Assert.Equal("保密协议", protocol.Query(" And A.UserID=" + a).Rows[0]["ProtocolTypeName"]);
+
+            ChangeDetail cd = new ChangeDetail();
+            Ok(cd, cd.add("4", "离职", c, "2", "3", "", "", "", "1", "", "", "", "3", "1", "2030-03-20", "1"));
+
+            BI_HR bi = new BI_HR();
+            Success(bi.Cal(new System.Collections.Hashtable { { "@Month", "2030-03" } }));
+            Success(bi.Cal(new System.Collections.Hashtable { { "@Month", "2030-03" } }));   // recomputing replaces the month
+            Assert.Equal("2030-03", bi.GetLastMonth());
+            DataTable month = bi.Query(" And A.[Month]='2030-03'");
+            Assert.Single(month.Rows);
+            DataSet report = bi.Report(System.Convert.ToInt64(month.Rows[0]["ID"]));
+            DataRow dept = report.Tables[1].Select("DepartmentID=2")[0];
+            Assert.Equal(1, System.Convert.ToInt32(dept["JoinCount"]));     // 分析乙 joined in March
+            Assert.Equal(1, System.Convert.ToInt32(dept["FireCount"]));     // 分析丙 left in March
+            Assert.True(System.Convert.ToInt32(dept["UserCount"]) >= 2);    // 分析甲 and 分析乙 at the month's end
+        }
+
+        [Fact]
+        public void HiringStandardsPerLineOfBusiness()
+        {
+            JoinStandards js = new JoinStandards();
+            Success(js.Save("business\t1㊣TopAge\t45㊣TopAgeRemindUserID\t1㊣eduLevel\t1,2㊣eduLevelRemindUserID\t1"));
+            Assert.True(js.IsExistsBusiness("1", ""));
+            Assert.False(js.IsExistsBusiness("2", ""));
+            // JoinStandards.Query lists the education names with OUTER APPLY ... FOR XML AUTO, which the SQL Server stand-in does not run
+            Success(js.Save("ID\t" + Rows("Select ID From HR_UserJoinStandards Where business='1'").Rows[0][0] + "㊣TopAge\t50"));
+            Assert.Equal(50, System.Convert.ToInt32(Rows("Select TopAge From HR_UserJoinStandards Where business='1'").Rows[0][0]));
         }
     }
 }

@@ -1,0 +1,84 @@
+using System.Collections;
+using System.Data;
+using System.Linq;
+using HumanResourceLib.Recruitting;
+using Xunit;
+using static Enterprise.Tests.Hr.HrTest;
+
+namespace Enterprise.Tests.Hr
+{
+    /// <summary>Job 29: job posts, publishing, applicants and their follow-up.</summary>
+    [Collection("HrDatabase")]
+    public class RecruitmentTests
+    {
+        public RecruitmentTests(HrDatabase db)
+        {
+            HrDatabase.Login(1);
+        }
+
+        [Fact]
+        public void PostsPublishingApplicationsAndFollowUp()
+        {
+            JobPost post = new JobPost();
+            Success(post.Save(new Hashtable { { "ID", "" }, { "JobPostName", "客服专员" }, { "GradeLevelID", "1,2" } }));
+            DataTable posts = post.Query(" And A.JobPostName='客服专员'");
+            Assert.Equal("启用", posts.Rows[0]["StatusName"]);
+            string postId = posts.Rows[0]["ID"].ToString();
+            Assert.Equal(2, Rows("Select * From JOB_PostGradeLevelDetail Where JobPostID=" + postId).Rows.Count);
+            Success(post.Save(new Hashtable { { "ID", postId }, { "GradeLevelID", "2,3" } }));
+            Assert.Equal("2,3", string.Join(",", Rows("Select GradeLevelID From JOB_PostGradeLevelDetail Where JobPostID=" + postId + " Order By GradeLevelID").Rows.Cast<DataRow>().Select(r => r[0].ToString())));
+
+            JobPostPublish pub = new JobPostPublish();
+            Success(pub.Save(new Hashtable { { "ID", "" }, { "JobPostID", postId }, { "JobPostName", "客服专员" }, { "DepartmentID", "2" }, { "Number", "3" }, { "CloseDate", "2099-12-31" } }));
+            string pubId = pub.Query(" And A.JobPostID=" + postId).Rows[0]["ID"].ToString();
+            Assert.Equal("未发布", pub.Query(" And A.ID=" + pubId).Rows[0]["StatusName"]);
+            Success(pub.Publish(pubId, "1"));
+            DataRow published = pub.Query(" And A.ID=" + pubId).Rows[0];
+            Assert.Equal("已发布", published["StatusName"]);
+            // PublishUserName: Publish compares the varchar @Status with the number 1, which SQL Server converts and the stand-in does not
+
+            JobApplicationUser app = new JobApplicationUser();
+            Success(app.Save(new Hashtable { { "ID", "" }, { "PostPublishID", pubId }, { "Name", "应聘甲" }, { "EduLevel", "1" } }));
+            Assert.Equal(1, System.Convert.ToInt32(pub.Query(" And A.ID=" + pubId).Rows[0]["ApplyNum"]));
+            Assert.Single(Rows("Select * From System_TimeMessage Where Remark=N'招聘管理'").Rows);
+            DataTable apps = app.Query(" And A.PostPublishID=" + pubId);
+            Assert.Equal("待处理", apps.Rows[0]["StatusName"]);
+            Assert.Equal("客服部", apps.Rows[0]["DepartmentName"]);
+
+            string appId = apps.Rows[0]["ID"].ToString();
+            Success(app.FollowUpSave(new Hashtable { { "@ApplicationID", appId }, { "@Status", "1" }, { "@Remark", "约面试" } }));
+            Assert.Equal("面试", app.Query(" And A.ID=" + appId).Rows[0]["StatusName"]);
+            Assert.Equal("约面试", app.QueryUserDetail(" And A.ApplicationID=" + appId).Rows[0]["Remark"]);
+            Success(app.Delete(appId));
+            Assert.Empty(app.Query(" And A.PostPublishID=" + pubId).Rows);
+            Assert.Equal(0, System.Convert.ToInt32(pub.Query(" And A.ID=" + pubId).Rows[0]["ApplyNum"]));
+        }
+
+        [Fact]
+        public void TalentPoolResumesLockingAndBlacklist()
+        {
+            JobSeeker js = new JobSeeker();
+            long id;
+            Success(js.AddJob(new Hashtable { { "Name", "求职甲" }, { "IDCard", "110101199303030044" }, { "Mobile", "13900000000" }, { "EduLevel", "1" } }, out id));
+            Assert.True(id > 0);
+            Assert.True(System.Convert.ToInt64(js.GetJobSeeker(id).Rows[0]["AttachmentID"]) > 0);
+            long again;
+            Assert.Equal(-100, js.AddJob(new Hashtable { { "Name", "求职乙" }, { "IDCard", "110101199303030044" } }, out again).Code);
+            Success(js.AddJob(new Hashtable { { "ID", id.ToString() }, { "Mobile", "13900000001" } }, out again));
+            Assert.Equal("13900000001", js.GetJobSeeker(id).Rows[0]["Mobile"]);
+
+            Pool pool = new Pool();
+            Success(pool.Save(new Hashtable { { "@CID", id.ToString() }, { "@IsPool", "1" } }));
+            Success(pool.Lock(id, "面试中", 1));
+            Assert.Equal(-2, pool.Lock(id, "我也要", 7).Code);        // someone else's lock
+            Assert.Equal(-2, pool.UnLock(id, "", 7).Code);
+            Success(pool.UnLock(id, "", 1));
+            Success(pool.SetBlackList(id, "简历造假", 1));
+            DataRow row = js.GetJobSeeker(id).Rows[0];
+            Assert.Equal(1, System.Convert.ToInt32(row["IsPool"]));
+            Assert.Equal(0, System.Convert.ToInt32(row["IsLocked"]));
+            Assert.Equal(1, System.Convert.ToInt32(row["IsBlacklist"]));
+            Assert.Equal("简历造假", row["BlackListCause"]);
+        }
+    }
+}
