@@ -84,6 +84,10 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 2, '', '会员', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 5, '', '理事', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 6, '', '常务理事', 1, 1)
+-- 105511 会员级别（无母版的会员查询页）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 2, '', '会员单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 5, '', '理事单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 6, '', '常务理事单位', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 2, '2000', '会员', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 5, '6000', '理事', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 6, '15000', '常务理事', 1, 1)

@@ -185,7 +185,9 @@ CREATE TABLE Register_CompanyMember_Status (
     QuitRemark nvarchar(500) NULL,
     CreateDate datetime NULL,
     ImportType int NULL,
-    FillType int NULL
+    FillType int NULL,
+    MemberNo nvarchar(50) NULL,        -- 会员证号
+    MemberDate datetime NULL           -- 入会日期
 )
 GO
 CREATE TABLE Register_CompanyMember (
@@ -220,7 +222,42 @@ CREATE TABLE Register_CompanyMember (
     ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    ManagerMail nvarchar(100) NULL
+    ManagerMail nvarchar(100) NULL,
+    ZwhName nvarchar(100) NULL,        -- 所属专业委员会
+    CompanyProvince nvarchar(50) NULL,
+    CompanyCity nvarchar(50) NULL,
+    WebSite nvarchar(200) NULL
+)
+GO
+-- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
+CREATE TABLE Register_MemberDirectory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    LogoType int NULL,
+    LogoFileID bigint NULL,
+    StyleFileID1 bigint NULL,
+    StyleFileID2 bigint NULL,
+    StyleFileID3 bigint NULL,
+    QrCodeFileID bigint NULL,
+    CompanyProfile nvarchar(4000) NULL,
+    WebsiteLink nvarchar(200) NULL,
+    ConcatName nvarchar(50) NULL,
+    ConcatPhone nvarchar(50) NULL,
+    DirectoryNum int NULL,
+    DirectoryStatus int NULL DEFAULT 0, -- 1 公开
+    DirectoryUpDate datetime NULL,
+    CreateMemberID bigint NULL,
+    UpdateMemberID bigint NULL,
+    UpdateDate datetime NULL
+)
+GO
+CREATE TABLE Register_MemberDirectoryProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DirectoryID bigint NOT NULL,
+    Type nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectDescription nvarchar(2000) NULL,
+    FileID bigint NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
+using System.Text.RegularExpressions;
 using COSystemLib;
 using COSystemLib.Base;
 
@@ -199,5 +201,112 @@ namespace RegisterManager.CompanyMember
             DataSource.Query("Select Top 1 GeneralManager From Register_CompanyMember Where MemberID=@MemberID Order By ID Desc", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+            #region 会员名录（门户查询）
+        /// <summary>会员单位的查询来源：单位会员资料、当前状态、会员类型（105513，排序用 P.OrderId）</summary>
+        private const string ListFrom = @"Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Left Join System_ParamValue P On P.ParamTypeID=105513 And P.ParamValueID=B.MemberType";
+
+        /// <summary>
+        /// 分页查询会员单位：pageIndex 从 0 开始，where 为以 " and " 开头的条件（A 单位资料，B 状态，P 会员类型），
+        /// order 为排序列；count 返回总条数
+        /// </summary>
+        public List<CompanyMemberEntity> GetListByQuery(int pageSize, int pageIndex, string where, string order, out int count)
+        {
+            count = 0;
+            DataTable dt;
+            DataSource.Query_Page(ListFrom, @"A.ID,A.MemberID,A.CompanyName,A.RegisterType,A.ZwhName,A.CompanyProvince,A.CompanyCity,A.Address,
+                A.Telephone,A.WebSite,B.MemberType,P.ParamValueName MemberTypeName,B.MemberNo,B.MemberDate",
+                string.IsNullOrEmpty(order) ? "B.MemberDate Desc" : order, where, pageSize, pageIndex + 1, 0, out dt);
+            List<CompanyMemberEntity> list = new List<CompanyMemberEntity>();
+            foreach (DataRow row in dt.Rows)
+            {
+                count = PublicFuction.CNullToInt(row["RecordCount"]);
+                list.Add(new CompanyMemberEntity
+                {
+                    ID = PublicFuction.CNullToInt64(row["ID"]),
+                    MemberID = PublicFuction.CNullToInt64(row["MemberID"]),
+                    CompanyName = PublicFuction.CNullToStr(row["CompanyName"]),
+                    RegisterType = PublicFuction.CNullToStr(row["RegisterType"]),
+                    ZwhName = PublicFuction.CNullToStr(row["ZwhName"]),
+                    CompanyProvince = PublicFuction.CNullToStr(row["CompanyProvince"]),
+                    CompanyCity = PublicFuction.CNullToStr(row["CompanyCity"]),
+                    Address = PublicFuction.CNullToStr(row["Address"]),
+                    Telephone = PublicFuction.CNullToStr(row["Telephone"]),
+                    WebSite = PublicFuction.CNullToStr(row["WebSite"]),
+                    MemberType = PublicFuction.CNullToInt(row["MemberType"]),
+                    MemberTypeName = PublicFuction.CNullToStr(row["MemberTypeName"]),
+                    MemberNo = PublicFuction.CNullToStr(row["MemberNo"]),
+                    MemberDate = row["MemberDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(row["MemberDate"]),
+                });
+            }
+            return list;
+        }
+
+        /// <summary>会员单位所在的省份（System_Area 第一层），列 Province</summary>
+        public DataTable GetProvinces()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaName Province From System_Area Where Layer=1 Order By AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>某省份（名称）下的城市，列 City</summary>
+        public DataTable GetCitys(string province)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Province", PublicFuction.CNullToStr(province));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select C.AreaName City From System_Area C Inner Join System_Area P On C.ParentAreaCode=P.AreaCode
+                Where P.Layer=1 And P.AreaName=@Province Order By C.AreaCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 分页查询会员名录（Register_MemberDirectory）：pageIndex 从 0 开始，where 以 " and " 开头
+        /// （a 名录，b 单位会员资料，c 状态，p 会员类型），order 为含 "order by" 的排序；count 返回总条数
+        /// </summary>
+        public DataTable GetDirectoryByQuery(int pageSize, int pageIndex, string where, string order, ref int count)
+        {
+            string orderBy = Regex.Replace(PublicFuction.CNullToStr(order), @"^\s*order\s+by\s+", "", RegexOptions.IgnoreCase);
+            DataTable dt;
+            DataSource.Query_Page(@"Register_MemberDirectory a Inner Join Register_CompanyMember b On b.MemberID=a.MemberID
+                Inner Join Register_CompanyMember_Status c On b.StatusID=c.ID
+                Left Join System_ParamValue p On p.ParamTypeID=105513 And p.ParamValueID=c.MemberType
+                Left Join System_File f On f.FileID=a.LogoFileID",
+                @"a.ID,a.MemberID,a.CompanyProfile,a.WebsiteLink,a.ConcatName,a.ConcatPhone,b.CompanyName,b.RegisterType,
+                c.MemberType,p.ParamValueName MemberTypeName,c.MemberNo,f.URL LogoUrl",
+                orderBy.Length == 0 ? "c.MemberNo" : orderBy, where, pageSize, pageIndex + 1, 0, out dt);
+            count = dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0]["RecordCount"]) : 0;
+            return dt;
+        }
+
+        /// <summary>某会员（Register_Member.ID）的名录资料，带单位名称、标志、二维码与风采图片地址</summary>
+        public DataTable GetDirectoryByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.*,(Select Top 1 CompanyName From Register_CompanyMember Where MemberID=a.MemberID Order By ID Desc) CompanyName,
+                (Select Top 1 URL From System_File Where FileID=a.LogoFileID Order By ID Desc) LogoUrl,
+                (Select Top 1 URL From System_File Where FileID=a.QrCodeFileID Order By ID Desc) QrCodeUrl,
+                (Select Top 1 URL From System_File Where FileID=a.StyleFileID1 Order By ID Desc) StyleUrl1,
+                (Select Top 1 URL From System_File Where FileID=a.StyleFileID2 Order By ID Desc) StyleUrl2,
+                (Select Top 1 URL From System_File Where FileID=a.StyleFileID3 Order By ID Desc) StyleUrl3
+                From Register_MemberDirectory a Where a.MemberID=@MemberID Order By a.ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某会员名录下的项目案例，带图片地址</summary>
+        public DataTable GetDirectoryProjectCaseByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select j.*,(Select Top 1 URL From System_File Where FileID=j.FileID Order By ID Desc) URL
+                From Register_MemberDirectoryProject j Inner Join Register_MemberDirectory a On j.DirectoryID=a.ID
+                Where a.MemberID=@MemberID Order By j.ID", pl, dt);
+            return dt;
+        }
+        #endregion
     }
 }

@@ -151,7 +151,7 @@ namespace RalleDex
                     condition += " and A.RegisterType not in ('物业管理供应商','专委会会员单位')";
                     break;
             }
-            if (!strZwName.Equals("专委会类型"))
+            if (strZwName != "" && !strZwName.Equals("专委会类型"))
             {
                 condition += " and A.ZwhName = '" + strZwName.Replace("'", "''") + "'";
             }

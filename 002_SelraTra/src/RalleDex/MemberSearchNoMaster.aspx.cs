@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using COSystemLib.Base;
-using Microsoft.Office.Interop;
 using RegisterManager.CompanyMember;
 
 namespace RalleDex
