@@ -49,5 +49,16 @@ namespace Enterprise.Tests.Portal
             var cities = _site.Client.PostAsync("Mobile/Ajax.aspx?Code=2004", new FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("pName", "浙江省") })).Result;
             Assert.Equal("<option value='杭州市'>杭州市</option>", cities.Content.ReadAsStringAsync().Result);
         }
+    
+        [Fact]
+        public void MemberSearchQuaderio_ListsOnlyApprovedMembers()
+        {
+            AddMemberCompany(_site, "公开查询会员公司");
+            AddMemberCompany(_site, "公开查询退会公司", 7);
+            string html = _site.Client.GetStringAsync("SelraTra/MemberSearchQuaderio.aspx?KeyWord=" + Uri.EscapeDataString("公开查询")).Result;
+            Assert.Contains("公开查询会员公司", html);
+            Assert.Contains("href=\"http://www.member.example\"", html);
+            Assert.DoesNotContain("公开查询退会公司", html);
+        }
     }
 }
