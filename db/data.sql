@@ -105,6 +105,7 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '21', N'您的登录验证码为验证码，30分钟内有效。', N'登录验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '23', N'您的登录验证码为验证码，30分钟内有效。', N'手机登录验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '24', N'您的注册验证码为验证码，30分钟内有效。', N'注册验证码', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '22', N'您的证书查询验证码为验证码，30分钟内有效。', N'证书查询验证码', 0)
 -- 第三方机构菜单 1055400520：7 可见的会员类型，8 可见的单位类型（空为不显示）
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '7', '', N'第三方机构会员类型', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '8', '', N'第三方机构单位类型', 0)
@@ -404,4 +405,8 @@ GO
 -- 资料征订：后台网站地址（10403015/9，资料图片在其下），自提（10570501/3）
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10403015, '9', '', N'后台地址')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '3', '0', N'自提')
+GO
+-- 证书类别
+INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('010001', N'物业管理培训', 1)
+INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('020001', N'专业技术资格', 2)
 GO

@@ -2902,3 +2902,52 @@ CREATE TABLE Register_MemberRank (
     RankSum int NULL
 )
 GO
+-- 证书类别（门户证书查询的类型下拉）
+CREATE TABLE Register_CertificateKind (
+    KindId nvarchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    OrderID int NULL DEFAULT 0
+)
+GO
+-- 证书：持证人的培训、资格证书；PostTitle 为身份证号；VerificationCode 为查看证书时下发的短信验证码
+CREATE TABLE Register_Certificate (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CertificateType nvarchar(20) NULL,
+    CertificateLevel nvarchar(50) NULL,
+    CertificateNumber nvarchar(50) NULL,
+    OwnerCertificateNO nvarchar(50) NULL,
+    bh nvarchar(50) NULL,
+    OwnerName nvarchar(50) NULL,
+    PostTitle nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    MobilePhone nvarchar(20) NULL,
+    HeadURL nvarchar(500) NULL,
+    CertURL nvarchar(500) NULL,
+    CertTemplateURL nvarchar(500) NULL,
+    CertificateValidBeginDate datetime NULL,
+    CertificateValidEndDate datetime NULL,
+    CertStatus int NULL DEFAULT 1,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL
+)
+GO
+-- 项目经理档案
+CREATE TABLE Register_ProjectManagerArchive (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PropertyManagementCompany nvarchar(200) NULL,
+    AreaForDevelopment nvarchar(100) NULL,
+    ProjectName nvarchar(200) NULL,
+    LocationArea nvarchar(200) NULL,
+    BuiltArea nvarchar(50) NULL,
+    CommunityName nvarchar(50) NULL,
+    ProjectManagerName nvarchar(50) NULL,
+    GenderType nvarchar(10) NULL,
+    BirthDate datetime NULL,
+    EducationType nvarchar(50) NULL,
+    PoliticalType nvarchar(50) NULL,
+    TitleOrSkillLevel nvarchar(100) NULL,
+    HoldCertificate nvarchar(100) NULL,
+    CardId nvarchar(50) NULL,
+    PhoneNumber nvarchar(20) NULL
+)
+GO

@@ -308,5 +308,46 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
         #endregion
+            #region 资质查询（门户）
+        /// <summary>
+        /// 分页查询证书（有效的）：certificateType 为证书类别，name 为单位或持证人名称（模糊），number 为证书编号；pageIndex 从 0 开始
+        /// </summary>
+        public DataTable GetCertificateByQuery(int pageSize, int pageIndex, string certificateType, string name, string number, out int count)
+        {
+            ParameterList pl = new ParameterList();
+            string where = " And C.CertStatus=1";
+            if (!string.IsNullOrEmpty(certificateType)) { where += " And C.CertificateType=@Type"; pl.addParameter("@Type", certificateType); }
+            if (!string.IsNullOrEmpty(name)) { where += " And (C.CompanyName Like @Name Or C.OwnerName Like @Name)"; pl.addParameter("@Name", "%" + name + "%"); }
+            if (!string.IsNullOrEmpty(number)) { where += " And C.CertificateNumber=@Number"; pl.addParameter("@Number", number); }
+            return QueryPage(@"Select C.ID,C.CompanyName,C.OwnerName,C.CertificateNumber,C.CertificateLevel,C.CertificateValidBeginDate,C.CertificateValidEndDate,K.KindName,
+                ROW_NUMBER() Over(Order By C.ID Desc) RowNum From Register_Certificate C Left Join Register_CertificateKind K On K.KindId=C.CertificateType Where 1=1" + where,
+                pl, pageSize, pageIndex, out count);
+        }
+
+        /// <summary>分页查询项目经理档案（工程资质）：projectName 项目名称、name 项目经理姓名（模糊），number 持有证书编号</summary>
+        public DataTable GetCertificateByQuery2(int pageSize, int pageIndex, string projectName, string name, string number, out int count)
+        {
+            ParameterList pl = new ParameterList();
+            string where = "";
+            if (!string.IsNullOrEmpty(projectName)) { where += " And A.ProjectName Like @ProjectName"; pl.addParameter("@ProjectName", "%" + projectName + "%"); }
+            if (!string.IsNullOrEmpty(name)) { where += " And A.ProjectManagerName Like @Name"; pl.addParameter("@Name", "%" + name + "%"); }
+            if (!string.IsNullOrEmpty(number)) { where += " And A.HoldCertificate=@Number"; pl.addParameter("@Number", number); }
+            return QueryPage(@"Select A.ID,A.ProjectName,A.ProjectManagerName,A.PropertyManagementCompany,A.HoldCertificate,A.LocationArea,
+                ROW_NUMBER() Over(Order By A.ID Desc) RowNum From Register_ProjectManagerArchive A Where 1=1" + where,
+                pl, pageSize, pageIndex, out count);
+        }
+
+        /// <summary>取带 RowNum 的查询的第 pageIndex 页（从 0 开始）</summary>
+        private static DataTable QueryPage(string sql, ParameterList pl, int pageSize, int pageIndex, out int count)
+        {
+            if (pageSize <= 0) pageSize = 10;
+            pl.addParameter("@Begin", SqlDbType.Int, 0, pageIndex * pageSize);
+            pl.addParameter("@End", SqlDbType.Int, 0, (pageIndex + 1) * pageSize);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From (Select T.*,Count(*) Over() RecordCount From (" + sql + ") T) P Where P.RowNum>@Begin And P.RowNum<=@End Order By P.RowNum", pl, dt);
+            count = dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0]["RecordCount"]) : 0;
+            return dt;
+        }
+        #endregion
     }
 }

@@ -65,7 +65,7 @@ namespace RalleDex
 				a = a.Replace(" ", "+");
 				// The decrypted text is converted to a number. A value that fails to decrypt or
 				// convert ends up in the catch below.
-				long CetID = PublicFuction.CNullToInt64(COSystemLib.AES.Decrypt(a, "YOUR_32_CHARACTER_AES_KEY_HERE__"));
+				long CetID = PublicFuction.CNullToInt64(COSystemLib.AES.Decrypt(a, "YOUR-32-CHARACTER-AES-KEY-HERE!!"));
 				ParameterList p = new ParameterList();
 				p.addParameter("@CetID", SqlDbType.BigInt, 50, CetID);
 				DataTable dt = new DataTable();

@@ -1,0 +1,82 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Portal
+{
+    [Collection("Site")]
+    public class CertificateQueryTests
+    {
+        private readonly SiteFixture _site;
+
+        public CertificateQueryTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private string Ajax(string method)
+        {
+            var req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/RalleDex.SearchCertificateVerify,SelraTra.ashx") { Content = new StringContent("{}", Encoding.UTF8, "text/plain") };
+            req.Headers.Add("X-AjaxPro-Method", method);
+            using (HttpResponseMessage r = _site.Client.SendAsync(req).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void Certificate_FoundAfterVerifyAndShownAfterSmsCode()
+        {
+            long id = Convert.ToInt64(PortalData.Run(_site, @"INSERT INTO Register_Certificate (CertificateType, CertificateLevel, CertificateNumber, OwnerCertificateNO, OwnerName, PostTitle, CompanyName, MobilePhone, CertificateValidBeginDate, CertificateValidEndDate, CertStatus)
+                VALUES ('010001', N'中级', 'ZS2021001', 'OC001', N'证书查询人', '330106198001011234', N'证书物业公司', '13800001234', '2021-03-15', '2026-03-14', 1); SELECT SCOPE_IDENTITY()"));
+            string query = "SearchCertificate.aspx?OwnerName=" + Uri.EscapeDataString("证书查询人") + "&PostTitle=330106198001011234";
+
+            using (HttpResponseMessage r = _site.Client.GetAsync(query).Result) // not verified: back to the empty form
+                Assert.EndsWith("/SearchCertificate.aspx", r.Headers.Location.OriginalString);
+            Ajax("CertificateVerify");
+            string found = _site.Client.GetStringAsync(query).Result;
+            Assert.Contains("ZS2021001", found);
+            Assert.Contains("330106********1234", found);
+
+            Assert.Contains("138******234", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?CertID=" + id).Result);
+            Assert.Contains("\"Code\":100", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=2&CertID=" + id).Result);
+            string code = (string)PortalData.Run(_site, "SELECT VerificationCode FROM Register_Certificate WHERE ID=@p0", id);
+            Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234' AND Content LIKE @p0", "%" + code + "%")));
+
+            Assert.Contains("验证码错误", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=x&CertID=" + id).Result);
+            string ok = _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=" + code + "&CertID=" + id).Result;
+            string certID = Newtonsoft.Json.Linq.JObject.Parse(ok).Value<string>("Message");
+            string show = _site.Client.GetStringAsync("CertificateShow.aspx?CertID=" + Uri.EscapeDataString(certID)).Result;
+            Assert.Contains("证书查询人", show);
+            Assert.Contains("二〇二一年三月十五日", show);
+            Assert.Contains("/Upload/Certificate/CertQRCode/" + id + "ZS2021001.jpg", show);
+        }
+
+        [Fact]
+        public void MemberCertificateSearch_FindsProjectManagersAndShowsTheArchiveMasked()
+        {
+            long id = Convert.ToInt64(PortalData.Run(_site, @"INSERT INTO Register_ProjectManagerArchive (ProjectName, ProjectManagerName, PropertyManagementCompany, HoldCertificate, CardId, PhoneNumber, BirthDate)
+                VALUES (N'档案查询花园', N'档案经理', N'档案物业公司', 'PM001', '330106198001011234', '13800001234', '1980-01-01'); SELECT SCOPE_IDENTITY()"));
+            string url = "MemberCertificateSearch.aspx?certificateType=030001";
+            string html = _site.Client.GetStringAsync(url).Result;
+            var form = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["__VIEWSTATE"] = System.Text.RegularExpressions.Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value,
+                ["selSearchType"] = "projectName",
+                ["txtSearchKey"] = "档案查询",
+                ["btnSearchM"] = "查询",
+            };
+            var ev = System.Text.RegularExpressions.Regex.Match(html, "id=\"__EVENTVALIDATION\" value=\"([^\"]*)\"");
+            if (ev.Success) form["__EVENTVALIDATION"] = ev.Groups[1].Value;
+            string list;
+            using (HttpResponseMessage r = _site.Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
+                list = r.Content.ReadAsStringAsync().Result;
+            Assert.Contains("ProjectManagerArchiveInfo.aspx?id=" + id, list);
+
+            string archive = _site.Client.GetStringAsync("ProjectManagerArchiveInfo.aspx?id=" + id).Result;
+            Assert.Contains("档案经理", archive);
+            Assert.Contains("330106********1234", archive);
+            Assert.Contains("138****1234", archive);
+        }
+    }
+}
