@@ -2951,3 +2951,42 @@ CREATE TABLE Register_ProjectManagerArchive (
     PhoneNumber nvarchar(20) NULL
 )
 GO
+-- 执业名录：执业人员；PostTitle 为身份证号，PhotoURL 为照片地址，Status 1 为公开
+CREATE TABLE Register_MemberPracticing (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(50) NULL,
+    EmployeeID nvarchar(50) NULL,
+    PostTitle nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    note nvarchar(200) NULL,
+    PhotoURL nvarchar(500) NULL,
+    Status int NULL DEFAULT 1
+)
+GO
+-- 执业人员的信息：InfoType 1 证书，2 培训，3 竞赛，4 荣誉，5 不良记录
+CREATE TABLE Register_MemberPracticingInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PractID bigint NOT NULL,
+    InfoType int NOT NULL,
+    InfoDate datetime NULL,
+    InfoName nvarchar(200) NULL,
+    InfoCompanyName nvarchar(200) NULL,
+    InfoRemark nvarchar(1000) NULL,
+    InfoFileID bigint NULL
+)
+GO
+-- 公众补充的执业信息，Status 0 待审核
+CREATE TABLE Register_MemberPracticingInfoTemp (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PractID bigint NOT NULL,
+    InfoType int NULL,
+    InfoDate datetime NULL,
+    InfoName nvarchar(200) NULL,
+    InfoCompanyName nvarchar(200) NULL,
+    InfoRemark nvarchar(1000) NULL,
+    InfoMobile nvarchar(20) NULL,
+    InfoFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL
+)
+GO

@@ -67,6 +67,12 @@ namespace COSystemLib.Tools
             return count;
         }
 
+        /// <summary>同 Uoload：保存请求中的全部文件到附件组 fileID</summary>
+        public int Upload(long fileID)
+        {
+            return Uoload(fileID);
+        }
+
         /// <summary>用密钥文件把加密文件还原到 outFile</summary>
         public void DecryptFile(string encFile, string keyFile, string outFile)
         {
