@@ -2990,3 +2990,24 @@ CREATE TABLE Register_MemberPracticingInfoTemp (
     CreateDate datetime NULL
 )
 GO
+-- 星级评定年度
+CREATE TABLE Register_MemberLevelTitle (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NOT NULL,
+    OrderID int NULL DEFAULT 0
+)
+GO
+-- 星级评定结果（公示）：MemberLevel 为等级名称，URL 为单位图片，Status 1 公示
+CREATE TABLE Register_MemberLevel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TitleID bigint NULL,
+    MemberID bigint NULL,
+    CompanyName nvarchar(200) NULL,
+    MemberLevel nvarchar(50) NULL,
+    EvaluateDate datetime NULL,
+    CertificateNo nvarchar(50) NULL,
+    URL nvarchar(500) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    Status int NULL DEFAULT 1
+)
+GO
