@@ -3011,3 +3011,39 @@ CREATE TABLE Register_MemberLevel (
     Status int NULL DEFAULT 1
 )
 GO
+-- 网上投票：VoteMark 投票人标识 0 页面传入 1 IP 2 Cookie；MaxCount 每人最多支持的选项数
+CREATE TABLE Vote_Info (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    EndContent nvarchar(max) NULL,
+    BackGroundColor nvarchar(500) NULL,
+    FirstURL nvarchar(500) NULL,
+    SecondURL nvarchar(500) NULL,
+    ThirdURL nvarchar(500) NULL,
+    VoteMark int NULL DEFAULT 0,
+    MaxCount int NULL DEFAULT 1,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    IsStatus int NULL DEFAULT 1
+)
+GO
+CREATE TABLE Vote_Item (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    VoteID bigint NOT NULL,
+    ItemName nvarchar(200) NULL,
+    FileURL nvarchar(500) NULL,
+    PageURL nvarchar(500) NULL,
+    SelectContent nvarchar(1000) NULL,
+    PopCount int NULL DEFAULT 0,
+    OrderID int NULL DEFAULT 0
+)
+GO
+CREATE TABLE Vote_Record (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    VoteID bigint NOT NULL,
+    ItemID bigint NOT NULL,
+    FigerID nvarchar(100) NULL,
+    CreateDate datetime NULL
+)
+GO

@@ -73,7 +73,7 @@ namespace RalleDex.VoteManage
 
             }
 
-            Response.Write("({\"bodyFileImg\":\"" + BodyImg + "\",\"FirstFileImg\":\"/" + FirstImg + "\",\"SecondFileImg\":\"/" + SecondFileImg + "\",\"ThirdFileImg\":\"/" + ThirdFileImg + "\",\"FigerStr\":" + ipstr + "})");
+            Response.Write("({\"bodyFileImg\":\"" + BodyImg + "\",\"FirstFileImg\":\"/" + FirstImg + "\",\"SecondFileImg\":\"/" + SecondFileImg + "\",\"ThirdFileImg\":\"/" + ThirdFileImg + "\",\"FigerStr\":\"" + ipstr + "\"})");
 
             Response.End();
         }

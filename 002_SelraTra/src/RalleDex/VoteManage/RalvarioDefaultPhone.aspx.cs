@@ -91,7 +91,7 @@ namespace RalleDex.VoteManage
             }
 
 
-            Response.Write("({\"bodyFileImg\":\"" + bodyFileImg + "\",\"FirstFileImg\":\"/" + FirstFileImg + "\",\"SecondFileImg\":\"/" + SecondFileImg + "\",\"ThirdFileImg\":\"/" + ThirdFileImg + "\",\"FigerStr\":" + FigerStr + "})");
+            Response.Write("({\"bodyFileImg\":\"" + bodyFileImg + "\",\"FirstFileImg\":\"/" + FirstFileImg + "\",\"SecondFileImg\":\"/" + SecondFileImg + "\",\"ThirdFileImg\":\"/" + ThirdFileImg + "\",\"FigerStr\":\"" + FigerStr + "\"})");
             Response.End();
 
         }
