@@ -28,7 +28,11 @@ CREATE TABLE System_File (
     KindID bigint NULL,
     ResourceID bigint NULL,
     CreateTime datetime NULL DEFAULT (getdate()),
-    Hits int NULL
+    Hits int NULL,
+    OrderNo int NULL DEFAULT (0),      -- 组内位置
+    SavePath nvarchar(500) NULL,       -- 存放目录（为空时在附件存放路径 2010 下）
+    OSS int NULL DEFAULT (0),          -- 1 存在 OSS 文件存储
+    BucketName nvarchar(100) NULL
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链

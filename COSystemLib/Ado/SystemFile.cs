@@ -21,7 +21,7 @@ namespace COSystemLib.Ado
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 1;
         }
 
-        /// <summary>登记一个文件（字段：CreateUserID, FileID, FileName, URL, DateTime, FileSize）</summary>
+        /// <summary>登记一个文件（字段：CreateUserID, FileID, FileName, URL, DateTime, FileSize，可有 OrderNo：组内位置，登记时替换该位置原有的记录）</summary>
         public ReturnCode Add(Hashtable fields)
         {
             ParameterList pl = new ParameterList();
@@ -31,7 +31,9 @@ namespace COSystemLib.Ado
             pl.addParameter("@URL", PublicFuction.CNullToStr(fields["URL"]));
             pl.addParameter("@DateTime", SqlDbType.DateTime, 8, PublicFuction.CNullToDate(fields["DateTime"]));
             pl.addParameter("@FileSize", PublicFuction.CNullToInt64(fields["FileSize"]));
-            return DataSource.Execute("Insert Into System_File (CreateUserID,FileID,FileName,URL,DateTime,FileSize) Values (@CreateUserID,@FileID,@FileName,@URL,@DateTime,@FileSize)", pl);
+            pl.addParameter("@OrderNo", PublicFuction.CNullToInt(fields["OrderNo"]));
+            return DataSource.Execute(@"If @OrderNo>0 Delete From System_File Where FileID=@FileID And OrderNo=@OrderNo;
+                Insert Into System_File (CreateUserID,FileID,FileName,URL,DateTime,FileSize,OrderNo) Values (@CreateUserID,@FileID,@FileName,@URL,@DateTime,@FileSize,@OrderNo)", pl);
         }
 
         /// <summary>取一组文件（FileID），按上传先后排序</summary>

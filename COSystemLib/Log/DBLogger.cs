@@ -56,4 +56,11 @@ namespace COSystemLib.Log
             DataSource.Execute("Insert Into System_Log(LogType,Message,Detail,UserID,CreateTime) Values(@LogType,@Message,@Detail,@UserID,GetDate())", pl);
         }
     }
+
+    /// <summary>
+    /// 服务（上传接口等）的日志，同样写入数据库日志
+    /// </summary>
+    public class ServiceLogger : DBLogger
+    {
+    }
 }

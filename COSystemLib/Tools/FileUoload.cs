@@ -29,6 +29,12 @@ namespace COSystemLib.Tools
         /// <summary>保存请求中的全部文件到附件组 fileID，返回保存的文件数</summary>
         public int Uoload(long fileID)
         {
+            return Uoload(fileID, 0);
+        }
+
+        /// <summary>保存请求中的文件到附件组 fileID 的第 orderNo 个位置（替换该位置原有的文件记录），orderNo 为 0 时不排位</summary>
+        public int Uoload(long fileID, int orderNo)
+        {
             HttpFileCollection files = HttpContext.Current.Request.Files;
             DataTable dt = new SystemParamValue().SelectFilePath(2010);
             string root = dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : HttpRuntime.AppDomainAppPath;
@@ -61,6 +67,7 @@ namespace COSystemLib.Tools
                 ht.Add("URL", url + saved);
                 ht.Add("DateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 ht.Add("FileSize", file.ContentLength);
+                ht.Add("OrderNo", orderNo);
                 new SystemFile().Add(ht);
                 count++;
             }
