@@ -3051,3 +3051,11 @@ CREATE TABLE Vote_Record (
     CreateDate datetime NULL
 )
 GO
+-- 公文：FileID 附件组，FileNum 附件数
+CREATE TABLE Administration_Document (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    FileID bigint NULL,
+    FileNum int NULL DEFAULT 0
+)
+GO

@@ -126,8 +126,13 @@ namespace COSystemLib.Ado
 
         private string FileList(long fileId, bool canDelete)
         {
+            return FileList(QueryFile(fileId), canDelete);
+        }
+
+        private string FileList(DataTable files, bool canDelete)
+        {
             StringBuilder sb = new StringBuilder();
-            foreach (DataRow dr in QueryFile(fileId).Rows)
+            foreach (DataRow dr in files.Rows)
             {
                 sb.AppendFormat("<li id='file_{0}'><a href='/OfficeManagement/SystemManager/system/download.aspx?ID={0}' target='_blank'>{1}</a>",
                     dr["ID"], HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["FileName"])));
@@ -137,5 +142,147 @@ namespace COSystemLib.Ado
             }
             return sb.Length == 0 ? string.Empty : "<ul>" + sb + "</ul>";
         }
+            #region 下载
+        /// <summary>附件信息（OSS 为真时文件在 OSS 文件存储的 BucketName 中，对象名为 URL）</summary>
+        public class FileInfo
+        {
+            public long ID { get; set; }
+            public long FileID { get; set; }
+            public string FileName { get; set; } = string.Empty;
+            public string URL { get; set; } = string.Empty;
+            public string SavePath { get; set; } = string.Empty;
+            public long FileSize { get; set; }
+            public bool OSS { get; set; }
+            public string BucketName { get; set; } = string.Empty;
+        }
+
+        public static FileInfo GetFileInfo(DataRow row)
+        {
+            DataColumnCollection c = row.Table.Columns;
+            return new FileInfo
+            {
+                ID = PublicFuction.CNullToInt64(row["ID"]),
+                FileID = PublicFuction.CNullToInt64(row["FileID"]),
+                FileName = PublicFuction.CNullToStr(row["FileName"]),
+                URL = PublicFuction.CNullToStr(row["URL"]),
+                SavePath = c.Contains("SavePath") ? PublicFuction.CNullToStr(row["SavePath"]) : string.Empty,
+                FileSize = PublicFuction.CNullToInt64(row["FileSize"]),
+                OSS = c.Contains("OSS") && PublicFuction.CNullToInt(row["OSS"]) == 1,
+                BucketName = c.Contains("BucketName") ? PublicFuction.CNullToStr(row["BucketName"]) : string.Empty,
+            };
+        }
+
+        /// <summary>按文件号（ID）取一个文件；存放目录为空的本地文件，SavePath 为附件存放路径（参数 2010）</summary>
+        public DataTable getFile(long id)
+        {
+            return Query(" And ID=" + id);
+        }
+
+        /// <summary>按条件（以 " And " 开头）取文件，按上传先后排序</summary>
+        public DataTable Query(string condition)
+        {
+            return Select(condition, "ID");
+        }
+
+        /// <summary>按条件取文件，最新的在前</summary>
+        public DataTable QueryDesc(string condition)
+        {
+            return Select(condition, "ID Desc");
+        }
+
+        private DataTable Select(string condition, string order)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_File Where 1=1 " + condition + " Order By " + order, dt);
+            DataTable root = null;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (PublicFuction.CNullToStr(dr["SavePath"]).Length > 0 || PublicFuction.CNullToStr(dr["URL"]).StartsWith("http", StringComparison.OrdinalIgnoreCase)) continue;
+                if (root == null) root = new SystemParamValue().SelectFilePath(2010);
+                if (root.Rows.Count > 0) dr["SavePath"] = PublicFuction.CNullToStr(root.Rows[0][0]);
+            }
+            return dt;
+        }
+
+        /// <summary>下载时的文件名（UTF-8 编码）</summary>
+        public static string GetDownloadFileName(string fileName)
+        {
+            return HttpUtility.UrlEncode(fileName ?? string.Empty, Encoding.UTF8).Replace("+", "%20");
+        }
+
+        /// <summary>按扩展名取 ContentType</summary>
+        public static string GetResponseContentType(string fileName)
+        {
+            return MimeMapping.GetMimeMapping(fileName ?? string.Empty);
+        }
+
+        /// <summary>允许上传的最大请求长度（KB，httpRuntime maxRequestLength）</summary>
+        public static int GetMaxRequestLength
+        {
+            get
+            {
+                System.Web.Configuration.HttpRuntimeSection section = System.Configuration.ConfigurationManager.GetSection("system.web/httpRuntime") as System.Web.Configuration.HttpRuntimeSection;
+                return section != null ? section.MaxRequestLength : 4096;
+            }
+        }
+
+        /// <summary>删除一组文件的全部记录（文件留在磁盘上）</summary>
+        public ReturnCode DelAll(long fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, fileID);
+            return DataSource.Execute("Delete From System_File Where FileID=@FileID", pl);
+        }
+
+        /// <summary>删除一个文件（按文件号 ID）的记录</summary>
+        public ReturnCode del(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+            return DataSource.Execute("Delete From System_File Where ID=@ID", pl);
+        }
+
+        /// <summary>删除一组文件中名为 fileName 的文件记录</summary>
+        public ReturnCode Del(string fileName, long fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, fileID);
+            pl.addParameter("@FileName", fileName ?? string.Empty);
+            return DataSource.Execute("Delete From System_File Where FileID=@FileID And FileName=@FileName", pl);
+        }
+
+        /// <summary>把本次会话上传的文件（Session["UploadFileID"]，文件号列表）归入附件组 fileID</summary>
+        public ReturnCode SetFileID(long fileID)
+        {
+            string ids = HttpContext.Current == null || HttpContext.Current.Session == null ? null : PublicFuction.CNullToStr(HttpContext.Current.Session["UploadFileID"]);
+            if (string.IsNullOrEmpty(ids)) return new ReturnCode(-1, "没有上传的文件");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", SqlDbType.BigInt, 8, fileID);
+            string inList = "";
+            foreach (string id in ids.Split(','))
+                inList += (inList.Length > 0 ? "," : "") + PublicFuction.CNullToInt64(id);
+            ReturnCode rc = DataSource.Execute("Update System_File Set FileID=@FileID Where ID In (" + inList + ")", pl);
+            if (rc.Code == ReturnCode.Success) HttpContext.Current.Session["UploadFileID"] = null;
+            return rc;
+        }
+
+        /// <summary>一组文件的下载列表（HTML）</summary>
+        public string GetDowloadList(long fileID)
+        {
+            return GetDownFileList(fileID);
+        }
+
+        /// <summary>一组文件的编辑列表（HTML，带删除链接）</summary>
+        public string GetEditList(long fileID)
+        {
+            return GetEditListNew(fileID);
+        }
+
+        /// <summary>按条件（以 " And " 开头）取文件的编辑列表（HTML，带删除链接）</summary>
+        public string GetUploadList(string condition)
+        {
+            return FileList(Query(condition), true);
+        }
+        #endregion
     }
 }

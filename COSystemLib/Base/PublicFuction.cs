@@ -31,10 +31,11 @@ namespace COSystemLib.Base
             }
         }
 
-        /// <summary>解密 Encrypt 的结果；不是密文时返回空串</summary>
+        /// <summary>解密 Encrypt 的结果（也可是未解码的网址参数，如 Request.Url.Query 中的）；不是密文时返回空串</summary>
         public static string Decrypt(this string text)
         {
             if (string.IsNullOrEmpty(text)) return string.Empty;
+            if (text.IndexOf('%') >= 0) text = Uri.UnescapeDataString(text);
             try
             {
                 byte[] data = Convert.FromBase64String(text);

@@ -20,6 +20,13 @@ namespace COSystemLib.Base
             return JsonConvert.SerializeObject(code);
         }
 
+        /// <summary>按扩展名判断是否图片文件（jpg、jpeg、gif、png、bmp）</summary>
+        public static bool IsImg(string fileName)
+        {
+            string ext = System.IO.Path.GetExtension(fileName ?? string.Empty).ToLower();
+            return ext == ".jpg" || ext == ".jpeg" || ext == ".gif" || ext == ".png" || ext == ".bmp";
+        }
+
         /// <summary>结果集中有 NS_Code / NS_Summary 列时，以其首行作为返回结果</summary>
         public static ReturnCode Data2Code(DataTable dt, ref ReturnCode rc)
         {

@@ -80,6 +80,24 @@ namespace COSystemLib.Tools
             return Uoload(fileID);
         }
 
+        /// <summary>文件服务中是否有该文件，有时 fileSize 为其大小</summary>
+        public bool IsExists(string url, out long fileSize)
+        {
+            return new FileStorage.FileService().Exists(url, out fileSize);
+        }
+
+        /// <summary>从文件服务读取文件自 start 起的 length 个字节，fileSize 为文件大小</summary>
+        public byte[] FileDownload(string url, long start, int length, out long fileSize)
+        {
+            return new FileStorage.FileService().Read(url, start, length, out fileSize);
+        }
+
+        /// <summary>释放输出文件占用的内存（大文件输出之后调用）</summary>
+        public static void InitMoney()
+        {
+            GC.Collect();
+        }
+
         /// <summary>用密钥文件把加密文件还原到 outFile</summary>
         public void DecryptFile(string encFile, string keyFile, string outFile)
         {
