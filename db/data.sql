@@ -6,6 +6,8 @@ GO
 -- 门户信息栏目
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1005', N'首页轮播', '0', 1, 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1010', N'通知公告', '0', 1, 2)
+-- 106030 续费会员资料：未缴本年度会费的会员不能下载其附件（SelraTra/Common/down.aspx）
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID, Flag) VALUES ('106030', N'会员资料', '0', 1, 90, 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1020', N'图片资讯', '0', 1, 3)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1030', N'最新资讯', '0', 1, 4)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1040', N'行业动态', '0', 1, 5)

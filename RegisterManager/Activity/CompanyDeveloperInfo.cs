@@ -23,6 +23,16 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>按申报ID取申报信息</summary>
+        public DataTable GetCompanyDeveloperInfoById(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyDeveloperInfo Where ID=@ID", pl, dt);
+            return dt;
+        }
+
         #region 省市区街道
         /// <summary>省份（System_Area 第一层）</summary>
         public DataTable GetProvinces2()

@@ -53,13 +53,13 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             return dt;
         }
 
-        /// <summary>一条报名，带所报信息的设置（住宿、用餐、发票等开关与温馨提示）与所报批次（TrainingClassID）</summary>
+        /// <summary>一条报名，带报名会员名称（MemberName）、所报信息的设置（住宿、用餐、发票等开关与温馨提示）与所报批次（TrainingClassID）</summary>
         public DataTable GetMemberRigister(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,W.Title,W.Content,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
+            DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,(Select M.MemberName From Register_Member M Where M.ID=A.MemberID) As MemberName,W.Title,W.Content,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
  W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
             return dt;

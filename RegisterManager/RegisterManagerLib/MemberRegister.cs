@@ -116,5 +116,18 @@ Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             sb.Append("</table>");
             return sb.ToString();
         }
+            /// <summary>当前登录会员（Session["WEBUserID"]）是否已缴纳本年度会费（Register_CompanyMemberFee.Status 1）</summary>
+        public bool IsPay()
+        {
+            HttpContext ctx = HttpContext.Current;
+            long memberID = ctx == null || ctx.Session == null ? 0 : PublicFuction.CNullToInt64(ctx.Session["WEBUserID"]);
+            if (memberID <= 0) return false;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", memberID);
+            pl.addParameter("@FeeYear", System.DateTime.Now.Year);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyMemberFee Where MemberID=@MemberID And FeeYear=@FeeYear And Status=1", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }

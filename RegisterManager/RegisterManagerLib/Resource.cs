@@ -152,5 +152,19 @@ From WEB_Resource A Left Join WEB_ResourceKind K On A.KindID=K.KindID Left Join 
 Where 1=1 " + where + " Order By A.PublicDate Desc,A.ID Desc,F.ID", dt);
             return dt;
         }
+            /// <summary>
+        /// 下载一个附件（System_File.ID）：下载次数加一，返回其记录；没有存放目录的，SavePath 为附件存放路径（参数 2010）的网站内目录
+        /// </summary>
+        public DataTable Down(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Update System_File Set Hits=IsNull(Hits,0)+1 Where ID=@ID; Select * From System_File Where ID=@ID", pl, dt);
+            string root = new COSystemLib.Ado.SystemParamValue().getParamValue("2010", "1");
+            foreach (DataRow dr in dt.Rows)
+                if (PublicFuction.CNullToStr(dr["SavePath"]).Length == 0 && !System.IO.Path.IsPathRooted(root)) dr["SavePath"] = "~/" + root.TrimStart('~', '/');
+            return dt;
+        }
     }
 }
