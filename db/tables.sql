@@ -97,7 +97,9 @@ CREATE TABLE WEB_Resource (
     IsShowCerMailAddr int NULL,
     CooperateList nvarchar(1000) NULL,
     CompanyLimitedNum int NULL,
-    IsShowIDCard int NULL
+    IsShowIDCard int NULL,
+    CreateBy bigint NULL,              -- 发布人（System_Users.UserID）
+    ColorSize nvarchar(50) NULL        -- 标题样式
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
