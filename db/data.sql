@@ -400,3 +400,8 @@ GO
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10403015, '9', '', N'后台地址')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '3', '0', N'自提')
 GO
+GO
+-- 10400569 专业委员会（专委会会员入会时选择）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 1, '1', N'白蚁防治专业委员会', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 2, '2', N'房屋安全鉴定委员会', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 3, '3', N'物业维修资金研究专业委员会', 1, 1)

@@ -220,7 +220,14 @@ CREATE TABLE Register_CompanyMember (
     ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    ManagerMail nvarchar(100) NULL
+    ManagerMail nvarchar(100) NULL,
+    ManagerJob nvarchar(50) NULL,
+    CorporationJob nvarchar(50) NULL,
+    CreditType nvarchar(50) NULL,
+    OtherContact nvarchar(max) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    OtherServerCompanyName nvarchar(200) NULL,
+    SatisfiedContent nvarchar(2000) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (

@@ -23,6 +23,14 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>专业委员会（System_ParamValue 10400569，ParamFlag=1 可选）</summary>
+        public DataTable GetCommitteeMembers()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValueName From System_ParamValue Where ParamTypeID=10400569 And ParamFlag=1 Order By ParamValueID", dt);
+            return dt;
+        }
+
         #region 省市区街道
         /// <summary>省份（System_Area 第一层）</summary>
         public DataTable GetProvinces2()

@@ -6,11 +6,36 @@ using COSystemLib.Base;
 
 namespace RegisterManager.CompanyMember
 {
+    /// <summary>会员申请状态（中文名，与 Register_CompanyMember_Status.Status 对应）</summary>
+    public enum EnumMemberStatus
+    {
+        填写中 = 0,
+        已提交 = 1,
+        退回修改 = 2,
+        已入会 = 6,
+        作废 = 7
+    }
+
     /// <summary>
     /// 单位会员（Register_CompanyMember）：入会申请表，StatusID 指向当前的会员状态记录（Register_CompanyMember_Status）
     /// </summary>
     public class CompanyMember
     {
+        /// <summary>申请状态（Register_CompanyMember_Status.Status）</summary>
+        public enum StatusType
+        {
+            /// <summary>填写中</summary>
+            Edit = 0,
+            /// <summary>已提交</summary>
+            Submit = 1,
+            /// <summary>退回修改</summary>
+            Rejected = 2,
+            /// <summary>已入会</summary>
+            Member = 6,
+            /// <summary>已退会，重新申请</summary>
+            RenewRejected = 7
+        }
+
         /// <summary>申请表中不由表单填写的列</summary>
         private static readonly string[] KeyColumns = { "ID", "MemberID", "StatusID", "CreateDate", "ModifyDate" };
 
@@ -198,6 +223,68 @@ namespace RegisterManager.CompanyMember
             DataTable dt = new DataTable();
             DataSource.Query("Select Top 1 GeneralManager From Register_CompanyMember Where MemberID=@MemberID Order By ID Desc", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>省份（System_Area 第一层）</summary>
+        public DataTable GetProvinces()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaCode,AreaName From System_Area Where Layer=1 Order By AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>省份（System_Area 第一层），浙江省排在最前</summary>
+        public DataTable GetProvincesHz()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaCode,AreaName From System_Area Where Layer=1 Order By Case When AreaName Like N'浙江%' Then 0 Else 1 End,AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>入会申请第二步：状态记录（别名 C）及其申请表（A）、第二步资料（B），条件以 " and " 开头</summary>
+        public DataTable GetCompanyMemberSecond(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,A.ID CompanyMemberID,C.ID CurStatusID,C.Status,C.MemberType,B.CType,B.ManagerProjectNum,B.ManagerProjectArea,B.EmployeeNum,B.Remark
+                From Register_CompanyMember_Status C Inner Join Register_CompanyMember A On A.StatusID=C.ID
+                Left Join Register_CompanyMemberSecond B On B.StatusID=C.ID
+                Where 1=1 " + where + " Order By C.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 打印入会申请表：id 为单位会员ID（type 为 "member" 时为会员账号ID），返回申请表的 HTML，otherContact 为其他联系人的 HTML
+        /// </summary>
+        public string GetPrint(long id, string type, out string otherContact)
+        {
+            otherContact = string.Empty;
+            DataTable dt = type == "member" ? GetCompanyMember(id.ToString()) : GetCompanyMemberByID(id.ToString());
+            if (dt.Rows.Count == 0) return "没有找到入会申请";
+            DataRow r = dt.Rows[0];
+            string[,] items = {
+                { "单位名称", "CompanyName" }, { "会员类型", "MemberType" }, { "法定代表人", "LegalPerson" }, { "成立日期", "FoundDate" },
+                { "注册资本（万元）", "RegisteredCapital" }, { "地址", "Address" }, { "联系人", "ContactName" }, { "职务", "ContactJob" },
+                { "手机", "ContactMobile" }, { "电子邮箱", "ContactMail" }, { "资质等级", "ConstructionQuality" }, { "单位简介", "CompanyIntro" } };
+            System.Text.StringBuilder sb = new System.Text.StringBuilder("<table class=\"print\">");
+            for (int i = 0; i < items.GetLength(0); i++)
+            {
+                string col = items[i, 1];
+                string v = col == "MemberType" ? CompanyMember_Status.GetMemberTypeName(PublicFuction.CNullToByte(r[col]))
+                    : col == "FoundDate" ? PublicFuction.CNullToDateString(r[col]) : PublicFuction.CNullToStr(r[col]);
+                sb.AppendFormat("<tr><th>{0}</th><td>{1}</td></tr>", items[i, 0], System.Web.HttpUtility.HtmlEncode(v));
+            }
+            sb.Append("</table>");
+            string xml = PublicFuction.CNullToStr(r["OtherContact"]);
+            if (xml != "")
+            {
+                System.Text.StringBuilder oc = new System.Text.StringBuilder();
+                foreach (System.Xml.Linq.XElement c in System.Xml.Linq.XElement.Parse(xml).Elements())
+                    oc.AppendFormat("<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
+                        System.Web.HttpUtility.HtmlEncode((string)c.Attribute("ContactName")), System.Web.HttpUtility.HtmlEncode((string)c.Attribute("ContactTelephone")),
+                        System.Web.HttpUtility.HtmlEncode((string)c.Attribute("ContactMobile")), System.Web.HttpUtility.HtmlEncode((string)c.Attribute("ContactMail")));
+                otherContact = oc.ToString();
+            }
+            return sb.ToString();
         }
     }
 }

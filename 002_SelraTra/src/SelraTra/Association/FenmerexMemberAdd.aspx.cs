@@ -16,6 +16,7 @@ using COSystemLib.Ado;
 using System.IO;
 using System.Text;
 using RegisterManager;
+using CompanyMember = RegisterManager.CompanyMember; // 下文以 CompanyMember.xxx 指该命名空间的类
 using RegisterManagerLib;
 
 namespace SelraTra.Association

@@ -4,7 +4,6 @@ using COSystemLib.Ado;
 using System;
 using System.Data;
 using COSystemLib.Base;
-using NewSee.Sales;
 using System.Web;
 using SelraTra.Common;
 using System.Xml.Linq;

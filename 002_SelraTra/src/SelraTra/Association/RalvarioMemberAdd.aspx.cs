@@ -15,7 +15,6 @@ using COSystemLib.Base;
 using RegisterManager.CompanyMember;
 using RegisterManagerLib;
 using COSystemLib;
-using COSystemLib.Cache;
 using System.IO;
 
 namespace SelraTra.Association

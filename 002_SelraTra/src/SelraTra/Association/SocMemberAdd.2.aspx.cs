@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using SelraTra.Common;
 using COSystemLib.Base;
-using COSystemLib.DataRule;
-using LillaLIB.Service;
 using COSystemLib;
 using COSystemLib.Ado;
 using System.Data;

@@ -7,12 +7,8 @@ using System.Web.UI.WebControls;
 
 using System.Text;
 using COSystemLib.Base;
-using COSystemLib.BPM;
-using COSystemLib.Security;
 using COSystemLib;
 using COSystemLib.Ado;
-using NWLucene;
-using COSystemLib.Web;
 using System.Data;
 using RegisterManagerLib;
 

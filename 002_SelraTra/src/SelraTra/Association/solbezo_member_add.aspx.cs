@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 
 
 using System.Text;
-using COSystemLib.Security;
 using COSystemLib;
 using COSystemLib.Ado;
 

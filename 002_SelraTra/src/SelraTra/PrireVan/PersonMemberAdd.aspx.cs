@@ -17,7 +17,6 @@ using COSystemLib.Ado;
 using RegisterManager;
 using COSystemLib.Base;
 using Newtonsoft.Json;
-using QIQI.Common;
 using SelraTra.Common;
 
 namespace SelraTra.PrireVan
@@ -110,7 +109,7 @@ namespace SelraTra.PrireVan
                 string memberTypes = Request["ctype"];
                 ReturnCode rturn = bllCompanyMember.MemberSaveSecond(Request.Form, id, memberTypes, long.Parse(userID));
                 Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new q<int>(444)));
+                Response.Write(JsonConvert.SerializeObject(new { code = 444 }));
                 Response.End();
             }
             if (back == "1")

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.IO;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.XmlToObject;
 using RegisterManager.CompanyMember;
 using System.Data;
 using RegisterManagerLib;

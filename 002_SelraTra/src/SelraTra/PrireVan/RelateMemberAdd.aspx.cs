@@ -8,7 +8,6 @@ using System.Xml;
 using System.IO;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.XmlToObject;
 using RegisterManager.CompanyMember;
 using System.Data;
 using RegisterManagerLib;

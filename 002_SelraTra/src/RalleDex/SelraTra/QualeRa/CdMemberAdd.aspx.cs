@@ -11,15 +11,9 @@ using COSystemLib.Base;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using RegisterManager.CompanyMember;
-using RegisterManager.SignUp;
 using SelraTra.Common;
-using RegisterManager.MemberReceipt;
-using LuceneNet;
 using System.Text;
-using RegisterManager.Careerup;
 using System.Linq.Expressions;
-using CustomControl;
-using COSystemLib.Cache;
 using System.Web;
 namespace RalleDex.SelraTra.QualeRa
 {

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.Association.ZwhMemberAdd" %>
+<%@ Register Src="~/SelraTra/UserControl/NorsalixLeftMenu.ascx" TagPrefix="uc" TagName="NorsalixLeftMenu" %>
+<%@ Register Src="~/SelraTra/UserControl/StepMenu.ascx" TagPrefix="uc" TagName="StepMenu" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>专委会入会申请表</title></head>
+<body>
+<form id="frmMember" method="post" action="ZwhMemberAdd.aspx?method=save1">
+<uc:NorsalixLeftMenu ID="NorsalixLeftMenu1" runat="server" />
+<uc:StepMenu ID="StepMenu1" runat="server" />
+    <input type="hidden" id="hidID" runat="server" />
+    <table>
+        <tr><td>申请状态</td><td data-status="<%= ent.Status %>"><%= ent.Status %></td></tr>
+        <tr><td>单位名称</td><td><input name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></td></tr>
+        <tr><td>法定代表人</td><td><input name="LegalPerson" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LegalPerson")) %>" /></td></tr>
+        <tr><td>地址</td><td><input name="Address" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Address")) %>" /></td></tr>
+        <tr><td>联系人</td><td><input name="ContactName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactName")) %>" /></td></tr>
+        <tr><td>手机</td><td><input name="ContactMobile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactMobile")) %>" /></td></tr>
+        <tr><td>电子邮箱</td><td><input name="ContactMail" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactMail")) %>" /></td></tr>
+        <tr><td>成立日期</td><td><input name="FoundDate" type="date" value="<%= GetDateValue("FoundDate") %>" /></td></tr>
+        <tr><td>职务</td><td><%= ManagerJob %></td></tr>
+    </table>
+    <% if (canSave) { %><span class="can-save">可修改</span><% } %>
+</form>
+</body>
+</html>
