@@ -51,7 +51,9 @@ namespace COSystemLib
         public enum RegType
         {
             /// <summary>服务类协会</summary>
-            Service = 5
+            Service = 5,
+            /// <summary>联谊会（会员类型取 105513）</summary>
+            Organize = 3
         }
     }
 }

@@ -405,3 +405,7 @@ GO
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 1, '1', N'白蚁防治专业委员会', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 2, '2', N'房屋安全鉴定委员会', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400569, 3, '3', N'物业维修资金研究专业委员会', 1, 1)
+GO
+-- 2000 理事推荐、2002 常务理事推荐是否开放（参数号 1，大于 0 为开放）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (2000, 1, '1', N'理事推荐开放', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (2002, 1, '1', N'常务理事推荐开放', 1, 1)

@@ -177,6 +177,7 @@ CREATE TABLE Register_CompanyMember_Status (
     GeneralStatus int NULL,
     IsRepresent int NULL,
     RepresentDate datetime NULL,
+    RepresentRemark nvarchar(500) NULL,
     SubmitDate datetime NULL,
     SubmitSource int NULL,
     CheckerDate datetime NULL,

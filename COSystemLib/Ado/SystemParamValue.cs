@@ -99,6 +99,14 @@ namespace COSystemLib.Ado
 
 
 
+        /// <summary>理事（2000）/常务理事（2002）推荐是否开放：ParamTypeID 与 ParamValue（大于 0 为开放）</summary>
+        public DataTable GetMemberRecommand()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamTypeID,ParamValue From System_ParamValue Where ParamTypeID In (2000,2002) And ParamValueID='1' Order By ParamTypeID", dt);
+            return dt;
+        }
+
         /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(int paramTypeId)
         {

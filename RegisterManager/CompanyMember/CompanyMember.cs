@@ -45,7 +45,7 @@ namespace RegisterManager.CompanyMember
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.RepresentDate,
+            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.RepresentDate,B.RepresentRemark,
                     B.SubmitDate,B.CheckerDate,B.CheckerRemark,B.QuitDate
                 From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
                 Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);

@@ -42,5 +42,18 @@ namespace Enterprise.Tests.Membership
                 Assert.Equal(1L, System.Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where ID=@p0", statusId)));
             }
         }
+    
+        /// <summary>The Norsalix status hub (Association/NorsalixDefault.aspx) submits the application and shows the new status.</summary>
+        [Fact]
+        public void NorsalixHub_SubmitsAndShowsStatus()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyMemberID", "", "CompanyName", "枢纽测试公司", "MemberType", "2");
+                Assert.Contains("data-status=\"0\"", m.Get("SelraTra/Association/NorsalixDefault.aspx"));
+                Assert.Contains("\"Code\":100", m.Post("SelraTra/Association/NorsalixDefault.aspx", "method", "submit", "typeId", "1"));
+                Assert.Contains("data-status=\"1\"", m.Get("SelraTra/Association/NorsalixDefault.aspx"));
+            }
+        }
     }
 }

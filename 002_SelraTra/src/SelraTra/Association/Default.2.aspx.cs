@@ -12,11 +12,9 @@ using RegisterManagerLib;
 using System.Text;
 using System.Data;
 using COSystemLib;
-using LillaLIB.Common;
 using Newtonsoft.Json;
 using COSystemLib.Log;
 using System.Web.Security;
-using COWebSite.Development;
 using Aspose.Words;
 namespace SelraTra.Association
 {
