@@ -177,6 +177,7 @@ CREATE TABLE Register_CompanyMember_Status (
     GeneralStatus int NULL,
     IsRepresent int NULL,
     RepresentDate datetime NULL,
+    RepresentRemark nvarchar(500) NULL,
     SubmitDate datetime NULL,
     SubmitSource int NULL,
     CheckerDate datetime NULL,
@@ -220,7 +221,14 @@ CREATE TABLE Register_CompanyMember (
     ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    ManagerMail nvarchar(100) NULL
+    ManagerMail nvarchar(100) NULL,
+    ManagerJob nvarchar(50) NULL,
+    CorporationJob nvarchar(50) NULL,
+    CreditType nvarchar(50) NULL,
+    OtherContact nvarchar(max) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    OtherServerCompanyName nvarchar(200) NULL,
+    SatisfiedContent nvarchar(2000) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
