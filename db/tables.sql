@@ -44,9 +44,31 @@ CREATE TABLE WEB_ResourceKind (
     LinkUrl nvarchar(500) NULL
 )
 GO
+-- Office_RelateUser: 信息的阅读范围；TypeID 0 所有人、1 人员、2 部门、3 角色、8 职级，CID 为对应编号；RelateID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_RelateUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RID bigint NOT NULL DEFAULT (0),
+    TableName varchar(50) NOT NULL,
+    RelateID bigint NOT NULL,
+    TypeID int NOT NULL DEFAULT (0),
+    CID varchar(50) NULL
+)
+GO
+-- Office_ReadLog: 阅读记录；CID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_ReadLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DataTable varchar(50) NOT NULL,
+    CID bigint NOT NULL,
+    ReadUserID bigint NOT NULL,
+    ReadDate datetime NULL DEFAULT (getdate())
+)
+GO
 -- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
+-- ID 为自增主键（站点各表的 ResourceID 指向它）；ResourceID 为发布时取的信息编号（Resource.Add：最大值+1），阅读记录、阅读权限与门户新闻以它关联
 CREATE TABLE WEB_Resource (
-    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    CreateBy bigint NULL,
     KindID varchar(20) NOT NULL,
     Title nvarchar(300) NOT NULL,
     TitleStyle nvarchar(50) NULL,
@@ -68,7 +90,6 @@ CREATE TABLE WEB_Resource (
     CreateDate datetime NULL DEFAULT (getdate()),
     TypeID int NULL,
     EndDate datetime NULL,
-    ID AS (ResourceID),
     MemberType nvarchar(50) NULL,
     WarmTips nvarchar(2000) NULL,
     IsRadioTrainingClass int NULL,

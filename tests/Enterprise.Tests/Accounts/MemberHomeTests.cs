@@ -58,8 +58,8 @@ namespace Enterprise.Tests.Accounts
             {
                 string name = "home" + home.GetHashCode().ToString("x");
                 b.Register(name, "pw123456");
-                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status,StartDate,EndDate) VALUES ('10600103',N'会议" + name + "',1,DATEADD(day,-1,GETDATE()),DATEADD(day,9,GETDATE()))");
-                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status) VALUES ('2010',N'声音" + name + "',1)");
+                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status,StartDate,EndDate) VALUES ('10600103',N'会议" + name + "',1,DATEADD(day,-1,GETDATE()),DATEADD(day,9,GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
+                b.Sql("INSERT INTO WEB_Resource (KindID,Title,Status) VALUES ('2010',N'声音" + name + "',1) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
                 b.Sql("INSERT INTO Register_QuestionUser (RegisterID,CodeId) VALUES ('" + name + "','KF" + name + "')");
 
                 string page = b.Get(home).Content.ReadAsStringAsync().Result;

@@ -23,7 +23,7 @@ namespace Enterprise.Tests.Activity
         /// <summary>An activity (KindID 10600130) with one batch for two people and a hotel; returns the batch ID.</summary>
         private long NewActivity(out long resourceId)
         {
-            resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, Hits, MemberType, WarmTips, IsRadioTrainingClass, IsShowHotel, IsShowInvoice) VALUES ('10600130', 1, N'会员开放日', N'<p>活动介绍</p>', GETDATE(), 0, '0', N'请准时参加', 0, 1, 1) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, Hits, MemberType, WarmTips, IsRadioTrainingClass, IsShowHotel, IsShowInvoice) VALUES ('10600130', 1, N'会员开放日', N'<p>活动介绍</p>', GETDATE(), 0, '0', N'请准时参加', 0, 1, 1) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             long classId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_Meeting_TrainingClass (ResourceID, TrainingClassName, StudyDate, StudyDateEnd, TrainingBeginDate, TrainingEndDate, RegisterBeginDate, RegisterEndDate, StudyPlace, Price, DiscountPrice, StudentCount, HotelCount, MemberType, Status) VALUES (" + resourceId + ", N'第一批', '2099-03-01', '2099-03-02', '2099-03-01', '2099-03-02', '2000-01-01', '2099-02-28', N'会展中心', 300, 200, 2, 10, 0, 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type) VALUES (" + classId + ", 7, N'会展酒店', '2099-03-01', 5, 2, 0)");
             return classId;

@@ -18,7 +18,7 @@ namespace Enterprise.Tests.Activity
         [Fact]
         public void Member_AppliesForExcellentCommunity_ListsExportsAndDeletes()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 2, N'市优住宅小区评选', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 2, N'市优住宅小区评选', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "appraise" + resourceId);
             Assert.Contains("AdvancedCommunity.aspx?resourceId=" + resourceId, _site.Client.GetStringAsync("SelraTra/Appraise/Default.aspx").Result);
 
@@ -45,7 +45,7 @@ namespace Enterprise.Tests.Activity
         [Fact]
         public void SubmittedApplication_CannotBeChangedOrDeletedByTheMember()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 4, N'市优项目经理评选', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 4, N'市优项目经理评选', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "submit" + resourceId);
             string url = "SelraTra/Appraise/AdvancedManager.aspx?method=save";
             Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url, new Dictionary<string, string> { { "ResourceID", resourceId.ToString() }, { "Manager", "李四" }, { "Status", "2" } }));

@@ -17,7 +17,7 @@ namespace Enterprise.Tests.Activity
 
         private long NewAppraisal(int typeId, string title)
         {
-            return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', " + typeId + ", N'" + title + "', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', " + typeId + ", N'" + title + "', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Activity
         [Fact]
         public void Member_RegistersForAMeetingWithHotelAndInvoice_EditsAndPrintsTheNotice()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, MemberType, IsShowHotel, IsShowInvoice) VALUES ('10600103', 1, N'会员大会', N'<p>会议通知</p>', GETDATE(), '0', 1, 1) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, MemberType, IsShowHotel, IsShowInvoice) VALUES ('10600103', 1, N'会员大会', N'<p>会议通知</p>', GETDATE(), '0', 1, 1) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             long classId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_Meeting_TrainingClass (ResourceID, TrainingClassName, StudyDate, StudyDateEnd, TrainingBeginDate, TrainingEndDate, RegisterBeginDate, RegisterEndDate, StudyPlace, Price, DiscountPrice, StudentCount, HotelCount, MemberType, Status) VALUES (" + resourceId + ", N'大会', '2099-05-10', '2099-05-11', '2099-05-10', '2099-05-11', '2000-01-01', '2099-05-01', N'会议中心', 500, 400, 100, 50, 0, 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type, StateID, ViewState, OrderID) VALUES (" + classId + ", 3, N'会议酒店', '20990510', 1, 0, 0, 1, 1, 1)");
             ActivitySite.RegisterAndLogIn(_site, "meeting" + classId);

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Data;
 using System.Web.UI.WebControls;
 using HumanResourceLib.Recruitting;
@@ -19,10 +20,10 @@ namespace Enterprise.Tests.Hr
         public void ListingCurrentItemsOfAKindAndTheKindTree()
         {
             Exec("Insert Into WEB_ResourceKind(KindID,KindName,Parent,Layer) Values('1060011501',N'评价采集','10600115',2)");
-            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'会员满意度评价',1,0,0,'2024-01-01','2024-01-01')");
-            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'置顶评价',1,1,0,'2023-01-01','2023-01-01')");
-            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'过期评价',1,0,5,'2020-01-01','2020-01-01')");
-            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'问卷',6,0,0,'2024-01-01','2024-01-01')");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'会员满意度评价',1,0,0,'2024-01-01','2024-01-01') UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'置顶评价',1,1,0,'2023-01-01','2023-01-01') UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'过期评价',1,0,5,'2020-01-01','2020-01-01') UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
+            Exec("Insert Into WEB_Resource(KindID,Title,TypeID,TopPoint,LimitDay,StartDate,PublicDate) Values('10600115',N'问卷',6,0,0,'2024-01-01','2024-01-01') UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL");
 
             // the condition the member centre's appraisal list passes
             Resource res = new Resource();
@@ -38,6 +39,23 @@ namespace Enterprise.Tests.Hr
             ListItem child = ddl.Items.FindByValue("1060011501");
             Assert.Equal("--评价采集", child.Text);
             Assert.True(child.Selected);
+        }
+
+        [Fact]
+        public void PublishingKeepsTheSiteKeyAndTheItemNumber()
+        {
+            Resource res = new Resource();
+            Hashtable ht = new Hashtable { { "KindID", "1010" }, { "Title", "发布测试" }, { "TypeID", "1" }, { "FileID", "0" } };
+            Hashtable power = new Hashtable { { "PowerType", "1" }, { "PowerUser", "7" } };
+            long resourceId;
+            Success(res.Add(ht, power, out resourceId));
+            Assert.True(resourceId > 0);
+            // the site reads A.ID; reading rights and the portal use ResourceID
+            DataTable row = Rows("Select ID,ResourceID From WEB_Resource Where Title=N'发布测试'");
+            Assert.Equal(resourceId, System.Convert.ToInt64(row.Rows[0]["ResourceID"]));
+            long id = System.Convert.ToInt64(row.Rows[0]["ID"]);
+            Assert.Equal("发布测试", res.geResource(id.ToString()).Rows[0]["Title"]);
+            Assert.Equal(1, Rows("Select 1 From Office_RelateUser Where TableName='WEB_Resource' And RelateID=" + resourceId + " And CID='7'").Rows.Count);
         }
     }
 }

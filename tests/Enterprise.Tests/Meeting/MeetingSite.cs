@@ -30,7 +30,7 @@ namespace Enterprise.Tests.Meeting
         /// <summary>A meeting (kind 10600103) with one open batch; returns (resource id, batch id).</summary>
         public static long[] AddMeeting(SiteFixture site, string title, int studentCount)
         {
-            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass) VALUES('10600103',N'" + title + "',N'通知',GETDATE(),0,1,1,0) SELECT SCOPE_IDENTITY()"));
+            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass) VALUES('10600103',N'" + title + "',N'通知',GETDATE(),0,1,1,0) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT SCOPE_IDENTITY()"));
             long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_Meeting_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,CMemberType,HotelPrice,LunchPrice,Status) VALUES(" + res + ",N'" + title + "第一批','2030-05-10','2030-05-11','2030-05-10','2030-05-11','2030-05-01',N'会议中心',800,600," + studentCount + ",0,'0',0,0,0) SELECT SCOPE_IDENTITY()"));
             return new[] { res, cls };
         }
@@ -38,7 +38,7 @@ namespace Enterprise.Tests.Meeting
         /// <summary>A training (kind 10600101) awarding point kind 1 (5 points), with one open class; returns (resource id, class id).</summary>
         public static long[] AddTraining(SiteFixture site, string title)
         {
-            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass,IntegralType) VALUES('10600101',N'" + title + "',N'通知',GETDATE(),0,0,1,0,1) SELECT SCOPE_IDENTITY()"));
+            long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass,IntegralType) VALUES('10600101',N'" + title + "',N'通知',GETDATE(),0,0,1,0,1) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT SCOPE_IDENTITY()"));
             long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "一班','2030-06-01','2030-06-03','2030-05-20',N'培训中心',500,400,5,0,0) SELECT SCOPE_IDENTITY()"));
             return new[] { res, cls };
         }

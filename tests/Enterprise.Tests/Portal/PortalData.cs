@@ -45,7 +45,7 @@ namespace Enterprise.Tests.Portal
         /// <summary>Adds an article, daysAgo days old; returns its ResourceID</summary>
         public static long AddNews(SiteFixture site, string kind, string title, string content = "", int daysAgo = 0)
         {
-            return Convert.ToInt64(Run(site, "INSERT INTO WEB_Resource (KindID, Title, Content, PublicDate) VALUES (@p0, @p1, @p2, DATEADD(d, -@p3, GETDATE())); SELECT SCOPE_IDENTITY()",
+            return Convert.ToInt64(Run(site, "INSERT INTO WEB_Resource (KindID, Title, Content, PublicDate) VALUES (@p0, @p1, @p2, DATEADD(d, -@p3, GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT SCOPE_IDENTITY()",
                 kind, title, content, daysAgo));
         }
 
