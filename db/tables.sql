@@ -530,6 +530,7 @@ CREATE TABLE System_Users (
     eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
+    BeginWorkDate datetime,            -- 参加工作日期
     LastGetDate datetime
 )
 GO
@@ -1031,7 +1032,8 @@ CREATE TABLE System_Department(
     AncestorName nvarchar(500),
     OrderStr nvarchar(100),
     Status int DEFAULT(1),
-    deptAbbreviation nvarchar(20)
+    deptAbbreviation nvarchar(20),
+    TypeID int DEFAULT(0)              -- 1、2 为核算单位（工资按它汇总）
 )
 GO
 -- 用户可管辖的部门
@@ -1348,7 +1350,11 @@ GO
 CREATE TABLE HR_SalaryTotalTemp(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    SalaryMonth datetime
+    SalaryMonth datetime,
+    CAID bigint,
+    PayID bigint,
+    DepartmentID bigint,
+    CreateUserID bigint
 )
 GO
 CREATE TABLE HR_SalaryTotalTempForSY(
@@ -2884,5 +2890,110 @@ CREATE TABLE Register_MemberRank (
     ClassID bigint NULL,
     WechatID nvarchar(100) NULL,
     RankSum int NULL
+)
+GO
+-- 公司月结（发薪期间）：SYear/SMonth 工资年月，PayCounts 当月第几次发放（参数 10402010 开启多次发放），isClose 1 已月结（锁定）
+CREATE TABLE HR_CompanyAccount(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    isClose int DEFAULT(0),
+    OpDate datetime,
+    ActionUserID bigint,
+    ActionDepartmentID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 部门所属的上级业务部门（有上级业务部门 FatherDepartmentID 的取它，否则取本部门）
+CREATE VIEW HR_Department_View AS
+    SELECT DepartmentID, CASE WHEN IsNull(FatherDepartmentID,0) > 0 THEN FatherDepartmentID ELSE DepartmentID END AS DDepartmentID
+    FROM System_Department
+GO
+-- 工资发放前检查：一次检查（CheckID）发现的员工（本期与上期应发相差超过 Percents 的）
+CREATE TABLE HR_SalaryMonthCheckLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    Percents decimal(18,2),
+    UserCount int DEFAULT(0),
+    CreateBy bigint,
+    CreateDate datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryMonthCheckLogList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CheckID bigint,
+    UserID bigint,
+    LastMoney money DEFAULT(0),
+    ThisMoney money DEFAULT(0)
+)
+GO
+-- 发薪人员：每期（CAID）每人一行，记下发薪时的部门、岗位、业务线、薪级、类型与账套；PayType 1 银行 2 现金，IsPay 1 发放 0 停发
+CREATE TABLE HR_SalaryPayRelation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    DepartmentID bigint,
+    PostID nvarchar(50),
+    BusinessID nvarchar(50),
+    SalaryLevelID nvarchar(50),
+    UserType nvarchar(50),
+    WorkType nvarchar(50),
+    PostType nvarchar(50),
+    AccountID bigint DEFAULT(0),
+    PayType int DEFAULT(1),
+    IsPay int DEFAULT(1),
+    IsFire int DEFAULT(0),
+    Remark nvarchar(500)
+)
+GO
+-- 工资：每人每期每个工资项一行（PayID 为 HR_SalaryPayRelation.ID）
+CREATE TABLE HR_Salary(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PayID bigint,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    SalaryMonth datetime,
+    PayMonth datetime,
+    SalaryID nvarchar(20),
+    PersonMoney money DEFAULT(0)
+)
+GO
+-- 个人所得税税率表：BeginMoney <= 应纳税所得额 < EndMoney，税额 = 所得额 * Scale / 100 - KMoney
+CREATE TABLE HR_TaxSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CityID bigint DEFAULT(0),
+    BeginMoney money,
+    EndMoney money,
+    Scale decimal(18,2),
+    KMoney money DEFAULT(0),
+    Summary nvarchar(200)
+)
+GO
+-- 工龄工资标准
+CREATE TABLE HR_WorkLength(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    BeginWorkLength int,
+    EndWorkLength int,
+    Money money DEFAULT(0)
+)
+GO
+-- 工资操作日志：一次计算一批（GUID），Status 1 计算中 2 待修改 0 已保存；UserID 为操作人
+CREATE TABLE HR_SalaryOperateLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    GUID varchar(50),
+    UserID bigint,
+    Status int DEFAULT(1),
+    CAID bigint,
+    Summary nvarchar(2000),
+    CreateDate datetime DEFAULT(getdate()),
+    SaveTime datetime
 )
 GO
