@@ -531,6 +531,7 @@ CREATE TABLE System_Users (
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
     BeginWorkDate datetime,            -- 参加工作日期
+    BankDeposit nvarchar(100),         -- 开户行
     LastGetDate datetime
 )
 GO
@@ -2962,7 +2963,20 @@ CREATE TABLE HR_Salary(
     SalaryMonth datetime,
     PayMonth datetime,
     SalaryID nvarchar(20),
-    PersonMoney money DEFAULT(0)
+    PersonMoney money DEFAULT(0),
+    DepartmentID bigint
+)
+GO
+CREATE INDEX HR_Salary_idx_SalaryMonth ON HR_Salary(SYear, SMonth, PayCounts)
+GO
+-- 银行代发盘设置：每个银行（参数 29）发放哪个工资项（一般为实发），PartSymbol 分隔符，RightLen 金额右对齐位数，SnapType 格式
+CREATE TABLE HR_BankSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    BankType nvarchar(20),
+    SalaryId nvarchar(20),
+    PartSymbol nvarchar(10),
+    RightLen int DEFAULT(0),
+    SnapType nvarchar(20)
 )
 GO
 -- 个人所得税税率表：BeginMoney <= 应纳税所得额 < EndMoney，税额 = 所得额 * Scale / 100 - KMoney

@@ -19,8 +19,8 @@ BEGIN
     WHILE @i <= @n
     BEGIN
         SELECT @SalaryID = SalaryID, @Col = Col FROM @Items WHERE N = @i
-        SET @sql = N'INSERT INTO HR_Salary(PayID, CAID, UserID, SYear, SMonth, PayCounts, SalaryMonth, PayMonth, SalaryID, PersonMoney)
-            SELECT T.PayID, T.CAID, T.UserID, A.SYear, A.SMonth, A.PayCounts, T.SalaryMonth, GETDATE(), @SalaryID, IsNull(T.' + @Col + N', 0)
+        SET @sql = N'INSERT INTO HR_Salary(PayID, CAID, UserID, SYear, SMonth, PayCounts, SalaryMonth, PayMonth, SalaryID, PersonMoney, DepartmentID)
+            SELECT T.PayID, T.CAID, T.UserID, A.SYear, A.SMonth, A.PayCounts, T.SalaryMonth, GETDATE(), @SalaryID, IsNull(T.' + @Col + N', 0), T.DepartmentID
             FROM HR_SalaryTotalTemp T INNER JOIN HR_CompanyAccount A ON T.CAID = A.ID WHERE T.CAID = @CAID'
         EXEC sp_executesql @sql, N'@CAID bigint, @SalaryID nvarchar(20)', @CAID = @CAID, @SalaryID = @SalaryID
         SET @i = @i + 1

@@ -18,7 +18,7 @@ namespace Enterprise.Tests.Hr
 
         static long User(string name, string bankCode)
         {
-            Exec("Insert Into System_Users(UserName,DepartmentID,Post,UserStatus,BankCode,workDate) Values(N'" + name + "',2,'7','1','" + bankCode + "','2020-01-01')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,Post,UserStatus,BankType,BankCode,workDate) Values(N'" + name + "',2,'7','1','1','" + bankCode + "','2020-01-01')");
             return System.Convert.ToInt64(Rows("Select UserID From System_Users Where UserName=N'" + name + "'").Rows[0][0]);
         }
 
@@ -97,6 +97,32 @@ namespace Enterprise.Tests.Hr
             // locked: no recomputation
             Ok(ca, ca.update("1", "2031", "3"));
             Assert.ThrowsAny<System.Exception>(() => salary.getSalaryPers(new Hashtable { { "@CAID", caid } }));
+        }
+
+        [Fact]
+        public void BankDiskDataOfASavedMonth()
+        {
+            SalarySet set = new SalarySet();
+            Success(set.Save("SalaryID\tB01㊣SalaryName\t代发工资㊣SalaryType\t1㊣OrderID\t71ζExpress\t3000㊣Department\t2"));
+            long card = User("代发甲", "6222003"), cash = User("现金乙", "");
+            CompanyAccount ca = new CompanyAccount();
+            long caid = Period(ca, "2033", "5");
+            Salary salary = new Salary();
+            salary.AddUser(new Hashtable { { "@CAID", caid }, { "@Users", card + "," + cash } });
+            salary.getSalaryPers(new Hashtable { { "@CAID", caid } });
+            Success(salary.Save(new Hashtable { { "@CAID", caid } }));
+
+            BankSet bank = new BankSet();
+            Ok(bank, bank.add("1", "B01", "|", "12", "1"));
+            Assert.Equal("代发工资", bank.findAll().Select("SalaryId='B01'")[0]["SalaryName"]);
+            DataTable disk = bank.discover("1", "2033", "5", null);
+            Assert.Single(disk.Rows);                                  // the employee paid in cash is left out
+            Assert.Equal("6222003", disk.Rows[0]["BankCode"]);
+            Assert.Equal(3000m, System.Convert.ToDecimal(disk.Rows[0]["PersonMoney"]));
+            Assert.Equal("|", disk.Rows[0]["PartSymbol"]);
+            DataTable list = bank.Query(" And R.CAID=" + caid + " And S.SalaryID='B01'");
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("工商银行", list.Select("UserID=" + card)[0]["BankName"]);
         }
     }
 }
