@@ -3011,3 +3011,24 @@ CREATE TABLE HR_SalaryOperateLog(
     SaveTime datetime
 )
 GO
+-- 工资查询组：一组员工（PayUserID，逗号分隔）的工资，HR_SalaryUserSetDetail 中的成员可查；Status 1 启用
+CREATE TABLE HR_SalaryUserSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SetName nvarchar(100),
+    PayUserID nvarchar(4000),
+    Status int DEFAULT(1),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryUserSetDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SUID bigint,
+    UserID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO

@@ -124,5 +124,17 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(2, list.Rows.Count);
             Assert.Equal("工商银行", list.Select("UserID=" + card)[0]["BankName"]);
         }
+
+        [Fact]
+        public void SalaryQuerySetsForTheirMembers()
+        {
+            SalaryUserSet sets = new SalaryUserSet();
+            Success(sets.Save("SetName\t客服部工资组㊣PayUserID\t1,2"));
+            DataTable list = sets.Query(new Hashtable { { "@SetName", "客服部" } });
+            Assert.Equal(2, System.Convert.ToInt32(list.Rows[0]["UserCount"]));
+            Assert.Equal("客服部工资组", sets.QueryMySet().Rows[0]["SetName"]);     // user 1 is a member
+            Success(sets.Delete(list.Rows[0]["ID"].ToString()));
+            Assert.Empty(sets.QueryMySet().Select("SetName='客服部工资组'"));
+        }
     }
 }
