@@ -587,7 +587,9 @@ GO
 CREATE TABLE Wygl_Charge_CalcError (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,
+    ChargeItemTypeID nvarchar(20) NULL,
     Content nvarchar(1000) NULL,
+    OpDate datetime NULL,
     CreateDate datetime NULL
 )
 GO
