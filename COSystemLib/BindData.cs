@@ -24,8 +24,13 @@ namespace COSystemLib
         }
 
         public BindData(string paramTypeId, object control, int mode, string selectedValue)
+            : this(paramTypeId, new SystemParamValue().selectParam(" and ParamTypeID='" + PublicFuction.CStrToSqlStr(paramTypeId) + "' "), control, mode, selectedValue)
         {
-            DataTable dt = new SystemParamValue().selectParam(" and ParamTypeID='" + PublicFuction.CStrToSqlStr(paramTypeId) + "' ");
+        }
+
+        /// <summary>用已查出的参数表（可含多类参数，只取 paramTypeId 这一类）绑定</summary>
+        public BindData(string paramTypeId, DataTable dt, object control, int mode, string selectedValue)
+        {
             ListItemCollection items = null;
             if (control is HtmlSelect) items = ((HtmlSelect)control).Items;
             else if (control is ListControl) items = ((ListControl)control).Items;
@@ -33,6 +38,7 @@ namespace COSystemLib
             items.Clear();
             foreach (DataRow dr in dt.Rows)
             {
+                if (dt.Columns.Contains("ParamTypeID") && PublicFuction.CNullToStr(dr["ParamTypeID"]) != paramTypeId) continue;
                 string value = mode == 7 ? PublicFuction.CNullToStr(dr["ParamValueID"]) : PublicFuction.CNullToStr(dr["ParamValue"]);
                 ListItem li = new ListItem(PublicFuction.CNullToStr(dr["ParamValueName"]), value);
                 if (!string.IsNullOrEmpty(selectedValue) && value == selectedValue) li.Selected = true;

@@ -334,7 +334,30 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
     PublishDate datetime NULL,
-    CompanyCity nvarchar(20) NULL
+    CompanyCity nvarchar(20) NULL,
+    CompanyProvince nvarchar(20) NULL,
+    CompanyRange int NULL,
+    ParentCompany nvarchar(200) NULL,
+    EmployeeNum int NULL,
+    TotalProfit decimal(18,2) NULL,
+    YearTaxation decimal(18,2) NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    CompanyInfoScore decimal(18,2) NULL,
+    EmployeeInfoScore decimal(18,2) NULL,
+    ProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoScore decimal(18,2) NULL,
+    FirstEmployeeInfoScore decimal(18,2) NULL,
+    FirstProfitInfoScore decimal(18,2) NULL,
+    FinalCompanyInfoScore decimal(18,2) NULL,
+    FinalEmployeeInfoScore decimal(18,2) NULL,
+    FinalProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoRemark nvarchar(500) NULL,
+    FirstEmployeeInfoRemark nvarchar(500) NULL,
+    FirstProfitInfoRemark nvarchar(500) NULL,
+    FinalCompanyInfoRemark nvarchar(500) NULL,
+    FinalEmployeeInfoRemark nvarchar(500) NULL,
+    FinalProfitInfoRemark nvarchar(500) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -555,14 +578,26 @@ CREATE TABLE Register_NegativeInfo (
     DevelopID bigint NOT NULL,
     Type int NOT NULL,
     DetailType int NULL,
-    IntegralID bigint NULL,
+    IntegralType nvarchar(20) NULL,
+    IntegralID nvarchar(20) NULL,
     Level nvarchar(50) NULL,
     AppearDate nvarchar(20) NULL,
     CertificateNo nvarchar(100) NULL,
     Froms nvarchar(200) NULL,
     Remark nvarchar(500) NULL,
+    FileID bigint NULL,
+    FileUrl nvarchar(300) NULL,
     NegativeScore decimal(18,2) NULL,
-    AuditStatus int NULL
+    FirstAudit int NULL,
+    FirstAuditScore decimal(18,2) NULL,
+    SecondAudit int NULL,
+    SecondAuditScore decimal(18,2) NULL,
+    FinalAuditScore decimal(18,2) NULL,
+    AuditStatus int NULL,
+    CreateID nvarchar(20) NULL,
+    CreateDate datetime NULL,
+    UpdateID nvarchar(20) NULL,
+    UpdateDate datetime NULL
 )
 GO
 -- 优良事实与不良行为的分值

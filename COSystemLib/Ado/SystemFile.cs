@@ -116,6 +116,12 @@ namespace COSystemLib.Ado
             return FileList(fileId, false);
         }
 
+        /// <summary>附件列表（可编辑），旧页面所用的名字</summary>
+        public string GetEditList(long fileId)
+        {
+            return FileList(fileId, true);
+        }
+
         /// <summary>附件列表（可编辑）：每个文件一个下载链接和一个删除链接</summary>
         public string GetEditListNew(long fileId)
         {

@@ -57,6 +57,12 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
+        /// <summary>某类参数（按参数号排序）</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            return queryParam(PublicFuction.CNullToInt64(paramTypeId));
+        }
+
         public DataTable queryParam(long paramTypeId)
         {
             ParameterList pl = new ParameterList();

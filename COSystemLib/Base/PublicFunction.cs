@@ -74,6 +74,22 @@ namespace COSystemLib.Base
         public static readonly char[] ars = { 'ζ' };
 
         /// <summary>保存串转为 Hashtable：字段名与值以 "\t" 分开，字段与字段以 "㊣" 分开</summary>
+        /// <summary>“字段=值|字段=值”形式的字符串转为 Hashtable（值在第一个 = 之后）</summary>
+        public static Hashtable Str3HashTable(string s)
+        {
+            Hashtable ht = new Hashtable();
+            if (string.IsNullOrEmpty(s)) return ht;
+            foreach (string field in s.Split('|'))
+            {
+                int i = field.IndexOf('=');
+                if (i <= 0) continue;
+                string name = field.Substring(0, i).Trim();
+                if (name.Length > 0)
+                    ht[name] = field.Substring(i + 1);
+            }
+            return ht;
+        }
+
         public static Hashtable Str2HashTable(string s)
         {
             Hashtable ht = new Hashtable();

@@ -218,7 +218,7 @@ namespace RegisterManager.Activity
             pl.addParameter("@ID", developId);
             DataSet ds = new DataSet();
             DataSource.Query(@"Select * From Register_CompanyDeveloperInfo Where ID=@ID;
-                Select N.*,T.TypeName From Register_NegativeInfo N left join Register_TypeValue_Integral T on T.ID=N.IntegralID Where N.DevelopID=@ID And N.Type=1 Order By N.ID;
+                Select N.*,T.TypeName From Register_NegativeInfo N left join Register_TypeValue_Integral T on T.TypeCode=N.IntegralID Where N.DevelopID=@ID And N.Type=1 Order By N.ID;
                 Select N.* From Register_NegativeInfo N Where N.DevelopID=@ID And N.Type=0 Order By N.ID;
                 Select * From Register_CompanyProject Where developId=@ID Order By ID", pl, ds);
             return ds;
@@ -337,6 +337,59 @@ namespace RegisterManager.Activity
             List<string> ids = new List<string>();
             foreach (DataRow dr in dt.Rows) ids.Add(PublicFuction.CNullToStr(dr[0]));
             return string.Join(",", ids);
+        }
+
+        /// <summary>审核员的角色编号</summary>
+        public string[] GetRoleID(string userId)
+        {
+            return GetRoleIDString(userId).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>申报状态（Status）</summary>
+        public string GetDevelopStatus(string developId)
+        {
+            return GetDevelopRecordState(developId);
+        }
+
+        /// <summary>申报信息；condition 以 and 开头，别名 a</summary>
+        public DataTable GetCompanyDevelopInfos(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.* From Register_CompanyDeveloperInfo a Where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>请求是否合法：type 为空时申报须是该会员的，审核类请求须是审核员</summary>
+        public bool CheckRequestLegality(string developId, string userId, string type)
+        {
+            if (string.IsNullOrEmpty(type))
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+                pl.addParameter("@MemberID", PublicFuction.CNullToInt64(userId));
+                DataTable dt = new DataTable();
+                DataSource.Query("Select ID From Register_CompanyDeveloperInfo Where ID=@ID And MemberID=@MemberID", pl, dt);
+                return dt.Rows.Count > 0;
+            }
+            return !string.IsNullOrEmpty(GetCheckerName(userId));
+        }
+
+        /// <summary>省级确认：市级审核通过（5）的申报改为省级已确认（8），省级得分未给时取市级得分，追加确认意见</summary>
+        public ReturnCode ProvinceConfirm(string developId, string userId, string remark)
+        {
+            string checker = GetCheckerName(userId);
+            if (string.IsNullOrEmpty(checker)) return new ReturnCode(-100, "确认失败，请联系管理员！");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            pl.addParameter("@Remark", checker + "：" + (string.IsNullOrEmpty(remark) ? "确认" : remark) + "。");
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"Update Register_CompanyDeveloperInfo Set BeforeStatus=Convert(nvarchar(10),Status),Status=8,
+                ProvinceScore=IsNull(ProvinceScore,CityScore),AuditRemark=IsNull(AuditRemark,'')+@Remark Where ID=@ID And Status=5
+                Select @@ROWCOUNT Affected", pl, dt);
+            if (rc.Code < 0) return rc;
+            if (dt.Rows.Count == 0 || PublicFuction.CNullToInt(dt.Rows[0][0]) == 0) return new ReturnCode(-100, "该申报不是市级审核通过状态，不能确认！");
+            AddDevelopOperateLogs(userId, developId, "provinceConfirm", "省级确认。");
+            return new ReturnCode(ReturnCode.Success, "确认成功");
         }
 
         /// <summary>企业自评分（CompanyScore）作为区县评分</summary>

@@ -157,5 +157,109 @@ namespace RegisterManagerLib
             rc.Message = rc.Code > 0 ? "已提交，请等待审核" : rc.Summary;
             return rc;
         }
+    
+        #region 优良信息与不良行为（Register_NegativeInfo：Type 1 优良，0 不良）及审核评分
+        /// <summary>优良、不良信息，带分值类型名；condition 以 and 开头，别名 a</summary>
+        public DataTable QueryNegativeInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,t.TypeName From Register_NegativeInfo a left join Register_TypeValue_Integral t on t.TypeCode=a.IntegralID Where 1=1 " + condition + " Order By a.ID", dt);
+            return dt;
+        }
+
+        /// <summary>申报企业信息；condition 以 and 开头，别名 a</summary>
+        public DataTable QueryCompanyInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.* From Register_CompanyDeveloperInfo a Where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>申报及其所属的活动（会员）；condition 以 and 开头，别名 a 为申报</summary>
+        public DataTable QueryResourceInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,b.MemberID ActivityMemberID,b.Status ActivityStatus From Register_CompanyDeveloperInfo a left join Register_WebResourceActivity b on b.ID=a.WebResourceActivityID Where 1=1 " + condition, dt);
+            return dt;
+        }
+
+        /// <summary>分值类型（Register_TypeValue_Integral）；condition 以 and 开头，别名 a</summary>
+        public DataTable GetTypeValue(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.* From Register_TypeValue_Integral a Where 1=1 " + condition + " Order By a.TypeCode", dt);
+            return dt;
+        }
+
+        /// <summary>某类下的分值类型</summary>
+        public DataTable findByParentCode(string parentCode)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParentTypeCode", PublicFuction.CNullToStr(parentCode));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_TypeValue_Integral Where ParentTypeCode=@ParentTypeCode Order By TypeCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>与某分值类型同属一类的分值类型（下拉框的选项）</summary>
+        public DataTable findByCode(string typeCode)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@TypeCode", PublicFuction.CNullToStr(typeCode));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From Register_TypeValue_Integral Where ParentTypeCode In
+                (Select ParentTypeCode From Register_TypeValue_Integral Where TypeCode=@TypeCode) Order By TypeCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>审核结果写到申报的每条优良、不良信息</summary>
+        public ReturnCode UpdateExcelentAndNegativeInfoAuditStatus(string status, string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@AuditStatus", PublicFuction.CNullToInt(status));
+            pl.addParameter("@DevelopID", PublicFuction.CNullToInt64(developId));
+            return DataSource.Execute("Update Register_NegativeInfo Set AuditStatus=@AuditStatus Where DevelopID=@DevelopID", pl);
+        }
+
+        /// <summary>审核类型对应的评分级别：空 企业自评 0，totalFirstCheck 区县 3，finalCheck 市级 4，update 省级 6</summary>
+        public static int CheckLevel(string checkType)
+        {
+            switch (PublicFuction.CNullToStr(checkType))
+            {
+                case "totalFirstCheck": return 3;
+                case "finalCheck": return 4;
+                case "update": return 6;
+                default: return 0;
+            }
+        }
+
+        /// <summary>按审核级别重算优良信息加分后的该级得分</summary>
+        public ReturnCode CalculateExcellentInfoScores(string developId, string checkType, int userId, string[] roleIds)
+        {
+            return GetCheckScore(developId, "1", CheckLevel(checkType), userId);
+        }
+
+        /// <summary>
+        /// 重算申报在某级的得分：企业自评（0）由 Register_Credit_GetBasicInfoScoreByDevelopId 算出；
+        /// 区县（3）、市级（4）、省级（6）为基础分 + 优良信息分 - 不良信息分，每条取该级或之前最近一级审核给的分（都没有给分取自评分）。
+        /// type 为刚修改的信息类别（1 优良，0 不良），两类都会重算。
+        /// </summary>
+        public ReturnCode GetCheckScore(string developId, string type, int level, int userId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DevelopId", PublicFuction.CNullToStr(developId));
+            ReturnCode rc = DataSource.RunProc("Register_Credit_GetBasicInfoScoreByDevelopId", pl);
+            if (rc.Code < 0 || level == 0) return rc;
+            string column, score;
+            if (level == 3) { column = "CountyScore"; score = "Coalesce(n.FirstAuditScore,n.NegativeScore,0)"; }
+            else if (level == 4) { column = "CityScore"; score = "Coalesce(n.SecondAuditScore,n.FirstAuditScore,n.NegativeScore,0)"; }
+            else { column = "ProvinceScore"; score = "Coalesce(n.FinalAuditScore,n.SecondAuditScore,n.FirstAuditScore,n.NegativeScore,0)"; }
+            ParameterList pa = new ParameterList();
+            pa.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            return DataSource.Execute("Update Register_CompanyDeveloperInfo Set " + column + "=IsNull(BasicInfoScore,0)"
+                + "+IsNull((Select Sum(" + score + ") From Register_NegativeInfo n Where n.DevelopID=@ID And n.Type=1),0)"
+                + "-IsNull((Select Sum(" + score + ") From Register_NegativeInfo n Where n.DevelopID=@ID And n.Type=0),0) Where ID=@ID", pa);
+        }
+        #endregion
     }
 }

@@ -356,7 +356,7 @@ namespace RalleDex.SelraTra.CreditManage
             //优秀信息添加
             for (int j = 0; j < ds.Tables[1].Rows.Count; j++)
             {
-                ExcellentInfo ei = new ExcellentInfo();
+                Models.ExcellentInfo ei = new Models.ExcellentInfo();
                 ei.detailType = ds.Tables[1].Rows[j]["DetailType"].ToString();
                 ei.typeName = ds.Tables[1].Rows[j]["TypeName"].ToString();
                 ei.level = ds.Tables[1].Rows[j]["Level"].ToString();
@@ -367,7 +367,7 @@ namespace RalleDex.SelraTra.CreditManage
             //不良行为加分信息
             for (int j = 0; j < ds.Tables[2].Rows.Count; j++)
             {
-                NegativeInfo ni = new NegativeInfo();
+                Models.NegativeInfo ni = new Models.NegativeInfo();
                 ni.detailType = ds.Tables[2].Rows[j]["DetailType"].ToString();
                 ni.appearDate = ds.Tables[2].Rows[j]["AppearDate"].ToString();
                 ni.certificateNo = ds.Tables[2].Rows[j]["CertificateNo"].ToString();

@@ -9,18 +9,14 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using COSystemLib.Base;
-using COSystemLib.Attachment;
 using COSystemLib.Ado;
 using COSystemLib;
 using AjaxPro;
 using Aspose.Cells;
 using RegisterManagerLib;
-using RegisterManager.CompanyMember.Entity;
 using RalleDex.SelraTra.Common;
 using RegisterManager.Activity;
 using RegisterManager.CompanyMember;
-using RegisterManager.Common;
-using AdministrationLib;
 using RegisterManager;
 
 namespace RalleDex.SelraTra.CreditManage
@@ -67,7 +63,7 @@ namespace RalleDex.SelraTra.CreditManage
         {
         }
 
-        protected static string jumptype = "";
+        protected string jumptype = "";
         protected override void OnInit(EventArgs e)
         {
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))

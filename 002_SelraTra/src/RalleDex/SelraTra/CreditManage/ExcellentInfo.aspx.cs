@@ -975,7 +975,7 @@ namespace RalleDex.SelraTra.CreditManage
 
                 }
 
-                if (strSql.Length >= 0)
+                if (strSql.Length > 0)
                 {
 
                     returnCode = DataSource.Execute(strSql);

@@ -6,7 +6,6 @@ using RegisterManager.Activity;
 using RegisterManagerLib;
 using RalleDex.SelraTra.Common;
 using System.Linq;
-using COSystemDev;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;

@@ -1,0 +1,32 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.CreditManage.NegativeInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>不良行为</title></head>
+<body>
+    <form id="myForm" runat="server">
+        <input type="hidden" id="developId" value="<%= developId %>" />
+        <input type="hidden" id="UserID" value="<%= UserID %>" />
+        <input type="hidden" id="status" value="<%= status %>" />
+        <div><%= BTN %></div>
+        <table id="LessonTable"><asp:PlaceHolder ID="jsPc" runat="server" /></table>
+        <div><%= BTN1 %></div>
+        <table id="LessonTable1"><asp:PlaceHolder ID="jsPc1" runat="server" /></table>
+        <div><%= BTN2 %></div>
+        <table id="LessonTable2"><asp:PlaceHolder ID="jsPc2" runat="server" /></table>
+        <div><%= BTN3 %></div>
+        <table id="LessonTable3"><asp:PlaceHolder ID="jsPc3" runat="server" /></table>
+        <div><%= BTN4 %></div>
+        <table id="LessonTable4"><asp:PlaceHolder ID="jsPc4" runat="server" /></table>
+        <div><%= BTN5 %></div>
+        <table id="LessonTable5"><asp:PlaceHolder ID="jsPc5" runat="server" /></table>
+        <div><%= BTN6 %></div>
+        <table id="LessonTable6"><asp:PlaceHolder ID="jsPc6" runat="server" /></table>
+        <div><%= BTN7 %></div>
+        <table id="LessonTable7"><asp:PlaceHolder ID="jsPc7" runat="server" /></table>
+        <div><%= BTN8 %></div>
+        <table id="LessonTable8"><asp:PlaceHolder ID="jsPc8" runat="server" /></table>
+        <input type="button" id="btnSave1" runat="server" value="保存" />
+        <input type="button" id="Button1" runat="server" value="返回" />
+    </form>
+</body>
+</html>
