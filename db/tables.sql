@@ -2902,3 +2902,13 @@ CREATE TABLE Register_MemberRank (
     RankSum int NULL
 )
 GO
+-- 信用等级申报各级审核意见（StatusLevel 审核级别）
+CREATE TABLE Register_WebResourceActivityCheck (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    StatusLevel int NULL,
+    CheckUserID nvarchar(20) NULL,
+    CheckRemark nvarchar(1000) NULL,
+    CheckDate datetime NULL
+)
+GO

@@ -147,6 +147,11 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>参数名称（ParamValueName），没有时返回空串</summary>
+        public string getParamValueName(string paramTypeId, string paramValueId)
+        {
+            return getParamValueName(paramTypeId, PublicFuction.CNullToInt64(paramValueId));
+        }
+
         public string getParamValueName(string paramTypeId, long paramValueId)
         {
             ParameterList pl = new ParameterList();

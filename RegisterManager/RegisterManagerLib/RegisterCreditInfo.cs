@@ -158,6 +158,41 @@ namespace RegisterManagerLib
             return rc;
         }
     
+        #region 会员的信用等级申报列表
+        /// <summary>会员的申报（四步申报，带所属信息采集活动的标题）；condition 以 and 开头，别名 a 为申报</summary>
+        public DataTable getCreditList(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.ID,a.ResourceID,a.TypeID,a.Status,a.CreateDate,a.CreRank,a.FinalTotal,r.Title,
+                Case When a.Status=5 Then 1 Else 0 End Bulletin
+                From Register_WebResourceActivity a left join WEB_Resource r on r.ID=a.ResourceID
+                Where Exists (Select 1 From Register_CreditBasic c Where c.WebResourceActivityID=a.ID) " + condition + " Order By a.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>申报在某审核级别的最近一条审核意见（Register_WebResourceActivityCheck）；condition 以 and 开头</summary>
+        public DataTable GetTopCheckList(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 * From Register_WebResourceActivityCheck Where 1=1 " + condition + " Order By ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>删除填报中的申报及其基本信息、项目、人员</summary>
+        public ReturnCode DelActivityInfo(long activityID)
+        {
+            if (!Editable(activityID)) return new ReturnCode(-1, "申报不存在或已提交") { Message = "申报不存在或已提交" };
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", activityID);
+            ReturnCode rc = DataSource.Execute(@"Delete From Register_CreditBasic Where WebResourceActivityID=@ID
+                Delete From Register_CreditProject Where WebResourceActivityID=@ID
+                Delete From Register_CreditEmployee Where WebResourceActivityID=@ID
+                Delete From Register_WebResourceActivity Where ID=@ID", pl);
+            rc.Message = rc.Code > 0 ? "删除成功" : rc.Summary;
+            return rc;
+        }
+        #endregion
+
         #region 优良信息与不良行为（Register_NegativeInfo：Type 1 优良，0 不良）及审核评分
         /// <summary>优良、不良信息，带分值类型名；condition 以 and 开头，别名 a</summary>
         public DataTable QueryNegativeInfo(string condition)

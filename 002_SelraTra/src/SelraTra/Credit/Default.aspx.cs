@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Newtonsoft.Json;
 using COSystemLib.Base;
-using Common.model;
 
 namespace SelraTra.Credit
 {

@@ -1,0 +1,43 @@
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Credit
+{
+    /// <summary>The member's credit grade declarations (Credit/Default: list, delete while filling in) and the collection notice (Credit/Show).</summary>
+    [Collection("Site")]
+    public class CreditListTests
+    {
+        private readonly SiteFixture _site;
+
+        public CreditListTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Member_SeesNoticeAndOwnDeclarations_DeletesOneInProgress()
+        {
+            CreditSite member = new CreditSite(_site, "gradelist1");
+            string resourceId = member.Scalar("INSERT INTO WEB_Resource (KindID,Title,Content,TypeID,MemberType) VALUES ('10600115',N'2025 信用等级信息采集',N'请如实填报',1,'0'); SELECT ID FROM WEB_Resource WHERE ResourceID=SCOPE_IDENTITY()").ToString();
+            string notice = member.Get("SelraTra/Credit/Show.aspx?ResourceID=" + resourceId);
+            Assert.Contains("请如实填报", notice);
+            Assert.Contains("value=\"同意\"", notice);
+
+            string basic = member.Post("SelraTra/Credit/creditregisterfirst.aspx?method=save", "ActivityID", "0", "CompanyName", "良渚物业", "OldCreditType", "0", "CreditType", "1", "Corporation", "周五");
+            string activityId = Regex.Match(basic, "\"ActivityID\":(\\d+)").Groups[1].Value;
+            member.Scalar("UPDATE Register_WebResourceActivity SET ResourceID=@p0 WHERE ID=@p1", resourceId, activityId);
+
+            string list = member.Get("SelraTra/Credit/Default.aspx");
+            Assert.Contains("2025 信用等级信息采集", list);
+            Assert.Contains("填报中", list);
+            Assert.Contains("DelActivityInfo(this," + activityId, list);
+            // 已有申报时公告页给出修改入口
+            Assert.Contains("我要修改", member.Get("SelraTra/Credit/Show.aspx?ResourceID=" + resourceId));
+
+            Assert.Contains("\"code\":100", member.Post("SelraTra/Credit/Default.aspx?method=del", "ID", activityId));
+            Assert.Equal(0L, System.Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM Register_CreditBasic WHERE WebResourceActivityID=@p0", activityId)));
+            Assert.DoesNotContain("良渚物业", member.Get("SelraTra/Credit/Default.aspx"));
+        }
+    }
+}
