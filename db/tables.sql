@@ -363,7 +363,30 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
     PublishDate datetime NULL,
-    CompanyCity nvarchar(20) NULL
+    CompanyCity nvarchar(20) NULL,
+    CompanyProvince nvarchar(20) NULL,
+    CompanyRange int NULL,
+    ParentCompany nvarchar(200) NULL,
+    EmployeeNum int NULL,
+    TotalProfit decimal(18,2) NULL,
+    YearTaxation decimal(18,2) NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    CompanyInfoScore decimal(18,2) NULL,
+    EmployeeInfoScore decimal(18,2) NULL,
+    ProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoScore decimal(18,2) NULL,
+    FirstEmployeeInfoScore decimal(18,2) NULL,
+    FirstProfitInfoScore decimal(18,2) NULL,
+    FinalCompanyInfoScore decimal(18,2) NULL,
+    FinalEmployeeInfoScore decimal(18,2) NULL,
+    FinalProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoRemark nvarchar(500) NULL,
+    FirstEmployeeInfoRemark nvarchar(500) NULL,
+    FirstProfitInfoRemark nvarchar(500) NULL,
+    FinalCompanyInfoRemark nvarchar(500) NULL,
+    FinalEmployeeInfoRemark nvarchar(500) NULL,
+    FinalProfitInfoRemark nvarchar(500) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -593,7 +616,19 @@ CREATE TABLE Register_NegativeInfo (
     Froms nvarchar(200) NULL,
     Remark nvarchar(500) NULL,
     NegativeScore decimal(18,2) NULL,
-    AuditStatus int NULL
+    AuditStatus int NULL,
+    IntegralType nvarchar(20) NULL,
+    FileID bigint NULL,
+    FileUrl nvarchar(300) NULL,
+    FirstAudit int NULL,
+    FirstAuditScore decimal(18,2) NULL,
+    SecondAudit int NULL,
+    SecondAuditScore decimal(18,2) NULL,
+    FinalAuditScore decimal(18,2) NULL,
+    CreateID nvarchar(20) NULL,
+    CreateDate datetime NULL,
+    UpdateID nvarchar(20) NULL,
+    UpdateDate datetime NULL
 )
 GO
 -- 优良事实与不良行为的分值
@@ -619,7 +654,9 @@ CREATE TABLE Wygl_Charge_CalcError (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,
     Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    ChargeItemTypeID nvarchar(20) NULL,
+    OpDate datetime NULL
 )
 GO
 -- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
@@ -3038,5 +3075,15 @@ CREATE TABLE HR_SalaryUserSetDetail(
     UserID bigint,
     CreateUserID bigint,
     CreateDate datetime
+)
+GO
+-- 信用等级申报各级审核意见（StatusLevel 审核级别）
+CREATE TABLE Register_WebResourceActivityCheck (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    StatusLevel int NULL,
+    CheckUserID nvarchar(20) NULL,
+    CheckRemark nvarchar(1000) NULL,
+    CheckDate datetime NULL
 )
 GO
