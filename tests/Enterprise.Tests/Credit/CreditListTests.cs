@@ -19,7 +19,7 @@ namespace Enterprise.Tests.Credit
         public void Member_SeesNoticeAndOwnDeclarations_DeletesOneInProgress()
         {
             CreditSite member = new CreditSite(_site, "gradelist1");
-            string resourceId = member.Scalar("INSERT INTO WEB_Resource (KindID,Title,Content,TypeID,MemberType) VALUES ('10600115',N'2025 信用等级信息采集',N'请如实填报',1,'0'); SELECT ID FROM WEB_Resource WHERE ResourceID=SCOPE_IDENTITY()").ToString();
+            string resourceId = member.Scalar("INSERT INTO WEB_Resource (KindID,Title,Content,TypeID,MemberType) VALUES ('10600115',N'2025 信用等级信息采集',N'请如实填报',1,'0'); UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL; SELECT ID FROM WEB_Resource WHERE ID=SCOPE_IDENTITY()").ToString();
             string notice = member.Get("SelraTra/Credit/Show.aspx?ResourceID=" + resourceId);
             Assert.Contains("请如实填报", notice);
             Assert.Contains("value=\"同意\"", notice);
