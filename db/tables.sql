@@ -144,6 +144,7 @@ CREATE TABLE Register_Member (
     IsHotel int NULL,
     IsWMeal int NULL,
     MeetSite nvarchar(100) NULL,
+    IsPM int NULL,
     PhotoIDFile nvarchar(300) NULL,
     EntName nvarchar(200) NULL,
     EntPostCode nvarchar(20) NULL,
@@ -766,7 +767,11 @@ CREATE TABLE Register_Meeting_MemberRegister (
     billHead nvarchar(200) NULL,
     billNeed nvarchar(10) NULL,
     billLinkMan nvarchar(100) NULL,
-    billPhone nvarchar(50) NULL
+    billPhone nvarchar(50) NULL,
+    MeetPlaceID bigint NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    TaxQuestion nvarchar(500) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
@@ -2236,6 +2241,19 @@ CREATE TABLE HR_BusinessDepartmentUserQuery(
     TypeID int
 )
 GO
+-- 会议报名的设置（ResourceId 为 WEB_Resource.ResourceID）：温馨提示、缴费方式显示（PayModeShow 每位一个方式，1 显示）、是否加税点、
+-- 报到二维码图片（WeCFileId，System_File）、可报名的会员类别（CMemberType）
+CREATE TABLE Register_ReportPrintMap (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceId bigint NOT NULL,
+    WarmTips nvarchar(2000) NULL,
+    PayModeShow nvarchar(20) NULL,
+    IsAddTax int NULL,
+    WeCFileId bigint NULL,
+    CMemberType nvarchar(100) NULL
+)
+GO
+-- 会议的意向酒店（AjaxWeb 报名的“酒店意向”）：批次、酒店名与双人间（StandRoomSum）、单人间（SingRoomSum）总数
 CREATE TABLE Register_Meeting_Hotel (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TrainingClassID bigint NULL,

@@ -548,5 +548,98 @@ Where m.Status Not In(2,5) And k.MemberID In(Select ID From Register_Member Wher
             pr.addParameter("@RegisterID", PublicFuction.CNullToStr(HtValue(ht, "RegisterID")));
             return DataSource.RunProc("Register_Meeting_PhoneRegist", pr, dt);
         }
+
+        /// <summary>
+        /// 会议报名（AjaxWeb 的报名与修改报名）：参数同 TorvevioRegister，键不分大小写（@billAddress 即 @BillAddress）；
+        /// @fileName 记为附件名称，@ContactMobile 记为联系人电话；修改报名（@MemberRegisterID）不带 @TrainingClassID 时沿用原报的批次。
+        /// 另记酒店意向 @MeetPlaceID（Register_Meeting_Hotel）与意向的双人间数 @StandRoomSum、单人间数 @SingRoomSum，及 @TaxQuestion。
+        /// </summary>
+        public ReturnCode Register(Hashtable ht, out DataTable dt)
+        {
+            Hashtable h = new Hashtable(ht, StringComparer.OrdinalIgnoreCase);
+            long regId = PublicFuction.CNullToInt64(HtValue(h, "@MemberRegisterID"));
+            if (IdList(PublicFuction.CNullToStr(HtValue(h, "@TrainingClassID"))).Length == 0 && regId > 0)
+            {
+                DataTable old = QueryTrainingClass(" And A.MemberRegisterID=" + regId + " And M.MemberID=" + PublicFuction.CNullToInt64(HtValue(h, "@MemberID")));
+                h["@TrainingClassID"] = string.Join(",", old.Rows.Cast<DataRow>().Select(r => PublicFuction.CNullToStr(r["TrainingClassID"])).ToArray());
+            }
+            if (!h.ContainsKey("@fileAttachName")) h["@fileAttachName"] = HtValue(h, "@fileName");
+            if (!h.ContainsKey("@ContactPhone")) h["@ContactPhone"] = HtValue(h, "@ContactMobile");
+            ReturnCode rc = TorvevioRegister(h, out dt);
+            if (rc.Code < 0) return rc;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["registerid"]) : regId);
+            pl.addParameter("@MeetPlaceID", PublicFuction.CNullToInt64(HtValue(h, "@MeetPlaceID")));
+            pl.addParameter("@StandRoomSum", PublicFuction.CNullToInt(HtValue(h, "@StandRoomSum")));
+            pl.addParameter("@SingRoomSum", PublicFuction.CNullToInt(HtValue(h, "@SingRoomSum")));
+            pl.addParameter("@TaxQuestion", PublicFuction.CNullToStr(HtValue(h, "@TaxQuestion")));
+            ReturnCode up = DataSource.Execute("Update Register_Meeting_MemberRegister Set MeetPlaceID=@MeetPlaceID,StandRoomSum=@StandRoomSum,SingRoomSum=@SingRoomSum,TaxQuestion=@TaxQuestion Where ID=@ID", pl);
+            return up.Code < 0 ? up : rc;
+        }
+
+        private const string BookedRooms = @"(Select IsNull(Sum(M.{0}),0) From Register_Meeting_MemberRegister M Where M.MeetPlaceID=H.ID And M.Status Not In(2,5){1})";
+
+        /// <summary>
+        /// 一家意向酒店（Register_Meeting_Hotel.ID）的房间：StandRoomSum、SingRoomSum 为总数，StandRoomSup、SingRoomSup 为各报名已订的数，
+        /// StandSup、SingSup 为报名 memberRegisterId 自己已订的数（修改时可再用）
+        /// </summary>
+        public DataTable GetMeetHotel(string meetPlaceId, string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(meetPlaceId));
+            pl.addParameter("@MemberRegisterID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select H.ID,H.HotelName,IsNull(H.StandRoomSum,0) As StandRoomSum,IsNull(H.SingRoomSum,0) As SingRoomSum," +
+                string.Format(BookedRooms, "StandRoomSum", "") + " As StandRoomSup," + string.Format(BookedRooms, "SingRoomSum", "") + " As SingRoomSup," +
+                string.Format(BookedRooms, "StandRoomSum", " And M.ID=@MemberRegisterID") + " As StandSup," + string.Format(BookedRooms, "SingRoomSum", " And M.ID=@MemberRegisterID") + " As SingSup" +
+                " From Register_Meeting_Hotel H Where H.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 批次（逗号分隔）各意向酒店的剩余房间：StandRoomSup、SingRoomSup 为总数减去各报名已订的数，
+        /// StandSup、SingSup 为报名 memberRegisterId 自己已订的数（修改时可再用）
+        /// </summary>
+        public DataTable GetSupMeetHotel(string trainingClassIds, string memberRegisterId)
+        {
+            string ids = IdList(trainingClassIds);
+            DataTable dt = new DataTable();
+            if (ids.Length == 0) return dt;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberRegisterID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataSource.Query("Select H.ID,H.HotelName,IsNull(H.StandRoomSum,0)-" + string.Format(BookedRooms, "StandRoomSum", "") + " As StandRoomSup,IsNull(H.SingRoomSum,0)-" + string.Format(BookedRooms, "SingRoomSum", "") + " As SingRoomSup," +
+                string.Format(BookedRooms, "StandRoomSum", " And M.ID=@MemberRegisterID") + " As StandSup," + string.Format(BookedRooms, "SingRoomSum", " And M.ID=@MemberRegisterID") + " As SingSup" +
+                " From Register_Meeting_Hotel H Where H.TrainingClassID In(" + ids + ") Order By H.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>批次（逗号分隔）所属会议的报名设置：IsShowFileAttach、IsShowHotel、IsMeetSite（WEB_Resource）与 IsAddTax（Register_ReportPrintMap）</summary>
+        public DataTable GetRegister_ReportPrintMap(string trainingClassIds)
+        {
+            string ids = IdList(trainingClassIds);
+            DataTable dt = new DataTable();
+            if (ids.Length == 0) return dt;
+            DataSource.Query(@"Select Top 1 W.ID As ResourceID,W.IsShowFileAttach,W.IsShowHotel,W.IsMeetSite,IsNull(P.IsAddTax,0) As IsAddTax
+From Register_Meeting_TrainingClass C Inner Join WEB_Resource W On C.ResourceID=W.ID Left Join Register_ReportPrintMap P On P.ResourceId=W.ResourceID
+Where C.ID In(" + ids + ")", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 一条报名的人员：人员资料（Register_Member，ID 为人员 ID）、Is_Hotel 住宿标准、IsSign、报名状态 Status、
+        /// JobTitleName / JobTitleNameZzs 职务名称（参数 10400501）；报了几个批次的人员只列一次
+        /// </summary>
+        public DataTable QueryByMemberRegisterID(string memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select P.*,T.ID As StuID,IsNull(T.IsHotel,P.IsHotel) As Is_Hotel,IsNull(T.IsSign,0) As IsSign,T.QRCodeImageName As StuQRCodeImageName,M.Status,
+ J.ParamValueName As JobTitleName,J.ParamValueName As JobTitleNameZzs
+From Register_Meeting_TrainingClassStudent T Inner Join Register_Member P On T.MemberID=P.ID Inner Join Register_Meeting_MemberRegister M On T.MemberRegisterID=M.ID
+Left Join System_ParamValue J On J.ParamTypeID=10400501 And J.ParamValueID=P.JobTitle
+Where T.MemberRegisterID=@ID And T.ID In(Select Min(S.ID) From Register_Meeting_TrainingClassStudent S Where S.MemberRegisterID=@ID Group By S.MemberID) Order By T.ID", pl, dt);
+            return dt;
+        }
     }
 }

@@ -57,5 +57,24 @@ Where A.ResourceID=@ResourceID " + where + " Order By A.ID";
 From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where + " Order By a.ID", dt);
             return dt;
         }
+
+        /// <summary>会议（WEB_Resource ID）的意向酒店（Register_Meeting_Hotel）：ID、HotelName、所属批次与房间总数</summary>
+        public DataTable GetMeetHotel(string resourceId)
+        {
+            return GetMeetHotel(resourceId, string.Empty);
+        }
+
+        /// <summary>会议的意向酒店；trainingClassId 大于 0 时只取该批次的</summary>
+        public DataTable GetMeetHotel(string resourceId, string trainingClassId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            pl.addParameter("@TrainingClassID", PublicFuction.CNullToInt64(trainingClassId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select H.ID,H.HotelName,H.TrainingClassID,IsNull(H.StandRoomSum,0) As StandRoomSum,IsNull(H.SingRoomSum,0) As SingRoomSum
+From Register_Meeting_Hotel H Inner Join Register_Meeting_TrainingClass C On H.TrainingClassID=C.ID
+Where C.ResourceID=@ResourceID And (@TrainingClassID=0 Or H.TrainingClassID=@TrainingClassID) Order By H.ID", pl, dt);
+            return dt;
+        }
     }
 }

@@ -238,5 +238,13 @@ Inner Join Register_MemberRegisterTrainingClass A3 On A2.MemberRegisterTrainingC
 Where 1=1 " + where + " Order By A2.ID", dt);
             return dt;
         }
+
+        /// <summary>修改人员资料（memberID 为 Register_Member.ID）：只写表中存在的列</summary>
+        public ReturnCode Edit(Hashtable ht, string memberID)
+        {
+            int id = PublicFuction.CNullToInt(memberID);
+            if (id <= 0) return new ReturnCode(-1, "人员不存在");
+            return AddOrEdit(ht, id);
+        }
     }
 }

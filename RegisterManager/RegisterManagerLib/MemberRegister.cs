@@ -116,5 +116,17 @@ Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             sb.Append("</table>");
             return sb.ToString();
         }
+
+        /// <summary>
+        /// 信息的报名设置：B 为 WEB_Resource（条件以 B 引用），WarmTips 温馨提示（Register_ReportPrintMap 中有的优先），
+        /// PayModeShow 各缴费方式是否显示（每位一个方式，1 显示）
+        /// </summary>
+        public DataTable GetReportPrintMap(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select B.ID As ResourceID,IsNull(A.WarmTips,B.WarmTips) As WarmTips,IsNull(A.PayModeShow,'11110000') As PayModeShow,IsNull(A.IsAddTax,0) As IsAddTax
+From WEB_Resource B Left Join Register_ReportPrintMap A On A.ResourceId=B.ResourceID Where 1=1 " + where, dt);
+            return dt;
+        }
     }
 }

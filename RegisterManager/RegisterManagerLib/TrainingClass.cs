@@ -68,5 +68,13 @@ Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Sta
 Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
             return dt;
         }
+
+        /// <summary>报名人员可选的所持证书（参数 10400537：ParamValue 值，ParamValueName 名称）</summary>
+        public DataTable GetCertificate()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValue,ParamValueName From System_ParamValue Where ParamTypeID=10400537 Order By OrderId,ParamValueID", dt);
+            return dt;
+        }
     }
 }

@@ -64,6 +64,15 @@ namespace Enterprise.Tests.Meeting
             return c.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>An AjaxPro call as the page's proxy script makes it (type: full class name).</summary>
+        public static string Ajax(HttpClient c, string type, string method, string json)
+        {
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",SelraTra.ashx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "text/plain") };
+            req.Headers.Add("X-AjaxPro-Method", method);
+            using (HttpResponseMessage r = c.SendAsync(req).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
         /// <summary>A save string: fields joined by ㊣, name and value by a tab.</summary>
         public static string SaveString(params string[] nameValues)
         {
