@@ -771,7 +771,9 @@ CREATE TABLE Register_Meeting_MemberRegister (
     MeetPlaceID bigint NULL,
     StandRoomSum int NULL,
     SingRoomSum int NULL,
-    TaxQuestion nvarchar(500) NULL
+    TaxQuestion nvarchar(500) NULL,
+    RegisterFee decimal(18,2) NULL,
+    HotelFee decimal(18,2) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (

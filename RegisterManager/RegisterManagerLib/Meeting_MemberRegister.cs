@@ -498,13 +498,13 @@ Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID Where m.
         }
 
         /// <summary>
-        /// 人员在批次中的有效报名：k 为人员（Register_Meeting_TrainingClassStudent），f 为批次（Register_Meeting_TrainingClass）。
+        /// 人员在批次中的有效报名（带报名 ID、各项费用、入住离开日期与是否用餐）：k 为人员（Register_Meeting_TrainingClassStudent），f 为批次（Register_Meeting_TrainingClass）。
         /// 带 RegisterID 报名号、MemberName、Mobile、EntName、MeetSite、QRCodeImageName（人员的报到二维码）、TrainingStuID
         /// </summary>
         public DataTable WeChatQuery(string studentWhere, string classWhere)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select m.ID As MemberRegisterID,m.RegisterID,m.RegisterDate,m.Status,f.TrainingClassName,w.Title,p.MemberName,p.Mobile,p.EntName,p.MeetSite,
+            DataSource.Query(@"Select m.ID As MemberRegisterID,m.ID,m.RegisterID,m.RegisterDate,m.Status,m.RegisterFee,m.HotelFee,m.HotelMealsFee,m.LunchFee,m.ShouldBalance,m.ActuralBalance,m.InDate,m.OutDate,m.IsMeal,f.TrainingClassName,w.Title,p.MemberName,p.Mobile,p.EntName,p.MeetSite,
  k.QRCodeImageName,k.ID As TrainingStuID,k.IsSign
 From Register_Meeting_TrainingClassStudent k Inner Join Register_Meeting_MemberRegisterTrainingClass c On k.MemberRegisterTrainingClassID=c.ID
 Inner Join Register_Meeting_TrainingClass f On c.TrainingClassID=f.ID Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID
@@ -640,6 +640,104 @@ From Register_Meeting_TrainingClassStudent T Inner Join Register_Member P On T.M
 Left Join System_ParamValue J On J.ParamTypeID=10400501 And J.ParamValueID=P.JobTitle
 Where T.MemberRegisterID=@ID And T.ID In(Select Min(S.ID) From Register_Meeting_TrainingClassStudent S Where S.MemberRegisterID=@ID Group By S.MemberID) Order By T.ID", pl, dt);
             return dt;
+        }
+
+        /// <summary>按条件（直接引用 Register_Member 的列）取人员 ID，没有为 0</summary>
+        public int GetMemberID(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Max(ID) From Register_Member Where 1=1 " + where, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// 手机报名的人员：a 报名（Register_Meeting_MemberRegister），b 人员（Register_Meeting_TrainingClassStudent），c 人员资料（ID 为人员 ID，姓名、性别、手机、职务、单位），d 批次。
+        /// 带 IsHotel（0 不住，1 单间，2 双间）、IsSign、QRCodeImageName、报名的 InDate/OutDate/IsMeal、批次的 HotelPrice/lunchPrice/HotelMealsPrice 与住宿天数 DaySum
+        /// </summary>
+        public DataTable GetStuInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select c.ID,c.MemberName,c.Sex,c.Mobile,c.JobTitle,c.WorkCompany,c.EntName,b.IsHotel,IsNull(b.IsSign,0) As IsSign,b.QRCodeImageName,a.RegisterID As RegisterCode,a.InDate,a.OutDate,a.IsMeal,
+ IsNull(d.HotelPrice,0) As HotelPrice,IsNull(d.LunchPrice,0) As lunchPrice,IsNull(d.HotelMealsPrice,0) As HotelMealsPrice,IsNull(DateDiff(day,a.InDate,a.OutDate),0) As DaySum
+From Register_Meeting_TrainingClassStudent b Inner Join Register_Meeting_MemberRegister a On b.MemberRegisterID=a.ID Inner Join Register_Member c On b.MemberID=c.ID
+Left Join Register_Meeting_TrainingClass d On d.ID=(Select x.TrainingClassID From Register_Meeting_MemberRegisterTrainingClass x Where x.ID=b.MemberRegisterTrainingClassID)
+Where a.Status Not In(2,5) " + where, dt);
+            return dt;
+        }
+
+        /// <summary>该手机号已在有效的会议报名中的人数（"0" 为未报名）；isHotel 为页面所选住宿，不参与判断</summary>
+        public string CheckMoble(string mobile, string isHotel)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", (mobile ?? string.Empty).Trim());
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From Register_Meeting_TrainingClassStudent T Inner Join Register_Meeting_MemberRegister M On T.MemberRegisterID=M.ID
+Inner Join Register_Member P On T.MemberID=P.ID Where M.Status Not In(2,5) And P.Mobile=@Mobile", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : "0";
+        }
+
+        /// <summary>按手机号找人员资料（最近一条）</summary>
+        public DataTable FindMemberInfo(string mobile)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Mobile", (mobile ?? string.Empty).Trim());
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Top 1 ID,MemberName,Sex,Mobile,JobTitle,WorkCompany,EntName From Register_Member Where Mobile=@Mobile And @Mobile<>'' Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>撤销报名：只有待审核（1）与审核未通过（4）的报名可撤销，撤销后状态为已删除（5）</summary>
+        public ReturnCode Delete(long memberRegisterId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", memberRegisterId);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Update Register_Meeting_MemberRegister Set Status=5 Where ID=@ID And Status In(1,4) Select @@ROWCOUNT", pl, dt);
+            if (rc.Code < 0) return rc;
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0 ? new ReturnCode(ReturnCode.Success, "撤销成功") : new ReturnCode(-1, "报名已审核，不能撤销");
+        }
+
+        /// <summary>单位会员：a 为 Register_CompanyMember（CompanyName 等），带会员类别 MemberType（Register_CompanyMember_Status）</summary>
+        public DataTable CompanyMemberQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,IsNull(s.MemberType,1) As MemberType From Register_CompanyMember a Left Join Register_CompanyMember_Status s On a.StatusID=s.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>批次的价格（Price、DiscountPrice、HotelPrice、lunchPrice、HotelMealsPrice），条件直接引用批次表的列</summary>
+        public DataTable TrainingClassQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID,IsNull(Price,0) As Price,IsNull(DiscountPrice,0) As DiscountPrice,IsNull(HotelPrice,0) As HotelPrice,IsNull(LunchPrice,0) As lunchPrice,IsNull(HotelMealsPrice,0) As HotelMealsPrice From Register_Meeting_TrainingClass Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>批次所属会议的住宿费是否合并计（IsHotelFeeUnion），a 为批次表</summary>
+        public DataTable HotelFeeUnionQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.ID,w.IsHotelFeeUnion From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>手机报名的报名单位账号：按单位名称找单位账号（MemberType 1），没有时新增（联系人记微信昵称）；返回其 ID</summary>
+        public int GetRegistMemberID(string companyName, string nickName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Name", (companyName ?? string.Empty).Trim());
+            pl.addParameter("@LinkMan", nickName ?? string.Empty);
+            pl.addParameter("@RegisterID", "WX" + DateTime.Now.ToString("yyyyMMddHHmmssfff"));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Declare @ID bigint
+Select @ID=Max(ID) From Register_Member Where MemberType=1 And (MemberName=@Name Or WorkCompany=@Name)
+If @ID Is Null
+Begin
+ Insert Into Register_Member(RegisterID,MemberName,WorkCompany,LinkMan,MemberType,RegisterDate) Values(@RegisterID,@Name,@Name,@LinkMan,1,GetDate())
+ Set @ID=SCOPE_IDENTITY()
+End
+Select @ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
         }
     }
 }

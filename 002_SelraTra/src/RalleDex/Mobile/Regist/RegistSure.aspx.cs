@@ -180,12 +180,12 @@ namespace RalleDex.Mobile.Regist
             {
                 string codeString = row[0].ToString();
                 string path = row[1].ToString();
-                string dictionaryPath = base.Request.PhysicalApplicationPath + @"SelraTra\Meeting\QCodeImg";
+                string dictionaryPath = Path.Combine(base.Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg");
                 if (!Directory.Exists(dictionaryPath))
                 {
                     Directory.CreateDirectory(dictionaryPath);
                 }
-                new QRCodeEncoder().EncodeAndSave(codeString, dictionaryPath + "\\" + path);
+                new QRCodeEncoder().EncodeAndSave(codeString, Path.Combine(dictionaryPath, path));
             }
             return Microsoft.JScript.GlobalObject.escape(this.RegisterWXID + "§" + this.RegisterWX + "§" + PublicFunction.Code2Json(code2));
         }

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Meeting
+{
+    [Collection("Site")]
+    public class MobileRegistTests
+    {
+        private readonly SiteFixture _site;
+
+        public MobileRegistTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private static string Unescape(string s)
+        {
+            return Regex.Replace(s, "%u([0-9A-Fa-f]{4})|%([0-9A-Fa-f]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value + m.Groups[2].Value, 16)).ToString());
+        }
+
+        [Fact]
+        public void WeChatUser_RegistersCompanyAttendees_SeesThemWithQrCodes_AndCancels()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "手机年会", 10);
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET RegisterBeginDate='2020-01-01',RegisterEndDate='2099-01-01',HotelPrice=200,LunchPrice=50,HotelMealsPrice=80 WHERE ID=" + m[1]);
+            HttpClient c = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl), Timeout = TimeSpan.FromMinutes(3) };
+            string wx = "wxR" + DateTime.Now.Ticks % 1000000;
+
+            string info = c.GetStringAsync("Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx).Result;
+            Assert.Contains("手机年会第一批", info);
+            Assert.Contains("RegistInfo.aspx?ID=" + m[1], info);
+
+            string mob = "139" + DateTime.Now.Ticks % 100000000;
+            string mob2 = "138" + DateTime.Now.Ticks % 100000000;
+            string sent = c.GetStringAsync("Mobile/Regist/RegistSure.aspx?Action=Send&ID=" + m[1] + "&ComPanyName=" + Uri.EscapeDataString("甲物业公司")
+                + "&TrainingBeginDate=2030-05-10&TrainingEndDate=2030-05-12&SaveString=" + Uri.EscapeDataString("张三,男," + mob + ",1,1§李四,女," + mob2 + ",3,0")
+                + "&Savelist=" + Uri.EscapeDataString("2,1,1,1960,200,50,1200,80")).Result;
+            Assert.StartsWith(wx + "§", Unescape(sent));
+            Assert.Contains("\"Code\":1", Unescape(sent));
+
+            Assert.Contains(mob + "的手机号已被注册", c.GetStringAsync("Mobile/Regist/RegistInfo.aspx?Action=check&data=" + Uri.EscapeDataString(mob + ",张三,1")).Result);
+
+            string show = c.GetStringAsync("Mobile/Regist/RegistShow.aspx?ID=" + m[1]).Result;
+            string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+            Assert.Contains(regNo, show);
+            Assert.Contains("李四", show);
+            Assert.Contains("1960", show);
+            Assert.Contains("400.00", show); // 住宿费：只张三住单间，200 元×2 天
+
+            string img = Regex.Match(show, "QCodeImg/([^']+)'").Groups[1].Value;
+            byte[] png = c.GetByteArrayAsync("SelraTra/Meeting/QCodeImg/" + img).Result;
+            Assert.StartsWith(regNo + "#张三#", Unescape(MeetingSite.DecodeQr(png)));
+
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+            Assert.Contains("%u64A4%u9500%u6210%u529F", c.GetStringAsync("Mobile/Regist/RegistShow.aspx?Action=del&ID=" + m[1] + "&MRegisterID=" + reg).Result);
+            Assert.Equal(5L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT Status FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
+        }
+    }
+}
