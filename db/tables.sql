@@ -294,7 +294,31 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
     PublishDate datetime NULL,
-    CompanyCity nvarchar(20) NULL
+    CompanyCity nvarchar(20) NULL,
+    -- 年度数据采集表（物业服务企业数据采集）
+    CreateUserID bigint NULL,
+    CompanyProvince nvarchar(20) NULL,
+    FoundDate datetime NULL,
+    LinkMan nvarchar(50) NULL,
+    MobilePhone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(20) NULL,
+    CompanyRange nvarchar(20) NULL,
+    Relation nvarchar(20) NULL,
+    CompanyInfoFile nvarchar(200) NULL,
+    SatisfiedFile nvarchar(200) NULL,
+    BankFile nvarchar(200) NULL,
+    LogoFile nvarchar(200) NULL,
+    IsApplyGood int NULL,
+    MutipleFloorArea decimal(18,2) NULL,
+    HighFloorArea decimal(18,2) NULL,
+    OneFloorArea decimal(18,2) NULL,
+    OfficeArea decimal(18,2) NULL,
+    IndustryArea decimal(18,2) NULL,
+    SchoolArea decimal(18,2) NULL,
+    HospitalArea decimal(18,2) NULL,
+    BusinessArea decimal(18,2) NULL,
+    ArenaArea decimal(18,2) NULL,
+    OtherArea decimal(18,2) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -450,7 +474,33 @@ CREATE TABLE Register_CompanyProject (
     ContractFile nvarchar(200) NULL,
     HouseFile nvarchar(200) NULL,
     OldFile nvarchar(200) NULL,
-    AuditRemark nvarchar(500) NULL
+    AuditRemark nvarchar(500) NULL,
+    -- 年度数据采集的项目清单
+    ProjectOrigin int NULL,
+    ProjectFinishYear nvarchar(10) NULL,
+    RewardInfoYear nvarchar(10) NULL,
+    RewardInfo nvarchar(100) NULL
+)
+GO
+-- 项目清单批量导入：校验通过的行先放在这里，完成上传时（Register_CompanyProject_CopyUpProject）转入 Register_CompanyProject
+CREATE TABLE [项目清单批量导入样表] (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID int NOT NULL,
+    developid bigint NOT NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    ContractCloseDate nvarchar(20) NULL,
+    DevelopName nvarchar(200) NULL,
+    ProjectPerson nvarchar(50) NULL,
+    CostPercent decimal(18,2) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    RewardInfoYear nvarchar(10) NULL,
+    RewardInfo nvarchar(100) NULL,
+    SonProperty nvarchar(max) NULL,
+    ProjectOrigin int NULL,
+    ProjectFinishYear nvarchar(10) NULL
 )
 GO
 -- 优良信息 Type=1，不良信息 Type=0
@@ -491,6 +541,7 @@ GO
 CREATE TABLE Wygl_Charge_CalcError (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,
+    ChargeItemTypeID nvarchar(20) NULL,
     Content nvarchar(1000) NULL,
     CreateDate datetime NULL
 )

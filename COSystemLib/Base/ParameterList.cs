@@ -43,10 +43,10 @@ namespace COSystemLib.Base
             Set(new Parameter { Name = name, DbType = type, Size = size, Value = value, Direction = direction });
         }
 
-        /// <summary>加一个不带值的参数（多用于输出参数，随后设置 Direction）</summary>
+        /// <summary>加一个不带值的参数：输入输出参数，执行后取回过程写入的值（也可随后设置 Direction）</summary>
         public void addParameter(string name, SqlDbType type, int size)
         {
-            Set(new Parameter { Name = name, DbType = type, Size = size });
+            Set(new Parameter { Name = name, DbType = type, Size = size, Direction = ParameterDirection.InputOutput });
         }
 
         /// <summary>按加入的次序取参数</summary>

@@ -130,13 +130,22 @@ namespace RegisterManager.Activity
             StringBuilder sb = new StringBuilder("<Root>");
             for (int i = 0; i < types.Length; i++)
             {
-                sb.AppendFormat("<Item PropertyType=\"{0}\" buildArea=\"{1}\" CostStandard=\"{2}\" ProjectHomeNum=\"{3}\" />",
+                sb.AppendFormat("<Item PropertyType=\"{0}\" buildArea=\"{1}\" CostStandard=\"{2}\" ProjectHomeNum=\"{3}\"{4} />",
                     PublicFuction.CNullToInt(types[i]),
                     PublicFuction.CStrToDec(i < areas.Length ? areas[i] : "0"),
                     PublicFuction.CStrToDec(i < costs.Length ? costs[i] : "0"),
-                    PublicFuction.CNullToInt(i < homes.Length ? homes[i] : "0"));
+                    PublicFuction.CNullToInt(i < homes.Length ? homes[i] : "0"),
+                    ItemAttr(dc, "HouseFold", i) + ItemAttr(dc, "ElectricLoss", i));
             }
             return sb.Append("</Root>").ToString();
+        }
+
+        /// <summary>逗号分隔的项目子项值（二手房交易均价 HouseFold、年耗电量 ElectricLoss）中第 i 个，写成 Item 的属性</summary>
+        private static string ItemAttr(Dictionary<string, string> dc, string key, int i)
+        {
+            if (!dc.ContainsKey(key) || dc[key] == null) return "";
+            string[] values = dc[key].Split(',');
+            return " " + key + "=\"" + PublicFuction.CStrToDec(i < values.Length ? values[i] : "0") + "\"";
         }
 
         private const string ProjectSelect = @"Select P.*,A1.AreaName p,A2.AreaName c,A3.AreaName a,S.StreetName s
@@ -393,6 +402,227 @@ namespace RegisterManager.Activity
         public static string GetCreRank(decimal score)
         {
             return score >= 40 ? "AAA" : score >= 30 ? "AA" : score >= 20 ? "A" : score >= 10 ? "B" : "C";
+        }
+        #endregion
+
+        #region 年度数据采集（物业服务企业数据采集表：会员活动申报 Register_WebResourceActivity + 申报主表 + 在管项目）
+        /// <summary>省份名称（Province）</summary>
+        public DataTable GetProvinces()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaName As Province From System_Area Where Layer=1 Order By AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>省份（名称）下的城市名称（City）</summary>
+        public DataTable GetCitys(string provinceName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Province", PublicFuction.CNullToStr(provinceName));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Province And A.Layer=1 Order By B.AreaCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 按会员活动申报 ID 取数据采集表：ID、ResourceID、Status 为会员活动申报的，DevelopID 为申报主表 ID，其后为申报主表各列
+        /// </summary>
+        public DataTable GetByResourceId(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select B.ID,B.ResourceID,B.Status,B.AuditRemark As ActivityAuditRemark,C.Title,A.ID As DevelopID,A.*
+                From Register_CompanyDeveloperInfo A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID
+                Left Join WEB_Resource C On B.ResourceID=C.ID Where B.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按会员活动申报 ID 取数据采集表（同 GetByResourceId）</summary>
+        public DataTable GetCompanyDeveloperInfo(string webResourceActivityId)
+        {
+            return GetByResourceId(webResourceActivityId);
+        }
+
+        /// <summary>按申报主表 ID 取申报</summary>
+        public DataTable GetCompanyDeveloperInfoById(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyDeveloperInfo Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员活动申报 ID 对应的申报主表 ID</summary>
+        public string GetDevelopIdByWebRid(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>
+        /// 保存数据采集表：id（会员活动申报 ID）为空时在活动 form["resourceID"] 下为会员新建会员活动申报与申报主表，否则修改；
+        /// 表单中与申报主表同名的字段写入对应列，form["Status"] 写到会员活动申报上（默认 1 未上报）。
+        /// 会员不能修改已上报（2、3、5）的申报。id 返回会员活动申报 ID。
+        /// </summary>
+        public ReturnCode Save(System.Collections.Specialized.NameValueCollection form, ref string id, string memberID)
+        {
+            DataTable schema = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From Register_CompanyDeveloperInfo", schema);
+            if (rc.Code < 0) return rc;
+            string[] skip = { "ID", "WebResourceActivityID", "MemberID", "CreateUserID", "CreateDate", "Status", "ProjectNum", "ProjectArea" };
+            ParameterList pl = new ParameterList();
+            List<string> cols = new List<string>();
+            foreach (string key in form.AllKeys)
+            {
+                if (key == null || !schema.Columns.Contains(key) || Array.Exists(skip, s => string.Equals(s, key, StringComparison.OrdinalIgnoreCase))) continue;
+                DataColumn col = schema.Columns[key];
+                string v = form[key];
+                cols.Add(col.ColumnName);
+                pl.addParameter("@" + col.ColumnName, string.IsNullOrWhiteSpace(v) && col.DataType != typeof(string) ? null : v);
+            }
+            long member = PublicFuction.CNullToInt64(memberID);
+            int status = PublicFuction.CNullToInt(form["Status"]);
+            pl.addParameter("@MemberID", member);
+            pl.addParameter("@Status", status < 1 ? 1 : status);
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            if (string.IsNullOrEmpty(id))
+            {
+                long resourceId = PublicFuction.CNullToInt64(form["resourceID"]);
+                if (resourceId < 1 || member < 1) return new ReturnCode(-1, "请从活动进入申报");
+                pl.addParameter("@ResourceID", resourceId);
+                DataTable dt = new DataTable();
+                rc = DataSource.Query("Insert Into Register_WebResourceActivity(ResourceID,MemberID,TypeID,Status,CreateDate) Select @ResourceID,@MemberID,TypeID,@Status,@Now From WEB_Resource Where ID=@ResourceID Select SCOPE_IDENTITY() As ID", pl, dt);
+                if (rc.Code < 0) return rc;
+                if (dt.Rows.Count == 0 || PublicFuction.CNullToInt64(dt.Rows[0]["ID"]) < 1) return new ReturnCode(-1, "活动不存在");
+                long activityId = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+                pl.addParameter("@WebResourceActivityID", activityId);
+                rc = DataSource.Execute("Insert Into Register_CompanyDeveloperInfo(WebResourceActivityID,MemberID,CreateUserID,CreateDate" + (cols.Count > 0 ? "," + string.Join(",", cols) : "") +
+                    ") Values(@WebResourceActivityID,@MemberID,@MemberID,@Now" + (cols.Count > 0 ? ",@" + string.Join(",@", cols) : "") + ")", pl);
+                if (rc.Code < 0) return rc;
+                id = activityId.ToString();
+                return new ReturnCode(ReturnCode.Success, "保存成功");
+            }
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable cur = new DataTable();
+            DataSource.Query("Select B.MemberID,B.Status From Register_CompanyDeveloperInfo A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID Where B.ID=@ID", pl, cur);
+            if (cur.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+            int curStatus = PublicFuction.CNullToInt(cur.Rows[0]["Status"]);
+            if (PublicFuction.CNullToInt64(cur.Rows[0]["MemberID"]) == member && (curStatus == 2 || curStatus == 3 || curStatus == 5))
+                return new ReturnCode(-1, "申报已上报，不能修改");
+            if (cols.Count > 0)
+            {
+                rc = DataSource.Execute("Update Register_CompanyDeveloperInfo Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where WebResourceActivityID=@ID", pl);
+                if (rc.Code < 0) return rc;
+            }
+            rc = DataSource.Execute("Update Register_WebResourceActivity Set Status=@Status Where ID=@ID", pl);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "保存成功");
+            return rc;
+        }
+
+        /// <summary>
+        /// 把会员 type 年前（1 上一年，2 上上年）最近一次审核通过（会员活动申报 Status=5）的申报的项目拷贝到申报 developId，
+        /// 申报已有项目时不拷贝。返回拷贝的项目数。
+        /// </summary>
+        public int CopyProject(string memberID, string developId, string type)
+        {
+            int years = PublicFuction.CNullToInt(type) == 2 ? 2 : 1;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            pl.addParameter("@developId", PublicFuction.CNullToInt64(developId));
+            pl.addParameter("@Year", DateTime.Now.Year - years);
+            DataTable src = new DataTable();
+            DataSource.Query(@"Select Top 1 A.ID From Register_CompanyDeveloperInfo A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID
+                Where B.MemberID=@MemberID And B.Status=5 And A.ID<>@developId And Year(A.CreateDate)=@Year
+                And Not Exists(Select 1 From Register_CompanyProject Where developId=@developId) Order By A.CreateDate Desc", pl, src);
+            if (src.Rows.Count == 0) return 0;
+            pl.addParameter("@FromID", PublicFuction.CNullToInt64(src.Rows[0][0]));
+            DataTable schema = new DataTable();
+            DataSource.Query("Select Top 0 * From Register_CompanyProject", schema);
+            List<string> cols = new List<string>();
+            foreach (DataColumn c in schema.Columns)
+                if (c.ColumnName != "ID" && !c.ColumnName.Equals("developId", StringComparison.OrdinalIgnoreCase)) cols.Add(c.ColumnName);
+            string list = string.Join(",", cols);
+            ReturnCode rc = DataSource.Execute("Insert Into Register_CompanyProject(developId," + list + ") Select @developId," + list + " From Register_CompanyProject Where developId=@FromID", pl);
+            return rc.Code > 0 ? rc.Code : 0;
+        }
+
+        /// <summary>申报的全部项目</summary>
+        public DataTable GetProjectsByDevelopId(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", PublicFuction.CNullToInt64(developId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyProject Where developId=@developId Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>保存项目（键 id 为项目 ID，developId 为申报主表 ID），devId 返回申报主表 ID</summary>
+        public ReturnCode SaveProjectItems(Dictionary<string, string> dict, ref string devId)
+        {
+            string msg = "";
+            devId = dict.ContainsKey("developId") ? dict["developId"] : "";
+            ReturnCode rc = SaveProjectForZjCredit(dict, ref msg);
+            if (rc.Code >= 0) rc.Code = ReturnCode.Success;
+            rc.Summary = msg;
+            return rc;
+        }
+
+        /// <summary>设置是否申报优秀项目（IsApplyGood）</summary>
+        public ReturnCode SetApplygood(string value, string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@IsApplyGood", PublicFuction.CNullToInt(value));
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            ReturnCode rc = DataSource.Execute("Update Register_CompanyDeveloperInfo Set IsApplyGood=@IsApplyGood Where ID=@ID", pl);
+            if (rc.Code >= 0) rc.Code = ReturnCode.Success;
+            return rc;
+        }
+
+        /// <summary>物业类型（SonProperty 的 PropertyType）对应的分类面积列，未列出的计入 OtherArea</summary>
+        private static readonly string[] TypeAreaColumns = { "OtherArea", "MutipleFloorArea", "HighFloorArea", "OneFloorArea", "OfficeArea", "OfficeArea", "IndustryArea", "BusinessArea", "SchoolArea", "HospitalArea", "ArenaArea" };
+
+        /// <summary>前一步成功（rc.Code=100）时按项目重算申报的项目数、总建筑面积与各物业类型的面积</summary>
+        public void UpdateNumArea(ReturnCode rc, string developId)
+        {
+            if (rc == null || rc.Code != ReturnCode.Success) return;
+            Dictionary<string, decimal> areas = new Dictionary<string, decimal>();
+            foreach (string c in TypeAreaColumns) areas[c] = 0;
+            decimal total = 0;
+            DataTable dt = GetProjectsByDevelopId(developId);
+            foreach (DataRow dr in dt.Rows)
+            {
+                string son = PublicFuction.CNullToStr(dr["SonProperty"]);
+                if (son.Length == 0) continue;
+                try
+                {
+                    foreach (System.Xml.Linq.XElement e in System.Xml.Linq.XElement.Parse(son).Elements())
+                    {
+                        decimal area = PublicFuction.CNullToDec(e.Attribute("buildArea") == null ? null : e.Attribute("buildArea").Value);
+                        int type = PublicFuction.CNullToInt(e.Attribute("PropertyType") == null ? null : e.Attribute("PropertyType").Value);
+                        areas[TypeAreaColumns[type > 0 && type < TypeAreaColumns.Length ? type : 0]] += area;
+                        total += area;
+                    }
+                }
+                catch (System.Xml.XmlException) { }
+            }
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            pl.addParameter("@ProjectNum", dt.Rows.Count);
+            pl.addParameter("@ProjectArea", SqlDbType.Decimal, 18, total);
+            List<string> sets = new List<string> { "ProjectNum=@ProjectNum", "ProjectArea=@ProjectArea" };
+            foreach (KeyValuePair<string, decimal> kv in areas)
+            {
+                pl.addParameter("@" + kv.Key, SqlDbType.Decimal, 18, kv.Value);
+                sets.Add(kv.Key + "=@" + kv.Key);
+            }
+            ReturnCode r = DataSource.Execute("Update Register_CompanyDeveloperInfo Set " + string.Join(",", sets) + " Where ID=@ID", pl);
+            rc.Code = r.Code < 0 ? r.Code : ReturnCode.Success;
+            rc.Summary = r.Summary;
         }
         #endregion
     }

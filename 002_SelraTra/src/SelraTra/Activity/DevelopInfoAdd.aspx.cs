@@ -149,11 +149,11 @@ namespace SelraTra.Activity
                 ReturnCode returnCode = developBll.Save(Request.Form, ref id, memberID);
                 if (IsProject == "1")
                 {
-                    developBll.CopyProject(memberID, id, IsProject);
+                    developBll.CopyProject(memberID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if (IsProject == "2")
                 {
-                    developBll.CopyProject(memberID, id, IsProject);
+                    developBll.CopyProject(memberID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
 
 

@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using SelraTra.Common;
-using WebKit;
 using COSystemLib;
 using COSystemLib.Base;
 using System.Data;

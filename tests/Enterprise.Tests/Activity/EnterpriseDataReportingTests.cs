@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class EnterpriseDataReportingTests
+    {
+        private readonly SiteFixture _site;
+
+        public EnterpriseDataReportingTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private static readonly string[] Columns = "项目所在省份,项目所在城市,项目名称,合同截止日期,项目开发企业名称,项目负责人,收缴率,收费方式,业主委员会情况,获奖年份,获奖级别,物业类型,建筑面积,物业费标准,二手房交易均价,年耗电量,项目来源,项目竣工交付年份".Split(',');
+
+        private static byte[] Workbook(params object[][] rows)
+        {
+            IWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目清单");
+            IRow head = sheet.CreateRow(0);
+            for (int c = 0; c < Columns.Length; c++) head.CreateCell(c).SetCellValue(Columns[c]);
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r + 1);
+                for (int c = 0; c < rows[r].Length; c++)
+                    if (rows[r][c] is double) row.CreateCell(c).SetCellValue((double)rows[r][c]);
+                    else row.CreateCell(c).SetCellValue(Convert.ToString(rows[r][c]));
+            }
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); return ms.ToArray(); }
+        }
+
+        [Fact]
+        public void Member_FilesAnnualReturn_AddsAndImportsProjects()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'2026 年物业服务企业数据采集', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "develop" + resourceId);
+
+            string saved = ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "绿城物业服务公司" }, { "YearCapital", "1200.5" }, { "CompanyProvince", "浙江省" }, { "Status", "1" } });
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("{\"code\":100,\"id\":\"" + activityId + "\"}", saved);
+            Assert.Contains("绿城物业服务公司", _site.Client.GetStringAsync("SelraTra/Activity/DevelopInfoAdd.aspx?id=" + activityId).Result);
+            Assert.Contains("<option value='杭州市'>", ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAdd.aspx?method=getCity", new Dictionary<string, string> { { "pName", "浙江省" } }));
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
+
+            string project = ActivitySite.Post(_site, "SelraTra/Activity/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "Province", "浙江省" }, { "City", "杭州市" }, { "ProjectName", "西溪花园" }, { "PropertyType", "2" }, { "buildArea", "50000" }, { "CostStandard", "2.5" }, { "CostType", "1" }, { "QwnersCommittee", "2" }, { "ProjectOrigin", "0" } });
+            Assert.StartsWith("{\"code\":100,", project);
+
+            byte[] xls = Workbook(
+                new object[] { "浙江省", "杭州市", "滨江花园", "2028-12-31", "滨江开发", "王五", 95.0, "酬金制", "已成立", "2024", "省优", "商业物业", 30000.0, 3.2, "45000", 120000.0, "外拓第三方项目", "2015" },
+                new object[] { "浙江省", "杭州市", "错误项目", "", "", "", "", "", "", "", "", "别墅", "很大", 1.0, "", "", "", "" });
+            using (MultipartFormDataContent content = new MultipartFormDataContent())
+            {
+                content.Add(new ByteArrayContent(xls), "file", "projects.xls");
+                string reply = _site.Client.PostAsync("SelraTra/Activity/BatchUploadNewProject.aspx?developid=" + developId, content).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("成功1条，失败1条", reply);
+            }
+            string finish = _site.Client.GetStringAsync("SelraTra/Activity/ProjectItems.aspx?method=UpFinish&developId=" + developId).Result;
+            Assert.Contains("物业类型不正确", finish);
+            Assert.Contains("滨江花园", finish);
+
+            string list = _site.Client.GetStringAsync("SelraTra/Activity/ProjectItems.aspx?developId=" + developId).Result;
+            Assert.Contains("西溪花园", list);
+            Assert.Contains("外拓第三方项目", list);
+            Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
+            Assert.Equal(30000m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT BusinessArea FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
+        }
+    }
+}
