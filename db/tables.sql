@@ -479,7 +479,10 @@ CREATE TABLE Register_CompanyProject (
     ProjectOrigin int NULL,
     ProjectFinishYear nvarchar(10) NULL,
     RewardInfoYear nvarchar(10) NULL,
-    RewardInfo nvarchar(100) NULL
+    RewardInfo nvarchar(100) NULL,
+    ProjectPushDate nvarchar(20) NULL,
+    IfUpPropertyPrice nvarchar(10) NULL,
+    UpPropertyPriceRange nvarchar(50) NULL
 )
 GO
 -- 项目清单批量导入：校验通过的行先放在这里，完成上传时（Register_CompanyProject_CopyUpProject）转入 Register_CompanyProject
@@ -500,7 +503,10 @@ CREATE TABLE [项目清单批量导入样表] (
     RewardInfo nvarchar(100) NULL,
     SonProperty nvarchar(max) NULL,
     ProjectOrigin int NULL,
-    ProjectFinishYear nvarchar(10) NULL
+    ProjectFinishYear nvarchar(10) NULL,
+    ProjectPushDate nvarchar(20) NULL,
+    IfUpPropertyPrice nvarchar(10) NULL,
+    UpPropertyPriceRange nvarchar(50) NULL
 )
 GO
 -- 优良信息 Type=1，不良信息 Type=0

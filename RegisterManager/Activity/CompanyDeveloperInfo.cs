@@ -572,6 +572,24 @@ namespace RegisterManager.Activity
             return rc;
         }
 
+        /// <summary>保存项目，同一申报中已有同名项目时不保存，errorProList 返回重名的项目</summary>
+        public ReturnCode CdSaveProjectItems(Dictionary<string, string> dict, ref string errorProList)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", PublicFuction.CNullToInt64(dict.ContainsKey("developId") ? dict["developId"] : ""));
+            pl.addParameter("@ProjectName", dict.ContainsKey("ProjectName") ? dict["ProjectName"] : "");
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(dict.ContainsKey("id") ? dict["id"] : ""));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ProjectName From Register_CompanyProject Where developId=@developId And ProjectName=@ProjectName And ID<>@ID", pl, dt);
+            if (dt.Rows.Count > 0)
+            {
+                errorProList = PublicFuction.CNullToStr(dt.Rows[0][0]);
+                return new ReturnCode(-1, "项目已存在");
+            }
+            string devId = "";
+            return SaveProjectItems(dict, ref devId);
+        }
+
         /// <summary>设置是否申报优秀项目（IsApplyGood）</summary>
         public ReturnCode SetApplygood(string value, string developId)
         {

@@ -72,5 +72,37 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
             Assert.Equal(30000m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT BusinessArea FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
         }
+
+        [Fact]
+        public void SecondFormAndChengduList_SaveAndImport()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'数据采集（成都）', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "cddevelop" + resourceId);
+            Assert.StartsWith("{\"code\":100,", ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAddSecond.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "蓉城物业" } }));
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Contains("蓉城物业", _site.Client.GetStringAsync("SelraTra/Activity/NorsalixReporting/Norsalix_DevelopInfoAddSecond.aspx?id=" + activityId).Result);
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
+
+            string[] cd = "项目所在省份,项目所在城市,项目名称,项目交付日期,三年内是否上涨物业费,物业费上涨幅度,2022年收缴率,收费方式,业主委员会情况,示范项目年份,示范项目级别,物业类型,建筑面积,物业费标准,项目来源".Split(',');
+            IWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目清单");
+            object[] values = { "四川省", "成都市", "锦江花园", "2019-06-01", "否", "", 92.0, "包干制", "未成立", "", "", "高层住宅物业", 80000.0, 2.1, "第三方外拓" };
+            IRow head = sheet.CreateRow(0), row = sheet.CreateRow(1);
+            for (int c = 0; c < cd.Length; c++)
+            {
+                head.CreateCell(c).SetCellValue(cd[c]);
+                if (values[c] is double) row.CreateCell(c).SetCellValue((double)values[c]); else row.CreateCell(c).SetCellValue((string)values[c]);
+            }
+            byte[] xls;
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); xls = ms.ToArray(); }
+            using (MultipartFormDataContent content = new MultipartFormDataContent())
+            {
+                content.Add(new ByteArrayContent(xls), "file", "projects.xls");
+                Assert.Contains("成功1条，失败0条", _site.Client.PostAsync("SelraTra/Activity/CdBatchUploadNewProject.aspx?developid=" + developId, content).Result.Content.ReadAsStringAsync().Result);
+            }
+            Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?method=UpFinish&developId=" + developId).Result);
+            Assert.Contains("第三方外拓", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?developId=" + developId).Result);
+            Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/ProjectItemsSecond.aspx?developId=" + developId).Result);
+        }
     }
 }

@@ -5,7 +5,6 @@ using AjaxPro;
 using Aspose.Cells;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.Enumerations;
 using COSystemLib.Ado;
 using System.IO;
 namespace SelraTra.Activity

@@ -174,7 +174,7 @@ namespace SelraTra.Activity
             {
                 StringBuilder sb = new StringBuilder();
                 DataTable dt = developBll.GetProjectError(userID);
-                if (dt != null)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {

@@ -10,7 +10,6 @@ using System.Xml.Linq;
 using COSystemLib.Base;
 using Newtonsoft.Json;
 using RegisterManager.Activity;
-using RegisterManager.CustomerServices;
 using RegisterManager;
 namespace SelraTra.Activity
 {

@@ -11,7 +11,6 @@ using RegisterManagerLib;
 using System.Data;
 using Newtonsoft.Json;
 using SelraTra.Common;
-using SelraTra.CompanyMember;
 using LitJson;
 using RegisterManager;
 

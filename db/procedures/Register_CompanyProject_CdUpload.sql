@@ -1,0 +1,62 @@
+-- 项目清单批量导入的一行（成都样表，Excel 列名即参数名）：校验不通过的写入 Wygl_Charge_CalcError（ChargeItemTypeID 107510），
+-- 通过的放入 [项目清单批量导入样表]，完成上传时由 Register_CompanyProject_CdCopyUpProject 转入申报的项目
+CREATE PROCEDURE Register_CompanyProject_CdUpload
+    @WarningCount int OUTPUT,
+    @ErrCount int OUTPUT,
+    @GoodCount int OUTPUT,
+    @UserID int,
+    @developid int,
+    @Num int,
+    @项目所在省份 nvarchar(600) = NULL,
+    @项目所在城市 nvarchar(600) = NULL,
+    @项目名称 nvarchar(600) = NULL,
+    @项目交付日期 nvarchar(600) = NULL,
+    @三年内是否上涨物业费 nvarchar(600) = NULL,
+    @物业费上涨幅度 nvarchar(600) = NULL,
+    @2022年收缴率 nvarchar(600) = NULL,
+    @收费方式 nvarchar(600) = NULL,
+    @业主委员会情况 nvarchar(600) = NULL,
+    @示范项目年份 nvarchar(600) = NULL,
+    @示范项目级别 nvarchar(600) = NULL,
+    @物业类型 nvarchar(600) = NULL,
+    @建筑面积 nvarchar(600) = NULL,
+    @物业费标准 nvarchar(600) = NULL,
+    @项目来源 nvarchar(600) = NULL
+AS
+BEGIN
+    SET @WarningCount = 0
+    SET @ErrCount = 0
+    SET @GoodCount = 0
+    DECLARE @Err nvarchar(500)
+    SET @Err = ''
+    DECLARE @Type int
+    SET @Type = CASE @物业类型 WHEN '多层住宅物业' THEN 1 WHEN '高层住宅物业' THEN 2 WHEN '独立式住宅物业' THEN 3 WHEN '保障性住宅物业' THEN 4
+        WHEN '办公写字楼物业' THEN 5 WHEN '产业园区物业' THEN 6 WHEN '商业物业' THEN 7 WHEN '学校物业' THEN 8 WHEN '医院物业' THEN 9
+        WHEN '场馆物业' THEN 10 WHEN '城市服务' THEN 11 WHEN '乡村服务' THEN 12 WHEN '其他物业' THEN 13 WHEN '公园物业' THEN 14 ELSE 0 END
+    DECLARE @Percent nvarchar(600)
+    SET @Percent = REPLACE(ISNULL(@2022年收缴率, ''), '%', '')
+    IF ISNULL(@项目名称, '') = '' SET @Err = @Err + '项目名称不能为空；'
+    IF @Type = 0 SET @Err = @Err + '物业类型不正确；'
+    IF ISNUMERIC(ISNULL(@建筑面积, '')) = 0 SET @Err = @Err + '建筑面积应为数字；'
+    IF ISNUMERIC(ISNULL(@物业费标准, '')) = 0 SET @Err = @Err + '物业费标准应为数字；'
+    IF @Percent <> '' AND ISNUMERIC(@Percent) = 0 SET @Err = @Err + '收缴率应为数字；'
+    IF @Err <> ''
+    BEGIN
+        INSERT INTO Wygl_Charge_CalcError (UserID, ChargeItemTypeID, Content, CreateDate)
+        VALUES (@UserID, '107510', '第' + CAST(@Num AS nvarchar(10)) + '行（' + ISNULL(@项目名称, '') + '）：' + @Err, GETDATE())
+        SET @ErrCount = 1
+        RETURN 0
+    END
+    INSERT INTO [项目清单批量导入样表] (UserID, developid, Province, City, ProjectName, ProjectPushDate, IfUpPropertyPrice, UpPropertyPriceRange, CostPercent,
+        CostType, QwnersCommittee, RewardInfoYear, RewardInfo, SonProperty, ProjectOrigin)
+    VALUES (@UserID, @developid, @项目所在省份, @项目所在城市, @项目名称, @项目交付日期, @三年内是否上涨物业费, @物业费上涨幅度,
+        CASE WHEN @Percent = '' THEN NULL ELSE CAST(@Percent AS decimal(18,2)) END,
+        CASE @收费方式 WHEN '包干制' THEN 1 WHEN '酬金制' THEN 2 ELSE 0 END,
+        CASE @业主委员会情况 WHEN '未成立' THEN 1 WHEN '已成立' THEN 2 WHEN '筹备中' THEN 3 ELSE 0 END,
+        @示范项目年份, @示范项目级别,
+        '<Root><Item PropertyType="' + CAST(@Type AS nvarchar(10)) + '" buildArea="' + CAST(CAST(@建筑面积 AS decimal(18,2)) AS nvarchar(30))
+            + '" CostStandard="' + CAST(CAST(@物业费标准 AS decimal(18,2)) AS nvarchar(30)) + '" /></Root>',
+        CASE @项目来源 WHEN '第三方外拓' THEN 1 ELSE 0 END)
+    SET @GoodCount = 1
+END
+GO
