@@ -572,6 +572,37 @@ namespace RegisterManager.Activity
             return rc;
         }
 
+        /// <summary>保存项目到项目表 tableName（Register_CompanyProjectGy）：键 id 为项目 ID（空为新增），developId 为登记 ID，与表同名的键写入对应列；developId 返回登记 ID</summary>
+        public ReturnCode SaveProjectItemsNew(Dictionary<string, string> dict, ref string developId, string tableName)
+        {
+            if (tableName != "Register_CompanyProjectGy") return new ReturnCode(-1, "表名有误");
+            developId = dict.ContainsKey("developId") ? dict["developId"] : "";
+            if (PublicFuction.CNullToInt64(developId) < 1) return new ReturnCode(-1, "登记编号为空");
+            DataTable schema = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Top 0 * From " + tableName, schema);
+            if (rc.Code < 0) return rc;
+            ParameterList pl = new ParameterList();
+            List<string> cols = new List<string>();
+            foreach (KeyValuePair<string, string> kv in dict)
+            {
+                DataColumn col = schema.Columns[kv.Key];
+                if (col == null || col.ColumnName == "ID" || col.ColumnName == "CreateDate") continue;
+                cols.Add(col.ColumnName);
+                pl.addParameter("@" + col.ColumnName, string.IsNullOrEmpty(kv.Value) && col.DataType != typeof(string) ? null : kv.Value);
+            }
+            long id = PublicFuction.CNullToInt64(dict.ContainsKey("id") ? dict["id"] : "");
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            if (id < 1)
+                rc = DataSource.Execute("Insert Into " + tableName + "(CreateDate," + string.Join(",", cols) + ") Values(@Now,@" + string.Join(",@", cols) + ")", pl);
+            else
+            {
+                pl.addParameter("@ProjectID", id);
+                rc = DataSource.Execute("Update " + tableName + " Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ProjectID", pl);
+            }
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "保存成功");
+            return rc;
+        }
+
         /// <summary>保存项目，同一申报中已有同名项目时不保存，errorProList 返回重名的项目</summary>
         public ReturnCode CdSaveProjectItems(Dictionary<string, string> dict, ref string errorProList)
         {

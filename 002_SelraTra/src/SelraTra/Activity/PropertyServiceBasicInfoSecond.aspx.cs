@@ -3,7 +3,6 @@ using System.Data;
 using COSystemLib.Base;
 using Newtonsoft.Json;
 using RegisterManager.Activity;
-using RegisterManager.formservice;
 using RegisterManagerLib;
 using SelraTra.Common;
 

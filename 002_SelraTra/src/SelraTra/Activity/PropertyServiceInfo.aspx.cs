@@ -4,7 +4,6 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using Newtonsoft.Json;
 using RegisterManager.Activity;
-using RegisterManager.formservice;
 using RegisterManagerLib;
 using SelraTra.Common;
 

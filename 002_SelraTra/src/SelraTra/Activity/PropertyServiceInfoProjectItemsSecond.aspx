@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Activity.PropertyServiceInfoProjectItemsSecond" %>
+<!DOCTYPE html>
+<html>
+<head><title>在管项目</title></head>
+<body>
+    <h1>在管项目</h1>
+    <form id="form1" runat="server">
+    <input type="hidden" id="hidId" runat="server" />
+    <input type="hidden" id="hidApplyGood" runat="server" />
+    </form>
+    <table id="projects">
+        <thead><tr><th>序号</th><th>项目名称</th><th>地址</th><th>省市</th><th>物业类型</th><th>非住宅类型</th><th>满意率</th><th>建筑面积</th><th>楼栋数</th></tr></thead>
+        <%= itemsBuilder %>
+    </table>
+    <form method="post" action="PropertyServiceInfoProjectItemsSecond.aspx?method=save">
+        <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
+        <p>项目名称 <input type="text" name="ProjectName" /> 地址 <input type="text" name="ProjectAddress" />
+           省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select> 城市 <input type="text" name="City" /></p>
+        <p>物业类型 <input type="text" name="PropertyType" /> 非住宅类型 <input type="text" name="PropertyType2" /> 满意率 <input type="text" name="OwnerSatisfactionRate" />
+           建筑面积 <input type="text" name="BuildTotalArea" /> 楼栋数 <input type="text" name="BuildingNum" /> <input type="submit" value="保存项目" /></p>
+    </form>
+</body>
+</html>
