@@ -51,6 +51,31 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108021', N'题库练习', '108000', 2, 83)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108031', N'考试信息', '108000', 2, 84)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108041', N'学分查询', '108000', 2, 85)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9010', N'设施图片', '0', 1, 90)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9050', N'设施动态', '0', 1, 91)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9070', N'设施政策', '0', 1, 92)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9080', N'设施标准', '0', 1, 93)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9090', N'设施技术', '0', 1, 94)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9100', N'设施产品', '0', 1, 95)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9110', N'设施案例', '0', 1, 96)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9120', N'设施企业', '0', 1, 97)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9130', N'设施展会', '0', 1, 98)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9140', N'设施培训', '0', 1, 99)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9150', N'设施下载', '0', 1, 100)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108200', N'中心简介', '0', 1, 101)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108210', N'中心要闻', '0', 1, 102)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108220', N'中心观点', '0', 1, 103)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108230', N'增值税专栏', '0', 1, 104)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108240', N'图片链接', '0', 1, 105)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108250', N'中心动态', '0', 1, 106)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108300', N'研究报告', '0', 1, 107)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108310', N'学术中心', '0', 1, 108)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108320', N'政策法规', '0', 1, 109)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108330', N'数据分析', '0', 1, 110)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('108340', N'机构增员', '0', 1, 111)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('5094', N'研究成果', '0', 1, 112)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('501055', N'相关报告', '5010', 2, 113)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('501090', N'资本市场', '5010', 2, 114)
 GO
 -- ===== 会员 =====
 -- 10552501 会员期限（月）；105514/105513 会员类型（ParamFlag=1 可选，Status=1 显示）；10400501 职务；10400568 资质等级
@@ -78,6 +103,36 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 -- 第三方机构菜单 1055400520：7 可见的会员类型，8 可见的单位类型（空为不显示）
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '7', '', N'第三方机构会员类型', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '8', '', N'第三方机构单位类型', 0)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1012', N'济南横幅', '0', 1, 120)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1013', N'会员单位链接', '0', 1, 121)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1201', N'图片轮播', '0', 1, 122)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1202', N'协会要闻', '0', 1, 123)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1203', N'行业动态', '0', 1, 124)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1204', N'协会动态', '0', 1, 125)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1205', N'会员服务', '0', 1, 126)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1206', N'人才服务', '0', 1, 127)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1207', N'政策法规', '0', 1, 128)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1208', N'招标信息', '0', 1, 129)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1209', N'行业分析', '0', 1, 130)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1210', N'通知公告', '0', 1, 131)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1211', N'专栏信息', '0', 1, 132)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1214', N'下载专区', '0', 1, 133)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1215', N'常见问题', '0', 1, 134)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1216', N'广告图片', '0', 1, 135)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1021', N'协会要闻', '0', 1, 140)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1022', N'行业动态', '0', 1, 141)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1023', N'图片轮播', '0', 1, 142)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1024', N'通知公告', '0', 1, 143)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1025', N'会员服务', '0', 1, 144)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1026', N'会刊', '0', 1, 145)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1027', N'期刊', '0', 1, 146)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1028', N'广告位一', '0', 1, 147)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1029', N'广告位二', '0', 1, 148)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1031', N'广告位三', '0', 1, 149)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('10600123', N'人才服务', '0', 1, 150)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('10600155', N'培训信息', '0', 1, 151)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107000', N'信用建设', '0', 1, 152)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('10600122', N'专栏信息', '0', 1, 153)
 GO
 -- Rows the jobs need (T-SQL).
 
@@ -135,4 +190,130 @@ INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, Typ
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('03', '0', N'社会公益', 3)
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('04', '0', N'标准制定', 3)
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('05', '0', N'行业表彰', 2)
+GO
+-- ===== HR：部门、管理员与人事参数 =====
+SET IDENTITY_INSERT System_Department ON
+GO
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(1,N'总部',0,0,1,'',N'总部','001','ZB')
+INSERT INTO System_Department(DepartmentID,DepartmentName,ParentID,FatherDepartmentID,Layer,AncestorID,AncestorName,OrderStr,deptAbbreviation) VALUES(2,N'客服部',1,1,2,'1|',N'总部/客服部','001002','KF')
+GO
+INSERT INTO System_Users(UserName,certificateName,DepartmentID,Post,Business,UserStatus) VALUES(N'管理员','admin',1,'1','1','1')
+GO
+INSERT INTO System_UserDepartmentRight(UserID,DepartmentID) VALUES(1,1)
+INSERT INTO System_UserDepartmentRight(UserID,DepartmentID) VALUES(1,2)
+GO
+-- 奖惩类别（10405001）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405001,1,'1',N'奖励')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405001,2,'2',N'惩罚')
+GO
+-- 考核周期（10405005）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405005,1,'1',N'月度')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405005,2,'2',N'年度')
+GO
+-- BPM 数据库名（100801/2）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(100801,2,'BPM',N'BPM数据库')
+GO
+-- 岗位（30）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderId) VALUES(30,3,'3',N'客服',1)
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderId) VALUES(30,4,'4',N'文员',2)
+GO
+-- 日历日类型（10401502）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,1,'1',N'工作日')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,2,'2',N'休息日')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401502,3,'3',N'节假日')
+GO
+-- 考勤月结（2024 年各月按自然月）
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202401,'2024-01-01','2024-01-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202402,'2024-02-01','2024-02-29')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202403,'2024-03-01','2024-03-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202404,'2024-04-01','2024-04-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202405,'2024-05-01','2024-05-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202406,'2024-06-01','2024-06-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202407,'2024-07-01','2024-07-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202408,'2024-08-01','2024-08-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202409,'2024-09-01','2024-09-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202410,'2024-10-01','2024-10-31')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202411,'2024-11-01','2024-11-30')
+INSERT INTO HR_MonthClosing(CloseMonth,BeginDate,EndDate) VALUES(202412,'2024-12-01','2024-12-31')
+GO
+-- 中控考勤同步（10401551：1 是否同步，2 中控库连接串（加密），3 同步运行锁）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,1,'0',N'中控考勤同步')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,2,'',N'中控库连接串')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401551,3,'0',N'同步运行中')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10401552,1,'0',N'每次同步都统计考勤')
+GO
+-- 人事档案：是否生成档案编号（10400530），花名册排序（10400520：0 按部门 1 按员工序号）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400530,1,'1',N'生成档案编号')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
+GO
+-- 学历（5）、学位（10400535）、人事手续类别（10400506）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,1,'1',N'本科')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,2,'2',N'硕士研究生')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,1,'1',N'学士')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,2,'2',N'硕士')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,1,'1',N'档案')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,2,'2',N'社保')
+GO
+-- 离职类别（22）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,1,'1',N'辞职')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,2,'2',N'辞退')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(22,3,'3',N'商调')
+GO
+-- 合同状态（10400505）、合同类别（10405011）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,1,'1',N'签订')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,2,'2',N'续签')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400505,3,'3',N'解除')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,1,'1',N'固定期限')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,2,'2',N'无固定期限')
+GO
+-- 评优结果（1040051180）、考核类别（1040051140）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,1,'1',N'优秀')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,2,'2',N'合格')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051140,1,'1',N'年度考核')
+GO
+-- 培训类别/认证项目（10405045）、认证结果（260000）、培训经历类别（1040051199）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405045,1,'1',N'岗位技能')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(260000,1,'1',N'通过')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(260000,2,'2',N'未通过')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051199,1,'1',N'外部培训')
+GO
+-- 证书类型（10405010）、证书名称（10400537，上级为类型）、证书等级（10400538）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405010,1,'1',N'职业资格')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,fatherParamTypeID) VALUES(10400537,1,'1',N'物业管理师','1')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400538,1,'1',N'中级')
+GO
+-- 保险类别（10400503）、参保状态（10405008）、薪级（27）、银行（29）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400503,1,'1',N'养老保险')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405008,1,'1',N'参保')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405008,2,'2',N'退保')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(27,1,'1',N'一级')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(27,2,'2',N'二级')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,1,'1',N'工商银行')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,2,'2',N'建设银行')
+GO
+-- 业务线（10400501）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,1,'1',N'物业服务')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,2,'2',N'会员服务')
+GO
+
+-- ===== Materials =====
+-- 10570501：资料邮寄方式（参数值为邮费）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '1', '0', N'快递到付')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10570501, '2', '10', N'邮寄')
+GO
+
+-- ===== Member surveys =====
+-- 4010/1：一键表决所用的调研计划名称；该计划的一个问题与“同意”“不同意”两个答案
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (4010, '1', N'会员一键表决', N'一键表决调研计划')
+INSERT INTO CRM_InvestPlan (PlanName, InvestType) VALUES (N'会员一键表决', 3)
+GO
+INSERT INTO CRM_InvestItem (InvestID, ParentID, ItemName, OrderID) SELECT ID, 0, N'表决', 1 FROM CRM_InvestPlan WHERE PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestQuestionGroup (InvestItemID, GroupName, orderByID) SELECT I.ID, N'表决', 1 FROM CRM_InvestItem I JOIN CRM_InvestPlan P ON P.ID = I.InvestID WHERE P.PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestQuestion (QuestionGroupID, QuestionName, QuestionType, IsShow, IsMainQuestion)
+SELECT G.ID, N'是否同意本次表决事项', 1, 1, '1' FROM CRM_InvestQuestionGroup G JOIN CRM_InvestItem I ON I.ID = G.InvestItemID JOIN CRM_InvestPlan P ON P.ID = I.InvestID WHERE P.PlanName = N'会员一键表决'
+GO
+INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
+INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName) SELECT Q.ID, N'不同意' FROM CRM_InvestQuestion Q WHERE Q.QuestionName = N'是否同意本次表决事项'
 GO
