@@ -85,7 +85,9 @@ CREATE TABLE WEB_Resource (
     FromBy nvarchar(100) NULL,
     Keywords nvarchar(200) NULL,
     Summary nvarchar(1000) NULL,
-    Flag int NULL DEFAULT (1)
+    Flag int NULL DEFAULT (1),
+    -- 评审活动：100 时会员可查看排名
+    ViewStateRank int NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -529,7 +531,9 @@ CREATE TABLE Register_CompanyProject (
     RewardInfo nvarchar(100) NULL,
     ProjectPushDate nvarchar(20) NULL,
     IfUpPropertyPrice nvarchar(10) NULL,
-    UpPropertyPriceRange nvarchar(50) NULL
+    UpPropertyPriceRange nvarchar(50) NULL,
+    PropAdjustYear nvarchar(10) NULL,
+    PropAdjustCost nvarchar(50) NULL
 )
 GO
 -- 项目清单批量导入：校验通过的行先放在这里，完成上传时（Register_CompanyProject_CopyUpProject）转入 Register_CompanyProject
@@ -1179,6 +1183,8 @@ CREATE TABLE Register_WebResourcePractitionersInfoDetail (
     NewEmployeeNum decimal(18,2) NULL,
     LeaveEmployeeNum decimal(18,2) NULL,
     AverageWage decimal(18,2) NULL
+)
+GO
 CREATE TABLE System_Department(
     DepartmentID bigint IDENTITY(1,1) PRIMARY KEY,
     DepartmentName nvarchar(100),
@@ -2566,5 +2572,15 @@ CREATE TABLE CRM_InvestOtherContent (
     InvestType int NOT NULL,
     OrderID int NOT NULL,
     Content nvarchar(max) NULL
+)
+GO
+-- 评审排名：ReviewID 为评审活动（WEB_Resource.ID），RankNum 为名次
+CREATE TABLE Register_ReviewRank (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ReviewID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    Score decimal(18,2) NULL,
+    RankNum int NULL,
+    CreateDate datetime NULL
 )
 GO

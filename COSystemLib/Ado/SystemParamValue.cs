@@ -56,6 +56,14 @@ namespace COSystemLib.Ado
             return dt;
         }
 
+        /// <summary>申报企业可选的会员类型（105513 中 Status=1 的）</summary>
+        public DataTable developGetMemberType()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValueName From System_ParamValue Where ParamTypeID=105513 And Status=1 Order By ParamValueID", dt);
+            return dt;
+        }
+
         /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(long paramTypeId)
         {

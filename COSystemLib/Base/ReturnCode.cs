@@ -14,6 +14,8 @@ namespace COSystemLib.Base
         public int Code { get; set; }
         public string Summary { get; set; }
         public string Message { get; set; }
+        /// <summary>结果的类别（由产生结果的操作给出）</summary>
+        public string Type { get; set; }
 
         public ReturnCode()
         {

@@ -674,5 +674,82 @@ namespace RegisterManager.Activity
             rc.Summary = r.Summary;
         }
         #endregion
+
+        #region 评审申报（活动类别 10600115 的企业申报、评审排名）
+        /// <summary>会员在某活动下的申报（同 GetByResourceId 的列）</summary>
+        public DataTable GetByResource(string resourceID, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select B.ID,B.ResourceID,B.Status,B.AuditRemark As ActivityAuditRemark,C.Title,A.ID As DevelopID,A.*
+                From Register_CompanyDeveloperInfo A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID
+                Left Join WEB_Resource C On B.ResourceID=C.ID Where B.ResourceID=@ResourceID And B.MemberID=@MemberID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 申报企业的会员类型：前台（jumptype 为空）id 为会员 ID，取会员状态表的会员类型；
+        /// 后台（jumptype 有值）id 为会员活动申报 ID，取申报上填的会员类型
+        /// </summary>
+        public string GetMemberType(string id, string jumptype)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            if (string.IsNullOrEmpty(jumptype))
+                DataSource.Query("Select Top 1 MemberType From Register_CompanyMember_Status Where MemberID=@ID Order By ID Desc", pl, dt);
+            else
+                DataSource.Query("Select MemberType From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>删除未上报（上报状态不是 2、3、5）的申报（会员活动申报 ID）及其项目</summary>
+        public ReturnCode del(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable cur = new DataTable();
+            DataSource.Query("Select Status From Register_WebResourceActivity Where ID=@ID", pl, cur);
+            if (cur.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+            int status = PublicFuction.CNullToInt(cur.Rows[0]["Status"]);
+            if (status == 2 || status == 3 || status == 5) return new ReturnCode(-1, "申报已上报，不能删除");
+            ReturnCode rc = DataSource.Execute(@"Delete From Register_CompanyProject Where developId In (Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID)
+                Delete From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID
+                Delete From Register_WebResourceActivity Where ID=@ID", pl);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "删除成功");
+            return rc;
+        }
+
+        /// <summary>评审排名（Register_ReviewRank，别名 ReviewRank），条件以 and 开头；pageIndex 从 0 起，ds 的第一张表为当页</summary>
+        public ReturnCode SearchReviewRank(int pageSize, int pageIndex, string where, DataSet ds)
+        {
+            DataTable dt;
+            ReturnCode rc = DataSource.Query_Page("Register_ReviewRank ReviewRank Left Join Register_CompanyMember M On M.MemberID=ReviewRank.MemberID",
+                "ReviewRank.*,M.CompanyName", "ReviewRank.RankNum,ReviewRank.ID", where, pageSize, pageIndex + 1, 0, out dt);
+            ds.Tables.Add(dt);
+            return rc;
+        }
+
+        /// <summary>修复：按项目重算全部申报的项目数与各类面积。Summary 为修复的申报数</summary>
+        public ReturnCode GdUpdateNumAreaRepair()
+        {
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Select ID From Register_CompanyDeveloperInfo Order By ID", dt);
+            if (rc.Code < 0) return rc;
+            int count = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                ReturnCode one = new ReturnCode(ReturnCode.Success, "");
+                UpdateNumArea(one, PublicFuction.CNullToStr(dr["ID"]));
+                if (one.Code != ReturnCode.Success) return one;
+                count++;
+            }
+            rc = new ReturnCode(ReturnCode.Success, count.ToString());
+            rc.Type = "UpdateNumArea";
+            return rc;
+        }
+        #endregion
     }
 }

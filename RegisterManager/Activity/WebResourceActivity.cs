@@ -45,7 +45,7 @@ namespace RegisterManager.Activity
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
+            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID,B.ViewStateRank From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
             if (!string.IsNullOrEmpty(resourceID))
             {
                 pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
@@ -96,6 +96,27 @@ namespace RegisterManager.Activity
             DataSource.Query(@"Select Count(*) From System_SendMessage with(nolock)
                 Where Mobile=@Mobile And Content=@Content And MessageType=@MessageType And DateDiff(mi,CreateDate,GETDATE())<=30", pl, dt);
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
+        /// <summary>改会员活动申报的上报状态（上报为 2）；已上报或已通过（2、3、5）的不能再改</summary>
+        public ReturnCode UpdateWebResourceActivityStatus(string status, string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Status", PublicFuction.CNullToInt(status));
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            ReturnCode rc = DataSource.Execute("Update Register_WebResourceActivity Set Status=@Status Where ID=@ID And IsNull(Status,0) Not In (2,3,5)", pl);
+            if (rc.Code < 0) return rc;
+            return rc.Code > 0 ? new ReturnCode(ReturnCode.Success, "上报成功") : new ReturnCode(-1, "申报不存在或已上报");
+        }
+
+        /// <summary>会员活动申报（ID）下申报的项目数</summary>
+        public string GetSumProject(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(P.ID) From Register_CompanyProject P Inner Join Register_CompanyDeveloperInfo A On P.developId=A.ID Where A.WebResourceActivityID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]).ToString() : "0";
         }
     }
 }

@@ -14,7 +14,6 @@ using RegisterManager.CompanyMember;
 using System.Text;
 using System.IO;
 using System.Web.UI.HtmlControls;
-using COSystemLib.ComxString;
 using SelraTra.Common;
 using System.Web.UI;
 
@@ -140,11 +139,11 @@ namespace SelraTra.Review
 
                 if (IsProject == "1")
                 {
-                    developBll.CopyProject(userID, id, IsProject);
+                    developBll.CopyProject(userID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if(IsProject=="2")
                 {
-                    developBll.CopyProject(userID, id, IsProject);
+                    developBll.CopyProject(userID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
 
                 Response.Write(JsonConvert.SerializeObject(new { code = rc.Code, message = id }));

@@ -7,7 +7,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using RegisterManager.User;
 using RegisterManager.Activity;
 using COSystemLib.Base;
 using RegisterManagerLib;
@@ -215,7 +214,7 @@ namespace SelraTra.Review
                 {
                     if (row["ViewStateRank"] != null && row["ViewStateRank"].ToString() == "100")
                     {
-                        operate += "&nbsp;<a href=\"RankList.aspx?ReviewID=" + row["ID"] + "\" >查看排名</a>";
+                        operate += "&nbsp;<a href=\"RankList.aspx?ReviewID=" + row["ResourceID"] + "\" >查看排名</a>";
                     }
                     else
                     {

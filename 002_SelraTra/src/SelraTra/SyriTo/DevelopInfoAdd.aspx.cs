@@ -7,8 +7,6 @@ using Newtonsoft.Json;
 using System.Data;
 using System.Text;
 using RegisterManager.Activity;
-using RegisterManagerLib.DataAccess;
-using List = RegisterManager.BaseData.List;
 using COSystemLib.Base;
 using SelraTra.Common;
 using System.Web.UI.WebControls;

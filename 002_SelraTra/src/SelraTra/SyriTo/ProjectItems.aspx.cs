@@ -14,7 +14,6 @@ using RegisterManager.Activity;
 using System.Xml.Linq;
 using Newtonsoft.Json;
 using SelraTra.Common;
-using QIQI.Common;
 
 
 

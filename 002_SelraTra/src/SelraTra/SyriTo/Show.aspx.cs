@@ -12,7 +12,6 @@ using COSystemLib.Base;
 using RegisterManager.Welfare;
 using RegisterManager.Activity;
 using SelraTra.Common;
-using QIQI.Common;
 
 namespace SelraTra.SyriTo
 {

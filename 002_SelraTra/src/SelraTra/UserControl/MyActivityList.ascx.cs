@@ -58,7 +58,7 @@ namespace SelraTra.UserControl
                         rt = new WebResourcePropertyServiceBasicInfo("Register_WebResource_PropertyServiceBasicInfo").DeleteAndUpdateContinuityNumber(Id, WEBUserID, 0);
                         break;
                     case "13":
-                        rt = new WebResourcePropertyServiceBasicInfo("Register_WebResource_PropertyServiceBasicInfo").DeleteAndUpdateContinuityNumber(Id, WEBUserID, 1);
+                        rt = new WebResourcePropertyServiceBasicInfo("Register_WebResource_PropertyServiceInfo").DeleteAndUpdateContinuityNumber(Id, WEBUserID, 1);
                         break;
                     default:
                         break;

@@ -6,7 +6,6 @@ using COSystemLib;
 using COSystemLib.Base;
 using AjaxPro;
 using RegisterManager;
-using M_System;
 using System.Collections.Generic;
 using System.Text;
 using RegisterManager.Activity;

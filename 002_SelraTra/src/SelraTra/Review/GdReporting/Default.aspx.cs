@@ -7,7 +7,6 @@ using System.Text;
 using System.Collections.Generic;
 using RegisterManagerLib;
 using RegisterManager.Activity;
-using M_System;
 using Newtonsoft.Json;
 
 

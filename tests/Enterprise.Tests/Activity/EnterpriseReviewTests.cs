@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class EnterpriseReviewTests
+    {
+        private readonly SiteFixture _site;
+
+        public EnterpriseReviewTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Member_DeclaresForReview_AddsProject_Submits_SeesRank()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'物业服务企业综合实力测评', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "review" + resourceId);
+            Assert.Contains("Add.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
+
+            string saved = ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "测评物业公司" }, { "MemberType", "2" } });
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("{\"code\":100,\"message\":\"" + activityId + "\"}", saved);
+            Assert.Contains("测评物业公司", _site.Client.GetStringAsync("SelraTra/Review/Add.aspx?resourceID=" + resourceId).Result);
+            Assert.Equal("0", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=hasproject&id=" + activityId).Result);
+
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Review/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "ProjectName", "测评花园" }, { "Province", "浙江省" }, { "City", "杭州市" }, { "PropertyType", "1" }, { "buildArea", "8000" }, { "CostStandard", "1.8" } }));
+            Assert.Contains("测评花园", _site.Client.GetStringAsync("SelraTra/Review/ProjectItems.aspx?developId=" + developId).Result);
+            Assert.Equal("1", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=hasproject&id=" + activityId).Result);
+
+            Assert.StartsWith("{\"Code\":100,", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=upload&typeId=1&id=" + activityId).Result);
+            Assert.Contains("已上报待审", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
+            Assert.StartsWith("{\"Code\":-1,", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=del&typeId=1&id=" + activityId).Result);
+
+            ActivitySite.Sql(_site, "UPDATE WEB_Resource SET ViewStateRank=100 WHERE ID=" + resourceId);
+            Assert.Contains("RankList.aspx?ReviewID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember (MemberID, StatusID, CompanyName) VALUES (" + memberId + ", 0, N'测评物业公司')");
+            ActivitySite.Sql(_site, "INSERT INTO Register_ReviewRank (ReviewID, MemberID, Score, RankNum) VALUES (" + resourceId + ", " + memberId + ", 95.5, 1)");
+            string rank = _site.Client.GetStringAsync("SelraTra/Review/RankList.aspx?ReviewID=" + resourceId).Result;
+            Assert.Contains("<tr class='select' ><td>1</td><td>测评物业公司</td><td>95.5</td></tr>", rank);
+        }
+
+        [Fact]
+        public void DataRepair_RecountsProjectsOfEveryDeclaration()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'数据修复', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "repair" + resourceId);
+            ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "修复物业" } });
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT A.ID FROM Register_CompanyDeveloperInfo A JOIN Register_WebResourceActivity B ON A.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyProject (developId, ProjectName, SonProperty) VALUES (" + developId + ", N'甲', '<Root><Item PropertyType=\"7\" buildArea=\"1200\" CostStandard=\"3\" /></Root>')");
+
+            string reply = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Test.aspx").Result;
+            Assert.StartsWith("100", reply);
+            Assert.EndsWith("UpdateNumArea", reply);
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
+            Assert.Equal(1200m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT BusinessArea FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
+        }
+    }
+}
