@@ -1,5 +1,4 @@
 using COSystemLib.Base;
-using NewSee.Sales;
 using RegisterManager.Activity;
 using RegisterManagerLib;
 using System;
