@@ -2584,3 +2584,15 @@ CREATE TABLE Register_ReviewRank (
     CreateDate datetime NULL
 )
 GO
+-- 星级评定申报的荣誉：RatingType 1 住宅、2 非住宅、3 等级评定；HonorType 为荣誉表格序号
+CREATE TABLE Register_WebResourceActivity_StarRating_Honor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    RatingType int NOT NULL,
+    HonorType int NOT NULL,
+    HonorName nvarchar(200) NULL,
+    HonorLevel nvarchar(100) NULL,
+    HonorDate datetime NULL
+)
+GO

@@ -21,7 +21,7 @@ namespace RegisterManager.Activity
             TableName = tableName;
         }
 
-        protected string SelectSql
+        protected virtual string SelectSql
         {
             get
             {

@@ -8,13 +8,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
-using COSystemLib.JsDate;
 using COSystemLib.Base;
 using COSystemLib.Tools;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using COSystemLib.Config;
 using Newtonsoft.Json;
 
 namespace SelraTra.StarRating

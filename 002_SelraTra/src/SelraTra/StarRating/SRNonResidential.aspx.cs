@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using System.Data.SqlClient;
-using RegisterManager.DAO;
 using RegisterManager.Activity;
 using COSystemLib.Base;
 using COSystemLib.Tools;

@@ -3,7 +3,6 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Tools;
 using Newtonsoft.Json;
-using RegisterManager.Team;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using RegisterManager.InnovationEntrepreneurship;
 using AjaxPro;
 using RegisterManager.Activity;
 #endregion
