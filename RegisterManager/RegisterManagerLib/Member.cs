@@ -205,10 +205,38 @@ Select @@ROWCOUNT As Num", pl, dt);
             return rc;
         }
 
+        /// <summary>按条件（以 " and ..." 开头）取会员资料（手机端按 WeChatID 找会员）</summary>
+        public DataTable GetMemberInfo(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + condition, null, dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 手机端按手机号登记会员（存储过程 Register_Member_UpPhoneMember）：参数 @Mobile, @MemberName, @PostCode, @Phone,
+        /// @Address, @WorkCompany, @WeChatID, @PassWord；没有该手机号的会员时新增，有时更新资料与微信号
+        /// </summary>
+        public ReturnCode UpPhoneMember(ParameterList pl)
+        {
+            return DataSource.RunProc("Register_Member_UpPhoneMember", pl);
+        }
+
         /// <summary>新增或修改报名人员（同 AddOrEdit）</summary>
         public ReturnCode AddOrEditNew(Hashtable ht, int id)
         {
             return AddOrEdit(ht, id);
+        }
+
+
+        /// <summary>培训报名的学员资料，条件以别名 A3 引用 Register_MemberRegisterTrainingClass（A 为人员，A2 为学员）；带 Is_Hotel 与报名的 ThirdGroupID</summary>
+        public DataTable QueryStudentByMemberRegisterID(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,A2.Is_Hotel,A4.ThirdGroupID From Register_Member A Inner Join Register_TrainingClassStudent A2 On A.ID=A2.MemberID
+Inner Join Register_MemberRegisterTrainingClass A3 On A2.MemberRegisterTrainingClassID=A3.ID Left Join Register_MemberRegister A4 On A3.MemberRegisterID=A4.ID
+Where 1=1 " + where + " Order By A2.ID", dt);
+            return dt;
         }
     }
 }

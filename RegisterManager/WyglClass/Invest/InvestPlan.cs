@@ -24,6 +24,14 @@ namespace WyglClass.Invest
             return new SystemParamValue().getParamValue("4010", "1");
         }
 
+        /// <summary>发布中的调研计划（问卷列表）</summary>
+        public DataTable GetInvestList()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CRM_InvestPlan Where IsNull(Status,1)=1 Order By ID Desc", null, dt);
+            return dt;
+        }
+
         /// <summary>保存会员对一键表决的选择（答案名称），再次表决时以最后一次为准</summary>
         public ReturnCode SaveInvestResult(string answerName, string memberId)
         {
