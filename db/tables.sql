@@ -2830,3 +2830,55 @@ CREATE TABLE Register_CreditEmployee (
     Remark nvarchar(500) NULL
 )
 GO
+-- 物业服务星级评定申报（住宅），挂在会员活动申报上；File_R_* 为附件组号（System_File.FileID）
+CREATE TABLE Register_WebResourceActivity_StarRating_Residential (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    CompanyName nvarchar(200) NULL,
+    R_YearCapital decimal(18,2) NULL,
+    R_TotalProfit decimal(18,2) NULL,
+    R_ManageTotalArea decimal(18,2) NULL,
+    R_ManageProjectNum decimal(18,2) NULL,
+    R_ExcellentProjectNum decimal(18,2) NULL,
+    R_ContractRenewalRate decimal(18,2) NULL,
+    R_CityProjectHonorNum decimal(18,2) NULL,
+    File_R_YearCapital bigint NULL,
+    File_R_TotalProfit bigint NULL,
+    File_R_ManageTotalArea bigint NULL,
+    File_R_ManageProjectNum bigint NULL,
+    File_R_ExcellentProjectNum bigint NULL,
+    File_R_ContractRenewalRate bigint NULL,
+    File_R_CityProjectHonorNum bigint NULL,
+    File_R_ScoreReductionProjectAudit bigint NULL,
+    File_R_ScoreReductionFalsification bigint NULL,
+    File_R_ScoreReductionUnprocessed bigint NULL
+)
+GO
+-- 物业服务星级评定申报（非住宅），挂在会员活动申报上；File_R_* 为附件组号（System_File.FileID）
+CREATE TABLE Register_WebResourceActivity_StarRating_NonResidential (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    CompanyName nvarchar(200) NULL,
+    R_YearCapital decimal(18,2) NULL,
+    R_TotalProfit decimal(18,2) NULL,
+    R_ManageTotalArea decimal(18,2) NULL,
+    R_ManageProjectNum decimal(18,2) NULL,
+    R_ExcellentProjectNum decimal(18,2) NULL,
+    R_ContractRenewalRate decimal(18,2) NULL,
+    R_CityProjectHonorNum decimal(18,2) NULL,
+    File_R_YearCapital bigint NULL,
+    File_R_TotalProfit bigint NULL,
+    File_R_ManageTotalArea bigint NULL,
+    File_R_ManageProjectNum bigint NULL,
+    File_R_ExcellentProjectNum bigint NULL,
+    File_R_ContractRenewalRate bigint NULL,
+    File_R_CityProjectHonorNum bigint NULL,
+    File_R_ScoreReductionProjectAudit bigint NULL,
+    File_R_ScoreReductionFalsification bigint NULL,
+    File_R_ScoreReductionUnprocessed bigint NULL
+)
+GO

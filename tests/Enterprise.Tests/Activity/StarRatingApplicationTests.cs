@@ -1,0 +1,49 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class StarRatingApplicationTests
+    {
+        private readonly SiteFixture _site;
+
+        public StarRatingApplicationTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Member_AppliesForResidentialStarRating_WithHonorAndAttachment()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "star" + resourceId);
+            string url = "SelraTra/StarRating/SRResidential.aspx?method=save&resourceid=" + resourceId;
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(resourceId.ToString()), "resourceid");
+                form.Add(new StringContent("星级物业"), "CompanyName");
+                form.Add(new StringContent("1500"), "R_YearCapital");
+                form.Add(new StringContent("0"), "status");
+                form.Add(new StringContent("市优秀住宅小区"), "0_R_HonorName");
+                form.Add(new StringContent("市级"), "0_R_HonorLevel");
+                form.Add(new StringContent("2025-06-01"), "0_R_HonorDate");
+                form.Add(new StringContent("9100" + resourceId), "File_R_YearCapital");
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("营业收入")), "File_R_YearCapital", "income.txt");
+                Assert.StartsWith("{\"code\":200,\"data\":\"", _site.Client.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ID=" + activityId)));
+            Assert.Equal("income.txt", ActivitySite.Sql(_site, "SELECT FileName FROM System_File WHERE FileID=9100" + resourceId));
+
+            string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId).Result;
+            Assert.Contains("value=\"星级物业\"", page);
+            Assert.Contains("value='市优秀住宅小区'", page);
+            Assert.Contains("income.txt", page);
+            Assert.Contains("星级评定申报（非住宅）", _site.Client.GetStringAsync("SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId).Result);
+        }
+    }
+}
