@@ -2882,3 +2882,33 @@ CREATE TABLE Register_WebResourceActivity_StarRating_NonResidential (
     File_R_ScoreReductionUnprocessed bigint NULL
 )
 GO
+-- 第三方服务机构备案（会员一条；Status 1 已上报）
+CREATE TABLE Register_CompanyThirdParty (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    WorkCompany nvarchar(200) NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    RegionContent nvarchar(max) NULL,
+    MainAchievements nvarchar(max) NULL,
+    ReportingFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 第三方服务机构的业务备案
+CREATE TABLE Register_CompanyThirdPartyBusiness (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThirdPartyID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    WorkCompany nvarchar(200) NULL,
+    EvaluateFullName nvarchar(200) NULL,
+    EvaluateSatisfaction nvarchar(50) NULL,
+    EvaluateDate datetime NULL,
+    ReportingFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO

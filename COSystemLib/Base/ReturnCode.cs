@@ -24,6 +24,12 @@ namespace COSystemLib.Base
             Message = string.Empty;
         }
 
+        /// <summary>作为真假值使用时：成功（Code 大于 0）为 true</summary>
+        public static implicit operator bool(ReturnCode rc)
+        {
+            return rc != null && rc.Code > 0;
+        }
+
         public ReturnCode(int code, string summary)
         {
             Code = code;

@@ -1,0 +1,53 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class ThirdPartyFilingTests
+    {
+        private readonly SiteFixture _site;
+
+        public ThirdPartyFilingTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private string Submit(string page, string query, string fileName, params string[] fields)
+        {
+            HttpRequestMessage call = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/SelraTra.ThirdParty." + page + ",SelraTra.ashx") { Content = new StringContent("{}") };
+            call.Headers.Add("X-AjaxPro-Method", "uploadFile");
+            string fileId;
+            using (HttpResponseMessage r = _site.Client.SendAsync(call).Result)
+                fileId = System.Text.RegularExpressions.Regex.Match(r.Content.ReadAsStringAsync().Result, "\\d+").Value;
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new StringContent(fields[i + 1]), fields[i]);
+                form.Add(new StringContent(fileId), "ReportingFile");
+                if (fileName != null) form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), "ReportingFile", fileName);
+                return _site.Client.PostAsync("SelraTra/ThirdParty/" + page + ".aspx?method=save" + query, form).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        [Fact]
+        public void Agency_FilesInfoAndBusinessWithSignedForm()
+        {
+            ActivitySite.RegisterAndLogIn(_site, "thirdparty1");
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Member WHERE RegisterID='thirdparty1'"));
+            long agencyId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_CompanyThirdParty (MemberID, WorkCompany, Status) VALUES (" + memberId + ", N'杭州测评服务中心', 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long businessId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_CompanyThirdPartyBusiness (ThirdPartyID, MemberID, WorkCompany, Status) VALUES (" + agencyId + ", " + memberId + ", N'西湖小区满意度测评', 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+
+            Assert.Contains("请上传申报表盖章扫描件", Submit("HzThirdPartyFile", "", null));
+            Assert.Contains("\"Code\":100", Submit("HzThirdPartyFile", "", "signed.pdf"));
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdParty WHERE ID=" + agencyId)));
+            Assert.Contains("signed.pdf", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyFile.aspx").Result);
+
+            Assert.Contains("\"Code\":100", Submit("HzThirdPartyBusinessFile", "&ID=" + businessId, "business.pdf", "EvaluateFullName", "西湖区住建局", "EvaluateSatisfaction", "95%", "EvaluateDate", "2026-05-01"));
+            Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId)));
+        }
+    }
+}
