@@ -74,12 +74,14 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
-        public void SecondFormAndChengduList_SaveAndImport()
+        public void ChengduFormAndList_SaveAndImport()
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'数据采集（成都）', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "cddevelop" + resourceId);
-            Assert.StartsWith("{\"code\":100,", ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAddSecond.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "蓉城物业" } }));
+            string saved = ActivitySite.Post(_site, "SelraTra/Activity/Cd_DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "蓉城物业" } });
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("{\"code\":100,\"resourceID\":\"" + activityId + "\"}", saved);
+            Assert.Contains("蓉城物业", _site.Client.GetStringAsync("SelraTra/Activity/DevelopInfoAddSecond.aspx?id=" + activityId).Result);
             Assert.Contains("蓉城物业", _site.Client.GetStringAsync("SelraTra/Activity/NorsalixReporting/Norsalix_DevelopInfoAddSecond.aspx?id=" + activityId).Result);
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
 

@@ -144,13 +144,13 @@ namespace SelraTra.Activity
                     {
                         resourceID = Request.Form["resourceID"];
                     }
-                    var sumscore = new Integral().GetScoreByResourceId(resourceID);
+                    var sumscore = new COSystemLib.Ado.Integral().GetScoreByResourceId(resourceID);
 
-                    var checkstatus = new Integral().CheckIntegralStatus(resourceID, userId);
+                    var checkstatus = new COSystemLib.Ado.Integral().CheckIntegralStatus(resourceID, userId);
 
                     if (sumscore.Rows.Count > 0 && !checkstatus)
                     {
-                        var result = new Integral().AddCompanyScore(userId, DateTime.Now.Year.ToString(), sumscore.Rows[0]["TypeCode"].ToString(), sumscore.Rows[0]["TypeValue"].ToString(), sumscore.Rows[0]["TypeName"].ToString());
+                        var result = new COSystemLib.Ado.Integral().AddCompanyScore(userId, DateTime.Now.Year.ToString(), sumscore.Rows[0]["TypeCode"].ToString(), sumscore.Rows[0]["TypeValue"].ToString(), sumscore.Rows[0]["TypeName"].ToString());
                     }
 
                     #region 唯一性检验
@@ -169,11 +169,11 @@ namespace SelraTra.Activity
 
                 if (IsProject == "1")
                 {
-                    developBll.CopyProject(userId,id, IsProject);
+                    developBll.CopyProject(userId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if (IsProject == "2")
                 {
-                    developBll.CopyProject(userId, id, IsProject);
+                    developBll.CopyProject(userId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
 
                 Response.Write(JsonConvert.SerializeObject(new { code = com.Code, resourceID = id }));

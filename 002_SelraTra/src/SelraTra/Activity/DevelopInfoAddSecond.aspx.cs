@@ -115,11 +115,11 @@ namespace SelraTra.Activity
 
                 if (IsProject == "1")
                 {
-                    developBll.CopyProject(WebName, id, IsProject);
+                    developBll.CopyProject(WebName, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if (IsProject == "2")
                 {
-                    developBll.CopyProject(WebName, id, IsProject);
+                    developBll.CopyProject(WebName, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
 
                 Response.Write(JsonConvert.SerializeObject(new { code = code.Code, id = id }));

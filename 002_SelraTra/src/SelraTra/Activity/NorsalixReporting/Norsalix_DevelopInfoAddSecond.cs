@@ -147,11 +147,11 @@ namespace SelraTra.Activity.NorsalixReporting
 
                 if (IsProject == "1")//确实是否需要添加项目
                 {
-                    developBll.CopyProject(webUserId, id, IsProject);
+                    developBll.CopyProject(webUserId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if (IsProject == "2")
                 {
-                    developBll.CopyProject(webUserId, id, IsProject);
+                    developBll.CopyProject(webUserId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 Response.Write(JsonConvert.SerializeObject(new { code = o_code.Code, id = id }));
                 Response.End();
