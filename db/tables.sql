@@ -554,7 +554,10 @@ CREATE TABLE Register_CompanyProject (
     IfUpPropertyPrice nvarchar(10) NULL,
     UpPropertyPriceRange nvarchar(50) NULL,
     PropAdjustYear nvarchar(10) NULL,
-    PropAdjustCost nvarchar(50) NULL
+    PropAdjustCost nvarchar(50) NULL,
+    EmployerNumber nvarchar(20) NULL,
+    ServiceType nvarchar(20) NULL,
+    ProjectPosition nvarchar(300) NULL
 )
 GO
 -- 项目清单批量导入：校验通过的行先放在这里，完成上传时（Register_CompanyProject_CopyUpProject）转入 Register_CompanyProject

@@ -64,6 +64,17 @@ namespace COSystemLib.Ado
             return dt;
         }
 
+        /// <summary>广东评审申报可选的会员类型：会员已有类型（realMemberType）时只有该类型，否则同 developGetMemberType</summary>
+        public DataTable GdDevelopGetMemberType(string realMemberType)
+        {
+            if (string.IsNullOrEmpty(realMemberType)) return developGetMemberType();
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamValueID", PublicFuction.CNullToInt(realMemberType));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValueName From System_ParamValue Where ParamTypeID=105513 And ParamValueID=@ParamValueID", pl, dt);
+            return dt;
+        }
+
         /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(long paramTypeId)
         {

@@ -732,6 +732,18 @@ namespace RegisterManager.Activity
             return rc;
         }
 
+        /// <summary>广东评审申报的保存（同 Save：id 为会员活动申报 ID）</summary>
+        public ReturnCode GdSave(System.Collections.Specialized.NameValueCollection form, ref string id, string memberID)
+        {
+            return Save(form, ref id, memberID);
+        }
+
+        /// <summary>广东评审申报的项目保存（同 SaveProjectItems），outputId 返回申报主表 ID</summary>
+        public ReturnCode GdSaveProjectItems(Dictionary<string, string> dict, ref string outputId)
+        {
+            return SaveProjectItems(dict, ref outputId);
+        }
+
         /// <summary>修复：按项目重算全部申报的项目数与各类面积。Summary 为修复的申报数</summary>
         public ReturnCode GdUpdateNumAreaRepair()
         {

@@ -40,12 +40,12 @@ namespace RegisterManager.Activity
         }
 
 
-        /// <summary>某会员的活动申报，resourceID 为空时取全部</summary>
+        /// <summary>某会员的活动申报，resourceID 为空时取全部；developId 为其数据采集/评审申报主表 ID（有时）</summary>
         public DataTable GetWebResourceActivity(string memberID, string resourceID = null)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID,B.ViewStateRank From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID";
+            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID,B.ViewStateRank,D.ID As developId From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Left Join Register_CompanyDeveloperInfo D On D.WebResourceActivityID=A.ID Where A.MemberID=@MemberID";
             if (!string.IsNullOrEmpty(resourceID))
             {
                 pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
@@ -116,6 +116,27 @@ namespace RegisterManager.Activity
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
             DataSource.Query("Select Count(P.ID) From Register_CompanyProject P Inner Join Register_CompanyDeveloperInfo A On P.developId=A.ID Where A.WebResourceActivityID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]).ToString() : "0";
+        }
+
+        /// <summary>按申报主表 ID（Register_CompanyDeveloperInfo.ID）改其会员活动申报的上报状态（同 UpdateWebResourceActivityStatus）</summary>
+        public ReturnCode GdUpdateWebResourceActivityStatus(string status, string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select WebResourceActivityID From Register_CompanyDeveloperInfo Where ID=@ID", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+            return UpdateWebResourceActivityStatus(status, PublicFuction.CNullToStr(dt.Rows[0][0]));
+        }
+
+        /// <summary>申报主表（ID）下的项目数</summary>
+        public string GdGetSumProject(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(developId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_CompanyProject Where developId=@ID", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]).ToString() : "0";
         }
     }

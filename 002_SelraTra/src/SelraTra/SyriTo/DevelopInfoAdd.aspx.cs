@@ -138,11 +138,11 @@ namespace SelraTra.SyriTo
                     ReturnCode r = developBll.Save(Request.Form, ref id, WEBUserID);
                     if (IsProject == "1")//导入在建工程列表
                     {
-                        developBll.CopyProject(WEBUserID, id, IsProject);
+                        developBll.CopyProject(WEBUserID, developBll.GetDevelopIdByWebRid(id), IsProject);
                     }
                     else if (IsProject == "2")//全勤项目信息
                     {
-                        developBll.CopyProject(WEBUserID, id, IsProject);
+                        developBll.CopyProject(WEBUserID, developBll.GetDevelopIdByWebRid(id), IsProject);
                     }
                     Response.Write(JsonConvert.SerializeObject(new { code = r.Code, msg = id }));
                     Response.End();

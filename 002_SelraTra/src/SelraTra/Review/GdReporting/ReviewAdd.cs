@@ -131,11 +131,11 @@ namespace SelraTra.Review.GdReporting
                 this.hidID.Value = id;
                 if (IsProject== "1")
                 {
-                    developBll.CopyProject(UserID, id, IsProject);
+                    developBll.CopyProject(UserID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if(IsProject == "2")
                 {
-                    developBll.CopyProject(UserID, id, IsProject);
+                    developBll.CopyProject(UserID, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 Response.Write(JsonConvert.SerializeObject(new { code = returnCode.Code, message = id }));
                 Response.End();

@@ -1,0 +1,40 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.SyriTo.DevelopInfoAdd" %>
+<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<!DOCTYPE html>
+<html>
+<head><title>物业服务企业数据采集</title></head>
+<body>
+    <uc:LeftMenu ID="LeftMenu1" runat="server" />
+    <h1>物业服务企业数据采集</h1>
+    <input type="hidden" id="hidResourceId" runat="server" />
+    <input type="hidden" id="hidID" runat="server" />
+    <input type="hidden" id="hidCompanyName" runat="server" />
+    <input type="hidden" id="hidMemberType" runat="server" />
+    <form id="formInfo" method="post" action="DevelopInfoAdd.aspx?method=save">
+        <input type="hidden" name="resourceID" value="<%= HttpUtility.HtmlAttributeEncode(hidResourceId.Value) %>" />
+        <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
+        <p>统一社会信用代码 <input type="text" name="CorporationCode" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CorporationCode")) %>" /></p>
+        <p>法定代表人 <input type="text" name="Corporation" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Corporation")) %>" /></p>
+        <p>成立日期 <input type="text" name="FoundDate" value="<%= GetDateValue("FoundDate") %>" /></p>
+        <p>所在省份 <select name="CompanyProvince"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
+           城市 <input type="text" name="CompanyCity" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyCity")) %>" /></p>
+        <p>地址 <input type="text" name="Address" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Address")) %>" /></p>
+        <p>上年营业收入（万元） <input type="text" name="YearCapital" value="<%= GetValue("YearCapital", 2) %>" /> 前年：<%= LastYearCapital %></p>
+        <p>联系人 <input type="text" name="LinkMan" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LinkMan")) %>" />
+           手机 <input type="text" name="MobilePhone" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("MobilePhone")) %>" /></p>
+        <p>施工质量诚信评价 <%= ConstructionTable %></p>
+        <p>附件 <input type="text" name="CompanyInfoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyInfoFile")) %>" />
+           <input type="text" name="SatisfiedFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("SatisfiedFile")) %>" />
+           <input type="text" name="BankFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("BankFile")) %>" />
+           <input type="text" name="LogoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LogoFile")) %>" /></p>
+        <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select>
+        <% if (canSave) { %><input type="submit" value="提交" /><% } %></p>
+    </form>
+    <form method="post" enctype="multipart/form-data" action="DevelopInfoAdd.aspx?method=postFile">
+        <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 满意度 <input type="file" name="fileSatisfied" />
+           银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
+           后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
+    </form>
+    <% if (hidID.Value != "") { %><a href="BatchUploadNewProject.aspx?developid=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单导入</a><% } %>
+</body>
+</html>

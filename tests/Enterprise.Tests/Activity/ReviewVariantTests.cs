@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using Enterprise.Tests.Site;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class ReviewVariantTests
+    {
+        private readonly SiteFixture _site;
+
+        public ReviewVariantTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private static byte[] Workbook(string columns, object[] values)
+        {
+            string[] names = columns.Split(',');
+            IWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目");
+            IRow head = sheet.CreateRow(0), row = sheet.CreateRow(1);
+            for (int c = 0; c < names.Length; c++)
+            {
+                head.CreateCell(c).SetCellValue(names[c]);
+                if (values[c] is double) row.CreateCell(c).SetCellValue((double)values[c]); else row.CreateCell(c).SetCellValue((string)values[c]);
+            }
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); return ms.ToArray(); }
+        }
+
+        private string Upload(string url, byte[] xls)
+        {
+            using (MultipartFormDataContent content = new MultipartFormDataContent())
+            {
+                content.Add(new ByteArrayContent(xls), "file", "projects.xls");
+                return _site.Client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        private long Resource(string title)
+        {
+            return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'" + title + "', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+        }
+
+        [Fact]
+        public void Guangdong_DeclaresImportsAndSubmits()
+        {
+            long resourceId = Resource("广东物业服务企业评审");
+            ActivitySite.RegisterAndLogIn(_site, "gdreview" + resourceId);
+            Assert.Contains("ReviewAdd.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result);
+            string saved = ActivitySite.Post(_site, "SelraTra/Review/GdReporting/ReviewAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "粤海物业" } });
+            Assert.StartsWith("{\"code\":100,", saved);
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT A.ID FROM Register_CompanyDeveloperInfo A JOIN Register_WebResourceActivity B ON A.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
+
+            byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同开始日期,合同截止日期,服务方案类型,项目所有员工数量（人）（包括外包人员）,物业业态大类,物业业态小类,收费面积（万平方米）,物业费标准,合同总金额（元）,房屋总户数,业主委员会情况",
+                new object[] { "浙江省", "杭州市", "粤海花园", "2024-01-01", "2027-12-31", "全委", "50", "住宅物业", "高层住宅物业", "3.5", "2.8", "", "600", "已成立" });
+            Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls));
+            Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls)); // a new import replaces the list
+            Assert.Equal("1", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx?method=hasproject&developId=" + developId).Result);
+            Assert.Contains("粤海花园", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result);
+            Assert.Contains("\"Code\":100", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx?method=upload&typeId=1&developId=" + developId).Result);
+        }
+
+        [Fact]
+        public void Wuhan_ViewsActivity_DeclaresAndImports()
+        {
+            long resourceId = Resource("武汉物业信息采集");
+            ActivitySite.RegisterAndLogIn(_site, "whreview" + resourceId);
+            Assert.Contains("武汉物业信息采集", _site.Client.GetStringAsync("SelraTra/SyriTo/Show.aspx?ID=" + resourceId).Result);
+            Assert.StartsWith("{\"code\":100,", ActivitySite.Post(_site, "SelraTra/SyriTo/DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "江城物业" } }));
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT A.ID FROM Register_CompanyDeveloperInfo A JOIN Register_WebResourceActivity B ON A.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
+            Assert.Contains("DevelopInfoAdd.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/SyriTo/Default.aspx").Result);
+
+            byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同截止日期,项目开发企业名称,项目负责人,收缴率,收费方式,业主委员会情况,获奖年份,获奖级别,物业类型,建筑面积,物业费标准,二手房交易均价",
+                new object[] { "浙江省", "杭州市", "江城花园", "2028-06-30", "江城开发", "赵六", 90.0, "包干制", "未成立", "", "", "多层住宅", 20000.0, 1.5, "" });
+            Assert.Contains("成功1条，失败0条", Upload("SelraTra/SyriTo/BatchUploadNewProject.aspx?developid=" + developId, xls));
+            Assert.Equal("江城花园", ActivitySite.Sql(_site, "SELECT ProjectName FROM [项目清单批量导入样表] WHERE developid=" + developId));
+        }
+    }
+}
