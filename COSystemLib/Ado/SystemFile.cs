@@ -34,6 +34,16 @@ namespace COSystemLib.Ado
             return DataSource.Execute("Insert Into System_File (CreateUserID,FileID,FileName,URL,DateTime,FileSize) Values (@CreateUserID,@FileID,@FileName,@URL,@DateTime,@FileSize)", pl);
         }
 
+        /// <summary>文件组（FileID）中是否已有文件</summary>
+        public bool IfExistFile(string fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", PublicFuction.CNullToInt64(fileID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From System_File Where FileID=@FileID", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
         /// <summary>取一组文件（FileID），按上传先后排序</summary>
         public DataTable QueryFile(long fileID)
         {

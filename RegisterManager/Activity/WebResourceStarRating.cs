@@ -11,7 +11,7 @@ namespace RegisterManager.Activity
     /// <summary>
     /// 物业服务星级评定申报（住宅 Register_WebResourceActivity_StarRating_Residential、非住宅 …_NonResidential、等级评定 Register_WebResourceActivity_LevelAssessment），
     /// 挂在会员活动申报上；页面以会员活动申报 ID 作为申报的 ID。申报所附荣誉在 Register_WebResourceActivity_StarRating_Honor
-    /// （RatingType 1 住宅、2 非住宅、3 等级评定；HonorType 为页面上荣誉表格的序号：住宅 1 为 _R_、2 为 _NR_ 字段）
+    /// （RatingType 1 住宅、2 非住宅、3 等级评定；HonorType 为页面上荣誉表格的序号：1 为 _R_ 或 _C 字段，2 为 _NR_ 或 _P 字段）
     /// </summary>
     public class WebResourceStarRating : ActivityBase
     {
@@ -53,6 +53,9 @@ namespace RegisterManager.Activity
             return rc;
         }
 
+        /// <summary>荣誉字段：住宅/非住宅为 “序号_R_Honor*”“序号_NR_Honor*”，等级评定为 “序号_Honor*_C”“序号_Honor*_P”</summary>
+        private static readonly Regex HonorField = new Regex(@"^(\d+)_(?:(R|NR)_Honor([A-Za-z]+)|Honor([A-Za-z]+)_(C|P))$");
+
         private static ReturnCode SaveHonors(Hashtable ht, long resourceId, long memberId, int ratingType)
         {
             ParameterList pl = new ParameterList();
@@ -61,22 +64,33 @@ namespace RegisterManager.Activity
             pl.addParameter("@RatingType", ratingType);
             ReturnCode rc = DataSource.Execute("Delete From Register_WebResourceActivity_StarRating_Honor Where ResourceID=@ResourceID And MemberID=@MemberID And RatingType=@RatingType", pl);
             if (rc.Code < 0) return rc;
-            Regex name = new Regex(@"^(\d+)_(R|NR)_HonorName$");
+            // 按“序号+表格”收集一条荣誉的各字段
+            Dictionary<string, Hashtable> honors = new Dictionary<string, Hashtable>();
             foreach (DictionaryEntry de in ht)
             {
-                Match m = name.Match(PublicFuction.CNullToStr(de.Key));
-                if (!m.Success || PublicFuction.CNullToStr(de.Value).Trim().Length == 0) continue;
-                string prefix = m.Groups[1].Value + "_" + m.Groups[2].Value + "_";
+                Match m = HonorField.Match(PublicFuction.CNullToStr(de.Key));
+                if (!m.Success) continue;
+                bool level = m.Groups[5].Success;
+                int honorType = level ? (m.Groups[5].Value == "C" ? 1 : 2) : (m.Groups[2].Value == "R" ? 1 : 2);
+                string key = m.Groups[1].Value + "_" + honorType;
+                if (!honors.ContainsKey(key)) honors[key] = new Hashtable { { "HonorType", honorType } };
+                honors[key]["Honor" + (level ? m.Groups[4].Value : m.Groups[3].Value)] = PublicFuction.CNullToStr(de.Value).Trim();
+            }
+            string[] cols = { "HonorName", "HonorLevel", "HonorDate", "HonorScore", "HonorAwardingCompany", "HonorFile" };
+            foreach (Hashtable h in honors.Values)
+            {
+                if (PublicFuction.CNullToStr(h["HonorName"]).Length == 0) continue;
                 ParameterList p = new ParameterList();
                 p.addParameter("@ResourceID", resourceId);
                 p.addParameter("@MemberID", memberId);
                 p.addParameter("@RatingType", ratingType);
-                p.addParameter("@HonorType", m.Groups[2].Value == "R" ? 1 : 2);
-                p.addParameter("@HonorName", PublicFuction.CNullToStr(de.Value).Trim());
-                p.addParameter("@HonorLevel", PublicFuction.CNullToStr(ht[prefix + "HonorLevel"]));
-                string date = PublicFuction.CNullToStr(ht[prefix + "HonorDate"]);
-                p.addParameter("@HonorDate", date.Length == 0 ? null : date);
-                rc = DataSource.Execute("Insert Into Register_WebResourceActivity_StarRating_Honor(ResourceID,MemberID,RatingType,HonorType,HonorName,HonorLevel,HonorDate) Values(@ResourceID,@MemberID,@RatingType,@HonorType,@HonorName,@HonorLevel,@HonorDate)", p);
+                p.addParameter("@HonorType", h["HonorType"]);
+                foreach (string c in cols)
+                {
+                    string v = PublicFuction.CNullToStr(h[c]);
+                    p.addParameter("@" + c, v.Length == 0 && c != "HonorName" && c != "HonorLevel" && c != "HonorAwardingCompany" ? null : v);
+                }
+                rc = DataSource.Execute("Insert Into Register_WebResourceActivity_StarRating_Honor(ResourceID,MemberID,RatingType,HonorType," + string.Join(",", cols) + ") Values(@ResourceID,@MemberID,@RatingType,@HonorType,@" + string.Join(",@", cols) + ")", p);
                 if (rc.Code < 0) return rc;
             }
             return new ReturnCode(ReturnCode.Success, "");
@@ -104,6 +118,88 @@ namespace RegisterManager.Activity
         public DataTable GetStarRating_NonResidentialHonor(string resourceId, string memberId, int honorType)
         {
             return GetHonors(resourceId, memberId, 2, honorType);
+        }
+
+        /// <summary>等级评定申报的保存（同 SRRSave，荣誉为 “序号_Honor*_C”“序号_Honor*_P”）</summary>
+        public ReturnCode SRLSave(Hashtable ht, ref string id, string memberId, int status)
+        {
+            return SRRSave(ht, ref id, memberId, status, 3);
+        }
+
+        /// <summary>以会员活动申报为主（别名 A，ID 为其 ID；S 为申报表，InfoID 为申报表 ID；C 为活动），FileCount 为申报表盖章件（ReportingFile）的文件数</summary>
+        private string SelectNewSql
+        {
+            get
+            {
+                return "Select A.ID,S.ID As InfoID,S.*,A.ResourceID,A.Status,A.AuditRemark,A.EndAuditRemark,C.Title,(Select Count(1) From System_File F Where F.FileID=S.ReportingFile) As FileCount From Register_WebResourceActivity A Inner Join " + TableName +
+                    " S On S.WebResourceActivityID=A.ID Left Join WEB_Resource C On A.ResourceID=C.ID Where 1=1 ";
+            }
+        }
+
+        /// <summary>按条件取申报（条件以 A 引用会员活动申报、S 引用申报表、C 引用活动）</summary>
+        public DataTable GetInfoByQureyNew(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(SelectNewSql + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>同 GetInfoByQureyNew（带申报表盖章件的文件数 FileCount）</summary>
+        public DataTable GetSRRInfoByQureyNew(string where)
+        {
+            return GetInfoByQureyNew(where);
+        }
+
+        /// <summary>按会员活动申报 ID 取申报（同 GetInfoByQureyNew 的列）</summary>
+        public DataTable GetInfoByResourceActivityIDNew(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query(SelectNewSql + " And A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>活动（别名 A 为 WEB_Resource）离截止日期（EndDate）还有的天数 TopDays</summary>
+        public DataTable GetTopDays(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.ID,A.EndDate,DateDiff(dd,GETDATE(),A.EndDate) As TopDays From WEB_Resource A Where 1=1 " + where, dt);
+            return dt;
+        }
+
+        /// <summary>上报等级评定：会员在活动 resourceId 下的申报记下申报表盖章件（reportingFile 为文件组号）并改为已上报（2）；查看方式（type 为 view）下不能上报</summary>
+        public ReturnCode SubSRB(string resourceId, string type, string reportingFile, string memberId)
+        {
+            if (type == "view") return new ReturnCode(-1, "申报已上报，不能修改");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+            pl.addParameter("@ReportingFile", PublicFuction.CNullToInt64(reportingFile));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.ID From Register_WebResourceActivity A Inner Join " + TableName + " S On S.WebResourceActivityID=A.ID Where A.ResourceID=@ResourceID And A.MemberID=@MemberID And IsNull(A.Status,0) Not In (2,3,5)", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在或已上报");
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(dt.Rows[0][0]));
+            ReturnCode rc = DataSource.Execute("Update " + TableName + " Set ReportingFile=@ReportingFile Where WebResourceActivityID=@ID\nUpdate Register_WebResourceActivity Set Status=2 Where ID=@ID", pl);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "上报成功");
+            return rc;
+        }
+
+        /// <summary>等级评定申报（会员活动申报 ID）的荣誉（honorType 1、2）</summary>
+        public DataTable GetStarRating_HonorByLevelAssessmentID(string webResourceActivityId, int honorType)
+        {
+            DataTable cur = Get(webResourceActivityId);
+            if (cur.Rows.Count == 0) return new DataTable();
+            return GetHonors(PublicFuction.CNullToStr(cur.Rows[0]["ResourceID"]), PublicFuction.CNullToStr(cur.Rows[0]["MemberID"]), 3, honorType);
+        }
+
+        private static DataTable Get(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_WebResourceActivity Where ID=@ID", pl, dt);
+            return dt;
         }
     }
 }

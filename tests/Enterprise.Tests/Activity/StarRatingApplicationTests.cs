@@ -45,5 +45,34 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("income.txt", page);
             Assert.Contains("星级评定申报（非住宅）", _site.Client.GetStringAsync("SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId).Result);
         }
+
+        [Fact]
+        public void Member_AppliesForLevelAssessment_ThenSubmitsSignedForm()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate, EndDate) VALUES ('10600115', 31, N'物业服务企业等级评定', GETDATE(), '0', 0, GETDATE(), DATEADD(dd, 10, GETDATE())) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "level" + resourceId);
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(resourceId.ToString()), "resourceid");
+                form.Add(new StringContent("等级物业"), "CompanyName");
+                form.Add(new StringContent("0"), "status");
+                form.Add(new StringContent("省级示范项目"), "0_HonorName_C");
+                form.Add(new StringContent("省级"), "0_HonorLevel_C");
+                form.Add(new StringContent("5"), "0_HonorScore_C");
+                Assert.StartsWith("{\"code\":200,", _site.Client.PostAsync("SelraTra/StarRating/SRLevelAssessment.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId).Result;
+            Assert.Contains("value=\"等级物业\"", page);
+            Assert.Contains("省级示范项目", page);
+
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent("8800" + resourceId), "ReportingFile");
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), "ReportingFile", "level.pdf");
+                Assert.Contains("\"Code\":100", _site.Client.PostAsync("SelraTra/StarRating/SRReportingFile.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
+            Assert.Contains("level.pdf", _site.Client.GetStringAsync("SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId).Result);
+        }
     }
 }
