@@ -59,6 +59,34 @@ namespace RegisterManagerLib
             return dt;
         }
 
+        /// <summary>评星活动（栏目 kindID）及会员在其下申报的状态 ActivityStatus、会员活动申报 ActivityID（未申报为空）；where 以 A 引用 WEB_Resource</summary>
+        public DataTable QueryKindResourceHzSRL(string kindID, int top, string where, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID As ID,S.ID As ActivityID,S.Status As ActivityStatus
+                From WEB_Resource A Left Join Register_WebResourceActivity S On S.ResourceID=A.ResourceID And S.MemberID=@MemberID
+                Where A.KindID=@KindID And A.Status=1 " + where + " Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员在评星活动（栏目 kindID）下的申报记录（Status 为上报状态），最新的在前</summary>
+        public DataTable QueryKindResourceHzSRLRecord(string kindID, int top, string where, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) S.ID,S.ResourceID,S.Status,S.CreateDate,A.Title,A.TypeID
+                From Register_WebResourceActivity S Inner Join WEB_Resource A On S.ResourceID=A.ResourceID
+                Where S.MemberID=@MemberID And A.KindID=@KindID " + where + " Order By S.CreateDate Desc", pl, dt);
+            return dt;
+        }
+
         /// <summary>同 QueryKindResource2，只取未截止的</summary>
         public DataTable GdQueryKindResource(string kindID, int top, string where, string memberID)
         {

@@ -19,7 +19,7 @@ namespace Enterprise.Tests.Activity
         [Fact]
         public void Member_AppliesForResidentialStarRating_WithHonorAndAttachment()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "star" + resourceId);
             string url = "SelraTra/StarRating/SRResidential.aspx?method=save&resourceid=" + resourceId;
             using (MultipartFormDataContent form = new MultipartFormDataContent())
@@ -43,6 +43,9 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("value=\"星级物业\"", page);
             Assert.Contains("value='市优秀住宅小区'", page);
             Assert.Contains("income.txt", page);
+            string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
+            Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);
+            Assert.Contains("<td>住宅物业服务星级评定</td><td>待上报</td>", home);
             Assert.Contains("星级评定申报（非住宅）", _site.Client.GetStringAsync("SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId).Result);
         }
 
