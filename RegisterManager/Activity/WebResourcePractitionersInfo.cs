@@ -36,13 +36,13 @@ namespace RegisterManager.Activity
             return dt;
         }
 
-        /// <summary>会员的填报（条件以 a 引用填报表），最新的在前</summary>
+        /// <summary>会员的填报（条件以 a 引用填报表、b 引用统计活动 WEB_Resource），最新的在前</summary>
         public DataTable GetWebResourcePractitionersInfoList(string memberID, string where)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
             DataTable dt = new DataTable();
-            DataSource.Query("Select a.*,C.Title From Register_WebResourcePractitionersInfo a Left Join WEB_Resource C On a.ResourceID=C.ID Where a.MemberID=@MemberID " + where + " Order By a.CreateDate Desc", pl, dt);
+            DataSource.Query("Select a.*,b.Title,b.TypeID From Register_WebResourcePractitionersInfo a Left Join WEB_Resource b On a.ResourceID=b.ID Where a.MemberID=@MemberID " + where + " Order By a.CreateDate Desc", pl, dt);
             return dt;
         }
     }

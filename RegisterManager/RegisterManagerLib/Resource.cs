@@ -87,6 +87,20 @@ namespace RegisterManagerLib
             return dt;
         }
 
+        /// <summary>从业人员统计活动（栏目 kindID，TypeID 区分季度/年度）及会员在其下的填报 InfoID、InfoStatus（未填报为空）；where 以 A 引用 WEB_Resource</summary>
+        public DataTable QueryKindResource3(string kindID, int top, string where, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID As ID,P.ID As InfoID,P.Status As InfoStatus
+                From WEB_Resource A Left Join Register_WebResourcePractitionersInfo P On P.ResourceID=A.ResourceID And P.MemberID=@MemberID
+                Where A.KindID=@KindID And A.Status=1 " + where + " Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            return dt;
+        }
+
         /// <summary>同 QueryKindResource2，只取未截止的</summary>
         public DataTable GdQueryKindResource(string kindID, int top, string where, string memberID)
         {
