@@ -1,6 +1,7 @@
 -- 系统参数：10403015 站点所服务的协会（RegType，参数号 1 须排在该类型最前），2003 证书查询按钮文字
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10403015, '1', '1', N'协会类型')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (2003, '1', N'证书查询', N'证书查询按钮')
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10400508, '1', '1', N'部门选择只取末级部门')
 GO
 -- 门户信息栏目
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1005', N'首页轮播', '0', 1, 1)
@@ -190,6 +191,35 @@ INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, Typ
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('03', '0', N'社会公益', 3)
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('04', '0', N'标准制定', 3)
 INSERT INTO Register_TypeValue_Integral (TypeCode, ParentTypeCode, TypeName, TypeValue) VALUES ('05', '0', N'行业表彰', 2)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9901', N'杭州头部背景', '0', 1, 160)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9902', N'杭州栏目', '0', 1, 161)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('990201', N'行业资讯', '9902', 2, 162)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('990202', N'行业动态', '9902', 2, 163)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('990203', N'物业快读', '9902', 2, 164)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('990204', N'物业专题', '9902', 2, 165)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('990205', N'政策法规', '9902', 2, 166)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('99020501', N'行业法规', '990205', 2, 167)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('99020502', N'行业政策', '990205', 2, 168)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9906', N'杭州友情链接', '0', 1, 169)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9910', N'图片轮播', '0', 1, 170)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9911', N'热门资讯', '0', 1, 171)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9912', N'业界风采', '0', 1, 172)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9913', N'专家专栏', '0', 1, 173)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9914', N'协会介绍', '0', 1, 174)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9915', N'视频', '0', 1, 175)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('935', N'焦点新闻', '0', 1, 176)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9916', N'党建', '0', 1, 177)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9917', N'会员之家', '0', 1, 178)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9918', N'培训', '0', 1, 179)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('9919', N'活动', '0', 1, 180)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704010', N'友情链接一', '7040', 2, 181)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704020', N'友情链接二', '7040', 2, 182)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704030', N'友情链接三', '7040', 2, 183)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('704040', N'友情链接四', '7040', 2, 184)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3305', N'信用动态', '0', 1, 190)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3310', N'信用政策', '0', 1, 191)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3315', N'信用公示', '0', 1, 192)
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('3320', N'信用知识', '0', 1, 193)
 GO
 -- ===== HR：部门、管理员与人事参数 =====
 SET IDENTITY_INSERT System_Department ON
@@ -247,8 +277,6 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
 GO
 -- 学历（5）、学位（10400535）、人事手续类别（10400506）
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,1,'1',N'本科')
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,2,'2',N'硕士研究生')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,1,'1',N'学士')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,2,'2',N'硕士')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400506,1,'1',N'档案')
@@ -291,10 +319,6 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,1,'1',N'工商银行')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(29,2,'2',N'建设银行')
 GO
--- 业务线（10400501）
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,1,'1',N'物业服务')
-INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,2,'2',N'会员服务')
-GO
 
 -- ===== Materials =====
 -- 10570501：资料邮寄方式（参数值为邮费）
@@ -326,6 +350,28 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750006, '0', '0', N'无')
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (10750006, '1', '1', N'A级')
 GO
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,101,'1',N'本科')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(5,102,'2',N'硕士研究生')
+GO
+-- 业务线（10400501，参数值 1、2；参数号避开其他部分的行）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,101,'1',N'物业服务')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400501,102,'2',N'会员服务')
+GO
+-- 职员类型（10405009）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405009,1,'1',N'正式工')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405009,2,'2',N'临时工')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405009,3,'3',N'劳务派遣')
+GO
+-- 协议类别（1040051236）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051236,1,'1',N'保密协议')
+GO
+-- 工资项类别（26）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,1,'1',N'应发')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,2,'2',N'扣款')
+GO
+-- 应聘处理状态（1040051258）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,1,'1',N'面试')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051258,2,'2',N'录用')
 GO
 
 -- ===== Meetings and training =====
@@ -343,6 +389,9 @@ GO
 -- Point kinds (10704020: ParamValueID = kind code, ParamValue = points)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 2, '3', '参加会议', 1)
+GO
+-- Shake contest: the meeting batch (Register_Meeting_TrainingClass.ID) the contest runs for (107010, 1); set before a restart
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107010, 1, '0', '摇一摇比赛批次', 1)
 GO
 -- Job title list on the training forms selects its sixth entry (10400501)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10400501, 5, '5', '员级', 1)

@@ -27,7 +27,8 @@ CREATE TABLE System_File (
     FileType varchar(50) NULL,
     KindID bigint NULL,
     ResourceID bigint NULL,
-    CreateTime datetime NULL DEFAULT (getdate())
+    CreateTime datetime NULL DEFAULT (getdate()),
+    Hits int NULL
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -91,6 +92,8 @@ CREATE TABLE WEB_Resource (
     IntegralType int NULL,
     IsShowCerMailAddr int NULL,
     CooperateList nvarchar(1000) NULL,
+    CompanyLimitedNum int NULL,
+    IsShowIDCard int NULL,
     -- 评审活动：100 时会员可查看排名
     ViewStateRank int NULL
 )
@@ -438,11 +441,19 @@ CREATE TABLE Register_WebResourceActivity (
     CreRank nvarchar(10) NULL
 )
 GO
+CREATE TABLE Register_QuestionUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID nvarchar(50) NOT NULL,
+    CodeId nvarchar(50) NOT NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
 CREATE TABLE Register_Feedback (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,
     FeedbackTitle nvarchar(200) NULL,
     FeedbackContent nvarchar(2000) NULL,
+    Email nvarchar(200) NULL,
     ReplyContent nvarchar(2000) NULL,
     ReplyDate datetime NULL,
     CreateDate datetime NULL
@@ -492,6 +503,7 @@ CREATE TABLE System_Users (
     OrderID int DEFAULT(0),
     workDate datetime,
     OwnerGroupID nvarchar(100),
+    SalaryAccountSet bigint,           -- 工资账套
     WorkClassID bigint,                -- 默认班制,
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
     IsBlackList nvarchar(1) DEFAULT('0'),
@@ -750,7 +762,8 @@ CREATE TABLE Register_Meeting_TrainingClass (
     RegisterType nvarchar(20) NULL,
     ZwhName nvarchar(500) NULL,
     HotelPrice decimal(18,2) NULL,
-    TrainingEndDateContent nvarchar(200) NULL
+    TrainingEndDateContent nvarchar(200) NULL,
+    RegisterEndDateContent nvarchar(200) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegister (
@@ -1040,7 +1053,7 @@ CREATE TABLE Register_WebResource_PropertyServiceBasicInfo (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     WebResourceActivityID bigint NOT NULL,
     MemberID bigint NULL,
-    CreateDate datetime NULL,
+    CreateDate datetime NULL DEFAULT (getdate()),
     CompanyName nvarchar(200) NULL,
     CorporationCode nvarchar(50) NULL,
     Corporation nvarchar(50) NULL,
@@ -1062,7 +1075,7 @@ CREATE TABLE Register_WebResource_PropertyServiceInfo (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     WebResourceActivityID bigint NOT NULL,
     MemberID bigint NULL,
-    CreateDate datetime NULL,
+    CreateDate datetime NULL DEFAULT (getdate()),
     CompanyName nvarchar(200) NULL,
     EstablishmentDate datetime NULL,
     Contacts nvarchar(50) NULL,
@@ -1528,9 +1541,20 @@ CREATE TABLE HR_WorkCheckType(
 GO
 -- 工资项
 CREATE TABLE HR_SalarySet(
-    SalaryID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
     SalaryName nvarchar(50),
-    OrderID int DEFAULT(0)
+    IsPrint nvarchar(10),
+    OrderID int DEFAULT(0),
+    SalaryType nvarchar(10),
+    BaseSalaryID nvarchar(20),
+    Expressions nvarchar(2000),
+    DisType nvarchar(10),
+    IsEdit nvarchar(10),
+    Status int DEFAULT(1),
+    CreateUserID bigint,
+    UpdateUserID bigint,
+    UpdateTime datetime
 )
 GO
 -- 工资计算临时表：工资项与考勤种类各占一列（由 HR_Salary_CreateSalaryTemp 补列）
@@ -2027,6 +2051,10 @@ CREATE TABLE System_UserDepartment(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
     DepartmentID bigint,
+    BusinessID bigint,
+    PostID bigint,
+    GradeLevelID bigint,
+    EngageNo nvarchar(100),
     BeginDate datetime,
     EndDate datetime,
     CreateUserID bigint,
@@ -2671,6 +2699,258 @@ CREATE TABLE Register_WebResourceActivity_StarRating_Honor (
     HonorFile bigint NULL
 )
 GO
+
+-- ===== HR: further employee-record, recruitment and salary tables =====
+-- 工资项的等级标准（Express 金额或公式）与其适用范围（TypeID 为范围的列名，SID 范围内的编号）
+CREATE TABLE HR_SalaryLevel(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Express nvarchar(2000),
+    Department nvarchar(1000),         -- 适用部门（逗号分隔，同时逐个记入 HR_SalaryLevelList）
+    Post nvarchar(1000),               -- 适用岗位
+    Business nvarchar(1000),           -- 适用业务线
+    SalaryLevel nvarchar(1000),        -- 适用薪级
+    UserType nvarchar(1000),           -- 适用职员类型
+    Remark nvarchar(500)
+)
+GO
+CREATE TABLE HR_SalaryLevelList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryLevelID bigint,
+    TypeID nvarchar(50),
+    SID nvarchar(50)
+)
+GO
+-- 工资项的扣除标准与福利标准（按工资项删除）
+CREATE TABLE HR_EscapeMoney(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Money decimal(18,2)
+)
+GO
+CREATE TABLE HR_Welfare(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    Percents decimal(18,4)
+)
+GO
+-- 兼职部门的历史（DeleteDate 为空的是当前的）
+CREATE TABLE System_UserDepartmentList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    DepartmentID bigint,
+    BusinessID bigint,
+    PostID bigint,
+    EngageNo nvarchar(100),
+    BeginDate datetime,
+    CreateDate datetime,
+    DeleteDate datetime
+)
+GO
+-- 职员类型变动（类型 参数 10405009）
+CREATE TABLE HR_UserTypeChangeDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    OldUserType nvarchar(20),
+    NewUserType nvarchar(20),
+    ActionUserID bigint,
+    ActionTime datetime DEFAULT(getdate())
+)
+GO
+-- 员工协议（ProtocolType 参数 1040051236）
+CREATE TABLE HR_Protocol(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    ProtocolType nvarchar(20),
+    ProtocolCode nvarchar(50),
+    SignDate datetime,
+    BeginDate datetime,
+    EndDate datetime,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 人事月度分析（Month 为 yyyy-MM）：全公司与各部门的在职、入职、离职人数
+CREATE TABLE BI_HR_Month(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    [Month] nvarchar(7),
+    UserCount int DEFAULT(0),
+    JoinCount int DEFAULT(0),
+    FireCount int DEFAULT(0),
+    TurnoverRate decimal(18,4) DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE BI_HR_MonthDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MonthID bigint,
+    DepartmentID bigint,
+    UserCount int DEFAULT(0),
+    JoinCount int DEFAULT(0),
+    FireCount int DEFAULT(0)
+)
+GO
+-- 各业务线的招聘标准（年龄上限、学历（参数 5 的值，逗号分隔）及超标时提醒的人）
+CREATE TABLE HR_UserJoinStandards(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    business nvarchar(20),
+    TopAge int,
+    TopAgeRemindUserID bigint,
+    eduLevel nvarchar(200),
+    eduLevelRemindUserID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 工资预警：参与的部门；部门×业务线的工资项预警（WarningType 0 区间 MinMoney–MaxMoney，1 指定金额，见明细）
+CREATE TABLE HR_SalaryWarningDepartment(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryWarningSetting(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(200),
+    DepartmentID bigint,
+    BusinessID bigint,
+    WarningType int,
+    MinMoney decimal(18,2),
+    MaxMoney decimal(18,2),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryWarningSettingList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SID bigint,
+    [Money] decimal(18,2)
+)
+GO
+-- ===== HR: recruitment (HumanResourceLib.Recruitting) =====
+-- 招聘岗位（Status 0 启用 1 停用；GradeLevelID 适用职级，逗号分隔，逐个记入明细）
+CREATE TABLE JOB_Post(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostName nvarchar(100),
+    GradeLevelID nvarchar(200),
+    Duty nvarchar(2000),
+    Requirement nvarchar(2000),
+    Status int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+CREATE TABLE JOB_PostGradeLevelDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostID bigint,
+    GradeLevelID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 岗位发布（Status 0 未发布 1 已发布；CloseDate 截止日；ApplyNum 投递人数）
+CREATE TABLE JOB_PostPublish(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobPostID bigint,
+    JobPostName nvarchar(100),
+    DepartmentID bigint,
+    Number int,
+    CloseDate datetime,
+    Status int DEFAULT(0),
+    PublishUserID bigint,
+    PublishDate datetime,
+    IsHot int DEFAULT(0),
+    IsTop int DEFAULT(0),
+    ApplyNum int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+-- 应聘人员（TypeID 0 自荐 1 推荐；Status 参数 1040051258；IsDel 1 已删）与跟进记录
+CREATE TABLE JOB_ApplicationUser(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PostPublishID bigint,
+    TypeID int DEFAULT(0),
+    Name nvarchar(50),
+    Sex nvarchar(10),
+    EduLevel nvarchar(10),
+    Mobile nvarchar(50),
+    Status int,
+    UserID bigint,
+    IsDel int DEFAULT(0),
+    CreateUserID bigint, CreateDate datetime,
+    UpdateUserID bigint, UpdateDate datetime
+)
+GO
+CREATE TABLE JOB_ApplicationUserDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ApplicationID bigint,
+    Status int,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 定时提醒消息（WakeDateTime 提醒时间）
+CREATE TABLE System_TimeMessage(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ToUserID bigint,
+    SendUserID bigint,
+    [Content] nvarchar(2000),
+    Location nvarchar(500),
+    SendDateTime datetime,
+    WakeDateTime datetime,
+    BusinessDateTime datetime,
+    IsRead int DEFAULT(0),
+    Remark nvarchar(200)
+)
+GO
+-- 工资账套（SalaryItems 为工资项编号以 | 分隔并首尾带 |；AccountFlag 1 为默认账套）
+CREATE TABLE HR_SalaryAccountSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    AccountName nvarchar(100),
+    SalaryItems nvarchar(2000),
+    AccountFlag nvarchar(1) DEFAULT('0'),
+    WorkCompanyID bigint
+)
+GO
+-- 人才库：求职者（IsLocked 锁定（LockUpdateUserID 锁定人），IsBlacklist 黑名单，IsPool 入库，CheckStatus 1 已审核，AttachmentID 附件组）
+CREATE TABLE WEB_JobSeeker(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(50),
+    IDType nvarchar(10),
+    IDCard nvarchar(50),
+    Sex nvarchar(10),
+    Birthday datetime,
+    Mobile nvarchar(50),
+    School nvarchar(100),
+    Speciality nvarchar(100),
+    EduLevel nvarchar(10),
+    Station nvarchar(20),
+    DepartmentID bigint,
+    AttachmentID bigint,
+    CheckStatus int DEFAULT(1),
+    ReportStatus int DEFAULT(0),
+    TaskID bigint,
+    IsLocked int DEFAULT(0),
+    LockUpdateUserID bigint,
+    LockTime datetime,
+    LockRemark nvarchar(1000),
+    IsBlacklist int DEFAULT(0),
+    BlackListCause nvarchar(1000),
+    IsPool int DEFAULT(0),
+    PoolTime datetime,
+    PoolUserID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateTime datetime
+)
+GO
 -- 培训班次
 CREATE TABLE Register_TrainingClass (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
@@ -2990,5 +3270,13 @@ CREATE TABLE Register_WebResourceActivity_LevelAssessment (
     File_TotalProfit bigint NULL,
     File_ViolationOfBiddingRegulationsNum bigint NULL,
     File_YearCapital bigint NULL
+)
+GO
+-- 摇一摇比赛成绩：ClassID 比赛的批次，WechatID 参赛者微信号，RankSum 摇动次数
+CREATE TABLE Register_MemberRank (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ClassID bigint NULL,
+    WechatID nvarchar(100) NULL,
+    RankSum int NULL
 )
 GO

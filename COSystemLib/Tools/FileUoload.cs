@@ -90,5 +90,11 @@ namespace COSystemLib.Tools
             Buffer.BlockCopy(b, 0, r, a.Length, b.Length);
             return r;
         }
+
+
+        public FileUoload()
+        {
+            SetSavePath = "/upload/file/public/";
+        }
     }
 }

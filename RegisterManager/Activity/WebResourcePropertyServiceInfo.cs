@@ -29,44 +29,59 @@ namespace RegisterManager.Activity
             return new ReturnCode(ReturnCode.Success, isNew && dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["WebResourceActivityID"]) : "保存成功");
         }
 
-        /// <summary>
-        /// 连续备案年数：会员在同类活动（type 0 基本情况登记，1 企业情况登记）中已上报的登记，
-        /// 从本次（webResourceActivityId）所在年份往前逐年连续的年数，写到本次登记的 ContinuityNumber
-        /// </summary>
-        public ReturnCode SetContinuityNumber(long memberId, long webResourceActivityId, int type)
+        private static string KindTable(int kind)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@MemberID", memberId);
-            pl.addParameter("@ID", webResourceActivityId);
-            pl.addParameter("@TypeID", type == 1 ? 13 : 12);
-            DataTable years = new DataTable();
-            DataSource.Query("Select Distinct Year(B.CreateDate) Y From " + TableName + " A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID Left Join WEB_Resource C On B.ResourceID=C.ID" +
-                " Where B.MemberID=@MemberID And (B.Status In (2,3,5) Or B.ID=@ID) And IsNull(C.TypeID,B.TypeID)=@TypeID", pl, years);
-            DataTable cur = new DataTable();
-            DataSource.Query("Select Year(CreateDate) From Register_WebResourceActivity Where ID=@ID And MemberID=@MemberID", pl, cur);
-            if (cur.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
-            HashSet<int> set = new HashSet<int>();
-            foreach (DataRow dr in years.Rows) set.Add(PublicFuction.CNullToInt(dr[0]));
-            int year = PublicFuction.CNullToInt(cur.Rows[0][0]), number = 0;
-            while (set.Contains(year - number)) number++;
-            pl.addParameter("@ContinuityNumber", number);
-            return DataSource.Execute("Update " + TableName + " Set ContinuityNumber=@ContinuityNumber Where WebResourceActivityID=@ID", pl);
+            return kind == 1 ? "Register_WebResource_PropertyServiceInfo" : "Register_WebResource_PropertyServiceBasicInfo";
         }
 
-        /// <summary>删除会员的登记（会员活动申报 ID），并按剩下的登记重算会员最近一次登记的连续备案年数</summary>
-        public ReturnCode DeleteAndUpdateContinuityNumber(string webResourceActivityId, long memberId, int type)
+        private static int KindType(int kind)
+        {
+            return kind == 1 ? 13 : 12;
+        }
+
+        /// <summary>重算会员某次填报（活动申报 ID）的连续上报年数</summary>
+        public ReturnCode SetContinuityNumber(long memberID, long webResourceActivityID, int kind)
         {
             ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
-            pl.addParameter("@MemberID", memberId);
-            DataTable own = new DataTable();
-            DataSource.Query("Select ID From Register_WebResourceActivity Where ID=@ID And MemberID=@MemberID", pl, own);
-            if (own.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
-            ReturnCode rc = Delete(webResourceActivityId);
+            pl.addParameter("@MemberID", memberID);
+            pl.addParameter("@TypeID", KindType(kind));
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"Select A.ID,Year(A.CreateDate) Y,IsNull(A.Status,0) Status From Register_WebResourceActivity A
+                Left Join WEB_Resource B On A.ResourceID=B.ID Where A.MemberID=@MemberID And IsNull(B.TypeID,A.TypeID)=@TypeID", pl, dt);
             if (rc.Code < 0) return rc;
-            DataTable last = new DataTable();
-            DataSource.Query("Select Top 1 B.ID From " + TableName + " A Inner Join Register_WebResourceActivity B On A.WebResourceActivityID=B.ID Where B.MemberID=@MemberID Order By B.CreateDate Desc", pl, last);
-            if (last.Rows.Count > 0) SetContinuityNumber(memberId, PublicFuction.CNullToInt64(last.Rows[0][0]), type);
+            HashSet<int> years = new HashSet<int>();
+            int year = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (PublicFuction.CNullToInt64(dr["ID"]) == webResourceActivityID) year = PublicFuction.CNullToInt(dr["Y"]);
+                if (PublicFuction.CNullToInt(dr["Status"]) >= 2) years.Add(PublicFuction.CNullToInt(dr["Y"]));
+            }
+            if (year == 0) return new ReturnCode(-1, "填报不存在");
+            int number = 1;
+            while (years.Contains(year - number)) number++;
+            pl.addParameter("@ContinuityNumber", number);
+            pl.addParameter("@WebResourceActivityID", webResourceActivityID);
+            return DataSource.Execute("Update " + KindTable(kind) + " Set ContinuityNumber=@ContinuityNumber Where WebResourceActivityID=@WebResourceActivityID And MemberID=@MemberID", pl);
+        }
+
+        /// <summary>删除会员未上报的一次填报（活动申报 ID），再重算其后各次填报的连续上报年数</summary>
+        public ReturnCode DeleteAndUpdateContinuityNumber(string id, long memberID, int kind)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            pl.addParameter("@MemberID", memberID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select IsNull(Status,0) From Register_WebResourceActivity Where ID=@ID And MemberID=@MemberID", pl, dt);
+            if (dt.Rows.Count == 0) return new ReturnCode(-1, "填报不存在");
+            int status = PublicFuction.CNullToInt(dt.Rows[0][0]);
+            if (status == 2 || status == 3 || status == 5) return new ReturnCode(-1, "填报已上报，不能删除");
+            ReturnCode rc = DataSource.Execute("Delete From " + KindTable(kind) + " Where WebResourceActivityID=@ID And MemberID=@MemberID;"
+                + " Delete From Register_WebResourceActivity Where ID=@ID And MemberID=@MemberID", pl);
+            if (rc.Code < 0) return rc;
+            DataTable rest = new DataTable();
+            DataSource.Query("Select WebResourceActivityID From " + KindTable(kind) + " Where MemberID=@MemberID", pl, rest);
+            foreach (DataRow dr in rest.Rows)
+                SetContinuityNumber(memberID, PublicFuction.CNullToInt64(dr[0]), kind);
             return new ReturnCode(ReturnCode.Success, "删除成功");
         }
 
@@ -101,7 +116,10 @@ namespace RegisterManager.Activity
         }
     }
 
-    /// <summary>物业服务企业基本情况登记（表名由调用方给出，同 WebResourcePropertyServiceInfo）</summary>
+    /// <summary>
+    /// 物业服务企业基本情况登记（表名由调用方给出，同 WebResourcePropertyServiceInfo）。
+    /// 连续上报年数的 kind 0 为基本信息（活动类别 12），1 为服务信息（活动类别 13），按 kind 选表
+    /// </summary>
     public class WebResourcePropertyServiceBasicInfo : WebResourcePropertyServiceInfo
     {
         public WebResourcePropertyServiceBasicInfo(string tableName) : base(tableName) { }

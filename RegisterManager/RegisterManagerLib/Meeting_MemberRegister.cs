@@ -453,5 +453,100 @@ Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate 
             DataSource.Query(@"Select IsShowIDCard From WEB_Resource Where ID=Case When @ResourceID>0 Then @ResourceID Else (Select ResourceID From Register_MemberRegister Where ID=@RegID) End", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+
+        /// <summary>
+        /// 报名人员数：a 人员（Register_Meeting_TrainingClassStudent）、b 人员资料（Register_Member）、d 批次（Register_Meeting_TrainingClass），
+        /// 只计有效（未取消、未删除）的报名
+        /// </summary>
+        public int PhoneSignSum(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(*) From Register_Meeting_TrainingClassStudent a Inner Join Register_Member b On a.MemberID=b.ID
+Inner Join Register_Meeting_MemberRegisterTrainingClass c On a.MemberRegisterTrainingClassID=c.ID Inner Join Register_Meeting_TrainingClass d On c.TrainingClassID=d.ID
+Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID Where m.Status Not In(2,5) " + where, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>现场签到（Register_Meeting_PhoneSign）：按姓名与手机签到批次 classId 的报名人员；返回码 1 签到成功，小于 0 为未报名或已签到</summary>
+        public ReturnCode PhoneSign(string memberName, string mobile, long classId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@resourceId", classId.ToString());
+            pl.addParameter("@MemberName", memberName);
+            pl.addParameter("@Mobile", mobile);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.RunProc("Register_Meeting_PhoneSign", pl, dt);
+            if (rc.Code < 0 && dt.Rows.Count == 0) return rc;
+            string[] r = (dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : "-1§签到失败§").Split('§');
+            return new ReturnCode(PublicFuction.CNullToInt(r[0]), r.Length > 1 ? r[1] : string.Empty);
+        }
+
+        /// <summary>把微信号绑定到人员资料（Register_Member），条件直接引用列</summary>
+        public ReturnCode ChangeMember(string weChatId, string where)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@WeChatID", weChatId);
+            return DataSource.Execute("Update Register_Member Set WeChatID=@WeChatID Where 1=1 " + where, pl);
+        }
+
+        /// <summary>人员资料（Register_Member），条件直接引用列</summary>
+        public DataTable GetMemberInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_Member Where 1=1 " + where + " Order By ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 人员在批次中的有效报名：k 为人员（Register_Meeting_TrainingClassStudent），f 为批次（Register_Meeting_TrainingClass）。
+        /// 带 RegisterID 报名号、MemberName、Mobile、EntName、MeetSite、QRCodeImageName（人员的报到二维码）、TrainingStuID
+        /// </summary>
+        public DataTable WeChatQuery(string studentWhere, string classWhere)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select m.ID As MemberRegisterID,m.RegisterID,m.RegisterDate,m.Status,f.TrainingClassName,w.Title,p.MemberName,p.Mobile,p.EntName,p.MeetSite,
+ k.QRCodeImageName,k.ID As TrainingStuID,k.IsSign
+From Register_Meeting_TrainingClassStudent k Inner Join Register_Meeting_MemberRegisterTrainingClass c On k.MemberRegisterTrainingClassID=c.ID
+Inner Join Register_Meeting_TrainingClass f On c.TrainingClassID=f.ID Inner Join Register_Meeting_MemberRegister m On c.MemberRegisterID=m.ID
+Left Join Register_Member p On k.MemberID=p.ID Left Join WEB_Resource w On f.ResourceID=w.ID
+Where m.Status Not In(2,5) " + studentWhere + classWhere + " Order By k.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>微信号对应人员最近一条有效报名的报名号（RegisterID）与人员 ID（TrainingStuID），条件直接引用 Register_Member 的列</summary>
+        public DataTable GetQrMemInfo(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 m.RegisterID,k.ID As TrainingStuID From Register_Meeting_TrainingClassStudent k
+Inner Join Register_Meeting_MemberRegister m On k.MemberRegisterID=m.ID
+Where m.Status Not In(2,5) And k.MemberID In(Select ID From Register_Member Where 1=1 " + where + ") Order By k.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 微信报名：ht 带 WeChatID、TrainingClassID、RegisterID（报名号）、MemberName、Mobile、EntName、SiteType，可带 Province、City。
+        /// 先保存人员（Register_Meeting_PhoneRegistPer），再报名（Register_Meeting_PhoneRegist）；dt 为报名一行（见存储过程）
+        /// </summary>
+        public ReturnCode mRegister(Hashtable ht, out DataTable dt)
+        {
+            dt = new DataTable();
+            ParameterList pp = new ParameterList();
+            pp.addParameter("@WeChatID", PublicFuction.CNullToStr(HtValue(ht, "WeChatID")));
+            pp.addParameter("@MemberName", PublicFuction.CNullToStr(HtValue(ht, "MemberName")));
+            pp.addParameter("@Mobile", PublicFuction.CNullToStr(HtValue(ht, "Mobile")));
+            pp.addParameter("@EntName", PublicFuction.CNullToStr(HtValue(ht, "EntName")));
+            pp.addParameter("@Province", PublicFuction.CNullToStr(HtValue(ht, "Province")));
+            pp.addParameter("@City", PublicFuction.CNullToStr(HtValue(ht, "City")));
+            pp.addParameter("@SiteType", PublicFuction.CNullToStr(HtValue(ht, "SiteType")));
+            DataTable person = new DataTable();
+            ReturnCode rc = DataSource.RunProc("Register_Meeting_PhoneRegistPer", pp, person);
+            if (rc.Code < 0) return rc;
+            if (person.Rows.Count == 0) return new ReturnCode(-1, "保存报名人员失败");
+            ParameterList pr = new ParameterList();
+            pr.addParameter("@TrainingClassID", PublicFuction.CNullToInt64(HtValue(ht, "TrainingClassID")));
+            pr.addParameter("@MemberID", PublicFuction.CNullToInt64(person.Rows[0][0]));
+            pr.addParameter("@RegisterID", PublicFuction.CNullToStr(HtValue(ht, "RegisterID")));
+            return DataSource.RunProc("Register_Meeting_PhoneRegist", pr, dt);
+        }
     }
 }

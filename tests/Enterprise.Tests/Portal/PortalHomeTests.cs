@@ -14,6 +14,45 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void RCenterDefaultNorsalix_ShowsItsKinds()
+        {
+            PortalData.AddNews(_site, "108330", "数据分析新");
+            PortalData.AddNews(_site, "108300", "研究报告新", "报告正文开头");
+
+            string html = _site.Client.GetStringAsync("RCenterDefault_norsalix.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rptAnalysis\">(?:(?!b_R|b_r).)*数据分析新", html);
+            Assert.Contains("报告正文开头", html);
+        }
+
+        [Fact]
+        public void CreDefault_ShowsCreditNewsAndRatedCompaniesAndProjects()
+        {
+            PortalData.AddNews(_site, "3310", "信用政策新");
+            long year = PortalData.AddNews(_site, "3398", "2099");
+            PortalData.Run(_site, @"INSERT INTO Register_WebResourceActivity (MemberID, ResourceID, Status, FinalTotal, CreRank) VALUES (1, @p0, 5, 99, N'AAA+')
+                INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName) VALUES (1, SCOPE_IDENTITY(), N'评级开发公司')
+                INSERT INTO Register_CompanyProject (developId, ProjectName, status) VALUES (SCOPE_IDENTITY(), N'评级项目', 1)", year);
+
+            string html = _site.Client.GetStringAsync("CreDefault.aspx").Result;
+            Assert.Matches("(?s)id=\"b_rpt3310\">(?:(?!b_rpt).)*信用政策新", html);
+            Assert.Matches("(?s)id=\"b_rptXMXX\">(?:(?!b_rpt).)*评级项目</a> 评级开发公司", html);
+            Assert.Matches("(?s)id=\"b_rptCMagazine\">(?:(?!b_rpt).)*评级开发公司</a> AAA\\+ 2099", html);
+        }
+
+        [Fact]
+        public void Index_ShowsHangzhouLinksAndMenuWithSubmenus()
+        {
+            // The sections come from a 5-minute cache that the site's first request ("/" serves
+            // Index.aspx) fills; the link list and the menu are read on every request.
+            PortalData.AddNews(_site, "9906", "杭州链接新");
+
+            string html = _site.Client.GetStringAsync("Index.aspx").Result;
+            Assert.Contains("id=\"b_Repeater12\"", html);
+            Assert.Contains("杭州链接新", html);
+            Assert.Matches("(?s)990205\">政策法规</a>\\s*<ul class=\"sub\">(?:(?!</ul>).)*99020501\">行业法规", html);
+        }
+
+        [Fact]
         public void HfMemberDefault_ShowsHefeiSectionsAndDefaultSendsHefeiThere()
         {
             PortalData.AddNews(_site, "1022", "合肥行业新");

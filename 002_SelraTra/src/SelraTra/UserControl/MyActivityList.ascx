@@ -1,5 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SelraTra.UserControl.MyActivityList" %>
-<table class="gridlist" id="myActivityList">
-    <tr><th>活动</th><th>申报时间</th><th>状态</th><th>操作</th></tr>
+<table class="myactivitylist">
+    <tr><th>申报</th><th>创建日期</th><th>状态</th><th>操作</th></tr>
     <%= GetList() %>
 </table>
