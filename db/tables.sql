@@ -3280,3 +3280,26 @@ CREATE TABLE Register_MemberRank (
     RankSum int NULL
 )
 GO
+-- 评审申报的纳税明细：每行一个纳税主体（TaxID 纳税人识别号），各税种金额与合计 TotalTax；RegisterID 为申报主表 ID
+CREATE TABLE Register_CompanyBill (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NOT NULL,
+    Creator bigint NULL,
+    TaxID nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    VAT decimal(18,2) NULL,
+    BIT decimal(18,2) NULL,
+    BT decimal(18,2) NULL,
+    UMCT decimal(18,2) NULL,
+    AEF decimal(18,2) NULL,
+    LES decimal(18,2) NULL,
+    PT decimal(18,2) NULL,
+    ULUT decimal(18,2) NULL,
+    LVAT decimal(18,2) NULL,
+    VVF decimal(18,2) NULL,
+    SD decimal(18,2) NULL,
+    DT decimal(18,2) NULL,
+    CUCF decimal(18,2) NULL,
+    TotalTax decimal(18,2) NULL
+)
+GO

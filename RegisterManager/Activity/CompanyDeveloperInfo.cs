@@ -725,6 +725,16 @@ namespace RegisterManager.Activity
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
+        /// <summary>申报（RegisterID 为申报主表 ID）所附的纳税明细（Register_CompanyBill），Creator 为填写的会员</summary>
+        public DataTable GetBillsByRegistID(string registerId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RegisterID", PublicFuction.CNullToInt64(registerId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyBill Where RegisterID=@RegisterID Order By ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>评审排名（Register_ReviewRank，别名 ReviewRank），条件以 and 开头；pageIndex 从 0 起，ds 的第一张表为当页</summary>
         public ReturnCode SearchReviewRank(int pageSize, int pageIndex, string where, DataSet ds)
         {

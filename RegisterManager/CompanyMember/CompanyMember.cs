@@ -11,6 +11,24 @@ namespace RegisterManager.CompanyMember
     /// </summary>
     public class CompanyMember
     {
+        /// <summary>省份名称（Province），System_Area 第一层</summary>
+        public DataTable GetProvincesHz()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select AreaName As Province From System_Area Where Layer=1 Order By AreaCode", dt);
+            return dt;
+        }
+
+        /// <summary>某地区（名称）的下级地区名称（City）：省下的城市、城市下的区县……</summary>
+        public DataTable GetCitysHz(string parentName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Name", PublicFuction.CNullToStr(parentName));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Name Order By B.AreaCode", pl, dt);
+            return dt;
+        }
+
         /// <summary>申请表中不由表单填写的列</summary>
         private static readonly string[] KeyColumns = { "ID", "MemberID", "StatusID", "CreateDate", "ModifyDate" };
 

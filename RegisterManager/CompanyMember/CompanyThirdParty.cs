@@ -11,6 +11,36 @@ namespace RegisterManager.CompanyMember
     /// </summary>
     public class CompanyThirdParty
     {
+        /// <summary>按 ID 取机构信息</summary>
+        public DataTable GetThirdPartyByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyThirdParty Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员的机构信息</summary>
+        public DataTable GetThirdPartyByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyThirdParty Where MemberID=@MemberID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按 ID 取业务备案</summary>
+        public DataTable GetThirdPartyBusinessByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyThirdPartyBusiness Where ID=@ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>机构信息及其申报表附件数 FileCount（条件以 A 引用机构表）</summary>
         public DataTable GetThirdPartyInfoEntityFile(string where)
         {

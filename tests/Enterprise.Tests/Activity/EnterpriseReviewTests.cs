@@ -32,6 +32,9 @@ namespace Enterprise.Tests.Activity
             Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Review/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "ProjectName", "测评花园" }, { "Province", "浙江省" }, { "City", "杭州市" }, { "PropertyType", "1" }, { "buildArea", "8000" }, { "CostStandard", "1.8" } }));
             Assert.Contains("测评花园", _site.Client.GetStringAsync("SelraTra/Review/ProjectItems.aspx?developId=" + developId).Result);
             Assert.Equal("1", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=hasproject&id=" + activityId).Result);
+            long memberOfReview = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyBill (RegisterID, Creator, TaxID, CompanyName, VAT, TotalTax) VALUES (" + developId + ", " + memberOfReview + ", '91330100X', N'测评物业公司', 12000, 12000)");
+            Assert.Contains("value='91330100X'", _site.Client.GetStringAsync("SelraTra/Review/BillItems.aspx?developId=" + developId).Result);
 
             Assert.StartsWith("{\"Code\":100,", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=upload&typeId=1&id=" + activityId).Result);
             Assert.Contains("已上报待审", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);

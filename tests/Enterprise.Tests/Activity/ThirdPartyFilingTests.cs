@@ -45,9 +45,12 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdParty WHERE ID=" + agencyId)));
             Assert.Contains("signed.pdf", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyFile.aspx").Result);
 
+            Assert.Contains("value=\"杭州测评服务中心\"", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx").Result);
+
             Assert.Contains("\"Code\":100", Submit("HzThirdPartyBusinessFile", "&ID=" + businessId, "business.pdf", "EvaluateFullName", "西湖区住建局", "EvaluateSatisfaction", "95%", "EvaluateDate", "2026-05-01"));
             Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId)));
+            Assert.Contains("value=\"西湖区住建局\"", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyBusiness.aspx?ID=" + businessId).Result);
         }
     }
 }

@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/SelraTra/NorsalixMasterPage.Master" Inherits="SelraTra.Review.BillItems" %>
+<asp:Content ContentPlaceHolderID="Page_Content" runat="server">
+    <h1>纳税明细</h1>
+    <table id="bills">
+        <tr><th>序号</th><th>纳税人识别号</th><th>纳税主体</th><th>增值税</th><th>企业所得税</th><th>营业税</th><th>城建税</th><th>教育费附加</th><th>地方教育附加</th><th>房产税</th><th>城镇土地使用税</th><th>土地增值税</th><th>车船税</th><th>印花税</th><th>契税</th><th>耕地占用税</th><th>合计</th><th></th></tr>
+        <%= itemsBuilder %>
+    </table>
+</asp:Content>
