@@ -13,7 +13,7 @@
         <tr><td>手机</td><td><input name="ContactMobile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactMobile")) %>" /></td></tr>
         <tr><td>电子邮箱</td><td><input name="ContactMail" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactMail")) %>" /></td></tr>
         <tr><td>成立日期</td><td><input name="FoundDate" type="date" value="<%= GetDateValue("FoundDate") %>" /></td></tr>
-        <tr><td>所在省份</td><td><select name="CompanyProvince"><% foreach (System.Data.DataRow p in proTable.Rows) { %><option value="<%= p["AreaName"] %>"><%= p["AreaName"] %></option><% } %></select></td></tr>
+        <tr><td>所在省份</td><td><select name="CompanyProvince"><% foreach (System.Data.DataRow p in proTable.Rows) { %><option value="<%= p["Province"] %>"><%= p["Province"] %></option><% } %></select></td></tr>
     </table>
     <% if (canSave) { %><span class="can-save">可修改</span><% } %>
 </asp:Content>
