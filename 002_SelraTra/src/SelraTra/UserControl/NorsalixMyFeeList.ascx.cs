@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManager.CompanyMember;
 using SelraTra.Common;
-using SelraTra.Core;
 using System.Data;
 
 

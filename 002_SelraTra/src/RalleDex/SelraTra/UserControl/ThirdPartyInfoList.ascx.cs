@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManager.CompanyMember;
 using SelraTra.Common;
-using SelraTra.Core;
 using System.Data;
 using RegisterManagerLib;
 

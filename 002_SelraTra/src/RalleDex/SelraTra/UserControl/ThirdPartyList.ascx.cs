@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using COSystemLib.Base;
 using RegisterManager.CompanyMember;
 using SelraTra.Common;
-using SelraTra.Core;
 using System.Data;
 using RegisterManagerLib;
 using COSystemLib.Ado;

@@ -2,10 +2,10 @@ using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
 
-namespace SelraTra.Core
+namespace COSystemLib
 {
     /// <summary>
-    /// 会员中心的数据访问：按 SQL 填表（经 COSystemLib.DataSource）
+    /// 数据访问：按 SQL 填表（经 DataSource）
     /// </summary>
     public class Database
     {
