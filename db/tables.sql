@@ -48,9 +48,31 @@ CREATE TABLE WEB_ResourceKind (
     LinkUrl nvarchar(500) NULL
 )
 GO
+-- Office_RelateUser: 信息的阅读范围；TypeID 0 所有人、1 人员、2 部门、3 角色、8 职级，CID 为对应编号；RelateID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_RelateUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RID bigint NOT NULL DEFAULT (0),
+    TableName varchar(50) NOT NULL,
+    RelateID bigint NOT NULL,
+    TypeID int NOT NULL DEFAULT (0),
+    CID varchar(50) NULL
+)
+GO
+-- Office_ReadLog: 阅读记录；CID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_ReadLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DataTable varchar(50) NOT NULL,
+    CID bigint NOT NULL,
+    ReadUserID bigint NOT NULL,
+    ReadDate datetime NULL DEFAULT (getdate())
+)
+GO
 -- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
+-- ID 为自增主键（站点各表的 ResourceID 指向它）；ResourceID 为发布时取的信息编号（Resource.Add：最大值+1），阅读记录、阅读权限与门户新闻以它关联
 CREATE TABLE WEB_Resource (
-    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    CreateBy bigint NULL,
     KindID varchar(20) NOT NULL,
     Title nvarchar(300) NOT NULL,
     TitleStyle nvarchar(50) NULL,
@@ -72,7 +94,6 @@ CREATE TABLE WEB_Resource (
     CreateDate datetime NULL DEFAULT (getdate()),
     TypeID int NULL,
     EndDate datetime NULL,
-    ID AS (ResourceID),
     MemberType nvarchar(50) NULL,
     WarmTips nvarchar(2000) NULL,
     IsRadioTrainingClass int NULL,
@@ -98,8 +119,8 @@ CREATE TABLE WEB_Resource (
     CooperateList nvarchar(1000) NULL,
     CompanyLimitedNum int NULL,
     IsShowIDCard int NULL,
-    CreateBy bigint NULL,              -- 发布人（System_Users.UserID）
-    ColorSize nvarchar(50) NULL        -- 标题样式
+    ColorSize nvarchar(50) NULL,       -- 标题样式
+    ViewStateRank int NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -150,6 +171,7 @@ CREATE TABLE Register_Member (
     IsHotel int NULL,
     IsWMeal int NULL,
     MeetSite nvarchar(100) NULL,
+    IsPM int NULL,
     PhotoIDFile nvarchar(300) NULL,
     EntName nvarchar(200) NULL,
     EntPostCode nvarchar(20) NULL,
@@ -183,6 +205,7 @@ CREATE TABLE Register_CompanyMember_Status (
     GeneralStatus int NULL,
     IsRepresent int NULL,
     RepresentDate datetime NULL,
+    RepresentRemark nvarchar(500) NULL,
     SubmitDate datetime NULL,
     SubmitSource int NULL,
     CheckerDate datetime NULL,
@@ -232,7 +255,14 @@ CREATE TABLE Register_CompanyMember (
     ZwhName nvarchar(100) NULL,        -- 所属专业委员会
     CompanyProvince nvarchar(50) NULL,
     CompanyCity nvarchar(50) NULL,
-    WebSite nvarchar(200) NULL
+    WebSite nvarchar(200) NULL,
+    ManagerJob nvarchar(50) NULL,
+    CorporationJob nvarchar(50) NULL,
+    CreditType nvarchar(50) NULL,
+    OtherContact nvarchar(max) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    OtherServerCompanyName nvarchar(200) NULL,
+    SatisfiedContent nvarchar(2000) NULL
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -377,7 +407,52 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
     PublishDate datetime NULL,
-    CompanyCity nvarchar(20) NULL
+    CompanyCity nvarchar(20) NULL,
+    CompanyProvince nvarchar(20) NULL,
+    CompanyRange int NULL,
+    ParentCompany nvarchar(200) NULL,
+    EmployeeNum int NULL,
+    TotalProfit decimal(18,2) NULL,
+    YearTaxation decimal(18,2) NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    CompanyInfoScore decimal(18,2) NULL,
+    EmployeeInfoScore decimal(18,2) NULL,
+    ProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoScore decimal(18,2) NULL,
+    FirstEmployeeInfoScore decimal(18,2) NULL,
+    FirstProfitInfoScore decimal(18,2) NULL,
+    FinalCompanyInfoScore decimal(18,2) NULL,
+    FinalEmployeeInfoScore decimal(18,2) NULL,
+    FinalProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoRemark nvarchar(500) NULL,
+    FirstEmployeeInfoRemark nvarchar(500) NULL,
+    FirstProfitInfoRemark nvarchar(500) NULL,
+    FinalCompanyInfoRemark nvarchar(500) NULL,
+    FinalEmployeeInfoRemark nvarchar(500) NULL,
+    FinalProfitInfoRemark nvarchar(500) NULL,
+    -- 年度数据采集表（物业服务企业数据采集）,
+    CreateUserID bigint NULL,
+    FoundDate datetime NULL,
+    LinkMan nvarchar(50) NULL,
+    MobilePhone nvarchar(50) NULL,
+    ConstructionQuality nvarchar(20) NULL,
+    Relation nvarchar(20) NULL,
+    CompanyInfoFile nvarchar(200) NULL,
+    SatisfiedFile nvarchar(200) NULL,
+    BankFile nvarchar(200) NULL,
+    LogoFile nvarchar(200) NULL,
+    IsApplyGood int NULL,
+    MutipleFloorArea decimal(18,2) NULL,
+    HighFloorArea decimal(18,2) NULL,
+    OneFloorArea decimal(18,2) NULL,
+    OfficeArea decimal(18,2) NULL,
+    IndustryArea decimal(18,2) NULL,
+    SchoolArea decimal(18,2) NULL,
+    HospitalArea decimal(18,2) NULL,
+    BusinessArea decimal(18,2) NULL,
+    ArenaArea decimal(18,2) NULL,
+    OtherArea decimal(18,2) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -463,7 +538,20 @@ CREATE TABLE Register_WebResource_PropertyServiceBasicInfo (
     WebResourceActivityID bigint NOT NULL,
     MemberID bigint NOT NULL,
     ContinuityNumber int NULL,
-    CreateDate datetime NULL DEFAULT (getdate())
+    CreateDate datetime NULL DEFAULT (getdate()),
+    CompanyName nvarchar(200) NULL,
+    CorporationCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    RegisterDate datetime NULL,
+    RegisterCapital nvarchar(50) NULL,
+    WorkAddress nvarchar(300) NULL,
+    Contacts nvarchar(50) NULL,
+    ContactsPhone nvarchar(50) NULL,
+    IsNewService int NULL,
+    IsNewBranch int NULL,
+    IsCorporationChange int NULL,
+    IsCompanyNameChange int NULL,
+    IsWorkAddressChange int NULL
 )
 GO
 CREATE TABLE Register_WebResource_PropertyServiceInfo (
@@ -471,7 +559,23 @@ CREATE TABLE Register_WebResource_PropertyServiceInfo (
     WebResourceActivityID bigint NOT NULL,
     MemberID bigint NOT NULL,
     ContinuityNumber int NULL,
-    CreateDate datetime NULL DEFAULT (getdate())
+    CreateDate datetime NULL DEFAULT (getdate()),
+    CompanyName nvarchar(200) NULL,
+    EstablishmentDate datetime NULL,
+    Contacts nvarchar(50) NULL,
+    ContactsJobTitle nvarchar(50) NULL,
+    ContactsPhone nvarchar(50) NULL,
+    EmployeeNum int NULL,
+    ProjectNum int NULL,
+    ServiceArea decimal(18,2) NULL,
+    IsEnteringTheSystem int NULL,
+    EnteringTheSystemDate datetime NULL,
+    IsPartyOrganization int NULL,
+    IsParticipantsCrossAppointment int NULL,
+    IsTwoMembersAndOneSecretary int NULL,
+    IsPartyBuildingInstructors int NULL,
+    IsCitySelection int NULL,
+    IsAreaCountySelection int NULL
 )
 GO
 CREATE TABLE Register_QuestionUser (
@@ -552,6 +656,8 @@ CREATE TABLE System_Users (
     eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
+    BeginWorkDate datetime,            -- 参加工作日期
+    BankDeposit nvarchar(100),         -- 开户行
     LastGetDate datetime
 )
 GO
@@ -589,7 +695,20 @@ CREATE TABLE Register_CompanyProject (
     ContractFile nvarchar(200) NULL,
     HouseFile nvarchar(200) NULL,
     OldFile nvarchar(200) NULL,
-    AuditRemark nvarchar(500) NULL
+    AuditRemark nvarchar(500) NULL,
+    -- 年度数据采集的项目清单,
+    ProjectOrigin int NULL,
+    ProjectFinishYear nvarchar(10) NULL,
+    RewardInfoYear nvarchar(10) NULL,
+    RewardInfo nvarchar(100) NULL,
+    ProjectPushDate nvarchar(20) NULL,
+    IfUpPropertyPrice nvarchar(10) NULL,
+    UpPropertyPriceRange nvarchar(50) NULL,
+    PropAdjustYear nvarchar(10) NULL,
+    PropAdjustCost nvarchar(50) NULL,
+    EmployerNumber nvarchar(20) NULL,
+    ServiceType nvarchar(20) NULL,
+    ProjectPosition nvarchar(300) NULL
 )
 GO
 -- 优良信息 Type=1，不良信息 Type=0
@@ -605,7 +724,19 @@ CREATE TABLE Register_NegativeInfo (
     Froms nvarchar(200) NULL,
     Remark nvarchar(500) NULL,
     NegativeScore decimal(18,2) NULL,
-    AuditStatus int NULL
+    AuditStatus int NULL,
+    IntegralType nvarchar(20) NULL,
+    FileID bigint NULL,
+    FileUrl nvarchar(300) NULL,
+    FirstAudit int NULL,
+    FirstAuditScore decimal(18,2) NULL,
+    SecondAudit int NULL,
+    SecondAuditScore decimal(18,2) NULL,
+    FinalAuditScore decimal(18,2) NULL,
+    CreateID nvarchar(20) NULL,
+    CreateDate datetime NULL,
+    UpdateID nvarchar(20) NULL,
+    UpdateDate datetime NULL
 )
 GO
 -- 优良事实与不良行为的分值
@@ -631,7 +762,9 @@ CREATE TABLE Wygl_Charge_CalcError (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,
     Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    ChargeItemTypeID nvarchar(20) NULL,
+    OpDate datetime NULL
 )
 GO
 -- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
@@ -809,7 +942,13 @@ CREATE TABLE Register_Meeting_MemberRegister (
     billHead nvarchar(200) NULL,
     billNeed nvarchar(10) NULL,
     billLinkMan nvarchar(100) NULL,
-    billPhone nvarchar(50) NULL
+    billPhone nvarchar(50) NULL,
+    MeetPlaceID bigint NULL,
+    StandRoomSum int NULL,
+    SingRoomSum int NULL,
+    TaxQuestion nvarchar(500) NULL,
+    RegisterFee decimal(18,2) NULL,
+    HotelFee decimal(18,2) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegisterTrainingClass (
@@ -1053,7 +1192,8 @@ CREATE TABLE System_Department(
     AncestorName nvarchar(500),
     OrderStr nvarchar(100),
     Status int DEFAULT(1),
-    deptAbbreviation nvarchar(20)
+    deptAbbreviation nvarchar(20),
+    TypeID int DEFAULT(0)              -- 1、2 为核算单位（工资按它汇总）
 )
 GO
 -- 用户可管辖的部门
@@ -1370,7 +1510,11 @@ GO
 CREATE TABLE HR_SalaryTotalTemp(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    SalaryMonth datetime
+    SalaryMonth datetime,
+    CAID bigint,
+    PayID bigint,
+    DepartmentID bigint,
+    CreateUserID bigint
 )
 GO
 CREATE TABLE HR_SalaryTotalTempForSY(
@@ -2279,6 +2423,19 @@ CREATE TABLE HR_BusinessDepartmentUserQuery(
     TypeID int
 )
 GO
+-- 会议报名的设置（ResourceId 为 WEB_Resource.ResourceID）：温馨提示、缴费方式显示（PayModeShow 每位一个方式，1 显示）、是否加税点、
+-- 报到二维码图片（WeCFileId，System_File）、可报名的会员类别（CMemberType）
+CREATE TABLE Register_ReportPrintMap (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceId bigint NOT NULL,
+    WarmTips nvarchar(2000) NULL,
+    PayModeShow nvarchar(20) NULL,
+    IsAddTax int NULL,
+    WeCFileId bigint NULL,
+    CMemberType nvarchar(100) NULL
+)
+GO
+-- 会议的意向酒店（AjaxWeb 报名的“酒店意向”）：批次、酒店名与双人间（StandRoomSum）、单人间（SingRoomSum）总数
 CREATE TABLE Register_Meeting_Hotel (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     TrainingClassID bigint NULL,
@@ -2906,6 +3063,522 @@ CREATE TABLE Register_MemberRank (
     ClassID bigint NULL,
     WechatID nvarchar(100) NULL,
     RankSum int NULL
+)
+GO
+-- 公司月结（发薪期间）：SYear/SMonth 工资年月，PayCounts 当月第几次发放（参数 10402010 开启多次发放），isClose 1 已月结（锁定）
+CREATE TABLE HR_CompanyAccount(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    isClose int DEFAULT(0),
+    OpDate datetime,
+    ActionUserID bigint,
+    ActionDepartmentID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 部门所属的上级业务部门（有上级业务部门 FatherDepartmentID 的取它，否则取本部门）
+CREATE VIEW HR_Department_View AS
+    SELECT DepartmentID, CASE WHEN IsNull(FatherDepartmentID,0) > 0 THEN FatherDepartmentID ELSE DepartmentID END AS DDepartmentID
+    FROM System_Department
+GO
+-- 工资发放前检查：一次检查（CheckID）发现的员工（本期与上期应发相差超过 Percents 的）
+CREATE TABLE HR_SalaryMonthCheckLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    Percents decimal(18,2),
+    UserCount int DEFAULT(0),
+    CreateBy bigint,
+    CreateDate datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryMonthCheckLogList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CheckID bigint,
+    UserID bigint,
+    LastMoney money DEFAULT(0),
+    ThisMoney money DEFAULT(0)
+)
+GO
+-- 发薪人员：每期（CAID）每人一行，记下发薪时的部门、岗位、业务线、薪级、类型与账套；PayType 1 银行 2 现金，IsPay 1 发放 0 停发
+CREATE TABLE HR_SalaryPayRelation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    DepartmentID bigint,
+    PostID nvarchar(50),
+    BusinessID nvarchar(50),
+    SalaryLevelID nvarchar(50),
+    UserType nvarchar(50),
+    WorkType nvarchar(50),
+    PostType nvarchar(50),
+    AccountID bigint DEFAULT(0),
+    PayType int DEFAULT(1),
+    IsPay int DEFAULT(1),
+    IsFire int DEFAULT(0),
+    Remark nvarchar(500)
+)
+GO
+-- 工资：每人每期每个工资项一行（PayID 为 HR_SalaryPayRelation.ID）
+CREATE TABLE HR_Salary(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PayID bigint,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    SalaryMonth datetime,
+    PayMonth datetime,
+    SalaryID nvarchar(20),
+    PersonMoney money DEFAULT(0),
+    DepartmentID bigint
+)
+GO
+CREATE INDEX HR_Salary_idx_SalaryMonth ON HR_Salary(SYear, SMonth, PayCounts)
+GO
+-- 银行代发盘设置：每个银行（参数 29）发放哪个工资项（一般为实发），PartSymbol 分隔符，RightLen 金额右对齐位数，SnapType 格式
+CREATE TABLE HR_BankSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    BankType nvarchar(20),
+    SalaryId nvarchar(20),
+    PartSymbol nvarchar(10),
+    RightLen int DEFAULT(0),
+    SnapType nvarchar(20)
+)
+GO
+-- 个人所得税税率表：BeginMoney <= 应纳税所得额 < EndMoney，税额 = 所得额 * Scale / 100 - KMoney
+CREATE TABLE HR_TaxSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CityID bigint DEFAULT(0),
+    BeginMoney money,
+    EndMoney money,
+    Scale decimal(18,2),
+    KMoney money DEFAULT(0),
+    Summary nvarchar(200)
+)
+GO
+-- 工龄工资标准
+CREATE TABLE HR_WorkLength(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    BeginWorkLength int,
+    EndWorkLength int,
+    Money money DEFAULT(0)
+)
+GO
+-- 工资操作日志：一次计算一批（GUID），Status 1 计算中 2 待修改 0 已保存；UserID 为操作人
+CREATE TABLE HR_SalaryOperateLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    GUID varchar(50),
+    UserID bigint,
+    Status int DEFAULT(1),
+    CAID bigint,
+    Summary nvarchar(2000),
+    CreateDate datetime DEFAULT(getdate()),
+    SaveTime datetime
+)
+GO
+-- 工资查询组：一组员工（PayUserID，逗号分隔）的工资，HR_SalaryUserSetDetail 中的成员可查；Status 1 启用
+CREATE TABLE HR_SalaryUserSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SetName nvarchar(100),
+    PayUserID nvarchar(4000),
+    Status int DEFAULT(1),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryUserSetDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SUID bigint,
+    UserID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 信用等级申报各级审核意见（StatusLevel 审核级别）
+CREATE TABLE Register_WebResourceActivityCheck (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    StatusLevel int NULL,
+    CheckUserID nvarchar(20) NULL,
+    CheckRemark nvarchar(1000) NULL,
+    CheckDate datetime NULL
+)
+GO
+-- 项目清单批量导入：校验通过的行先放在这里，完成上传时（Register_CompanyProject_CopyUpProject）转入 Register_CompanyProject
+CREATE TABLE [项目清单批量导入样表] (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID int NOT NULL,
+    developid bigint NOT NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    ContractCloseDate nvarchar(20) NULL,
+    DevelopName nvarchar(200) NULL,
+    ProjectPerson nvarchar(50) NULL,
+    CostPercent decimal(18,2) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    RewardInfoYear nvarchar(10) NULL,
+    RewardInfo nvarchar(100) NULL,
+    SonProperty nvarchar(max) NULL,
+    ProjectOrigin int NULL,
+    ProjectFinishYear nvarchar(10) NULL,
+    ProjectPushDate nvarchar(20) NULL,
+    IfUpPropertyPrice nvarchar(10) NULL,
+    UpPropertyPriceRange nvarchar(50) NULL
+)
+GO
+-- 物业服务企业情况登记的项目（developId 为 Register_WebResource_PropertyServiceInfo.ID）
+CREATE TABLE Register_CompanyProjectGy (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    developId bigint NOT NULL,
+    CreateDate datetime NULL,
+    ApartmentNum nvarchar(200) NULL,
+    BuildTotalArea nvarchar(200) NULL,
+    BuildingNum nvarchar(200) NULL,
+    BusinessNum nvarchar(200) NULL,
+    Charge_Apartment nvarchar(200) NULL,
+    Charge_Business nvarchar(200) NULL,
+    Charge_CaseScene nvarchar(200) NULL,
+    Charge_CommercialWriting nvarchar(200) NULL,
+    Charge_GardenHouse nvarchar(200) NULL,
+    Charge_High nvarchar(200) NULL,
+    Charge_Hospital nvarchar(200) NULL,
+    Charge_Hotel nvarchar(200) NULL,
+    Charge_Multilayer nvarchar(200) NULL,
+    Charge_Office nvarchar(200) NULL,
+    Charge_Other nvarchar(200) NULL,
+    Charge_Park nvarchar(200) NULL,
+    Charge_School nvarchar(200) NULL,
+    Charge_Venue nvarchar(200) NULL,
+    Charge_Villa nvarchar(200) NULL,
+    Charge_WorkArea nvarchar(200) NULL,
+    City nvarchar(200) NULL,
+    CommunityName nvarchar(200) NULL,
+    ConstructionDate nvarchar(200) NULL,
+    ConstructionUnit nvarchar(200) NULL,
+    EffectiveComplaintHandlingRate nvarchar(200) NULL,
+    GardenHouseNum nvarchar(200) NULL,
+    HouseDeliveryDate nvarchar(200) NULL,
+    IndustryCommitteeDirector nvarchar(200) NULL,
+    IndustryCommitteeName nvarchar(200) NULL,
+    IndustryCommitteePhone nvarchar(200) NULL,
+    IsFireFightingEquipmentPass nvarchar(200) NULL,
+    IsIndustryCommittee nvarchar(200) NULL,
+    IsPartyOrganization nvarchar(200) NULL,
+    IsWaterSupplyOfSecondPressure nvarchar(200) NULL,
+    LiftNum nvarchar(200) NULL,
+    NotResidentialArea nvarchar(200) NULL,
+    OtherBuildingsNum nvarchar(200) NULL,
+    OwnerSatisfactionRate nvarchar(200) NULL,
+    ParkingCharge_Land nvarchar(200) NULL,
+    ParkingCharge_Temporary nvarchar(200) NULL,
+    ParkingCharge_Underground nvarchar(200) NULL,
+    Parking_ElectricBicycleChargingStationNum nvarchar(200) NULL,
+    Parking_ElectricBicycleNum nvarchar(200) NULL,
+    Parking_ElectricBicyclePointNum nvarchar(200) NULL,
+    Parking_LandNewNum nvarchar(200) NULL,
+    Parking_LandNum nvarchar(200) NULL,
+    Parking_LandPlanNum nvarchar(200) NULL,
+    Parking_UndergroundMachineryNum nvarchar(200) NULL,
+    Parking_UndergroundNotMachineryNum nvarchar(200) NULL,
+    Parking_UndergroundNum nvarchar(200) NULL,
+    Party_AreaCountySelectionNum nvarchar(200) NULL,
+    Party_CitySelectionNum nvarchar(200) NULL,
+    Party_CommunityName nvarchar(200) NULL,
+    Party_IsAreaCountySelection nvarchar(200) NULL,
+    Party_IsCitySelection nvarchar(200) NULL,
+    Party_IsParticipantsCrossAppointment nvarchar(200) NULL,
+    Party_IsPartyBuildingInstructors nvarchar(200) NULL,
+    Party_IsTwoMembersAndOneSecretary nvarchar(200) NULL,
+    Party_ParticipantsNum nvarchar(200) NULL,
+    Party_PartyOrganizationName nvarchar(200) NULL,
+    ProjectAddress nvarchar(200) NULL,
+    ProjectManager nvarchar(200) NULL,
+    ProjectManagerPhone nvarchar(200) NULL,
+    ProjectName nvarchar(200) NULL,
+    Project_BeautifulHomeYear nvarchar(200) NULL,
+    Project_DemonstrationYear nvarchar(200) NULL,
+    Project_IsBeautifulHome nvarchar(200) NULL,
+    Project_IsDemonstration nvarchar(200) NULL,
+    Project_IsRedProperty nvarchar(200) NULL,
+    Project_IsStarRating nvarchar(200) NULL,
+    Project_OtherSituation nvarchar(200) NULL,
+    Project_RedPropertyYear nvarchar(200) NULL,
+    Project_StarRatingGrade nvarchar(200) NULL,
+    Project_StarRatingYear nvarchar(200) NULL,
+    PropertyServiceArea nvarchar(200) NULL,
+    PropertyServiceContractYear nvarchar(200) NULL,
+    PropertyType nvarchar(200) NULL,
+    PropertyType2 nvarchar(200) NULL,
+    Province nvarchar(200) NULL,
+    ResidenceNum nvarchar(200) NULL,
+    ResidentialArea nvarchar(200) NULL,
+    SpecificEndDate nvarchar(200) NULL,
+    SpecificStartDate nvarchar(200) NULL,
+    Storey10UpNum nvarchar(200) NULL,
+    Storey9DownNum nvarchar(200) NULL,
+    SuperHighRiseNum nvarchar(200) NULL,
+    VillaNum nvarchar(200) NULL,
+    Waste_BufferArea nvarchar(200) NULL,
+    Waste_BufferNum nvarchar(200) NULL,
+    Waste_CleaningNum nvarchar(200) NULL,
+    Waste_CollectionRoomArea nvarchar(200) NULL,
+    Waste_CollectionRoomNum nvarchar(200) NULL,
+    Waste_ISConfigureCleaning1_300 nvarchar(200) NULL,
+    Waste_IsCollectionRoom nvarchar(200) NULL,
+    Waste_IsSetBuffer nvarchar(200) NULL,
+    Waste_IsTransportCompany nvarchar(200) NULL,
+    Waste_ResidentialQuartersTotalNum nvarchar(200) NULL,
+    Waste_TemporaryPointArea nvarchar(200) NULL,
+    Waste_TemporaryPointNum nvarchar(200) NULL,
+    Waste_TransportCompanyName nvarchar(200) NULL,
+    status nvarchar(200) NULL
+)
+GO
+-- 从业人员统计填报（Status 0 暂存，1 已提交）
+CREATE TABLE Register_WebResourcePractitionersInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    ResourceID bigint NOT NULL,
+    Status int NULL,
+    InfoContactName nvarchar(50) NULL,
+    JobTitle nvarchar(50) NULL,
+    ContactNumber nvarchar(50) NULL,
+    CompanyInfoFile nvarchar(200) NULL,
+    CreateDate datetime NULL,
+    UpdateUserID nvarchar(20) NULL,
+    UpdateDate datetime NULL
+)
+GO
+-- 从业人员统计明细：PeriodType 0 本期，1 上期
+CREATE TABLE Register_WebResourcePractitionersInfoDetail (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InfoID bigint NOT NULL,
+    PeriodType int NOT NULL,
+    EmployeeTotal decimal(18,2) NULL,
+    ManagerNum decimal(18,2) NULL,
+    TechnicianNum decimal(18,2) NULL,
+    OperatorNum decimal(18,2) NULL,
+    SecurityNum decimal(18,2) NULL,
+    CleanerNum decimal(18,2) NULL,
+    NewEmployeeNum decimal(18,2) NULL,
+    LeaveEmployeeNum decimal(18,2) NULL,
+    AverageWage decimal(18,2) NULL
+)
+GO
+-- 评审排名：ReviewID 为评审活动（WEB_Resource.ID），RankNum 为名次
+CREATE TABLE Register_ReviewRank (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ReviewID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    Score decimal(18,2) NULL,
+    RankNum int NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 星级评定申报的荣誉：RatingType 1 住宅、2 非住宅、3 等级评定；HonorType 为荣誉表格序号
+CREATE TABLE Register_WebResourceActivity_StarRating_Honor (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    RatingType int NOT NULL,
+    HonorType int NOT NULL,
+    HonorName nvarchar(200) NULL,
+    HonorLevel nvarchar(100) NULL,
+    HonorDate datetime NULL,
+    HonorScore decimal(18,2) NULL,
+    HonorAwardingCompany nvarchar(200) NULL,
+    HonorFile bigint NULL
+)
+GO
+-- 物业服务星级评定申报（住宅），挂在会员活动申报上；File_R_* 为附件组号（System_File.FileID）
+CREATE TABLE Register_WebResourceActivity_StarRating_Residential (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    CompanyName nvarchar(200) NULL,
+    R_YearCapital decimal(18,2) NULL,
+    R_TotalProfit decimal(18,2) NULL,
+    R_ManageTotalArea decimal(18,2) NULL,
+    R_ManageProjectNum decimal(18,2) NULL,
+    R_ExcellentProjectNum decimal(18,2) NULL,
+    R_ContractRenewalRate decimal(18,2) NULL,
+    R_CityProjectHonorNum decimal(18,2) NULL,
+    File_R_YearCapital bigint NULL,
+    File_R_TotalProfit bigint NULL,
+    File_R_ManageTotalArea bigint NULL,
+    File_R_ManageProjectNum bigint NULL,
+    File_R_ExcellentProjectNum bigint NULL,
+    File_R_ContractRenewalRate bigint NULL,
+    File_R_CityProjectHonorNum bigint NULL,
+    File_R_ScoreReductionProjectAudit bigint NULL,
+    File_R_ScoreReductionFalsification bigint NULL,
+    File_R_ScoreReductionUnprocessed bigint NULL
+)
+GO
+-- 物业服务星级评定申报（非住宅），挂在会员活动申报上；File_R_* 为附件组号（System_File.FileID）
+CREATE TABLE Register_WebResourceActivity_StarRating_NonResidential (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    CompanyName nvarchar(200) NULL,
+    R_YearCapital decimal(18,2) NULL,
+    R_TotalProfit decimal(18,2) NULL,
+    R_ManageTotalArea decimal(18,2) NULL,
+    R_ManageProjectNum decimal(18,2) NULL,
+    R_ExcellentProjectNum decimal(18,2) NULL,
+    R_ContractRenewalRate decimal(18,2) NULL,
+    R_CityProjectHonorNum decimal(18,2) NULL,
+    File_R_YearCapital bigint NULL,
+    File_R_TotalProfit bigint NULL,
+    File_R_ManageTotalArea bigint NULL,
+    File_R_ManageProjectNum bigint NULL,
+    File_R_ExcellentProjectNum bigint NULL,
+    File_R_ContractRenewalRate bigint NULL,
+    File_R_CityProjectHonorNum bigint NULL,
+    File_R_ScoreReductionProjectAudit bigint NULL,
+    File_R_ScoreReductionFalsification bigint NULL,
+    File_R_ScoreReductionUnprocessed bigint NULL
+)
+GO
+-- 第三方服务机构备案（会员一条；Status 1 已上报）
+CREATE TABLE Register_CompanyThirdParty (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    WorkCompany nvarchar(200) NULL,
+    Province nvarchar(20) NULL,
+    City nvarchar(20) NULL,
+    RegionContent nvarchar(max) NULL,
+    MainAchievements nvarchar(max) NULL,
+    ReportingFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 第三方服务机构的业务备案
+CREATE TABLE Register_CompanyThirdPartyBusiness (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ThirdPartyID bigint NOT NULL,
+    MemberID bigint NOT NULL,
+    WorkCompany nvarchar(200) NULL,
+    EvaluateFullName nvarchar(200) NULL,
+    EvaluateSatisfaction nvarchar(50) NULL,
+    EvaluateDate datetime NULL,
+    ReportingFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL,
+    SubmitDate datetime NULL
+)
+GO
+-- 物业服务企业等级评定申报，挂在会员活动申报上；File_* 为附件组号，ReportingFile 为申报表盖章件
+CREATE TABLE Register_WebResourceActivity_LevelAssessment (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    MemberID bigint NULL,
+    CreateDate datetime NULL,
+    CompanyName nvarchar(200) NULL,
+    Score_Comprehensive decimal(18,2) NULL,
+    Score_Business decimal(18,2) NULL,
+    ReportingFile bigint NULL,
+    AdministrativeSanctionNum nvarchar(100) NULL,
+    BuiltPartyProjectLeaderRate nvarchar(100) NULL,
+    CityIndustryCompetitionNum nvarchar(100) NULL,
+    CityProjectHonorNum nvarchar(100) NULL,
+    CollegeDegreeOrAboveProjectLeaderRate nvarchar(100) NULL,
+    ContractRenewalRate nvarchar(100) NULL,
+    ExcellentProjectNum nvarchar(100) NULL,
+    FoundDate nvarchar(100) NULL,
+    HasBuiltParty nvarchar(100) NULL,
+    IntermediateProfessionalNum nvarchar(100) NULL,
+    Is24HourHotline nvarchar(100) NULL,
+    IsDualEntryAndCrossAppointment nvarchar(100) NULL,
+    IsEnergySavingAndLowCarbon nvarchar(100) NULL,
+    IsEqIntermediateProfessional nvarchar(100) NULL,
+    IsJoiningTheAssociationOver2Year nvarchar(100) NULL,
+    IsOwnerSatisfactionRateAbove85 nvarchar(100) NULL,
+    IsParticipateInAssociationBrandBuilding nvarchar(100) NULL,
+    IsProvideExpertsAndHireThem nvarchar(100) NULL,
+    IsSignSelfDisciplineAgreement nvarchar(100) NULL,
+    IsSoundCorporateSystem nvarchar(100) NULL,
+    ManageProjectNum nvarchar(100) NULL,
+    ManageTotalArea nvarchar(100) NULL,
+    NationalIndustryCompetitionNum nvarchar(100) NULL,
+    ParticipateInIndustryActivitiesNum nvarchar(100) NULL,
+    ParticipateInResearchAndStudyActivitiesNum nvarchar(100) NULL,
+    ParticipateInVocationalEducationAndTrainingRate nvarchar(100) NULL,
+    PropertyProjectManagementProjectLeaderRate nvarchar(100) NULL,
+    ProvinceIndustryCompetitionNum nvarchar(100) NULL,
+    TotalProfit nvarchar(100) NULL,
+    ViolationOfBiddingRegulationsNum nvarchar(100) NULL,
+    YearCapital nvarchar(100) NULL,
+    File_AdministrativeSanctionNum bigint NULL,
+    File_BuiltPartyProjectLeaderRate bigint NULL,
+    File_CityIndustryCompetitionNum bigint NULL,
+    File_CityProjectHonorNum bigint NULL,
+    File_CollegeDegreeOrAboveProjectLeaderRate bigint NULL,
+    File_ContractRenewalRate bigint NULL,
+    File_ExcellentProjectNum bigint NULL,
+    File_FoundDate bigint NULL,
+    File_HasBuiltParty bigint NULL,
+    File_IntermediateProfessionalNum bigint NULL,
+    File_Is24HourHotline bigint NULL,
+    File_IsDualEntryAndCrossAppointment bigint NULL,
+    File_IsEnergySavingAndLowCarbon bigint NULL,
+    File_IsEqIntermediateProfessional bigint NULL,
+    File_IsJoiningTheAssociationOver2Year bigint NULL,
+    File_IsOwnerSatisfactionRateAbove85 bigint NULL,
+    File_IsParticipateInAssociationBrandBuilding bigint NULL,
+    File_IsProvideExpertsAndHireThem bigint NULL,
+    File_IsSignSelfDisciplineAgreement bigint NULL,
+    File_IsSoundCorporateSystem bigint NULL,
+    File_ManageProjectNum bigint NULL,
+    File_ManageTotalArea bigint NULL,
+    File_NationalIndustryCompetitionNum bigint NULL,
+    File_ParticipateInIndustryActivitiesNum bigint NULL,
+    File_ParticipateInResearchAndStudyActivitiesNum bigint NULL,
+    File_ParticipateInVocationalEducationAndTrainingRate bigint NULL,
+    File_PropertyProjectManagementProjectLeaderRate bigint NULL,
+    File_ProvinceIndustryCompetitionNum bigint NULL,
+    File_TotalProfit bigint NULL,
+    File_ViolationOfBiddingRegulationsNum bigint NULL,
+    File_YearCapital bigint NULL
+)
+GO
+-- 评审申报的纳税明细：每行一个纳税主体（TaxID 纳税人识别号），各税种金额与合计 TotalTax；RegisterID 为申报主表 ID
+CREATE TABLE Register_CompanyBill (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RegisterID bigint NOT NULL,
+    Creator bigint NULL,
+    TaxID nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    VAT decimal(18,2) NULL,
+    BIT decimal(18,2) NULL,
+    BT decimal(18,2) NULL,
+    UMCT decimal(18,2) NULL,
+    AEF decimal(18,2) NULL,
+    LES decimal(18,2) NULL,
+    PT decimal(18,2) NULL,
+    ULUT decimal(18,2) NULL,
+    LVAT decimal(18,2) NULL,
+    VVF decimal(18,2) NULL,
+    SD decimal(18,2) NULL,
+    DT decimal(18,2) NULL,
+    CUCF decimal(18,2) NULL,
+    TotalTax decimal(18,2) NULL
 )
 GO
 -- 证书类别（门户证书查询的类型下拉）

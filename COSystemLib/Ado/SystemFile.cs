@@ -36,6 +36,16 @@ namespace COSystemLib.Ado
                 Insert Into System_File (CreateUserID,FileID,FileName,URL,DateTime,FileSize,OrderNo) Values (@CreateUserID,@FileID,@FileName,@URL,@DateTime,@FileSize,@OrderNo)", pl);
         }
 
+        /// <summary>文件组（FileID）中是否已有文件</summary>
+        public bool IfExistFile(string fileID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@FileID", PublicFuction.CNullToInt64(fileID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From System_File Where FileID=@FileID", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
         /// <summary>取一组文件（FileID），按上传先后排序</summary>
         public DataTable QueryFile(long fileID)
         {
@@ -116,6 +126,12 @@ namespace COSystemLib.Ado
         public string GetEditListNewView(long fileId)
         {
             return FileList(fileId, false);
+        }
+
+        /// <summary>附件列表（可编辑），旧页面所用的名字</summary>
+        public string GetEditList(long fileId)
+        {
+            return FileList(fileId, true);
         }
 
         /// <summary>附件列表（可编辑）：每个文件一个下载链接和一个删除链接</summary>
@@ -270,12 +286,6 @@ namespace COSystemLib.Ado
         public string GetDowloadList(long fileID)
         {
             return GetDownFileList(fileID);
-        }
-
-        /// <summary>一组文件的编辑列表（HTML，带删除链接）</summary>
-        public string GetEditList(long fileID)
-        {
-            return GetEditListNew(fileID);
         }
 
         /// <summary>按条件（以 " And " 开头）取文件的编辑列表（HTML，带删除链接）</summary>

@@ -56,7 +56,32 @@ namespace COSystemLib.Ado
             return dt;
         }
 
+        /// <summary>申报企业可选的会员类型（105513 中 Status=1 的）</summary>
+        public DataTable developGetMemberType()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValueName From System_ParamValue Where ParamTypeID=105513 And Status=1 Order By ParamValueID", dt);
+            return dt;
+        }
+
+        /// <summary>广东评审申报可选的会员类型：会员已有类型（realMemberType）时只有该类型，否则同 developGetMemberType</summary>
+        public DataTable GdDevelopGetMemberType(string realMemberType)
+        {
+            if (string.IsNullOrEmpty(realMemberType)) return developGetMemberType();
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ParamValueID", PublicFuction.CNullToInt(realMemberType));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamValueID,ParamValueName From System_ParamValue Where ParamTypeID=105513 And ParamValueID=@ParamValueID", pl, dt);
+            return dt;
+        }
+
         /// <summary>某类型的全部参数，按参数号排序</summary>
+        /// <summary>某类参数（按参数号排序）</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            return queryParam(PublicFuction.CNullToInt64(paramTypeId));
+        }
+
         public DataTable queryParam(long paramTypeId)
         {
             ParameterList pl = new ParameterList();
@@ -98,6 +123,14 @@ namespace COSystemLib.Ado
         }
 
 
+
+        /// <summary>理事（2000）/常务理事（2002）推荐是否开放：ParamTypeID 与 ParamValue（大于 0 为开放）</summary>
+        public DataTable GetMemberRecommand()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamTypeID,ParamValue From System_ParamValue Where ParamTypeID In (2000,2002) And ParamValueID='1' Order By ParamTypeID", dt);
+            return dt;
+        }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(int paramTypeId)
@@ -141,6 +174,11 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>参数名称（ParamValueName），没有时返回空串</summary>
+        public string getParamValueName(string paramTypeId, string paramValueId)
+        {
+            return getParamValueName(paramTypeId, PublicFuction.CNullToInt64(paramValueId));
+        }
+
         public string getParamValueName(string paramTypeId, long paramValueId)
         {
             ParameterList pl = new ParameterList();

@@ -116,7 +116,7 @@ Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             sb.Append("</table>");
             return sb.ToString();
         }
-            /// <summary>当前登录会员（Session["WEBUserID"]）是否已缴纳本年度会费（Register_CompanyMemberFee.Status 1）</summary>
+        /// <summary>当前登录会员（Session["WEBUserID"]）是否已缴纳本年度会费（Register_CompanyMemberFee.Status 1）</summary>
         public bool IsPay()
         {
             HttpContext ctx = HttpContext.Current;
@@ -128,6 +128,18 @@ Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             DataTable dt = new DataTable();
             DataSource.Query("Select Count(1) From Register_CompanyMemberFee Where MemberID=@MemberID And FeeYear=@FeeYear And Status=1", pl, dt);
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
+
+        /// <summary>
+        /// 信息的报名设置：B 为 WEB_Resource（条件以 B 引用），WarmTips 温馨提示（Register_ReportPrintMap 中有的优先），
+        /// PayModeShow 各缴费方式是否显示（每位一个方式，1 显示）
+        /// </summary>
+        public DataTable GetReportPrintMap(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select B.ID As ResourceID,IsNull(A.WarmTips,B.WarmTips) As WarmTips,IsNull(A.PayModeShow,'11110000') As PayModeShow,IsNull(A.IsAddTax,0) As IsAddTax
+From WEB_Resource B Left Join Register_ReportPrintMap A On A.ResourceId=B.ResourceID Where 1=1 " + where, dt);
+            return dt;
         }
     }
 }

@@ -1,0 +1,81 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    [Collection("Site")]
+    public class StarRatingApplicationTests
+    {
+        private readonly SiteFixture _site;
+
+        public StarRatingApplicationTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Member_AppliesForResidentialStarRating_WithHonorAndAttachment()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "star" + resourceId);
+            string url = "SelraTra/StarRating/SRResidential.aspx?method=save&resourceid=" + resourceId;
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(resourceId.ToString()), "resourceid");
+                form.Add(new StringContent("星级物业"), "CompanyName");
+                form.Add(new StringContent("1500"), "R_YearCapital");
+                form.Add(new StringContent("0"), "status");
+                form.Add(new StringContent("市优秀住宅小区"), "0_R_HonorName");
+                form.Add(new StringContent("市级"), "0_R_HonorLevel");
+                form.Add(new StringContent("2025-06-01"), "0_R_HonorDate");
+                form.Add(new StringContent("9100" + resourceId), "File_R_YearCapital");
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("营业收入")), "File_R_YearCapital", "income.txt");
+                Assert.StartsWith("{\"code\":200,\"data\":\"", _site.Client.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ID=" + activityId)));
+            Assert.Equal("income.txt", ActivitySite.Sql(_site, "SELECT FileName FROM System_File WHERE FileID=9100" + resourceId));
+
+            string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId).Result;
+            Assert.Contains("value=\"星级物业\"", page);
+            Assert.Contains("value='市优秀住宅小区'", page);
+            Assert.Contains("income.txt", page);
+            string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
+            Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);
+            Assert.Contains("<td>住宅物业服务星级评定</td><td>待上报</td>", home);
+            Assert.Contains("星级评定申报（非住宅）", _site.Client.GetStringAsync("SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId).Result);
+        }
+
+        [Fact]
+        public void Member_AppliesForLevelAssessment_ThenSubmitsSignedForm()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate, EndDate) VALUES ('10600115', 31, N'物业服务企业等级评定', GETDATE(), '0', 0, GETDATE(), DATEADD(dd, 10, GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "level" + resourceId);
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(resourceId.ToString()), "resourceid");
+                form.Add(new StringContent("等级物业"), "CompanyName");
+                form.Add(new StringContent("0"), "status");
+                form.Add(new StringContent("省级示范项目"), "0_HonorName_C");
+                form.Add(new StringContent("省级"), "0_HonorLevel_C");
+                form.Add(new StringContent("5"), "0_HonorScore_C");
+                Assert.StartsWith("{\"code\":200,", _site.Client.PostAsync("SelraTra/StarRating/SRLevelAssessment.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId).Result;
+            Assert.Contains("value=\"等级物业\"", page);
+            Assert.Contains("省级示范项目", page);
+
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent("8800" + resourceId), "ReportingFile");
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), "ReportingFile", "level.pdf");
+                Assert.Contains("\"Code\":100", _site.Client.PostAsync("SelraTra/StarRating/SRReportingFile.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
+            Assert.Contains("level.pdf", _site.Client.GetStringAsync("SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId).Result);
+        }
+    }
+}
