@@ -46,7 +46,7 @@ namespace COSystemLib.Log
             Write("Debug", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message, string.Empty);
         }
 
-        private static void Write(string type, string message, string detail)
+        internal static void Write(string type, string message, string detail)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@LogType", type);
@@ -54,6 +54,27 @@ namespace COSystemLib.Log
             pl.addParameter("@Detail", detail);
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             DataSource.Execute("Insert Into System_Log(LogType,Message,Detail,UserID,CreateTime) Values(@LogType,@Message,@Detail,@UserID,GetDate())", pl);
+        }
+    }
+
+    /// <summary>
+    /// 服务接口（XMLService 等）的日志：写入 System_Log，类型前加“Service”
+    /// </summary>
+    public class ServiceLogger : Logger
+    {
+        public override void LogException(string message, Exception ex)
+        {
+            DBLogger.Write("ServiceException", message, ex == null ? string.Empty : ex.ToString());
+        }
+
+        public override void LogMessage(string message)
+        {
+            DBLogger.Write("ServiceMessage", message, string.Empty);
+        }
+
+        public override void LogDebugTime(string message)
+        {
+            DBLogger.Write("ServiceDebug", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message, string.Empty);
         }
     }
 }

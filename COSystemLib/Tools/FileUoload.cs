@@ -67,6 +67,19 @@ namespace COSystemLib.Tools
             return count;
         }
 
+        /// <summary>上传替换附件组 fileID 中的第 orderNo 个文件（按登记先后，从 1 起）：先去掉原来那一个，再保存请求中的文件，返回保存的文件数</summary>
+        public int Uoload(long fileID, int orderNo)
+        {
+            DataTable dt = new SystemFile().QueryFile(fileID);
+            if (orderNo > 0 && orderNo <= dt.Rows.Count)
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@ID", PublicFuction.CNullToInt64(dt.Rows[orderNo - 1]["ID"]));
+                DataSource.Execute("Delete From System_File Where ID=@ID", pl);
+            }
+            return Uoload(fileID);
+        }
+
         /// <summary>用密钥文件把加密文件还原到 outFile</summary>
         public void DecryptFile(string encFile, string keyFile, string outFile)
         {

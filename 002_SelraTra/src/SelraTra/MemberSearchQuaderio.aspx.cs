@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using COSystemLib.Base;
-using COSystemLib.Web;
 using Wuqi.Webdiyer;
 using RegisterManager.CompanyMember;
 

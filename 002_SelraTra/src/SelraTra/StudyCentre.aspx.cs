@@ -2,12 +2,9 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using RegisterManager.CompanyMember.Activity;
-using COSystemLib.PageControl;
 using RegisterManagerLib;
 using RegisterManager.Activity;
 using AjaxPro;
-using RegisterManager.Base;
 
 
 namespace SelraTra

@@ -9,7 +9,7 @@ using COSystemLib.Tools;
 
 namespace RalleDex.BPMSite.XMLService
 {
-    public partial class UploadFile :SelraTra.Common.BasePage
+    public partial class UploadFile :global::SelraTra.Common.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -8,7 +8,6 @@ using System.Web.SessionState;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
-using HumanResource;
 
 
 namespace RalleDex.SelraTra.Common

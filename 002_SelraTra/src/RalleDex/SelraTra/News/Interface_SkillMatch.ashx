@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="RalleDex.SelraTra.News.Interface_SkillMatch" %>

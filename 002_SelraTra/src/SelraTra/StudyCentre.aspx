@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.StudyCentre" %>
+<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<%@ Register TagPrefix="uc" TagName="HfLeftMenu" Src="~/SelraTra/UserControl/HfLeftMenu.ascx" %>
+<%@ Register TagPrefix="uc" TagName="NorsalixLeftMenu" Src="~/SelraTra/UserControl/NorsalixLeftMenu.ascx" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>学习中心</title></head>
+<body>
+    <form id="form1" runat="server">
+        <% if (RegType == 10) { %><uc:HfLeftMenu ID="HfLeftMenu1" runat="server" /><% } else if (RegType == 13) { %><uc:NorsalixLeftMenu ID="NorsalixLeftMenu1" runat="server" /><% } else { %><uc:LeftMenu ID="LeftMenu1" runat="server" /><% } %>
+    </form>
+</body>
+</html>
