@@ -150,5 +150,17 @@ namespace COSystemLib.Ado
             DataSource.Query("Select ParamValueName From System_ParamValue Where ParamTypeID=@ParamTypeID And ParamValueID=@ParamValueID", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
+
+        /// <summary>
+        /// 会员推荐的开关：按申请的会员类型给出是否要推荐（参数值大于 0 为开启）。
+        /// 会员类型 2（联席理事）看参数 2000，会员类型 5（理事，申请常务理事）看参数 2002
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, int> GetMemberRecommand()
+        {
+            System.Collections.Generic.Dictionary<string, int> result = new System.Collections.Generic.Dictionary<string, int>();
+            result["2"] = PublicFuction.CNullToInt(GetParamValue(2000, 1));
+            result["5"] = PublicFuction.CNullToInt(GetParamValue(2002, 1));
+            return result;
+        }
     }
 }

@@ -116,5 +116,18 @@ Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             sb.Append("</table>");
             return sb.ToString();
         }
+
+        /// <summary>当前会员（Session WEBUserID，或其主会员）是否已缴纳本年度会费（Register_CompanyMemberFee 本年度 Status=1）</summary>
+        public bool IsPay()
+        {
+            HttpContext ctx = HttpContext.Current;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(ctx == null || ctx.Session == null ? null : ctx.Session["WEBUserID"]));
+            pl.addParameter("@FeeYear", System.DateTime.Now.Year);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Count(1) From Register_Member M Inner Join Register_CompanyMemberFee F On F.MemberID In(M.ID,M.MainMemberID)
+Where M.ID=@ID And F.FeeYear=@FeeYear And F.Status=1", pl, dt);
+            return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) > 0;
+        }
     }
 }

@@ -152,5 +152,30 @@ From WEB_Resource A Left Join WEB_ResourceKind K On A.KindID=K.KindID Left Join 
 Where 1=1 " + where + " Order By A.PublicDate Desc,A.ID Desc,F.ID", dt);
             return dt;
         }
+
+        /// <summary>会员单位的企业类别（Register_CompanyMember.CompanyCategory；单位取会员本身或其主会员的），没有时为空串</summary>
+        public string GetCompanyCategory(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 C.CompanyCategory From Register_Member M Inner Join Register_CompanyMember C On C.MemberID In(M.ID,M.MainMemberID)
+Where M.ID=@ID Order By Case When C.MemberID=M.ID Then 0 Else 1 End", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>
+        /// 下载用的附件（System_File.ID）：FileID、FileName、URL，SavePath 为附件存放路径（参数 2010）的站内虚拟目录
+        /// </summary>
+        public DataTable Down(long id)
+        {
+            string root = new COSystemLib.Ado.SystemParamValue().getParamValue("2010", "1").Replace('\\', '/');
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", id);
+            pl.addParameter("@SavePath", System.IO.Path.IsPathRooted(root) || root.Length == 0 ? root : "~/" + root.TrimStart('/').TrimEnd('/') + "/");
+            DataTable dt = new DataTable();
+            DataSource.Query("Select F.ID,F.FileID,F.FileName,F.URL,F.FileSize,@SavePath As SavePath From System_File F Where F.ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }

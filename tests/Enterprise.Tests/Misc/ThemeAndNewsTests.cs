@@ -95,6 +95,28 @@ namespace Enterprise.Tests.Misc
             }
         }
 
+        [Fact]
+        public void Down_SendsTheAttachmentAndHoldsPaidMaterialForUnpaidMembers()
+        {
+            using (Member m = new Member(_site))
+            {
+                long fileId = long.Parse(Upload(m, "", "notice.txt", "attachment text"));
+                long id = Convert.ToInt64(m.Scalar("Select ID From System_File Where FileID=@p0", fileId));
+                using (HttpResponseMessage r = m.Client.GetAsync("SelraTra/Common/down.aspx?ID=" + id).Result)
+                {
+                    Assert.Equal("attachment text", r.Content.ReadAsStringAsync().Result);
+                    Assert.Contains("notice.txt", r.Content.Headers.ContentDisposition.ToString());
+                }
+
+                if (Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM WEB_ResourceKind WHERE KindID='106030'")) == 0)
+                    PortalData.Run(_site, "INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('106030', N'会员资料', 1)");
+                PortalData.Run(_site, "INSERT INTO WEB_Resource (KindID, Title, FileID) VALUES ('106030', N'会员资料', @p0)", fileId);
+                Assert.Contains("付款确认后才可下载", m.Get("SelraTra/Common/down.aspx?ID=" + id));
+                m.Scalar("Insert Into Register_CompanyMemberFee(MemberID,FeeYear,Fee,Status,PayDate) Values(@p0,@p1,6000,1,getdate())", m.ID, DateTime.Now.Year);
+                Assert.Equal("attachment text", m.Get("SelraTra/Common/down.aspx?ID=" + id));
+            }
+        }
+
         private static string Upload(Member m, string query, string name, string text)
         {
             using (var form = new MultipartFormDataContent())
