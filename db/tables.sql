@@ -715,7 +715,8 @@ CREATE TABLE Register_Meeting_TrainingClass (
     ZwhName nvarchar(500) NULL,
     HotelPrice decimal(18,2) NULL,
     TrainingEndDateContent nvarchar(200) NULL,
-    RegisterEndDateContent nvarchar(200) NULL
+    RegisterEndDateContent nvarchar(200) NULL,
+    QRCodeImageName nvarchar(100) NULL
 )
 GO
 CREATE TABLE Register_Meeting_MemberRegister (

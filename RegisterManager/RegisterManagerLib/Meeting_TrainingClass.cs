@@ -57,5 +57,25 @@ Where A.ResourceID=@ResourceID " + where + " Order By A.ID";
 From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where 1=1 " + where + " Order By a.ID", dt);
             return dt;
         }
+
+        /// <summary>一个会议（ResourceID）的全部批次，带会议标题（Title），按批次号排序</summary>
+        public DataTable GetRegister_Meeting_TrainingClassListByResourceID(string resourceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,w.Title From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where a.ResourceID=@ResourceID Order By a.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>一个批次（ID），带会议标题（Title）</summary>
+        public DataTable GetRegister_Meeting_TrainingClassByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,w.Title From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where a.ID=@ID", pl, dt);
+            return dt;
+        }
     }
 }
