@@ -135,5 +135,59 @@ namespace COSystemLib.Ado
             }
             return sb.Length == 0 ? string.Empty : "<ul>" + sb + "</ul>";
         }
+
+        /// <summary>一个文件（System_File.ID）</summary>
+        public DataTable getFile(long id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", SqlDbType.BigInt, 8, id);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_File with(nolock) Where ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件（以 And 开头）取文件，新登记的在前</summary>
+        public DataTable QueryDesc(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From System_File with(nolock) Where 1=1 " + where + " Order By ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>
+        /// 文件信息：URL 为相对保存目录的地址，SavePath 为保存目录（记录的 FilePath，没有时为附件存放路径，参数 2010），
+        /// OSS 为存在对象存储（BucketName 桶）中
+        /// </summary>
+        public class FileInfo
+        {
+            public long ID;
+            public long FileID;
+            public string FileName = string.Empty;
+            public string URL = string.Empty;
+            public string SavePath = string.Empty;
+            public long FileSize;
+            public bool OSS;
+            public string BucketName = string.Empty;
+        }
+
+        /// <summary>由 System_File 的一行取文件信息</summary>
+        public static FileInfo GetFileInfo(DataRow dr)
+        {
+            FileInfo fi = new FileInfo();
+            fi.ID = PublicFuction.CNullToInt64(dr["ID"]);
+            fi.FileID = PublicFuction.CNullToInt64(dr["FileID"]);
+            fi.FileName = PublicFuction.CNullToStr(dr["FileName"]);
+            fi.URL = PublicFuction.CNullToStr(dr["URL"]).TrimStart('/', '\\');
+            fi.FileSize = PublicFuction.CNullToInt64(dr["FileSize"]);
+            fi.SavePath = dr.Table.Columns.Contains("FilePath") ? PublicFuction.CNullToStr(dr["FilePath"]) : string.Empty;
+            if (fi.SavePath.Length == 0)
+            {
+                DataTable root = new SystemParamValue().SelectFilePath(2010);
+                if (root.Rows.Count > 0) fi.SavePath = PublicFuction.CNullToStr(root.Rows[0][0]);
+            }
+            fi.BucketName = dr.Table.Columns.Contains("BucketName") ? PublicFuction.CNullToStr(dr["BucketName"]) : string.Empty;
+            fi.OSS = fi.BucketName.Length > 0;
+            return fi;
+        }
     }
 }

@@ -192,6 +192,13 @@ namespace COSystemLib.Base
             return string.IsNullOrEmpty(s == null ? null : s.Trim()) ? "NULL" : s;
         }
 
+        /// <summary>按扩展名判断是否为图片（jpg、jpeg、png、gif、bmp）</summary>
+        public static bool IsImg(string path)
+        {
+            string ext = System.IO.Path.GetExtension(path ?? string.Empty).ToLowerInvariant();
+            return ext == ".jpg" || ext == ".jpeg" || ext == ".png" || ext == ".gif" || ext == ".bmp";
+        }
+
         /// <summary>按 JavaScript 的 unescape 还原：%XX 与 %uXXXX，其余字符原样</summary>
         public static string unescape(string s)
         {

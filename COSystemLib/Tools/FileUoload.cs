@@ -80,6 +80,51 @@ namespace COSystemLib.Tools
             return Uoload(fileID);
         }
 
+        /// <summary>文件服务（appSettings FileServiceUrl）上是否有 url 这个文件，有时 fileSize 为其大小；未设文件服务时为 false</summary>
+        public bool IsExists(string url, out long fileSize)
+        {
+            fileSize = 0;
+            string service = System.Configuration.ConfigurationManager.AppSettings["FileServiceUrl"];
+            if (string.IsNullOrEmpty(service) || string.IsNullOrEmpty(url)) return false;
+            try
+            {
+                System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(service.TrimEnd('/') + "/" + url.Replace('\\', '/').TrimStart('/'));
+                req.Method = "HEAD";
+                using (System.Net.WebResponse resp = req.GetResponse())
+                    fileSize = resp.ContentLength;
+                return true;
+            }
+            catch (System.Net.WebException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>从文件服务取 url 文件自 start 起的至多 length 个字节，fileSize 为文件大小</summary>
+        public byte[] FileDownload(string url, long start, int length, out long fileSize)
+        {
+            string service = System.Configuration.ConfigurationManager.AppSettings["FileServiceUrl"] ?? string.Empty;
+            System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(service.TrimEnd('/') + "/" + url.Replace('\\', '/').TrimStart('/'));
+            req.AddRange(start, start + length - 1);
+            using (System.Net.HttpWebResponse resp = (System.Net.HttpWebResponse)req.GetResponse())
+            using (MemoryStream ms = new MemoryStream())
+            {
+                string range = resp.Headers["Content-Range"];
+                fileSize = range != null && range.Contains("/") ? PublicFuction.CNullToInt64(range.Substring(range.LastIndexOf('/') + 1)) : resp.ContentLength;
+                resp.GetResponseStream().CopyTo(ms);
+                byte[] data = ms.ToArray();
+                if (data.Length > length) Array.Resize(ref data, length);
+                return data;
+            }
+        }
+
+        /// <summary>大文件读写之后回收内存</summary>
+        public static void InitMoney()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         /// <summary>用密钥文件把加密文件还原到 outFile</summary>
         public void DecryptFile(string encFile, string keyFile, string outFile)
         {

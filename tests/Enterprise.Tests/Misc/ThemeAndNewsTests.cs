@@ -117,6 +117,25 @@ namespace Enterprise.Tests.Misc
             }
         }
 
+        [Fact]
+        public void ImgShow_ShowsAnUploadedImageByGroupOrByEncryptedId()
+        {
+            using (Member m = new Member(_site))
+            {
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+                long fileId;
+                using (var form = new MultipartFormDataContent())
+                {
+                    form.Add(new ByteArrayContent(png), "file1", "logo.png");
+                    using (HttpResponseMessage r = m.Client.PostAsync("BPMSite/XMLService/UploadFile.aspx", form).Result)
+                        fileId = long.Parse(r.Content.ReadAsStringAsync().Result.Trim());
+                }
+                long id = Convert.ToInt64(m.Scalar("Select ID From System_File Where FileID=@p0", fileId));
+                Assert.Equal(png, m.Client.GetByteArrayAsync("OfficeManagement/SystemManager/system/ImgShow.aspx?FileID=" + fileId).Result);
+                Assert.Equal(png, m.Client.GetByteArrayAsync("OfficeManagement/SystemManager/system/ImgShow.aspx?ID=" + COSystemLib.Base.PublicFuction.Encrypt(id.ToString())).Result);
+            }
+        }
+
         private static string Upload(Member m, string query, string name, string text)
         {
             using (var form = new MultipartFormDataContent())
