@@ -44,9 +44,31 @@ CREATE TABLE WEB_ResourceKind (
     LinkUrl nvarchar(500) NULL
 )
 GO
+-- Office_RelateUser: 信息的阅读范围；TypeID 0 所有人、1 人员、2 部门、3 角色、8 职级，CID 为对应编号；RelateID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_RelateUser (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RID bigint NOT NULL DEFAULT (0),
+    TableName varchar(50) NOT NULL,
+    RelateID bigint NOT NULL,
+    TypeID int NOT NULL DEFAULT (0),
+    CID varchar(50) NULL
+)
+GO
+-- Office_ReadLog: 阅读记录；CID 为 WEB_Resource.ResourceID
+CREATE TABLE Office_ReadLog (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DataTable varchar(50) NOT NULL,
+    CID bigint NOT NULL,
+    ReadUserID bigint NOT NULL,
+    ReadDate datetime NULL DEFAULT (getdate())
+)
+GO
 -- WEB_Resource: 信息（资讯、图片、视频）；URL 为外链，LimitDay 为自 StartDate 起显示的天数（0 不限）
+-- ID 为自增主键（站点各表的 ResourceID 指向它）；ResourceID 为发布时取的信息编号（Resource.Add：最大值+1），阅读记录、阅读权限与门户新闻以它关联
 CREATE TABLE WEB_Resource (
-    ResourceID bigint IDENTITY(1,1) PRIMARY KEY,
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    ResourceID bigint NULL,
+    CreateBy bigint NULL,
     KindID varchar(20) NOT NULL,
     Title nvarchar(300) NOT NULL,
     TitleStyle nvarchar(50) NULL,
@@ -68,7 +90,6 @@ CREATE TABLE WEB_Resource (
     CreateDate datetime NULL DEFAULT (getdate()),
     TypeID int NULL,
     EndDate datetime NULL,
-    ID AS (ResourceID),
     MemberType nvarchar(50) NULL,
     WarmTips nvarchar(2000) NULL,
     IsRadioTrainingClass int NULL,
@@ -177,6 +198,7 @@ CREATE TABLE Register_CompanyMember_Status (
     GeneralStatus int NULL,
     IsRepresent int NULL,
     RepresentDate datetime NULL,
+    RepresentRemark nvarchar(500) NULL,
     SubmitDate datetime NULL,
     SubmitSource int NULL,
     CheckerDate datetime NULL,
@@ -220,7 +242,14 @@ CREATE TABLE Register_CompanyMember (
     ContactTelephone nvarchar(50) NULL,
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
-    ManagerMail nvarchar(100) NULL
+    ManagerMail nvarchar(100) NULL,
+    ManagerJob nvarchar(50) NULL,
+    CorporationJob nvarchar(50) NULL,
+    CreditType nvarchar(50) NULL,
+    OtherContact nvarchar(max) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    OtherServerCompanyName nvarchar(200) NULL,
+    SatisfiedContent nvarchar(2000) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -334,7 +363,30 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     PublishState int NULL,
     PublishUserID nvarchar(20) NULL,
     PublishDate datetime NULL,
-    CompanyCity nvarchar(20) NULL
+    CompanyCity nvarchar(20) NULL,
+    CompanyProvince nvarchar(20) NULL,
+    CompanyRange int NULL,
+    ParentCompany nvarchar(200) NULL,
+    EmployeeNum int NULL,
+    TotalProfit decimal(18,2) NULL,
+    YearTaxation decimal(18,2) NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    CompanyInfoScore decimal(18,2) NULL,
+    EmployeeInfoScore decimal(18,2) NULL,
+    ProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoScore decimal(18,2) NULL,
+    FirstEmployeeInfoScore decimal(18,2) NULL,
+    FirstProfitInfoScore decimal(18,2) NULL,
+    FinalCompanyInfoScore decimal(18,2) NULL,
+    FinalEmployeeInfoScore decimal(18,2) NULL,
+    FinalProfitInfoScore decimal(18,2) NULL,
+    FirstCompanyInfoRemark nvarchar(500) NULL,
+    FirstEmployeeInfoRemark nvarchar(500) NULL,
+    FirstProfitInfoRemark nvarchar(500) NULL,
+    FinalCompanyInfoRemark nvarchar(500) NULL,
+    FinalEmployeeInfoRemark nvarchar(500) NULL,
+    FinalProfitInfoRemark nvarchar(500) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -509,6 +561,8 @@ CREATE TABLE System_Users (
     eduLevel nvarchar(20),
     FingerCounts int DEFAULT(0),
     FaceCounts int DEFAULT(0),
+    BeginWorkDate datetime,            -- 参加工作日期
+    BankDeposit nvarchar(100),         -- 开户行
     LastGetDate datetime
 )
 GO
@@ -562,7 +616,19 @@ CREATE TABLE Register_NegativeInfo (
     Froms nvarchar(200) NULL,
     Remark nvarchar(500) NULL,
     NegativeScore decimal(18,2) NULL,
-    AuditStatus int NULL
+    AuditStatus int NULL,
+    IntegralType nvarchar(20) NULL,
+    FileID bigint NULL,
+    FileUrl nvarchar(300) NULL,
+    FirstAudit int NULL,
+    FirstAuditScore decimal(18,2) NULL,
+    SecondAudit int NULL,
+    SecondAuditScore decimal(18,2) NULL,
+    FinalAuditScore decimal(18,2) NULL,
+    CreateID nvarchar(20) NULL,
+    CreateDate datetime NULL,
+    UpdateID nvarchar(20) NULL,
+    UpdateDate datetime NULL
 )
 GO
 -- 优良事实与不良行为的分值
@@ -588,7 +654,9 @@ CREATE TABLE Wygl_Charge_CalcError (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,
     Content nvarchar(1000) NULL,
-    CreateDate datetime NULL
+    CreateDate datetime NULL,
+    ChargeItemTypeID nvarchar(20) NULL,
+    OpDate datetime NULL
 )
 GO
 -- 诚信建设信息采集：年度上报主表（ReportingStatus：1 已上报待审核，2 审核通过，3 审核不通过，4 填报中）
@@ -1011,7 +1079,8 @@ CREATE TABLE System_Department(
     AncestorName nvarchar(500),
     OrderStr nvarchar(100),
     Status int DEFAULT(1),
-    deptAbbreviation nvarchar(20)
+    deptAbbreviation nvarchar(20),
+    TypeID int DEFAULT(0)              -- 1、2 为核算单位（工资按它汇总）
 )
 GO
 -- 用户可管辖的部门
@@ -1328,7 +1397,11 @@ GO
 CREATE TABLE HR_SalaryTotalTemp(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    SalaryMonth datetime
+    SalaryMonth datetime,
+    CAID bigint,
+    PayID bigint,
+    DepartmentID bigint,
+    CreateUserID bigint
 )
 GO
 CREATE TABLE HR_SalaryTotalTempForSY(
@@ -2864,5 +2937,154 @@ CREATE TABLE Register_MemberRank (
     ClassID bigint NULL,
     WechatID nvarchar(100) NULL,
     RankSum int NULL
+)
+GO
+-- 公司月结（发薪期间）：SYear/SMonth 工资年月，PayCounts 当月第几次发放（参数 10402010 开启多次发放），isClose 1 已月结（锁定）
+CREATE TABLE HR_CompanyAccount(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    isClose int DEFAULT(0),
+    OpDate datetime,
+    ActionUserID bigint,
+    ActionDepartmentID bigint,
+    Remark nvarchar(500)
+)
+GO
+-- 部门所属的上级业务部门（有上级业务部门 FatherDepartmentID 的取它，否则取本部门）
+CREATE VIEW HR_Department_View AS
+    SELECT DepartmentID, CASE WHEN IsNull(FatherDepartmentID,0) > 0 THEN FatherDepartmentID ELSE DepartmentID END AS DDepartmentID
+    FROM System_Department
+GO
+-- 工资发放前检查：一次检查（CheckID）发现的员工（本期与上期应发相差超过 Percents 的）
+CREATE TABLE HR_SalaryMonthCheckLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    Percents decimal(18,2),
+    UserCount int DEFAULT(0),
+    CreateBy bigint,
+    CreateDate datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE HR_SalaryMonthCheckLogList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CheckID bigint,
+    UserID bigint,
+    LastMoney money DEFAULT(0),
+    ThisMoney money DEFAULT(0)
+)
+GO
+-- 发薪人员：每期（CAID）每人一行，记下发薪时的部门、岗位、业务线、薪级、类型与账套；PayType 1 银行 2 现金，IsPay 1 发放 0 停发
+CREATE TABLE HR_SalaryPayRelation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    DepartmentID bigint,
+    PostID nvarchar(50),
+    BusinessID nvarchar(50),
+    SalaryLevelID nvarchar(50),
+    UserType nvarchar(50),
+    WorkType nvarchar(50),
+    PostType nvarchar(50),
+    AccountID bigint DEFAULT(0),
+    PayType int DEFAULT(1),
+    IsPay int DEFAULT(1),
+    IsFire int DEFAULT(0),
+    Remark nvarchar(500)
+)
+GO
+-- 工资：每人每期每个工资项一行（PayID 为 HR_SalaryPayRelation.ID）
+CREATE TABLE HR_Salary(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PayID bigint,
+    CAID bigint,
+    UserID bigint,
+    SYear int,
+    SMonth int,
+    PayCounts int DEFAULT(1),
+    SalaryMonth datetime,
+    PayMonth datetime,
+    SalaryID nvarchar(20),
+    PersonMoney money DEFAULT(0),
+    DepartmentID bigint
+)
+GO
+CREATE INDEX HR_Salary_idx_SalaryMonth ON HR_Salary(SYear, SMonth, PayCounts)
+GO
+-- 银行代发盘设置：每个银行（参数 29）发放哪个工资项（一般为实发），PartSymbol 分隔符，RightLen 金额右对齐位数，SnapType 格式
+CREATE TABLE HR_BankSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    BankType nvarchar(20),
+    SalaryId nvarchar(20),
+    PartSymbol nvarchar(10),
+    RightLen int DEFAULT(0),
+    SnapType nvarchar(20)
+)
+GO
+-- 个人所得税税率表：BeginMoney <= 应纳税所得额 < EndMoney，税额 = 所得额 * Scale / 100 - KMoney
+CREATE TABLE HR_TaxSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CityID bigint DEFAULT(0),
+    BeginMoney money,
+    EndMoney money,
+    Scale decimal(18,2),
+    KMoney money DEFAULT(0),
+    Summary nvarchar(200)
+)
+GO
+-- 工龄工资标准
+CREATE TABLE HR_WorkLength(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID nvarchar(20),
+    BeginWorkLength int,
+    EndWorkLength int,
+    Money money DEFAULT(0)
+)
+GO
+-- 工资操作日志：一次计算一批（GUID），Status 1 计算中 2 待修改 0 已保存；UserID 为操作人
+CREATE TABLE HR_SalaryOperateLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    GUID varchar(50),
+    UserID bigint,
+    Status int DEFAULT(1),
+    CAID bigint,
+    Summary nvarchar(2000),
+    CreateDate datetime DEFAULT(getdate()),
+    SaveTime datetime
+)
+GO
+-- 工资查询组：一组员工（PayUserID，逗号分隔）的工资，HR_SalaryUserSetDetail 中的成员可查；Status 1 启用
+CREATE TABLE HR_SalaryUserSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SetName nvarchar(100),
+    PayUserID nvarchar(4000),
+    Status int DEFAULT(1),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryUserSetDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SUID bigint,
+    UserID bigint,
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 信用等级申报各级审核意见（StatusLevel 审核级别）
+CREATE TABLE Register_WebResourceActivityCheck (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WebResourceActivityID bigint NOT NULL,
+    StatusLevel int NULL,
+    CheckUserID nvarchar(20) NULL,
+    CheckRemark nvarchar(1000) NULL,
+    CheckDate datetime NULL
 )
 GO

@@ -57,6 +57,12 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
+        /// <summary>某类参数（按参数号排序）</summary>
+        public DataTable findByType(string paramTypeId)
+        {
+            return queryParam(PublicFuction.CNullToInt64(paramTypeId));
+        }
+
         public DataTable queryParam(long paramTypeId)
         {
             ParameterList pl = new ParameterList();
@@ -98,6 +104,14 @@ namespace COSystemLib.Ado
         }
 
 
+
+        /// <summary>理事（2000）/常务理事（2002）推荐是否开放：ParamTypeID 与 ParamValue（大于 0 为开放）</summary>
+        public DataTable GetMemberRecommand()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ParamTypeID,ParamValue From System_ParamValue Where ParamTypeID In (2000,2002) And ParamValueID='1' Order By ParamTypeID", dt);
+            return dt;
+        }
 
         /// <summary>某类型的全部参数，按参数号排序</summary>
         public DataTable queryParam(int paramTypeId)
@@ -141,6 +155,11 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>参数名称（ParamValueName），没有时返回空串</summary>
+        public string getParamValueName(string paramTypeId, string paramValueId)
+        {
+            return getParamValueName(paramTypeId, PublicFuction.CNullToInt64(paramValueId));
+        }
+
         public string getParamValueName(string paramTypeId, long paramValueId)
         {
             ParameterList pl = new ParameterList();
@@ -149,18 +168,6 @@ namespace COSystemLib.Ado
             DataTable dt = new DataTable();
             DataSource.Query("Select ParamValueName From System_ParamValue Where ParamTypeID=@ParamTypeID And ParamValueID=@ParamValueID", pl, dt);
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
-        }
-
-        /// <summary>
-        /// 会员推荐的开关：按申请的会员类型给出是否要推荐（参数值大于 0 为开启）。
-        /// 会员类型 2（联席理事）看参数 2000，会员类型 5（理事，申请常务理事）看参数 2002
-        /// </summary>
-        public System.Collections.Generic.Dictionary<string, int> GetMemberRecommand()
-        {
-            System.Collections.Generic.Dictionary<string, int> result = new System.Collections.Generic.Dictionary<string, int>();
-            result["2"] = PublicFuction.CNullToInt(GetParamValue(2000, 1));
-            result["5"] = PublicFuction.CNullToInt(GetParamValue(2002, 1));
-            return result;
         }
     }
 }
