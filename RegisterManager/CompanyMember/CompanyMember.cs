@@ -233,11 +233,11 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>省份（System_Area 第一层），浙江省排在最前</summary>
+        /// <summary>省份（System_Area 第一层），列名 Province</summary>
         public DataTable GetProvincesHz()
         {
             DataTable dt = new DataTable();
-            DataSource.Query("Select AreaCode,AreaName From System_Area Where Layer=1 Order By Case When AreaName Like N'浙江%' Then 0 Else 1 End,AreaCode", dt);
+            DataSource.Query("Select AreaName As Province From System_Area Where Layer=1 Order By AreaCode", dt);
             return dt;
         }
 
@@ -285,6 +285,17 @@ namespace RegisterManager.CompanyMember
                 otherContact = oc.ToString();
             }
             return sb.ToString();
+        }
+
+
+        /// <summary>某地区（名称）的下级地区名称（City）：省下的城市、城市下的区县……</summary>
+        public DataTable GetCitysHz(string parentName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Name", PublicFuction.CNullToStr(parentName));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Name Order By B.AreaCode", pl, dt);
+            return dt;
         }
     }
 }

@@ -6,13 +6,10 @@ using System.Web.UI.HtmlControls;
 using System.Data;
 using RegisterManagerLib;
 using COSystemLib.Ado;
-using COSystemLib.Authorize;
 using Newtonsoft.Json;
 using System.IO;
 using Aspose.Words;
-using Aspose.Words.Reporting;
 using System.Web.UI.WebControls;
-using RegisterManager.Sys;
 using System.Text;
 using COSystemLib.Base;
 using RegisterManager.Activity;
@@ -147,13 +144,13 @@ namespace SelraTra.Activity
                     {
                         resourceID = Request.Form["resourceID"];
                     }
-                    var sumscore = new Integral().GetScoreByResourceId(resourceID);
+                    var sumscore = new COSystemLib.Ado.Integral().GetScoreByResourceId(resourceID);
 
-                    var checkstatus = new Integral().CheckIntegralStatus(resourceID, userId);
+                    var checkstatus = new COSystemLib.Ado.Integral().CheckIntegralStatus(resourceID, userId);
 
                     if (sumscore.Rows.Count > 0 && !checkstatus)
                     {
-                        var result = new Integral().AddCompanyScore(userId, DateTime.Now.Year.ToString(), sumscore.Rows[0]["TypeCode"].ToString(), sumscore.Rows[0]["TypeValue"].ToString(), sumscore.Rows[0]["TypeName"].ToString());
+                        var result = new COSystemLib.Ado.Integral().AddCompanyScore(userId, DateTime.Now.Year.ToString(), sumscore.Rows[0]["TypeCode"].ToString(), sumscore.Rows[0]["TypeValue"].ToString(), sumscore.Rows[0]["TypeName"].ToString());
                     }
 
                     #region 唯一性检验
@@ -172,11 +169,11 @@ namespace SelraTra.Activity
 
                 if (IsProject == "1")
                 {
-                    developBll.CopyProject(userId,id, IsProject);
+                    developBll.CopyProject(userId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
                 else if (IsProject == "2")
                 {
-                    developBll.CopyProject(userId, id, IsProject);
+                    developBll.CopyProject(userId, developBll.GetDevelopIdByWebRid(id), IsProject);
                 }
 
                 Response.Write(JsonConvert.SerializeObject(new { code = com.Code, resourceID = id }));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using COSystemLib;
@@ -7,17 +8,25 @@ using COSystemLib.Base;
 namespace RegisterManager.Activity
 {
     /// <summary>
-    /// 物业服务信息填报（kind 0：基本信息 Register_WebResource_PropertyServiceBasicInfo，活动类别 12；
-    /// kind 1：服务信息 Register_WebResource_PropertyServiceInfo，活动类别 13）。
-    /// ContinuityNumber 为会员到该次填报为止连续上报的年数
+    /// 物业服务企业备案：基本情况登记（Register_WebResource_PropertyServiceBasicInfo，活动类别 12）与
+    /// 企业情况登记（Register_WebResource_PropertyServiceInfo，活动类别 13），情况登记的项目在 Register_CompanyProjectGy（developId 为情况登记 ID）
     /// </summary>
-    public class WebResourcePropertyServiceBasicInfo
+    public class WebResourcePropertyServiceInfo : ActivityBase
     {
-        private readonly string tableName;
+        public WebResourcePropertyServiceInfo(string tableName) : base(tableName) { }
 
-        public WebResourcePropertyServiceBasicInfo(string tableName)
+        /// <summary>
+        /// 保存登记：saveType 为 2 时上报（状态 2），否则按 ht["Status"]（默认 1 未上报）；id 返回登记表 ID。
+        /// 新建时 Summary 返回会员活动申报 ID。
+        /// </summary>
+        public ReturnCode NewSave1(Hashtable ht, ref long id, long memberId, int saveType)
         {
-            this.tableName = tableName;
+            if (saveType == 2) ht["Status"] = "2";
+            bool isNew = id < 1;
+            ReturnCode rc = Save(ht, ref id, memberId);
+            if (rc.Code < 0) return rc;
+            DataTable dt = GetInfoByID(id.ToString());
+            return new ReturnCode(ReturnCode.Success, isNew && dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["WebResourceActivityID"]) : "保存成功");
         }
 
         private static string KindTable(int kind)
@@ -75,5 +84,44 @@ namespace RegisterManager.Activity
                 SetContinuityNumber(memberID, PublicFuction.CNullToInt64(dr[0]), kind);
             return new ReturnCode(ReturnCode.Success, "删除成功");
         }
+
+        /// <summary>情况登记（ID）的项目</summary>
+        public DataTable GetProjectsByDevelopId(string developId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@developId", PublicFuction.CNullToInt64(developId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyProjectGy Where developId=@developId Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员活动申报（ID）对应情况登记的项目</summary>
+        public DataTable GetProjectsByActivityId(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select P.* From Register_CompanyProjectGy P Inner Join " + TableName + " A On P.developId=A.ID Where A.WebResourceActivityID=@ID Order By P.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>删除项目</summary>
+        public ReturnCode DelProject(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            ReturnCode rc = DataSource.Execute("Delete From Register_CompanyProjectGy Where ID=@ID", pl);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "删除成功");
+            return rc;
+        }
+    }
+
+    /// <summary>
+    /// 物业服务企业基本情况登记（表名由调用方给出，同 WebResourcePropertyServiceInfo）。
+    /// 连续上报年数的 kind 0 为基本信息（活动类别 12），1 为服务信息（活动类别 13），按 kind 选表
+    /// </summary>
+    public class WebResourcePropertyServiceBasicInfo : WebResourcePropertyServiceInfo
+    {
+        public WebResourcePropertyServiceBasicInfo(string tableName) : base(tableName) { }
     }
 }
