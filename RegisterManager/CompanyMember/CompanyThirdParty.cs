@@ -84,5 +84,15 @@ namespace RegisterManager.CompanyMember
             if (rc.Code < 0) return rc;
             return rc.Code > 0 ? new ReturnCode(ReturnCode.Success, "上报成功") : new ReturnCode(-1, "业务备案不存在");
         }
+
+        /// <summary>会员的业务备案，带所属机构名（ThirdPartyName），最新的在前</summary>
+        public DataTable GetThirdPartyBusinessByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select A.*,T.WorkCompany As ThirdPartyName From Register_CompanyThirdPartyBusiness A Left Join Register_CompanyThirdParty T On A.ThirdPartyID=T.ID Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
+            return dt;
+        }
     }
 }

@@ -219,5 +219,24 @@ Where M.ID=@ID Order By Case When C.MemberID=M.ID Then 0 Else 1 End", pl, dt);
             DataSource.Query("Select F.ID,F.FileID,F.FileName,F.URL,F.FileSize,@SavePath As SavePath From System_File F Where F.ID=@ID", pl, dt);
             return dt;
         }
+
+        /// <summary>
+        /// 评星业务：评星活动（栏目 kindID）及会员在其下的申报 ActivityID、状态 ActivityStatus（未申报为空），
+        /// 与所报住宅（ResidentialCount）、非住宅（NonResidentialCount）项目数；where 以 A 引用 WEB_Resource
+        /// </summary>
+        public DataTable QueryKindResourceHzSRB(string kindID, int top, string where, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID As ID,S.ID As ActivityID,S.Status As ActivityStatus,
+                (Select Count(1) From Register_WebResourceActivity_StarRating_Residential R Where R.WebResourceActivityID=S.ID) As ResidentialCount,
+                (Select Count(1) From Register_WebResourceActivity_StarRating_NonResidential N Where N.WebResourceActivityID=S.ID) As NonResidentialCount
+                From WEB_Resource A Left Join Register_WebResourceActivity S On S.ResourceID=A.ResourceID And S.MemberID=@MemberID
+                Where A.KindID=@KindID And A.Status=1 " + where + " Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            return dt;
+        }
     }
 }
