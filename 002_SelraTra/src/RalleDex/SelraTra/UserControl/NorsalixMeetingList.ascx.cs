@@ -8,7 +8,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using SelraTra.Common;
-using SelraTra.Core;
 
 namespace RalleDex.SelraTra.UserControl
 {
