@@ -208,5 +208,36 @@ Where 1=1 " + where + " Order By A.PublicDate Desc,A.ID Desc,F.ID", dt);
                 if (PublicFuction.CNullToStr(dr["SavePath"]).Length == 0 && !System.IO.Path.IsPathRooted(root)) dr["SavePath"] = "~/" + root.TrimStart('~', '/');
             return dt;
         }
+
+
+        /// <summary>会员单位的企业类别（Register_CompanyMember.CompanyCategory；单位取会员本身或其主会员的），没有时为空串</summary>
+        public string GetCompanyCategory(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 C.CompanyCategory From Register_Member M Inner Join Register_CompanyMember C On C.MemberID In(M.ID,M.MainMemberID)
+Where M.ID=@ID Order By Case When C.MemberID=M.ID Then 0 Else 1 End", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>
+        /// 评星业务：评星活动（栏目 kindID）及会员在其下的申报 ActivityID、状态 ActivityStatus（未申报为空），
+        /// 与所报住宅（ResidentialCount）、非住宅（NonResidentialCount）项目数；where 以 A 引用 WEB_Resource
+        /// </summary>
+        public DataTable QueryKindResourceHzSRB(string kindID, int top, string where, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@KindID", PublicFuction.CNullToStr(kindID));
+            pl.addParameter("@Top", top);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top (@Top) A.*,A.ResourceID As ID,S.ID As ActivityID,S.Status As ActivityStatus,
+                (Select Count(1) From Register_WebResourceActivity_StarRating_Residential R Where R.WebResourceActivityID=S.ID) As ResidentialCount,
+                (Select Count(1) From Register_WebResourceActivity_StarRating_NonResidential N Where N.WebResourceActivityID=S.ID) As NonResidentialCount
+                From WEB_Resource A Left Join Register_WebResourceActivity S On S.ResourceID=A.ResourceID And S.MemberID=@MemberID
+                Where A.KindID=@KindID And A.Status=1 " + where + " Order By A.PublicDate Desc,A.ResourceID Desc", pl, dt);
+            return dt;
+        }
     }
 }
