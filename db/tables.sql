@@ -2633,6 +2633,51 @@ CREATE TABLE HR_Welfare(
     Percents decimal(18,4)
 )
 GO
+-- 福利基数项目（社保、公积金等的缴费基数）；每个项目在 HR_SalaryTotalWelfare 中有一列，名为 WellName
+CREATE TABLE HR_SalaryWell(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WellName nvarchar(200),
+    OrderID int DEFAULT(0),
+    Status int DEFAULT(1),             -- 1 启用 0 停用
+    Remark nvarchar(500)
+)
+GO
+-- 员工的各项基数
+CREATE TABLE HR_SalaryUserWell(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint,
+    Money money DEFAULT(0)
+)
+GO
+-- 基数调整日志（OldMoney 为空的是首次设定）；撤销只能撤最后一条
+CREATE TABLE HR_SalaryUserWellLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint,
+    OldMoney money,
+    NewMoney money,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(GetDate()),
+    StartDate datetime,                -- 生效日期
+    UpdateUserID bigint,
+    UpdateTime datetime,
+    Remark nvarchar(500),
+    TaskID bigint                      -- 由流程调整时的任务号
+)
+GO
+-- 员工基数汇总：每人一行，每个基数项目一列（列随 HR_SalaryWell 增加、改名、删除）
+CREATE TABLE HR_SalaryTotalWelfare(
+    UserID bigint PRIMARY KEY
+)
+GO
+-- 操作员可维护的基数项目
+CREATE TABLE HR_SalaryUserWellRight(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint
+)
+GO
 -- 兼职部门的历史（DeleteDate 为空的是当前的）
 CREATE TABLE System_UserDepartmentList(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
