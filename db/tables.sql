@@ -591,6 +591,7 @@ CREATE TABLE System_Users (
     Business nvarchar(20),
     SalaryLevel nvarchar(20),
     PostTitle nvarchar(50),            -- 证件号码,
+    Account nvarchar(100),             -- BPM 登录账号
     UserStatus nvarchar(10) DEFAULT('1'),
     userType nvarchar(20),
     isDifficulty int DEFAULT(1),
@@ -1564,6 +1565,7 @@ CREATE TABLE BPMInstTasks(
     ProcessName nvarchar(100),
     State nvarchar(20),            -- Running / Approved / Rejected / Aborted
     OwnerAccount nvarchar(50),
+    Description nvarchar(500),
     CreateAt datetime DEFAULT(getdate()),
     FinishAt datetime
 )
@@ -3582,5 +3584,191 @@ CREATE TABLE Register_CompanyBill (
     DT decimal(18,2) NULL,
     CUCF decimal(18,2) NULL,
     TotalTax decimal(18,2) NULL
+)
+GO
+
+-- ===== HR: salary fill-ins through BPM forms (job 39) =====
+-- BPM 表单主表（流程库中，与业务库同实例）：报审人、报审部门、发放年月；明细由 GUID 关联
+CREATE TABLE BPM_薪酬月度填报表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    发放年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+CREATE TABLE BPM_绩效月度填报表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    发放年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+CREATE TABLE BPM_SalaryPartnershipIncome(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    收益年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+-- 薪酬批量调整明细（BPM 表单明细）：按证件号码与姓名找员工，按基数项目名称调整员工基数
+CREATE TABLE BPM_薪酬批量调整_明细表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    WellName nvarchar(200),
+    NewMoney money,
+    StartDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- 薪酬月度填报项（如扣费项目）；IsDel 1 停用
+CREATE TABLE HR_SalaryMonthFillSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FillSetName nvarchar(100),
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 薪酬月度填报明细：暂存（按 GUID 导入）与正式（流程保存后）
+CREATE TABLE HR_SalaryMonthFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    PayMonth nvarchar(20),
+    UserName nvarchar(50),
+    Departmentname nvarchar(200),
+    PostTitle nvarchar(50),
+    FillSetName nvarchar(100),
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryMonthFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    PayMonth nvarchar(20),
+    UserID bigint,
+    UserName nvarchar(50),
+    Departmentname nvarchar(200),
+    PostTitle nvarchar(50),
+    CertificateName nvarchar(50),
+    FillSetID bigint,
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 月度绩效填报：分数与奖励
+CREATE TABLE HR_SalaryMonthAssessFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    Score decimal(18,2),
+    Reward money,
+    Remark nvarchar(1000)
+)
+GO
+CREATE TABLE HR_SalaryMonthAssessFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    Score decimal(18,2),
+    Reward money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 合伙人收益项目（树：ParentID 0 为顶级，AncestorID 为 |0|…|上级ID| ）
+CREATE TABLE HR_SalaryPartnershipIncomeSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IncomeSetName nvarchar(100),
+    ParentID bigint DEFAULT(0),
+    AncestorID nvarchar(500),
+    FileID bigint,
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryPartnershipIncomeTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    IncomeSetName nvarchar(100),
+    Money money,
+    Remark nvarchar(1000)
+)
+GO
+CREATE TABLE HR_SalaryPartnershipIncome(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    IncomeSetID bigint,
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 补贴项目与员工补贴（StartMonth～EndMonth 期间每月发放 Money）
+CREATE TABLE HR_SalarySubsidySet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SubsidyName nvarchar(100),
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+CREATE TABLE HR_SalarySubsidyDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SubsidyID bigint,
+    UserID bigint,
+    Money money,
+    StartMonth nvarchar(20),
+    EndMonth nvarchar(20),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
 )
 GO
