@@ -1476,10 +1476,30 @@ CREATE TABLE HR_SalaryTotalTemp(
     CreateUserID bigint
 )
 GO
+-- 导入的工资（每行一人，工资项各一列，由 HR_Salary_CreateSalaryTemp 补列）：按操作员（CreateUserID）暂存，
+-- 匹配员工后 UserState 1 不存在 2 正常 3 重名 4 导入数据重复
 CREATE TABLE HR_SalaryTotalTempForSY(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    SalaryMonth datetime
+    SalaryMonth datetime,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    DepartmentID bigint,
+    UserState int,
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(GetDate())
+)
+GO
+-- 工资导入记录：每次转入工资表一行；同部门同发放月重新导入时，旧记录 IsDel=1
+CREATE TABLE HR_SalaryImportLogForSy(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint,
+    PayMonth nvarchar(20),
+    UserCount int,
+    FileID bigint,
+    ImportDate datetime,
+    IsDel int DEFAULT(0)
 )
 GO
 -- 考勤员
