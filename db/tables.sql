@@ -3792,3 +3792,86 @@ CREATE TABLE HR_SalarySubsidyDetail(
     UpdateDate datetime
 )
 GO
+
+-- ===== HR: social-insurance and housing-fund places (job 25) =====
+-- 法人单位
+CREATE TABLE BCRM_Legal_Unit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(200),
+    OrderID int DEFAULT(0)
+)
+GO
+-- 社保险种（State 1 启用）
+CREATE TABLE HR_InsuranceSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InsuranceName nvarchar(100),
+    OrderID int DEFAULT(0),
+    Remark nvarchar(500),
+    State int DEFAULT(1),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 社保缴纳地（法人单位，PlaceID = BCRM_Legal_Unit.ID）各险种的单位、个人比例（%）
+CREATE TABLE HR_InsuranceDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceID bigint,
+    InsuranceID bigint,
+    CompanyProportion decimal(18,4),
+    PersonalProportion decimal(18,4),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 法人单位的社保缴费基数上下限
+CREATE TABLE HR_LegalUnit_UpperLowerLimit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyID bigint,
+    LowerLimit decimal(18,2),
+    UpperLimit decimal(18,2),
+    CreateUserId bigint,
+    CreateTime datetime,
+    UpdateUserId bigint,
+    UpdateTime datetime
+)
+GO
+-- 社保缴纳地代码
+CREATE TABLE HR_InsurancePlace(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceCode nvarchar(50),
+    PlaceName nvarchar(200)
+)
+GO
+-- 公积金缴纳地（PlaceCode = BCRM_Legal_Unit.ID）：基数上下限与单位、个人比例（%），State 1 启用
+CREATE TABLE HR_FundPlace(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceCode nvarchar(50),
+    PlaceName nvarchar(200),
+    UpperLimit decimal(18,2),
+    LowerLimit decimal(18,2),
+    CompanyProportion decimal(18,4),
+    PersonalProportion decimal(18,4),
+    State int DEFAULT(1),
+    OrderID int DEFAULT(0),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 法人单位的社保缴纳地（AreaType = HR_InsurancePlace.PlaceCode）与公积金缴纳地（fundPlace = HR_FundPlace.PlaceCode）
+CREATE TABLE HR_CompanyAreaType(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyID bigint,
+    AreaType nvarchar(50),
+    fundPlace nvarchar(50),
+    CreateUserID bigint,
+    CreateTime datetime,
+    UpdateUserId bigint,
+    UpdateTime datetime
+)
+GO
