@@ -58,6 +58,26 @@ From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w
             return dt;
         }
 
+        /// <summary>一个会议（ResourceID）的全部批次，带会议标题（Title），按批次号排序</summary>
+        public DataTable GetRegister_Meeting_TrainingClassListByResourceID(string resourceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,w.Title From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where a.ResourceID=@ResourceID Order By a.ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>一个批次（ID），带会议标题（Title）</summary>
+        public DataTable GetRegister_Meeting_TrainingClassByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select a.*,w.Title From Register_Meeting_TrainingClass a Left Join WEB_Resource w On a.ResourceID=w.ID Where a.ID=@ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>会议（WEB_Resource ID）的意向酒店（Register_Meeting_Hotel）：ID、HotelName、所属批次与房间总数</summary>
         public DataTable GetMeetHotel(string resourceId)
         {
