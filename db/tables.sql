@@ -658,7 +658,8 @@ CREATE TABLE System_Users (
     FaceCounts int DEFAULT(0),
     BeginWorkDate datetime,            -- 参加工作日期
     BankDeposit nvarchar(100),         -- 开户行
-    LastGetDate datetime
+    LastGetDate datetime,
+    Account nvarchar(100),             -- BPM 登录账号
 )
 GO
 CREATE TABLE System_Roles (
@@ -1521,7 +1522,13 @@ GO
 CREATE TABLE HR_SalaryTotalTempForSY(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID bigint,
-    SalaryMonth datetime
+    SalaryMonth datetime,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    DepartmentID bigint,
+    UserState int,
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(GetDate())
 )
 GO
 -- 考勤员
@@ -1608,7 +1615,8 @@ CREATE TABLE BPMInstTasks(
     State nvarchar(20),            -- Running / Approved / Rejected / Aborted
     OwnerAccount nvarchar(50),
     CreateAt datetime DEFAULT(getdate()),
-    FinishAt datetime
+    FinishAt datetime,
+    Description nvarchar(500)
 )
 GO
 
@@ -3733,5 +3741,331 @@ CREATE TABLE Administration_Document (
     Title nvarchar(200) NULL,
     FileID bigint NULL,
     FileNum int NULL DEFAULT 0
+)
+GO
+-- 工资导入记录：每次转入工资表一行；同部门同发放月重新导入时，旧记录 IsDel=1
+CREATE TABLE HR_SalaryImportLogForSy(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    UserID bigint,
+    PayMonth nvarchar(20),
+    UserCount int,
+    FileID bigint,
+    ImportDate datetime,
+    IsDel int DEFAULT(0)
+)
+GO
+-- 福利基数项目（社保、公积金等的缴费基数）；每个项目在 HR_SalaryTotalWelfare 中有一列，名为 WellName
+CREATE TABLE HR_SalaryWell(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WellName nvarchar(200),
+    OrderID int DEFAULT(0),
+    Status int DEFAULT(1),             -- 1 启用 0 停用
+    Remark nvarchar(500)
+)
+GO
+-- 员工的各项基数
+CREATE TABLE HR_SalaryUserWell(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint,
+    Money money DEFAULT(0)
+)
+GO
+-- 基数调整日志（OldMoney 为空的是首次设定）；撤销只能撤最后一条
+CREATE TABLE HR_SalaryUserWellLog(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint,
+    OldMoney money,
+    NewMoney money,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(GetDate()),
+    StartDate datetime,                -- 生效日期
+    UpdateUserID bigint,
+    UpdateTime datetime,
+    Remark nvarchar(500),
+    TaskID bigint                      -- 由流程调整时的任务号
+)
+GO
+-- 员工基数汇总：每人一行，每个基数项目一列（列随 HR_SalaryWell 增加、改名、删除）
+CREATE TABLE HR_SalaryTotalWelfare(
+    UserID bigint PRIMARY KEY
+)
+GO
+-- 操作员可维护的基数项目
+CREATE TABLE HR_SalaryUserWellRight(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    WellID bigint
+)
+GO
+
+-- ===== HR: salary fill-ins through BPM forms (job 39) =====
+-- BPM 表单主表（流程库中，与业务库同实例）：报审人、报审部门、发放年月；明细由 GUID 关联
+CREATE TABLE BPM_薪酬月度填报表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    发放年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+CREATE TABLE BPM_绩效月度填报表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    发放年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+CREATE TABLE BPM_SalaryPartnershipIncome(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    报审人Account nvarchar(100),
+    报审部门ID bigint,
+    收益年月 nvarchar(20),
+    说明 nvarchar(1000)
+)
+GO
+-- 薪酬批量调整明细（BPM 表单明细）：按证件号码与姓名找员工，按基数项目名称调整员工基数
+CREATE TABLE BPM_薪酬批量调整_明细表(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    WellName nvarchar(200),
+    NewMoney money,
+    StartDate datetime,
+    Remark nvarchar(500)
+)
+GO
+-- 薪酬月度填报项（如扣费项目）；IsDel 1 停用
+CREATE TABLE HR_SalaryMonthFillSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    FillSetName nvarchar(100),
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 薪酬月度填报明细：暂存（按 GUID 导入）与正式（流程保存后）
+CREATE TABLE HR_SalaryMonthFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    PayMonth nvarchar(20),
+    UserName nvarchar(50),
+    Departmentname nvarchar(200),
+    PostTitle nvarchar(50),
+    FillSetName nvarchar(100),
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryMonthFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    PayMonth nvarchar(20),
+    UserID bigint,
+    UserName nvarchar(50),
+    Departmentname nvarchar(200),
+    PostTitle nvarchar(50),
+    CertificateName nvarchar(50),
+    FillSetID bigint,
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 月度绩效填报：分数与奖励
+CREATE TABLE HR_SalaryMonthAssessFillTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    Score decimal(18,2),
+    Reward money,
+    Remark nvarchar(1000)
+)
+GO
+CREATE TABLE HR_SalaryMonthAssessFill(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    SalaryMonth nvarchar(20),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    Score decimal(18,2),
+    Reward money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 合伙人收益项目（树：ParentID 0 为顶级，AncestorID 为 |0|…|上级ID| ）
+CREATE TABLE HR_SalaryPartnershipIncomeSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    IncomeSetName nvarchar(100),
+    ParentID bigint DEFAULT(0),
+    AncestorID nvarchar(500),
+    FileID bigint,
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+CREATE TABLE HR_SalaryPartnershipIncomeTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    IncomeSetName nvarchar(100),
+    Money money,
+    Remark nvarchar(1000)
+)
+GO
+CREATE TABLE HR_SalaryPartnershipIncome(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID nvarchar(50),
+    GUID nvarchar(50),
+    UserID bigint,
+    UserName nvarchar(50),
+    PostTitle nvarchar(50),
+    IncomeSetID bigint,
+    Money money,
+    Remark nvarchar(1000),
+    CreateUserID bigint,
+    CreateDate datetime
+)
+GO
+-- 补贴项目与员工补贴（StartMonth～EndMonth 期间每月发放 Money）
+CREATE TABLE HR_SalarySubsidySet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SubsidyName nvarchar(100),
+    OrderID int DEFAULT(0),
+    IsDel int DEFAULT(0),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+CREATE TABLE HR_SalarySubsidyDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SubsidyID bigint,
+    UserID bigint,
+    Money money,
+    StartMonth nvarchar(20),
+    EndMonth nvarchar(20),
+    Remark nvarchar(500),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+
+-- ===== HR: social-insurance and housing-fund places (job 25) =====
+-- 法人单位
+CREATE TABLE BCRM_Legal_Unit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(200),
+    OrderID int DEFAULT(0)
+)
+GO
+-- 社保险种（State 1 启用）
+CREATE TABLE HR_InsuranceSet(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    InsuranceName nvarchar(100),
+    OrderID int DEFAULT(0),
+    Remark nvarchar(500),
+    State int DEFAULT(1),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 社保缴纳地（法人单位，PlaceID = BCRM_Legal_Unit.ID）各险种的单位、个人比例（%）
+CREATE TABLE HR_InsuranceDetail(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceID bigint,
+    InsuranceID bigint,
+    CompanyProportion decimal(18,4),
+    PersonalProportion decimal(18,4),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 法人单位的社保缴费基数上下限
+CREATE TABLE HR_LegalUnit_UpperLowerLimit(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyID bigint,
+    LowerLimit decimal(18,2),
+    UpperLimit decimal(18,2),
+    CreateUserId bigint,
+    CreateTime datetime,
+    UpdateUserId bigint,
+    UpdateTime datetime
+)
+GO
+-- 社保缴纳地代码
+CREATE TABLE HR_InsurancePlace(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceCode nvarchar(50),
+    PlaceName nvarchar(200)
+)
+GO
+-- 公积金缴纳地（PlaceCode = BCRM_Legal_Unit.ID）：基数上下限与单位、个人比例（%），State 1 启用
+CREATE TABLE HR_FundPlace(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PlaceCode nvarchar(50),
+    PlaceName nvarchar(200),
+    UpperLimit decimal(18,2),
+    LowerLimit decimal(18,2),
+    CompanyProportion decimal(18,4),
+    PersonalProportion decimal(18,4),
+    State int DEFAULT(1),
+    OrderID int DEFAULT(0),
+    CreateUserID bigint,
+    CreateDate datetime,
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
+-- 法人单位的社保缴纳地（AreaType = HR_InsurancePlace.PlaceCode）与公积金缴纳地（fundPlace = HR_FundPlace.PlaceCode）
+CREATE TABLE HR_CompanyAreaType(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyID bigint,
+    AreaType nvarchar(50),
+    fundPlace nvarchar(50),
+    CreateUserID bigint,
+    CreateTime datetime,
+    UpdateUserId bigint,
+    UpdateTime datetime
 )
 GO
