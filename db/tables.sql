@@ -236,6 +236,7 @@ CREATE TABLE Register_CompanyMember (
     CompanyInfoFile nvarchar(500) NULL,
     CouncilID bigint NULL,
     EexCouncilID bigint NULL,
+    MemberNo nvarchar(50) NULL,
     DeputySecretaryID bigint NULL,
     CreateDate datetime NULL,
     ModifyDate datetime NULL,

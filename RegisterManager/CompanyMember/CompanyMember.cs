@@ -297,5 +297,35 @@ namespace RegisterManager.CompanyMember
             DataSource.Query("Select B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Name Order By B.AreaCode", pl, dt);
             return dt;
         }
+
+        private const string CertificateSql = @"Select A.ID,A.MemberID,A.MemberNo,A.CompanyName,B.MemberType,P.ParamValueName,B.CheckerDate MemberDate,
+                    IsNull(F.Fee,0) FeePrice,F.FeeYear,F.Status status
+                From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Left Join System_ParamValue P On P.ParamTypeID=105514 And P.ParamValueID=B.MemberType
+                Left Join Register_CompanyMemberFee F On F.ID=(Select Max(ID) From Register_CompanyMemberFee Where MemberID=A.MemberID And FeeYear=(Select Max(FeeYear) From Register_CompanyMemberFee Where MemberID=A.MemberID))
+                Where B.Status=6 ";
+
+        /// <summary>会员证书：按会员证号取正式会员（证号为空时取该账号自己的），带会员类型名称、入会日期与最近一年会费</summary>
+        public DataTable MemberCertificateInfo(string memberNumber, long memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberNo", PublicFuction.CNullToStr(memberNumber));
+            pl.addParameter("@MemberID", memberID);
+            DataTable dt = new DataTable();
+            DataSource.Query(CertificateSql + "And (A.MemberNo=@MemberNo Or (@MemberNo='' And A.MemberID=@MemberID))", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员证书查询：按会员证号和/或单位名称（模糊）查正式会员，两者都为空时不查</summary>
+        public DataTable MemberCertificateInfo(string memberNo, string memberName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberNo", PublicFuction.CNullToStr(memberNo).Trim());
+            pl.addParameter("@MemberName", PublicFuction.CNullToStr(memberName).Trim());
+            DataTable dt = new DataTable();
+            DataSource.Query(CertificateSql + @"And (@MemberNo<>'' Or @MemberName<>'')
+                And (@MemberNo='' Or A.MemberNo=@MemberNo) And (@MemberName='' Or A.CompanyName Like '%'+@MemberName+'%') Order By A.MemberNo", pl, dt);
+            return dt;
+        }
     }
 }

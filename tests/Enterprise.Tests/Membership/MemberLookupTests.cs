@@ -29,5 +29,34 @@ namespace Enterprise.Tests.Membership
                 Assert.Equal("({'ID':0})", _site.Client.GetStringAsync("SelraTra/MemberInfoQuaderio.aspx?Action=getinfo&ID=999999").Result);
             }
         }
+
+        /// <summary>A formal member's certificate shows by its number with type and fee year; the logged-in search finds it by name.</summary>
+        [Fact]
+        public void MemberCertificate_ShownByNumberAndFoundByName()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "证书公司" + m.UserName, "MemberType", "5");
+                string no = "HY" + m.UserName;
+                m.Scalar("Update Register_CompanyMember Set MemberNo=@p0 Where MemberID=@p1", no, m.ID);
+                m.Scalar("Update Register_CompanyMember_Status Set Status=6,CheckerDate='2022-03-01' Where MemberID=@p0", m.ID);
+                m.Scalar("Insert Into Register_CompanyMemberFee(MemberID,FeeYear,Fee,Status,PayDate) Values(@p0,2024,6000,1,getdate())", m.ID);
+                m.Scalar("Insert Into System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) Values(10403015,0,'1',N'单位会员显示名称')");
+                try
+                {
+                    string page = _site.Client.GetStringAsync("SelraTra/Association/MemberCertificate.aspx?memberNumber=" + no).Result;
+                    Assert.Contains(">证书公司" + m.UserName + "<", page);
+                    Assert.Contains(">理事<", page);
+                    Assert.Contains(">2024-12<", page);
+                }
+                finally
+                {
+                    m.Scalar("Delete From System_ParamValue Where ParamTypeID=10403015 And ParamValueID=0");
+                }
+                string found = m.Get("SelraTra/Association/MemberCertificateAjax.aspx?method=SearchMemberInfo&memberName=" + Uri.EscapeDataString("证书公司" + m.UserName));
+                Assert.Contains("\"MemberNo\":\"" + no + "\"", found);
+                Assert.Equal("[]", m.Get("SelraTra/Association/MemberCertificateAjax.aspx?method=SearchMemberInfo"));
+            }
+        }
     }
 }
