@@ -23,6 +23,12 @@ namespace COSystemLib
         {
         }
 
+        /// <summary>不选中任何项</summary>
+        public BindData(string paramTypeId, object control, int mode)
+            : this(paramTypeId, control, mode, string.Empty)
+        {
+        }
+
         public BindData(string paramTypeId, object control, int mode, string selectedValue)
             : this(paramTypeId, new SystemParamValue().selectParam(" and ParamTypeID='" + PublicFuction.CStrToSqlStr(paramTypeId) + "' "), control, mode, selectedValue)
         {

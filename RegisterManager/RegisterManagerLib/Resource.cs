@@ -151,6 +151,17 @@ From WEB_Resource A Where A.KindID=@KindID " + where + " Order By A.PublicDate D
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
+        /// <summary>会员所在单位的单位类别（Register_CompanyMember.CompanyCategory；单位取会员本身或其主会员的），没有时为空串</summary>
+        public string GetCompanyCategory(string memberId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(memberId));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 C.CompanyCategory From Register_Member M Inner Join Register_CompanyMember C On C.MemberID In(M.ID,M.MainMemberID,M.FatherMemberID)
+Where M.ID=@ID And IsNull(C.CompanyCategory,'')<>'' Order By Case When C.MemberID=M.ID Then 0 Else 1 End", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
         /// <summary>会员的注册类型（Register_Member.RegisterType）</summary>
         public string GetRegisterType(string memberId)
         {

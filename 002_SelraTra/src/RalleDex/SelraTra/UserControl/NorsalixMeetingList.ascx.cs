@@ -71,8 +71,8 @@ namespace RalleDex.SelraTra.UserControl
             {
                 string WorkDept = COSystemLib.Base.PublicFuction.CNullToStr(Session["WorkDept"]);//登录用户的部门编号
                 string kw = "";
-                // Parameter "10704017" defaults to "1"; when on, meetings are limited by
-                // department.
+                // Parameter 10704017 (value ID 1) set to "1" limits meetings by department; with
+                // no such row the list is not limited.
                 string hzOnly = new COSystemLib.Ado.SystemParamValue().getParamValue("10704017", "1");//是否开启行业会议功能
                 if (hzOnly == "1")
                 {
