@@ -2869,6 +2869,8 @@ CREATE TABLE Register_TrainingClass (
     LunchPrice decimal(18,2) NULL,
     HotelMealsPrice decimal(18,2) NULL,
     HotelPrice decimal(18,2) NULL,
+    HotelPrice2 decimal(18,2) NULL,     -- 单间住宿费（HotelPrice 为标间）
+    StudyLink nvarchar(200) NULL,       -- 培训地点的联系方式
     StudentCount int NULL,
     HotelCount int NULL,
     MemberType int NULL,

@@ -88,8 +88,11 @@ From Register_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Whe
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(memberRegisterId));
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select T.ID As TrainingStuID,T.StudentNo,T.QRCodeImageName,T.Is_Hotel,P.MemberName,P.WorkCompany,P.CardID,P.Mobile,B.TrainingClassName
-From Register_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID
+            DataSource.Query(@"Select T.ID As TrainingStuID,T.StudentNo,T.QRCodeImageName,T.Is_Hotel,P.MemberName,P.WorkCompany,P.CardID,P.Mobile,B.TrainingClassName,
+ P.Sex,Case When IsNull(P.OtherJobTitle,'')<>'' Then P.OtherJobTitle Else (Select Top 1 J.ParamValueName From System_ParamValue J Where J.ParamTypeID=10400501 And J.ParamValueID=P.JobTitle Order By J.ID) End As JobTitleName,P.Phone,P.Email,P.District,P.OfficeProjectName,P.OfficeProjectAddress,
+ P.TaxRegistNo,P.TaxRegistBankAccount,P.TaxRegistBank,P.EntPhone,P.EntAddress,M.InDate,M.OutDate,M.IsHotel,M.IsMeal,
+ Case When IsNull(C.Amount,0)>0 Then C.Balance/C.Amount Else B.Price End As Price
+From Register_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID Left Join Register_MemberRegister M On T.MemberRegisterID=M.ID
 Left Join Register_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID Left Join Register_TrainingClass B On C.TrainingClassID=B.ID
 Where T.MemberRegisterID=@ID Order By T.ID", pl, dt);
             return dt;

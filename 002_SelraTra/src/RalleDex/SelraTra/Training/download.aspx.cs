@@ -146,7 +146,7 @@ namespace RalleDex.SelraTra.Training
                         string studyId = PublicFuction.CNullToStr(memberRegister.Rows[j]["TrainingStuID"]);
                         string content = resourceId + "#" + memberRegister.Rows[j]["WorkCompany"] + "#" + memberRegister.Rows[j]["MemberName"] + "#" + memberRegister.Rows[j]["CardID"] + "#" + memberRegister.Rows[j]["Mobile"];
                         string enContent = Microsoft.JScript.GlobalObject.escape(content);
-                        string rootPath = Request.PhysicalApplicationPath + "SelraTra\\Training\\QCodeImg";
+                        string rootPath = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Training", "QCodeImg");
                         if (string.IsNullOrEmpty(fileName))
                         {
                             if (!System.IO.Directory.Exists(rootPath))
@@ -155,7 +155,7 @@ namespace RalleDex.SelraTra.Training
                             }
                             fileName = Guid.NewGuid().ToString() + ".jpg";
                             QRCodeLib.QRCodeEncoder qRCodeEncoder = new QRCodeLib.QRCodeEncoder();
-                            qRCodeEncoder.EncodeAndSave(content, rootPath + "\\" + fileName);
+                            qRCodeEncoder.EncodeAndSave(content, Path.Combine(rootPath, fileName));
                             string strSince = "update Register_TrainingClassStudent set QRCodeImageName='" + fileName + "' where id=" + long.Parse(studyId);
                             if (!string.IsNullOrEmpty(strSince))
                             {
@@ -168,13 +168,13 @@ namespace RalleDex.SelraTra.Training
                             {
                                 System.IO.Directory.CreateDirectory(rootPath);
                             }
-                            if (!System.IO.File.Exists(rootPath + "\\" + fileName))
+                            if (!System.IO.File.Exists(Path.Combine(rootPath, fileName)))
                             {
                                 QRCodeLib.QRCodeEncoder qRCodeEncoder = new QRCodeLib.QRCodeEncoder();
-                                qRCodeEncoder.EncodeAndSave(content, rootPath + "\\" + fileName);
+                                qRCodeEncoder.EncodeAndSave(content, Path.Combine(rootPath, fileName));
                             }
                         }
-                        if (docBuilder.MoveToBookmark("QRCodeImg" + num)) docBuilder.InsertImage(rootPath + "\\" + fileName);
+                        if (docBuilder.MoveToBookmark("QRCodeImg" + num)) docBuilder.InsertImage(Path.Combine(rootPath, fileName));
                     }
 
                 }

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Meeting
+{
+    [Collection("Site")]
+    public class TrainingDocsTests
+    {
+        private readonly SiteFixture _site;
+
+        public TrainingDocsTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private static ZipArchive Word(HttpClient c, string url)
+        {
+            byte[] bytes = c.GetByteArrayAsync(url).Result;
+            Assert.True(bytes[0] == (byte)'P', Encoding.UTF8.GetString(bytes));
+            return new ZipArchive(new MemoryStream(bytes));
+        }
+
+        private static string Body(ZipArchive doc)
+        {
+            using (StreamReader r = new StreamReader(doc.GetEntry("word/document.xml").Open(), Encoding.UTF8))
+                return r.ReadToEnd();
+        }
+
+        [Fact]
+        public void RegisteredTraining_DownloadsReceiptWithQr_AndTaxDeclaration()
+        {
+            long[] t = MeetingSite.AddTraining(_site, "物业培训D");
+            string user = "trD" + DateTime.Now.Ticks % 1000000;
+            HttpClient c = MeetingSite.NewMember(_site, user);
+            long me = MeetingSite.MemberId(_site, user);
+            string person = "赵六,男,a@b.c,1," + user + ",1,朝阳,0,项目D,地址D,13800000004,010,,税号D,电话D,账号D,银行D,13800000004,3,项目,家,x,";
+            Assert.Equal("{\"status\":445}", MeetingSite.Post(c, "SelraTra/Training/TrainingInfo.aspx?method=save", "rid", t[0].ToString(),
+                "valList", me + ",物业培训D一班," + t[1] + "," + t[1] + ",1,500,0,0,0#" + person, "ContactName", "王五", "ContactMobile", "139", "IsShowHotel", "0", "MRegister", "0"));
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
+            string stuNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT StudentNo FROM Register_TrainingClassStudent WHERE MemberRegisterID=" + reg));
+
+            ZipArchive receipt = Word(c, "SelraTra/Training/download.aspx?id=" + reg + "&typeId=1");
+            string body = Body(receipt);
+            Assert.Contains("物业培训D一班", body);
+            Assert.Contains("赵六", body);
+            Assert.Contains("项目D", body);
+            ZipArchiveEntry img = receipt.Entries.First(e => e.FullName.StartsWith("word/media/"));
+            using (MemoryStream ms = new MemoryStream())
+            {
+                img.Open().CopyTo(ms);
+                Assert.StartsWith(stuNo + "#", MeetingSite.DecodeQr(ms.ToArray()));
+            }
+
+            string tax = Body(Word(c, "SelraTra/Training/download.aspx?id=" + reg + "&typeId=2"));
+            Assert.Contains("税号D", tax);
+            Assert.Contains("培训报名费", tax);
+            Assert.Contains("485.00", tax);
+            Assert.Contains("15.00", tax);
+            Assert.Contains("伍佰元整", tax);
+        }
+    }
+}
