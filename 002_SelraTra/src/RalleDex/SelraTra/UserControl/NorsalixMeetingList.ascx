@@ -1,4 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.UserControl.NorsalixMeetingList" %>
+<div id="meetingRights" data-represent="<%= isOrNotRepresentative %>" data-membertype="<%= memberType %>" data-category="<%= companyCategory %>" data-voter1="<%= Meetting_7 %>" data-voter2="<%= Meetting_72 %>"></div>
 <table class="gridlist" id="norsalixMeetingList">
     <asp:Repeater ID="rptMeeting" runat="server">
         <ItemTemplate>
