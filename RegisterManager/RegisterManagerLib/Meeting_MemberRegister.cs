@@ -342,7 +342,7 @@ Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             return dt.Rows.Count > 0;
         }
 
-        /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
+        /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（ID 人员的会员 ID，TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
         public DataSet MemberRegisterPrint(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
@@ -352,7 +352,7 @@ Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             DataTable t1 = new DataTable();
             DataSource.Query("Select A.*,W.Title,W.KindID From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, t1);
             DataTable t2 = new DataTable();
-            DataSource.Query(@"Select T.ID As TrainingStuID,T.QRCodeImageName As QRCodeImageName2,P.MemberName,P.Mobile,P.WorkCompany,B.TrainingClassName
+            DataSource.Query(@"Select P.ID,T.ID As TrainingStuID,T.QRCodeImageName As QRCodeImageName2,P.MemberName,P.Mobile,P.WorkCompany,B.TrainingClassName
 From Register_Meeting_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID
 Left Join Register_Meeting_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID Left Join Register_Meeting_TrainingClass B On C.TrainingClassID=B.ID
 Where T.MemberRegisterID=@ID Order By T.ID", pl, t2);
