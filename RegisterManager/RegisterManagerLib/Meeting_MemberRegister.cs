@@ -342,7 +342,7 @@ Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             return dt.Rows.Count > 0;
         }
 
-        /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
+        /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（ID 人员的会员 ID，TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
         public DataSet MemberRegisterPrint(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
@@ -352,7 +352,7 @@ Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             DataTable t1 = new DataTable();
             DataSource.Query("Select A.*,W.Title,W.KindID From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, t1);
             DataTable t2 = new DataTable();
-            DataSource.Query(@"Select T.ID As TrainingStuID,T.QRCodeImageName As QRCodeImageName2,P.MemberName,P.Mobile,P.WorkCompany,B.TrainingClassName
+            DataSource.Query(@"Select P.ID,T.ID As TrainingStuID,T.QRCodeImageName As QRCodeImageName2,P.MemberName,P.Mobile,P.WorkCompany,B.TrainingClassName
 From Register_Meeting_TrainingClassStudent T Left Join Register_Member P On T.MemberID=P.ID
 Left Join Register_Meeting_MemberRegisterTrainingClass C On T.MemberRegisterTrainingClassID=C.ID Left Join Register_Meeting_TrainingClass B On C.TrainingClassID=B.ID
 Where T.MemberRegisterID=@ID Order By T.ID", pl, t2);
@@ -409,14 +409,16 @@ Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
 
         /// <summary>
         /// 会员的会议报名列表（WEB_Resource 类别 10600103），条件以别名 A 引用报名。
-        /// 带 Content（会议标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数
+        /// 带 Content（会议标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数、
+        /// isOut（会议各批次均已结束为 1，否则 0）、url（报名所附的缴费凭证 BankFile）
         /// </summary>
         public DataTable Query(string where)
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,
  (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID) As stuNum,
- (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum
+ (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum,
+ Case When (Select Max(IsNull(C.StudyDateEnd,C.StudyDate)) From Register_Meeting_TrainingClass C Where C.ResourceID=A.ResourceID) < GETDATE() Then 1 Else 0 End As isOut,A.BankFile As url
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID
 Left Join System_ParamValue S On S.ParamTypeID=10601505 And S.ParamValueID=A.Status
 Where A.Status<>5 And W.KindID='10600103' " + where + " Order By A.RegisterDate Desc", dt);
