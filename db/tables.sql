@@ -410,7 +410,25 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     HospitalArea decimal(18,2) NULL,
     BusinessArea decimal(18,2) NULL,
     ArenaArea decimal(18,2) NULL,
-    OtherArea decimal(18,2) NULL
+    OtherArea decimal(18,2) NULL,
+    -- 浙江信用申报的企业基本信息（CreditManage，上报前须填写完整）
+    PostCode nvarchar(200) NULL,
+    WebSite nvarchar(200) NULL,
+    CorporationBusiness nvarchar(200) NULL,
+    Telephone nvarchar(200) NULL,
+    CorporationMail nvarchar(200) NULL,
+    GeneralManager nvarchar(200) NULL,
+    ManagerBusiness nvarchar(200) NULL,
+    ManagerMail nvarchar(200) NULL,
+    ContactName nvarchar(200) NULL,
+    ContactBusiness nvarchar(200) NULL,
+    ContactMobile nvarchar(200) NULL,
+    ContactMail nvarchar(200) NULL,
+    MainBusiness nvarchar(500) NULL,
+    FileBusinesslicense nvarchar(200) NULL,
+    FileTaxproof nvarchar(200) NULL,
+    Filesocialsecurity nvarchar(200) NULL,
+    Origin nvarchar(200) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -488,7 +506,8 @@ CREATE TABLE Register_WebResourceActivity (
     AuditRemark nvarchar(1000) NULL,
     EndAuditRemark nvarchar(1000) NULL,
     FinalTotal decimal(18,2) NULL,
-    CreRank nvarchar(10) NULL
+    CreRank nvarchar(10) NULL,
+    BeforeStatus nvarchar(10) NULL
 )
 GO
 CREATE TABLE Register_WebResource_PropertyServiceBasicInfo (

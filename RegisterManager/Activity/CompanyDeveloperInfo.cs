@@ -271,13 +271,14 @@ namespace RegisterManager.Activity
             return dt;
         }
 
-        /// <summary>完成申报：状态改为已上报（2），记录上报时间</summary>
+        /// <summary>完成申报：状态改为已上报（2），记录上报时间；所属会员活动申报（WebResourceActivityID）同改为已上报</summary>
         public ReturnCode FinishDeclareInfo(string developId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", developId);
             pl.addParameter("@SubmitDate", SqlDbType.DateTime, 8, DateTime.Now);
-            return DataSource.Execute("Update Register_CompanyDeveloperInfo Set Status=2,SubmitDate=@SubmitDate Where ID=@ID And IsNull(Status,0) In (0,4,6,7)", pl);
+            return DataSource.Execute(@"Update Register_CompanyDeveloperInfo Set Status=2,SubmitDate=@SubmitDate Where ID=@ID And IsNull(Status,0) In (0,4,6,7)
+                Update Register_WebResourceActivity Set Status=2 Where ID=(Select WebResourceActivityID From Register_CompanyDeveloperInfo Where ID=@ID And Status=2)", pl);
         }
 
         /// <summary>按项目重算申报的项目数和总建筑面积</summary>

@@ -45,7 +45,11 @@ namespace RegisterManager.Activity
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
-            string sql = "Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID,B.ViewStateRank,D.ID As developId From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Left Join Register_CompanyDeveloperInfo D On D.WebResourceActivityID=A.ID Where A.MemberID=@MemberID";
+            string sql = @"Select A.ID,A.ResourceID,A.MemberID,A.Status,A.CreateDate,A.AuditRemark,A.EndAuditRemark,A.FinalTotal,IsNull(B.Title,A.Title) As Title,IsNull(B.TypeID,A.TypeID) As TypeID,B.KindID,B.ViewStateRank,D.ID As developId,
+                D.SubmitDate As ReportDate,D.Origin As developInfoOrigin,D.AuditRemark As CheckRemark,D.AuditRemark As SecCheckRemark,D.AuditRemark As FinalRemark,
+                Case When Exists(Select 1 From Register_CompanyProject P Where P.developId=D.ID And P.status=2) Then -1 Else 0 End As ProjectStatus,
+                (Select Top 1 P.AuditRemark From Register_CompanyProject P Where P.developId=D.ID And P.status=2 Order By P.ID Desc) As ProjectRemark
+                From Register_WebResourceActivity A Left Join WEB_Resource B On A.ResourceID=B.ID Left Join Register_CompanyDeveloperInfo D On D.WebResourceActivityID=A.ID Where A.MemberID=@MemberID";
             if (!string.IsNullOrEmpty(resourceID))
             {
                 pl.addParameter("@ResourceID", PublicFuction.CNullToInt64(resourceID));
