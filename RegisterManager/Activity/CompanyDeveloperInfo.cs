@@ -607,6 +607,50 @@ namespace RegisterManager.Activity
         }
 
         /// <summary>
+        /// 浙江信用申报保存企业基本信息：developId（申报主表 ID）为空时在活动 form["resourceID"] 下新建申报，否则修改该申报（同 Save）。
+        /// developId 返回申报主表 ID。
+        /// </summary>
+        public ReturnCode SaveBasicInfoForZjCredit(System.Collections.Specialized.NameValueCollection form, ref string developId, string memberID)
+        {
+            string activityId = string.Empty;
+            if (!string.IsNullOrEmpty(developId))
+            {
+                DataTable dt = GetByDevelopId(developId);
+                if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+                activityId = PublicFuction.CNullToStr(dt.Rows[0]["WebResourceActivityID"]);
+            }
+            ReturnCode rc = Save(form, ref activityId, memberID);
+            if (rc.Code == ReturnCode.Success) developId = GetDevelopIdByWebRid(activityId);
+            return rc;
+        }
+
+        /// <summary>按会员活动申报 ID 取申报主表（ID 为申报主表 ID）</summary>
+        public DataTable GetByWebResourceActivityID(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按申报主表 ID 取申报主表（含 WebResourceActivityID）</summary>
+        public DataTable GetByDevelopId(string developId)
+        {
+            return GetCompanyDeveloperInfoById(developId);
+        }
+
+        /// <summary>省份（名称或代码）下的城市：AreaCode、AreaName</summary>
+        public DataTable GetNewCitys(string provinceName)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@Province", PublicFuction.CNullToStr(provinceName));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select B.AreaCode,B.AreaName From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where (A.AreaName=@Province Or A.AreaCode=@Province) And A.Layer=1 Order By B.AreaCode", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
         /// 把会员 type 年前（1 上一年，2 上上年）最近一次审核通过（会员活动申报 Status=5）的申报的项目拷贝到申报 developId，
         /// 申报已有项目时不拷贝。返回拷贝的项目数。
         /// </summary>
