@@ -115,7 +115,8 @@ CREATE TABLE WEB_Resource (
     CooperateList nvarchar(1000) NULL,
     CompanyLimitedNum int NULL,
     IsShowIDCard int NULL,
-    ViewStateRank int NULL
+    ViewStateRank int NULL,
+    ColorSize nvarchar(50) NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====

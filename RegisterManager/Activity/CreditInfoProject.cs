@@ -25,6 +25,27 @@ namespace RegisterManager.Activity
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ID"]) : string.Empty;
         }
 
+        /// <summary>某会员在某次上报活动中已有的上报主表（ID），没有时为空表</summary>
+        public DataTable GetMainIDByResourceIDAndUserID(string resourceID, string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(resourceID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(userID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From CreditReportingMain Where ResourceID=@ResourceID And CreateMemberID=@UserID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>上报主表（附上报活动标题 Title）</summary>
+        public DataTable GetCreditInfoReportingInfoById(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select M.*,R.Title From CreditReportingMain M Left Join WEB_Resource R On Convert(nvarchar(20),R.ID)=M.ResourceID Where M.ID=@ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>上报的全部项目（含省市名称 ProvinceName/CityName 与上报状态 ReportingStatus）</summary>
         public DataTable GetProjectsByMainID(string mainID)
         {
