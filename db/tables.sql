@@ -757,7 +757,17 @@ CREATE TABLE CreditReportingMain (
     ProjectArea decimal(18,2) NULL,
     SystemScore decimal(18,2) NULL,
     CreateDate datetime NULL,
-    SubmitDate datetime NULL
+    SubmitDate datetime NULL,
+    -- 企业人员信息
+    EmployeeNum decimal(18,2) NULL,
+    ManagerNum decimal(18,2) NULL,
+    ProjectManagerNum decimal(18,2) NULL,
+    TitledStaffNum decimal(18,2) NULL,
+    -- 企业经营情况（万元）
+    RegisteredCapital decimal(18,2) NULL,
+    OperatingIncome decimal(18,2) NULL,
+    TotalProfit decimal(18,2) NULL,
+    TaxPaid decimal(18,2) NULL
 )
 GO
 -- 物业服务项目清单

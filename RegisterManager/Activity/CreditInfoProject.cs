@@ -46,6 +46,57 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>会员的年度上报主表：id 大于 0 时按编号，否则按上报活动 resourceID</summary>
+        public DataTable GetCreditInfoReportingMain(string id, string resourceID, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            pl.addParameter("@ResourceID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(resourceID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From CreditReportingMain Where CreateMemberID=@UserID
+                And ((@ID>0 And ID=@ID) Or (@ID<=0 And ResourceID=@ResourceID)) Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>保存企业人员信息（员工总数、管理人员数、项目经理数、中级以上职称人数），返回 MainID</summary>
+        public DataTable SaveCreditInfoPersonnelInfo(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            return SaveReportingMain(form, id, resourceID, status, memberID, new[] { "EmployeeNum", "ManagerNum", "ProjectManagerNum", "TitledStaffNum" });
+        }
+
+        /// <summary>保存企业经营情况（注册资本、营业收入、利润总额、纳税额，万元），返回 MainID</summary>
+        public DataTable SaveCreditInfoStatementOfOperations(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            return SaveReportingMain(form, id, resourceID, status, memberID, new[] { "RegisteredCapital", "OperatingIncome", "TotalProfit", "TaxPaid" });
+        }
+
+        /// <summary>
+        /// 把表单中的 fields 写入年度上报主表（id 为空时取或新建本会员本次上报的主表）；只有填报中、未通过或退回（3、4、5）的可以修改，
+        /// status 为 1（上报）或 4（暂存）时同时改上报状态。返回 MainID
+        /// </summary>
+        private DataTable SaveReportingMain(NameValueCollection form, string id, string resourceID, int status, string memberID, string[] fields)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+            {
+                string v = PublicFuction.CNullToStr(form[f]).Trim();
+                pl.addParameter("@" + f, SqlDbType.Decimal, 18, v.Length == 0 ? null : (object)PublicFuction.CStrToDec(v));
+            }
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            pl.addParameter("@Status", status == ProjectStatus.Sending || status == ProjectStatus.UnSending ? status : 0);
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            DataTable dt = new DataTable();
+            DataSource.Query("Update CreditReportingMain Set " + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f)) + @",
+                    ReportingStatus=Case When @Status>0 Then @Status Else ReportingStatus End,
+                    SubmitDate=Case When @Status=1 Then @Now Else SubmitDate End
+                Where ID=@ID And CreateMemberID=@UserID And ReportingStatus In (3,4,5)
+                Select @ID MainID", pl, dt);
+            return dt;
+        }
+
         /// <summary>上报的全部项目（含省市名称 ProvinceName/CityName 与上报状态 ReportingStatus）</summary>
         public DataTable GetProjectsByMainID(string mainID)
         {

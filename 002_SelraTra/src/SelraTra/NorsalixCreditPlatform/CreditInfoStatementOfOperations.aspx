@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.NorsalixCreditPlatform.CreditInfoStatementOfOperations" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>企业经营情况</title></head>
+<body>
+    <form id="form1" runat="server">
+        <input type="hidden" id="hidID" runat="server" />
+        <input type="hidden" id="hidCompanyName" runat="server" />
+        <input type="hidden" id="hidMemberType" runat="server" />
+        <input type="hidden" name="resourceid" value="<%= resourceid %>" />
+        <div>企业经营情况　企业：<%= GetValue("CompanyName") %>　状态：<%= GetValue("ReportingStatus") %></div>
+        <table>
+            <tr><td>注册资本（万元）</td><td><input name="RegisteredCapital" value="<%= GetValue("RegisteredCapital") %>" /></td></tr>
+            <tr><td>营业收入（万元）</td><td><input name="OperatingIncome" value="<%= GetValue("OperatingIncome") %>" /></td></tr>
+            <tr><td>利润总额（万元）</td><td><input name="TotalProfit" value="<%= GetValue("TotalProfit") %>" /></td></tr>
+            <tr><td>纳税额（万元）</td><td><input name="TaxPaid" value="<%= GetValue("TaxPaid") %>" /></td></tr>
+        </table>
+        <% if (type != "view") { %><input type="button" id="btnNext" runat="server" value="保存并下一步" /><% } %>
+    </form>
+</body>
+</html>
