@@ -811,6 +811,20 @@ CREATE TABLE CreditPropertyServiceProjects (
     UpdateDate datetime NULL
 )
 GO
+-- 不良信用清单（年度上报）
+CREATE TABLE CreditBadCredit (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    BadName nvarchar(200) NULL,
+    BadBehavior nvarchar(500) NULL,
+    BadBehaviorType nvarchar(200) NULL,
+    BadHandlingAuthority nvarchar(200) NULL,
+    BadProcessingDate datetime NULL,
+    BadProcessingValidityPeriod datetime NULL,
+    BadDeduction decimal(18,2) NULL,
+    BadFile nvarchar(20) NULL
+)
+GO
 CREATE TABLE CreditOperateLogs (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     UserID nvarchar(20) NULL,

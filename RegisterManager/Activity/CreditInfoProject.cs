@@ -72,6 +72,51 @@ namespace RegisterManager.Activity
         }
 
         /// <summary>
+        /// 保存不良信用清单：表单每行以序号为前缀（0_BadName、0_BadBehavior ...，附件组号 0_BadFile），整表替换本上报的清单；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoBadCredit(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            DataTable main = GetCreditInfoReportingMain(mainID, resourceID, memberID);
+            if (main.Rows.Count > 0 && Array.IndexOf(new[] { 3, 4, 5 }, PublicFuction.CNullToInt(main.Rows[0]["ReportingStatus"])) >= 0)
+            {
+                string[] cols = { "BadName", "BadBehavior", "BadBehaviorType", "BadHandlingAuthority", "BadProcessingDate", "BadProcessingValidityPeriod", "BadDeduction", "BadFile" };
+                StringBuilder sql = new StringBuilder("Delete From CreditBadCredit Where MainID=@MainID\n");
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+                int n = 0;
+                foreach (string key in form.AllKeys)
+                {
+                    if (key == null || !key.EndsWith("_BadName") || string.IsNullOrWhiteSpace(form[key])) continue;
+                    string prefix = key.Substring(0, key.Length - "BadName".Length);
+                    foreach (string c in cols)
+                    {
+                        string v = PublicFuction.CNullToStr(form[prefix + c]).Trim();
+                        object value = v;
+                        if (c == "BadProcessingDate" || c == "BadProcessingValidityPeriod") value = v.Length == 0 ? null : (object)PublicFuction.CNullToDate(v);
+                        else if (c == "BadDeduction") value = PublicFuction.CStrToDec(v);
+                        pl.addParameter("@" + c + n, value);
+                    }
+                    sql.Append("Insert Into CreditBadCredit (MainID," + string.Join(",", cols) + ") Values (@MainID," + string.Join(",", Array.ConvertAll(cols, c => "@" + c + n)) + ")\n");
+                    n++;
+                }
+                DataSource.Execute(sql.ToString(), pl);
+            }
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>上报的不良信用清单</summary>
+        public DataTable GetBadCreditByMainId(string mainID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From CreditBadCredit Where MainID=@MainID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>
         /// 把表单中的 fields 写入年度上报主表（id 为空时取或新建本会员本次上报的主表）；只有填报中、未通过或退回（3、4、5）的可以修改，
         /// status 为 1（上报）或 4（暂存）时同时改上报状态。返回 MainID
         /// </summary>
@@ -89,7 +134,7 @@ namespace RegisterManager.Activity
             pl.addParameter("@Status", status == ProjectStatus.Sending || status == ProjectStatus.UnSending ? status : 0);
             pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
             DataTable dt = new DataTable();
-            DataSource.Query("Update CreditReportingMain Set " + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f)) + @",
+            DataSource.Query("Update CreditReportingMain Set " + string.Join("", Array.ConvertAll(fields, f => f + "=@" + f + ",")) + @"
                     ReportingStatus=Case When @Status>0 Then @Status Else ReportingStatus End,
                     SubmitDate=Case When @Status=1 Then @Now Else SubmitDate End
                 Where ID=@ID And CreateMemberID=@UserID And ReportingStatus In (3,4,5)

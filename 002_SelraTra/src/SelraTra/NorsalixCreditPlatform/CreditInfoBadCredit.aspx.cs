@@ -3,7 +3,6 @@ namespace SelraTra.NorsalixCreditPlatform
     using AjaxPro;
     using COSystemLib.Ado;
     using COSystemLib.Base;
-    using COSystemLib.Model;
     using Newtonsoft.Json;
     using NPOI;
     using NPOI.HPSF;
