@@ -811,6 +811,23 @@ CREATE TABLE CreditPropertyServiceProjects (
     UpdateDate datetime NULL
 )
 GO
+-- 企业基本信息（年度上报，每次上报一条；附件列为 System_File 的文件组号）
+CREATE TABLE CreditBasicInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CorporationCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    FoundDate nvarchar(20) NULL,
+    RegisteredAddress nvarchar(300) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    EvaluationApplyForJob nvarchar(100) NULL,
+    CompanyOperatingYearFile nvarchar(20) NULL,
+    CommunityGovernanceFile nvarchar(20) NULL,
+    PartyOrganizationFile nvarchar(20) NULL
+)
+GO
 -- 不良信用清单（年度上报）
 CREATE TABLE CreditBadCredit (
     ID bigint IDENTITY(1,1) PRIMARY KEY,

@@ -36,13 +36,14 @@ namespace RegisterManager.Activity
             return dt;
         }
 
-        /// <summary>上报主表（附上报活动标题 Title）</summary>
+        /// <summary>上报主表（附上报活动标题 Title），其后为企业基本信息 CreditBasicInfo 各列（其编号为 ID1，未填时为空）</summary>
         public DataTable GetCreditInfoReportingInfoById(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query("Select M.*,R.Title From CreditReportingMain M Left Join WEB_Resource R On Convert(nvarchar(20),R.ID)=M.ResourceID Where M.ID=@ID", pl, dt);
+            DataSource.Query(@"Select M.*,R.Title,B.* From CreditReportingMain M Left Join WEB_Resource R On Convert(nvarchar(20),R.ID)=M.ResourceID
+                Left Join CreditBasicInfo B On B.MainID=M.ID Where M.ID=@ID", pl, dt);
             return dt;
         }
 
@@ -69,6 +70,31 @@ namespace RegisterManager.Activity
         public DataTable SaveCreditInfoStatementOfOperations(NameValueCollection form, string id, string resourceID, int status, string memberID)
         {
             return SaveReportingMain(form, id, resourceID, status, memberID, new[] { "RegisteredCapital", "OperatingIncome", "TotalProfit", "TaxPaid" });
+        }
+
+        /// <summary>
+        /// 保存企业基本信息（每次上报一条，没有时新增），附件组号 CompanyOperatingYearFile、CommunityGovernanceFile、PartyOrganizationFile；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoBasicInfo(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            string[] fields = { "CompanyName", "CorporationCode", "Corporation", "FoundDate", "RegisteredAddress", "Contact", "ContactPhone", "EvaluationApplyForJob",
+                "CompanyOperatingYearFile", "CommunityGovernanceFile", "PartyOrganizationFile" };
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+                pl.addParameter("@" + f, PublicFuction.CNullToStr(form[f]).Trim());
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            DataSource.Execute(@"If Exists (Select 1 From CreditReportingMain Where ID=@MainID And CreateMemberID=@UserID And ReportingStatus In (3,4,5))
+                Begin
+                    If Exists (Select 1 From CreditBasicInfo Where MainID=@MainID)
+                        Update CreditBasicInfo Set " + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f)) + @" Where MainID=@MainID
+                    Else
+                        Insert Into CreditBasicInfo (MainID," + string.Join(",", fields) + ") Values (@MainID,@" + string.Join(",@", fields) + @")
+                    Update CreditReportingMain Set CompanyName=@CompanyName Where ID=@MainID And @CompanyName<>''
+                End", pl);
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
         }
 
         /// <summary>
@@ -275,7 +301,7 @@ namespace RegisterManager.Activity
             ParameterList pl = new ParameterList();
             pl.addParameter("@CreateMemberID", PublicFuction.CNullToStr(memberID));
             DataTable dt = new DataTable();
-            DataSource.Query("Select Top 1 * From CreditPreReporting Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
+            DataSource.Query("Select Top 1 *,CreditCode As CorporationCode From CreditPreReporting Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
             return dt;
         }
 

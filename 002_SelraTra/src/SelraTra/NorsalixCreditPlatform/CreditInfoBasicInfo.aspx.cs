@@ -10,7 +10,6 @@ using COSystemLib.Ado;
 using RegisterManager.Activity;
 using COSystemLib.Tools;
 using RegisterManager;
-using RegisterManager.Member;
 using System.Web.SessionState;
 using System.IO;
 using Newtonsoft.Json;

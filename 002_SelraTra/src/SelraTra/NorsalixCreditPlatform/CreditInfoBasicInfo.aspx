@@ -1,0 +1,31 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.NorsalixCreditPlatform.CreditInfoBasicInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>企业基本信息</title></head>
+<body>
+    <form id="form1" runat="server" enctype="multipart/form-data">
+        <input type="hidden" id="hidID" runat="server" />
+        <input type="hidden" id="hidCompanyName" runat="server" />
+        <input type="hidden" id="hidMemberType" runat="server" />
+        <input type="hidden" name="resourceid" value="<%= resourceid %>" />
+        <div>预填报：<%= CompanyName %> <%= CorporationCode %>　状态：<%= GetValue("ReportingStatus") %></div>
+        <table>
+            <tr><td>企业名称</td><td><input name="CompanyName" value="<%= GetValue("CompanyName") %>" /></td></tr>
+            <tr><td>统一社会信用代码</td><td><input name="CorporationCode" value="<%= GetValue("CorporationCode") %>" /></td></tr>
+            <tr><td>法定代表人</td><td><input name="Corporation" value="<%= GetValue("Corporation") %>" /></td></tr>
+            <tr><td>成立日期</td><td><input name="FoundDate" value="<%= GetValue("FoundDate") %>" /></td></tr>
+            <tr><td>注册地址</td><td><input name="RegisteredAddress" value="<%= GetValue("RegisteredAddress") %>" /></td></tr>
+            <tr><td>联系人</td><td><input name="Contact" value="<%= GetValue("Contact") %>" /></td></tr>
+            <tr><td>联系电话</td><td><input name="ContactPhone" value="<%= GetValue("ContactPhone") %>" /></td></tr>
+            <tr><td>所属行业</td><td><%= ManagerJob %></td></tr>
+            <tr><td>公司年度经营情况表</td><td><input type="hidden" id="hidCompanyOperatingYearFile" runat="server" /><input type="hidden" name="CompanyOperatingYearFile" value="<%= GetValue("CompanyOperatingYearFile") %>" />
+                <%= GetEditCompanyOperatingYearFileList %><asp:FileUpload ID="CompanyOperatingYearFile" runat="server" AllowMultiple="true" /></td></tr>
+            <tr><td>参与社区治理</td><td><input type="hidden" id="hidCommunityGovernanceFile" runat="server" /><input type="hidden" name="CommunityGovernanceFile" value="<%= GetValue("CommunityGovernanceFile") %>" />
+                <%= GetEditCommunityGovernanceFileList %><asp:FileUpload ID="CommunityGovernanceFile" runat="server" AllowMultiple="true" /></td></tr>
+            <tr><td>党组织建设</td><td><input type="hidden" id="hidPartyOrganizationFile" runat="server" /><input type="hidden" name="PartyOrganizationFile" value="<%= GetValue("PartyOrganizationFile") %>" />
+                <%= GetEditPartyOrganizationFileList %><asp:FileUpload ID="PartyOrganizationFile" runat="server" AllowMultiple="true" /></td></tr>
+        </table>
+        <% if (type != "view") { %><input type="button" id="btnNext" runat="server" value="保存并下一步" /><% } %>
+    </form>
+</body>
+</html>
