@@ -767,7 +767,10 @@ CREATE TABLE CreditReportingMain (
     RegisteredCapital decimal(18,2) NULL,
     OperatingIncome decimal(18,2) NULL,
     TotalProfit decimal(18,2) NULL,
-    TaxPaid decimal(18,2) NULL
+    TaxPaid decimal(18,2) NULL,
+    -- 良好信用信息：业主满意度（%）、公示附件组号
+    OwnerSatisfactionRate decimal(18,2) NULL,
+    PublicityFile nvarchar(20) NULL
 )
 GO
 -- 物业服务项目清单
@@ -826,6 +829,30 @@ CREATE TABLE CreditBasicInfo (
     CompanyOperatingYearFile nvarchar(20) NULL,
     CommunityGovernanceFile nvarchar(20) NULL,
     PartyOrganizationFile nvarchar(20) NULL
+)
+GO
+-- 良好信用信息：主要成绩产出（WorkType 1 标准编制，2 课题研究，3 发表文章和科技创新；WorkLevel 级别）
+CREATE TABLE CreditWork (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    WorkName nvarchar(200) NULL,
+    WorkType int NULL,
+    WorkLevel int NULL,
+    WorkAchievement nvarchar(500) NULL,
+    WorkObtainDate datetime NULL,
+    WorkFile nvarchar(20) NULL
+)
+GO
+-- 良好信用信息：所获奖励（AwardLevel 1 国家级 ... 6 市级-社会组织）
+CREATE TABLE CreditAward (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    AwardName nvarchar(200) NULL,
+    AwardParty nvarchar(200) NULL,
+    AwardType nvarchar(200) NULL,
+    AwardLevel int NULL,
+    AwardDate datetime NULL,
+    AwardFile nvarchar(20) NULL
 )
 GO
 -- 不良信用清单（年度上报）

@@ -104,42 +104,95 @@ namespace RegisterManager.Activity
         public DataTable SaveCreditInfoBadCredit(NameValueCollection form, string id, string resourceID, int status, string memberID)
         {
             string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
-            DataTable main = GetCreditInfoReportingMain(mainID, resourceID, memberID);
-            if (main.Rows.Count > 0 && Array.IndexOf(new[] { 3, 4, 5 }, PublicFuction.CNullToInt(main.Rows[0]["ReportingStatus"])) >= 0)
+            if (CanModify(mainID, resourceID, memberID))
+                ReplaceRows(form, mainID, "CreditBadCredit", "BadName", new[] { "BadName", "BadBehavior", "BadBehaviorType", "BadHandlingAuthority", "BadProcessingDate", "BadProcessingValidityPeriod", "BadDeduction", "BadFile" },
+                    new[] { "BadProcessingDate", "BadProcessingValidityPeriod" }, new[] { "BadDeduction" });
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>
+        /// 保存良好信用信息：主要成绩产出（0_WorkName ...）与所获奖励（0_AwardName ...）两张清单整表替换，业主满意度与公示附件组号写入上报主表；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoOwnerSatisfaction(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            if (CanModify(mainID, resourceID, memberID))
             {
-                string[] cols = { "BadName", "BadBehavior", "BadBehaviorType", "BadHandlingAuthority", "BadProcessingDate", "BadProcessingValidityPeriod", "BadDeduction", "BadFile" };
-                StringBuilder sql = new StringBuilder("Delete From CreditBadCredit Where MainID=@MainID\n");
+                ReplaceRows(form, mainID, "CreditWork", "WorkName", new[] { "WorkName", "WorkType", "WorkLevel", "WorkAchievement", "WorkObtainDate", "WorkFile" },
+                    new[] { "WorkObtainDate" }, new[] { "WorkType", "WorkLevel" });
+                ReplaceRows(form, mainID, "CreditAward", "AwardName", new[] { "AwardName", "AwardParty", "AwardType", "AwardLevel", "AwardDate", "AwardFile" },
+                    new[] { "AwardDate" }, new[] { "AwardLevel" });
                 ParameterList pl = new ParameterList();
-                pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
-                int n = 0;
-                foreach (string key in form.AllKeys)
-                {
-                    if (key == null || !key.EndsWith("_BadName") || string.IsNullOrWhiteSpace(form[key])) continue;
-                    string prefix = key.Substring(0, key.Length - "BadName".Length);
-                    foreach (string c in cols)
-                    {
-                        string v = PublicFuction.CNullToStr(form[prefix + c]).Trim();
-                        object value = v;
-                        if (c == "BadProcessingDate" || c == "BadProcessingValidityPeriod") value = v.Length == 0 ? null : (object)PublicFuction.CNullToDate(v);
-                        else if (c == "BadDeduction") value = PublicFuction.CStrToDec(v);
-                        pl.addParameter("@" + c + n, value);
-                    }
-                    sql.Append("Insert Into CreditBadCredit (MainID," + string.Join(",", cols) + ") Values (@MainID," + string.Join(",", Array.ConvertAll(cols, c => "@" + c + n)) + ")\n");
-                    n++;
-                }
-                DataSource.Execute(sql.ToString(), pl);
+                pl.addParameter("@ID", PublicFuction.CNullToInt64(mainID));
+                pl.addParameter("@PublicityFile", PublicFuction.CNullToStr(form["PublicityFile"]));
+                string rate = PublicFuction.CNullToStr(form["OwnerSatisfactionRate"]).Trim();
+                pl.addParameter("@OwnerSatisfactionRate", SqlDbType.Decimal, 18, rate.Length == 0 ? null : (object)PublicFuction.CStrToDec(rate));
+                DataSource.Execute("Update CreditReportingMain Set PublicityFile=@PublicityFile,OwnerSatisfactionRate=@OwnerSatisfactionRate Where ID=@ID", pl);
             }
             return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>上报的主要成绩产出</summary>
+        public DataTable GetCreditInfoWorkByMainId(string mainID)
+        {
+            return GetRows("CreditWork", mainID);
+        }
+
+        /// <summary>上报的所获奖励</summary>
+        public DataTable GetCreditInfoAwardByMainId(string mainID)
+        {
+            return GetRows("CreditAward", mainID);
+        }
+
+        /// <summary>本会员的上报是否处于可修改状态（填报中、未通过或退回）</summary>
+        private bool CanModify(string mainID, string resourceID, string memberID)
+        {
+            DataTable main = GetCreditInfoReportingMain(mainID, resourceID, memberID);
+            return main.Rows.Count > 0 && Array.IndexOf(new[] { 3, 4, 5 }, PublicFuction.CNullToInt(main.Rows[0]["ReportingStatus"])) >= 0;
+        }
+
+        /// <summary>
+        /// 用表单中的清单整表替换上报的某张清单：每行字段以序号为前缀（如 0_BadName），以 keyColumn 不为空的行为准；
+        /// dateColumns 按日期、numberColumns 按数值写入
+        /// </summary>
+        private ReturnCode ReplaceRows(NameValueCollection form, string mainID, string table, string keyColumn, string[] cols, string[] dateColumns, string[] numberColumns)
+        {
+            StringBuilder sql = new StringBuilder("Delete From " + table + " Where MainID=@MainID\n");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            int n = 0;
+            foreach (string key in form.AllKeys)
+            {
+                if (key == null || !key.EndsWith("_" + keyColumn) || string.IsNullOrWhiteSpace(form[key])) continue;
+                string prefix = key.Substring(0, key.Length - keyColumn.Length);
+                foreach (string c in cols)
+                {
+                    string v = PublicFuction.CNullToStr(form[prefix + c]).Trim();
+                    object value = v;
+                    if (Array.IndexOf(dateColumns, c) >= 0) value = v.Length == 0 ? null : (object)PublicFuction.CNullToDate(v);
+                    else if (Array.IndexOf(numberColumns, c) >= 0) value = PublicFuction.CStrToDec(v);
+                    pl.addParameter("@" + c + n, value);
+                }
+                sql.Append("Insert Into " + table + " (MainID," + string.Join(",", cols) + ") Values (@MainID," + string.Join(",", Array.ConvertAll(cols, c => "@" + c + n)) + ")\n");
+                n++;
+            }
+            return DataSource.Execute(sql.ToString(), pl);
+        }
+
+        private DataTable GetRows(string table, string mainID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From " + table + " Where MainID=@MainID Order By ID", pl, dt);
+            return dt;
         }
 
         /// <summary>上报的不良信用清单</summary>
         public DataTable GetBadCreditByMainId(string mainID)
         {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
-            DataTable dt = new DataTable();
-            DataSource.Query("Select * From CreditBadCredit Where MainID=@MainID Order By ID", pl, dt);
-            return dt;
+            return GetRows("CreditBadCredit", mainID);
         }
 
         /// <summary>
