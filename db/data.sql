@@ -6,6 +6,8 @@ GO
 -- 门户信息栏目
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1005', N'首页轮播', '0', 1, 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1010', N'通知公告', '0', 1, 2)
+-- 106030 续费会员资料：未缴本年度会费的会员不能下载其附件（SelraTra/Common/down.aspx）
+INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID, Flag) VALUES ('106030', N'会员资料', '0', 1, 90, 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1020', N'图片资讯', '0', 1, 3)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1030', N'最新资讯', '0', 1, 4)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1040', N'行业动态', '0', 1, 5)
@@ -84,6 +86,10 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 2, '', '会员', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 5, '', '理事', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105514, 6, '', '常务理事', 1, 1)
+-- 105511 会员级别（无母版的会员查询页）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 2, '', '会员单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 5, '', '理事单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 6, '', '常务理事单位', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 2, '2000', '会员', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 5, '6000', '理事', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105513, 6, '15000', '常务理事', 1, 1)
@@ -101,6 +107,7 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '21', N'您的登录验证码为验证码，30分钟内有效。', N'登录验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '23', N'您的登录验证码为验证码，30分钟内有效。', N'手机登录验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '24', N'您的注册验证码为验证码，30分钟内有效。', N'注册验证码', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '22', N'您的证书查询验证码为验证码，30分钟内有效。', N'证书查询验证码', 0)
 -- 第三方机构菜单 1055400520：7 可见的会员类型，8 可见的单位类型（空为不显示）
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '7', '', N'第三方机构会员类型', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '8', '', N'第三方机构单位类型', 0)
@@ -413,4 +420,8 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 GO
 -- 工资项类别 3：个人所得税（以 BaseSalaryID 工资项为计税基数）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(26,3,'3',N'个税')
+GO
+-- 证书类别
+INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('010001', N'物业管理培训', 1)
+INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('020001', N'专业技术资格', 2)
 GO

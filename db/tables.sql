@@ -28,7 +28,11 @@ CREATE TABLE System_File (
     KindID bigint NULL,
     ResourceID bigint NULL,
     CreateTime datetime NULL DEFAULT (getdate()),
-    Hits int NULL
+    Hits int NULL,
+    OrderNo int NULL DEFAULT (0),      -- 组内位置
+    SavePath nvarchar(500) NULL,       -- 存放目录（为空时在附件存放路径 2010 下）
+    OSS int NULL DEFAULT (0),          -- 1 存在 OSS 文件存储
+    BucketName nvarchar(100) NULL
 )
 GO
 -- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
@@ -115,8 +119,8 @@ CREATE TABLE WEB_Resource (
     CooperateList nvarchar(1000) NULL,
     CompanyLimitedNum int NULL,
     IsShowIDCard int NULL,
-    ViewStateRank int NULL,
-    ColorSize nvarchar(50) NULL
+    ColorSize nvarchar(50) NULL,       -- 标题样式
+    ViewStateRank int NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -210,7 +214,9 @@ CREATE TABLE Register_CompanyMember_Status (
     QuitRemark nvarchar(500) NULL,
     CreateDate datetime NULL,
     ImportType int NULL,
-    FillType int NULL
+    FillType int NULL,
+    MemberNo nvarchar(50) NULL,        -- 会员证号
+    MemberDate datetime NULL           -- 入会日期
 )
 GO
 CREATE TABLE Register_CompanyMember (
@@ -246,6 +252,10 @@ CREATE TABLE Register_CompanyMember (
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
     ManagerMail nvarchar(100) NULL,
+    ZwhName nvarchar(100) NULL,        -- 所属专业委员会
+    CompanyProvince nvarchar(50) NULL,
+    CompanyCity nvarchar(50) NULL,
+    WebSite nvarchar(200) NULL,
     ManagerJob nvarchar(50) NULL,
     CorporationJob nvarchar(50) NULL,
     CreditType nvarchar(50) NULL,
@@ -253,6 +263,37 @@ CREATE TABLE Register_CompanyMember (
     CompanyInfo nvarchar(2000) NULL,
     OtherServerCompanyName nvarchar(200) NULL,
     SatisfiedContent nvarchar(2000) NULL
+)
+GO
+-- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
+CREATE TABLE Register_MemberDirectory (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MemberID bigint NOT NULL,
+    LogoType int NULL,
+    LogoFileID bigint NULL,
+    StyleFileID1 bigint NULL,
+    StyleFileID2 bigint NULL,
+    StyleFileID3 bigint NULL,
+    QrCodeFileID bigint NULL,
+    CompanyProfile nvarchar(4000) NULL,
+    WebsiteLink nvarchar(200) NULL,
+    ConcatName nvarchar(50) NULL,
+    ConcatPhone nvarchar(50) NULL,
+    DirectoryNum int NULL,
+    DirectoryStatus int NULL DEFAULT 0, -- 1 公开
+    DirectoryUpDate datetime NULL,
+    CreateMemberID bigint NULL,
+    UpdateMemberID bigint NULL,
+    UpdateDate datetime NULL
+)
+GO
+CREATE TABLE Register_MemberDirectoryProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DirectoryID bigint NOT NULL,
+    Type nvarchar(20) NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectDescription nvarchar(2000) NULL,
+    FileID bigint NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberSecond (
@@ -3625,5 +3666,158 @@ CREATE TABLE Register_CompanyBill (
     DT decimal(18,2) NULL,
     CUCF decimal(18,2) NULL,
     TotalTax decimal(18,2) NULL
+)
+GO
+-- 证书类别（门户证书查询的类型下拉）
+CREATE TABLE Register_CertificateKind (
+    KindId nvarchar(20) NOT NULL PRIMARY KEY,
+    KindName nvarchar(100) NOT NULL,
+    OrderID int NULL DEFAULT 0
+)
+GO
+-- 证书：持证人的培训、资格证书；PostTitle 为身份证号；VerificationCode 为查看证书时下发的短信验证码
+CREATE TABLE Register_Certificate (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CertificateType nvarchar(20) NULL,
+    CertificateLevel nvarchar(50) NULL,
+    CertificateNumber nvarchar(50) NULL,
+    OwnerCertificateNO nvarchar(50) NULL,
+    bh nvarchar(50) NULL,
+    OwnerName nvarchar(50) NULL,
+    PostTitle nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    MobilePhone nvarchar(20) NULL,
+    HeadURL nvarchar(500) NULL,
+    CertURL nvarchar(500) NULL,
+    CertTemplateURL nvarchar(500) NULL,
+    CertificateValidBeginDate datetime NULL,
+    CertificateValidEndDate datetime NULL,
+    CertStatus int NULL DEFAULT 1,
+    VerificationCode nvarchar(50) NULL,
+    VerificationCodeUpdateTime datetime NULL
+)
+GO
+-- 项目经理档案
+CREATE TABLE Register_ProjectManagerArchive (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PropertyManagementCompany nvarchar(200) NULL,
+    AreaForDevelopment nvarchar(100) NULL,
+    ProjectName nvarchar(200) NULL,
+    LocationArea nvarchar(200) NULL,
+    BuiltArea nvarchar(50) NULL,
+    CommunityName nvarchar(50) NULL,
+    ProjectManagerName nvarchar(50) NULL,
+    GenderType nvarchar(10) NULL,
+    BirthDate datetime NULL,
+    EducationType nvarchar(50) NULL,
+    PoliticalType nvarchar(50) NULL,
+    TitleOrSkillLevel nvarchar(100) NULL,
+    HoldCertificate nvarchar(100) NULL,
+    CardId nvarchar(50) NULL,
+    PhoneNumber nvarchar(20) NULL
+)
+GO
+-- 执业名录：执业人员；PostTitle 为身份证号，PhotoURL 为照片地址，Status 1 为公开
+CREATE TABLE Register_MemberPracticing (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Name nvarchar(50) NULL,
+    EmployeeID nvarchar(50) NULL,
+    PostTitle nvarchar(50) NULL,
+    CompanyName nvarchar(200) NULL,
+    note nvarchar(200) NULL,
+    PhotoURL nvarchar(500) NULL,
+    Status int NULL DEFAULT 1
+)
+GO
+-- 执业人员的信息：InfoType 1 证书，2 培训，3 竞赛，4 荣誉，5 不良记录
+CREATE TABLE Register_MemberPracticingInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PractID bigint NOT NULL,
+    InfoType int NOT NULL,
+    InfoDate datetime NULL,
+    InfoName nvarchar(200) NULL,
+    InfoCompanyName nvarchar(200) NULL,
+    InfoRemark nvarchar(1000) NULL,
+    InfoFileID bigint NULL
+)
+GO
+-- 公众补充的执业信息，Status 0 待审核
+CREATE TABLE Register_MemberPracticingInfoTemp (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    PractID bigint NOT NULL,
+    InfoType int NULL,
+    InfoDate datetime NULL,
+    InfoName nvarchar(200) NULL,
+    InfoCompanyName nvarchar(200) NULL,
+    InfoRemark nvarchar(1000) NULL,
+    InfoMobile nvarchar(20) NULL,
+    InfoFileID bigint NULL,
+    Status int NULL DEFAULT 0,
+    CreateDate datetime NULL
+)
+GO
+-- 星级评定年度
+CREATE TABLE Register_MemberLevelTitle (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NOT NULL,
+    OrderID int NULL DEFAULT 0
+)
+GO
+-- 星级评定结果（公示）：MemberLevel 为等级名称，URL 为单位图片，Status 1 公示
+CREATE TABLE Register_MemberLevel (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TitleID bigint NULL,
+    MemberID bigint NULL,
+    CompanyName nvarchar(200) NULL,
+    MemberLevel nvarchar(50) NULL,
+    EvaluateDate datetime NULL,
+    CertificateNo nvarchar(50) NULL,
+    URL nvarchar(500) NULL,
+    CompanyInfo nvarchar(2000) NULL,
+    Status int NULL DEFAULT 1
+)
+GO
+-- 网上投票：VoteMark 投票人标识 0 页面传入 1 IP 2 Cookie；MaxCount 每人最多支持的选项数
+CREATE TABLE Vote_Info (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    Content nvarchar(max) NULL,
+    EndContent nvarchar(max) NULL,
+    BackGroundColor nvarchar(500) NULL,
+    FirstURL nvarchar(500) NULL,
+    SecondURL nvarchar(500) NULL,
+    ThirdURL nvarchar(500) NULL,
+    VoteMark int NULL DEFAULT 0,
+    MaxCount int NULL DEFAULT 1,
+    BeginDate datetime NULL,
+    EndDate datetime NULL,
+    IsStatus int NULL DEFAULT 1
+)
+GO
+CREATE TABLE Vote_Item (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    VoteID bigint NOT NULL,
+    ItemName nvarchar(200) NULL,
+    FileURL nvarchar(500) NULL,
+    PageURL nvarchar(500) NULL,
+    SelectContent nvarchar(1000) NULL,
+    PopCount int NULL DEFAULT 0,
+    OrderID int NULL DEFAULT 0
+)
+GO
+CREATE TABLE Vote_Record (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    VoteID bigint NOT NULL,
+    ItemID bigint NOT NULL,
+    FigerID nvarchar(100) NULL,
+    CreateDate datetime NULL
+)
+GO
+-- 公文：FileID 附件组，FileNum 附件数
+CREATE TABLE Administration_Document (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    FileID bigint NULL,
+    FileNum int NULL DEFAULT 0
 )
 GO

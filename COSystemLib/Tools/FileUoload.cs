@@ -29,6 +29,12 @@ namespace COSystemLib.Tools
         /// <summary>保存请求中的全部文件到附件组 fileID，返回保存的文件数</summary>
         public int Uoload(long fileID)
         {
+            return Uoload(fileID, 0);
+        }
+
+        /// <summary>保存请求中的文件到附件组 fileID 的第 orderNo 个位置（替换该位置原有的文件记录），orderNo 为 0 时不排位</summary>
+        public int Uoload(long fileID, int orderNo)
+        {
             HttpFileCollection files = HttpContext.Current.Request.Files;
             DataTable dt = new SystemParamValue().SelectFilePath(2010);
             string root = dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : HttpRuntime.AppDomainAppPath;
@@ -61,10 +67,35 @@ namespace COSystemLib.Tools
                 ht.Add("URL", url + saved);
                 ht.Add("DateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 ht.Add("FileSize", file.ContentLength);
+                ht.Add("OrderNo", orderNo);
                 new SystemFile().Add(ht);
                 count++;
             }
             return count;
+        }
+
+        /// <summary>同 Uoload：保存请求中的全部文件到附件组 fileID</summary>
+        public int Upload(long fileID)
+        {
+            return Uoload(fileID);
+        }
+
+        /// <summary>文件服务中是否有该文件，有时 fileSize 为其大小</summary>
+        public bool IsExists(string url, out long fileSize)
+        {
+            return new FileStorage.FileService().Exists(url, out fileSize);
+        }
+
+        /// <summary>从文件服务读取文件自 start 起的 length 个字节，fileSize 为文件大小</summary>
+        public byte[] FileDownload(string url, long start, int length, out long fileSize)
+        {
+            return new FileStorage.FileService().Read(url, start, length, out fileSize);
+        }
+
+        /// <summary>释放输出文件占用的内存（大文件输出之后调用）</summary>
+        public static void InitMoney()
+        {
+            GC.Collect();
         }
 
         /// <summary>用密钥文件把加密文件还原到 outFile</summary>

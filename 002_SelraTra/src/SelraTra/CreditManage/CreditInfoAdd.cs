@@ -18,8 +18,10 @@ using System.Drawing.Imaging;
 
 using COSystemLib.Base;
 
+using RegisterManager.CommonInterface;
 
 using RegisterManager;
+using RegisterManager.Audit;
 using System.Data.OleDb;
 
 using RegisterManager.Activity;
