@@ -491,7 +491,25 @@ CREATE TABLE Register_CompanyDeveloperInfo (
     HospitalArea decimal(18,2) NULL,
     BusinessArea decimal(18,2) NULL,
     ArenaArea decimal(18,2) NULL,
-    OtherArea decimal(18,2) NULL
+    OtherArea decimal(18,2) NULL,
+    -- 浙江信用申报的企业基本信息（CreditManage，上报前须填写完整）
+    PostCode nvarchar(200) NULL,
+    WebSite nvarchar(200) NULL,
+    CorporationBusiness nvarchar(200) NULL,
+    Telephone nvarchar(200) NULL,
+    CorporationMail nvarchar(200) NULL,
+    GeneralManager nvarchar(200) NULL,
+    ManagerBusiness nvarchar(200) NULL,
+    ManagerMail nvarchar(200) NULL,
+    ContactName nvarchar(200) NULL,
+    ContactBusiness nvarchar(200) NULL,
+    ContactMobile nvarchar(200) NULL,
+    ContactMail nvarchar(200) NULL,
+    MainBusiness nvarchar(500) NULL,
+    FileBusinesslicense nvarchar(200) NULL,
+    FileTaxproof nvarchar(200) NULL,
+    Filesocialsecurity nvarchar(200) NULL,
+    Origin nvarchar(200) NULL
 )
 GO
 CREATE TABLE System_RoleUser (
@@ -569,7 +587,8 @@ CREATE TABLE Register_WebResourceActivity (
     AuditRemark nvarchar(1000) NULL,
     EndAuditRemark nvarchar(1000) NULL,
     FinalTotal decimal(18,2) NULL,
-    CreRank nvarchar(10) NULL
+    CreRank nvarchar(10) NULL,
+    BeforeStatus nvarchar(10) NULL
 )
 GO
 CREATE TABLE Register_WebResource_PropertyServiceBasicInfo (
@@ -819,7 +838,20 @@ CREATE TABLE CreditReportingMain (
     ProjectArea decimal(18,2) NULL,
     SystemScore decimal(18,2) NULL,
     CreateDate datetime NULL,
-    SubmitDate datetime NULL
+    SubmitDate datetime NULL,
+    -- 企业人员信息
+    EmployeeNum decimal(18,2) NULL,
+    ManagerNum decimal(18,2) NULL,
+    ProjectManagerNum decimal(18,2) NULL,
+    TitledStaffNum decimal(18,2) NULL,
+    -- 企业经营情况（万元）
+    RegisteredCapital decimal(18,2) NULL,
+    OperatingIncome decimal(18,2) NULL,
+    TotalProfit decimal(18,2) NULL,
+    TaxPaid decimal(18,2) NULL,
+    -- 良好信用信息：业主满意度（%）、公示附件组号
+    OwnerSatisfactionRate decimal(18,2) NULL,
+    PublicityFile nvarchar(20) NULL
 )
 GO
 -- 物业服务项目清单
@@ -861,6 +893,61 @@ CREATE TABLE CreditPropertyServiceProjects (
     ContractReserveNum int NULL,
     ContractReserveArea decimal(18,2) NULL,
     UpdateDate datetime NULL
+)
+GO
+-- 企业基本信息（年度上报，每次上报一条；附件列为 System_File 的文件组号）
+CREATE TABLE CreditBasicInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    CompanyName nvarchar(200) NULL,
+    CorporationCode nvarchar(50) NULL,
+    Corporation nvarchar(50) NULL,
+    FoundDate nvarchar(20) NULL,
+    RegisteredAddress nvarchar(300) NULL,
+    Contact nvarchar(50) NULL,
+    ContactPhone nvarchar(50) NULL,
+    EvaluationApplyForJob nvarchar(100) NULL,
+    CompanyOperatingYearFile nvarchar(20) NULL,
+    CommunityGovernanceFile nvarchar(20) NULL,
+    PartyOrganizationFile nvarchar(20) NULL
+)
+GO
+-- 良好信用信息：主要成绩产出（WorkType 1 标准编制，2 课题研究，3 发表文章和科技创新；WorkLevel 级别）
+CREATE TABLE CreditWork (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    WorkName nvarchar(200) NULL,
+    WorkType int NULL,
+    WorkLevel int NULL,
+    WorkAchievement nvarchar(500) NULL,
+    WorkObtainDate datetime NULL,
+    WorkFile nvarchar(20) NULL
+)
+GO
+-- 良好信用信息：所获奖励（AwardLevel 1 国家级 ... 6 市级-社会组织）
+CREATE TABLE CreditAward (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    AwardName nvarchar(200) NULL,
+    AwardParty nvarchar(200) NULL,
+    AwardType nvarchar(200) NULL,
+    AwardLevel int NULL,
+    AwardDate datetime NULL,
+    AwardFile nvarchar(20) NULL
+)
+GO
+-- 不良信用清单（年度上报）
+CREATE TABLE CreditBadCredit (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    MainID bigint NOT NULL,
+    BadName nvarchar(200) NULL,
+    BadBehavior nvarchar(500) NULL,
+    BadBehaviorType nvarchar(200) NULL,
+    BadHandlingAuthority nvarchar(200) NULL,
+    BadProcessingDate datetime NULL,
+    BadProcessingValidityPeriod datetime NULL,
+    BadDeduction decimal(18,2) NULL,
+    BadFile nvarchar(20) NULL
 )
 GO
 CREATE TABLE CreditOperateLogs (

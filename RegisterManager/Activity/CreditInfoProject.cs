@@ -25,6 +25,202 @@ namespace RegisterManager.Activity
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ID"]) : string.Empty;
         }
 
+        /// <summary>某会员在某次上报活动中已有的上报主表（ID），没有时为空表</summary>
+        public DataTable GetMainIDByResourceIDAndUserID(string resourceID, string userID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ResourceID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(resourceID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(userID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From CreditReportingMain Where ResourceID=@ResourceID And CreateMemberID=@UserID Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>上报主表（附上报活动标题 Title），其后为企业基本信息 CreditBasicInfo 各列（其编号为 ID1，未填时为空）</summary>
+        public DataTable GetCreditInfoReportingInfoById(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select M.*,R.Title,B.* From CreditReportingMain M Left Join WEB_Resource R On Convert(nvarchar(20),R.ID)=M.ResourceID
+                Left Join CreditBasicInfo B On B.MainID=M.ID Where M.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员的年度上报主表：id 大于 0 时按编号，否则按上报活动 resourceID</summary>
+        public DataTable GetCreditInfoReportingMain(string id, string resourceID, string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            pl.addParameter("@ResourceID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(resourceID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From CreditReportingMain Where CreateMemberID=@UserID
+                And ((@ID>0 And ID=@ID) Or (@ID<=0 And ResourceID=@ResourceID)) Order By ID Desc", pl, dt);
+            return dt;
+        }
+
+        /// <summary>保存企业人员信息（员工总数、管理人员数、项目经理数、中级以上职称人数），返回 MainID</summary>
+        public DataTable SaveCreditInfoPersonnelInfo(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            return SaveReportingMain(form, id, resourceID, status, memberID, new[] { "EmployeeNum", "ManagerNum", "ProjectManagerNum", "TitledStaffNum" });
+        }
+
+        /// <summary>保存企业经营情况（注册资本、营业收入、利润总额、纳税额，万元），返回 MainID</summary>
+        public DataTable SaveCreditInfoStatementOfOperations(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            return SaveReportingMain(form, id, resourceID, status, memberID, new[] { "RegisteredCapital", "OperatingIncome", "TotalProfit", "TaxPaid" });
+        }
+
+        /// <summary>
+        /// 保存企业基本信息（每次上报一条，没有时新增），附件组号 CompanyOperatingYearFile、CommunityGovernanceFile、PartyOrganizationFile；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoBasicInfo(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            string[] fields = { "CompanyName", "CorporationCode", "Corporation", "FoundDate", "RegisteredAddress", "Contact", "ContactPhone", "EvaluationApplyForJob",
+                "CompanyOperatingYearFile", "CommunityGovernanceFile", "PartyOrganizationFile" };
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+                pl.addParameter("@" + f, PublicFuction.CNullToStr(form[f]).Trim());
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            DataSource.Execute(@"If Exists (Select 1 From CreditReportingMain Where ID=@MainID And CreateMemberID=@UserID And ReportingStatus In (3,4,5))
+                Begin
+                    If Exists (Select 1 From CreditBasicInfo Where MainID=@MainID)
+                        Update CreditBasicInfo Set " + string.Join(",", Array.ConvertAll(fields, f => f + "=@" + f)) + @" Where MainID=@MainID
+                    Else
+                        Insert Into CreditBasicInfo (MainID," + string.Join(",", fields) + ") Values (@MainID,@" + string.Join(",@", fields) + @")
+                    Update CreditReportingMain Set CompanyName=@CompanyName Where ID=@MainID And @CompanyName<>''
+                End", pl);
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>
+        /// 保存不良信用清单：表单每行以序号为前缀（0_BadName、0_BadBehavior ...，附件组号 0_BadFile），整表替换本上报的清单；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoBadCredit(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            if (CanModify(mainID, resourceID, memberID))
+                ReplaceRows(form, mainID, "CreditBadCredit", "BadName", new[] { "BadName", "BadBehavior", "BadBehaviorType", "BadHandlingAuthority", "BadProcessingDate", "BadProcessingValidityPeriod", "BadDeduction", "BadFile" },
+                    new[] { "BadProcessingDate", "BadProcessingValidityPeriod" }, new[] { "BadDeduction" });
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>
+        /// 保存良好信用信息：主要成绩产出（0_WorkName ...）与所获奖励（0_AwardName ...）两张清单整表替换，业主满意度与公示附件组号写入上报主表；
+        /// 只有填报中、未通过或退回的上报可以修改。返回 MainID
+        /// </summary>
+        public DataTable SaveCreditInfoOwnerSatisfaction(NameValueCollection form, string id, string resourceID, int status, string memberID)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            if (CanModify(mainID, resourceID, memberID))
+            {
+                ReplaceRows(form, mainID, "CreditWork", "WorkName", new[] { "WorkName", "WorkType", "WorkLevel", "WorkAchievement", "WorkObtainDate", "WorkFile" },
+                    new[] { "WorkObtainDate" }, new[] { "WorkType", "WorkLevel" });
+                ReplaceRows(form, mainID, "CreditAward", "AwardName", new[] { "AwardName", "AwardParty", "AwardType", "AwardLevel", "AwardDate", "AwardFile" },
+                    new[] { "AwardDate" }, new[] { "AwardLevel" });
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@ID", PublicFuction.CNullToInt64(mainID));
+                pl.addParameter("@PublicityFile", PublicFuction.CNullToStr(form["PublicityFile"]));
+                string rate = PublicFuction.CNullToStr(form["OwnerSatisfactionRate"]).Trim();
+                pl.addParameter("@OwnerSatisfactionRate", SqlDbType.Decimal, 18, rate.Length == 0 ? null : (object)PublicFuction.CStrToDec(rate));
+                DataSource.Execute("Update CreditReportingMain Set PublicityFile=@PublicityFile,OwnerSatisfactionRate=@OwnerSatisfactionRate Where ID=@ID", pl);
+            }
+            return SaveReportingMain(form, mainID, resourceID, status, memberID, new string[0]);
+        }
+
+        /// <summary>上报的主要成绩产出</summary>
+        public DataTable GetCreditInfoWorkByMainId(string mainID)
+        {
+            return GetRows("CreditWork", mainID);
+        }
+
+        /// <summary>上报的所获奖励</summary>
+        public DataTable GetCreditInfoAwardByMainId(string mainID)
+        {
+            return GetRows("CreditAward", mainID);
+        }
+
+        /// <summary>本会员的上报是否处于可修改状态（填报中、未通过或退回）</summary>
+        private bool CanModify(string mainID, string resourceID, string memberID)
+        {
+            DataTable main = GetCreditInfoReportingMain(mainID, resourceID, memberID);
+            return main.Rows.Count > 0 && Array.IndexOf(new[] { 3, 4, 5 }, PublicFuction.CNullToInt(main.Rows[0]["ReportingStatus"])) >= 0;
+        }
+
+        /// <summary>
+        /// 用表单中的清单整表替换上报的某张清单：每行字段以序号为前缀（如 0_BadName），以 keyColumn 不为空的行为准；
+        /// dateColumns 按日期、numberColumns 按数值写入
+        /// </summary>
+        private ReturnCode ReplaceRows(NameValueCollection form, string mainID, string table, string keyColumn, string[] cols, string[] dateColumns, string[] numberColumns)
+        {
+            StringBuilder sql = new StringBuilder("Delete From " + table + " Where MainID=@MainID\n");
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            int n = 0;
+            foreach (string key in form.AllKeys)
+            {
+                if (key == null || !key.EndsWith("_" + keyColumn) || string.IsNullOrWhiteSpace(form[key])) continue;
+                string prefix = key.Substring(0, key.Length - keyColumn.Length);
+                foreach (string c in cols)
+                {
+                    string v = PublicFuction.CNullToStr(form[prefix + c]).Trim();
+                    object value = v;
+                    if (Array.IndexOf(dateColumns, c) >= 0) value = v.Length == 0 ? null : (object)PublicFuction.CNullToDate(v);
+                    else if (Array.IndexOf(numberColumns, c) >= 0) value = PublicFuction.CStrToDec(v);
+                    pl.addParameter("@" + c + n, value);
+                }
+                sql.Append("Insert Into " + table + " (MainID," + string.Join(",", cols) + ") Values (@MainID," + string.Join(",", Array.ConvertAll(cols, c => "@" + c + n)) + ")\n");
+                n++;
+            }
+            return DataSource.Execute(sql.ToString(), pl);
+        }
+
+        private DataTable GetRows(string table, string mainID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MainID", PublicFuction.CNullToInt64(mainID));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From " + table + " Where MainID=@MainID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>上报的不良信用清单</summary>
+        public DataTable GetBadCreditByMainId(string mainID)
+        {
+            return GetRows("CreditBadCredit", mainID);
+        }
+
+        /// <summary>
+        /// 把表单中的 fields 写入年度上报主表（id 为空时取或新建本会员本次上报的主表）；只有填报中、未通过或退回（3、4、5）的可以修改，
+        /// status 为 1（上报）或 4（暂存）时同时改上报状态。返回 MainID
+        /// </summary>
+        private DataTable SaveReportingMain(NameValueCollection form, string id, string resourceID, int status, string memberID, string[] fields)
+        {
+            string mainID = PublicFuction.CNullToInt64(id) > 0 ? id : GetMainID(resourceID, memberID);
+            ParameterList pl = new ParameterList();
+            foreach (string f in fields)
+            {
+                string v = PublicFuction.CNullToStr(form[f]).Trim();
+                pl.addParameter("@" + f, SqlDbType.Decimal, 18, v.Length == 0 ? null : (object)PublicFuction.CStrToDec(v));
+            }
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(mainID));
+            pl.addParameter("@UserID", SqlDbType.NVarChar, 20, PublicFuction.CNullToStr(memberID));
+            pl.addParameter("@Status", status == ProjectStatus.Sending || status == ProjectStatus.UnSending ? status : 0);
+            pl.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+            DataTable dt = new DataTable();
+            DataSource.Query("Update CreditReportingMain Set " + string.Join("", Array.ConvertAll(fields, f => f + "=@" + f + ",")) + @"
+                    ReportingStatus=Case When @Status>0 Then @Status Else ReportingStatus End,
+                    SubmitDate=Case When @Status=1 Then @Now Else SubmitDate End
+                Where ID=@ID And CreateMemberID=@UserID And ReportingStatus In (3,4,5)
+                Select @ID MainID", pl, dt);
+            return dt;
+        }
+
         /// <summary>上报的全部项目（含省市名称 ProvinceName/CityName 与上报状态 ReportingStatus）</summary>
         public DataTable GetProjectsByMainID(string mainID)
         {
@@ -158,7 +354,7 @@ namespace RegisterManager.Activity
             ParameterList pl = new ParameterList();
             pl.addParameter("@CreateMemberID", PublicFuction.CNullToStr(memberID));
             DataTable dt = new DataTable();
-            DataSource.Query("Select Top 1 * From CreditPreReporting Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
+            DataSource.Query("Select Top 1 *,CreditCode As CorporationCode From CreditPreReporting Where CreateMemberID=@CreateMemberID Order By ID Desc", pl, dt);
             return dt;
         }
 
