@@ -31,11 +31,12 @@ namespace Enterprise.Tests.Misc
         [Fact]
         public void PagesWithNoJobOfTheirOwnOpen()
         {
-            foreach (string url in new[] { "SelraTra/RetakePassword.aspx", "SelraTra/RetakePassword_Cre.aspx", "SelraTra/RetakePassword_Norsalix.aspx", "MovPerson/web/default.aspx" })
+            foreach (string url in new[] { "SelraTra/RetakePassword.aspx", "SelraTra/RetakePassword_Cre.aspx", "SelraTra/RetakePassword_Norsalix.aspx", "MovPerson/web/default.aspx",
+                "NorsalixForum/Default.aspx", "SelraTra/DefencePage.aspx", "SelraTra/Association/EnterMeetingPromise.aspx", "SelraTra/Welfare/GetWelfare1.aspx", "SelraTra/PrireVan/QuaderioNotice.aspx" })
                 Get(url);
             using (Member m = new Member(_site))
             {
-                foreach (string url in new[] { "SelraTra/StudyCentre.aspx", "SelraTra/StudyCentreDetail.aspx" })
+                foreach (string url in new[] { "SelraTra/StudyCentre.aspx", "SelraTra/StudyCentreDetail.aspx", "SelraTra/Activity/Notice.aspx" })
                 {
                     using (HttpResponseMessage r = m.Client.GetAsync(url).Result)
                         Assert.True(r.IsSuccessStatusCode, url + ": " + r.Content.ReadAsStringAsync().Result);

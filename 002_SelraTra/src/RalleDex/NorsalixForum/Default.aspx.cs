@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using COSystemLib.PagerToAspx;
 using RegisterManager.CompanyMember;
 
 namespace RalleDex.NorsalixForum
