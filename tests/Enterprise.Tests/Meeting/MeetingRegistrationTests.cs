@@ -90,6 +90,7 @@ namespace Enterprise.Tests.Meeting
         }
 
         [Theory]
+        [InlineData("MeetingInfoV2_Bj")]
         [InlineData("MeetingInfoV2_Norsalix")]
         [InlineData("MeetingInfoV2_wh")]
         [InlineData("MeetingInfoV2_zzs")]
