@@ -263,7 +263,17 @@ CREATE TABLE Register_CompanyMember (
     OtherContact nvarchar(max) NULL,
     CompanyInfo nvarchar(2000) NULL,
     OtherServerCompanyName nvarchar(200) NULL,
-    SatisfiedContent nvarchar(2000) NULL
+    SatisfiedContent nvarchar(2000) NULL,
+    MutipleFloorArea decimal(18,2) NULL,
+    HighFloorArea decimal(18,2) NULL,
+    OneFloorArea decimal(18,2) NULL,
+    OfficeArea decimal(18,2) NULL,
+    IndustryArea decimal(18,2) NULL,
+    SchoolArea decimal(18,2) NULL,
+    HospitalArea decimal(18,2) NULL,
+    BusinessArea decimal(18,2) NULL,
+    ArenaArea decimal(18,2) NULL,
+    OtherArea decimal(18,2) NULL
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -324,7 +334,16 @@ CREATE TABLE Register_CompanyMemberNewProject (
     ProjectName nvarchar(200) NULL,
     PropertyType int NULL,
     buildArea decimal(18,2) NULL,
-    Address nvarchar(200) NULL
+    Address nvarchar(200) NULL,
+    Province nvarchar(50) NULL,
+    City nvarchar(50) NULL,
+    ProjectManager nvarchar(50) NULL,
+    ContactMobile nvarchar(50) NULL,
+    CostStandard nvarchar(50) NULL,
+    CostPercent nvarchar(10) NULL,
+    CostType int NULL,
+    QwnersCommittee int NULL,
+    Remark nvarchar(500) NULL
 )
 GO
 CREATE TABLE Register_CompanyMemberRecommen (

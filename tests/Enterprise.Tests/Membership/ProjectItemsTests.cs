@@ -1,0 +1,43 @@
+using System;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Membership
+{
+    [Collection("Site")]
+    public class ProjectItemsTests
+    {
+        private readonly SiteFixture _site;
+
+        public ProjectItemsTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>The member's managed projects list with their selects; submitting (RqsType=1) marks the application as represented.</summary>
+        [Fact]
+        public void ProjectList_ShowsProjectsAndSubmitMarksRepresent()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "项目公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,ProjectManager,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'广州',N'花园小区',N'张三',2,12.5,1,2)", cid);
+                string url = "SelraTra/Association/ProjectItems.aspx?RqsType=1&CompanyMemberID=" + cid;
+                string page = m.Get(url);
+                Assert.Contains("<td>广东(广州)</td>", page);
+                Assert.Contains("value='花园小区'", page);
+                Assert.Contains("<option value='2' selected='selected'>高层住宅</option>", page);
+                Assert.Contains("<option value='1' selected='selected'>包干制</option>", page);
+
+                string vs = Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+                string ev = Regex.Match(page, "id=\"__EVENTVALIDATION\" value=\"([^\"]*)\"").Groups[1].Value;
+                string button = Regex.Match(page, "name=\"([^\"]*btnSubmit)\"").Groups[1].Value;
+                m.Post(url, "__VIEWSTATE", vs, "__EVENTVALIDATION", ev, button, "提交");
+                Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+            }
+        }
+    }
+}
