@@ -39,5 +39,23 @@ namespace Enterprise.Tests.Membership
                 Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
             }
         }
+
+        /// <summary>The print page's Word export lists each project and sums the areas by property type.</summary>
+        [Fact]
+        public void ProjectPrint_WordListsProjectsAndSums()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "打印公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'深圳',N'海景花园',2,10,2,1)", cid);
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'深圳',N'科技大厦',4,3.5,1,2)", cid);
+                string doc = m.Post("SelraTra/Association/ProjectItemsPrint.aspx?CompanyMemberID=" + cid, "method", "downword");
+                Assert.Contains("<td>1</td><td>广东(深圳)</td><td>海景花园</td><td>高层住宅</td>", doc);
+                Assert.Contains("<td>酬金制</td><td>未成立</td>", doc);
+                Assert.Contains("id=tdAreaSum>13.50</td>", doc);
+                Assert.Contains("id=tdArea4>3.50</td>", doc);
+            }
+        }
     }
 }
