@@ -346,6 +346,30 @@ CREATE TABLE Register_CompanyMemberNewProject (
     Remark nvarchar(500) NULL
 )
 GO
+-- 单位会员申报的荣誉
+CREATE TABLE Register_CompanyHonorRalvario (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    RespectName nvarchar(200) NULL,
+    Degree nvarchar(50) NULL,
+    DepartName nvarchar(200) NULL,
+    OnTime nvarchar(50) NULL
+)
+GO
+-- 单位会员申报的在管项目
+CREATE TABLE Register_CompanyProjectRalvario (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectType nvarchar(50) NULL,
+    Region nvarchar(100) NULL,
+    Area nvarchar(50) NULL,
+    Manager nvarchar(50) NULL,
+    Telphone nvarchar(50) NULL,
+    Respect nvarchar(500) NULL,
+    Address nvarchar(200) NULL
+)
+GO
 CREATE TABLE Register_CompanyMemberRecommen (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     MemberID bigint NOT NULL,

@@ -57,5 +57,23 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("id=tdArea4>3.50</td>", doc);
             }
         }
+
+        /// <summary>A project is added, listed and deleted through the page's method=SaveProject / DelProject calls.</summary>
+        [Fact]
+        public void RalvarioProject_AddListDelete()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "荣誉公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                string url = "SelraTra/Association/RalvarioProjectItems.aspx?CompanyMemberID=" + cid;
+                string r = m.Post(url + "&method=SaveProject", "ProjectName", "湖畔花园", "ProjectType", "住宅", "Region", "西湖区", "Manager", "李四");
+                Assert.Contains("\"Code\":100", r);
+                string pid = Regex.Match(r, "\"Result\":\"(\\d+)\"").Groups[1].Value;
+                Assert.Contains("<tr pid=\"" + pid + "\"><td>湖畔花园</td><td>住宅</td><td>西湖区</td>", m.Get(url));
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=DelProject", "ID", pid));
+                Assert.DoesNotContain("湖畔花园", m.Get(url));
+            }
+        }
     }
 }
