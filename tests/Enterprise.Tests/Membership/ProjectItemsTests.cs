@@ -1,0 +1,79 @@
+using System;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Membership
+{
+    [Collection("Site")]
+    public class ProjectItemsTests
+    {
+        private readonly SiteFixture _site;
+
+        public ProjectItemsTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        /// <summary>The member's managed projects list with their selects; submitting (RqsType=1) marks the application as represented.</summary>
+        [Fact]
+        public void ProjectList_ShowsProjectsAndSubmitMarksRepresent()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "项目公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,ProjectManager,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'广州',N'花园小区',N'张三',2,12.5,1,2)", cid);
+                string url = "SelraTra/Association/ProjectItems.aspx?RqsType=1&CompanyMemberID=" + cid;
+                string page = m.Get(url);
+                Assert.Contains("<td>广东(广州)</td>", page);
+                Assert.Contains("value='花园小区'", page);
+                Assert.Contains("<option value='2' selected='selected'>高层住宅</option>", page);
+                Assert.Contains("<option value='1' selected='selected'>包干制</option>", page);
+
+                string vs = Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+                string ev = Regex.Match(page, "id=\"__EVENTVALIDATION\" value=\"([^\"]*)\"").Groups[1].Value;
+                string button = Regex.Match(page, "name=\"([^\"]*btnSubmit)\"").Groups[1].Value;
+                m.Post(url, "__VIEWSTATE", vs, "__EVENTVALIDATION", ev, button, "提交");
+                Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+            }
+        }
+
+        /// <summary>The print page's Word export lists each project and sums the areas by property type.</summary>
+        [Fact]
+        public void ProjectPrint_WordListsProjectsAndSums()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "打印公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'深圳',N'海景花园',2,10,2,1)", cid);
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'深圳',N'科技大厦',4,3.5,1,2)", cid);
+                string doc = m.Post("SelraTra/Association/ProjectItemsPrint.aspx?CompanyMemberID=" + cid, "method", "downword");
+                Assert.Contains("<td>1</td><td>广东(深圳)</td><td>海景花园</td><td>高层住宅</td>", doc);
+                Assert.Contains("<td>酬金制</td><td>未成立</td>", doc);
+                Assert.Contains("id=tdAreaSum>13.50</td>", doc);
+                Assert.Contains("id=tdArea4>3.50</td>", doc);
+            }
+        }
+
+        /// <summary>A project is added, listed and deleted through the page's method=SaveProject / DelProject calls.</summary>
+        [Fact]
+        public void RalvarioProject_AddListDelete()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "荣誉公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                string url = "SelraTra/Association/RalvarioProjectItems.aspx?CompanyMemberID=" + cid;
+                string r = m.Post(url + "&method=SaveProject", "ProjectName", "湖畔花园", "ProjectType", "住宅", "Region", "西湖区", "Manager", "李四");
+                Assert.Contains("\"Code\":100", r);
+                string pid = Regex.Match(r, "\"Result\":\"(\\d+)\"").Groups[1].Value;
+                Assert.Contains("<tr pid=\"" + pid + "\"><td>湖畔花园</td><td>住宅</td><td>西湖区</td>", m.Get(url));
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=DelProject", "ID", pid));
+                Assert.DoesNotContain("湖畔花园", m.Get(url));
+            }
+        }
+    }
+}
