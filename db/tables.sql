@@ -273,7 +273,17 @@ CREATE TABLE Register_CompanyMember (
     HospitalArea decimal(18,2) NULL,
     BusinessArea decimal(18,2) NULL,
     ArenaArea decimal(18,2) NULL,
-    OtherArea decimal(18,2) NULL
+    OtherArea decimal(18,2) NULL,
+    PartyCompanyName nvarchar(200) NULL,     -- 党建信息
+    PartyCompanyNature nvarchar(50) NULL,
+    HasBuiltParty bit NULL,
+    PartyName nvarchar(200) NULL,
+    PartyMemberNum int NULL,
+    PartyMemberFloatingNum int NULL,
+    PartyContactPhone nvarchar(50) NULL,
+    ParentPartyName nvarchar(200) NULL,
+    PartyRemark nvarchar(500) NULL,
+    UpdateUserID bigint NULL
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -417,7 +427,46 @@ CREATE TABLE Register_CompanyMemberRecommen (
     WorkJob5 nvarchar(50) NULL,
     WorkDate6 nvarchar(50) NULL,
     WorkCompany6 nvarchar(200) NULL,
-    WorkJob6 nvarchar(50) NULL
+    WorkJob6 nvarchar(50) NULL,
+    ContactTelePhone nvarchar(50) NULL,
+    ContactAddress nvarchar(300) NULL,
+    ConstructionQuality nvarchar(50) NULL,
+    Nation nvarchar(50) NULL,
+    DutyIDCard nvarchar(30) NULL,
+    DutyMobile nvarchar(50) NULL,
+    DutyMail nvarchar(100) NULL,
+    Phone nvarchar(50) NULL,
+    Fax nvarchar(50) NULL,
+    DutyResume nvarchar(2000) NULL,
+    JobStatus nvarchar(20) NULL,             -- 在职状态（北京）
+    JobRank nvarchar(20) NULL,               -- 职级（北京）
+    CheckName nvarchar(50) NULL,
+    CheckDate nvarchar(20) NULL,
+    YearTotalRevenue nvarchar(50) NULL,      -- 年营业收入（北京）
+    PayTaxes nvarchar(50) NULL,
+    CityManageArea nvarchar(50) NULL,
+    OutManageArea nvarchar(50) NULL,
+    LastPeopleDeputy nvarchar(100) NULL,
+    NewPeopleDeputy nvarchar(100) NULL,
+    LastPoliticalCommissar nvarchar(100) NULL,
+    NewPoliticalCommissar nvarchar(100) NULL,
+    OtherSocietyPost nvarchar(500) NULL,
+    PartyName nvarchar(200) NULL,            -- 党组织名称（成都、河北推荐表）
+    ExistBuildParty int NULL,                -- 是否建立党组织 1/0
+    WillingPosition int NULL,                -- 意向职位 3/4/5/6
+    UpdateUserID bigint NULL
+)
+GO
+-- 杭州单位会员申报的项目成果，随入会申请（CompanyMemberID）或理事推荐表（RecommenID）
+CREATE TABLE Register_CompanyProjectHz (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberID bigint NULL,
+    RecommenID bigint NULL,
+    ProjectName nvarchar(200) NULL,
+    ProjectCount int NULL,
+    BuildArea decimal(18,2) NULL,
+    AwardCount int NULL,
+    Remark nvarchar(500) NULL
 )
 GO
 CREATE TABLE Register_CompanyMember_Message (

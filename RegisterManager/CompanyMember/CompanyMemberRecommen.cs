@@ -20,13 +20,50 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>按ID取推荐申请</summary>
+        /// <summary>按ID取推荐申请，带单位的党建信息（单位的党组织名称为 RealPartyName）</summary>
         public DataTable GetRecommenByID(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_CompanyMemberRecommen Where ID=@ID", pl, dt);
+            DataSource.Query(@"Select A.*,B.PartyCompanyName,B.PartyCompanyNature,B.HasBuiltParty,B.PartyName As RealPartyName,B.PartyMemberNum,
+                    B.PartyMemberFloatingNum,B.PartyContactPhone,B.ParentPartyName,B.PartyRemark
+                From Register_CompanyMemberRecommen A Left Join Register_CompanyMember B On A.CompanyMemberID=B.ID
+                Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>按条件取推荐申请（成都、河北推荐表）；A 推荐表，B 单位会员，F 会员状态记录，条件以 and 开头</summary>
+        public DataTable CdGetRecommenByCondition(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.* From Register_CompanyMemberRecommen A
+                Left Join Register_CompanyMember B On A.CompanyMemberID=B.ID
+                Left Join Register_CompanyMember_Status F On B.StatusID=F.ID
+                Where 1=1 " + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        private const string HzSelect = @"Select A.*,B.RegisterType,B.CompanyInfo,B.OtherContact
+                From Register_CompanyMemberRecommen A Left Join Register_CompanyMember B On A.CompanyMemberID=B.ID ";
+
+        /// <summary>按ID取推荐申请（杭州），带单位的注册类型、单位简介和其他联系人</summary>
+        public DataTable HzGetRecommenByID(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            DataTable dt = new DataTable();
+            DataSource.Query(HzSelect + "Where A.ID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>某会员的推荐申请（杭州），最新的在前</summary>
+        public DataTable HzGetRecommenByMemberID(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(HzSelect + "Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
             return dt;
         }
 

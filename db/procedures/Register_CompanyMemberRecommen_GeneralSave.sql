@@ -1,4 +1,4 @@
--- 申请理事（MemberType 5）/常务理事（MemberType 6）：正式会员（状态 6）按单位资料新建推荐表（填写中），
+-- 申请理事（MemberType 5）/常务理事（MemberType 6）：正式会员（状态 6）按单位资料新建推荐表（填写中，意向职位即申请类型），
 -- 理事推荐表记入单位的 CouncilID、常务理事推荐表记入 EexCouncilID，状态记录的 GeneralStatus 置为 0（填写中）。
 -- 已有未完结（0/1/2）的同类推荐表时沿用该表。成功时 @ErrMsg 为推荐表ID；失败 RETURN -1，@ErrMsg 为原因
 CREATE PROCEDURE Register_CompanyMemberRecommen_GeneralSave
@@ -25,9 +25,9 @@ BEGIN
     IF @RecommenID IS NULL
     BEGIN
         INSERT INTO Register_CompanyMemberRecommen (MemberID, CompanyMemberID, MemberType, Status, CreateDate,
-            CompanyName, ContactName, ContactJob, ContactMail, ContactMobile, CompanyType)
+            CompanyName, ContactName, ContactJob, ContactMail, ContactMobile, CompanyType, WillingPosition)
         SELECT MemberID, ID, @MemberType, 0, GETDATE(),
-            CompanyName, ContactName, ContactJob, ContactMail, ContactMobile, CompanyType
+            CompanyName, ContactName, ContactJob, ContactMail, ContactMobile, CompanyType, @MemberType
         FROM Register_CompanyMember WHERE ID = @CompanyMemberID
         SET @RecommenID = SCOPE_IDENTITY()
         IF @MemberType = 5

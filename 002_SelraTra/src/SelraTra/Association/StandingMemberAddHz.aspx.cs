@@ -113,7 +113,7 @@ namespace SelraTra.Association
                 idCos = !string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(Request.QueryString["id"])) ? PublicFuction.CNullToStr(Request.QueryString["id"]) : idCos;          
 
             DataTable dt = !string.IsNullOrEmpty(idCos) && idCos != "0" ? bll2.HzGetRecommenByID(idCos.ToString()) : bll2.HzGetRecommenByMemberID(userID);
-            if (dt == null || dt.Rows == null || dt.Rows.Count == 0) dt = !string.IsNullOrEmpty(idCos) && idCos != "0" ? bll.GetCompanyMember(idCos) : bll.GetCompanyMember(userID);
+            if (dt == null || dt.Rows == null || dt.Rows.Count == 0) dt = bll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];

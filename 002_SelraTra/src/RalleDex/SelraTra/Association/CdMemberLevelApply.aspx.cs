@@ -45,7 +45,7 @@ namespace RalleDex.SelraTra.Association
         protected HtmlInputHidden RecommenFile;
 
         //成都地区-入会推荐表
-        CompanyMember.CompanyMemberRecommen bll = new CompanyMember.CompanyMemberRecommen();
+        RegisterManager.CompanyMember.CompanyMemberRecommen bll = new RegisterManager.CompanyMember.CompanyMemberRecommen();
 
         private long userId = 0;
         protected int Status = 0;

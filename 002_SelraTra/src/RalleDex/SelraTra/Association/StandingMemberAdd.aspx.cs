@@ -6,6 +6,7 @@ using System.Data;
 using System.Web;
 using COSystemLib.Ado;
 using COSystemLib;
+using SelraTra;
 using SelraTra.Common;
 
 namespace RalleDex.SelraTra.Association
