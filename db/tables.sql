@@ -457,16 +457,18 @@ CREATE TABLE Register_CompanyMemberRecommen (
     UpdateUserID bigint NULL
 )
 GO
--- 杭州单位会员申报的项目成果，随入会申请（CompanyMemberID）或理事推荐表（RecommenID）
-CREATE TABLE Register_CompanyProjectHz (
+-- 杭州会员申报的在管项目汇总（HzProjectItems）
+CREATE TABLE Register_CompanyMemberHzProject (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    CompanyMemberID bigint NULL,
-    RecommenID bigint NULL,
-    ProjectName nvarchar(200) NULL,
-    ProjectCount int NULL,
-    BuildArea decimal(18,2) NULL,
-    AwardCount int NULL,
-    Remark nvarchar(500) NULL
+    CompanyMemberId bigint NOT NULL,
+    RecommenId bigint NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    HouseProjectNum int NULL,
+    HouseProjectArea decimal(18,2) NULL,
+    PublicNum int NULL,
+    PublicArea decimal(18,2) NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
 )
 GO
 CREATE TABLE Register_CompanyMember_Message (

@@ -111,23 +111,23 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>杭州单位会员申报的项目成果（a），带单位的注册类型、状态记录ID及会员状态；条件以 " and " 开头</summary>
+        /// <summary>杭州会员申报的在管项目（Register_CompanyMemberHzProject，别名 a），带单位名称、类型与申请状态；条件以 " and " 开头</summary>
         public DataTable GetHzProjectsByCompanyMemberId(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select a.*,b.RegisterType,b.StatusID,c.Status
-                From Register_CompanyProjectHz a Left Join Register_CompanyMember b On a.CompanyMemberID=b.ID
+            DataSource.Query(@"Select a.*,b.CompanyName,b.RegisterType,b.StatusID,c.Status
+                From Register_CompanyMemberHzProject a Inner Join Register_CompanyMember b On a.CompanyMemberId=b.ID
                 Left Join Register_CompanyMember_Status c On b.StatusID=c.ID
                 Where 1=1 " + where + " Order By a.ID", dt);
             return dt;
         }
 
-        /// <summary>杭州理事推荐表所附的项目成果（a），带推荐表的状态和申请类型；条件以 " and " 开头</summary>
+        /// <summary>杭州理事推荐表所附的在管项目（Register_CompanyMemberHzProject，别名 a），带推荐表的状态和申请类型；条件以 " and " 开头</summary>
         public DataTable GetHzProjectsByRecommenId(string where)
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select a.*,r.Status,r.MemberType
-                From Register_CompanyProjectHz a Inner Join Register_CompanyMemberRecommen r On a.RecommenID=r.ID
+                From Register_CompanyMemberHzProject a Inner Join Register_CompanyMemberRecommen r On a.RecommenId=r.ID
                 Where 1=1 " + where + " Order By a.ID", dt);
             return dt;
         }

@@ -94,9 +94,9 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("value=\"" + company + "\"", m.Get("SelraTra/Association/StandingMemberAddHz.aspx?id=" + (id + 100000)));
                 Assert.EndsWith("StandingMemberGeneralHz.aspx", Location(m, "SelraTra/Association/StandingMemberAddHz.aspx"));
 
-                m.Scalar("Insert Into Register_CompanyProjectHz (RecommenID, ProjectName, ProjectCount) Values (@p0, '西湖花园', 12)", id);
+                m.Scalar("Insert Into Register_CompanyMemberHzProject (CompanyMemberId, RecommenId, ManagerProjectNum) Select CompanyMemberID, ID, 12 From Register_CompanyMemberRecommen Where ID=@p0", id);
                 string projects = m.Get("SelraTra/Association/StandingMemberAddHzProjectItems.aspx?companyMemberID=" + id);
-                Assert.Contains("value=\"西湖花园\"", projects);
+                Assert.Contains("name=\"ManagerProjectNum\" value=\"12\"", projects);
                 Assert.Contains("data-cansave=\"True\"", projects);
             }
         }

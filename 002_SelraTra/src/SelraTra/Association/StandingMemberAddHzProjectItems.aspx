@@ -7,10 +7,9 @@
     <input type="hidden" id="hidCompanyMemberID" runat="server" />
     <div id="state" data-cansave="<%= canSave %>"></div>
     <table>
-        <tr><td>项目名称</td><td><input type="text" name="ProjectName" value="<%= GetValue("ProjectName") %>" /></td></tr>
-        <tr><td>在管项目数</td><td><input type="text" name="ProjectCount" value="<%= GetValue("ProjectCount") %>" /></td></tr>
-        <tr><td>在管面积（万平方米）</td><td><input type="text" name="BuildArea" value="<%= GetValue("BuildArea") %>" /></td></tr>
-        <tr><td>获奖项目数</td><td><input type="text" name="AwardCount" value="<%= GetValue("AwardCount") %>" /></td></tr>
-        <tr><td>备注</td><td><textarea name="Remark"><%= GetValue("Remark") %></textarea></td></tr>
+        <tr><th></th><th>项目个数</th><th>面积（万平方米）</th></tr>
+        <tr><td>在管项目</td><td><input type="text" name="ManagerProjectNum" value="<%= GetValue("ManagerProjectNum") %>" /></td><td><input type="text" name="ManagerProjectArea" value="<%= GetValue("ManagerProjectArea") %>" /></td></tr>
+        <tr><td>住宅项目</td><td><input type="text" name="HouseProjectNum" value="<%= GetValue("HouseProjectNum") %>" /></td><td><input type="text" name="HouseProjectArea" value="<%= GetValue("HouseProjectArea") %>" /></td></tr>
+        <tr><td>公建项目</td><td><input type="text" name="PublicNum" value="<%= GetValue("PublicNum") %>" /></td><td><input type="text" name="PublicArea" value="<%= GetValue("PublicArea") %>" /></td></tr>
     </table>
 </asp:Content>
