@@ -746,7 +746,8 @@ CREATE TABLE System_Users (
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
-    Sex nvarchar(10),
+    Sex nvarchar(10),                  -- 性别（参数 6）
+    Birthday datetime,                 -- 出生日期（花名册、合同、退休提醒读）
     BankType nvarchar(20),
     BankCode nvarchar(50),
     IsTrain int DEFAULT(0),            -- 是否在岗前培训中,

@@ -45,6 +45,33 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ProbationAndRetirementReminders()
+        {
+            System.DateTime today = System.DateTime.Today;
+            string d(System.DateTime t) => t.ToString("yyyy-MM-dd");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Sex,Birthday,workDate) Values(N'提醒甲',2,1,'2','" + d(today.AddYears(-50).AddDays(20)) + "','" + d(today.AddMonths(-3)) + "')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Sex,Birthday,workDate) Values(N'提醒乙',2,1,'1','" + d(today.AddYears(-50).AddDays(20)) + "','" + d(today.AddMonths(-3)) + "')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Sex,Birthday,workDate) Values(N'提醒丙',2,3,'1','" + d(today.AddYears(-60)) + "','2000-01-01')");
+            string a = Rows("Select UserID From System_Users Where UserName=N'提醒甲'").Rows[0][0].ToString();
+            string b = Rows("Select UserID From System_Users Where UserName=N'提醒乙'").Rows[0][0].ToString();
+            Contract c = new Contract();
+            Ok(c, c.add("TX-01", a, "1", d(today.AddMonths(-3)), d(today.AddMonths(-3)), "", "1", "", "1", "1", "0", d(today.AddDays(10))));
+            Ok(c, c.add("TX-02", b, "1", d(today.AddMonths(-3)), d(today.AddMonths(-3)), "", "1", "", "1", "1", "0", d(today.AddDays(40))));
+
+            FindUsers find = new FindUsers();
+            DataRow[] zz = find.QueryZZRemind(new System.Collections.Hashtable { { "@Days", 30 } }).Select("UserName LIKE '提醒%'");
+            Assert.Single(zz);                                              // 乙's probation ends after 30 days
+            Assert.Equal("提醒甲", zz[0]["UserName"]);
+            Assert.Equal(10, System.Convert.ToInt32(zz[0]["RemindDays"]));
+
+            // women retire at 50, men at 60; 丙 has left
+            DataRow[] tx = find.QueryUserTuiXiuList(new System.Collections.Hashtable { { "@Days", 30 } }).Tables[0].Select("UserName LIKE '提醒%'");
+            Assert.Single(tx);
+            Assert.Equal("提醒甲", tx[0]["UserName"]);
+            Assert.Equal(d(today.AddDays(20)), tx[0]["RetireDateTime"]);
+        }
+
+        [Fact]
         public void FileSubRecordsEducationExperienceFamilyAndTemporaryWork()
         {
             Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'档案甲',2)");
