@@ -3253,6 +3253,7 @@ CREATE TABLE HR_CompanyAccount(
     SMonth int,
     PayCounts int DEFAULT(1),
     isClose int DEFAULT(0),
+    FlowStatus int DEFAULT(0),         -- -1 离职工资（离职当月另发一次）
     OpDate datetime,
     ActionUserID bigint,
     ActionDepartmentID bigint,
@@ -3301,6 +3302,7 @@ CREATE TABLE HR_SalaryPayRelation(
     PayType int DEFAULT(1),
     IsPay int DEFAULT(1),
     IsFire int DEFAULT(0),
+    PayMonth varchar(10),              -- 离职工资：离职月份 yyyyMM
     Remark nvarchar(500)
 )
 GO

@@ -4,9 +4,15 @@
 -- 3 公式：有计算公式（Expressions，如 [基本工资]*0.5）的工资项按 OrderID 依次计算；
 -- 4 个税：类别 3 的工资项以 BaseSalaryID 工资项减起征点（参数 10405020，默认 2000）为应纳税所得额，
 --   取 BeginMoney <= 所得额 < EndMoney 的税率，税额 = 所得额 * Scale / 100 - KMoney；然后公式再算一遍（实发可含个税）。
+-- @Users（逗号分隔）非空时只重算这些人，别人的计算结果不动（重算）；
+-- @EditSalaryID 非空时不重取标准与考勤，只在已算好的数据上重算公式与个税，跳过被修改的这一项（修改）；
+-- @NoResult=1 时不回结果（供其他过程调用）。
 CREATE PROCEDURE HR_Salary_ExpSalary
     @CAID bigint,
-    @UserID bigint = 0
+    @UserID bigint = 0,
+    @Users varchar(8000) = '',
+    @EditSalaryID nvarchar(20) = '',
+    @NoResult int = 0
 AS
 BEGIN
     DECLARE @SYear int, @SMonth int, @Closed int, @Month datetime, @NoTax money
@@ -25,10 +31,17 @@ BEGIN
     SELECT @NoTax = CAST(ParamValue AS money) FROM System_ParamValue WHERE ParamTypeID = 10405020
     IF @NoTax IS NULL SET @NoTax = 2000
 
+    SET @Users = IsNull(@Users, '')
+    SET @EditSalaryID = IsNull(@EditSalaryID, '')
     EXEC HR_Salary_CreateSalaryTemp
-    DELETE FROM HR_SalaryTotalTemp WHERE CAID = @CAID
-    INSERT INTO HR_SalaryTotalTemp(UserID, SalaryMonth, CAID, PayID, DepartmentID, CreateUserID)
-    SELECT UserID, @Month, @CAID, ID, DepartmentID, @UserID FROM HR_SalaryPayRelation WHERE CAID = @CAID AND IsPay = 1
+    IF @EditSalaryID = ''
+    BEGIN
+        DELETE FROM HR_SalaryTotalTemp WHERE CAID = @CAID
+            AND (@Users = '' OR CHARINDEX(',' + CAST(UserID AS varchar(20)) + ',', ',' + @Users + ',') > 0)
+        INSERT INTO HR_SalaryTotalTemp(UserID, SalaryMonth, CAID, PayID, DepartmentID, CreateUserID)
+        SELECT UserID, @Month, @CAID, ID, DepartmentID, @UserID FROM HR_SalaryPayRelation WHERE CAID = @CAID AND IsPay = 1
+            AND (@Users = '' OR CHARINDEX(',' + CAST(UserID AS varchar(20)) + ',', ',' + @Users + ',') > 0)
+    END
 
     DECLARE @Items TABLE(N int IDENTITY(1,1), Kind int, SalaryID nvarchar(20), Col nvarchar(210), Expr nvarchar(2000), BaseCol nvarchar(210))
     -- 标准
@@ -53,34 +66,44 @@ BEGIN
     SELECT 3, SalaryID, '[' + REPLACE(SalaryName, ']', ']]') + ']', Expressions FROM HR_SalarySet
     WHERE IsNull(Expressions, '') <> '' AND EXISTS(SELECT 1 FROM HR_SalarySet WHERE SalaryType = '3') ORDER BY OrderID
 
-    DECLARE @i int, @n int, @Kind int, @SalaryID nvarchar(20), @Col nvarchar(210), @Expr nvarchar(2000), @BaseCol nvarchar(210), @sql nvarchar(4000)
-    SELECT @i = 1, @n = Count(*) FROM @Items
+    IF @EditSalaryID <> ''
+        DELETE FROM @Items WHERE Kind IN (1, 2) OR SalaryID = @EditSalaryID
+
+    DECLARE @i int, @n int, @Kind int, @SalaryID nvarchar(20), @Col nvarchar(210), @Expr nvarchar(2000), @BaseCol nvarchar(210), @sql nvarchar(4000), @Who nvarchar(200)
+    SET @Who = N' AND (@Users = '''' OR CHARINDEX('','' + CAST(HR_SalaryTotalTemp.UserID AS varchar(20)) + '','', '','' + @Users + '','') > 0)'
+    SELECT @i = Min(N), @n = Max(N) FROM @Items
     WHILE @i <= @n
     BEGIN
+        SET @Kind = NULL
         SELECT @Kind = Kind, @SalaryID = SalaryID, @Col = Col, @Expr = Expr, @BaseCol = BaseCol FROM @Items WHERE N = @i
-        IF @Kind = 1
+        IF @Kind IS NULL
+            SET @sql = N''
+        ELSE IF @Kind = 1
             SET @sql = N'UPDATE T SET ' + @Col + N' = IsNull((SELECT TOP 1 CAST(L.Express AS money) FROM HR_SalaryLevel L
                 WHERE L.SalaryID = @SalaryID
                   AND (IsNull(L.Department, '''') = '''' OR CHARINDEX('','' + CAST(P.DepartmentID AS varchar(20)) + '','', '','' + L.Department + '','') > 0)
                   AND (IsNull(L.Post, '''') = '''' OR CHARINDEX('','' + IsNull(P.PostID, '''') + '','', '','' + L.Post + '','') > 0)
                 ORDER BY L.ID), 0)
-                FROM HR_SalaryTotalTemp T INNER JOIN HR_SalaryPayRelation P ON T.PayID = P.ID WHERE T.CAID = @CAID'
+                FROM HR_SalaryTotalTemp T INNER JOIN HR_SalaryPayRelation P ON T.PayID = P.ID WHERE T.CAID = @CAID
+                  AND (@Users = '''' OR CHARINDEX('','' + CAST(T.UserID AS varchar(20)) + '','', '','' + @Users + '','') > 0)'
         ELSE IF @Kind = 2
             SET @sql = N'UPDATE HR_SalaryTotalTemp SET ' + @Col + N' = IsNull((SELECT Sum(W.Number) FROM HR_WorkCheck W
                 INNER JOIN HR_WorkCheckType K ON W.WorkCheckType = K.ID
                 WHERE W.UserID = HR_SalaryTotalTemp.UserID AND K.WorkCheckName = @SalaryID
-                  AND YEAR(W.CheckDate) = @SYear AND MONTH(W.CheckDate) = @SMonth), 0) WHERE CAID = @CAID'
+                  AND YEAR(W.CheckDate) = @SYear AND MONTH(W.CheckDate) = @SMonth), 0) WHERE CAID = @CAID' + @Who
         ELSE IF @Kind = 3
-            SET @sql = N'UPDATE HR_SalaryTotalTemp SET ' + @Col + N' = IsNull(' + @Expr + N', 0) WHERE CAID = @CAID'
+            SET @sql = N'UPDATE HR_SalaryTotalTemp SET ' + @Col + N' = IsNull(' + @Expr + N', 0) WHERE CAID = @CAID' + @Who
         ELSE
             SET @sql = N'UPDATE HR_SalaryTotalTemp SET ' + @Col + N' = IsNull((SELECT TOP 1 (HR_SalaryTotalTemp.' + @BaseCol + N' - @NoTax) * X.Scale / 100 - X.KMoney
                 FROM HR_TaxSet X WHERE X.BeginMoney <= HR_SalaryTotalTemp.' + @BaseCol + N' - @NoTax AND X.EndMoney > HR_SalaryTotalTemp.' + @BaseCol + N' - @NoTax), 0)
-                WHERE CAID = @CAID'
-        EXEC sp_executesql @sql, N'@CAID bigint, @SalaryID nvarchar(50), @SYear int, @SMonth int, @NoTax money',
-            @CAID = @CAID, @SalaryID = @SalaryID, @SYear = @SYear, @SMonth = @SMonth, @NoTax = @NoTax
+                WHERE CAID = @CAID' + @Who
+        IF @sql <> N''
+            EXEC sp_executesql @sql, N'@CAID bigint, @SalaryID nvarchar(50), @SYear int, @SMonth int, @NoTax money, @Users varchar(8000)',
+                @CAID = @CAID, @SalaryID = @SalaryID, @SYear = @SYear, @SMonth = @SMonth, @NoTax = @NoTax, @Users = @Users
         SET @i = @i + 1
     END
 
+    IF @NoResult = 1 RETURN 0
     SELECT T.*, U.UserName, D.DepartmentName
     FROM HR_SalaryTotalTemp T
     LEFT JOIN System_Users U ON T.UserID = U.UserID
