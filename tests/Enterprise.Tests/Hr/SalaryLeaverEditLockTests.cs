@@ -122,6 +122,7 @@ namespace Enterprise.Tests.Hr
             Items("K", "锁定事假天");
             long u = User("锁定甲");
             long march = Period("2036", "3"), april = Period("2036", "4");
+            Leave(u, 5, "2036-04-02");
             Salary salary = new Salary();
             foreach (long caid in new[] { march, april })
             {
@@ -129,8 +130,17 @@ namespace Enterprise.Tests.Hr
                 salary.getSalaryPers(new Hashtable { { "@CAID", caid } });
                 Success(salary.Save(new Hashtable { { "@CAID", caid } }));
             }
+            // the check before closing: April's net is 24% below March's
+            CompanyAccount ca = new CompanyAccount();
+            Assert.Equal(1, salary.CheckSalary(new Hashtable { { "@CAID", april }, { "@SalaryID", "K4" }, { "@Percents", 20 } }).Code);
+            Assert.Equal(0, salary.CheckSalary(new Hashtable { { "@CAID", april }, { "@SalaryID", "K4" }, { "@Percents", 30 } }).Code);
+            DataTable checks = ca.QuerySalaryCheckLog(new Hashtable { { "@CAID", april } });
+            DataRow flagged = ca.QueryCheckLogList(System.Convert.ToInt64(checks.Select("UserCount=1")[0]["ID"])).Rows[0];
+            Assert.Equal(3905m, System.Convert.ToDecimal(flagged["LastMoney"]));
+            Assert.Equal(2970m, System.Convert.ToDecimal(flagged["ThisMoney"]));   // 4000 - 5 days * 200, tax 30
+
             salary.getSalaryPers(new Hashtable { { "@CAID", march } });
-            Ok(new CompanyAccount(), new CompanyAccount().update("1", "2036", "3"));
+            Ok(ca, ca.update("1", "2036", "3"));
 
             Assert.ThrowsAny<System.Exception>(() => salary.Again(new Hashtable { { "@CAID", march }, { "@Users", u.ToString() } }));
             Assert.ThrowsAny<System.Exception>(() => salary.EditSalaryPers(new Hashtable { { "@CAID", march }, { "@Users", u.ToString() }, { "@SalaryID", "K1" }, { "@Money", 1 } }));
