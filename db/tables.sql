@@ -797,7 +797,8 @@ CREATE TABLE System_Users (
     WorkCheckRules int DEFAULT(0),     -- 0 按行政班次考勤 1 按排班班次考勤,
     IsBlackList nvarchar(1) DEFAULT('0'),
     GradeLevel nvarchar(20),
-    Sex nvarchar(10),
+    Sex nvarchar(10),                  -- 性别（参数 6）
+    Birthday datetime,                 -- 出生日期（花名册、合同、退休提醒读）
     BankType nvarchar(20),
     BankCode nvarchar(50),
     IsTrain int DEFAULT(0),            -- 是否在岗前培训中,
@@ -3303,6 +3304,7 @@ CREATE TABLE HR_CompanyAccount(
     SMonth int,
     PayCounts int DEFAULT(1),
     isClose int DEFAULT(0),
+    FlowStatus int DEFAULT(0),         -- -1 离职工资（离职当月另发一次）
     OpDate datetime,
     ActionUserID bigint,
     ActionDepartmentID bigint,
@@ -3351,6 +3353,7 @@ CREATE TABLE HR_SalaryPayRelation(
     PayType int DEFAULT(1),
     IsPay int DEFAULT(1),
     IsFire int DEFAULT(0),
+    PayMonth varchar(10),              -- 离职工资：离职月份 yyyyMM
     Remark nvarchar(500)
 )
 GO
