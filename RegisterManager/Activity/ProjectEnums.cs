@@ -29,4 +29,13 @@ namespace RegisterManager.Activity
         /// <summary>填报中，未上报</summary>
         public const int UnSending = 4;
     }
+
+    /// <summary>
+    /// 填报时为会员开通的业务（Register_Member.MemberServices 中的位，传给 Util.SetService）。
+    /// 物业服务企业情况登记提交时开通的是 2 数据填报，与同一步骤的 PropertyServiceInfo、PropertyServiceBasicInfo 页相同
+    /// </summary>
+    public enum BFDEmumType
+    {
+        TrainIsSubmit = 2
+    }
 }

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Activity.PropertyServiceInfoSecond" %>
+<!DOCTYPE html>
+<html>
+<head><title><%= strTitle %></title></head>
+<body>
+    <h1><%= strTitle %></h1>
+    <input type="hidden" id="hidResourceId" runat="server" />
+    <input type="hidden" id="hidID" runat="server" />
+    <form method="post" action="PropertyServiceInfoSecond.aspx?method=save">
+        <input type="hidden" name="resourceId" value="<%= HttpUtility.HtmlAttributeEncode(hidResourceId.Value) %>" />
+        <input type="hidden" name="id" value="<%= HttpUtility.HtmlAttributeEncode(hidID.Value) %>" />
+        <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
+        <p>成立日期 <input type="text" name="EstablishmentDate" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("EstablishmentDate")) %>" /></p>
+        <p>联系人 <input type="text" name="Contacts" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Contacts")) %>" /></p>
+        <p>联系电话 <input type="text" name="ContactsPhone" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactsPhone")) %>" /></p>
+        <p>从业人员数 <input type="text" name="EmployeeNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("EmployeeNum")) %>" /></p>
+        <p>在管项目数 <input type="text" name="ProjectNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ProjectNum")) %>" /></p>
+        <p>在管面积 <input type="text" name="ServiceArea" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ServiceArea")) %>" /></p>
+        <p>是否录入系统（1 是） <input type="text" name="IsEnteringTheSystem" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("IsEnteringTheSystem")) %>" /></p>
+        <p>录入日期 <input type="text" name="EnteringTheSystemDate" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("EnteringTheSystemDate")) %>" /></p>
+        <p>是否建立党组织（1 是） <input type="text" name="IsPartyOrganization" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("IsPartyOrganization")) %>" /></p>
+        <p>联系人职务 <%= ContactsJobTitle %></p>
+        <p><input type="submit" value="保存" /></p>
+    </form>
+</body>
+</html>
