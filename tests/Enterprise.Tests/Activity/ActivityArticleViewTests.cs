@@ -19,6 +19,7 @@ namespace Enterprise.Tests.Activity
         public void InformationCollectionArticle_CountsHitsAndOffersAgreeWithinMemberTypes()
         {
             long id = System.Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, Content, PublicDate, Hits, MemberType) VALUES ('10600115', 3, N'年度数据采集', N'<p>请填报</p>', GETDATE(), 5, '0') UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            _site.Client.GetAsync("SelraTra/LoginOut.aspx").Result.Dispose(); // the site's client may still be logged in from an earlier test
             using (HttpResponseMessage r = _site.Client.GetAsync("SelraTra/Activity/Show.aspx?ID=" + id).Result)
                 Assert.Equal(HttpStatusCode.Redirect, r.StatusCode);
 
