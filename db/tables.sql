@@ -273,7 +273,8 @@ CREATE TABLE Register_CompanyMember (
     HospitalArea decimal(18,2) NULL,
     BusinessArea decimal(18,2) NULL,
     ArenaArea decimal(18,2) NULL,
-    OtherArea decimal(18,2) NULL
+    OtherArea decimal(18,2) NULL,
+    BankFile nvarchar(300) NULL        -- 企业相关证明文件
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -319,13 +320,15 @@ CREATE TABLE Register_CompanyMemberSecond (
     ModifyDate datetime NULL
 )
 GO
+-- 单位会员资料的操作日志（MemberID 为会员账号 Register_Member.ID）
 CREATE TABLE Register_CompanyMember_Logs (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
-    CompanyMemberID bigint NOT NULL,
-    UserID bigint NULL,
-    UserName nvarchar(50) NULL,
-    Content nvarchar(1000) NULL,
-    LogDate datetime NULL
+    MemberID bigint NULL,
+    CompanyLogs nvarchar(1000) NULL,
+    CreateUserID bigint NULL,
+    CreateUserName nvarchar(50) NULL,
+    Remark nvarchar(500) NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
 )
 GO
 CREATE TABLE Register_CompanyMemberNewProject (
@@ -337,6 +340,7 @@ CREATE TABLE Register_CompanyMemberNewProject (
     Address nvarchar(200) NULL,
     Province nvarchar(50) NULL,
     City nvarchar(50) NULL,
+    Area nvarchar(50) NULL,
     ProjectManager nvarchar(50) NULL,
     ContactMobile nvarchar(50) NULL,
     CostStandard nvarchar(50) NULL,
@@ -344,6 +348,98 @@ CREATE TABLE Register_CompanyMemberNewProject (
     CostType int NULL,
     QwnersCommittee int NULL,
     Remark nvarchar(500) NULL
+)
+GO
+-- 会员批量导入的在管项目（协会会员样表，Excel 列名为列名）：完成导入后转入 Register_CompanyMemberNewProject，UserID 为单位会员ID
+CREATE TABLE 协会会员批量导入项目清单样表 (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    developid bigint NULL,
+    项目所在省份 nvarchar(50) NULL,
+    项目所在城市 nvarchar(50) NULL,
+    项目名称 nvarchar(200) NULL,
+    项目经理 nvarchar(50) NULL,
+    联系电话 nvarchar(50) NULL,
+    物业类型 int NULL,
+    [上年度缴费率(%)] nvarchar(10) NULL,
+    [建筑面积(万m2)] decimal(18,2) NULL,
+    [物业费标准(元/m2/月)] nvarchar(50) NULL,
+    收费方式 int NULL,
+    业主委员会 int NULL,
+    备注 nvarchar(500) NULL
+)
+GO
+-- 会员批量导入的在管项目（成都样表）：完成导入后转入 Register_CompanyMemberNewProject，UserID 为单位会员ID
+CREATE TABLE 成都协会项目批量导入样表 (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    developid bigint NULL,
+    项目所在省份 nvarchar(50) NULL,
+    项目所在城市 nvarchar(50) NULL,
+    项目所在区县 nvarchar(50) NULL,
+    项目名称 nvarchar(200) NULL,
+    物业类型 int NULL,
+    联系方式 nvarchar(50) NULL,
+    [建筑面积(万m2)] decimal(18,2) NULL,
+    [物业费标准(元/m2/月)] nvarchar(50) NULL,
+    收费方式 int NULL,
+    业主委员会 int NULL
+)
+GO
+-- 杭州会员申报的在管项目汇总（HzProjectItems）
+CREATE TABLE Register_CompanyMemberHzProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberId bigint NOT NULL,
+    RecommenId bigint NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    HouseProjectNum int NULL,
+    HouseProjectArea decimal(18,2) NULL,
+    PublicNum int NULL,
+    PublicArea decimal(18,2) NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
+-- 单位会员申报的在管项目（PrireVan/QuaderioProjectItems）；PropertyType 为 1 多层住宅 … 10 其它物业
+CREATE TABLE Register_CompanyMemberQuaderioProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberId bigint NOT NULL,
+    ProjectName nvarchar(200) NULL,
+    BuildName nvarchar(200) NULL,
+    CompanyName nvarchar(200) NULL,
+    ProjectCity nvarchar(50) NULL,
+    ProjectCounty nvarchar(50) NULL,
+    PropertyType int NULL,
+    ProjectArea decimal(18,2) NULL,
+    CostStandard decimal(18,2) NULL,
+    IsEarly int NULL,
+    HouseholdNum int NULL,
+    ElevatorNum int NULL,
+    HasOwner int NULL
+)
+GO
+-- 入会申请的业务监测统计（按在管项目的物业类型汇总个数与面积），StatusID 为会员状态记录
+CREATE TABLE Register_CompanyMemberRecord (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    StatusID bigint NOT NULL,
+    ManagerProjectNum int NULL,
+    ManagerProjectArea decimal(18,2) NULL,
+    HouseProjectNum int NULL,
+    HouseProjectArea decimal(18,2) NULL,
+    PublicNum int NULL,
+    PublicArea decimal(18,2) NULL,
+    MutipleFloorNum int NULL,
+    MutipleFloorArea decimal(18,2) NULL,
+    HighFloorNum int NULL,
+    HighFloorArea decimal(18,2) NULL,
+    OneFloorNum int NULL,
+    OneFloorArea decimal(18,2) NULL,
+    OfficeNum int NULL,
+    OfficeArea decimal(18,2) NULL,
+    BusinessNum int NULL,
+    BusinessArea decimal(18,2) NULL,
+    OtherNum int NULL,
+    OtherArea decimal(18,2) NULL
 )
 GO
 -- 单位会员申报的荣誉

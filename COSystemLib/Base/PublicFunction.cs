@@ -65,6 +65,18 @@ namespace COSystemLib.Base
             return JsonConvert.SerializeObject(rows);
         }
 
+        /// <summary>一行转为 JSON 对象，值一律为字符串（空值为空串，日期为 yyyy-MM-dd HH:mm:ss）</summary>
+        public static string Data3Json(DataRow dr)
+        {
+            System.Collections.Generic.Dictionary<string, string> row = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (DataColumn dc in dr.Table.Columns)
+            {
+                object v = dr[dc];
+                row[dc.ColumnName] = v is DateTime ? ((DateTime)v).ToString("yyyy-MM-dd HH:mm:ss") : PublicFuction.CNullToStr(v);
+            }
+            return JsonConvert.SerializeObject(row);
+        }
+
         /// <summary>一行转为括号包着的脚本对象 ({"列":"值",...})，值按 escape 编码（日期为 yyyy-MM-dd HH:mm:ss），供页面脚本 eval 后 unescape</summary>
         public static string Data3JsonEs(DataRow dr)
         {

@@ -214,7 +214,43 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@UserID", userID);
             pl.addParameter("@UserName", userName);
             pl.addParameter("@Content", content);
-            DataSource.Execute("Insert Into Register_CompanyMember_Logs(CompanyMemberID,UserID,UserName,Content,LogDate) Values(@CompanyMemberID,@UserID,@UserName,@Content,getdate())", pl);
+            DataSource.Execute(@"Insert Into Register_CompanyMember_Logs(MemberID,CompanyLogs,CreateUserID,CreateUserName,Remark)
+                Select MemberID,@Content,@UserID,@UserName,'' From Register_CompanyMember Where ID=@CompanyMemberID", pl);
+        }
+
+        /// <summary>杭州会员申报的在管项目（Register_CompanyMemberHzProject，别名 a），带单位名称、类型与申请状态；条件以 " and " 开头</summary>
+        public DataTable GetHzProjectsByCompanyMemberId(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.*,b.CompanyName,b.RegisterType,b.StatusID,c.Status
+                From Register_CompanyMemberHzProject a Inner Join Register_CompanyMember b On a.CompanyMemberId=b.ID
+                Left Join Register_CompanyMember_Status c On b.StatusID=c.ID
+                Where 1=1 " + where + " Order By a.ID", dt);
+            return dt;
+        }
+
+        /// <summary>单位会员的在管项目（Register_CompanyMemberQuaderioProject）；条件以 " and " 开头</summary>
+        public DataTable GetQuaderioProjectsByCompanyMemberId(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select * From Register_CompanyMemberQuaderioProject Where 1=1 " + where + " Order By ID", dt);
+            return dt;
+        }
+
+        /// <summary>删除一个在管项目（Register_CompanyMemberQuaderioProject.ID）</summary>
+        public ReturnCode DelQuaderioProject(string id)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
+            return DataSource.Execute("Delete From Register_CompanyMemberQuaderioProject Where ID=@ID", pl);
+        }
+
+        /// <summary>申请已填写在管项目：会员状态的填写类别置为 2</summary>
+        public ReturnCode UpFillType2(long companyMemberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", companyMemberID);
+            return DataSource.Execute("Update Register_CompanyMember_Status Set FillType=2 Where ID In (Select StatusID From Register_CompanyMember Where ID=@ID)", pl);
         }
 
         /// <summary>会员单位的总经理姓名，没有时为空串</summary>

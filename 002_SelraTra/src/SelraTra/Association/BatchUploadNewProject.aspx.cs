@@ -21,7 +21,7 @@ namespace SelraTra.Association
 
         protected static string developid = "";
         protected static string UserID = "";
-        protected static int[] aList = new int[3];
+        protected int[] aList = new int[3];
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -88,7 +88,7 @@ namespace SelraTra.Association
             else
             {
                 long memberId = long.Parse(Session["companyMemberId"].ToString());
-                string sql = "declare @UserID int,@developid int  set @UserID=" + UserID + " set @developid=" + long.Parse(developid) + "\n delete from  Wygl_Charge_CalcError where  ChargeItemTypeID='107510' and UserID =" + memberId + "  \n delete from " + dbTableName + " Where UserID =@UserID   \n"; COSystemLib.Base.ReturnCode rc = DataSource.Execute(sql);
+                string sql = "declare @UserID int,@developid int  set @UserID=" + UserID + " set @developid=" + long.Parse(developid) + "\n delete from  Wygl_Charge_CalcError where  ChargeItemTypeID='107510' and UserID =" + memberId + "  \n delete from " + dbTableName + " Where UserID =@developid   \n"; COSystemLib.Base.ReturnCode rc = DataSource.Execute(sql);
 
                 foreach (Aspose.Cells.Worksheet sheet in book.Worksheets)
                 {
@@ -235,7 +235,7 @@ namespace SelraTra.Association
             return sb.ToString();
         }
 
-        private string DBTableName = "[项目清单批量导入样表]";
+        private string DBTableName = "协会会员批量导入项目清单样表";
         private string ColumsNames = "项目所在省份,项目所在城市,项目名称,项目经理,联系电话,物业类型,建筑面积,物业费标准,收缴率,收费方式,业主委员会情况,备注";
 
         /// <summary>

@@ -23,8 +23,8 @@ namespace SelraTra.QualeRa
         protected PlaceHolder dataHolder;
         protected static string developid = "";
         protected static string UserID = "";
-        string DBTableName = "[项目清单批量导入样表]";
-        protected static int[] aList = new int[3];//统计条数
+        string DBTableName = "成都协会项目批量导入样表";
+        protected int[] aList = new int[3];//统计条数
         string ColumsNames = "项目所在省份,项目所在城市,项目所在区县,项目名称,物业类型,建筑面积,物业费标准,联系方式,收费方式,业主委员会情况";
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -91,7 +91,7 @@ namespace SelraTra.QualeRa
             }
             else
             {
-                string sql2 = "declare @UserID int,@developid int  set @UserID=@UserIDValue set @developid=@developidValue\n delete from  Wygl_Charge_CalcError where  ChargeItemTypeID='107510' and UserID =@companyMemberId  \n delete from " + dbTableName + " Where UserID =@UserID   \n";
+                string sql2 = "declare @UserID int,@developid int  set @UserID=@UserIDValue set @developid=@developidValue\n delete from  Wygl_Charge_CalcError where  ChargeItemTypeID='107510' and UserID =@companyMemberId  \n delete from " + dbTableName + " Where UserID =@developid   \n";
                 ParameterList pl2 = new ParameterList();
                 pl2.addParameter("@UserIDValue", System.Data.SqlDbType.NVarChar, 50, UserID);
                 pl2.addParameter("@developidValue", System.Data.SqlDbType.NVarChar, 50, developid);

@@ -1,0 +1,11 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.QualeRa.BatchUploadNewProject" %>
+<!DOCTYPE html>
+<html>
+<head><title>在管项目批量导入</title></head>
+<body>
+    <form id="form1" runat="server" enctype="multipart/form-data">
+        <input type="file" name="file" /> <input type="submit" value="导入" />
+        <asp:PlaceHolder ID="dataHolder" runat="server" />
+    </form>
+</body>
+</html>
