@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.ThirdParty.Default" %>
+<%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ThirdPartyList" Src="~/SelraTra/UserControl/ThirdPartyList.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ThirdPartyInfoList" Src="~/SelraTra/UserControl/ThirdPartyInfoList.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ThirdPartyInfoBusinessList" Src="~/SelraTra/UserControl/ThirdPartyInfoBusinessList.ascx" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>第三方机构备案</title></head>
+<body>
+    <uc:LeftMenu ID="LeftMenu1" runat="server" />
+    <h2>第三方机构备案</h2>
+    <uc:ThirdPartyList ID="ThirdPartyList" runat="server" />
+    <h2>机构信息备案</h2>
+    <uc:ThirdPartyInfoList ID="ThirdPartyInfoList" runat="server" />
+    <h2>业务备案</h2>
+    <uc:ThirdPartyInfoBusinessList ID="ThirdPartyInfoBusinessList" runat="server" />
+</body>
+</html>
