@@ -35,5 +35,43 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("<tr><td>" + title + "</td><td>0</td><td>0</td><td>已上报</td>", m.Get("SelraTra/StarRating/Default.aspx"));
             }
         }
+        /// <summary>For association type 6 the membership hub shows a member of type 2 the fee list whose Word notice is filled from the 105511 fee and the last paid year.</summary>
+        [Fact]
+        public void NorsalixFeeNotice_DownloadsWordWithArrears()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "会费单位" + m.UserName, "MemberType", "2");
+                m.Scalar("Update Register_CompanyMember_Status Set MemberType=2 Where MemberID=@p0", m.ID);
+                int last = DateTime.Now.Year - 2;
+                m.Scalar("Insert Into Register_CompanyMemberFee(MemberID,FeeYear,Fee,Status,PayDate) Values(@p0,@p1,2000,1,getdate())", m.ID, last);
+                m.LogIn();
+                object regType = m.Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015 And ParamValueID='1'");
+                m.Scalar("Update System_ParamValue Set ParamValue='6' Where ParamTypeID=10403015 And ParamValueID='1'");
+                try
+                {
+                    string hub = m.Get("SelraTra/Association/Default.aspx");
+                    Assert.Contains("<td>" + last + "</td><td>2000</td><td>已缴</td>", hub);
+                    Assert.Contains("NorsalixMyFee1$LinkButton1", hub);
+                    string viewState = System.Text.RegularExpressions.Regex.Match(hub, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+                    string validation = System.Text.RegularExpressions.Regex.Match(hub, "id=\"__EVENTVALIDATION\" value=\"([^\"]*)\"").Groups[1].Value;
+                    byte[] doc = m.PostForBytes("SelraTra/Association/Default.aspx", "__VIEWSTATE", viewState, "__EVENTVALIDATION", validation, "__EVENTTARGET", "NorsalixMyFee1$LinkButton1", "__EVENTARGUMENT", "");
+                    Assert.True(doc.Length > 1 && doc[0] == 'P' && doc[1] == 'K', System.Text.Encoding.UTF8.GetString(doc));
+                    using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(doc)))
+                    using (var r = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
+                    {
+                        string xml = r.ReadToEnd();
+                        Assert.Contains("会费单位" + m.UserName, xml);
+                        Assert.Contains("会员单位", xml);
+                        Assert.Contains(">" + (last + 1) + "<", xml);
+                        Assert.Contains(">4000<", xml);
+                    }
+                }
+                finally
+                {
+                    m.Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015 And ParamValueID='1'", regType);
+                }
+            }
+        }
     }
 }

@@ -19,13 +19,14 @@ namespace Enterprise.Tests.Membership
     public sealed class Member : IDisposable
     {
         private readonly SiteFixture _site;
+        private readonly CookieContainer _cookies = new CookieContainer();
         public HttpClient Client { get; }
         public string UserName { get; }
 
         public Member(SiteFixture site)
         {
             _site = site;
-            Client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+            Client = new HttpClient(new HttpClientHandler { CookieContainer = _cookies, AllowAutoRedirect = false })
             {
                 BaseAddress = new Uri(site.BaseUrl),
                 Timeout = TimeSpan.FromMinutes(3),
@@ -33,6 +34,14 @@ namespace Enterprise.Tests.Membership
             UserName = "m" + Guid.NewGuid().ToString("N").Substring(0, 10);
             string r = Get("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=2&UserName=" + UserName + "&PassWord=abc12345");
             Assert.Contains("\"Code\":11", r);
+        }
+
+        /// <summary>Logs in again (Login.aspx?Code=1 with the check code the image put in its cookie), so the session reads the member's current rows.</summary>
+        public void LogIn()
+        {
+            Client.GetAsync("MakeCheckImage.aspx").Result.Dispose();
+            string code = COSystemLib.Base.PublicFuction.Decrypt(_cookies.GetCookies(new Uri(_site.BaseUrl))["LastCHKCODE"].Value);
+            Assert.Contains("\"Code\":11", Get("SelraTra/NorsalixCreditPlatform/Login.aspx?Code=1&UserName=" + UserName + "&PassWord=abc12345&CheckCode=" + code));
         }
 
         public long ID

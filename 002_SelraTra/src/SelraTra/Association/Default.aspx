@@ -7,6 +7,7 @@
 <%@ Register Src="~/SelraTra/UserControl/StandStepMenuHz.ascx" TagPrefix="uc" TagName="StandStepMenuHz" %>
 <%@ Register Src="~/SelraTra/UserControl/MemberNotice.ascx" TagPrefix="uc" TagName="MemberNotice" %>
 <%@ Register Src="~/SelraTra/UserControl/MyFeeList.ascx" TagPrefix="uc" TagName="MyFeeList" %>
+<%@ Register Src="~/SelraTra/UserControl/NorsalixMyFeeList.ascx" TagPrefix="uc" TagName="NorsalixMyFeeList" %>
 <%@ Register Src="~/SelraTra/UserControl/MyMailList.ascx" TagPrefix="uc" TagName="MyMailList" %>
 <!DOCTYPE html>
 <html>
@@ -26,7 +27,7 @@
        <a href="QuitMember.aspx?typeId=1">退会</a></p>
     <input type="hidden" name="hidId" id="hidId" /><input type="hidden" name="hidData" id="hidData" />
     <button type="button" onclick="down('1','1')">下载入会申请表</button>
-    <uc:MyFeeList ID="MyFee1" runat="server" />
+    <% if (RegType == 6 && Convert.ToString(Session["MemberType"]) == "2") { %><uc:NorsalixMyFeeList ID="NorsalixMyFee1" runat="server" /><% } else { %><uc:MyFeeList ID="MyFee1" runat="server" /><% } %>
     <uc:MyMailList ID="MyMail1" runat="server" />
     <div id="result"></div>
 </form>
