@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
@@ -351,6 +352,78 @@ namespace RegisterManager.CompanyMember
                 Where a.MemberID=@MemberID Order By j.ID", pl, dt);
             return dt;
         }
+
+        /// <summary>会员名录的总条数</summary>
+        public int GetAllDirectoryCount()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_MemberDirectory", dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>新增会员名录：键为 Register_MemberDirectory 的列名，ID 返回新记录号</summary>
+        public ReturnCode InsertDirectory(Hashtable ht, ref long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> cols = DirectoryColumns(ht, pl);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Insert Into Register_MemberDirectory(" + string.Join(",", cols) + ") Values(@" + string.Join(",@", cols) + @");
+                Select SCOPE_IDENTITY() ID", pl, dt);
+            if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+                ID = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            return rc;
+        }
+
+        /// <summary>修改会员名录：键为 Register_MemberDirectory 的列名</summary>
+        public ReturnCode UpdateDirectory(Hashtable ht, long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> cols = DirectoryColumns(ht, pl);
+            pl.addParameter("@ID", ID);
+            return DataSource.Execute("Update Register_MemberDirectory Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ID", pl);
+        }
+
+        /// <summary>删除名录下的全部项目案例</summary>
+        public ReturnCode DeleteDirectoryProject(long directoryID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DirectoryID", directoryID);
+            return DataSource.Execute("Delete From Register_MemberDirectoryProject Where DirectoryID=@DirectoryID", pl);
+        }
+
+        /// <summary>新增名录的项目案例（DirectoryID, Type, ProjectName, ProjectDescription, FileID），ID 返回新记录号</summary>
+        public ReturnCode InsertDirectoryProject(Dictionary<string, string> values, ref string ID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DirectoryID", PublicFuction.CNullToInt64(values["DirectoryID"]));
+            pl.addParameter("@Type", values["Type"]);
+            pl.addParameter("@ProjectName", values["ProjectName"]);
+            pl.addParameter("@ProjectDescription", values["ProjectDescription"]);
+            pl.addParameter("@FileID", PublicFuction.CNullToInt64(values["FileID"]));
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"Insert Into Register_MemberDirectoryProject(DirectoryID,Type,ProjectName,ProjectDescription,FileID) Values(@DirectoryID,@Type,@ProjectName,@ProjectDescription,@FileID);
+                Select SCOPE_IDENTITY() ID", pl, dt);
+            if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+                ID = PublicFuction.CNullToStr(dt.Rows[0]["ID"]);
+            return rc;
+        }
+
+        /// <summary>名录的列：只取 Register_MemberDirectory 有的列名，值进参数表</summary>
+        private static List<string> DirectoryColumns(Hashtable ht, ParameterList pl)
+        {
+            List<string> cols = new List<string>();
+            foreach (DictionaryEntry e in ht)
+            {
+                string col = e.Key.ToString();
+                if (Array.IndexOf(DirectoryColumnNames, col) < 0) continue;
+                cols.Add(col);
+                pl.addParameter("@" + col, e.Value ?? DBNull.Value);
+            }
+            return cols;
+        }
+
+        private static readonly string[] DirectoryColumnNames = { "MemberID", "LogoType", "LogoFileID", "StyleFileID1", "StyleFileID2", "StyleFileID3", "QrCodeFileID",
+            "CompanyProfile", "WebsiteLink", "ConcatName", "ConcatPhone", "DirectoryNum", "DirectoryStatus", "DirectoryUpDate", "CreateMemberID", "UpdateMemberID", "UpdateDate" };
         #endregion
         #region 资质查询（门户）
         /// <summary>

@@ -73,5 +73,28 @@ namespace Enterprise.Tests.Membership
                 }
             }
         }
+        /// <summary>A member saves the directory entry with project cases, sees them on the page, and a second save updates the entry and replaces the cases.</summary>
+        [Fact]
+        public void MemberDirectory_SavedShownAndUpdated()
+        {
+            using (var m = new Member(_site))
+            {
+                string r = m.Post("SelraTra/MemberDirectory/Default.aspx?method=saveDirectory", "CompanyProfile", "专注住宅物业", "WebsiteLink", "http://wy.example", "ConcatName", "王五", "ConcatPhone", "13800000000",
+                    "ProjectItems", "[{\"Type\":\"1\",\"ProjectName\":\"西溪花园\",\"ProjectDescription\":\"住宅小区\",\"FileID\":\"0\"},{\"Type\":\"2\",\"ProjectName\":\"滨江大厦\",\"ProjectDescription\":\"写字楼\",\"FileID\":\"0\"}]");
+                Assert.Contains("\"Code\":100", r);
+                string page = m.Get("SelraTra/MemberDirectory/Default.aspx");
+                Assert.Contains("\"CompanyProfile\":\"专注住宅物业\"", page);
+                Assert.Contains("\"ProjectName\":\"西溪花园\"", page);
+                Assert.Contains("\"ProjectName\":\"滨江大厦\"", page);
+
+                Assert.Contains("\"Code\":100", m.Post("SelraTra/MemberDirectory/Default.aspx?method=saveDirectory", "CompanyProfile", "住宅与写字楼", "ConcatName", "王五",
+                    "ProjectItems", "[{\"Type\":\"2\",\"ProjectName\":\"滨江大厦\",\"ProjectDescription\":\"写字楼\",\"FileID\":\"0\"}]"));
+                Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select Count(1) From Register_MemberDirectory Where MemberID=@p0", m.ID)));
+                page = m.Get("SelraTra/MemberDirectory/Default.aspx");
+                Assert.Contains("\"CompanyProfile\":\"住宅与写字楼\"", page);
+                Assert.DoesNotContain("西溪花园", page);
+                Assert.Contains("滨江大厦", page);
+            }
+        }
     }
 }
