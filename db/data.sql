@@ -435,3 +435,15 @@ GO
 INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('010001', N'物业管理培训', 1)
 INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('020001', N'专业技术资格', 2)
 GO
+-- ===== 会员 =====
+-- 10552501 会员期限（月）；105514/105513 会员类型（ParamFlag=1 可选，Status=1 显示）；10400501 职务；10400568 资质等级
+-- 105511 会员级别（无母版的会员查询页），ParamValue 年会费（会费通知函）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 2, '2000', '会员单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 5, '6000', '理事单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 6, '15000', '常务理事单位', 1, 1)
+GO
+-- ===== 会员 end =====
+-- ===== 会员账号 =====
+-- 登录安全 901001：51 允许密码错误次数，52 密码更换周期（月，0 不要求）
+-- 短信模板 10001（模板中“验证码”替换为验证码）：21 登录验证码（ParamFlag=1 时单位账号登录须短信验证），23 手机登录，24 个人注册
+GO
