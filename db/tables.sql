@@ -273,7 +273,9 @@ CREATE TABLE Register_CompanyMember (
     HospitalArea decimal(18,2) NULL,
     BusinessArea decimal(18,2) NULL,
     ArenaArea decimal(18,2) NULL,
-    OtherArea decimal(18,2) NULL
+    OtherArea decimal(18,2) NULL,
+    SatisfiedContentOther nvarchar(500) NULL,   -- 满意内容“其他”的说明
+    ContactOtherJobTitle nvarchar(200) NULL     -- 供应商：服务的物业公司名称
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -344,6 +346,19 @@ CREATE TABLE Register_CompanyMemberNewProject (
     CostType int NULL,
     QwnersCommittee int NULL,
     Remark nvarchar(500) NULL
+)
+GO
+-- 武汉协会物业企业的在管项目
+CREATE TABLE Register_CompanyMemberQuaderioProject (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    CompanyMemberId bigint NOT NULL,
+    ProjectCity nvarchar(50) NULL,
+    ProjectCounty nvarchar(50) NULL,
+    ProjectName nvarchar(200) NULL,
+    PropertyType int NULL,
+    ProjectArea decimal(18,2) NULL,
+    CostStandard nvarchar(50) NULL,
+    BuildName nvarchar(200) NULL
 )
 GO
 -- 单位会员申报的荣誉

@@ -66,6 +66,28 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>单位会员申请表（别名 A）与其状态记录（别名 B）按条件（" and B.xxx=..."）查询，新申请在前</summary>
+        public DataTable GetCompanyMemberByQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.SubmitDate,B.CheckerDate,B.CheckerRemark
+                From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Where 1=1 " + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>入会通知（缴纳会费）：会员最新申请的单位名称与最近一条会费记录的年度、金额</summary>
+        public DataTable GetPayFeeInfo(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 A.CompanyName,F.FeeYear,F.Fee From Register_CompanyMember A
+                Left Join Register_CompanyMemberFee F On F.ID=(Select Max(ID) From Register_CompanyMemberFee Where MemberID=A.MemberID)
+                Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
+            return dt;
+        }
+
         /// <summary>会员账号资料（Register_Member），URL 为企业标志地址</summary>
         public DataTable GetRegister_MemberByID(string memberID)
         {
@@ -108,6 +130,15 @@ namespace RegisterManager.CompanyMember
             pl.addParameter("@CompanyMemberID", PublicFuction.CNullToInt64(companyMemberID));
             DataTable dt = new DataTable();
             DataSource.Query("Select * From Register_CompanyMemberNewProject Where CompanyMemberID=@CompanyMemberID Order By ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>武汉协会物业企业的在管项目（Register_CompanyMemberQuaderioProject），带单位名称，条件以 " and " 开头</summary>
+        public DataTable GetQuaderioProjectsByCompanyMemberId(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From (Select P.*,(Select CompanyName From Register_CompanyMember Where ID=P.CompanyMemberId) CompanyName
+                From Register_CompanyMemberQuaderioProject P) T Where 1=1 " + where + " Order By ID", dt);
             return dt;
         }
 
@@ -294,13 +325,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>入会申请第二步：状态记录（别名 C）及其申请表（A）、第二步资料（B），条件以 " and " 开头</summary>
+        /// <summary>入会申请第二步：状态记录（别名 C，按状态ID查时亦作 B）及其申请表（A）、第二步资料（S），条件以 " and " 开头</summary>
         public DataTable GetCompanyMemberSecond(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,A.ID CompanyMemberID,C.ID CurStatusID,C.Status,C.MemberType,B.CType,B.ManagerProjectNum,B.ManagerProjectArea,B.EmployeeNum,B.Remark
-                From Register_CompanyMember_Status C Inner Join Register_CompanyMember A On A.StatusID=C.ID
-                Left Join Register_CompanyMemberSecond B On B.StatusID=C.ID
+            DataSource.Query(@"Select A.*,A.ID CompanyMemberID,C.ID CurStatusID,C.Status,C.MemberType,S.CType,S.ManagerProjectNum,S.ManagerProjectArea,S.EmployeeNum,S.Remark
+                From Register_CompanyMember_Status C Inner Join Register_CompanyMember A On A.StatusID=C.ID Inner Join Register_CompanyMember_Status B On B.ID=C.ID
+                Left Join Register_CompanyMemberSecond S On S.StatusID=C.ID
                 Where 1=1 " + where + " Order By C.ID Desc", dt);
             return dt;
         }

@@ -30,6 +30,21 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>推荐申请（别名 A）与该会员的会员状态记录（别名 F）按条件（" and F.ID=..."、" and A.ID=..."）查询，新申请在前</summary>
+        public DataTable GetRecommenByCondition(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.* From Register_CompanyMemberRecommen A Inner Join Register_CompanyMember_Status F On F.MemberID=A.MemberID
+                Where 1=1 " + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>成都、河北的推荐表：与通用推荐申请同表同条件</summary>
+        public DataTable CdGetRecommenByCondition(string where)
+        {
+            return GetRecommenByCondition(where);
+        }
+
         /// <summary>提交推荐申请（operType 1 = 提交）：填写中或退回修改的改为已提交</summary>
         public ReturnCode Recommen_Submit(long id, int operType)
         {

@@ -66,6 +66,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>申请的提交日期（yyyy-MM-dd），未提交时为空</summary>
+        public string GetSubmitApplyDate(long statusID)
+        {
+            StatusEntity entity = GetEntity(statusID);
+            return entity == null ? "" : entity.SubmitDate;
+        }
+
         /// <summary>状态记录</summary>
         public StatusEntity GetEntity(long statusID)
         {

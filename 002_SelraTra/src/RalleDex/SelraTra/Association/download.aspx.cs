@@ -14,7 +14,6 @@ using RegisterManager.CompanyMember;
 using COSystemLib.Ado;
 using COSystemLib;
 using System.IO;
-using RegisterManagerLib.Activity;
 using System.Data;
 using COSystemLib.Log;
 using SelraTra.Common;
