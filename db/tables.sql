@@ -284,7 +284,9 @@ CREATE TABLE Register_CompanyMember (
     ParentPartyName nvarchar(200) NULL,
     PartyRemark nvarchar(500) NULL,
     UpdateUserID bigint NULL,
-    BankFile nvarchar(300) NULL        -- 企业相关证明文件
+    BankFile nvarchar(300) NULL,       -- 企业相关证明文件
+    SatisfiedContentOther nvarchar(500) NULL,   -- 满意内容“其他”的说明
+    ContactOtherJobTitle nvarchar(200) NULL     -- 供应商：服务的物业公司名称
 )
 GO
 -- 会员名录：会员单位在门户公开的介绍、标志、风采图片与项目案例
@@ -416,7 +418,6 @@ CREATE TABLE Register_CompanyMemberQuaderioProject (
     CompanyMemberId bigint NOT NULL,
     ProjectName nvarchar(200) NULL,
     BuildName nvarchar(200) NULL,
-    CompanyName nvarchar(200) NULL,
     ProjectCity nvarchar(50) NULL,
     ProjectCounty nvarchar(50) NULL,
     PropertyType int NULL,

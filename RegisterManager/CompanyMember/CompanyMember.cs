@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
@@ -66,6 +67,28 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>单位会员申请表（别名 A）与其状态记录（别名 B）按条件（" and B.xxx=..."）查询，新申请在前</summary>
+        public DataTable GetCompanyMemberByQuery(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.*,B.Status,B.MemberType,B.CurMemberType,B.GeneralStatus,B.IsRepresent,B.SubmitDate,B.CheckerDate,B.CheckerRemark
+                From Register_CompanyMember A Inner Join Register_CompanyMember_Status B On A.StatusID=B.ID
+                Where 1=1 " + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>入会通知（缴纳会费）：会员最新申请的单位名称与最近一条会费记录的年度、金额</summary>
+        public DataTable GetPayFeeInfo(string memberID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberID));
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 A.CompanyName,F.FeeYear,F.Fee From Register_CompanyMember A
+                Left Join Register_CompanyMemberFee F On F.ID=(Select Max(ID) From Register_CompanyMemberFee Where MemberID=A.MemberID)
+                Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
+            return dt;
+        }
+
         /// <summary>会员账号资料（Register_Member），URL 为企业标志地址</summary>
         public DataTable GetRegister_MemberByID(string memberID)
         {
@@ -118,6 +141,15 @@ namespace RegisterManager.CompanyMember
             DataSource.Query(@"Select a.*,r.Status,r.MemberType
                 From Register_CompanyMemberHzProject a Inner Join Register_CompanyMemberRecommen r On a.RecommenId=r.ID
                 Where 1=1 " + where + " Order By a.ID", dt);
+            return dt;
+        }
+
+        /// <summary>武汉协会物业企业的在管项目（Register_CompanyMemberQuaderioProject），带单位名称，条件以 " and " 开头</summary>
+        public DataTable GetQuaderioProjectsByCompanyMemberId(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select * From (Select P.*,(Select CompanyName From Register_CompanyMember Where ID=P.CompanyMemberId) CompanyName
+                From Register_CompanyMemberQuaderioProject P) T Where 1=1 " + where + " Order By ID", dt);
             return dt;
         }
 
@@ -239,14 +271,6 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>单位会员的在管项目（Register_CompanyMemberQuaderioProject）；条件以 " and " 开头</summary>
-        public DataTable GetQuaderioProjectsByCompanyMemberId(string where)
-        {
-            DataTable dt = new DataTable();
-            DataSource.Query("Select * From Register_CompanyMemberQuaderioProject Where 1=1 " + where + " Order By ID", dt);
-            return dt;
-        }
-
         /// <summary>删除一个在管项目（Register_CompanyMemberQuaderioProject.ID）</summary>
         public ReturnCode DelQuaderioProject(string id)
         {
@@ -340,13 +364,13 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>入会申请第二步：状态记录（别名 C）及其申请表（A）、第二步资料（B），条件以 " and " 开头</summary>
+        /// <summary>入会申请第二步：状态记录（别名 C，按状态ID查时亦作 B）及其申请表（A）、第二步资料（S），条件以 " and " 开头</summary>
         public DataTable GetCompanyMemberSecond(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,A.ID CompanyMemberID,C.ID CurStatusID,C.Status,C.MemberType,B.CType,B.ManagerProjectNum,B.ManagerProjectArea,B.EmployeeNum,B.Remark
-                From Register_CompanyMember_Status C Inner Join Register_CompanyMember A On A.StatusID=C.ID
-                Left Join Register_CompanyMemberSecond B On B.StatusID=C.ID
+            DataSource.Query(@"Select A.*,A.ID CompanyMemberID,C.ID CurStatusID,C.Status,C.MemberType,S.CType,S.ManagerProjectNum,S.ManagerProjectArea,S.EmployeeNum,S.Remark
+                From Register_CompanyMember_Status C Inner Join Register_CompanyMember A On A.StatusID=C.ID Inner Join Register_CompanyMember_Status B On B.ID=C.ID
+                Left Join Register_CompanyMemberSecond S On S.StatusID=C.ID
                 Where 1=1 " + where + " Order By C.ID Desc", dt);
             return dt;
         }
@@ -397,6 +421,78 @@ namespace RegisterManager.CompanyMember
                 Where a.MemberID=@MemberID Order By j.ID", pl, dt);
             return dt;
         }
+
+        /// <summary>会员名录的总条数</summary>
+        public int GetAllDirectoryCount()
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query("Select Count(1) From Register_MemberDirectory", dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>新增会员名录：键为 Register_MemberDirectory 的列名，ID 返回新记录号</summary>
+        public ReturnCode InsertDirectory(Hashtable ht, ref long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> cols = DirectoryColumns(ht, pl);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Insert Into Register_MemberDirectory(" + string.Join(",", cols) + ") Values(@" + string.Join(",@", cols) + @");
+                Select SCOPE_IDENTITY() ID", pl, dt);
+            if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+                ID = PublicFuction.CNullToInt64(dt.Rows[0]["ID"]);
+            return rc;
+        }
+
+        /// <summary>修改会员名录：键为 Register_MemberDirectory 的列名</summary>
+        public ReturnCode UpdateDirectory(Hashtable ht, long ID)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> cols = DirectoryColumns(ht, pl);
+            pl.addParameter("@ID", ID);
+            return DataSource.Execute("Update Register_MemberDirectory Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ID", pl);
+        }
+
+        /// <summary>删除名录下的全部项目案例</summary>
+        public ReturnCode DeleteDirectoryProject(long directoryID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DirectoryID", directoryID);
+            return DataSource.Execute("Delete From Register_MemberDirectoryProject Where DirectoryID=@DirectoryID", pl);
+        }
+
+        /// <summary>新增名录的项目案例（DirectoryID, Type, ProjectName, ProjectDescription, FileID），ID 返回新记录号</summary>
+        public ReturnCode InsertDirectoryProject(Dictionary<string, string> values, ref string ID)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@DirectoryID", PublicFuction.CNullToInt64(values["DirectoryID"]));
+            pl.addParameter("@Type", values["Type"]);
+            pl.addParameter("@ProjectName", values["ProjectName"]);
+            pl.addParameter("@ProjectDescription", values["ProjectDescription"]);
+            pl.addParameter("@FileID", PublicFuction.CNullToInt64(values["FileID"]));
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(@"Insert Into Register_MemberDirectoryProject(DirectoryID,Type,ProjectName,ProjectDescription,FileID) Values(@DirectoryID,@Type,@ProjectName,@ProjectDescription,@FileID);
+                Select SCOPE_IDENTITY() ID", pl, dt);
+            if (rc.Code == ReturnCode.Success && dt.Rows.Count > 0)
+                ID = PublicFuction.CNullToStr(dt.Rows[0]["ID"]);
+            return rc;
+        }
+
+        /// <summary>名录的列：只取 Register_MemberDirectory 有的列名，值进参数表</summary>
+        private static List<string> DirectoryColumns(Hashtable ht, ParameterList pl)
+        {
+            List<string> cols = new List<string>();
+            foreach (DictionaryEntry e in ht)
+            {
+                string col = e.Key.ToString();
+                if (Array.IndexOf(DirectoryColumnNames, col) < 0) continue;
+                cols.Add(col);
+                pl.addParameter("@" + col, e.Value ?? DBNull.Value);
+            }
+            return cols;
+        }
+
+        private static readonly string[] DirectoryColumnNames = { "MemberID", "LogoType", "LogoFileID", "StyleFileID1", "StyleFileID2", "StyleFileID3", "QrCodeFileID",
+            "CompanyProfile", "WebsiteLink", "ConcatName", "ConcatPhone", "DirectoryNum", "DirectoryStatus", "DirectoryUpDate", "CreateMemberID", "UpdateMemberID", "UpdateDate" };
         #endregion
         #region 资质查询（门户）
         /// <summary>

@@ -33,17 +33,6 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>按条件取推荐申请（成都、河北推荐表）；A 推荐表，B 单位会员，F 会员状态记录，条件以 and 开头</summary>
-        public DataTable CdGetRecommenByCondition(string where)
-        {
-            DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.* From Register_CompanyMemberRecommen A
-                Left Join Register_CompanyMember B On A.CompanyMemberID=B.ID
-                Left Join Register_CompanyMember_Status F On B.StatusID=F.ID
-                Where 1=1 " + where + " Order By A.ID Desc", dt);
-            return dt;
-        }
-
         private const string HzSelect = @"Select A.*,B.RegisterType,B.CompanyInfo,B.OtherContact
                 From Register_CompanyMemberRecommen A Left Join Register_CompanyMember B On A.CompanyMemberID=B.ID ";
 
@@ -65,6 +54,21 @@ namespace RegisterManager.CompanyMember
             DataTable dt = new DataTable();
             DataSource.Query(HzSelect + "Where A.MemberID=@MemberID Order By A.ID Desc", pl, dt);
             return dt;
+        }
+
+        /// <summary>推荐申请（别名 A）与该会员的会员状态记录（别名 F）按条件（" and F.ID=..."、" and A.ID=..."）查询，新申请在前</summary>
+        public DataTable GetRecommenByCondition(string where)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select A.* From Register_CompanyMemberRecommen A Inner Join Register_CompanyMember_Status F On F.MemberID=A.MemberID
+                Where 1=1 " + where + " Order By A.ID Desc", dt);
+            return dt;
+        }
+
+        /// <summary>成都、河北的推荐表：与通用推荐申请同表同条件</summary>
+        public DataTable CdGetRecommenByCondition(string where)
+        {
+            return GetRecommenByCondition(where);
         }
 
         /// <summary>提交推荐申请（operType 1 = 提交）：填写中或退回修改的改为已提交</summary>
