@@ -150,10 +150,6 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 GO
 -- Rows the jobs need (T-SQL).
 
--- Which association this deployment serves (SelraTra.Common.Util.RegType): 1
-INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10403015, 1, '1', '网站类型', 1)
-GO
-
 -- ===== Activities =====
 -- Site kinds: activity registration (10600130), meetings (10600103), information collection (10600115), batches (10600152)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600130', '活动报名', 1)

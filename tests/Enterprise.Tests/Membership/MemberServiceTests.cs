@@ -71,8 +71,8 @@ namespace Enterprise.Tests.Membership
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "缴费公司", "MemberType", "5");
                 m.Scalar("Insert Into Register_CompanyMemberFee(MemberID,FeeYear,Fee,Status,PayDate) Values(@p0,2023,6000,1,getdate())", m.ID);
-                object regType = m.Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015");
-                m.Scalar("Update System_ParamValue Set ParamValue='6' Where ParamTypeID=10403015");
+                object regType = m.Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015 And ParamValueID='1'");
+                m.Scalar("Update System_ParamValue Set ParamValue='6' Where ParamTypeID=10403015 And ParamValueID='1'");
                 try
                 {
                     string hub = m.Get("SelraTra/Association/Default.aspx");
@@ -89,7 +89,7 @@ namespace Enterprise.Tests.Membership
                 }
                 finally
                 {
-                    m.Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015", regType);
+                    m.Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015 And ParamValueID='1'", regType);
                 }
             }
         }
