@@ -2830,7 +2830,15 @@ CREATE TABLE HR_SalaryLevel(
     Business nvarchar(1000),           -- 适用业务线
     SalaryLevel nvarchar(1000),        -- 适用薪级
     UserType nvarchar(1000),           -- 适用职员类型
-    Remark nvarchar(500)
+    Remark nvarchar(500),
+    -- 按岗位/用工类型/薪级区间的标准（SalaryLevel.add，PerUser 与 NewAccount 计算时读取）
+    WorkType nvarchar(50),
+    FromLevel int,
+    ToLevel int,
+    LevelMoney money DEFAULT(0),
+    Summary nvarchar(500),
+    UserGroup nvarchar(2000),          -- 专人专用：,UserID,UserID,
+    UserGroupName nvarchar(2000)
 )
 GO
 CREATE TABLE HR_SalaryLevelList(
@@ -2844,13 +2852,25 @@ GO
 CREATE TABLE HR_EscapeMoney(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     SalaryID nvarchar(20),
-    Money decimal(18,2)
+    Money decimal(18,2),
+    UsuMoney money DEFAULT(0),         -- 一般人员的上限
+    PostId nvarchar(2000),             -- 按主管上限领取的名单（逗号分隔）
+    MainMoney money DEFAULT(0)         -- 名单内人员的上限
 )
 GO
 CREATE TABLE HR_Welfare(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     SalaryID nvarchar(20),
-    Percents decimal(18,4)
+    Percents decimal(18,4),
+    -- 福利标准（Welfare.add）：个人 = LevelMoney * PersonScale / 100 + FastnessMoney，公司 = LevelMoney * CompanyScale / 100
+    PersonScale decimal(18,4) DEFAULT(0),
+    CompanyScale decimal(18,4) DEFAULT(0),
+    FastnessMoney money DEFAULT(0),
+    UserGroup nvarchar(2000),
+    UserGroupName nvarchar(2000),
+    LevelMoney money DEFAULT(0),
+    FromLevel int,
+    ToLevel int
 )
 GO
 -- 兼职部门的历史（DeleteDate 为空的是当前的）
@@ -3348,7 +3368,18 @@ CREATE TABLE HR_WorkLength(
     SalaryID nvarchar(20),
     BeginWorkLength int,
     EndWorkLength int,
-    Money money DEFAULT(0)
+    Money money DEFAULT(0),
+    WorkMoney money DEFAULT(0)         -- 该工龄段的年工龄工资（PerUser、NewAccount 读取）
+)
+GO
+-- 用户的个人设置（SettingName 'SalaryPersonPass'：查看本人工资的密码，明文）
+CREATE TABLE System_UserSetting(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    SettingName nvarchar(100) NOT NULL,
+    SettingValue nvarchar(2000),
+    CreateDate datetime DEFAULT(getdate()),
+    LastDate datetime
 )
 GO
 -- 工资操作日志：一次计算一批（GUID），Status 1 计算中 2 待修改 0 已保存；UserID 为操作人

@@ -898,12 +898,15 @@ namespace SqlServerStandIn
             throw NotSupported(b);
         }
 
-        /// <summary>A date compared with a string: the string is read as a date, as SQL Server converts it.</summary>
+        /// <summary>A date compared with a string: the string is read as a date; a number compared with a string:
+        /// the string is read as a number (datepart(yy,D)=@Year with @Year nvarchar), as SQL Server converts them.</summary>
         static void DateOperands(ref string x, string tx, ref string y, string ty)
         {
             char kx = TsqlValues.Kind(tx), ky = TsqlValues.Kind(ty);
             if (kx == 'd' && ky != 'd' && ky != 'n') y = "tsql_dt(" + y + ")";
             else if (ky == 'd' && kx != 'd' && kx != 'n') x = "tsql_dt(" + x + ")";
+            else if (kx == 'n' && ky == 's') y = "CAST(" + y + " AS NUMERIC)";
+            else if (ky == 'n' && kx == 's') x = "CAST(" + x + " AS NUMERIC)";
         }
     }
 }

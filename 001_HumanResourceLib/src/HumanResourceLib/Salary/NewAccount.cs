@@ -54,7 +54,7 @@ namespace HumanResourceLib.Salary
             ParameterList PL = new ParameterList();
             PL.addParameter("@Year", System.Data.SqlDbType.NVarChar, 20, t_year);
             PL.addParameter("@Month", System.Data.SqlDbType.NVarChar, 20, t_month);
-            DataSource.Query("Select A.userId,A.WorkCheckType,B.WorkCheckName,sum(A.trueTime) as r_time ,sum(A.trueDay) as r_day from HR_WorkCheck A  left join HR_WorkCheckType B on A.WorkCheckType = B.WorkCheckID \n"
+            DataSource.Query("Select A.userId,A.WorkCheckType,B.WorkCheckName,sum(A.trueTime) as r_time ,sum(A.trueDay) as r_day from HR_WorkCheck A  left join HR_WorkCheckType B on A.WorkCheckType = B.ID \n"
             + " where datepart(yy,A.beginDate)=@Year and datepart(mm,A.beginDate)=@Month  group by A.userId,A.WorkCheckType,B.WorkCheckName  ", PL, dtWorkCheck);
             PL.clareParameters();
 

@@ -12,15 +12,15 @@ namespace HumanResourceLib.Salary
 {
 	public class PerUser:COSystemLib.BusinessBase
 	{
-		public static DataTable dtSet;
-		private static DataTable dtLevel;//* 保存资薪标准表    *//
-		private static DataTable dtScale;//* 保存福利标准表    *//
-		private static DataTable dtWorkLen;// * 保存工龄标准表   *//
-		private static DataTable dtTax;//* 保存税率表  *//
-		private static DataTable dtWorkCheck;//* 保存考勤统计表  *//
-		private static DataTable dtEscape;//* 保存税后保密工资设置表  *//
-		private static DataTable dtCheckType;//* 保存考勤类型  *//
-		private static DataTable SalaryTable;//* 保存每个人的结算结果，作为最终结果输出  *//
+		public DataTable dtSet;
+		private DataTable dtLevel;//* 保存资薪标准表    *//
+		private DataTable dtScale;//* 保存福利标准表    *//
+		private DataTable dtWorkLen;// * 保存工龄标准表   *//
+		private DataTable dtTax;//* 保存税率表  *//
+		private DataTable dtWorkCheck;//* 保存考勤统计表  *//
+		private DataTable dtEscape;//* 保存税后保密工资设置表  *//
+		private DataTable dtCheckType;//* 保存考勤类型  *//
+		private DataTable SalaryTable;//* 保存每个人的结算结果，作为最终结果输出  *//
 
 		/// <summary>
 		/// Read once when the type is first used, so a changed threshold in System_ParamValue takes
@@ -138,7 +138,7 @@ namespace HumanResourceLib.Salary
 			  PostDate = DateTime.Now;
 		  }
 		  DataSource.Query(@"Select A.UserID,B.WorkCheckName,sum(A.number) as SumNum from HR_WorkCheck A 
- left join HR_WorkCheckType B on A.WorkCheckType = B.WorkCheckID 
+ left join HR_WorkCheckType B on A.WorkCheckType = B.ID 
  where DateDiff(m,A.checkDate,'" + PostDate.AddMonths(-1).ToString("yyyy-MM-dd") + @"') =0 
  group by A.UserID,B.WorkCheckName",
 		   null, dtWorkCheck);
@@ -173,7 +173,7 @@ namespace HumanResourceLib.Salary
 					PostDate = DateTime.Now;
 				}
 				DataSource.Query(@"Select A.UserID,B.WorkCheckName,sum(A.number) as SumNum from HR_WorkCheck A 
- left join HR_WorkCheckType B on A.WorkCheckType = B.WorkCheckID 
+ left join HR_WorkCheckType B on A.WorkCheckType = B.ID 
  where DateDiff(m,A.checkDate,'" + PostDate.AddMonths(-1).ToString("yyyy-MM-dd") + @"') =0 
  group by A.UserID,B.WorkCheckName",
 					null, dtWorkCheck);

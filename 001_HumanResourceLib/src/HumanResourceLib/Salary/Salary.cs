@@ -1021,6 +1021,9 @@ drop table #temp";
  from system_users a  
  left join system_department b on a.departmentId = b.departmentId 
  Left Join System_ParamValue D on a.post = D.paramValue and D.paramTypeId=30 
+ Left Join System_ParamValue gg on a.post = gg.paramValue and gg.paramTypeId=30 
+ left join system_paramvalue h on a.Business = h.paramvalue and h.paramtypeid = '10400501' 
+ left join system_paramvalue i on a.SalaryLevel = i.paramvalue and i.paramtypeid = '27' 
  where a.userid in ( 
  select distinct q.userid from hr_salary q 
  left join HR_SalarySet e on q.salaryid=e.salaryid 
@@ -1031,9 +1034,6 @@ drop table #temp";
   left join (select l.* from #temp l  ) u on k.userid=u.userid and k.dealdate =u.dealdate 
   union select userid,isdifficulty from system_users where isdifficulty=0 ) w on q.userid=w.userid 
  ) g on q.userid=g.userid 
- Left Join System_ParamValue gg on a.post = gg.paramValue and gg.paramTypeId=30 
- left join system_paramvalue h on a.Business = h.paramvalue and h.paramtypeid = '10400501' 
- left join system_paramvalue i on a.SalaryLevel = i.paramvalue and i.paramtypeid = '27' 
  where 1=1 and a.isdifficulty in (1,2,3) 
 ";
             Base.ParameterList pl = new Base.ParameterList();
