@@ -3332,8 +3332,8 @@ CREATE TABLE HR_Salary(
     SYear int,
     SMonth int,
     PayCounts int DEFAULT(1),
-    SalaryMonth datetime,
-    PayMonth datetime,
+    SalaryMonth varchar(6),            -- 工资月份 yyyyMM（查询按 A.SalaryMonth='yyyyMM'、Convert(DateTime,A.SalaryMonth+'01') 读取）
+    PayMonth varchar(6),               -- 发放月份 yyyyMM
     SalaryID nvarchar(20),
     PersonMoney money DEFAULT(0),
     DepartmentID bigint

@@ -36,8 +36,8 @@ BEGIN
     BEGIN
         SELECT @SalaryID = SalaryID, @Name = Name FROM @Items WHERE N = @i
         SET @Sql = 'INSERT INTO HR_Salary(UserID, SYear, SMonth, PayCounts, SalaryMonth, PayMonth, SalaryID, PersonMoney, DepartmentID) '
-            + 'SELECT UserID, ' + CONVERT(varchar(10), @SYear) + ', ' + CONVERT(varchar(10), @SMonth) + ', 1, ''' + CONVERT(varchar(10), @Month, 23) + ''', '''
-            + CONVERT(varchar(10), @Month, 23) + ''', ''' + REPLACE(@SalaryID, '''', '''''') + ''', IsNull([' + REPLACE(@Name, ']', ']]') + '], 0), ' + CONVERT(varchar(20), CONVERT(bigint, @DepartmentID))
+            + 'SELECT UserID, ' + CONVERT(varchar(10), @SYear) + ', ' + CONVERT(varchar(10), @SMonth) + ', 1, ''' + CONVERT(varchar(6), @Month, 112) + ''', '''
+            + CONVERT(varchar(6), @Month, 112) + ''', ''' + REPLACE(@SalaryID, '''', '''''') + ''', IsNull([' + REPLACE(@Name, ']', ']]') + '], 0), ' + CONVERT(varchar(20), CONVERT(bigint, @DepartmentID))
             + ' FROM HR_SalaryTotalTempForSY WHERE CreateUserID = ' + CONVERT(varchar(20), CONVERT(bigint, @UserID))
         EXEC(@Sql)
         SET @i = @i + 1

@@ -98,6 +98,9 @@ namespace Enterprise.Tests.Hr
             DataTable detail = salary.SalaryDetail(new Hashtable { { "@QueryUserID", _a }, { "@BeginMonth", "203601" }, { "@EndMonth", "203602" } });
             Assert.Equal(new[] { 4000m, 3800m }, Array.ConvertAll(detail.Select("SalaryID='R03'", "SMonth"), r => Convert.ToDecimal(r["PersonMoney"])));
 
+            DataTable byMonth = salary.FindSalaryDetail("2", "0", "", "", "0", "", "0", "2036", "2", null, null, null, null, "0");   // SalaryMonth as yyyyMM
+            Assert.Equal(3800m, Money(byMonth, "UserID=" + _a + " And SalaryID='R03'", "PersonMoney"));
+
             DataTable union = salary.ReportUnion(new Hashtable { { "@CAIDs", _jan + "," + _feb }, { "@SalaryID", "R03" } });
             Assert.Equal(7800m, Money(union, "UserID=" + _a, "PersonMoney"));
             Assert.Equal(2, Convert.ToInt32(union.Select("UserID=" + _a)[0]["PayTimes"]));
