@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using COSystemLib.Base;
 using HumanResourceLib.Salary;
 using Xunit;
 using static Enterprise.Tests.Hr.HrTest;
@@ -24,7 +25,7 @@ namespace Enterprise.Tests.Hr
 
         static long User(string name)
         {
-            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,UserStatus,BankType,BankCode,workDate) Values(N'" + name + "','R-" + name + "',2,'7','1','1','6222" + name.Length + "','2020-01-01')");
+            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,Business,UserStatus,BankType,BankCode,workDate) Values(N'" + name + "','R-" + name + "',2,'7','1','1','1','6222" + name.Length + "','2020-01-01')");
             return Convert.ToInt64(Rows("Select UserID From System_Users Where UserName=N'" + name + "'").Rows[0][0]);
         }
 
@@ -108,6 +109,33 @@ namespace Enterprise.Tests.Hr
             DataRow stat = (DataRow)Assert.Single(salary.QuerySalaryUsersStatistics(_feb.ToString()).Rows);
             Assert.Equal(2, Convert.ToInt32(stat["UserCount"]));
             Assert.Equal(2, Convert.ToInt32(stat["BankCount"]));
+        }
+
+        [Fact]
+        public void ChecksAgainstLastMonthAndTheDepartmentWarnings()
+        {
+            Salary salary = new Salary();
+            Assert.Equal(1, salary.CheckSalary(new Hashtable { { "@CAID", _feb }, { "@Percents", 3 }, { "@SalaryID", "R03" } }).Code);   // 甲 -5%
+            Assert.Equal(0, salary.CheckSalary(new Hashtable { { "@CAID", _feb }, { "@Percents", 10 }, { "@SalaryID", "R03" } }).Code);
+            CompanyAccount ca = new CompanyAccount();
+            DataTable checks = ca.QuerySalaryCheckLog(new Hashtable { { "@CAID", _feb } });
+            DataRow flagged = (DataRow)Assert.Single(ca.QueryCheckLogList(Convert.ToInt64(checks.Select("UserCount=1")[0]["ID"])).Rows);
+            Assert.Equal(4000m, Convert.ToDecimal(flagged["LastMoney"]));
+            Assert.Equal(3800m, Convert.ToDecimal(flagged["ThisMoney"]));
+
+            SalaryWarning w = new SalaryWarning();
+            Success(w.Save("R03", "SID\t0㊣DepartmentID\t2㊣BusinessID\t1㊣WarningType\t0㊣Val\t3900-4100"));
+            try
+            {
+                ReturnCode rc = salary.CheckSalaryWarning(new Hashtable { { "@CAID", _feb } });
+                Assert.Equal(-1, rc.Code);
+                Assert.Equal("\"报表甲\"的\"报表实发\"超出工资预警", rc.Summary);
+                Assert.Equal(ReturnCode.Success, salary.CheckSalaryWarning(new Hashtable { { "@CAID", _jan } }).Code);
+            }
+            finally
+            {
+                Exec("Delete From HR_SalaryWarningSetting Where SalaryID='R03'");
+            }
         }
 
         [Fact]
