@@ -102,6 +102,10 @@ namespace Enterprise.Tests.Hr
             DataTable byMonth = salary.FindSalaryDetail("2", "0", "", "", "0", "", "0", "2036", "2", null, null, null, null, "0");   // SalaryMonth as yyyyMM
             Assert.Equal(3800m, Money(byMonth, "UserID=" + _a + " And SalaryID='R03'", "PersonMoney"));
 
+            DataTable sheet = salary.FindSalaryDetail(new Hashtable { { "@SYear", 2036 }, { "@SMonth", 2 }, { "@DepartmentID", "1" } });
+            Assert.Equal(3800m, Money(sheet, "UserID=" + _a + " And SalaryID='R03'", "PersonMoney"));
+            Assert.Equal("203602", sheet.Rows[0]["SalaryMonth"]);
+
             DataTable union = salary.ReportUnion(new Hashtable { { "@CAIDs", _jan + "," + _feb }, { "@SalaryID", "R03" } });
             Assert.Equal(7800m, Money(union, "UserID=" + _a, "PersonMoney"));
             Assert.Equal(2, Convert.ToInt32(union.Select("UserID=" + _a)[0]["PayTimes"]));
@@ -116,6 +120,7 @@ namespace Enterprise.Tests.Hr
         {
             Salary salary = new Salary();
             Assert.Equal(1, salary.CheckSalary(new Hashtable { { "@CAID", _feb }, { "@Percents", 3 }, { "@SalaryID", "R03" } }).Code);   // 甲 -5%
+            Assert.Equal(-200m, Money(salary.QueryCheckLog(new Hashtable { { "@CAID", _feb } }), "UserID=" + _a, "DiffMoney"));
             Assert.Equal(0, salary.CheckSalary(new Hashtable { { "@CAID", _feb }, { "@Percents", 10 }, { "@SalaryID", "R03" } }).Code);
             CompanyAccount ca = new CompanyAccount();
             DataTable checks = ca.QuerySalaryCheckLog(new Hashtable { { "@CAID", _feb } });
