@@ -108,9 +108,15 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '23', N'您的登录验证码为验证码，30分钟内有效。', N'手机登录验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '24', N'您的注册验证码为验证码，30分钟内有效。', N'注册验证码', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10001, '22', N'您的证书查询验证码为验证码，30分钟内有效。', N'证书查询验证码', 0)
--- 第三方机构菜单 1055400520：7 可见的会员类型，8 可见的单位类型（空为不显示）
+-- 第三方机构 1055400520：1-6 第三方机构页（ThirdParty/Default.aspx）上的说明文字，7 可见的会员类型，8 可见的单位类型（空为不显示）
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '7', '', N'第三方机构会员类型', 0)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '8', '', N'第三方机构单位类型', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '1', '', N'第三方机构页说明1', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '2', '', N'第三方机构页说明2', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '3', '', N'第三方机构页说明3', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '4', '', N'第三方机构页说明4', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '5', '', N'第三方机构页说明5', 0)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (1055400520, '6', '', N'第三方机构页说明6', 0)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1012', N'济南横幅', '0', 1, 120)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1013', N'会员单位链接', '0', 1, 121)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('1201', N'图片轮播', '0', 1, 122)
@@ -283,6 +289,10 @@ GO
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400530,1,'1',N'生成档案编号')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400520,1,'0',N'花名册排序')
 GO
+-- 性别（6；退休提醒按名称“女”取女职工退休年龄）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(6,1,'1',N'男')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(6,2,'2',N'女')
+GO
 -- 学历（5）、学位（10400535）、人事手续类别（10400506）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,1,'1',N'学士')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400535,2,'2',N'硕士')
@@ -424,4 +434,16 @@ GO
 -- 证书类别
 INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('010001', N'物业管理培训', 1)
 INSERT INTO Register_CertificateKind (KindId, KindName, OrderID) VALUES ('020001', N'专业技术资格', 2)
+GO
+-- ===== 会员 =====
+-- 10552501 会员期限（月）；105514/105513 会员类型（ParamFlag=1 可选，Status=1 显示）；10400501 职务；10400568 资质等级
+-- 105511 会员级别（无母版的会员查询页），ParamValue 年会费（会费通知函）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 2, '2000', '会员单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 5, '6000', '理事单位', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (105511, 6, '15000', '常务理事单位', 1, 1)
+GO
+-- ===== 会员 end =====
+-- ===== 会员账号 =====
+-- 登录安全 901001：51 允许密码错误次数，52 密码更换周期（月，0 不要求）
+-- 短信模板 10001（模板中“验证码”替换为验证码）：21 登录验证码（ParamFlag=1 时单位账号登录须短信验证），23 手机登录，24 个人注册
 GO

@@ -1,42 +1,35 @@
--- 工资检查（监控）：本期（@CAID）每人工资与上月（上一个发放月份的全部发放）相比，变动超过 @Percents% 的记一次检查
--- （HR_SalaryMonthCheckLog）及其人员明细（HR_SalaryMonthCheckLogList，LastMoney 上月，ThisMoney 本期）。
--- 金额为 @SalaryID 工资项（空为全部项之和）；只比较上月也发放的人。回一行：变动超限的人数。
+-- 工资检查（月结前）：本期（@CAID）已保存的工资项（@SalaryID，如实发）逐人与其上一个月（本期之前最近一个有该项工资的月份，
+-- 该月各次发放合计）比较，增减超过 @Percents% 的员工记入工资监控（HR_SalaryMonthCheckLog 一次检查一行，
+-- HR_SalaryMonthCheckLogList 每人一行），回超出的人数（首列）与检查记录号。
 CREATE PROCEDURE HR_Salary_CheckSalary
     @CAID bigint,
-    @Percents decimal(18,2) = 0,
-    @SalaryID nvarchar(20) = NULL,
+    @SalaryID nvarchar(20),
+    @Percents decimal(18,2) = 20,
     @UserID bigint = 0
 AS
 BEGIN
-    DECLARE @SYear int, @SMonth int, @LYear int, @LMonth int, @CheckID bigint, @Count int
-    SELECT @SYear = SYear, @SMonth = SMonth FROM HR_CompanyAccount WHERE ID = @CAID
-    IF @SYear IS NULL
+    DECLARE @Month int, @CheckID bigint, @Count int
+    SELECT @Month = SYear * 100 + SMonth FROM HR_CompanyAccount WHERE ID = @CAID
+    IF @Month IS NULL
     BEGIN
-        SELECT -1 AS Code, N'发薪期间不存在' AS Summary
-        RETURN -1
+        SELECT -1 AS NS_Code, N'发薪期间不存在' AS NS_Summary
+        RETURN 0
     END
-    SELECT @LYear = CASE WHEN @SMonth = 1 THEN @SYear - 1 ELSE @SYear END, @LMonth = CASE WHEN @SMonth = 1 THEN 12 ELSE @SMonth - 1 END
+    DECLARE @This TABLE(UserID bigint, ThisMoney money, LastMonth int, LastMoney money)
+    INSERT INTO @This(UserID, ThisMoney)
+    SELECT UserID, Sum(PersonMoney) FROM HR_Salary WHERE CAID = @CAID AND SalaryID = @SalaryID GROUP BY UserID
+    UPDATE T SET LastMonth = (SELECT Max(S.SYear * 100 + S.SMonth) FROM HR_Salary S
+        WHERE S.UserID = T.UserID AND S.SalaryID = @SalaryID AND S.SYear * 100 + S.SMonth < @Month) FROM @This T
+    UPDATE T SET LastMoney = IsNull((SELECT Sum(S.PersonMoney) FROM HR_Salary S
+        WHERE S.UserID = T.UserID AND S.SalaryID = @SalaryID AND S.SYear * 100 + S.SMonth = T.LastMonth), 0) FROM @This T
 
-    CREATE TABLE #Money(UserID bigint, LastMoney money, ThisMoney money)
-    INSERT INTO #Money(UserID, LastMoney, ThisMoney)
-    SELECT S.UserID,
-        Sum(CASE WHEN S.SYear = @LYear AND S.SMonth = @LMonth THEN S.PersonMoney ELSE 0 END),
-        Sum(CASE WHEN S.CAID = @CAID THEN S.PersonMoney ELSE 0 END)
-    FROM HR_Salary S
-    WHERE (S.CAID = @CAID OR (S.SYear = @LYear AND S.SMonth = @LMonth))
-      AND (IsNull(@SalaryID, '') = '' OR S.SalaryID = @SalaryID)
-    GROUP BY S.UserID
-    DELETE FROM #Money WHERE LastMoney = 0
-      OR NOT EXISTS(SELECT 1 FROM HR_SalaryPayRelation P WHERE P.CAID = @CAID AND P.UserID = #Money.UserID)
-      OR Abs(ThisMoney - LastMoney) * 100 <= Abs(LastMoney) * IsNull(@Percents, 0)
-    SELECT @Count = Count(*) FROM #Money
-
-    INSERT INTO HR_SalaryMonthCheckLog(CAID, Percents, UserCount, CreateBy, CreateDate)
-    VALUES(@CAID, @Percents, @Count, @UserID, GETDATE())
+    INSERT INTO HR_SalaryMonthCheckLog(CAID, Percents, UserCount, CreateBy, CreateDate) VALUES(@CAID, @Percents, 0, @UserID, GETDATE())
     SET @CheckID = SCOPE_IDENTITY()
     INSERT INTO HR_SalaryMonthCheckLogList(CheckID, UserID, LastMoney, ThisMoney)
-    SELECT @CheckID, UserID, LastMoney, ThisMoney FROM #Money
-    DROP TABLE #Money
+    SELECT @CheckID, UserID, LastMoney, ThisMoney FROM @This
+    WHERE LastMoney <> 0 AND ABS(ThisMoney - LastMoney) * 100 > ABS(LastMoney) * @Percents
+    SELECT @Count = Count(*) FROM HR_SalaryMonthCheckLogList WHERE CheckID = @CheckID
+    UPDATE HR_SalaryMonthCheckLog SET UserCount = @Count WHERE ID = @CheckID
     SELECT @Count AS UserCount, @CheckID AS CheckID
     RETURN 0
 END

@@ -10,7 +10,7 @@ namespace Enterprise.Tests.Hr
 {
     /// <summary>
     /// Issue 6 job 34: salary queries, reports, the Excel layout and "my salary", on two saved months:
-    /// January 2036 pays 甲 and 乙, February 甲 (two days' leave) and 丙.
+    /// January 2037 pays 甲 and 乙, February 甲 (two days' leave) and 丙.
     /// </summary>
     [Collection("HrDatabase")]
     public class SalaryReportTests
@@ -32,8 +32,8 @@ namespace Enterprise.Tests.Hr
         static long Month(int month, string users)
         {
             CompanyAccount ca = new CompanyAccount();
-            Ok(ca, ca.add("2036", month.ToString(), "0"));
-            long caid = Convert.ToInt64(ca.Query(" And A.SYear=2036 And A.SMonth=" + month).Rows[0]["ID"]);
+            Ok(ca, ca.add("2037", month.ToString(), "0"));
+            long caid = Convert.ToInt64(ca.Query(" And A.SYear=2037 And A.SMonth=" + month).Rows[0]["ID"]);
             Salary salary = new Salary();
             salary.AddUser(new Hashtable { { "@CAID", caid }, { "@Users", users } });
             salary.getSalaryPers(new Hashtable { { "@CAID", caid } });
@@ -49,7 +49,7 @@ namespace Enterprise.Tests.Hr
             Ok(set, set.add("R03", "报表实发", "1", "83", "1", null, "[报表基本]-[报表事假扣]", "1", "0"));
             Exec("Insert Into HR_WorkCheckType(WorkCheckID,WorkCheckName,TypeID) Values(960,N'报表事假','1')");
             _a = User("报表甲"); _b = User("报表乙乙"); _c = User("报表丙丙丙");
-            Exec("Insert Into HR_WorkCheck(UserID,WorkCheckType,Number,CheckDate) Select " + _a + ",ID,2,'2036-02-10' From HR_WorkCheckType Where WorkCheckName=N'报表事假'");
+            Exec("Insert Into HR_WorkCheck(UserID,WorkCheckType,Number,CheckDate) Select " + _a + ",ID,2,'2037-02-10' From HR_WorkCheckType Where WorkCheckName=N'报表事假'");
             _jan = Month(1, _a + "," + _b);
             _feb = Month(2, _a + "," + _c);
         }
@@ -91,20 +91,20 @@ namespace Enterprise.Tests.Hr
         public void MonthTotalsEmployeeDetailUnionAndPayoutStatistics()
         {
             Salary salary = new Salary();
-            DataTable months = salary.SalaryMonthTotal(new Hashtable { { "@SYear", 2036 }, { "@DepartmentID", "2" } });
+            DataTable months = salary.SalaryMonthTotal(new Hashtable { { "@SYear", 2037 }, { "@DepartmentID", "2" } });
             Assert.Equal(8000m, Money(months, "SMonth=1 And SalaryID='R03'", "Money"));
             Assert.Equal(7800m, Money(months, "SMonth=2 And SalaryID='R03'", "Money"));
             Assert.Equal(2, Convert.ToInt32(months.Select("SMonth=2 And SalaryID='R03'")[0]["UserCount"]));
 
-            DataTable detail = salary.SalaryDetail(new Hashtable { { "@QueryUserID", _a }, { "@BeginMonth", "203601" }, { "@EndMonth", "203602" } });
+            DataTable detail = salary.SalaryDetail(new Hashtable { { "@QueryUserID", _a }, { "@BeginMonth", "203701" }, { "@EndMonth", "203702" } });
             Assert.Equal(new[] { 4000m, 3800m }, Array.ConvertAll(detail.Select("SalaryID='R03'", "SMonth"), r => Convert.ToDecimal(r["PersonMoney"])));
 
-            DataTable byMonth = salary.FindSalaryDetail("2", "0", "", "", "0", "", "0", "2036", "2", null, null, null, null, "0");   // SalaryMonth as yyyyMM
+            DataTable byMonth = salary.FindSalaryDetail("2", "0", "", "", "0", "", "0", "2037", "2", null, null, null, null, "0");   // SalaryMonth as yyyyMM
             Assert.Equal(3800m, Money(byMonth, "UserID=" + _a + " And SalaryID='R03'", "PersonMoney"));
 
-            DataTable sheet = salary.FindSalaryDetail(new Hashtable { { "@SYear", 2036 }, { "@SMonth", 2 }, { "@DepartmentID", "1" } });
+            DataTable sheet = salary.FindSalaryDetail(new Hashtable { { "@SYear", 2037 }, { "@SMonth", 2 }, { "@DepartmentID", "1" } });
             Assert.Equal(3800m, Money(sheet, "UserID=" + _a + " And SalaryID='R03'", "PersonMoney"));
-            Assert.Equal("203602", sheet.Rows[0]["SalaryMonth"]);
+            Assert.Equal("203702", sheet.Rows[0]["SalaryMonth"]);
 
             DataTable union = salary.ReportUnion(new Hashtable { { "@CAIDs", _jan + "," + _feb }, { "@SalaryID", "R03" } });
             Assert.Equal(7800m, Money(union, "UserID=" + _a, "PersonMoney"));
@@ -154,7 +154,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(200m, a["报表事假扣"]);
             Assert.Equal("R-报表甲", a["工号"]);
             Assert.Equal("工商银行", a["银行类别"]);
-            Assert.Equal("2036年02月", a["工资月份"]);
+            Assert.Equal("2037年02月", a["工资月份"]);
             Assert.Equal("按银行卡发", a["发放形式"]);
             Assert.Equal("正常", a["发放标志"]);
         }
@@ -164,12 +164,12 @@ namespace Enterprise.Tests.Hr
         {
             Month(3, "1");
             Salary salary = new Salary();
-            Hashtable ask = new Hashtable { { "@UserID", 1 }, { "@SYear", 2036 }, { "@PassWord", "abc123" } };
+            Hashtable ask = new Hashtable { { "@UserID", 1 }, { "@SYear", 2037 }, { "@PassWord", "abc123" } };
             Assert.Equal(-1, Convert.ToInt32(salary.MySalary(ask).Tables[0].Rows[0]["NS_Code"]));    // no password set yet
 
             Success(salary.SavePass("abc123"));
             Assert.Equal("abc123", salary.QueryPersonPass().Rows[0]["SettingValue"]);
-            DataSet wrong = salary.MySalary(new Hashtable { { "@UserID", 1 }, { "@SYear", 2036 }, { "@PassWord", "abc12" } });
+            DataSet wrong = salary.MySalary(new Hashtable { { "@UserID", 1 }, { "@SYear", 2037 }, { "@PassWord", "abc12" } });
             Assert.Equal(-2, Convert.ToInt32(((DataTable)Assert.Single(wrong.Tables)).Rows[0]["NS_Code"]));
 
             DataSet mine = salary.MySalary(ask);
