@@ -14,7 +14,7 @@ BEGIN
     SET @Users = IsNull(@Users, '')
     IF IsNull(@CAID, 0) = 0
         SELECT TOP 1 @CAID = S.CAID FROM HR_Salary S INNER JOIN HR_CompanyAccount A ON S.CAID = A.ID
-        WHERE A.isClose = 0 AND YEAR(S.SalaryMonth) = YEAR(@SalaryMonth) AND MONTH(S.SalaryMonth) = MONTH(@SalaryMonth)
+        WHERE A.isClose = 0 AND S.SalaryMonth = CONVERT(varchar(6), @SalaryMonth, 112)
           AND CHARINDEX(',' + CAST(S.UserID AS varchar(20)) + ',', ',' + @Users + ',') > 0
         ORDER BY S.CAID DESC
     IF IsNull(@CAID, 0) = 0
