@@ -2457,6 +2457,15 @@ CREATE TABLE HR_Contract(
     Remark nvarchar(1000)
 )
 GO
+-- 提醒设置（WakeType：2 合同到期 7 证书归还 50 家属生日；Roles 角色ID，该角色的设置优先；TimeType：0 按提前天数 BeForeDays 1 本周 2 本月）
+CREATE TABLE System_WakeSetup(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    WakeType nvarchar(20),
+    Roles nvarchar(50),
+    BeForeDays int,
+    TimeType int DEFAULT(0)
+)
+GO
 -- 黑名单中的外部人员
 CREATE TABLE HR_BlackList(
     ID bigint IDENTITY(1,1) PRIMARY KEY,

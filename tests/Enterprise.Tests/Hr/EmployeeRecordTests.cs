@@ -477,5 +477,102 @@ namespace Enterprise.Tests.Hr
             Success(js.Save("ID\t" + Rows("Select ID From HR_UserJoinStandards Where business='1'").Rows[0][0] + "㊣TopAge\t50"));
             Assert.Equal(50, System.Convert.ToInt32(Rows("Select TopAge From HR_UserJoinStandards Where business='1'").Rows[0][0]));
         }
+
+        [Fact]
+        public void RosterAndLeaverQueriesAndTheSessionInfo()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Post) Values(N'名册甲',2,1,'3')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'名册乙',2,3)");
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'名册丙',9,1)");      // a department the operator does not manage
+            string b = Rows("Select UserID From System_Users Where UserName=N'名册乙'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            Ok(cd, cd.add("4", "离职", b, "2", "3", "", "", "", "2", "", "", "", "3", "2", "2024-03-31", "1"));
+
+            FindUsers find = new FindUsers();
+            DataRow[] staff = find.Query(new System.Collections.Hashtable()).Select("UserName LIKE '名册%'");
+            Assert.Single(staff);
+            Assert.Equal("客服", staff[0]["PostName"]);
+            DataRow[] left = find.QueryFire(new System.Collections.Hashtable()).Select("UserName LIKE '名册%'");
+            Assert.Single(left);
+            Assert.Equal("名册乙", left[0]["UserName"]);
+            Assert.Equal("辞退", left[0]["FireTypeName"]);
+
+            DataTable me = find.QueryForUser(new System.Collections.Hashtable());
+            Assert.Equal("管理员", me.Rows[0]["UserName"]);
+            Assert.Equal("1,2", me.Rows[0]["ManageDepartmentsID"]);
+        }
+
+        [Fact]
+        public void ContractExpiryRemindersFollowTheWakeSetup()
+        {
+            System.DateTime today = System.DateTime.Today;
+            string d(System.DateTime t) => t.ToString("yyyy-MM-dd");
+            foreach (string n in new[] { "到期甲", "到期乙", "到期丙" })
+                Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'" + n + "',2,1)");
+            string a = Rows("Select UserID From System_Users Where UserName=N'到期甲'").Rows[0][0].ToString();
+            string b = Rows("Select UserID From System_Users Where UserName=N'到期乙'").Rows[0][0].ToString();
+            string c = Rows("Select UserID From System_Users Where UserName=N'到期丙'").Rows[0][0].ToString();
+            Contract con = new Contract();
+            Ok(con, con.add("DQ-01", a, "1", "2023-01-01", "2023-01-01", d(today.AddDays(20)), "1", "", "1", "1", "0", ""));
+            Ok(con, con.add("DQ-02", b, "1", "2023-01-01", "2023-01-01", d(today.AddDays(50)), "1", "", "1", "1", "0", ""));
+            Ok(con, con.add("DQ-03", c, "1", "2021-01-01", "2021-01-01", d(today.AddDays(-5)), "1", "", "1", "1", "0", ""));
+            Ok(con, con.add("DQ-04", c, "1", d(today.AddDays(-4)), d(today.AddDays(-4)), d(today.AddYears(3)), "1", "", "1", "1", "0", ""));   // 丙 renewed
+
+            // the operator's role setting (60 days) comes before the newer general one (10 days)
+            Exec("Insert Into System_RoleUser(RoleID,UserID) Values(77,1)");
+            Exec("Insert Into System_WakeSetup(WakeType,Roles,BeForeDays,TimeType) Values('2','77',60,0)");
+            Exec("Insert Into System_WakeSetup(WakeType,Roles,BeForeDays,TimeType) Values('2','78',10,0)");
+            DataRow[] remind = con.QueryRemind().Rows.Cast<DataRow>().Where(r => ((string)r["UserName"]).StartsWith("到期")).ToArray();
+            Assert.Equal(new[] { "到期甲", "到期乙" }, remind.Select(r => (string)r["UserName"]).ToArray());
+            Assert.Equal(20, System.Convert.ToInt32(remind[0]["RemindDays"]));
+
+            DataRow[] query = con.QueryContractRemind(new System.Collections.Hashtable { { "@Days", 30 } }).Select("UserName LIKE '到期%'");
+            Assert.Single(query);
+            Assert.Equal("DQ-01", query[0]["ContractCode"]);
+        }
+
+        [Fact]
+        public void SalaryLevelChangesAndDeletingAChange()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,SalaryLevel) Values(N'薪级甲',2,'1')");
+            Exec("Insert Into System_Users(UserName,DepartmentID,SalaryLevel) Values(N'薪级乙',2,'2')");
+            string a = Rows("Select UserID From System_Users Where UserName=N'薪级甲'").Rows[0][0].ToString();
+            string b = Rows("Select UserID From System_Users Where UserName=N'薪级乙'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            ReturnCode rc = cd.ChangeSalaryLevel(new System.Collections.Hashtable { { "@Users", a + "," + b }, { "@NewSalaryLevel", "2" }, { "@ForceDate", "2024-06-01" } });
+            Assert.Equal(100, rc.Code);
+            Assert.Equal("成功变更1人的薪级", rc.Summary);                   // 乙 is already on level 2
+            Assert.Equal("2", Rows("Select SalaryLevel From System_Users Where UserID=" + a).Rows[0][0]);
+            DataRow change = cd.Query(" And A.UserID=" + a).Rows[0];
+            Assert.Equal("0001", change["ChangeFlag"]);
+            Assert.Equal("1", change["NowSalaryLevel"]);
+            Assert.Equal("2024-06-01", cd.GetFixSalaryDate(a));
+            Assert.Equal(-1, cd.ChangeSalaryLevel(new System.Collections.Hashtable { { "@Users", a }, { "@NewSalaryLevel", "9" } }).Code);
+
+            Assert.Equal(100, cd.delete(System.Convert.ToInt64(change["ID"])));
+            Assert.Empty(cd.Query(" And A.UserID=" + a).Rows);
+            Assert.Equal(-1, cd.delete(System.Convert.ToInt64(change["ID"])));
+        }
+
+        [Fact]
+        public void BlacklistPages()
+        {
+            foreach (string n in new[] { "黑页甲", "黑页乙" })
+            {
+                Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'" + n + "',2,3)");
+                string u = Rows("Select UserID From System_Users Where UserName=N'" + n + "'").Rows[0][0].ToString();
+                Ok(new ChangeDetail(), new ChangeDetail().add("4", "离职", u, "2", "3", "", "", "", "2", "", "", "", "3", "2", "2024-05-31", "1"));
+            }
+            BlackList black = new BlackList();
+            Success(black.Add(new System.Collections.Hashtable { { "UserName", "黑页丙" }, { "PostTitle", "110101199303030033" } }, new System.Collections.Hashtable()));
+            string only = " And dtBlack.UserName LIKE N'黑页%'";
+            DataTable first = black.QueryForBlack(null, null, only, null, 2, 1);
+            Assert.Equal(2, first.Rows.Count);
+            Assert.Equal(0, System.Convert.ToInt32(first.Rows[0]["isInnerUser"]));
+            DataTable second = black.QueryForBlack(null, null, only, null, 2, 2);
+            Assert.Single(second.Rows);
+            Assert.Equal("黑页丙", second.Rows[0]["UserName"]);
+            Assert.Equal("是", second.Rows[0]["IsblackListStr"]);
+        }
     }
 }
