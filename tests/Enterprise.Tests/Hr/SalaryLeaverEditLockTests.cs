@@ -117,6 +117,28 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ComputeAndRecomputeOnlyTheOperatorsPeople()
+        {
+            Items("U", "按人事假天");
+            long mine = User("按人甲"), other = User("按人乙");
+            Exec("Update System_Users Set DepartmentID=99 Where UserID=" + other);   // a department the operator has no right to
+            Leave(mine, 1, "2038-05-06");
+            long caid = Period("2038", "5");
+            Salary salary = new Salary();
+            salary.AddUser(new Hashtable { { "@CAID", caid }, { "@Users", mine + "," + other } });
+
+            DataTable run = salary.getSalaryUserPers(new Hashtable { { "@CAID", caid } });
+            Assert.Single(run.Rows);
+            Assert.Equal(3725m, Money(run, mine, "U实发"));        // 3800 - (1800*10%-105)
+            Assert.Empty(Rows("Select * From HR_SalaryTotalTemp Where UserID=" + other).Rows);
+
+            salary.EditSalaryPers(new Hashtable { { "@CAID", caid }, { "@Users", mine.ToString() }, { "@SalaryID", "U1" }, { "@Money", 6000 } });
+            Assert.Equal(100, salary.ExpSalaryUser(new Hashtable { { "@CAID", caid }, { "@Users", mine.ToString() } }).Code);
+            Assert.Equal(3725m, System.Convert.ToDecimal(Rows("Select [U实发] From HR_SalaryTotalTemp Where UserID=" + mine).Rows[0][0]));
+            Assert.Equal(-3, salary.ExpSalaryUser(new Hashtable { { "@CAID", caid }, { "@Users", other.ToString() } }).Code);
+        }
+
+        [Fact]
         public void LockedMonthRefusesChangesAndKeepsALeaversPaidSalary()
         {
             Items("K", "锁定事假天");
