@@ -3107,7 +3107,7 @@ CREATE TABLE JOB_PostPublish(
     UpdateUserID bigint, UpdateDate datetime
 )
 GO
--- 应聘人员（TypeID 0 自荐 1 推荐；Status 参数 1040051258；IsDel 1 已删）与跟进记录
+-- 应聘人员（TypeID 0 自荐 1 推荐；Status 参数 1040051258；IsDel 1 已删；JobUserID 为人才库简历 WEB_JobSeeker.ID，员工自荐、推荐的为空）与跟进记录
 CREATE TABLE JOB_ApplicationUser(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     PostPublishID bigint,
@@ -3118,6 +3118,7 @@ CREATE TABLE JOB_ApplicationUser(
     Mobile nvarchar(50),
     Status int,
     UserID bigint,
+    JobUserID bigint,
     IsDel int DEFAULT(0),
     CreateUserID bigint, CreateDate datetime,
     UpdateUserID bigint, UpdateDate datetime

@@ -55,6 +55,28 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ApplicationsOfTheOperatorsDepartmentsByStatus()
+        {
+            JobPostPublish pub = new JobPostPublish();
+            Success(pub.Save(new Hashtable { { "ID", "" }, { "JobPostName", "查询岗" }, { "DepartmentID", "2" } }));
+            Success(pub.Save(new Hashtable { { "ID", "" }, { "JobPostName", "别部岗" }, { "DepartmentID", "99" } }));   // no right to department 99
+            string mine = pub.Query(" And A.JobPostName='查询岗'").Rows[0]["ID"].ToString();
+            string other = Rows("Select ID From JOB_PostPublish Where JobPostName=N'别部岗'").Rows[0][0].ToString();
+            JobApplicationUser app = new JobApplicationUser();
+            foreach (var a in new[] { new[] { mine, "查询甲" }, new[] { mine, "查询乙" }, new[] { other, "查询丙" } })
+                Success(app.Save(new Hashtable { { "ID", "" }, { "PostPublishID", a[0] }, { "Name", a[1] } }));
+            Exec("Update JOB_ApplicationUser Set JobUserID=1 Where Name=N'查询乙'");          // from the talent pool
+
+            DataTable list = app.QueryUser(new Hashtable { { "@PostPublishID", mine } });
+            Assert.Equal("查询甲", list.Rows.Cast<DataRow>().Single()["Name"]);
+            Assert.Equal("客服部", list.Rows[0]["DepartmentName"]);
+            Assert.Empty(app.QueryUser(new Hashtable { { "@PostPublishID", other } }).Rows);
+            Success(app.FollowUpSave(new Hashtable { { "@ApplicationID", list.Rows[0]["ID"].ToString() }, { "@Status", "1" }, { "@Remark", "" } }));
+            Assert.Equal("面试", app.QueryUser(new Hashtable { { "@PostPublishID", mine }, { "@Status", 1 } }).Rows[0]["StatusName"]);
+            Assert.Empty(app.QueryUser(new Hashtable { { "@PostPublishID", mine }, { "@Status", 0 } }).Rows);
+        }
+
+        [Fact]
         public void TalentPoolResumesLockingAndBlacklist()
         {
             JobSeeker js = new JobSeeker();
