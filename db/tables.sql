@@ -35,17 +35,25 @@ CREATE TABLE System_File (
     BucketName nvarchar(100) NULL
 )
 GO
--- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链
+-- WEB_ResourceKind: 信息栏目；Parent 为上级栏目（顶级为 0），LinkUrl 为栏目外链；
+-- AncestorID 为各上级栏目编号（'|' 开头，每个后跟 '|'），AncestorName 为含本栏目的名称路径（'/' 分隔），OrderStr 为上级的 OrderStr 加三位 OrderID；
+-- IsLeaf 1 无下级；GroupID 为所属站点部门（空为公共），PowerUsersID 为可发布人员（逗号分隔，空为不限）
 CREATE TABLE WEB_ResourceKind (
+    ID bigint IDENTITY(1,1),
     KindID varchar(20) NOT NULL PRIMARY KEY,
     KindName nvarchar(100) NOT NULL,
     Parent varchar(20) NOT NULL DEFAULT ('0'),
     AncestorID varchar(200) NULL,
+    AncestorName nvarchar(1000) NULL,
+    OrderStr varchar(200) NULL,
     Layer int NOT NULL DEFAULT (1),
+    IsLeaf int NOT NULL DEFAULT (1),
     Flag int NOT NULL DEFAULT (2),
     Status int NOT NULL DEFAULT (1),
     OrderID int NOT NULL DEFAULT (0),
-    LinkUrl nvarchar(500) NULL
+    LinkUrl nvarchar(500) NULL,
+    GroupID varchar(100) NULL,
+    PowerUsersID varchar(2000) NULL
 )
 GO
 -- Office_RelateUser: 信息的阅读范围；TypeID 0 所有人、1 人员、2 部门、3 角色、8 职级，CID 为对应编号；RelateID 为 WEB_Resource.ResourceID

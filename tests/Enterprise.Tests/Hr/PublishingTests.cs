@@ -42,6 +42,28 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void SavingRenamingAndDisablingKinds()
+        {
+            Kind kind = new Kind();
+            Success(kind.Save(new Hashtable { { "@KindName", "栏目甲" }, { "@Parent", "1010" }, { "@OrderID", 2 } }));
+            Success(kind.Save(new Hashtable { { "@KindName", "栏目乙" }, { "@Parent", "101001" } }));
+            Assert.Equal(-1, kind.Save(new Hashtable { { "@KindName", "栏目乙" }, { "@Parent", "101001" } }).Code);
+            DataRow child = kind.Query(" And A.Parent='101001'").Rows[0];
+            Assert.Equal("10100101", child["KindID"]);
+            Assert.Equal("栏目甲", child["ParentName"]);
+            Assert.Equal("|1010|101001|", child["AncestorID"]);
+            Assert.Equal(3, System.Convert.ToInt32(child["Layer"]));
+            Assert.Equal(0, System.Convert.ToInt32(kind.Query(" And A.KindID='101001'").Rows[0]["IsLeaf"]));
+
+            Success(kind.Save(new Hashtable { { "@KindID", "101001" }, { "@KindName", "栏目丙" } }));
+            Assert.Equal("通知公告/栏目丙/栏目乙", kind.Query(" And A.KindID='10100101'").Rows[0]["AncestorName"]);
+
+            Success(kind.SetStatus(new Hashtable { { "@KindID", "101001" }, { "@Status", 0 } }));
+            Assert.Equal(2, Rows("Select * From WEB_ResourceKind Where Status=0 And KindID Like '101001%'").Rows.Count);
+            Assert.Equal(-2, kind.SetStatus(new Hashtable { { "@KindID", "999999" }, { "@Status", 0 } }).Code);
+        }
+
+        [Fact]
         public void PublishingKeepsTheSiteKeyAndTheItemNumber()
         {
             Resource res = new Resource();
