@@ -707,6 +707,7 @@ CREATE TABLE System_RoleRight (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     RoleID bigint NOT NULL,
     ModuleCode nvarchar(20) NOT NULL,
+    MenuID nvarchar(20) NULL,           -- 授权的菜单（HR 查看完整证件号、手机号等）
     CanView int NULL,
     CanAdd int NULL,
     CanModify int NULL,
@@ -3157,6 +3158,7 @@ CREATE TABLE JOB_PostPublish(
     IsHot int DEFAULT(0),
     IsTop int DEFAULT(0),
     ApplyNum int DEFAULT(0),
+    WorkPlace nvarchar(200),
     CreateUserID bigint, CreateDate datetime,
     UpdateUserID bigint, UpdateDate datetime
 )
@@ -3173,6 +3175,7 @@ CREATE TABLE JOB_ApplicationUser(
     Status int,
     UserID bigint,
     JobUserID bigint,
+    ShareUserID bigint,             -- 分享（推荐）该简历的人
     IsDel int DEFAULT(0),
     CreateUserID bigint, CreateDate datetime,
     UpdateUserID bigint, UpdateDate datetime
@@ -3234,13 +3237,160 @@ CREATE TABLE WEB_JobSeeker(
     LockRemark nvarchar(1000),
     IsBlacklist int DEFAULT(0),
     BlackListCause nvarchar(1000),
+    BlacklistUpdateUserID bigint,
     IsPool int DEFAULT(0),
     PoolTime datetime,
     PoolUserID bigint,
+    AuditUserID bigint,
+    AuditTime datetime,
+    -- 简历的其他资料（参数：民族 10400502、户口性质 10400504、婚否 7、生育 10405016、政治面貌 16、血型 4、星座 10400512、职称 17、第一学历 5）
+    Nation nvarchar(10),
+    ResidenceType nvarchar(10),
+    Married nvarchar(10),
+    FertilityPlanning nvarchar(10),
+    Polity nvarchar(10),
+    Blood nvarchar(10),
+    Constellation nvarchar(10),
+    TeachDutyClass nvarchar(10),
+    FirstEduLevel nvarchar(10),
+    Post nvarchar(100),
+    BusinessName nvarchar(100),
+    Department bigint,              -- WEB 招聘投递的部门、学历（JobList）
+    Degree nvarchar(10),
+    LockDepartmentID bigint,
+    UserID bigint,                  -- 已转为系统用户时的 UserID
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate()),
     UpdateUserID bigint,
     UpdateTime datetime
+)
+GO
+-- 求职者的学历、培训、工作经历、证书、家庭成员（JobUserID = WEB_JobSeeker.ID）
+CREATE TABLE JOB_Education(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobUserID bigint,
+    GraduateDate nvarchar(100),
+    GraduateSchool nvarchar(300),
+    GraduateMajor nvarchar(200),
+    EduLevel int,
+    DegreeLevel int,
+    IsGraduation int,
+    FileID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE JOB_TrainExperience(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobUserID bigint,
+    TrainDate nvarchar(100),
+    TrainDep nvarchar(300),
+    TrainName nvarchar(200),
+    Certificate int,
+    FileID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE JOB_WorkExperience(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobUserID bigint,
+    WorkDate nvarchar(100),
+    WorkDep nvarchar(300),
+    WorkCity nvarchar(200),
+    WorkJob nvarchar(200),
+    WorkSalary nvarchar(200),
+    FireReason nvarchar(200),
+    WorkWitness nvarchar(100),
+    FileID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE JOB_Certificate(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobUserID bigint,
+    CertificateType int,            -- 参数 10405010
+    CertificateLevel int,           -- 参数 10400538
+    CertificateNo nvarchar(200),
+    CertificateName nvarchar(300),
+    ByDep nvarchar(200),
+    TransferDate nvarchar(100),
+    CertiForever nvarchar(100),     -- 1 永久有效
+    ValidDateEnd nvarchar(100),
+    CertificateFileID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+CREATE TABLE JOB_Fimaly(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobUserID bigint,
+    MemberName nvarchar(100),
+    Relation nvarchar(200),
+    Age nvarchar(100),
+    WorkDep nvarchar(300),
+    WorkJob nvarchar(200),
+    Mobile nvarchar(100),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 录用（ReportStatus 0 录用中 1 已录用；按证件号取最新一条）
+CREATE TABLE HR_Recruitting_Entrant(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobSeekerID bigint,
+    IDCard nvarchar(50),
+    ReportStatus int DEFAULT(0),
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 面试邀请（Status 参数 10401001；NextID 第一轮面试 HR_JobInterviews.ID）
+CREATE TABLE HR_JobInvitations(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobID bigint,                   -- WEB_JobSeeker.ID
+    InterviewTime datetime,
+    Status int,
+    Remark nvarchar(1000),
+    NextID bigint,
+    CreateTime datetime,
+    CreateUserID bigint
+)
+GO
+-- 面试轮次（Number 第几轮；InvitationID 上一轮：第一轮为 HR_JobInvitations.ID，以后为上一轮的 ID；Status 参数 10401002，2 为再约下一轮 NextInterviewTime；NextID 下一轮）
+CREATE TABLE HR_JobInterviews(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    JobID bigint,
+    InvitationID bigint,
+    Number int,
+    InterviewTime datetime,
+    Status int,
+    NextInterviewTime datetime,
+    Remark nvarchar(1000),
+    InvitationUserID bigint,
+    NextID bigint,
+    CreateUserID bigint,
+    CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- WEB 招聘信息（LimitDay 天内有效）
+CREATE TABLE WEB_JobList(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    StationID nvarchar(20),         -- 参数 30
+    Amount int,
+    BeginDate datetime,
+    LimitDay int,
+    Request nvarchar(2000),
+    Summary nvarchar(max),
+    Workplace nvarchar(200),
+    Salary nvarchar(100),
+    Education nvarchar(100),
+    Age nvarchar(50),
+    WorkExperience nvarchar(100),
+    ComputerLevel nvarchar(100),
+    LanguageRequirement nvarchar(100)
 )
 GO
 -- 培训班次

@@ -11,7 +11,7 @@ BEGIN
         SELECT -1 AS NS_Code, '求职者不存在' AS NS_Summary
         RETURN
     END
-    UPDATE WEB_JobSeeker SET IsBlacklist = @IsBlackList, BlackListCause = @BlackListCause, UpdateUserID = @UserID, UpdateTime = GetDate()
+    UPDATE WEB_JobSeeker SET IsBlacklist = @IsBlackList, BlackListCause = @BlackListCause, BlacklistUpdateUserID = @UserID, UpdateUserID = @UserID, UpdateTime = GetDate()
     WHERE ID = @JobSeekerID
     SELECT 100 AS NS_Code, CASE WHEN @IsBlackList = 1 THEN '已列入黑名单' ELSE '已移出黑名单' END AS NS_Summary
 END

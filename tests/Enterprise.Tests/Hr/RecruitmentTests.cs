@@ -49,6 +49,7 @@ namespace Enterprise.Tests.Hr
             Success(app.FollowUpSave(new Hashtable { { "@ApplicationID", appId }, { "@Status", "1" }, { "@Remark", "约面试" } }));
             Assert.Equal("面试", app.Query(" And A.ID=" + appId).Rows[0]["StatusName"]);
             Assert.Equal("约面试", app.QueryUserDetail(" And A.ApplicationID=" + appId).Rows[0]["Remark"]);
+            Assert.Equal("面试", app.QueryOrder(" And A.ID=" + appId).Rows[0]["StatusName"]);
             Success(app.Delete(appId));
             Assert.Empty(app.Query(" And A.PostPublishID=" + pubId).Rows);
             Assert.Equal(0, System.Convert.ToInt32(pub.Query(" And A.ID=" + pubId).Rows[0]["ApplyNum"]));
@@ -101,6 +102,40 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(0, System.Convert.ToInt32(row["IsLocked"]));
             Assert.Equal(1, System.Convert.ToInt32(row["IsBlacklist"]));
             Assert.Equal("简历造假", row["BlackListCause"]);
+        }
+
+        [Fact]
+        public void ResumeRecordsInvitationAndInterviewRounds()
+        {
+            JobSeeker js = new JobSeeker();
+            long id;
+            Success(js.AddJob(new Hashtable { { "Name", "求职丙" }, { "IDCard", "110101199404040055" } }, out id));
+            Success(js.EduInfo(id, new Hashtable { { "GraduateDate_0", "2016-07" }, { "GraduateSchool_0", "某大学" }, { "GraduateMajor_0", "会计" },
+                { "EduLevel_0", "1" }, { "degreeLevel_0", "1" }, { "IsGraduation_0", "1" }, { "EducationFileID_0", "" } }));
+            Success(js.FimalyInfo(id, new Hashtable { { "MemberName_0", "父" }, { "Relation_0", "父子" }, { "Age_0", "55" }, { "WorkDep_0", "" }, { "WorkJob_0", "" }, { "Mobile_0", "" } }));
+            Assert.Equal("是", js.GetEducation(id).Rows[0]["IsGraduationName"]);
+            Assert.Equal("父", js.GetFimaly(id).Rows[0]["MemberName"]);
+            Success(new Pool().SetBlackList(id, "爽约", 1));
+            Assert.Equal("管理员", js.GetJobInfo(id).Rows[0]["BlacklistUpdateUserName"]);
+
+            Invitations inv = new Invitations();
+            Success(inv.Save(new Hashtable { { "@CID", id.ToString() }, { "@MianTime", "2026-01-05" }, { "@Status", "1" }, { "@Remark", "" }, { "@YaoTime", "2026-01-01" } }));
+            string invId = inv.Query(" And A.JobID=" + id).Rows[0]["ID"].ToString();
+            // first round, asked back for a second (status 2)
+            Success(inv.MianSave(new Hashtable { { "@CID", invId + "_0" }, { "@MianTime", "2026-01-05" }, { "@InterviewUserID", "1" },
+                { "@InterviewStatus", "2" }, { "@NextMianTime", "2026-01-09" }, { "@Remark", "复试" } }));
+            DataTable rounds = inv.Query(" And A.JobID=" + id);
+            Assert.Equal(2, rounds.Rows.Count);
+            string first = rounds.Rows[0]["ID"].ToString();
+            Assert.Equal(1, System.Convert.ToInt32(rounds.Rows[1]["Number"]));
+            Success(inv.MianSave(new Hashtable { { "@CID", first + "_" + first }, { "@MianTime", "2026-01-09" }, { "@InterviewUserID", "1" },
+                { "@InterviewStatus", "1" }, { "@NextMianTime", "" }, { "@Remark", "通过" } }));
+            Assert.Equal(2, System.Convert.ToInt32(inv.Query(" And A.JobID=" + id).Rows[0]["Number"]));
+            string second = Rows("Select ID From HR_JobInterviews Where Number=2 And JobID=" + id).Rows[0][0].ToString();
+            Success(new Interviews().Back(new Hashtable { { "@CID", second } }));
+            Assert.True(Rows("Select NextID From HR_JobInterviews Where ID=" + first).Rows[0][0] is System.DBNull);
+            Success(new JobList().DelUser(id.ToString()));
+            Assert.Empty(Rows("Select * From HR_JobInvitations Where JobID=" + id).Rows);
         }
     }
 }
