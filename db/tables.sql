@@ -128,7 +128,53 @@ CREATE TABLE WEB_Resource (
     CompanyLimitedNum int NULL,
     IsShowIDCard int NULL,
     ColorSize nvarchar(50) NULL,       -- 标题样式
-    ViewStateRank int NULL
+    ViewStateRank int NULL,
+    -- 办公资讯（HumanResourceLib.Recruitting.Resource）：State 1 外网 2 内网 3 内、外网；IsNew 在 NewLastDays 天内显示“新”；
+    -- IsScroll 滚动（ScrollDays 天内，0 不限）；IsBar 栏目条；IsHomePic/IsMobileHomePic 首页图片新闻（图片 ImgFileID/MobileImgFileID）
+    State int NULL,
+    LinkUrl nvarchar(300) NULL,
+    TasterBy varchar(10) NULL,
+    TasterDate datetime NULL,
+    PrecinctID varchar(50) NULL,       -- CRM_HouseInfo.ID
+    IsNew int NULL,
+    NewLastDays int NULL,
+    IsScroll int NULL,
+    ScrollDays int NULL,
+    IsBar int NULL,
+    IsHomePic int NULL,
+    IsMobileHomePic int NULL,
+    MobileImgFileID bigint NULL
+)
+GO
+-- Office_Comment: 评论；TableName 为所评的表，CID 为其 ID
+CREATE TABLE Office_Comment (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TableName varchar(50) NOT NULL,
+    CID bigint NOT NULL,
+    Content nvarchar(2000) NULL,
+    CreateUserID bigint NULL,
+    CreateDate datetime NULL DEFAULT (getdate())
+)
+GO
+-- CRM_HouseInfo: 楼盘（资讯的 PrecinctID）
+CREATE TABLE CRM_HouseInfo (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    HouseName nvarchar(200) NULL
+)
+GO
+-- Register_TrainingTerm: 培训班次所属的培训类别
+CREATE TABLE Register_TrainingTerm (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingClassID bigint NOT NULL,
+    TrainingCategoryID bigint NOT NULL
+)
+GO
+-- System_RoleSpecialValue: 角色的特殊授权；TypeID 70 为可发布的信息栏目（TypeValue 为逗号分隔的栏目编号）
+CREATE TABLE System_RoleSpecialValue (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleID bigint NOT NULL,
+    TypeID int NOT NULL,
+    TypeValue nvarchar(2000) NULL
 )
 GO
 -- ===== 会员：入会申请、会员状态、推荐、会员服务 =====
@@ -3202,6 +3248,23 @@ CREATE TABLE System_TimeMessage(
     BusinessDateTime datetime,
     IsRead int DEFAULT(0),
     Remark nvarchar(200)
+)
+GO
+-- 工资项与导入（SY）工资名称的对照（按部门）；Temp 为编辑中的对照
+CREATE TABLE HR_SalarySetCompare(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID varchar(200),
+    SalaryName nvarchar(100),
+    SalaryNameSY nvarchar(100),
+    DepartmentID varchar(50)
+)
+GO
+CREATE TABLE HR_SalarySetCompareTemp(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    SalaryID varchar(200),
+    SalaryName nvarchar(100),
+    SalaryNameSY nvarchar(100),
+    DepartmentID varchar(50)
 )
 GO
 -- 工资账套（SalaryItems 为工资项编号以 | 分隔并首尾带 |；AccountFlag 1 为默认账套）

@@ -79,5 +79,28 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("发布测试", res.geResource(id.ToString()).Rows[0]["Title"]);
             Assert.Equal(1, Rows("Select 1 From Office_RelateUser Where TableName='WEB_Resource' And RelateID=" + resourceId + " And CID='7'").Rows.Count);
         }
+
+        [Fact]
+        public void IntranetNewsScrollsUntilReadAndPublishRightsByRole()
+        {
+            Resource res = new Resource();
+            long rid;
+            Success(res.Add(new Hashtable { { "KindID", "1010" }, { "Title", "内网滚动" }, { "TypeID", "1" }, { "FileID", "0" },
+                { "State", "2" }, { "IsScroll", "1" }, { "ScrollDays", "0" }, { "StartDate", "2024-01-01" } }, new Hashtable(), out rid));
+            // no reading range: everyone reads it; it scrolls until the reader has read it
+            Assert.Single(res.GetScroll().Select("Title='内网滚动'"));
+            Exec("Insert Into Office_ReadLog(DataTable,CID,ReadUserID) Values('WEB_Resource'," + rid + ",1)");
+            Assert.Empty(res.GetScroll().Select("Title='内网滚动'"));
+            DataRow row = res.query(" And A.ResourceID=" + rid).Rows[0];
+            Assert.Equal("内网", row["TypeName"]);
+            Assert.Equal(1, System.Convert.ToInt32(row["ReadCount"]));
+            Assert.Equal(0, System.Convert.ToInt32(row["CommentCount"]));
+
+            Exec("Insert Into System_RoleUser(RoleID,UserID) Values(31,1)");
+            Success(res.AddInfoReleasePermission("1010", 31));
+            Success(res.AddInfoReleasePermission("1010,1020", 31));
+            Assert.Equal("1010,1020", res.GetInfoReleasePermissionByUserId(1));
+            Assert.Equal(1, res.del(rid.ToString()));
+        }
     }
 }

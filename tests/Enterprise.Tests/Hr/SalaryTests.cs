@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using HumanResourceLib.Salary;
 using Xunit;
 using static Enterprise.Tests.Hr.HrTest;
@@ -37,6 +38,22 @@ namespace Enterprise.Tests.Hr
             Success(set.delete("S03"));
             Assert.Empty(set.Query(" And A.SalaryID='S03'").Rows);
             Assert.Empty(Rows("Select * From HR_SalaryLevel Where SalaryID='S03'").Rows);
+        }
+
+        [Fact]
+        public void ImportNamesOfTheItemsPerDepartment()
+        {
+            SalarySet set = new SalarySet();
+            Ok(set, set.add("C01", "对照基本", "1", "60", "1", null, null, "1", "0"));
+            Success(set.Save("SalaryID\tC02㊣SalaryName\t对照补贴㊣SalaryType\t1㊣OrderID\t61ζExpress\t100㊣Department\t2"));
+            // items with level standards take no import name
+            DataTable items = set.QueryCompareSalarySet("2");
+            Assert.Single(items.Select("SalaryID='C01'"));
+            Assert.Empty(items.Select("SalaryID='C02'"));
+            Success(set.SaveCompareSalarySetTemp("C01&对照基本&基本工资&2§", "2"));
+            Success(set.SaveCompareSalarySetTemp("C01&对照基本&岗位工资&2§", "2"));
+            DataTable names = set.QueryCompareSalaryName("2");
+            Assert.Equal("岗位工资", names.Rows.Cast<DataRow>().Single()["SalaryNameSY"]);
         }
 
         [Fact]
