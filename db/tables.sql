@@ -3292,7 +3292,7 @@ CREATE TABLE WEB_JobSeeker(
     DepartmentID bigint,
     AttachmentID bigint,
     CheckStatus int DEFAULT(1),
-    ReportStatus int DEFAULT(0),
+    ReportStatus int DEFAULT(-1),   -- -1 未发起录用（人员池“可用”列表）
     TaskID bigint,
     IsLocked int DEFAULT(0),
     LockUpdateUserID bigint,

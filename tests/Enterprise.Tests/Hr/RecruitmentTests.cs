@@ -35,7 +35,7 @@ namespace Enterprise.Tests.Hr
             Success(pub.Publish(pubId, "1"));
             DataRow published = pub.Query(" And A.ID=" + pubId).Rows[0];
             Assert.Equal("已发布", published["StatusName"]);
-            // PublishUserName: Publish compares the varchar @Status with the number 1, which SQL Server converts and the stand-in does not
+            Assert.Equal("管理员", published["PublishUserName"]);
 
             JobApplicationUser app = new JobApplicationUser();
             Success(app.Save(new Hashtable { { "ID", "" }, { "PostPublishID", pubId }, { "Name", "应聘甲" }, { "EduLevel", "1" } }));
@@ -92,7 +92,10 @@ namespace Enterprise.Tests.Hr
 
             Pool pool = new Pool();
             Success(pool.Save(new Hashtable { { "@CID", id.ToString() }, { "@IsPool", "1" } }));
+            Assert.Single(pool.Query(" And A.ID=" + id, 6, 1).Rows);       // free to take
             Success(pool.Lock(id, "面试中", 1));
+            Assert.Single(pool.Query(" And A.ID=" + id, 1, 1).Rows);       // locked by me
+            Assert.Empty(pool.Query(" And A.ID=" + id, 6, 7).Rows);
             Assert.Equal(-2, pool.Lock(id, "我也要", 7).Code);        // someone else's lock
             Assert.Equal(-2, pool.UnLock(id, "", 7).Code);
             Success(pool.UnLock(id, "", 1));
