@@ -884,8 +884,13 @@ namespace SqlServerStandIn
                     }
                 case ExistsPredicate ep: return "EXISTS (" + Query(ep.Subquery.QueryExpression, false) + ")";
                 case LikePredicate lp:
-                    return Expr(lp.FirstExpression) + (lp.NotDefined ? " NOT LIKE " : " LIKE ") + Expr(lp.SecondExpression)
-                        + (lp.EscapeExpression != null ? " ESCAPE " + Expr(lp.EscapeExpression) : "");
+                    {
+                        string v = Expr(lp.FirstExpression), pattern = Expr(lp.SecondExpression);
+                        if (lp.EscapeExpression == null && pattern.Contains("["))   // character classes: SQLite's LIKE has none
+                            return (lp.NotDefined ? "NOT " : "") + "tsql_like(" + v + ", " + pattern + ")";
+                        return v + (lp.NotDefined ? " NOT LIKE " : " LIKE ") + pattern
+                            + (lp.EscapeExpression != null ? " ESCAPE " + Expr(lp.EscapeExpression) : "");
+                    }
                 case BooleanTernaryExpression bt:
                     {
                         string ta, tb, tc;

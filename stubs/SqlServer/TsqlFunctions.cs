@@ -123,6 +123,38 @@ namespace SqlServerStandIn
             public override object Invoke(object[] a) => N(a[0]) ? (object)DBNull.Value : (long)S(a[0]).TrimEnd(' ').Length;
         }
 
+        /// <summary>T-SQL LIKE for patterns with character classes ([abc], [a-c], [^a], [[] for a literal '['), which SQLite's LIKE lacks; case-insensitive.</summary>
+        [SqliteFunction(Name = "tsql_like", Arguments = 2, FuncType = FunctionType.Scalar)]
+        sealed class Like : SqliteFunction
+        {
+            public override object Invoke(object[] a)
+            {
+                if (N(a[0]) || N(a[1])) return DBNull.Value;
+                string p = S(a[1]);
+                var re = new System.Text.StringBuilder("^");
+                for (int i = 0; i < p.Length; i++)
+                {
+                    char c = p[i];
+                    int close = c == '[' && i + 2 < p.Length ? p.IndexOf(']', i + 2) : -1;
+                    if (c == '%') re.Append(".*");
+                    else if (c == '_') re.Append('.');
+                    else if (close < 0) re.Append(System.Text.RegularExpressions.Regex.Escape(c.ToString()));
+                    else
+                    {
+                        string cls = p.Substring(i + 1, close - i - 1);
+                        re.Append('[');
+                        if (cls.StartsWith("^")) { re.Append('^'); cls = cls.Substring(1); }
+                        foreach (char ch in cls) re.Append(ch == '-' || char.IsLetterOrDigit(ch) ? ch.ToString() : "\\" + ch);
+                        re.Append(']');
+                        i = close;
+                    }
+                }
+                re.Append('$');
+                return System.Text.RegularExpressions.Regex.IsMatch(S(a[0]), re.ToString(),
+                    System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline) ? 1L : 0L;
+            }
+        }
+
         [SqliteFunction(Name = "tsql_charindex", Arguments = -1, FuncType = FunctionType.Scalar)]
         sealed class CharIndex : SqliteFunction
         {

@@ -41,11 +41,12 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
-        public void ImportNamesOfTheItemsPerDepartment()
+        public void LinkedItemsAndImportNamesPerDepartment()
         {
             SalarySet set = new SalarySet();
             Ok(set, set.add("C01", "对照基本", "1", "60", "1", null, null, "1", "0"));
-            Success(set.Save("SalaryID\tC02㊣SalaryName\t对照补贴㊣SalaryType\t1㊣OrderID\t61ζExpress\t100㊣Department\t2"));
+            Success(set.Save("SalaryID\tC02㊣SalaryName\t对照补贴㊣SalaryType\t1㊣OrderID\t61ζExpress\t[对照基本]*0.1㊣Department\t2"));
+            Assert.Equal("C02", new SalaryLevel().QueryLinkSalary("对照基本").Rows.Cast<DataRow>().Single()["SalaryID"]);   // items whose standard uses it
             // items with level standards take no import name
             DataTable items = set.QueryCompareSalarySet("2");
             Assert.Single(items.Select("SalaryID='C01'"));
