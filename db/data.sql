@@ -318,10 +318,11 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(260000,2,'2',N'未通过')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051199,1,'1',N'外部培训')
 GO
--- 证书类型（10405010）、证书名称（10400537，上级为类型）、证书等级（10400538）
+-- 证书类型（10405010）、证书名称（10400537，上级为类型）、证书等级（10400538）、复查的培训类型（10400540）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405010,1,'1',N'职业资格')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName,fatherParamTypeID) VALUES(10400537,1,'1',N'物业管理师','1')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400538,1,'1',N'中级')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400540,1,'1',N'继续教育')
 GO
 -- 保险类别（10400503）、参保状态（10405008）、薪级（27）、银行（29）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400503,1,'1',N'养老保险')

@@ -1670,7 +1670,17 @@ CREATE TABLE HR_TrainingInfo(
     Title nvarchar(200),
     TrainingType nvarchar(20),
     TrainingPeriod nvarchar(100),
+    TrainingStartTime datetime,
+    TrainingEndTime datetime,
     CreateTime datetime DEFAULT(getdate())
+)
+GO
+-- 培训的学员及其认证结果（AuthenticationResults 参数 260000）
+CREATE TABLE HR_Training_Student(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TrainingID bigint,
+    UserID bigint,
+    AuthenticationResults nvarchar(20)
 )
 GO
 CREATE TABLE HR_TrainingInfo_Lesson(
@@ -2646,6 +2656,7 @@ CREATE TABLE HR_Certificate(
     FileID bigint, FileName nvarchar(200),
     FileIDByContract bigint, FileNameByContract nvarchar(200),
     IsBorrowed int DEFAULT(0),
+    CertiForever int DEFAULT(0),
     Remark nvarchar(1000),
     RegisterPerson bigint,
     RegisterDateTime datetime
@@ -2665,16 +2676,19 @@ CREATE TABLE HR_CertificateBorrow(
     Remark nvarchar(1000)
 )
 GO
--- 证书复查
+-- 证书复查（TrainingType 参数 10400540）
 CREATE TABLE HR_CertificateReCheck(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     OwnUserID bigint,
     CertificateNo nvarchar(100),
     RecheckDate datetime,
+    RecheckCycle nvarchar(50),
     NextRecheckDate datetime,
+    TrainingType nvarchar(20),
     Result nvarchar(200),
     Remark nvarchar(1000),
-    CreateDate datetime
+    CreateDate datetime,
+    UpdateDate datetime
 )
 GO
 -- 员工保险（InsuranceType 参数 10400503；InsuranceInfo 参数 10405008：1 参保 2 退保 3 终止 4 转个人卡）

@@ -289,6 +289,14 @@ namespace Enterprise.Tests.Hr
             DataTable a = auth.findByUserID(u);
             Assert.Equal("岗位技能", a.Rows[0]["AuthenticationProject"]);
             Assert.Equal("通过", a.Rows[0]["AuthenticationResultsName"]);
+
+            // certification results of the training courses the employee attended
+            Exec("Insert Into HR_TrainingInfo(Title,TrainingType,TrainingPeriod,TrainingStartTime,TrainingEndTime) Values(N'岗位技能班','1',N'3天','2024-05-01','2024-05-03')");
+            Exec("Insert Into HR_Training_Student(TrainingID,UserID,AuthenticationResults) Select ID," + u + ",'2' From HR_TrainingInfo Where Title=N'岗位技能班'");
+            DataRow course = auth.findByUserIDView(u).Rows[0];
+            Assert.Equal("岗位技能", course["AuthenticationProject"]);
+            Assert.Equal("未通过", course["AuthenticationResultsName"]);
+            Assert.Equal("2024-05-01", course["TrainingStartTime"]);
         }
 
         [Fact]
@@ -322,10 +330,18 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(0, System.Convert.ToInt32(cert.Query(" And A.ID=" + certId).Rows[0]["IsBorrowed"]));
             Assert.Equal("是", cert.QueryHistory(certId).Rows[0]["IsGiveBackName"]);
 
-            Success(cert.RecheckAdd(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "RecheckDate", "2024-06-01" }, { "Result", "合格" } }));
+            Success(cert.RecheckAdd(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "RecheckDate", "2024-06-01" }, { "RecheckCycle", "1年" }, { "TrainingType", "1" }, { "Result", "合格" } }));
             DataTable re = cert.QueryForRecheck(u, "WY-001");
             Assert.Equal("物业管理师", re.Rows[0]["CertificateNameName"]);
             Assert.Equal("合格", re.Rows[0]["Result"]);
+            Success(cert.RecheckUpdate(new System.Collections.Hashtable { { "Result", "待补考" } }, re.Rows[0]["ID"].ToString()));
+            DataRow recheck = cert.QueryRecheckHistory(certId).Rows[0];
+            Assert.Equal("待补考", recheck["Result"]);
+            Assert.Equal("继续教育", recheck["TrainingTypeName"]);
+            // the list of certificates shows the latest re-check
+            DataRow listed = cert.QueryForList(" And A.ID=" + certId).Rows[0];
+            Assert.Equal("1年", listed["RecheckCycle"]);
+            Assert.Equal("否", listed["CertiForeverName"]);
         }
 
         [Fact]
@@ -409,10 +425,17 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("物业服务", h.Rows[0]["BusinessName"]);
             Assert.Equal("P-1", h.Rows[0]["EngageNo"]);
 
+            // moving to another department closes the first history row and opens one for the new department
+            Success(ud.Update(new System.Collections.Hashtable { { "DepartmentID", "1" } }, id));
+            h = ud.findOther(u);
+            Assert.Equal(2, h.Rows.Count);
+            Assert.NotEqual(System.DBNull.Value, h.Rows[0]["DeleteDate"]);
+            Assert.Equal("总部", h.Rows[1]["DepartmentName"]);
+
             // leaving the extra department closes its history row
             Success(ud.Del(id));
             Assert.Empty(ud.Query(" And A.UserID=" + u).Rows);
-            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[0]["DeleteDate"]);
+            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[1]["DeleteDate"]);
         }
 
         [Fact]

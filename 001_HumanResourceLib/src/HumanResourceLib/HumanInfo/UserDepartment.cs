@@ -124,8 +124,8 @@ namespace HumanResourceLib.HumanInfo
             }
             SqlString.Append("Select @scoID=SCOPE_IDENTITY() \n");
 
-            SqlString.Append("insert into System_UserDepartmentList(UserID,DepartmentID,BusinessID,CreateDate,BeginDate,EngageNo) \n");
-            SqlString.Append("    select UserID,DepartmentID,BusinessID,getdate(),BeginDate,EngageNo from System_UserDepartment WITH(NOLOCK) where id = @scoID \n");
+            SqlString.Append("insert into System_UserDepartmentList(UserID,DepartmentID,BusinessID,CreateDate,BeginDate,EngageNo,PostID) \n");
+            SqlString.Append("    select UserID,DepartmentID,BusinessID,getdate(),BeginDate,EngageNo,PostID from System_UserDepartment WITH(NOLOCK) where id = @scoID \n");
 
             SqlString.Append("Select @scoID \n");
 
