@@ -710,7 +710,8 @@ CREATE TABLE System_RoleRight (
     CanView int NULL,
     CanAdd int NULL,
     CanModify int NULL,
-    CanDelete int NULL
+    CanDelete int NULL,
+    MenuID varchar(20) NULL             -- 按菜单授予的查看权（如 1040052010 看全名与身份证号）
 )
 GO
 CREATE TABLE System_Log (

@@ -70,5 +70,30 @@ namespace Enterprise.Tests.Hr
             Assert.False(w.UserTotal(" And 1=0").Columns.Contains("养老保险基数"));
             Assert.Empty(w.UserWell(" And A.UserID=" + user).Rows);
         }
+
+        [Fact]
+        public void EmployeeListShowsFullNameAndIdNumberOnlyWithTheMenuRight()
+        {
+            Exec("Insert Into System_Users(UserName,PostTitle,DepartmentID,UserStatus) Values(N'全名员工','110101199002020036',2,'1')");
+            string who = " And A.PostTitle='110101199002020036'";
+            Welfare w = new Welfare();
+            DataRow masked = w.QueryUser(who).Rows[0];
+            Assert.Equal("全名*", masked["Name"]);
+            Assert.Equal("1101******0036", masked["Idcard"]);
+
+            Exec("Insert Into System_RoleUser(RoleID,UserID) Values(36,1)");
+            Exec("Insert Into System_RoleRight(RoleID,ModuleCode,MenuID) Values(36,'1040052010','1040052010')");
+            try
+            {
+                DataRow full = w.QueryUser(who).Rows[0];
+                Assert.Equal("全名员工", full["Name"]);
+                Assert.Equal("110101199002020036", full["Idcard"]);
+            }
+            finally
+            {
+                Exec("Delete From System_RoleRight Where RoleID=36");
+                Exec("Delete From System_RoleUser Where RoleID=36");
+            }
+        }
     }
 }

@@ -81,6 +81,7 @@ namespace HumanResourceLib.Salary
      if @@Error<>0  
      begin  
          rollback transaction   
+         return   
      end   
      Delete A  FROM dbo.HR_Salary A WHERE A.UserID = @UserID   
      AND A.CaID IN (   
@@ -89,6 +90,7 @@ namespace HumanResourceLib.Salary
      if @@Error<>0  
      begin  
          rollback transaction   
+         return   
      end   
  commit transaction ";
 
