@@ -307,6 +307,13 @@ INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,1,'1',N'固定期限')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10405011,2,'2',N'无固定期限')
 GO
+-- 合同签订状态（10400509，合同编号模板的 {SignStatusName}）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400509,1,'1',N'首签')
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400509,2,'2',N'续签')
+GO
+-- 工龄算式（10400516/1，在 System_Users 上求值）
+INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(10400516,1,'DateDiff(year,workDate,getdate())',N'工龄算式')
+GO
 -- 评优结果（1040051180）、考核类别（1040051140）
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,1,'1',N'优秀')
 INSERT INTO System_ParamValue(ParamTypeID,ParamValueID,ParamValue,ParamValueName) VALUES(1040051180,2,'2',N'合格')

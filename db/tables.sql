@@ -904,6 +904,15 @@ CREATE TABLE System_Users (
     BankDeposit nvarchar(100),         -- 开户行
     LastGetDate datetime,
     Account nvarchar(100),             -- BPM 登录账号
+    PostType nvarchar(20),             -- 岗位类别
+    Nation nvarchar(20),               -- 民族（参数 10400502）
+    married nvarchar(20),              -- 婚姻状况（参数 7）
+    FertilityPlanning nvarchar(20),    -- 生育意愿（参数 10405016）
+    polity nvarchar(20),               -- 政治面貌（参数 16）
+    blood nvarchar(20),                -- 血型（参数 4）
+    teachDutyClass nvarchar(20),       -- 职称类别（参数 17）
+    constellation nvarchar(20),        -- 星座（参数 10400512）
+    EmployeePicPath nvarchar(200),     -- 照片（upload/user 下的文件名）
 )
 GO
 CREATE TABLE System_Roles (
@@ -1507,7 +1516,19 @@ CREATE TABLE System_Department(
     OrderStr nvarchar(100),
     Status int DEFAULT(1),
     deptAbbreviation nvarchar(20),
-    TypeID int DEFAULT(0)              -- 1、2 为核算单位（工资按它汇总）
+    TypeID int DEFAULT(0),             -- 1、2 为核算单位（工资按它汇总）
+    KindID int,                        -- 部门类别（参数 90104001 的 ParamValueID）
+    ManageStyle nvarchar(20),          -- 管理方式
+    OutSourceStyle nvarchar(20),       -- 外包方式
+    SalaryDepartmentID bigint,         -- 工资归属部门（空为本部门）
+    BelongToDepId bigint               -- 所属一级部门（空为本部门）
+)
+GO
+-- 用户可管辖的业务类型（参数 10400501）
+CREATE TABLE System_UserBusinessRight(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint NOT NULL,
+    BusinessID nvarchar(20) NOT NULL
 )
 GO
 -- 用户可管辖的部门
@@ -1531,6 +1552,15 @@ CREATE TABLE WF_Business(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     BusinessCode bigint,
     BusinessID bigint,
+    TaskID bigint,
+    Status int DEFAULT(0)
+)
+GO
+-- 员工的业务在 BPM 中的流程（BusinessCode 1001-1007 人事业务，Status 0 审批中）
+CREATE TABLE WF_BusinessUserBPM(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    UserID bigint,
+    BusinessCode nvarchar(20),
     TaskID bigint,
     Status int DEFAULT(0)
 )
@@ -1929,6 +1959,28 @@ CREATE TABLE BPMInstTasks(
     CreateAt datetime DEFAULT(getdate()),
     FinishAt datetime,
     Description nvarchar(500)
+)
+GO
+-- 流程实例的步骤
+CREATE TABLE BPMInstProcSteps(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    StepID bigint,
+    NodeName nvarchar(100)
+)
+GO
+-- 人事变动表单（IsRun 0 未执行）与其明细（每人一行）
+CREATE TABLE BPM_人事变动(
+    TaskID bigint PRIMARY KEY,
+    DraftUserID bigint,
+    IsRun int DEFAULT(0)
+)
+GO
+CREATE TABLE BPM_人事变动_明细(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    TaskID bigint,
+    UserID bigint,
+    审核状态 int DEFAULT(0)
 )
 GO
 
@@ -2471,7 +2523,9 @@ CREATE TABLE HR_ChangeDetail(
     OperatorUser bigint,
     OperatorDate datetime,
     DimissionReasonID nvarchar(20),
-    DimissionReason nvarchar(500)
+    DimissionReason nvarchar(500),
+    SalaryMoney decimal(18,2),         -- 离职时的工资
+    LastSalaryMoney decimal(18,2)      -- 离职结算工资
 )
 GO
 -- 每个员工最近一次离职记录
@@ -2496,11 +2550,18 @@ CREATE TABLE HR_Contract(
     IsAgreement nvarchar(10),
     Status nvarchar(10),
     BalkDate datetime,
+    BalkCause nvarchar(200),           -- 解除原因
+    IsSecret nvarchar(10),             -- 是否签保密条款（参数 3）
     ErrorInfo nvarchar(500),
     OperatorUserID bigint,
     RegisterDateTime datetime,
     Remark nvarchar(1000)
 )
+GO
+-- 每个员工最近签的一份合同
+CREATE VIEW HR_Contract_View AS
+SELECT A.* FROM HR_Contract A
+WHERE NOT EXISTS(SELECT 1 FROM HR_Contract B WHERE B.UserID = A.UserID AND (B.BeginDate > A.BeginDate OR (B.BeginDate = A.BeginDate AND B.ID > A.ID)))
 GO
 -- 提醒设置（WakeType：2 合同到期 7 证书归还 50 家属生日；Roles 角色ID，该角色的设置优先；TimeType：0 按提前天数 BeForeDays 1 本周 2 本月）
 CREATE TABLE System_WakeSetup(

@@ -574,5 +574,58 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("黑页丙", second.Rows[0]["UserName"]);
             Assert.Equal("是", second.Rows[0]["IsblackListStr"]);
         }
+        [Fact]
+        public void RosterBusinessRightWorkYearsAndPrintSheet()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Business,Nation,workDate) Values(N'打印甲',2,1,'2','1','" + System.DateTime.Today.AddYears(-6).AddDays(-1).ToString("yyyy-MM-dd") + "')");
+            long u = System.Convert.ToInt64(Rows("Select UserID From System_Users Where UserName=N'打印甲'").Rows[0][0]);
+            FindUsers find = new FindUsers();
+            Assert.False(find.IsBusinessRight(u));
+            Exec("Insert Into System_UserBusinessRight(UserID,BusinessID) Values(1,'2')");
+            Assert.True(find.IsBusinessRight(u));
+            Assert.Equal("6", find.GetWorkYear(u));
+            DataTable print = find.QueryForPrint(" And A.UserID=" + u);
+            Assert.Equal("客服部", print.Rows[0]["DepartmentName"]);
+        }
+
+        [Fact]
+        public void PendingBpmChecksOfAnEmployee()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'流程甲',2)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'流程甲'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            Assert.False(cd.IsExistsBPM(u, "1007"));
+            Assert.False(cd.isExistsBPMInBPMDB(u, "1007"));
+            Exec("Insert Into WF_BusinessUserBPM(UserID,BusinessCode,TaskID,Status) Values(" + u + ",'1007',9101,0)");
+            Exec("Insert Into BPM_人事变动(TaskID,DraftUserID,IsRun) Values(9101,1,0)");
+            Exec("Insert Into BPM_人事变动_明细(TaskID,UserID,审核状态) Values(9101," + u + ",1)");
+            Exec("Insert Into BPMInstProcSteps(TaskID,StepID) Values(9101,3)");
+            Assert.True(cd.IsExistsBPM(u, "1007"));
+            Assert.False(cd.IsExistsBPM(u));                       // 1001-1006 only
+            Assert.Equal("9101", cd.GetBPMTaskID(u, "1006,1007"));
+            Assert.True(cd.isExistsBPMInBPMDB(u, "1007"));
+            DataTable sort = cd.BPMSort("9101", "3");
+            Assert.Equal(1, System.Convert.ToInt32(sort.Rows[0]["SumCount"]));
+        }
+
+        [Fact]
+        public void LatestContractViewAndTerminationOnLeaving()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'合同乙',2,1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'合同乙'").Rows[0][0].ToString();
+            Contract c = new Contract();
+            Ok(c, c.add("HV-01", u, "1", "2019-01-01", "2019-01-01", "2021-12-31", "1", "", "1", "1", "0", ""));
+            Ok(c, c.add("HV-02", u, "2", "2022-01-01", "2022-01-01", "2099-12-31", "1", "", "1", "1", "0", ""));
+            DataTable latest = c.QueryContractView(" And A.UserID=" + u);
+            Assert.Single(latest.Rows);
+            Assert.Equal("续签", latest.Rows[0]["SignStatusName"]);
+            Assert.Equal("续签-固定期限", c.GetCode("2", "1", "{SignStatusName}-{ContractTypeName}"));
+
+            // leaving ends every signed contract of the employee
+            Assert.Equal(100, c.Balk("2024-05-31", u));
+            DataRow[] ended = c.findContract(" And A.UserID=" + u).Select("ContractCode='HV-02'");
+            Assert.Equal("解除", ended[0]["IsValid"]);
+            Assert.Equal("离职自动解除", c.Query(" And A.ContractCode='HV-02'").Rows[0]["BalkCause"]);
+        }
     }
 }
