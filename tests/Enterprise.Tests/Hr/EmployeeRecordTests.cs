@@ -289,6 +289,14 @@ namespace Enterprise.Tests.Hr
             DataTable a = auth.findByUserID(u);
             Assert.Equal("岗位技能", a.Rows[0]["AuthenticationProject"]);
             Assert.Equal("通过", a.Rows[0]["AuthenticationResultsName"]);
+
+            // certification results of the training courses the employee attended
+            Exec("Insert Into HR_TrainingInfo(Title,TrainingType,TrainingPeriod,TrainingStartTime,TrainingEndTime) Values(N'岗位技能班','1',N'3天','2024-05-01','2024-05-03')");
+            Exec("Insert Into HR_Training_Student(TrainingID,UserID,AuthenticationResults) Select ID," + u + ",'2' From HR_TrainingInfo Where Title=N'岗位技能班'");
+            DataRow course = auth.findByUserIDView(u).Rows[0];
+            Assert.Equal("岗位技能", course["AuthenticationProject"]);
+            Assert.Equal("未通过", course["AuthenticationResultsName"]);
+            Assert.Equal("2024-05-01", course["TrainingStartTime"]);
         }
 
         [Fact]
@@ -322,10 +330,18 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(0, System.Convert.ToInt32(cert.Query(" And A.ID=" + certId).Rows[0]["IsBorrowed"]));
             Assert.Equal("是", cert.QueryHistory(certId).Rows[0]["IsGiveBackName"]);
 
-            Success(cert.RecheckAdd(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "RecheckDate", "2024-06-01" }, { "Result", "合格" } }));
+            Success(cert.RecheckAdd(new System.Collections.Hashtable { { "OwnUserID", u }, { "CertificateNo", "WY-001" }, { "RecheckDate", "2024-06-01" }, { "RecheckCycle", "1年" }, { "TrainingType", "1" }, { "Result", "合格" } }));
             DataTable re = cert.QueryForRecheck(u, "WY-001");
             Assert.Equal("物业管理师", re.Rows[0]["CertificateNameName"]);
             Assert.Equal("合格", re.Rows[0]["Result"]);
+            Success(cert.RecheckUpdate(new System.Collections.Hashtable { { "Result", "待补考" } }, re.Rows[0]["ID"].ToString()));
+            DataRow recheck = cert.QueryRecheckHistory(certId).Rows[0];
+            Assert.Equal("待补考", recheck["Result"]);
+            Assert.Equal("继续教育", recheck["TrainingTypeName"]);
+            // the list of certificates shows the latest re-check
+            DataRow listed = cert.QueryForList(" And A.ID=" + certId).Rows[0];
+            Assert.Equal("1年", listed["RecheckCycle"]);
+            Assert.Equal("否", listed["CertiForeverName"]);
         }
 
         [Fact]
@@ -409,10 +425,17 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("物业服务", h.Rows[0]["BusinessName"]);
             Assert.Equal("P-1", h.Rows[0]["EngageNo"]);
 
+            // moving to another department closes the first history row and opens one for the new department
+            Success(ud.Update(new System.Collections.Hashtable { { "DepartmentID", "1" } }, id));
+            h = ud.findOther(u);
+            Assert.Equal(2, h.Rows.Count);
+            Assert.NotEqual(System.DBNull.Value, h.Rows[0]["DeleteDate"]);
+            Assert.Equal("总部", h.Rows[1]["DepartmentName"]);
+
             // leaving the extra department closes its history row
             Success(ud.Del(id));
             Assert.Empty(ud.Query(" And A.UserID=" + u).Rows);
-            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[0]["DeleteDate"]);
+            Assert.NotEqual(System.DBNull.Value, ud.findOther(u).Rows[1]["DeleteDate"]);
         }
 
         [Fact]
@@ -573,6 +596,59 @@ namespace Enterprise.Tests.Hr
             Assert.Single(second.Rows);
             Assert.Equal("黑页丙", second.Rows[0]["UserName"]);
             Assert.Equal("是", second.Rows[0]["IsblackListStr"]);
+        }
+        [Fact]
+        public void RosterBusinessRightWorkYearsAndPrintSheet()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty,Business,Nation,workDate) Values(N'打印甲',2,1,'2','1','" + System.DateTime.Today.AddYears(-6).AddDays(-1).ToString("yyyy-MM-dd") + "')");
+            long u = System.Convert.ToInt64(Rows("Select UserID From System_Users Where UserName=N'打印甲'").Rows[0][0]);
+            FindUsers find = new FindUsers();
+            Assert.False(find.IsBusinessRight(u));
+            Exec("Insert Into System_UserBusinessRight(UserID,BusinessID) Values(1,'2')");
+            Assert.True(find.IsBusinessRight(u));
+            Assert.Equal("6", find.GetWorkYear(u));
+            DataTable print = find.QueryForPrint(" And A.UserID=" + u);
+            Assert.Equal("客服部", print.Rows[0]["DepartmentName"]);
+        }
+
+        [Fact]
+        public void PendingBpmChecksOfAnEmployee()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID) Values(N'流程甲',2)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'流程甲'").Rows[0][0].ToString();
+            ChangeDetail cd = new ChangeDetail();
+            Assert.False(cd.IsExistsBPM(u, "1007"));
+            Assert.False(cd.isExistsBPMInBPMDB(u, "1007"));
+            Exec("Insert Into WF_BusinessUserBPM(UserID,BusinessCode,TaskID,Status) Values(" + u + ",'1007',9101,0)");
+            Exec("Insert Into BPM_人事变动(TaskID,DraftUserID,IsRun) Values(9101,1,0)");
+            Exec("Insert Into BPM_人事变动_明细(TaskID,UserID,审核状态) Values(9101," + u + ",1)");
+            Exec("Insert Into BPMInstProcSteps(TaskID,StepID) Values(9101,3)");
+            Assert.True(cd.IsExistsBPM(u, "1007"));
+            Assert.False(cd.IsExistsBPM(u));                       // 1001-1006 only
+            Assert.Equal("9101", cd.GetBPMTaskID(u, "1006,1007"));
+            Assert.True(cd.isExistsBPMInBPMDB(u, "1007"));
+            DataTable sort = cd.BPMSort("9101", "3");
+            Assert.Equal(1, System.Convert.ToInt32(sort.Rows[0]["SumCount"]));
+        }
+
+        [Fact]
+        public void LatestContractViewAndTerminationOnLeaving()
+        {
+            Exec("Insert Into System_Users(UserName,DepartmentID,isDifficulty) Values(N'合同乙',2,1)");
+            string u = Rows("Select UserID From System_Users Where UserName=N'合同乙'").Rows[0][0].ToString();
+            Contract c = new Contract();
+            Ok(c, c.add("HV-01", u, "1", "2019-01-01", "2019-01-01", "2021-12-31", "1", "", "1", "1", "0", ""));
+            Ok(c, c.add("HV-02", u, "2", "2022-01-01", "2022-01-01", "2099-12-31", "1", "", "1", "1", "0", ""));
+            DataTable latest = c.QueryContractView(" And A.UserID=" + u);
+            Assert.Single(latest.Rows);
+            Assert.Equal("续签", latest.Rows[0]["SignStatusName"]);
+            Assert.Equal("续签-固定期限", c.GetCode("2", "1", "{SignStatusName}-{ContractTypeName}"));
+
+            // leaving ends every signed contract of the employee
+            Assert.Equal(100, c.Balk("2024-05-31", u));
+            DataRow[] ended = c.findContract(" And A.UserID=" + u).Select("ContractCode='HV-02'");
+            Assert.Equal("解除", ended[0]["IsValid"]);
+            Assert.Equal("离职自动解除", c.Query(" And A.ContractCode='HV-02'").Rows[0]["BalkCause"]);
         }
     }
 }
