@@ -753,7 +753,6 @@ CREATE TABLE System_RoleRight (
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     RoleID bigint NOT NULL,
     ModuleCode nvarchar(20) NOT NULL,
-    MenuID nvarchar(20) NULL,           -- 授权的菜单（HR 查看完整证件号、手机号等）
     CanView int NULL,
     CanAdd int NULL,
     CanModify int NULL,
