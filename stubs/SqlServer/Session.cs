@@ -1006,19 +1006,44 @@ namespace SqlServerStandIn
             finally { EndScope(scope); }
         }
 
-        /// <summary>Runs a multi-statement table-valued function; its table lives until the statement ends.</summary>
-        internal string RunTableFunction(FunctionStatementBody fn, object[] values)
+        /// <summary>Runs a multi-statement table-valued function; its table lives until the statement ends.
+        /// Given <paramref name="table"/> (made by <see cref="FunctionTable"/>), the rows go there, replacing what it held.</summary>
+        internal string RunTableFunction(FunctionStatementBody fn, object[] values, string table = null)
         {
             var rt = (TableValuedFunctionReturnType)fn.ReturnType;
             var scope = new Scope(true);
             Bind(fn, values.Select(v => new ProcArg { Value = v }).ToList(), scope, fn.Name.BaseIdentifier.Value);
-            DeclareTable(rt.DeclareTableVariableBody, scope);
-            string table = scope.TableVariable(rt.DeclareTableVariableBody.VariableName.Value);
+            if (table == null) table = FunctionTable(fn);
+            else Raw("DELETE FROM " + Translator.Q(table));
+            scope.DeclareTable(rt.DeclareTableVariableBody.VariableName.Value, table);
             scope.Owned.Remove(table);
-            statementCleanup.Add(table);
             try { ExecList(fn.StatementList.Statements, scope); }
             finally { EndScope(scope); }
             return table;
+        }
+
+        /// <summary>A table for the rows of a table-valued function, dropped when the statement ends.</summary>
+        internal string FunctionTable(FunctionStatementBody fn)
+        {
+            var scope = new Scope(true);
+            DeclareTable(((TableValuedFunctionReturnType)fn.ReturnType).DeclareTableVariableBody, scope);
+            string table = scope.Owned.Single();
+            scope.Owned.Clear();
+            statementCleanup.Add(table);
+            return table;
+        }
+
+        /// <summary>Runs a multi-statement table-valued function for one row of a query (its arguments read that row's columns)
+        /// into <paramref name="table"/>, made before the statement started (SQLite allows no new tables while it runs):
+        /// its rows as a JSON array of objects, which the statement reads with json_each.</summary>
+        internal string TableFunctionRows(string name, string table, object[] values)
+        {
+            var fn = GetFunction(name);
+            RunTableFunction(fn, values, table);
+            string cols = string.Join(", ", ((TableValuedFunctionReturnType)fn.ReturnType).DeclareTableVariableBody.Definition.ColumnDefinitions
+                .Select(c => Translator.Lit(c.ColumnIdentifier.Value) + ", " + Translator.Q(c.ColumnIdentifier.Value)));
+            using (var c = Command("SELECT json_group_array(json_object(" + cols + ")) FROM " + Translator.Q(table), null))
+                return (string)c.ExecuteScalar();
         }
     }
 

@@ -32,6 +32,10 @@ namespace SqlServerStandIn
         string newValuesAlias;
         /// <summary>OUTER APPLY (query) alias of the queries in scope: alias to its query, read column by column as correlated subqueries.</summary>
         Dictionary<string, QueryExpression> applies = new Dictionary<string, QueryExpression>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Column types of the derived tables in scope, under the name their alias maps to in <see cref="froms"/>.</summary>
+        readonly Dictionary<string, Dictionary<string, string>> derivedColumns = new Dictionary<string, Dictionary<string, string>>();
+        /// <summary>Names and types of the select list of the query last translated (the first arm of a UNION).</summary>
+        List<KeyValuePair<string, string>> lastColumns;
 
         internal Translator(Session session, Scope scope)
         {
@@ -98,7 +102,11 @@ namespace SqlServerStandIn
                 {
                     string op = b.BinaryQueryExpressionType == BinaryQueryExpressionType.Union ? "UNION" : b.BinaryQueryExpressionType == BinaryQueryExpressionType.Except ? "EXCEPT" : "INTERSECT";
                     if (b.All) op += " ALL";
-                    return Arm(b.FirstQueryExpression, outermost) + " " + op + " " + Arm(b.SecondQueryExpression, false) + OrderBy(b.OrderByClause) + Offset(b.OffsetClause);
+                    string first = Arm(b.FirstQueryExpression, outermost);
+                    var firstColumns = lastColumns;
+                    string r = first + " " + op + " " + Arm(b.SecondQueryExpression, false) + OrderBy(b.OrderByClause) + Offset(b.OffsetClause);
+                    lastColumns = firstColumns;
+                    return r;
                 }
                 throw NotSupported(q);
             }
@@ -127,12 +135,19 @@ namespace SqlServerStandIn
                 if (outermost) SelectTypes = q.SelectElements.Any(x => x is SelectStarExpression) ? null : new List<string>();
                 outermost = outermost && SelectTypes != null;
                 var elems = new List<string>();
+                var columns = new List<KeyValuePair<string, string>>();
                 foreach (var e in q.SelectElements)
                 {
                     string type;
                     elems.Add(SelectElement(e, out type));
                     if (outermost) SelectTypes.Add(type);
+                    var sc = e as SelectScalarExpression;
+                    string name = sc?.ColumnName?.Value ?? (sc?.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers.Last().Value;
+                    columns.Add(new KeyValuePair<string, string>(name, type));
                 }
+                bool xml = q.ForClause is XmlForClause xf && xf.Options.Count == 1 && xf.Options[0].OptionKind == XmlForClauseOptions.Auto;
+                if (xml) elems = new List<string> { XmlAutoElement(q, elems, ctx) + " AS x" };
+                else if (q.ForClause != null) throw NotSupported(q.ForClause);
                 sb.Append(string.Join(", ", elems));
                 sb.Append(from);
                 if (q.WhereClause != null) sb.Append(" WHERE ").Append(Bool(q.WhereClause.SearchCondition));
@@ -143,13 +158,37 @@ namespace SqlServerStandIn
                 sb.Append(OrderBy(q.OrderByClause));
                 if (q.TopRowFilter != null && !q.TopRowFilter.Percent) sb.Append(" LIMIT ").Append(Expr(q.TopRowFilter.Expression));
                 else sb.Append(Offset(q.OffsetClause));
-                return sb.ToString();
+                lastColumns = columns;
+                return xml ? "SELECT group_concat(x, '') FROM (" + sb + ")" : sb.ToString();
             }
             finally
             {
                 froms.RemoveAt(froms.Count - 1);
                 applies = savedApplies;
             }
+        }
+
+        /// <summary>FOR XML AUTO of the columns of one table: per row an element named by the table's alias, the columns as attributes (NULL ones left out).</summary>
+        string XmlAutoElement(QuerySpecification q, List<string> elems, List<KeyValuePair<string, string>> ctx)
+        {
+            string element = null;
+            var attrs = new StringBuilder();
+            for (int i = 0; i < q.SelectElements.Count; i++)
+            {
+                var sc = q.SelectElements[i] as SelectScalarExpression;
+                var ids = (sc?.Expression as ColumnReferenceExpression)?.MultiPartIdentifier?.Identifiers;
+                if (ids == null) throw NotSupported(q.SelectElements[i]);
+                string col = ids.Last().Value, table = null;
+                foreach (var kv in ctx)
+                    if (ids.Count > 1 ? string.Equals(kv.Key, ids[ids.Count - 2].Value, StringComparison.OrdinalIgnoreCase)
+                        : kv.Value != null && (derivedColumns.ContainsKey(kv.Value) ? derivedColumns[kv.Value].ContainsKey(col) : session.ColumnType(kv.Value, col) != null))
+                    { table = kv.Key; break; }
+                if (table == null || element != null && !string.Equals(element, table, StringComparison.OrdinalIgnoreCase)) throw NotSupported(q.ForClause);   // nested elements: not needed
+                element = table;
+                string value = elems[i].Substring(0, elems[i].LastIndexOf(" AS ", StringComparison.Ordinal));
+                attrs.Append(" || coalesce(' " + (sc.ColumnName?.Value ?? col) + "=\"' || tsql_xmlattr(" + value + ") || '\"', '')");
+            }
+            return "'<" + element + "'" + attrs + " || '/>'";
         }
 
         string Offset(OffsetClause o)
@@ -232,7 +271,19 @@ namespace SqlServerStandIn
                         string inner = Query(d.QueryExpression, false);
                         if (d.Columns.Count > 0)
                             inner = "SELECT * FROM (" + inner + ")";
-                        if (d.Alias != null) ctx.Add(new KeyValuePair<string, string>(d.Alias.Value, null));
+                        if (d.Alias != null)
+                        {
+                            // the derived table's columns keep the types of its select list (SQL Server types them so)
+                            string key = "(derived " + derivedColumns.Count.ToString(Inv) + ")";
+                            var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                            for (int i = 0; lastColumns != null && i < lastColumns.Count; i++)
+                            {
+                                string name = i < d.Columns.Count ? d.Columns[i].Value : lastColumns[i].Key;
+                                if (name != null && !types.ContainsKey(name)) types[name] = lastColumns[i].Value;
+                            }
+                            derivedColumns[key] = types;
+                            ctx.Add(new KeyValuePair<string, string>(d.Alias.Value, key));
+                        }
                         return "(" + inner + ")" + cols + (d.Alias != null ? " AS " + Q(d.Alias.Value) : "");
                     }
                 case SchemaObjectFunctionTableReference f:
@@ -264,12 +315,32 @@ namespace SqlServerStandIn
                 try { return "(" + Select(sel.SelectStatement) + ")"; }
                 finally { substitutions = saved; }
             }
-            if (fn.ReturnType is TableValuedFunctionReturnType)
+            if (fn.ReturnType is TableValuedFunctionReturnType rt)
             {
+                if (args.Any(ReadsColumns))
+                {
+                    // f(A.col, ...): run for each row of the query, its rows read back from JSON
+                    var cols = rt.DeclareTableVariableBody.Definition.ColumnDefinitions.Select(c => c.ColumnIdentifier.Value);
+                    return "(SELECT " + string.Join(", ", cols.Select(c => "json_extract(value, " + Lit("$.\"" + c + "\"") + ") AS " + Q(c)))
+                        + " FROM json_each(tsql_tvf(" + Lit(name) + ", " + Lit(session.FunctionTable(fn)) + (args.Count > 0 ? ", " + Args(args) : "") + ")))";
+                }
                 var values = args.Select(a => session.Evaluate(scope, a)).ToArray();
                 return Q(session.RunTableFunction(fn, values));
             }
             throw new StandInException("'" + name + "' is not a table-valued function.");
+        }
+
+        sealed class ColumnFinder : TSqlFragmentVisitor
+        {
+            internal bool Found;
+            public override void Visit(ColumnReferenceExpression node) { Found = true; }
+        }
+
+        static bool ReadsColumns(ScalarExpression e)
+        {
+            var v = new ColumnFinder();
+            e.Accept(v);
+            return v.Found;
         }
 
         // ------------------------------------------------------------ DML
@@ -720,7 +791,8 @@ namespace SqlServerStandIn
                 {
                     if (kv.Value == null) continue;
                     if (qualifier != null && !string.Equals(kv.Key, qualifier, StringComparison.OrdinalIgnoreCase)) continue;
-                    string t = session.ColumnType(kv.Value, column);
+                    Dictionary<string, string> derived;
+                    string t = derivedColumns.TryGetValue(kv.Value, out derived) ? (derived.TryGetValue(column, out t) ? t : null) : session.ColumnType(kv.Value, column);
                     if (t != null || qualifier != null) return t;
                 }
             return null;

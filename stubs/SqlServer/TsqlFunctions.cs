@@ -317,6 +317,26 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>A multi-statement table-valued function called with columns of the query: its rows as JSON (see <see cref="Session.TableFunctionRows"/>).</summary>
+        [SqliteFunction(Name = "tsql_tvf", Arguments = -1, FuncType = FunctionType.Scalar)]
+        sealed class TableFunctionRows : SqliteFunction
+        {
+            public override object Invoke(object[] a)
+            {
+                var args = new object[a.Length - 2];
+                Array.Copy(a, 2, args, 0, args.Length);
+                return Session.Current.TableFunctionRows(S(a[0]), S(a[1]), args);
+            }
+        }
+
+        /// <summary>A value as the text of an XML attribute (FOR XML): &amp; &lt; &gt; and the double quote escaped.</summary>
+        [SqliteFunction(Name = "tsql_xmlattr", Arguments = 1, FuncType = FunctionType.Scalar)]
+        sealed class XmlAttr : SqliteFunction
+        {
+            public override object Invoke(object[] a) => N(a[0]) ? DBNull.Value
+                : (object)S(a[0]).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+        }
+
         [SqliteFunction(Name = "tsql_object_id", Arguments = -1, FuncType = FunctionType.Scalar)]
         sealed class ObjectId : SqliteFunction
         {

@@ -99,6 +99,13 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("家属甲", f.Rows[0]["MemberName"]);
             Success(fam.Delete(f.Rows[0]["ID"].ToString()));
             Assert.Empty(fam.findByUserID(u).Rows);
+            // birthday reminders: by day (TimeType 0), the birthdays from today to BeForeDays days on
+            Exec("Insert Into System_WakeSetup(WakeType,Roles,BeForeDays,TimeType) Values('50','',7,0)");
+            System.DateTime today = System.DateTime.Today;
+            Success(fam.Save("UserID\t" + u + "㊣MemberName\t家属乙㊣Birthday\t" + today.AddYears(-30).ToString("yyyy-MM-dd")));
+            Success(fam.Save("UserID\t" + u + "㊣MemberName\t家属丙㊣Birthday\t" + today.AddDays(-10).AddYears(-30).ToString("yyyy-MM-dd")));
+            DataTable birthdays = fam.GetFamilyBirthdayByUserID(u);
+            Assert.Equal("家属乙", ((DataRow)Assert.Single(birthdays.Rows))["MemberName"]);
 
             FLInfo fl = new FLInfo();
             Success(fl.Save("UserID\t" + u + "㊣FLKind\t劳务㊣FLDate\t2024-05-06㊣FLDescription\t暑期"));
@@ -496,7 +503,8 @@ namespace Enterprise.Tests.Hr
             Success(js.Save("business\t1㊣TopAge\t45㊣TopAgeRemindUserID\t1㊣eduLevel\t1,2㊣eduLevelRemindUserID\t1"));
             Assert.True(js.IsExistsBusiness("1", ""));
             Assert.False(js.IsExistsBusiness("2", ""));
-            // JoinStandards.Query lists the education names with OUTER APPLY ... FOR XML AUTO, which the SQL Server stand-in does not run
+            // the education levels 1,2 by their names (FOR XML AUTO list)
+            Assert.Equal("本科,硕士研究生", ((DataRow)Assert.Single(js.Query(" And A.business='1'").Rows))["eduLevelName"]);
             Success(js.Save("ID\t" + Rows("Select ID From HR_UserJoinStandards Where business='1'").Rows[0][0] + "㊣TopAge\t50"));
             Assert.Equal(50, System.Convert.ToInt32(Rows("Select TopAge From HR_UserJoinStandards Where business='1'").Rows[0][0]));
         }
