@@ -5,8 +5,15 @@
 <body>
     <form id="form1" runat="server">
         <label>姓名 <input type="text" id="MemberName" class="field" /></label>
-        <label>手机 <input type="text" id="Mobile" class="field" /></label>
+        <label>手机 <input type="text" id="Mobile" class="field" onblur="chkUser(this.value)" /></label>
         <label>密码 <input type="password" id="PassWord" class="field" /></label>
+        <label>单位类型
+            <select id="CompanyType" class="field">
+            <% foreach (System.Data.DataRow r in EnterpriseTypeDataTable.Rows) { %>
+                <option value="<%= r["ParamValueID"] %>"><%= r["ParamValueName"] %></option>
+            <% } %>
+            </select>
+        </label>
         <label>短信验证码 <input type="text" id="Code" class="field" /></label>
         <button type="button" onclick="sms()">发送验证码</button>
         <button type="button" onclick="regist()">注册</button>
@@ -19,6 +26,11 @@
             xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
             xhr.onload = function () { document.getElementById('msg').innerHTML = JSON.parse(xhr.responseText).Summary; };
             xhr.send('Mobile=' + encodeURIComponent(document.getElementById('Mobile').value));
+        }
+        function chkUser(id) {
+            SelraTra.RegisterPerson.ChkUser(id, function (res) {
+                document.getElementById('msg').innerHTML = unescape(eval('(' + res.value + ')').Summary);
+            });
         }
         function regist() {
             var parts = [], fs = document.querySelectorAll('.field');

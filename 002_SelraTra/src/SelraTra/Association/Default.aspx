@@ -23,10 +23,12 @@
     <p>会员期限：<%= membermonth %> 年</p>
     <table><tbody id="MemberTypeList" runat="server"></tbody></table>
     <p><a href="../PrireVan/PropMemberAdd.aspx">填写入会申请表</a>
-       <button type="button" onclick="post({method:'submit',typeId:'1'})">提交入会申请</button>
+       <button type="button" onclick="post({method:'<%= RegType == 2 ? "submitRalvario" : RegType == 15 ? "submitHz" : "submit" %>',typeId:'1'})">提交入会申请</button>
+       <button type="button" onclick="SelraTra.Association.Default.SetIsRepresent(function (res) { document.getElementById('result').innerText = res.error ? res.error.Message : '已申请代表企业'; })">申请代表企业</button>
        <a href="QuitMember.aspx?typeId=1">退会</a></p>
-    <input type="hidden" name="hidId" id="hidId" /><input type="hidden" name="hidData" id="hidData" />
-    <button type="button" onclick="down('1','1')">下载入会申请表</button>
+    <p><select name="hidId" id="hidId"><option value="1">单位会员</option><option value="5">理事</option><option value="6">常务理事</option></select>
+       <select name="hidData" id="hidData"><option value="1">入会申请表</option><option value="2">承诺函</option><option value="3">汇款单</option></select>
+       <button type="submit" name="method" value="down">下载</button></p>
     <% if (RegType == 6 && Convert.ToString(Session["MemberType"]) == "2") { %><uc:NorsalixMyFeeList ID="NorsalixMyFee1" runat="server" /><% } else { %><uc:MyFeeList ID="MyFee1" runat="server" /><% } %>
     <uc:MyMailList ID="MyMail1" runat="server" />
     <div id="result"></div>
@@ -38,12 +40,6 @@
         fetch(location.pathname, { method: 'POST', body: body, credentials: 'same-origin' })
             .then(function (r) { return r.text(); })
             .then(function (t) { document.getElementById('result').innerText = t; });
-    }
-    function down(id, data) {
-        var f = document.forms[0];
-        document.getElementById('hidId').value = id; document.getElementById('hidData').value = data;
-        var m = document.createElement('input'); m.type = 'hidden'; m.name = 'method'; m.value = 'down'; f.appendChild(m);
-        f.submit(); f.removeChild(m);
     }
 </script>
 </body>

@@ -19,8 +19,10 @@
     <p>会员期限：<%= membermonth %> 年</p>
     <p data-status="<%= mstatus %>" data-membertype="<%= memberType2 %>">申请状态：<%= mstatus %></p>
     <p><a href="../PrireVan/PropMemberAdd.aspx">填写入会申请表</a>
-       <button type="button" onclick="post({method:'submit',typeId:'1'})">提交入会申请</button></p>
-    <input type="hidden" name="hidId" id="hidId" /><input type="hidden" name="hidData" id="hidData" />
+       <button type="button" onclick="post({method:'<%= RegType == 2 ? "submitRalvario" : "submit" %>',typeId:'1'})">提交入会申请</button></p>
+    <p><select name="hidId" id="hidId"><option value="1">单位会员</option><option value="5">理事</option><option value="6">常务理事</option></select>
+       <select name="hidData" id="hidData"><option value="1">入会申请表</option><option value="2">承诺函</option><option value="3">汇款单</option></select>
+       <button type="submit" name="method" value="down">下载</button></p>
     <div id="result"></div>
 </form>
 <script type="text/javascript">

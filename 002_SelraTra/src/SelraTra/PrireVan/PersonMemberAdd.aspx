@@ -23,6 +23,17 @@
     </table>
     <% if (canSave) { %><button type="button" onclick="save()">保存</button><% } %>
 </form>
+<form id="frmSecond" method="post" action="PersonMemberAdd.aspx?method=save2">
+    <input type="hidden" name="StatusID" value="<%= ent.ID %>" />
+    <input type="hidden" name="ctype" value="1" />
+    <table>
+        <tr><td>在管项目数</td><td><input name="ManagerProjectNum" /></td></tr>
+        <tr><td>在管面积（万㎡）</td><td><input name="ManagerProjectArea" /></td></tr>
+        <tr><td>从业人数</td><td><input name="EmployeeNum" /></td></tr>
+        <tr><td>备注</td><td><textarea name="Remark"></textarea></td></tr>
+    </table>
+    <% if (canSave) { %><button type="submit">保存第二步</button><% } %>
+</form>
 <script type="text/javascript">
     function save() {
         var f = document.getElementById('frmMember');

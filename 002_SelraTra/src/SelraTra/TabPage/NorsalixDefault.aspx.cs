@@ -193,11 +193,11 @@ namespace SelraTra.TabPage
                         memberRow = table.Rows[0];
                         if (data == "1")
                         {
-                            templateName = Server.MapPath("../module/memberregister.docx");
+                            templateName = MapPath("../module/memberregister.docx");
                         }
                         else
                         {
-                            templateName = Server.MapPath("../module/membernotice.docx");
+                            templateName = MapPath("../module/membernotice.docx");
                         }
                         break;
                     default:
@@ -208,17 +208,17 @@ namespace SelraTra.TabPage
                         }
                         if (data == "1")
                         {
-                            templateName = Server.MapPath("../module/memberrecomregister.docx");
+                            templateName = MapPath("../module/memberrecomregister.docx");
                         }
                         //服务协议
                         if (data == "2")
                         {
-                            templateName = Server.MapPath("../module/membernotice.docx");
+                            templateName = MapPath("../module/membernotice.docx");
                         }
                         //汇款头寸
                         if (data == "3")
                         {
-                            templateName = Server.MapPath("../module/payadd.doc");
+                            templateName = MapPath("../module/payadd.doc");
                         }
                         break;
                 }

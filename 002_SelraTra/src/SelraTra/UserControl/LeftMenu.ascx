@@ -1,6 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SelraTra.UserControl.LeftMenu" %>
 <div class="leftmenu">
-    <img src="<%= GetFileLogoUrl() %>" alt="" />
+    <img src="<%= SelraTra.Common.Util.PathPrefix + GetFileLogoUrl() %>" alt="" />
     <ul id="MenuList" runat="server">
         <li><a href="<%= GetDefaultUrl() %>">首页</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/Default.aspx">入会申请</a></li>
