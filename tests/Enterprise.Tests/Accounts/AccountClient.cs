@@ -4,7 +4,9 @@ using System.Data.Common;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Newtonsoft.Json.Linq;
 using SqlServerStandIn;
@@ -81,14 +83,41 @@ namespace Enterprise.Tests.Accounts
             }
         }
 
-        /// <summary>Registers a company account through Register.aspx (which logs it in).</summary>
+        /// <summary>
+        /// Calls an AjaxPro method as the page's script does: the call must be in the page, the handler URL and the
+        /// argument names come from the proxy the page holds; answers the method's "value".
+        /// </summary>
+        public static string AjaxFromPage(HttpClient http, string html, string type, string method, params object[] args)
+        {
+            PageForm.Script(html, Regex.Escape(type + "." + method + "("));
+            Match url = PageForm.Script(html, "var url = \"([^\"]*/ajaxpro/" + Regex.Escape(type) + ",[^\"]+)\"");
+            Match names = PageForm.Script(html.Substring(url.Index), "AjaxPro\\.invoke\\(url, \"" + method + "\", (\\[[^\\]]*\\])");
+            JArray n = JArray.Parse(names.Groups[1].Value);
+            JObject body = new JObject();
+            for (int i = 0; i < n.Count; i++) body[(string)n[i]] = JToken.FromObject(args[i]);
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, url.Groups[1].Value);
+            req.Headers.Add("X-AjaxPro-Method", method);
+            req.Content = new StringContent(body.ToString(), Encoding.UTF8, "text/plain");
+            JObject r = JObject.Parse(http.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+            if (r["error"] != null && r["error"].Type != JTokenType.Null) throw new InvalidOperationException(r["error"].ToString());
+            return (string)r["value"];
+        }
+
+        /// <summary>
+        /// Registers a company account on Register.aspx as its script does: the save string of the page's fields
+        /// (the values given by name, the rest as the page has them) goes to Regist, which logs it in.
+        /// </summary>
         public string Register(string registerID, string password, string mobile = "")
         {
-            Get("SelraTra/Register.aspx");
-            return Ajax("SelraTra/", "SelraTra.Register", "Regist", new
+            PageForm page = PageForm.Get(Http, "SelraTra/Register.aspx");
+            Dictionary<string, string> typed = new Dictionary<string, string> { { "RegisterID", registerID }, { "PassWord", password }, { "MemberName", "单位" + registerID }, { "Mobile", mobile } };
+            List<string> parts = new List<string>();
+            foreach (var f in page.Doc.DocumentNode.SelectNodes("//*[contains(@class,'field')]"))
             {
-                SaveString = SaveString("RegisterID", registerID, "PassWord", password, "MemberName", "单位" + registerID, "Mobile", mobile)
-            });
+                string id = f.Id, value = f.Name == "select" ? f.SelectNodes("option").First().GetAttributeValue("value", "") : f.GetAttributeValue("value", "");
+                parts.Add(id + "\t" + (typed.ContainsKey(id) ? typed[id] : value));
+            }
+            return AjaxFromPage(Http, page.Html, "SelraTra.Register", "Regist", string.Join("㊣", parts));
         }
 
         public void Dispose()

@@ -26,7 +26,9 @@ namespace Enterprise.Tests.Accounts
         {
             using (AccountClient b = new AccountClient(_site))
             {
+                Assert.Contains("<option value=\"1\">物业服务企业</option>", b.Get("SelraTra/Register.aspx").Content.ReadAsStringAsync().Result);
                 Assert.Contains("value:0", b.Register("reg01", "pw123456"));
+                Assert.Equal("1", b.Sql("SELECT CompanyType FROM Register_Member WHERE RegisterID='reg01'"));
                 Assert.Equal(HttpStatusCode.OK, b.Get("SelraTra/Password.aspx").StatusCode);
 
                 HttpResponseMessage r = b.Get("SelraTra/LoginOut.aspx");
@@ -48,8 +50,30 @@ namespace Enterprise.Tests.Accounts
             using (AccountClient b = new AccountClient(_site))
             {
                 b.Register("reg02", "pw123456");
-                Assert.Contains("value:1", b.Ajax("SelraTra/", "SelraTra.Register", "ChkUser", new { RegisterID = "reg02" }));
                 Assert.Contains("value:-2", b.Register("reg02", "other"));
+            }
+        }
+
+        /// <summary>Each sign-up page checks the login name as it is typed (the Register proxy; the personal page its own, on the mobile).</summary>
+        [Theory]
+        [InlineData("SelraTra/Register.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/FenmerexRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/BelriraRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/LorririoRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/QuaderioRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/RalvarioRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/TorvevioRegister.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/Register_Cre.aspx", "SelraTra.Register", "value:")]
+        [InlineData("SelraTra/RegisterPerson.aspx", "SelraTra.RegisterPerson", "Code:")]
+        public void SignUpPages_CheckTheLoginNameAsTyped(string page, string type, string answer)
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                string name = "chk" + page.Substring(9).Replace(".aspx", "");
+                b.Register(name, "pw123456");
+                string html = b.Get(page).Content.ReadAsStringAsync().Result;
+                Assert.Contains(answer + "1", AccountClient.AjaxFromPage(b.Http, html, type, "ChkUser", name));
+                Assert.Contains(answer + "0", AccountClient.AjaxFromPage(b.Http, html, type, "ChkUser", name + "x"));
             }
         }
 

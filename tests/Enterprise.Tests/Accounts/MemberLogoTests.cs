@@ -41,9 +41,11 @@ namespace Enterprise.Tests.Accounts
                 string logoId = b.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
                 Assert.Equal(-1, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.exe", png)["Code"]);
                 Assert.Equal(100, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png)["Code"]);
-                string home = b.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result;
-                string src = Regex.Match(home, "<img src=\"([^\"]+logo\\.png)\"").Groups[1].Value;
-                Assert.Equal(png, b.Http.GetByteArrayAsync("SelraTra/" + src).Result);
+                foreach (string page in new[] { "SelraTra/Default.aspx", "SelraTra/Association/Default.aspx" })
+                {
+                    string src = Regex.Match(b.Get(page).Content.ReadAsStringAsync().Result, "<img src=\"([^\"]+logo\\.png)\"").Groups[1].Value;
+                    Assert.Equal(png, b.Http.GetByteArrayAsync(new System.Uri(new System.Uri(b.Http.BaseAddress, page), src)).Result);
+                }
             }
         }
     }

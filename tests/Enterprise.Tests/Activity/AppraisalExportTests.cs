@@ -20,6 +20,33 @@ namespace Enterprise.Tests.Activity
             return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', " + typeId + ", N'" + title + "', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
         }
 
+        /// <summary>The 下载 link the member's list (Appraise/Default.aspx) gives the application.</summary>
+        private string DownloadLink(long activityId, string method)
+        {
+            var list = new HtmlAgilityPack.HtmlDocument();
+            list.LoadHtml(_site.Client.GetStringAsync("SelraTra/Appraise/Default.aspx?type=" + (method == "Integrity" ? "6" : "")).Result);
+            var a = list.DocumentNode.SelectSingleNode("//a[text()='下载' and contains(@href,'download.aspx?id=" + activityId + "&')]");
+            Assert.True(a != null, list.Text);
+            string href = HtmlAgilityPack.HtmlEntity.DeEntitize(a.GetAttributeValue("href", ""));
+            Assert.EndsWith("&method=" + method, href);
+            return href;
+        }
+
+        /// <summary>The excellent community, building, manager and service-staff applications export from the list's 下载 link.</summary>
+        [Theory]
+        [InlineData(2, "Community", "AdvancedCommunity")]
+        [InlineData(3, "Garden", "AdvancedGarden")]
+        [InlineData(4, "Manager", "AdvancedManager")]
+        [InlineData(5, "Servicer", "AdvancedServicer")]
+        public void AdvancedApplications_ExportToWordFromTheList(int typeId, string method, string table)
+        {
+            long resourceId = NewAppraisal(typeId, "评优" + method);
+            ActivitySite.RegisterAndLogIn(_site, "export" + resourceId);
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, TypeID, Title, Status, CreateDate) SELECT " + resourceId + ", ID, " + typeId + ", N'评优" + method + "', 1, GETDATE() FROM Register_Member WHERE RegisterID='export" + resourceId + "' SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.Sql(_site, "INSERT INTO Register_" + table + " (WebResourceActivityID, ProjectName, CreateDate) VALUES (" + activityId + ", N'项目" + method + "', GETDATE())");
+            Assert.Contains("项目" + method, ActivitySite.WordText(_site, DownloadLink(activityId, method)));
+        }
+
         [Fact]
         public void IntegrityApplication_WithHonourAndProject_KeptAsHistoryAndExportedToWord()
         {
@@ -37,7 +64,7 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("<td>一号项目</td>", page);
             Assert.Contains("诚信花园", _site.Client.GetStringAsync(url + "saveHistory").Result);
 
-            string doc = ActivitySite.WordText(_site, "SelraTra/Appraise/download.aspx?method=Integrity&id=" + activityId);
+            string doc = ActivitySite.WordText(_site, DownloadLink(activityId, "Integrity"));
             Assert.Contains("项目名称||诚信花园", doc);
             Assert.Contains("所在区域||南山", doc);
         }
@@ -52,7 +79,7 @@ namespace Enterprise.Tests.Activity
             string themeId = Convert.ToString(ActivitySite.Sql(_site, "SELECT ID FROM Register_ThemeActivity WHERE WebResourceActivityID=" + activityId));
             Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Appraise/ThemeActivity.aspx?method=SaveItem", new Dictionary<string, string> { { "ThemeActivityID", themeId }, { "City", "深圳" }, { "Content", "义诊" }, { "Tel", "123" } }));
 
-            string doc = ActivitySite.WordText(_site, "SelraTra/Appraise/download.aspx?method=Theme&id=" + activityId);
+            string doc = ActivitySite.WordText(_site, DownloadLink(activityId, "Theme"));
             Assert.Contains("项目名称||同心", doc);
             Assert.Contains("联系人|电话|深圳|义诊|123", doc);
         }

@@ -34,12 +34,12 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("data-status=\"0\"", m.Get("SelraTra/Association/Default.aspx"));
                 Assert.Equal("00001", m.Scalar("Select MemberServices From Register_Member Where ID=@p0", m.ID));
 
-                Assert.Contains("\"Code\":100", m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1"));
-                Assert.Contains("\"Code\":-2", m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1"));
+                Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                Assert.Contains("\"Code\":-2", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
                 Assert.Contains("申请状态：已提交，待审核", m.Get("SelraTra/Association/Default.aspx"));
                 Assert.DoesNotContain("onclick=\"save()\"", m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"));
 
-                byte[] doc = m.PostForBytes("SelraTra/Association/Default.aspx", "method", "down", "hidId", "1", "hidData", "1");
+                byte[] doc = PageForm.Get(m.Client, "SelraTra/Association/Default.aspx").Set("hidId", "1").Set("hidData", "1").Submit("method").Content.ReadAsByteArrayAsync().Result;
                 using (var zip = new ZipArchive(new MemoryStream(doc)))
                 using (var r = new StreamReader(zip.GetEntry("word/document.xml").Open()))
                 {
@@ -57,7 +57,7 @@ namespace Enterprise.Tests.Membership
             using (var m = new Member(_site))
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "退会测试公司");
-                m.Post("SelraTra/Association/Default.aspx", "method", "submit", "typeId", "1");
+                m.SubmitFromPage("SelraTra/Association/Default.aspx");
                 long statusId = Convert.ToInt64(m.Scalar("Select Max(ID) From Register_CompanyMember_Status Where MemberID=@p0", m.ID));
                 Assert.Contains("value=\"" + statusId + "\"", m.Get("SelraTra/Association/QuitMember.aspx?typeId=1"));
 
@@ -68,15 +68,41 @@ namespace Enterprise.Tests.Membership
             }
         }
 
-        /// <summary>The AjaxPro request to be a representative enterprise sets IsRepresent to 2.</summary>
+        /// <summary>The page's AjaxPro request to be a representative enterprise sets IsRepresent to 2.</summary>
         [Fact]
         public void SetIsRepresent_MarksTheStatusRecord()
         {
             using (var m = new Member(_site))
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "代表企业");
-                m.Ajax("SelraTra.Association.Default", "SetIsRepresent", "{}");
+                Accounts.AccountClient.AjaxFromPage(m.Client, m.Get("SelraTra/Association/Default.aspx"), "SelraTra.Association.Default", "SetIsRepresent");
                 Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select IsRepresent From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+            }
+        }
+
+        /// <summary>
+        /// For Ralvario (type 2) the hub's submit sends submitRalvario, kept as a status-page submit (source 2); for Hangzhou
+        /// (15) submitHz, refused until the four attachments are on the application.
+        /// </summary>
+        [Fact]
+        public void AssociationSubmits_RalvarioFromTheStatusPage_HangzhouNeedsAttachments()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "汕尾提交" + m.UserName);
+                m.AsAssociation(2, () => Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx")));
+                Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select SubmitSource From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+            }
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "杭州提交" + m.UserName);
+                m.AsAssociation(15, () =>
+                {
+                    Assert.Contains("附件未上传", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                    m.Scalar("Update Register_CompanyMember Set BusinessLicenseFile='a.pdf',GeneralManagerFile='b.pdf',ApplicationFormFile='c.pdf',CompanyInfoFile='d.pdf' Where MemberID=@p0", m.ID);
+                    Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                });
+                Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select Status From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
             }
         }
     }

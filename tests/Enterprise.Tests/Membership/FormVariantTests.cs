@@ -32,7 +32,7 @@ namespace Enterprise.Tests.Membership
                     Assert.Contains("value=\"多协会物业公司\"", m.Get("SelraTra/" + page + ".aspx"));
 
                 string statusId = m.Scalar("Select StatusID From Register_CompanyMember Where MemberID=@p0", m.ID).ToString();
-                Assert.Contains("444", m.Post("SelraTra/PrireVan/PersonMemberAdd.aspx?method=save2", "StatusID", statusId, "ctype", "1", "EmployeeNum", "35"));
+                Assert.Contains("444", PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmSecond']").Set("EmployeeNum", "35").SubmitForText());
                 Assert.Contains("name=\"EmployeeNum\" value=\"35\"", m.Get("SelraTra/PrireVan/PropMemberSecond.aspx?type=1"));
                 Assert.Contains("多协会物业公司", m.Get("SelraTra/Association/MemberInfoPrint.aspx?id=" + m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID)));
 
@@ -43,16 +43,31 @@ namespace Enterprise.Tests.Membership
             }
         }
     
-        /// <summary>The Norsalix status hub (Association/NorsalixDefault.aspx) submits the application and shows the new status.</summary>
-        [Fact]
-        public void NorsalixHub_SubmitsAndShowsStatus()
+        /// <summary>
+        /// The Norsalix status hub (Association/NorsalixDefault.aspx) and the member-home tab (TabPage/NorsalixDefault in
+        /// GyDefault.aspx) download the filled application form, submit it (submitRalvario for type 2, as a status-page
+        /// submit) and show the new status.
+        /// </summary>
+        [Theory]
+        [InlineData("SelraTra/Association/NorsalixDefault.aspx", "post")]
+        [InlineData("SelraTra/GyDefault.aspx", "tabPost")]
+        public void NorsalixHub_DownloadsSubmitsAndShowsStatus(string hub, string function)
         {
             using (var m = new Member(_site))
             {
-                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyMemberID", "", "CompanyName", "枢纽测试公司", "MemberType", "2");
-                Assert.Contains("data-status=\"0\"", m.Get("SelraTra/Association/NorsalixDefault.aspx"));
-                Assert.Contains("\"Code\":100", m.Post("SelraTra/Association/NorsalixDefault.aspx", "method", "submit", "typeId", "1"));
-                Assert.Contains("data-status=\"1\"", m.Get("SelraTra/Association/NorsalixDefault.aspx"));
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyMemberID", "", "CompanyName", "枢纽公司" + m.UserName, "MemberType", "2", "LegalPerson", "赵六");
+                Assert.Contains("data-status=\"0\"", m.Get(hub));
+                byte[] doc = PageForm.Get(m.Client, hub).Set("hidId", "1").Set("hidData", "1").Submit("method").Content.ReadAsByteArrayAsync().Result;
+                using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(doc)))
+                using (var r = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
+                {
+                    string xml = r.ReadToEnd();
+                    Assert.Contains("枢纽公司" + m.UserName, xml);
+                    Assert.Contains("赵六", xml);
+                }
+                m.AsAssociation(2, () => Assert.Contains("\"Code\":100", m.SubmitFromPage(hub, function)));
+                Assert.Equal(2L, System.Convert.ToInt64(m.Scalar("Select SubmitSource From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
+                Assert.Contains("data-status=\"1\"", m.Get(hub));
             }
         }
     }

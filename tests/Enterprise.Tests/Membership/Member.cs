@@ -64,6 +64,27 @@ namespace Enterprise.Tests.Membership
                 return r.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>
+        /// Presses the page's submit button: its script posts {method, typeId} (as the call in the page names them) to the
+        /// page itself; answers the reply.
+        /// </summary>
+        public string SubmitFromPage(string url, string function = "post")
+        {
+            string html = Get(url);
+            PageForm.Script(html, "fetch\\(location.pathname");
+            System.Text.RegularExpressions.Match call = PageForm.Script(html, function + "\\(\\{method:'(\\w+)',typeId:'(\\d+)'\\}\\)");
+            return Post(url.Split('?')[0], "method", call.Groups[1].Value, "typeId", call.Groups[2].Value);
+        }
+
+        /// <summary>Sets the association the site serves (parameter 10403015) for the action, then puts it back.</summary>
+        public void AsAssociation(int regType, Action action)
+        {
+            object was = Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015 And ParamValueID='1'");
+            Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015 And ParamValueID='1'", regType.ToString());
+            try { action(); }
+            finally { Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015 And ParamValueID='1'", was); }
+        }
+
         public byte[] PostForBytes(string url, params string[] fields)
         {
             var form = new List<KeyValuePair<string, string>>();

@@ -22,11 +22,11 @@ namespace Enterprise.Tests.Membership
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "InfoLookupCo", "MemberType", "2");
                 long statusId = Convert.ToInt64(m.Scalar("Select StatusID From Register_CompanyMember Where MemberID=@p0", m.ID));
-                string r = _site.Client.GetStringAsync("SelraTra/MemberInfoQuaderio.aspx?Action=getinfo&ID=" + statusId).Result;
+                string r = PageForm.Get(_site.Client, "SelraTra/MemberInfoQuaderio.aspx").Set("ID", statusId.ToString()).SubmitForText();
                 Assert.StartsWith("({", r);
                 Assert.Contains("\"CompanyName\":\"InfoLookupCo\"", r);
                 Assert.Contains("\"StatusID\":\"" + statusId + "\"", r);
-                Assert.Equal("({'ID':0})", _site.Client.GetStringAsync("SelraTra/MemberInfoQuaderio.aspx?Action=getinfo&ID=999999").Result);
+                Assert.Equal("({'ID':0})", PageForm.Get(_site.Client, "SelraTra/MemberInfoQuaderio.aspx").Set("ID", "999999").SubmitForText());
             }
         }
 

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using Enterprise.Tests.Site;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Membership
@@ -66,7 +68,10 @@ namespace Enterprise.Tests.Membership
             }
         }
 
-        /// <summary>PrireVan/QuaderioProjectItems: save (add, edit), getinfo, list, save2 sums by property type, save1 files the proof, del.</summary>
+        /// <summary>
+        /// PrireVan/QuaderioProjectItems from its page: the project form saves, a row's edit reads it back (getinfo) and saves
+        /// it by its ID, the sum link adds up by property type (save2), the proof form files its name (save1), a row's delete.
+        /// </summary>
         [Fact]
         public void QuaderioProjects_SaveListSumDelete()
         {
@@ -74,23 +79,35 @@ namespace Enterprise.Tests.Membership
             {
                 long cid = Apply(m);
                 string url = "SelraTra/PrireVan/QuaderioProjectItems.aspx?CompanyMemberID=" + cid;
-                string r = m.Post(url + "&method=save", "ProjectName", "翠苑小区", "BuildName", "翠苑", "ProjectCity", "杭州", "ProjectCounty", "西湖区", "PropertyType", "2", "ProjectArea", "12.5", "CostStandard", "1.8");
+                string r = PageForm.Get(m.Client, url, "//form[@id='frmProject']").Set("ProjectName", "翠苑小区").Set("BuildName", "翠苑").Set("ProjectCity", "杭州")
+                    .Set("ProjectCounty", "西湖区").Set("PropertyType", "2").Set("ProjectArea", "12.5").Set("CostStandard", "1.8").SubmitForText();
                 Assert.Contains("\"Code\":100", r);
                 string pid = System.Text.RegularExpressions.Regex.Match(r, "\"Summary\":\"(\\d+)\"").Groups[1].Value;
-                m.Post(url + "&method=save", "ProjectName", "科技园", "PropertyType", "5", "ProjectArea", "3", "CostStandard", "4");
-                Assert.Contains("\"Code\":100", m.Post(url + "&method=save&ID=" + pid, "ProjectArea", "20"));
-                Assert.Contains("\"ProjectName\":\"翠苑小区\",\"BuildName\":\"翠苑\"", m.Get(url + "&method=getinfo&pid=" + pid));
+                PageForm.Get(m.Client, url, "//form[@id='frmProject']").Set("ProjectName", "科技园").Set("PropertyType", "5").Set("ProjectArea", "3").Set("CostStandard", "4").Submit().Dispose();
+
+                PageForm form = PageForm.Get(m.Client, url, "//form[@id='frmProject']");
+                PageForm.Script(form.Html, "class='save' pid='" + pid + "'");
+                PageForm.Script(form.Html, "page \\+ '&method=getinfo&pid=' \\+ pid");
+                PageForm.Script(form.Html, "page \\+ '&method=save&ID=' \\+ pid");
+                string info = m.Get(url + "&method=getinfo&pid=" + pid);
+                Assert.Contains("\"ProjectName\":\"翠苑小区\",\"BuildName\":\"翠苑\"", info);
+                JObject p = JObject.Parse(info);
+                var edit = new List<string>();
+                foreach (var f in form.Fields) { edit.Add(f.Key); edit.Add(f.Key == "ProjectArea" ? "20" : (string)p[f.Key] ?? ""); }
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=save&ID=" + pid, edit.ToArray()));
                 Assert.Contains("<td class='Word100'>杭州(西湖区)</td><td class='Word190'>翠苑小区</td><td ptype='2'>高层住宅</td><td>20</td>", m.Get(url));
 
                 object statusId = m.Scalar("Select StatusID From Register_CompanyMember Where ID=@p0", cid);
                 m.Scalar("Insert Into Register_CompanyMemberRecord(StatusID) Values(@p0)", statusId);
-                Assert.Equal("2", m.Get(url + "&method=save2"));
+                string sum = PageForm.Get(m.Client, url, "//form[@id='frmProject']").Doc.GetElementbyId("sumLink").GetAttributeValue("href", "");
+                Assert.Equal("2", m.Get("SelraTra/PrireVan/" + System.Net.WebUtility.HtmlDecode(sum)));
                 Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select FillType From Register_CompanyMember_Status Where ID=@p0", statusId)));
                 Assert.Equal(23m, Convert.ToDecimal(m.Scalar("Select ManagerProjectArea From Register_CompanyMemberRecord Where StatusID=@p0", statusId)));
                 Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select HighFloorNum From Register_CompanyMemberRecord Where StatusID=@p0", statusId)));
-                m.Get(url + "&method=save1&BankFile=%u8bc1%u660e.pdf");
+                PageForm.Get(m.Client, url, "//form[@id='frmBankFile']").Set("BankFile", "证明.pdf").Submit().Dispose();
                 Assert.Equal("证明.pdf", m.Scalar("Select BankFile From Register_CompanyMember Where ID=@p0", cid));
 
+                PageForm.Script(form.Html, "page \\+ '&method=del', \\{ method: 'POST', body: new URLSearchParams\\(\\{ pid: ");
                 Assert.Contains("\"Code\":100", m.Post(url + "&method=del", "pid", pid));
                 Assert.DoesNotContain("翠苑小区", m.Get(url));
             }

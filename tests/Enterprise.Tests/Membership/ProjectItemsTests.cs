@@ -58,21 +58,56 @@ namespace Enterprise.Tests.Membership
             }
         }
 
-        /// <summary>A project is added, listed and deleted through the page's method=SaveProject / DelProject calls.</summary>
+        /// <summary>The fields of one input group of the page (its names, the values given), as Activity.Save… posts them.</summary>
+        private static string[] Box(PageForm page, string boxId, params string[] values)
+        {
+            var fields = new System.Collections.Generic.List<string>();
+            var given = new System.Collections.Generic.Dictionary<string, string>();
+            for (int i = 0; i < values.Length; i += 2) given[values[i]] = values[i + 1];
+            foreach (var input in page.Doc.DocumentNode.SelectNodes("//div[@id='" + boxId + "']//input[@name]"))
+            {
+                string name = input.GetAttributeValue("name", "");
+                fields.Add(name);
+                fields.Add(given.ContainsKey(name) ? given[name] : "");
+            }
+            return fields.ToArray();
+        }
+
+        /// <summary>
+        /// RalvarioProjectItems: the page's honour and project groups save (add, then edit by the row's id), list, and the
+        /// rows' delete calls remove them.
+        /// </summary>
         [Fact]
-        public void RalvarioProject_AddListDelete()
+        public void RalvarioHonoursAndProjects_SavedEditedListedDeleted()
         {
             using (var m = new Member(_site))
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "荣誉公司" + m.UserName, "MemberType", "2");
                 long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
                 string url = "SelraTra/Association/RalvarioProjectItems.aspx?CompanyMemberID=" + cid;
-                string r = m.Post(url + "&method=SaveProject", "ProjectName", "湖畔花园", "ProjectType", "住宅", "Region", "西湖区", "Manager", "李四");
+                PageForm page = PageForm.Get(m.Client, url);
+                PageForm.Script(page.Html, "'method=' \\+ method");
+                PageForm.Script(page.Html, "Activity.SaveProject\\(\\)");
+                PageForm.Script(page.Html, "Activity.SaveHonor\\(\\)");
+                string r = m.Post(url + "&method=SaveProject", Box(page, "projectBox", "ProjectName", "湖畔花园", "ProjectType", "住宅", "Region", "西湖区", "Manager", "李四"));
                 Assert.Contains("\"Code\":100", r);
                 string pid = Regex.Match(r, "\"Result\":\"(\\d+)\"").Groups[1].Value;
-                Assert.Contains("<tr pid=\"" + pid + "\"><td>湖畔花园</td><td>住宅</td><td>西湖区</td>", m.Get(url));
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=SaveHonor", Box(page, "honorBox", "RespectName", "优秀物业", "Degree", "省级")));
+
+                page = PageForm.Get(m.Client, url);
+                Assert.Contains("<tr pid=\"" + pid + "\"><td>湖畔花园</td><td>住宅</td><td>西湖区</td>", page.Html);
+                Assert.Contains("<td>优秀物业</td><td>省级</td>", page.Html);
+                PageForm.Script(page.Html, "Activity.EditProject\\(" + pid + "\\)");
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=SaveProject", Box(page, "projectBox", "ID", pid, "ProjectName", "湖畔花园二期", "ProjectType", "住宅")));
+                Assert.Contains("<td>湖畔花园二期</td>", m.Get(url));
+
+                string hid = PageForm.Script(page.Html, "Activity.DelHonor\\((\\d+)\\)").Groups[1].Value;
+                PageForm.Script(page.Html, "Activity.DelProject\\(" + pid + "\\)");
                 Assert.Contains("\"Code\":100", m.Post(url + "&method=DelProject", "ID", pid));
-                Assert.DoesNotContain("湖畔花园", m.Get(url));
+                Assert.Contains("\"Code\":100", m.Post(url + "&method=DelHonor", "ID", hid));
+                string after = m.Get(url);
+                Assert.DoesNotContain("湖畔花园", after);
+                Assert.DoesNotContain("优秀物业", after);
             }
         }
     }
