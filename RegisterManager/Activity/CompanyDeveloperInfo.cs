@@ -496,13 +496,19 @@ namespace RegisterManager.Activity
             return dt;
         }
 
-        /// <summary>省份（名称）下的城市名称（City）</summary>
+        /// <summary>省份（名称）下的城市名称（City，同 GetNewCitys）</summary>
         public DataTable GetCitys(string provinceName)
+        {
+            return GetNewCitys(provinceName);
+        }
+
+        /// <summary>省份（名称）下的城市：编码 AreaCode、名称 AreaName（亦作 City）</summary>
+        public DataTable GetNewCitys(string provinceName)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@Province", PublicFuction.CNullToStr(provinceName));
             DataTable dt = new DataTable();
-            DataSource.Query("Select B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Province And A.Layer=1 Order By B.AreaCode", pl, dt);
+            DataSource.Query("Select B.AreaCode,B.AreaName,B.AreaName As City From System_Area A Inner Join System_Area B On B.ParentAreaCode=A.AreaCode Where A.AreaName=@Province And A.Layer=1 Order By B.AreaCode", pl, dt);
             return dt;
         }
 
@@ -536,14 +542,45 @@ namespace RegisterManager.Activity
             return dt;
         }
 
-        /// <summary>会员活动申报 ID 对应的申报主表 ID</summary>
-        public string GetDevelopIdByWebRid(string webResourceActivityId)
+        /// <summary>按申报主表 ID 取申报（同 GetCompanyDeveloperInfoById）</summary>
+        public DataTable GetByDevelopId(string developId)
+        {
+            return GetCompanyDeveloperInfoById(developId);
+        }
+
+        /// <summary>会员活动申报 ID 对应的申报主表记录</summary>
+        public DataTable GetByWebResourceActivityID(string webResourceActivityId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
             DataTable dt = new DataTable();
-            DataSource.Query("Select ID From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID", pl, dt);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+            DataSource.Query("Select * From Register_CompanyDeveloperInfo Where WebResourceActivityID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>会员活动申报 ID 对应的申报主表 ID</summary>
+        public string GetDevelopIdByWebRid(string webResourceActivityId)
+        {
+            DataTable dt = GetByWebResourceActivityID(webResourceActivityId);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["ID"]) : string.Empty;
+        }
+
+        /// <summary>
+        /// 保存浙江信用申报的企业基本信息（同 Save）：developId（申报主表 ID）为空时在活动 form["resourceID"] 下为会员新建申报，
+        /// 否则修改该申报。developId 返回申报主表 ID。
+        /// </summary>
+        public ReturnCode SaveBasicInfoForZjCredit(System.Collections.Specialized.NameValueCollection form, ref string developId, string memberID)
+        {
+            string activityId = "";
+            if (!string.IsNullOrEmpty(developId))
+            {
+                DataTable dt = GetByDevelopId(developId);
+                if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
+                activityId = PublicFuction.CNullToStr(dt.Rows[0]["WebResourceActivityID"]);
+            }
+            ReturnCode rc = Save(form, ref activityId, memberID);
+            if (rc.Code >= 0) developId = GetDevelopIdByWebRid(activityId);
+            return rc;
         }
 
         /// <summary>
@@ -717,12 +754,38 @@ namespace RegisterManager.Activity
         /// <summary>物业类型（SonProperty 的 PropertyType）对应的分类面积列，未列出的计入 OtherArea</summary>
         private static readonly string[] TypeAreaColumns = { "OtherArea", "MutipleFloorArea", "HighFloorArea", "OneFloorArea", "OfficeArea", "OfficeArea", "IndustryArea", "BusinessArea", "SchoolArea", "HospitalArea", "ArenaArea" };
 
+        /// <summary>武汉的物业类型：1 多层住宅、2 高层住宅、3 独立式住宅、4 办公、5 工业、6 学校、7 医院、8 商业、9 场馆、10 其它</summary>
+        private static readonly string[] WhTypeAreaColumns = { "OtherArea", "MutipleFloorArea", "HighFloorArea", "OneFloorArea", "OfficeArea", "IndustryArea", "SchoolArea", "HospitalArea", "BusinessArea", "ArenaArea", "OtherArea" };
+
         /// <summary>前一步成功（rc.Code=100）时按项目重算申报的项目数、总建筑面积与各物业类型的面积</summary>
         public void UpdateNumArea(ReturnCode rc, string developId)
         {
+            UpdateNumArea(rc, developId, TypeAreaColumns);
+        }
+
+        /// <summary>同 UpdateNumArea，按武汉的物业类型归入各类面积</summary>
+        public void WhUpdateNumArea(ReturnCode rc, string developId)
+        {
+            UpdateNumArea(rc, developId, WhTypeAreaColumns);
+        }
+
+        /// <summary>武汉在管项目的保存（同 SaveProjectItems），devId 返回申报主表 ID</summary>
+        public ReturnCode WhSaveProjectItems(Dictionary<string, string> dict, ref string devId)
+        {
+            return SaveProjectItems(dict, ref devId);
+        }
+
+        /// <summary>武汉在管项目的删除（同 DelProject）</summary>
+        public ReturnCode WhDelProject(string projectId)
+        {
+            return DelProject(projectId);
+        }
+
+        private void UpdateNumArea(ReturnCode rc, string developId, string[] columns)
+        {
             if (rc == null || rc.Code != ReturnCode.Success) return;
             Dictionary<string, decimal> areas = new Dictionary<string, decimal>();
-            foreach (string c in TypeAreaColumns) areas[c] = 0;
+            foreach (string c in columns) areas[c] = 0;
             decimal total = 0;
             DataTable dt = GetProjectsByDevelopId(developId);
             foreach (DataRow dr in dt.Rows)
@@ -735,7 +798,7 @@ namespace RegisterManager.Activity
                     {
                         decimal area = PublicFuction.CNullToDec(e.Attribute("buildArea") == null ? null : e.Attribute("buildArea").Value);
                         int type = PublicFuction.CNullToInt(e.Attribute("PropertyType") == null ? null : e.Attribute("PropertyType").Value);
-                        areas[TypeAreaColumns[type > 0 && type < TypeAreaColumns.Length ? type : 0]] += area;
+                        areas[columns[type > 0 && type < columns.Length ? type : 0]] += area;
                         total += area;
                     }
                 }

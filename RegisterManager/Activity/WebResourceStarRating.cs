@@ -3,13 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
+using System.Web;
 using COSystemLib;
 using COSystemLib.Base;
 
 namespace RegisterManager.Activity
 {
     /// <summary>
-    /// 物业服务星级评定申报（住宅 Register_WebResourceActivity_StarRating_Residential、非住宅 …_NonResidential、等级评定 Register_WebResourceActivity_LevelAssessment），
+    /// 物业服务星级评定申报（住宅 Register_WebResourceActivity_StarRating_Residential、非住宅 …_NonResidential、综合实力 …_Comprehensive、等级评定 Register_WebResourceActivity_LevelAssessment），
     /// 挂在会员活动申报上；页面以会员活动申报 ID 作为申报的 ID。申报所附荣誉在 Register_WebResourceActivity_StarRating_Honor
     /// （RatingType 1 住宅、2 非住宅、3 等级评定；HonorType 为页面上荣誉表格的序号：1 为 _R_ 或 _C 字段，2 为 _NR_ 或 _P 字段）
     /// </summary>
@@ -34,6 +35,32 @@ namespace RegisterManager.Activity
         public ReturnCode SRRSave(Hashtable ht, ref string id, string memberId, int status, int ratingType)
         {
             long member = PublicFuction.CNullToInt64(memberId);
+            long resourceId;
+            ReturnCode rc = SaveInfo(ht, ref id, member, status, out resourceId);
+            if (rc.Code < 0) return rc;
+            rc = SaveHonors(ht, resourceId, member, ratingType);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "保存成功");
+            return rc;
+        }
+
+        /// <summary>
+        /// 综合实力申报（Register_WebResourceActivity_StarRating_Comprehensive）的保存，同 SRRSave 而不带荣誉：
+        /// 申报的会员为当前登录会员（Session["WEBUserID"]），memberName 非空时作为申报单位名称（CompanyName）
+        /// </summary>
+        public ReturnCode SRCSave(Hashtable ht, ref string id, string memberName, int status)
+        {
+            long member = PublicFuction.CNullToInt64(HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["WEBUserID"]);
+            if (!string.IsNullOrEmpty(memberName)) ht["CompanyName"] = memberName;
+            long resourceId;
+            ReturnCode rc = SaveInfo(ht, ref id, member, status, out resourceId);
+            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "保存成功");
+            return rc;
+        }
+
+        /// <summary>保存申报表与会员活动申报（status 为 1 时上报，状态 2，否则暂存 1）；id 返回会员活动申报 ID</summary>
+        private ReturnCode SaveInfo(Hashtable ht, ref string id, long member, int status, out long resourceId)
+        {
+            resourceId = 0;
             long infoId = 0;
             if (PublicFuction.CNullToInt64(id) > 0)
             {
@@ -48,8 +75,7 @@ namespace RegisterManager.Activity
             DataTable dt = GetInfoByID(infoId.ToString());
             if (dt.Rows.Count == 0) return new ReturnCode(-1, "申报不存在");
             id = PublicFuction.CNullToStr(dt.Rows[0]["ID"]);
-            rc = SaveHonors(ht, PublicFuction.CNullToInt64(dt.Rows[0]["ResourceID"]), member, ratingType);
-            if (rc.Code >= 0) rc = new ReturnCode(ReturnCode.Success, "保存成功");
+            resourceId = PublicFuction.CNullToInt64(dt.Rows[0]["ResourceID"]);
             return rc;
         }
 

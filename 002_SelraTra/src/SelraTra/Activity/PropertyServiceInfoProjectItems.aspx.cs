@@ -8,7 +8,6 @@ using RegisterManager.Activity;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.BLL;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

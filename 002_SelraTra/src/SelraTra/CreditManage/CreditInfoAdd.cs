@@ -18,10 +18,8 @@ using System.Drawing.Imaging;
 
 using COSystemLib.Base;
 
-using RegisterManager.CommonInterface;
 
 using RegisterManager;
-using RegisterManager.Audit;
 using System.Data.OleDb;
 
 using RegisterManager.Activity;

@@ -1,0 +1,79 @@
+using System;
+using Enterprise.Tests.Membership;
+using Enterprise.Tests.Site;
+using Xunit;
+
+namespace Enterprise.Tests.Activity
+{
+    /// <summary>A member's filed practitioner statistics: the year and quarter correction pages, and the member's history.</summary>
+    [Collection("Site")]
+    public class PractitionersRecordsTests
+    {
+        private readonly SiteFixture _site;
+
+        public PractitionersRecordsTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        private const string Dir = "SelraTra/PractitionersInfo/";
+        private const string SaveForm = "//form[contains(@action,'method=save')]";
+
+        /// <summary>The member files (and so submits) a report from the Add page of its kind; returns the report ID.</summary>
+        private static long File(Member m, string kind, int typeId, string total)
+        {
+            long resource = Convert.ToInt64(m.Scalar("INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', @p0, @p1, GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)", typeId, "从业人员统计" + kind + m.UserName));
+            PageForm add = PageForm.Get(m.Client, Dir + "Norsalix_PractitionersInfoAdd_" + kind + ".aspx?resourceID=" + resource, SaveForm);
+            Assert.Contains("\"code\":100", add.Set("InfoContactName", "李会计").Set("EmployeeTotal_" + (kind == "Year" ? "0" : "2"), total).SubmitForText());
+            return Convert.ToInt64(m.Scalar("SELECT ID FROM Register_WebResourcePractitionersInfo WHERE ResourceID=@p0", resource));
+        }
+
+        private static decimal Total(Member m, long id, int period)
+        {
+            return Convert.ToDecimal(m.Scalar("SELECT EmployeeTotal FROM Register_WebResourcePractitionersInfoDetail WHERE InfoID=@p0 AND PeriodType=@p1", id, period));
+        }
+
+        [Fact]
+        public void Office_CorrectsYearReport()
+        {
+            using (Member m = new Member(_site))
+            {
+                long id = File(m, "Year", 5, "300");
+                long resource = Convert.ToInt64(m.Scalar("SELECT ResourceID FROM Register_WebResourcePractitionersInfo WHERE ID=@p0", id));
+                PageForm edit = PageForm.Get(_site.Client, Dir + "Norsalix_PractitionersInfoEdit_Year.aspx?resourceID=" + resource + "&id=" + id + "&userID=1", SaveForm);
+                Assert.Equal(300m, Convert.ToDecimal(edit["EmployeeTotal_0"]));
+                Assert.Equal("{\"code\":100,\"id\":\"" + id + "\"}", edit.Set("EmployeeTotal_0", "330").Set("EmployeeTotal_1", "310").SubmitForText());
+                Assert.Equal(330m, Total(m, id, 0));
+                Assert.Equal(310m, Total(m, id, 1));
+            }
+        }
+
+        [Fact]
+        public void Office_CorrectsQuarterReportFromItsShowPage()
+        {
+            using (Member m = new Member(_site))
+            {
+                long id = File(m, "Quarter", 20, "80");
+                PageForm show = PageForm.Get(_site.Client, Dir + "Norsalix_PractitionersInfoShow_Quarter.aspx?id=" + id + "&userID=1", SaveForm);
+                Assert.Contains("李会计", show.Html);
+                Assert.Equal("{\"code\":100,\"id\":\"" + id + "\"}", show.Set("EmployeeTotal_2", "95").SubmitForText());
+                Assert.Equal(95m, Total(m, id, 0));
+            }
+        }
+
+        [Fact]
+        public void Member_SeesFiledReportsInHistory()
+        {
+            using (Member m = new Member(_site))
+            {
+                File(m, "Year", 5, "420");
+                string page = m.Get(Dir + "Norsalix_PractitionersInfoHistory.aspx");
+                Assert.Contains("李会计", page);
+                string url = PageForm.Script(page, @"fetch\('([^']+method=GetList)'").Groups[1].Value;
+                string list = m.Get(Dir + url);
+                Assert.Contains("从业人员统计Year" + m.UserName, list);
+                Assert.Contains("\"EmployeeTotal\":420", list);
+            }
+        }
+    }
+}
