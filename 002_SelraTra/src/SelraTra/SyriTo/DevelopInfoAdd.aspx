@@ -35,6 +35,6 @@
            银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
            后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
-    <% if (hidID.Value != "") { %><a href="BatchUploadNewProject.aspx?developid=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单导入</a><% } %>
+    <% if (hidID.Value != "") { %><a href="ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a> <a href="BatchUploadNewProject.aspx?developid=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单导入</a><% } %>
 </body>
 </html>
