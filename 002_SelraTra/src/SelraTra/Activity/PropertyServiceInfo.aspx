@@ -22,5 +22,6 @@
         <p>联系人职务 <%= ContactsJobTitle %></p>
         <p><input type="submit" value="保存" /></p>
     </form>
+    <% if (hidID.Value != "") { %><a href="PropertyServiceInfoProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidID.Value) %>">在管项目</a><% } %>
 </body>
 </html>

@@ -1,0 +1,45 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Activity.PropertyServiceInfoProjectItems" %>
+<!DOCTYPE html>
+<html>
+<head><title>在管项目</title></head>
+<body>
+    <h1>在管项目</h1>
+    <form id="form1" runat="server">
+    <input type="hidden" id="hidId" runat="server" />
+    <input type="hidden" id="hidApplyGood" runat="server" />
+    </form>
+    <p>申报优秀项目：<a href="PropertyServiceInfoProjectItems.aspx?method=setapplygood&amp;value=1&amp;IsApplyGood=1&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">是</a>
+       <a href="PropertyServiceInfoProjectItems.aspx?method=setapplygood&amp;value=0&amp;IsApplyGood=0&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">否</a></p>
+    <table id="projects">
+        <thead><tr><th>序号</th><th>项目名称</th><th>地址</th><th>省市</th><th>物业类型</th><th>非住宅类型</th><th>满意率</th><th>建筑面积</th><th>楼栋数</th><th>操作</th></tr></thead>
+        <%= itemsBuilder %>
+    </table>
+    <p><button type="button" onclick="projects('GetOldProject')">导入上年项目</button> <button type="button" onclick="projects('GetCurProject')">刷新</button>
+       <a href="PropertyServiceInfoProjectItems.aspx?method=UpFinish&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">完成上传</a></p>
+    <form method="post" action="PropertyServiceInfoProjectItems.aspx?method=save">
+        <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
+        <p>项目名称 <input type="text" name="ProjectName" /> 地址 <input type="text" name="ProjectAddress" />
+           省份 <select name="Province" onchange="cities(this.value)"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select> 城市 <select name="City" id="City"></select></p>
+        <p>物业类型 <input type="text" name="PropertyType" /> 非住宅类型 <input type="text" name="PropertyType2" /> 满意率 <input type="text" name="OwnerSatisfactionRate" />
+           建筑面积 <input type="text" name="BuildTotalArea" /> 楼栋数 <input type="text" name="BuildingNum" /> 项目经理 <input type="text" name="ProjectManager" /> <input type="submit" value="保存项目" /></p>
+    </form>
+    <script>
+        var developId = '<%= HttpUtility.JavaScriptStringEncode(hidId.Value) %>';
+        function post(url, body) { return fetch(url, { method: 'POST', credentials: 'same-origin', body: body }).then(function (r) { return r.text(); }); }
+        function cities(p) { var b = new URLSearchParams(); b.append('pName', p); post('PropertyServiceInfoProjectItems.aspx?method=getCity', b).then(function (h) { document.getElementById('City').innerHTML = h; }); }
+        function projects(method) {
+            post('PropertyServiceInfoProjectItems.aspx?method=' + method + '&developId=' + encodeURIComponent(developId)).then(function (h) {
+                var t = document.getElementById('projects');
+                while (t.tBodies.length) t.removeChild(t.tBodies[0]);
+                t.insertAdjacentHTML('beforeend', h.replace(/^\d+/, ''));
+            });
+        }
+        document.getElementById('projects').addEventListener('click', function (e) {
+            if (e.target.className != 'del') return;
+            post('PropertyServiceInfoProjectItems.aspx?method=del&id=' + e.target.closest('tbody').className).then(function (t) { alert(JSON.parse(t).message); projects('GetCurProject'); });
+        });
+        var province = document.querySelector('select[name=Province]');
+        if (province) cities(province.value);
+    </script>
+</body>
+</html>
