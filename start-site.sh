@@ -21,7 +21,7 @@ fi
 # The addresses of this machine that web.config names (the site's own, the stand-ins') follow the port.
 sed -i -E "s|http://127\.0\.0\.1:[0-9]+/|http://127.0.0.1:$PORT/|g" "$SITE/web.config"
 STATE="$SITE/App_Data"
-mkdir -p "$STATE/Logs"
+mkdir -p "$STATE/Logs" "$SITE/TrainingReg/upload"
 SQLCMD="$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe"
 if [ ! -f "$STATE/Enterprise.db" ] && [ -f "$SQLCMD" ] && [ -f "$ROOT/db/tables.sql" ]; then
     shopt -s nullglob

@@ -10,5 +10,11 @@
             <div class="content"><%# Eval("Content") %></div>
         </ItemTemplate>
     </asp:Repeater>
+    <script>
+        // 数据采集（TypeID 1）：全国协会（10403015 为 1、10）用其数据采集表
+        function gomyActivityregister(id, typeId, resourceId) {
+            if (typeId == '1') location.href = '<%= SelraTra.Common.Util.RegType == 1 || SelraTra.Common.Util.RegType == 10 ? "NorsalixReporting/Norsalix_DevelopInfoAdd.aspx" : "DevelopInfoAdd.aspx" %>?resourceID=' + resourceId + (id ? '&id=' + id : '');
+        }
+    </script>
 </body>
 </html>
