@@ -12,5 +12,8 @@
             </ItemTemplate>
         </asp:Repeater>
     </form>
+    <script>
+        function goCreditInfoAdd(id, typeId, resourceId) { location.href = 'CreditInfoAdd.aspx?resourceID=' + resourceId + (id ? '&id=' + id : ''); }
+    </script>
 </body>
 </html>
