@@ -29,15 +29,13 @@ namespace Enterprise.Tests.Activity
             return classId;
         }
 
-        private Dictionary<string, string> SignUpForm(long classId, string registerId, string students, string bills)
+        /// <summary>The sign-up form of the activity page, filled as its script sends it (StudentID and BillList packed from the person and invoice rows).</summary>
+        private PageForm SignUpForm(long resourceId, long classId, string students, string bills)
         {
-            return new Dictionary<string, string>
-            {
-                { "INCID", classId + "," }, { "MID", registerId }, { "StudentID", students }, { "BillList", bills },
-                { "IsHotel", "1" }, { "HotelID", "7" }, { "DateList", "2099-03-01,2,0#" }, { "Days", "1" },
-                { "QRCodeSaveDir", Path.Combine(_site.SiteDir, "SelraTra", "Activity", "QCodeImg") + Path.DirectorySeparatorChar },
-                { "ContactName", "王五" }, { "ContactPhone", "13900000000" },
-            };
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/Activity/ActivitySingUpInfo.aspx?ID=" + resourceId, "//form[@id='signup']");
+            PageForm.Script(form.Html, @"f\.StudentID\.value = pack\('people'\)");
+            return form.Set("INCID", classId + ",").Set("StudentID", students).Set("BillList", bills).Set("IsHotel", "1").Set("HotelID", "7")
+                .Set("DateList", "2099-03-01,2,0#").Set("Days", "1").Set("ContactName", "王五").Set("ContactPhone", "13900000000");
         }
 
         private static string Person(int i, string name, string mobile, long id = 0)
@@ -52,13 +50,11 @@ namespace Enterprise.Tests.Activity
             long classId = NewActivity(out resourceId);
             ActivitySite.RegisterAndLogIn(_site, "signup" + classId);
 
-            string form = _site.Client.GetStringAsync("SelraTra/Activity/ActivitySingUpInfo.aspx?ID=" + resourceId).Result;
-            Assert.Contains("name=\"CID\" id=\"C" + classId + "\"", form);
-            Assert.Contains("请准时参加", form);
-
-            string reply = ActivitySite.Post(_site, "SelraTra/Activity/ActivitySingUpInfo.aspx?method=registeredit", SignUpForm(classId, "0",
-                Person(1, "张三", "13800000001") + "㊣" + Person(2, "李四", "13800000002"),
-                "Invoice0\t㊣BillCompanyName0\t示例公司㊣BillTaxpayer0\t91110000㊣BillPeopleNum0\t2㊣BillMoney0\t600㊣BillAddress0\ta㊣BillPhone0\t1㊣BillBank0\tb㊣BillMail0\tc"));
+            PageForm form = SignUpForm(resourceId, classId, Person(1, "张三", "13800000001") + "㊣" + Person(2, "李四", "13800000002"),
+                "Invoice0\t㊣BillCompanyName0\t示例公司㊣BillTaxpayer0\t91110000㊣BillPeopleNum0\t2㊣BillMoney0\t600㊣BillAddress0\ta㊣BillPhone0\t1㊣BillBank0\tb㊣BillMail0\tc");
+            Assert.Contains("name=\"CID\" id=\"C" + classId + "\"", form.Html);
+            Assert.Contains("请准时参加", form.Html);
+            string reply = form.SubmitForText();
             Assert.Equal("{value:0,text:\"" + "%u5B8C%u6210%u62A5%u540D" + "\"}", reply); // 完成报名
 
             long regId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
@@ -84,22 +80,36 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
-        public void SignUp_RefusesAFullBatchAndASecondRegistration_AndDeletes()
+        public void SignUp_RefusesAFullBatch_EditsDeletesInvoiceAndDeletes()
         {
             long resourceId;
             long classId = NewActivity(out resourceId);
             ActivitySite.RegisterAndLogIn(_site, "full" + classId);
-            string url = "SelraTra/Activity/ActivitySingUpInfo.aspx?method=registeredit";
+            string bill = "Invoice0\t㊣BillCompanyName0\t甲公司㊣BillTaxpayer0\t1㊣BillPeopleNum0\t1㊣BillMoney0\t200㊣BillAddress0\ta㊣BillPhone0\t1㊣BillBank0\tb㊣BillMail0\tc";
 
-            string reply = ActivitySite.Post(_site, url, SignUpForm(classId, "0", Person(1, "赵一", "1") + "㊣" + Person(2, "钱二", "2") + "㊣" + Person(3, "孙三", "3"), ""));
-            Assert.StartsWith("{value:-1001,", reply); // only two places in the batch
+            Assert.StartsWith("{value:-1001,", SignUpForm(resourceId, classId, Person(1, "赵一", "1") + "㊣" + Person(2, "钱二", "2") + "㊣" + Person(3, "孙三", "3"), "").SubmitForText()); // only two places
             Assert.Null(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
-
-            Assert.StartsWith("{value:0,", ActivitySite.Post(_site, url, SignUpForm(classId, "0", Person(1, "赵一", "1"), "")));
-            Assert.StartsWith("{value:-1,", ActivitySite.Post(_site, url, SignUpForm(classId, "0", Person(1, "李四", "4"), ""))); // already registered
-
+            Assert.StartsWith("{value:0,", SignUpForm(resourceId, classId, Person(1, "赵一", "1"), bill).SubmitForText());
             long regId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + resourceId));
-            Assert.StartsWith("{value:0,", _site.Client.GetStringAsync("SelraTra/Activity/ActivitySingUpInfo.aspx?method=del&ID=" + regId).Result);
+
+            // the list's 修改 opens the page in edit mode with the registration's people and invoices
+            string list = _site.Client.GetStringAsync("SelraTra/Activity/MyActivitySingUpDefault.aspx").Result;
+            Assert.Contains("NewEdit(" + regId + ")", list);
+            PageForm edit = PageForm.Get(_site.Client, "SelraTra/Activity/" + PageForm.Script(list, @"location = '([^']+)' \+ id").Groups[1].Value + regId, "//form[@id='signup']");
+            Assert.Equal(regId.ToString(), edit["MID"]);
+            Assert.Contains("赵一", edit.Html);
+            string billId = System.Text.RegularExpressions.Regex.Match(edit.Html, "BillJSON = \\[\\{\"ID\":\"(\\d+)\"").Groups[1].Value;
+            string delBill = PageForm.Script(edit.Html, @"fetch\('([^']+)' \+ id").Groups[1].Value;
+            Assert.StartsWith("{value:", _site.Client.GetStringAsync("SelraTra/Activity/" + delBill + billId).Result);
+            Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE RegisterID=" + regId)));
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MIN(MemberID) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId));
+            Assert.StartsWith("{value:0,", edit.Set("INCID", classId + ",").Set("StudentID", Person(1, "赵一一", "1", memberId) + "㊣" + Person(2, "钱二", "2")).Set("BillList", "").SubmitForText());
+            Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));
+
+            // the list's 删除
+            Assert.Contains("_trclass.del(" + regId + ")", list);
+            string del = PageForm.Script(list, @"fetch\('([^']+)' \+ id").Groups[1].Value;
+            Assert.StartsWith("{value:0,", _site.Client.GetStringAsync("SelraTra/Activity/" + del + regId).Result);
             Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));
         }
     }

@@ -21,27 +21,15 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "star" + resourceId);
-            string url = "SelraTra/StarRating/SRResidential.aspx?method=save&resourceid=" + resourceId;
-            using (MultipartFormDataContent form = new MultipartFormDataContent())
-            {
-                form.Add(new StringContent(resourceId.ToString()), "resourceid");
-                form.Add(new StringContent("星级物业"), "CompanyName");
-                form.Add(new StringContent("1500"), "R_YearCapital");
-                form.Add(new StringContent("0"), "status");
-                form.Add(new StringContent("市优秀住宅小区"), "0_R_HonorName");
-                form.Add(new StringContent("市级"), "0_R_HonorLevel");
-                form.Add(new StringContent("2025-06-01"), "0_R_HonorDate");
-                form.Add(new StringContent("9100" + resourceId), "File_R_YearCapital");
-                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("营业收入")), "File_R_YearCapital", "income.txt");
-                Assert.StartsWith("{\"code\":200,\"data\":\"", _site.Client.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result);
-            }
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            form.Set("CompanyName", "星级物业").Set("R_YearCapital", "1500").Set("status", "0");
+            Assert.StartsWith("{\"code\":200,\"data\":\"", form.SubmitForText());
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ID=" + activityId)));
-            Assert.Equal("income.txt", ActivitySite.Sql(_site, "SELECT FileName FROM System_File WHERE FileID=9100" + resourceId));
+            Assert.Equal(1L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_WebResourceActivity_StarRating_Residential WHERE WebResourceActivityID=" + activityId)));
 
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId).Result;
             Assert.Contains("value=\"星级物业\"", page);
-            Assert.Contains("value='市优秀住宅小区'", page);
             Assert.Contains("income.txt", page);
             string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
             Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);

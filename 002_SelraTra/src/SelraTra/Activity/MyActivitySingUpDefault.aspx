@@ -11,5 +11,16 @@
     <uc:ActivitySingUpList ID="ActivitySingUpList1" runat="server" />
     <h2>我的活动报名</h2>
     <uc:MyActivitySingUpList ID="MyActivitySingUpList1" runat="server" />
+    <script type="text/javascript">
+        function NewEdit(id) { location = 'ActivitySingUpInfo.aspx?method=edit&cid=' + id; }
+        var _trclass = {
+            NewEdit: NewEdit,
+            del: function (id) {
+                if (!confirm('确定删除该报名？')) return;
+                fetch('ActivitySingUpInfo.aspx?method=del&ID=' + id, { credentials: 'same-origin' }).then(function (r) { return r.text(); })
+                    .then(function (t) { alert(unescape(eval('(' + t + ')').text)); location.reload(); });
+            }
+        };
+    </script>
 </body>
 </html>
