@@ -307,6 +307,7 @@ CREATE TABLE Register_CompanyMember (
     ContactAddress nvarchar(300) NULL,
     PostCode nvarchar(20) NULL,
     ManagerMail nvarchar(100) NULL,
+    ManagerMobile nvarchar(50) NULL,
     ZwhName nvarchar(100) NULL,        -- 所属专业委员会
     CompanyProvince nvarchar(50) NULL,
     CompanyCity nvarchar(50) NULL,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -40,18 +41,15 @@ namespace Enterprise.Tests.Activity
         [Fact]
         public void Member_FilesAnnualReturn_AddsAndImportsProjects()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'2026 年物业服务企业数据采集', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Resource("2026 年物业服务企业数据采集");
             ActivitySite.RegisterAndLogIn(_site, "develop" + resourceId);
 
-            string saved = ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "绿城物业服务公司" }, { "YearCapital", "1200.5" }, { "CompanyProvince", "浙江省" }, { "Status", "1" } });
-            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
-            Assert.Equal("{\"code\":100,\"id\":\"" + activityId + "\"}", saved);
+            long developId, activityId = Declare(resourceId, out developId);
             Assert.Contains("绿城物业服务公司", _site.Client.GetStringAsync("SelraTra/Activity/DevelopInfoAdd.aspx?id=" + activityId).Result);
-            Assert.Contains("<option value='杭州市'>", ActivitySite.Post(_site, "SelraTra/Activity/DevelopInfoAdd.aspx?method=getCity", new Dictionary<string, string> { { "pName", "浙江省" } }));
-            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
 
-            string project = ActivitySite.Post(_site, "SelraTra/Activity/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "Province", "浙江省" }, { "City", "杭州市" }, { "ProjectName", "西溪花园" }, { "PropertyType", "2" }, { "buildArea", "50000" }, { "CostStandard", "2.5" }, { "CostType", "1" }, { "QwnersCommittee", "2" }, { "ProjectOrigin", "0" } });
-            Assert.StartsWith("{\"code\":100,", project);
+            PageForm project = PageForm.Get(_site.Client, "SelraTra/Activity/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
+            project.Set("City", "杭州市").Set("ProjectName", "西溪花园").Set("PropertyType", "2").Set("buildArea", "50000").Set("CostStandard", "2.5").Set("CostType", "1").Set("QwnersCommittee", "2").Set("ProjectOrigin", "0");
+            Assert.StartsWith("{\"code\":100,", project.SubmitForText());
 
             byte[] xls = Workbook(
                 new object[] { "浙江省", "杭州市", "滨江花园", "2028-12-31", "滨江开发", "王五", 95.0, "酬金制", "已成立", "2024", "省优", "商业物业", 30000.0, 3.2, "45000", 120000.0, "外拓第三方项目", "2015" },
@@ -73,10 +71,96 @@ namespace Enterprise.Tests.Activity
             Assert.Equal(30000m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT BusinessArea FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
         }
 
+        /// <summary>Declares from the data reporting form; returns the member activity ID and the declaration (developId).</summary>
+        private long Declare(long resourceId, out long developId)
+        {
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");
+            string saved = form.Set("CompanyName", "绿城物业服务公司").Set("YearCapital", "1200.5").Set("CompanyProvince", "浙江省").Set("Status", "1").SubmitForText();
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            Assert.Equal("{\"code\":100,\"id\":\"" + activityId + "\"}", saved);
+            developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
+            return activityId;
+        }
+
+        private long Resource(string title)
+        {
+            return Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'" + title + "', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+        }
+
+        private string Send(string dir, string html, string call)
+        {
+            string page = PageForm.Script(html, "var page = '([^']+)'").Groups[1].Value;
+            PageForm.Script(html, Regex.Escape(call));
+            return _site.Client.GetStringAsync(dir + page + call.Split('\'')[1]).Result;
+        }
+
+        [Fact]
+        public void DeclarationForm_ReadsMemberAndLastYear_CitiesAndUploads()
+        {
+            long resourceId = Resource("数据采集（读取）");
+            ActivitySite.RegisterAndLogIn(_site, "devread" + resourceId);
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Member WHERE RegisterID='devread" + resourceId + "'"));
+            long status = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID, Status) VALUES (" + memberId + ", 2) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember (MemberID, StatusID, CompanyName, FoundDate, ManagerMobile) VALUES (" + memberId + ", " + status + ", N'读取物业" + resourceId + "', '2001-05-01', '13700000000')");
+
+            string member = Send("SelraTra/Activity/", form.Html, "fill('GetCompanyMember')");
+            Assert.Contains("CompanyName§读取物业" + resourceId + "∮", member);
+            Assert.Contains("MobilePhone§13700000000", member);
+            Assert.NotNull(form["MobilePhone"]);
+            Assert.StartsWith("2", Send("SelraTra/Activity/", form.Html, "fill('GetOldInfo')"));
+            long old = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, Status, CreateDate) VALUES (" + resourceId + ", " + memberId + ", 5, '2020-01-01') SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName, Address, FoundDate) VALUES (" + memberId + ", " + old + ", N'读取物业" + resourceId + "', N'西湖路1号', '2001-05-01')");
+            string last = Send("SelraTra/Activity/", form.Html, "fill('GetOldInfo')");
+            Assert.StartsWith("1", last);
+            Assert.Contains("Address§西湖路1号", last);
+
+            string page = PageForm.Script(form.Html, "var page = '([^']+)'").Groups[1].Value;
+            PageForm.Script(form.Html, @"send\(page \+ 'getCity', new URLSearchParams\(\{ pName:");
+            Assert.Contains("<option value='杭州市'>", ActivitySite.Post(_site, "SelraTra/Activity/" + page + "getCity", new Dictionary<string, string> { { "pName", "浙江省" } }));
+
+            PageForm upload = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]");
+            PageForm.Script(upload.Html, @"d\.append\('fileName1', ext\)");
+            string reply = upload.SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText();
+            string logo = Regex.Match(reply, "LogoFile:'([^']+)'").Groups[1].Value;
+            Assert.EndsWith("_4.jpg", logo);
+            Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), reply);
+        }
+
+        [Fact]
+        public void ProjectList_DeletesCopiesLastYearAndAppliesGood()
+        {
+            long resourceId = Resource("数据采集（项目）");
+            ActivitySite.RegisterAndLogIn(_site, "devproj" + resourceId);
+            long developId, activityId = Declare(resourceId, out developId);
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
+            long old = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, Status, CreateDate) VALUES (" + resourceId + ", " + memberId + ", 5, DATEADD(yy, -1, GETDATE())) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long oldDevelop = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName, CreateDate) VALUES (" + memberId + ", " + old + ", N'绿城物业服务公司', DATEADD(yy, -1, GETDATE())) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyProject (developId, Province, City, ProjectName, SonProperty) VALUES (" + oldDevelop + ", N'浙江省', N'杭州市', N'去年花园', '<Root><Item PropertyType=\"2\" buildArea=\"800\" CostStandard=\"2\" /></Root>')");
+            string list = _site.Client.GetStringAsync("SelraTra/Activity/ProjectItems.aspx?developId=" + developId).Result;
+
+            Assert.Contains("去年花园", Send("SelraTra/Activity/", list, "projects('GetOldProject')"));
+            Assert.Contains("去年花园", Send("SelraTra/Activity/", list, "projects('GetCurProject')"));
+            string page = PageForm.Script(list, "var page = '([^']+)'").Groups[1].Value;
+            PageForm.Script(list, @"send\(page \+ 'getCity', new URLSearchParams\(\{ pName:");
+            Assert.Contains("<option value='杭州市'>", ActivitySite.Post(_site, "SelraTra/Activity/" + page + "getCity", new Dictionary<string, string> { { "pName", "浙江省" } }));
+
+            list = _site.Client.GetStringAsync("SelraTra/Activity/ProjectItems.aspx?developId=" + developId).Result;
+            string projectId = Regex.Match(list, "<tbody class='(\\d+)'>").Groups[1].Value;
+            Assert.Contains("class='del'", list);
+            PageForm.Script(list, @"send\(page \+ 'del&id=' \+ e\.target\.closest\('tbody'\)\.className");
+            Assert.StartsWith("{\"code\":", _site.Client.GetStringAsync("SelraTra/Activity/" + page + "del&id=" + projectId).Result);
+            Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_CompanyProject WHERE ID=" + projectId)));
+
+            PageForm good = PageForm.Get(_site.Client, "SelraTra/Activity/ProjectItems.aspx?developId=" + developId, "//form[@method='get']");
+            Assert.True(good.Set("value", "1").Submit().IsSuccessStatusCode);
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT IsApplyGood FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
+        }
+
         [Fact]
         public void ChengduFormAndList_SaveAndImport()
         {
-            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'数据采集（成都）', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            long resourceId = Resource("数据采集（成都）");
             ActivitySite.RegisterAndLogIn(_site, "cddevelop" + resourceId);
             string saved = ActivitySite.Post(_site, "SelraTra/Activity/Cd_DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "蓉城物业" } });
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));

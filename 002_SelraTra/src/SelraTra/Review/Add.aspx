@@ -11,7 +11,7 @@
     <input type="hidden" id="hidCompanyName" runat="server" />
     <input type="hidden" id="hidMemberType" runat="server" />
     <input type="hidden" id="hidCompanyMemberID" runat="server" />
-    <form method="post" action="Add.aspx?method=save&amp;id=<%= HttpUtility.UrlEncode(hidID.Value) %>">
+    <form id="formInfo" method="post" action="Add.aspx?method=save&amp;id=<%= HttpUtility.UrlEncode(hidID.Value) %>">
         <input type="hidden" name="resourceID" value="<%= HttpUtility.HtmlAttributeEncode(resourceID) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>法定代表人 <input type="text" name="Corporation" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Corporation")) %>" /></p>
@@ -19,8 +19,42 @@
         <p>上年营业收入 <input type="text" name="YearCapital" value="<%= GetValue("YearCapital", 2) %>" /></p>
         <p>会员类型 <select name="MemberType"><% if (mDt != null) foreach (System.Data.DataRow m in mDt.Rows) { %><option value="<%= m["ParamValueID"] %>"<%= Convert.ToString(m["ParamValueID"]) == RealMemberType ? " selected" : "" %>><%= m["ParamValueName"] %></option><% } %></select></p>
         <p>联系人 <%= GetOtherContact() %></p>
+        <p>附件 <input type="text" name="CompanyInfoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyInfoFile")) %>" />
+           <input type="text" name="SatisfiedFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("SatisfiedFile")) %>" />
+           <input type="text" name="BankFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("BankFile")) %>" />
+           <input type="text" name="LogoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LogoFile")) %>" /></p>
         <p><input type="submit" value="保存" /></p>
     </form>
+    <form method="post" enctype="multipart/form-data" action="Add.aspx?method=postFile" onsubmit="return upload(this);">
+        <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 满意度 <input type="file" name="fileSatisfied" />
+           银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
+           <input type="hidden" name="fileName1" /> <input type="submit" value="上传" /></p>
+    </form>
     <% if (hidID.Value != "") { %><a href="ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
+    <p><input type="button" value="读取会员信息" onclick="fill('GetCompanyMember');" /> <input type="button" value="读取往年申报" onclick="fill('GetOldInfo');" /></p>
+    <script type="text/javascript">
+        var page = 'Add.aspx?method=', info = document.getElementById('formInfo');
+        function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
+        function fill(m) {
+            send(page + m, null, function (t) {
+                if (!t) { alert('没有可读取的信息'); return; }
+                (m == 'GetOldInfo' ? t.substring(1) : t).split('\u222E').forEach(function (kv) {
+                    var i = kv.indexOf('\u00A7'), e = info.elements[kv.substring(0, i)];
+                    if (e && e.type != 'hidden') e.value = kv.substring(i + 1);
+                });
+            });
+        }
+        function upload(f) {
+            var d = new FormData(), ext = '';
+            f.querySelectorAll('input[type=file]').forEach(function (e) { if (e.files.length) { d.append(e.name, e.files[0]); ext = e.files[0].name.split('.').pop().toLowerCase(); } });
+            d.append('fileName1', ext);
+            send(f.action, d, function (t) {
+                var r = eval('(' + t + ')'), names = { CompanyInfoFile: 'CompanyInfoFile', fileSatisfied: 'SatisfiedFile', BankFile: 'BankFile', LogoFile: 'LogoFile' };
+                for (var k in names) if (r[k]) info.elements[names[k]].value = r[k];
+                alert(r.message);
+            });
+            return false;
+        }
+    </script>
 </body>
 </html>

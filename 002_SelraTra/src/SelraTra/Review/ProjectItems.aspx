@@ -15,7 +15,7 @@
     <form method="post" action="ProjectItems.aspx?method=save">
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
         <p>省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
-           城市 <input type="text" name="City" /> 项目名称 <input type="text" name="ProjectName" /></p>
+           城市 <select name="City"></select> 项目名称 <input type="text" name="ProjectName" /></p>
         <p>物业类型 <input type="text" name="PropertyType" /> 建筑面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" />
            二手房均价 <input type="text" name="HouseFold" /> 年耗电量 <input type="text" name="ElectricLoss" /></p>
         <p>合同截止 <input type="text" name="ContractCloseDate" /> 开发企业 <input type="text" name="DevelopName" /> 负责人 <input type="text" name="ProjectPerson" />
@@ -25,5 +25,29 @@
     </form>
     <a href="ProjectItems.aspx?method=UpFinish&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">完成上传</a>
     <% } %>
+    <p><input type="button" value="复制上年项目" onclick="projects('GetOldProject');" /> <input type="button" value="刷新清单" onclick="projects('GetCurProject');" /></p>
+    <form method="get" action="ProjectItems.aspx">
+        <input type="hidden" name="method" value="setapplygood" /><input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
+        申报优秀项目 <select name="value"><option value="0">否</option><option value="1">是</option></select> <input type="submit" value="确定" />
+    </form>
+    <script type="text/javascript">
+        var page = 'ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidId.Value) %>&method=';
+        function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
+        function projects(m) {
+            send(page + m, null, function (t) {
+                var i = t.indexOf('<'), table = document.getElementById('projects');
+                if (m == 'GetOldProject') alert('复制上年项目：' + (i < 0 ? t : t.substring(0, i)));
+                table.querySelectorAll('tbody').forEach(function (b) { table.removeChild(b); });
+                table.insertAdjacentHTML('beforeend', i < 0 ? '' : t.substring(i));
+            });
+        }
+        document.getElementById('projects').onclick = function (e) {
+            if (e.target.className != 'del' || !confirm('确定删除该项目？')) return;
+            send(page + 'del&id=' + e.target.closest('tbody').className, null, function (t) { var r = JSON.parse(t); alert(r.message || r.Summary || r.msg); projects('GetCurProject'); });
+        };
+        var province = document.getElementsByName('Province')[0];
+        function cities() { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { document.getElementsByName('City')[0].innerHTML = t; }); }
+        if (province) { province.onchange = cities; cities(); }
+    </script>
 </body>
 </html>

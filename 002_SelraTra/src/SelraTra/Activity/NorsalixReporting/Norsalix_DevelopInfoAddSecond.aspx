@@ -17,7 +17,7 @@
         <p>法定代表人 <input type="text" name="Corporation" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Corporation")) %>" /></p>
         <p>成立日期 <input type="text" name="FoundDate" value="<%= GetDateValue("FoundDate") %>" /></p>
         <p>所在省份 <select name="CompanyProvince"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
-           城市 <input type="text" name="CompanyCity" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyCity")) %>" /></p>
+           城市 <select name="CompanyCity"><option><%= HttpUtility.HtmlEncode(GetValue("CompanyCity")) %></option></select></p>
         <p>地址 <input type="text" name="Address" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Address")) %>" /></p>
         <p>上年营业收入（万元） <input type="text" name="YearCapital" value="<%= GetValue("YearCapital", 2) %>" /> 前年：<%= LastYearCapital %></p>
         <p>联系人 <input type="text" name="LinkMan" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LinkMan")) %>" />
@@ -30,11 +30,39 @@
         <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select>
         <% if (canSave) { %><input type="submit" value="提交" /><% } %></p>
     </form>
-    <form method="post" enctype="multipart/form-data" action="Norsalix_DevelopInfoAddSecond.aspx?method=postFile">
+    <form method="post" enctype="multipart/form-data" action="Norsalix_DevelopInfoAddSecond.aspx?method=postFile" onsubmit="return upload(this);">
         <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 满意度 <input type="file" name="fileSatisfied" />
            银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
-           后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
+           <input type="hidden" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="../ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
+    <p><input type="button" value="读取会员信息" onclick="fill('GetCompanyMember');" /> <input type="button" value="读取往年申报" onclick="fill('GetOldInfo');" /></p>
+    <script type="text/javascript">
+        var page = 'Norsalix_DevelopInfoAddSecond.aspx?method=', info = document.getElementById('formInfo');
+        function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
+        function fill(m) {
+            send(page + m, null, function (t) {
+                if (!t) { alert('没有可读取的信息'); return; }
+                (m == 'GetOldInfo' ? t.substring(1) : t).split('\u222E').forEach(function (kv) {
+                    var i = kv.indexOf('\u00A7'), e = info.elements[kv.substring(0, i)];
+                    if (e && e.type != 'hidden') e.value = kv.substring(i + 1);
+                });
+            });
+        }
+        function upload(f) {
+            var d = new FormData(), ext = '';
+            f.querySelectorAll('input[type=file]').forEach(function (e) { if (e.files.length) { d.append(e.name, e.files[0]); ext = e.files[0].name.split('.').pop().toLowerCase(); } });
+            d.append('fileName1', ext);
+            send(f.action, d, function (t) {
+                var r = eval('(' + t + ')'), names = { CompanyInfoFile: 'CompanyInfoFile', fileSatisfied: 'SatisfiedFile', BankFile: 'BankFile', LogoFile: 'LogoFile' };
+                for (var k in names) if (r[k]) info.elements[names[k]].value = r[k];
+                alert(r.message);
+            });
+            return false;
+        }
+        info.CompanyProvince.onchange = function () {
+            send(page + 'getCity', new URLSearchParams({ pName: info.CompanyProvince.value }), function (t) { info.CompanyCity.innerHTML = t; });
+        };
+    </script>
 </body>
 </html>

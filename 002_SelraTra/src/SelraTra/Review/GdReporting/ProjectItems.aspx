@@ -25,5 +25,26 @@
     </form>
     <a href="ProjectItems.aspx?method=UpFinish&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">完成上传</a>
     <% } %>
+    <p><input type="button" value="复制上年项目" onclick="projects('GetOldProject');" /> <input type="button" value="刷新清单" onclick="projects('GetCurProject');" /></p>
+    <form method="get" action="ProjectItems.aspx">
+        <input type="hidden" name="method" value="setapplygood" /><input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
+        申报优秀项目 <select name="value"><option value="0">否</option><option value="1">是</option></select> <input type="submit" value="确定" />
+    </form>
+    <script type="text/javascript">
+        var page = 'ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidId.Value) %>&method=';
+        function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
+        function projects(m) {
+            send(page + m, null, function (t) {
+                var i = t.indexOf('<'), table = document.getElementById('projects');
+                if (m == 'GetOldProject') alert('复制上年项目：' + (i < 0 ? t : t.substring(0, i)));
+                table.querySelectorAll('tbody').forEach(function (b) { table.removeChild(b); });
+                table.insertAdjacentHTML('beforeend', i < 0 ? '' : t.substring(i));
+            });
+        }
+        document.getElementById('projects').onclick = function (e) {
+            if (e.target.className != 'del' || !confirm('确定删除该项目？')) return;
+            send(page + 'del&id=' + e.target.closest('tbody').className, null, function (t) { var r = JSON.parse(t); alert(r.message || r.Summary || r.msg); projects('GetCurProject'); });
+        };
+    </script>
 </body>
 </html>
