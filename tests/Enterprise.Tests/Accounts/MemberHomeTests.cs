@@ -30,8 +30,8 @@ namespace Enterprise.Tests.Accounts
                 Assert.Contains("单位home01", home);
                 Assert.Contains("诚信申报home01", home);
 
-                Assert.Equal("0", b.Get("SelraTra/Default.aspx?method=hasproject&typeId=1&id=" + id).Content.ReadAsStringAsync().Result);
-                JObject del = JObject.Parse(b.Get("SelraTra/Default.aspx?method=del&typeId=1&id=" + id).Content.ReadAsStringAsync().Result);
+                Assert.Equal("0", Activity.ActivitySite.RowAction(b.Http, "SelraTra/", home, "hasproject", id));
+                JObject del = JObject.Parse(Activity.ActivitySite.RowAction(b.Http, "SelraTra/", home, "del", id));
                 Assert.Equal(100, (int)del["Code"]);
                 Assert.Equal(0, System.Convert.ToInt32(b.Sql("SELECT COUNT(*) FROM Register_WebResourceActivity WHERE Title='诚信申报home01'")));
 

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using SqlServerStandIn;
 using Xunit;
@@ -45,6 +46,20 @@ namespace Enterprise.Tests.Activity
                 System.Xml.Linq.XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
                 return string.Join("|", System.Linq.Enumerable.Select(doc.Descendants(w + "t"), t => t.Value));
             }
+        }
+
+        /// <summary>
+        /// Sends a declaration list's row action (del, hasproject, upload) as the list's script does: its page, the method,
+        /// and the row's typeId, trId (and developId).
+        /// </summary>
+        public static string RowAction(HttpClient http, string dir, string html, string method, object trId)
+        {
+            Match row = Regex.Match(html, "<tr typeId='(\\d*)' trId='" + trId + "'[^>]*?(?: developId='(\\d+)')?>");
+            Assert.True(row.Success, "the list shows no row " + trId);
+            PageForm.Script(html, "send\\(page \\+ '" + method + "'");
+            string page = PageForm.Script(html, "var page = '([^']+)'").Groups[1].Value;
+            string query = "&typeId=" + row.Groups[1].Value + "&id=" + trId + (row.Groups[2].Success ? "&developId=" + row.Groups[2].Value : "");
+            return http.GetStringAsync(dir + page + method + query).Result;
         }
 
         public static string Post(SiteFixture site, string url, Dictionary<string, string> form)

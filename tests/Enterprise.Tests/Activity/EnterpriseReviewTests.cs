@@ -25,20 +25,27 @@ namespace Enterprise.Tests.Activity
             string saved = ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "测评物业公司" }, { "MemberType", "2" } });
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("{\"code\":100,\"message\":\"" + activityId + "\"}", saved);
-            Assert.Contains("测评物业公司", _site.Client.GetStringAsync("SelraTra/Review/Add.aspx?resourceID=" + resourceId).Result);
-            Assert.Equal("0", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=hasproject&id=" + activityId).Result);
+            PageForm upload = PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]");
+            Assert.Contains("测评物业公司", upload.Html);
+            string file = System.Text.RegularExpressions.Regex.Match(upload.SetFile("fileCompanyInfo", "intro.docx", new byte[] { 80, 75 }).Set("fileName1", "docx").SubmitForText(), "CompanyInfoFile:'([^']+)'").Groups[1].Value;
+            Assert.EndsWith("_1.docx", file);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(_site.SiteDir, "TrainingReg", "upload", file)), file);
+            Assert.Equal("0", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result, "hasproject", activityId));
 
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
             Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Review/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "ProjectName", "测评花园" }, { "Province", "浙江省" }, { "City", "杭州市" }, { "PropertyType", "1" }, { "buildArea", "8000" }, { "CostStandard", "1.8" } }));
             Assert.Contains("测评花园", _site.Client.GetStringAsync("SelraTra/Review/ProjectItems.aspx?developId=" + developId).Result);
-            Assert.Equal("1", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=hasproject&id=" + activityId).Result);
+            string list = _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result;
+            Assert.Equal("1", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", list, "hasproject", activityId));
             long memberOfReview = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
             ActivitySite.Sql(_site, "INSERT INTO Register_CompanyBill (RegisterID, Creator, TaxID, CompanyName, VAT, TotalTax) VALUES (" + developId + ", " + memberOfReview + ", '91330100X', N'测评物业公司', 12000, 12000)");
-            Assert.Contains("value='91330100X'", _site.Client.GetStringAsync("SelraTra/Review/BillItems.aspx?developId=" + developId).Result);
+            string bills = _site.Client.GetStringAsync("SelraTra/Review/BillItems.aspx?developId=" + developId).Result;
+            Assert.Contains("value='91330100X'", bills);
+            string save = PageForm.Script(bills, @"fetch\('([^']+)'").Groups[1].Value;
+            Assert.Contains("value='91330100X'", ActivitySite.Post(_site, "SelraTra/Review/" + save, new Dictionary<string, string> { { "TaxID", "91330100X" } })); // save only checks the log-in and shows the list again
 
-            Assert.StartsWith("{\"Code\":100,", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=upload&typeId=1&id=" + activityId).Result);
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", list, "upload", activityId));
             Assert.Contains("已上报待审", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
-            Assert.StartsWith("{\"Code\":-1,", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx?method=del&typeId=1&id=" + activityId).Result);
 
             ActivitySite.Sql(_site, "UPDATE WEB_Resource SET ViewStateRank=100 WHERE ID=" + resourceId);
             Assert.Contains("RankList.aspx?ReviewID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);

@@ -61,9 +61,11 @@ namespace Enterprise.Tests.Activity
                 new object[] { "浙江省", "杭州市", "粤海花园", "2024-01-01", "2027-12-31", "全委", "50", "住宅物业", "高层住宅物业", "3.5", "2.8", "", "600", "已成立" });
             Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls));
             Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls)); // a new import replaces the list
-            Assert.Equal("1", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx?method=hasproject&developId=" + developId).Result);
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
+            string list = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result;
+            Assert.Equal("1", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "hasproject", activityId));
             Assert.Contains("粤海花园", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result);
-            Assert.Contains("\"Code\":100", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx?method=upload&typeId=1&developId=" + developId).Result);
+            Assert.Contains("\"Code\":100", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "upload", activityId));
         }
 
         [Fact]
@@ -80,6 +82,10 @@ namespace Enterprise.Tests.Activity
                 new object[] { "浙江省", "杭州市", "江城花园", "2028-06-30", "江城开发", "赵六", 90.0, "包干制", "未成立", "", "", "多层住宅", 20000.0, 1.5, "" });
             Assert.Contains("成功1条，失败0条", Upload("SelraTra/SyriTo/BatchUploadNewProject.aspx?developid=" + developId, xls));
             Assert.Equal("江城花园", ActivitySite.Sql(_site, "SELECT ProjectName FROM [项目清单批量导入样表] WHERE developid=" + developId));
+
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
+            Assert.StartsWith("{\"code\":", ActivitySite.RowAction(_site.Client, "SelraTra/SyriTo/", _site.Client.GetStringAsync("SelraTra/SyriTo/Default.aspx").Result, "del", activityId));
+            Assert.Null(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
         }
     }
 }
