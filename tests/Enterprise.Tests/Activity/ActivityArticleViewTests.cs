@@ -28,6 +28,10 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("年度数据采集", page);
             Assert.Contains("value=\"同意\"", page);
             Assert.Contains("<span class=\"hits\">6</span>", page);
+            // 同意 opens the declaration form of the activity
+            Assert.Contains("gomyActivityregister('','3','" + id + "')", page);
+            System.Text.RegularExpressions.Match open = PageForm.Script(page, @"\|\| '([^']+)';\s+location = page \+ \(id \? '\?id=' \+ id : '([^']+)' \+ resourceId\)");
+            Assert.Equal(id.ToString(), PageForm.Get(_site.Client, "SelraTra/Activity/" + open.Groups[1].Value + open.Groups[2].Value + id, "//form[@id='formInfo']")["resourceID"]);
 
             page = _site.Client.GetStringAsync("SelraTra/Activity/Review/Show.aspx?ID=" + id).Result;
             Assert.Contains("GoAdd(" + id + ")", page);

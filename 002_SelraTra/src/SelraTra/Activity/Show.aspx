@@ -10,5 +10,12 @@
             <div class="content"><%# Eval("Content") %></div>
         </ItemTemplate>
     </asp:Repeater>
+    <script type="text/javascript">
+        // 同意：按活动的申报类型打开申报表；我要修改：打开已有的申报
+        function gomyActivityregister(id, typeId, resourceId) {
+            var page = { 12: 'PropertyServiceBasicInfo.aspx', 13: 'PropertyServiceInfo.aspx' }[typeId] || 'DevelopInfoAdd.aspx';
+            location = page + (id ? '?id=' + id : '?resourceID=' + resourceId);
+        }
+    </script>
 </body>
 </html>

@@ -11,5 +11,9 @@
         </ItemTemplate>
     </asp:Repeater>
     <a href="<%= backUrl %>">返回</a>
+    <script type="text/javascript">
+        function GoAdd(resourceId) { location = 'DevelopInfoAdd.aspx?resourceID=' + resourceId; }
+        function GoEdit(id) { location = 'DevelopInfoAdd.aspx?id=' + id; }
+    </script>
 </body>
 </html>
