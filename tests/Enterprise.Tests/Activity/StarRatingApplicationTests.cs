@@ -17,16 +17,21 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
-        public void Member_AppliesForResidentialStarRating_WithHonorAndAttachment()
+        public void Member_AppliesForResidentialStarRating_FromThePage_WithAttachment()
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "star" + resourceId);
             PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
-            form.Set("CompanyName", "星级物业").Set("R_YearCapital", "1500").Set("status", "0");
+            // a new attachment first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
+            PageForm.Script(form.Html, @"SelraTra\.StarRating\.SRResidential\.uploadFile\(function \(res\) \{ group\(e\)\.value = unescape\(res\.value\)");
+            string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.Ajax(_site.Client, "SelraTra.StarRating.SRResidential", "uploadFile", "{}"), "\\d+").Value;
+            form.Set("CompanyName", "星级物业").Set("R_YearCapital", "1500").Set("status", "0").Set("File_R_YearCapital", group)
+                .SetFile("File_R_YearCapital", "income.txt", Encoding.UTF8.GetBytes("营业收入"));
             Assert.StartsWith("{\"code\":200,\"data\":\"", form.SubmitForText());
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ID=" + activityId)));
-            Assert.Equal(1L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_WebResourceActivity_StarRating_Residential WHERE WebResourceActivityID=" + activityId)));
+            Assert.Equal(group, Convert.ToString(ActivitySite.Sql(_site, "SELECT File_R_YearCapital FROM Register_WebResourceActivity_StarRating_Residential WHERE WebResourceActivityID=" + activityId)));
+            Assert.Equal("income.txt", ActivitySite.Sql(_site, "SELECT FileName FROM System_File WHERE FileID=" + group));
 
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId).Result;
             Assert.Contains("value=\"星级物业\"", page);
