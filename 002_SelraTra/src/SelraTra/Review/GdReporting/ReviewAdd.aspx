@@ -31,19 +31,9 @@
            <input type="hidden" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
-    <p><input type="button" value="读取会员信息" onclick="fill('GetCompanyMember');" /> <input type="button" value="读取往年申报" onclick="fill('GetOldInfo');" /></p>
     <script type="text/javascript">
         var page = 'ReviewAdd.aspx?method=', info = document.getElementById('formInfo');
         function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
-        function fill(m) {
-            send(page + m, null, function (t) {
-                if (!t) { alert('没有可读取的信息'); return; }
-                (m == 'GetOldInfo' ? t.substring(1) : t).split('\u222E').forEach(function (kv) {
-                    var i = kv.indexOf('\u00A7'), e = info.elements[kv.substring(0, i)];
-                    if (e && e.type != 'hidden') e.value = kv.substring(i + 1);
-                });
-            });
-        }
         function upload(f) {
             var d = new FormData(), ext = '';
             f.querySelectorAll('input[type=file]').forEach(function (e) { if (e.files.length) { d.append(e.name, e.files[0]); ext = e.files[0].name.split('.').pop().toLowerCase(); } });
