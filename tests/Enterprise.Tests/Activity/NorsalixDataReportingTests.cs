@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Activity
                 // the activity's page sends the member (association 1) to the national form
                 string show = m.Get("SelraTra/Activity/Show.aspx?ID=" + resource);
                 PageForm.Script(show, "gomyActivityregister\\('','1','" + resource + "'\\)");
-                string url = "SelraTra/Activity/" + PageForm.Script(show, @"location.href = '([^']+)\?resourceID=").Groups[1].Value;
+                string url = "SelraTra/Activity/" + PageForm.Script(show, @"\{ 1: '([^']+)'").Groups[1].Value;
                 Assert.EndsWith("NorsalixReporting/Norsalix_DevelopInfoAdd.aspx", url);
                 PageForm form = PageForm.Get(m.Client, url + "?resourceID=" + resource, "//form[@id='formInfo']");
                 string call = url + PageForm.Script(form.Html, @"post\('Norsalix_DevelopInfoAdd.aspx(\?method=)' \+ method").Groups[1].Value;

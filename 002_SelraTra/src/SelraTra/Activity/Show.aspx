@@ -10,10 +10,12 @@
             <div class="content"><%# Eval("Content") %></div>
         </ItemTemplate>
     </asp:Repeater>
-    <script>
-        // 数据采集（TypeID 1）：全国协会（10403015 为 1、10）用其数据采集表
+    <script type="text/javascript">
+        // 同意：按活动的申报类型打开申报表（数据采集 TypeID 1 在全国协会，10403015 为 1、10，用其数据采集表）；我要修改：打开已有的申报
         function gomyActivityregister(id, typeId, resourceId) {
-            if (typeId == '1') location.href = '<%= SelraTra.Common.Util.RegType == 1 || SelraTra.Common.Util.RegType == 10 ? "NorsalixReporting/Norsalix_DevelopInfoAdd.aspx" : "DevelopInfoAdd.aspx" %>?resourceID=' + resourceId + (id ? '&id=' + id : '');
+            var page = { 1: '<%= SelraTra.Common.Util.RegType == 1 || SelraTra.Common.Util.RegType == 10 ? "NorsalixReporting/Norsalix_DevelopInfoAdd.aspx" : "DevelopInfoAdd.aspx" %>',
+                12: 'PropertyServiceBasicInfo.aspx', 13: 'PropertyServiceInfo.aspx' }[typeId] || 'DevelopInfoAdd.aspx';
+            location.href = page + '?resourceID=' + resourceId + (id ? '&id=' + id : '');
         }
     </script>
 </body>
