@@ -546,6 +546,43 @@ namespace RegisterManager.Activity
             return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
+        /// <summary>数据采集表中会员所填各项（广东、武汉的表按列名逐项写到同名书签）</summary>
+        private const string FormColumns = @"A.CompanyName,A.CompanyProvince,A.CompanyCity,A.Corporation,A.CorporationCode,A.Address,Convert(varchar(10),A.FoundDate,120) As FoundDate,
+                A.LinkMan,A.MobilePhone,A.YearCapital,A.EmployeeNum,A.CompanyRange,A.ParentCompany,A.Relation,A.ProjectNum,A.ProjectArea";
+
+        /// <summary>广东：按会员活动申报 ID 取数据采集表所填各项</summary>
+        public DataTable GdGetByResourceId(string webResourceActivityId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(webResourceActivityId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select " + FormColumns + " From Register_CompanyDeveloperInfo A Where A.WebResourceActivityID=@ID", pl, dt);
+            return dt;
+        }
+
+        /// <summary>武汉：按会员活动申报 ID 取数据采集表所填各项</summary>
+        public DataTable WhGetByResourceId(string webResourceActivityId)
+        {
+            return GdGetByResourceId(webResourceActivityId);
+        }
+
+        /// <summary>会员活动申报（ID 以逗号分隔）的全部在管项目，按申报、项目排序</summary>
+        public DataTable GetAllCompanyDeveloperProjects(string webResourceActivityIds)
+        {
+            ParameterList pl = new ParameterList();
+            List<string> ids = new List<string>();
+            foreach (string part in PublicFuction.CNullToStr(webResourceActivityIds).Split(','))
+            {
+                if (part.Trim().Length == 0) continue;
+                pl.addParameter("@ID" + ids.Count, PublicFuction.CNullToInt64(part));
+                ids.Add("@ID" + ids.Count);
+            }
+            DataTable dt = new DataTable();
+            if (ids.Count == 0) return dt;
+            DataSource.Query("Select P.* From Register_CompanyProject P Inner Join Register_CompanyDeveloperInfo A On P.developId=A.ID Where A.WebResourceActivityID In (" + string.Join(",", ids) + ") Order By A.ID,P.ID", pl, dt);
+            return dt;
+        }
+
         /// <summary>
         /// 保存数据采集表：id（会员活动申报 ID）为空时在活动 form["resourceID"] 下为会员新建会员活动申报与申报主表，否则修改；
         /// 表单中与申报主表同名的字段写入对应列，form["Status"] 写到会员活动申报上（默认 1 未上报）。

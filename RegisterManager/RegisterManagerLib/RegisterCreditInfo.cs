@@ -109,6 +109,16 @@ namespace RegisterManagerLib
 
         public DataTable getBasicList(string condition) { return List("Register_CreditBasic", condition); }
 
+        /// <summary>打印用的企业基本信息：带申报类别名称 CreditTypeName（参数 10750004）；condition 以 and 开头，别名 b 为申报</summary>
+        public DataTable getCreditPrint(string condition)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select a.*,t.ParamValueName CreditTypeName,b.Status status,b.MemberID ActivityMemberID From Register_CreditBasic a
+                join Register_WebResourceActivity b on b.ID=a.WebResourceActivityID
+                left join System_ParamValue t on t.ParamTypeID=10750004 and t.ParamValueID=Convert(varchar(20),a.CreditType) Where 1=1 " + condition, dt);
+            return dt;
+        }
+
         /// <summary>保存项目；ID 为项目号（0 新增），申报号取表单 ActivityID</summary>
         public ReturnCode SaveProject(NameValueCollection form, ref long ID)
         {

@@ -47,6 +47,18 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("查看", projects);
             Assert.DoesNotContain("删除", projects);
             Assert.Contains("已提交", member.Post(dir + "CreditRegisterSecond.aspx?method=save", "ID", "0", "ActivityID", activityId, "ProjectName", "后加项目"));
+
+            // 申报列表的“导出Word版”下载整份申报：基本信息、项目、管理人员与客户
+            PageForm down = PageForm.Get(member.Client, dir + "Default.aspx", "//form[@id='downForm']");
+            PageForm.Script(down.Html, "downCredit\\(" + activityId + "\\)");
+            using (System.Net.Http.HttpResponseMessage r = down.Set("ID", activityId).Submit())
+            using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(r.Content.ReadAsByteArrayAsync().Result)))
+            using (var xml = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
+            {
+                string doc = xml.ReadToEnd();
+                foreach (string v in new[] { "运河物业", "初次申报", "运河家园", "王经理", "赵业主" })
+                    Assert.Contains(v, doc);
+            }
         }
     }
 }

@@ -27,5 +27,6 @@
         <p>办公地址是否变更（1 是） <input type="text" name="IsWorkAddressChange" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("IsWorkAddressChange")) %>" /></p>
         <p><input type="submit" value="保存" /></p>
     </form>
+    <% if (hidWebResourceActivityId.Value != "") { %><p><a href="download.aspx?typeId=1&amp;activityTypeId=12&amp;id=<%= hidWebResourceActivityId.Value %>">导出Word版</a></p><% } %>
 </body>
 </html>

@@ -22,5 +22,7 @@
         <p>联系人职务 <%= ContactsJobTitle %></p>
         <p><input type="submit" value="保存" /></p>
     </form>
+    <% if (GetValue("WebResourceActivityID") != "") { %><p><a href="download.aspx?typeId=1&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出Word版</a>
+        <a href="download.aspx?typeId=2&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出项目清单</a></p><% } %>
 </body>
 </html>

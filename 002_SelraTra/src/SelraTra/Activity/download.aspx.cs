@@ -24,7 +24,7 @@ namespace SelraTra.Activity
     /// <summary>
     /// 下载
     /// </summary>
-    public class download : Common.BasePage
+    public partial class download : Common.BasePage
     {
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;
 

@@ -10,8 +10,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.Office.Interop;
-using Word=Microsoft.Office.Interop.Word;
 using Aspose.Words;
 using Aspose.Words.Tables;
 using Aspose.Cells;

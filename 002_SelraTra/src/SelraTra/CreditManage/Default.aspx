@@ -17,5 +17,23 @@
             <%= GetList() %>
         </table>
     </form>
+    <h3>项目批量导入</h3>
+    <% foreach (System.Data.DataRow d in new RegisterManager.Activity.WebResourceActivity().GetWebResourceActivity(Convert.ToString(Session["WEBUserID"])).Rows)
+       if (d["developId"] != DBNull.Value && ",0,1,4,".Contains("," + d["Status"] + ",")) { %>
+    <form method="post" enctype="multipart/form-data" target="uploadFrame" action="BatchUploadNewProject.aspx?developid=<%= d["developId"] %>">
+        <%= HttpUtility.HtmlEncode(d["Title"].ToString()) %> <input type="file" name="file" /> <input type="submit" value="导入项目" />
+    </form>
+    <% } %>
+    <iframe name="uploadFrame" style="display:none"></iframe>
+    <script type="text/javascript">
+        var Upload = { Error: function (msg) { alert(msg); }, Finish: function () { location.reload(); } };
+        (function () {
+            var links = document.querySelectorAll('a.Pdownload');
+            for (var i = 0; i < links.length; i++) {
+                var tr = links[i].parentNode.parentNode;
+                links[i].href = '../Activity/download.aspx?typeId=1&activityTypeId=' + tr.getAttribute('typeId') + '&id=' + tr.getAttribute('trId');
+            }
+        })();
+    </script>
 </body>
 </html>

@@ -13,7 +13,7 @@
         <p>邮费：<span id="spanPostage" runat="server"></span>元/<span id="spanMailType" runat="server"></span></p>
         <div id="mailRemark" runat="server"></div>
         <div class="detail"><%= detail %></div>
-        <% if (limitDate >= DateTime.Today) { %><a href="MaterialBookNews.aspx?mid=<%= HttpUtility.UrlEncode(id) %>">我要征订</a><% } %>
+        <% if (limitDate >= DateTime.Today) { %><a href="<%= SelraTra.Common.Util.RegType == 6 ? "MaterialBookNews_BJ.aspx" : "MaterialBookNews.aspx" %>?mid=<%= HttpUtility.UrlEncode(id) %>">我要征订</a><% } %>
         <table>
             <tr><th>订单</th><th>数量</th><th>金额</th><th>订购日期</th><th>操作</th></tr>
             <% if (list != null) foreach (System.Data.DataRow dr in list.Rows) { %>

@@ -4,7 +4,7 @@
     <ul>
     <% if (list != null) foreach (System.Data.DataRow dr in list.Rows) { %>
         <li><a href="MaterialDetail.aspx?id=<%= dr["ID"] %>"><%= HttpUtility.HtmlEncode(dr["MaterialName"].ToString()) %></a>
-            <%= dr["UnitPrice"] %>元 <a href="MaterialBookNews.aspx?mid=<%= dr["ID"] %>">征订</a></li>
+            <%= dr["UnitPrice"] %>元 <a href="<%= SelraTra.Common.Util.RegType == 6 ? "MaterialBookNews_BJ.aspx" : "MaterialBookNews.aspx" %>?mid=<%= dr["ID"] %>">征订</a></li>
     <% } %>
     </ul>
 </div>
