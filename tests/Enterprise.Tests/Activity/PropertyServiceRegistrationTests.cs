@@ -45,6 +45,15 @@ namespace Enterprise.Tests.Activity
             string list = _site.Client.GetStringAsync("SelraTra/Activity/PropertyServiceInfoProjectItemsSecond.aspx?developId=" + infoId).Result;
             Assert.Contains("安居小区", list);
             Assert.Contains("高层住宅", list);
+
+            // 登记表上的导出链接：登记表与项目清单的 Word 版
+            string page = _site.Client.GetStringAsync("SelraTra/Activity/PropertyServiceInfo.aspx?resourceId=" + infoResource).Result;
+            string form = System.Net.WebUtility.HtmlDecode(PageForm.Script(page, "href=\"(download\\.aspx\\?typeId=1[^\"]*)\"").Groups[1].Value);
+            string word = ActivitySite.WordText(_site, "SelraTra/Activity/" + form);
+            Assert.Contains("物业服务企业情况登记表", word);
+            Assert.Contains("员工人数：|120", word);
+            string projects = System.Net.WebUtility.HtmlDecode(PageForm.Script(page, "href=\"(download\\.aspx\\?typeId=2[^\"]*)\"").Groups[1].Value);
+            Assert.Contains("安居小区", _site.Client.GetStringAsync("SelraTra/Activity/" + projects).Result);
         }
     }
 }

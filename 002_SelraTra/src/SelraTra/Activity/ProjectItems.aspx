@@ -11,6 +11,7 @@
         <thead><tr><th>序号</th><th>省市</th><th>项目名称</th><th>物业类型</th><th>建筑面积</th><th>合同截止</th><th>开发企业</th><th>负责人</th><th>物业费标准</th><th>收缴率</th><th>二手房均价</th><th>收费方式</th><th>业委会</th><th>获奖</th><th>项目来源</th><th>竣工年份</th><th>年耗电量</th><th>操作</th></tr></thead>
         <%= itemsBuilder %>
     </table>
+    <% if (!string.IsNullOrEmpty(webResourceActivityID)) { %><a href="download.aspx?typeId=2&amp;id=<%= webResourceActivityID %>">导出项目清单</a><% } %>
     <% if (canSave) { %>
     <form method="post" action="ProjectItems.aspx?method=save">
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
