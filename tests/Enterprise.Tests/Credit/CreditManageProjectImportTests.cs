@@ -49,12 +49,15 @@ namespace Enterprise.Tests.Credit
             string answer = form.SetFile("file", "projects.xls", xls).SubmitForText();
             Assert.Contains("导入完成!成功1条，失败1条", answer);
             Assert.Contains("parent.Upload.Finish()", answer);
+            // Upload.Finish 取导入日志并重算项目数
+            string log = PageForm.Script(form.Html, @"fetch\('(AjaxProject\.aspx\?method=UpFinish&userId=\d+&developId=)' \+ Upload\.developId").Groups[1].Value;
+            Assert.Contains("只能导入浙江省内的项目", member.Get("SelraTra/CreditManage/" + log + developId));
+            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
 
             System.Data.DataRow p = member.Row("SELECT Province, City, Area, IsOld, CostType, SonProperty, ProjectCode FROM Register_CompanyProject WHERE developId=@p0", developId);
             Assert.Equal("33|3301|330108|2|1", p["Province"] + "|" + p["City"] + "|" + p["Area"] + "|" + p["IsOld"] + "|" + p["CostType"]);
             Assert.Contains("PropertyType=\"8\" buildArea=\"8000\"", p["SonProperty"].ToString());
             Assert.StartsWith(member.MemberID + "3301080", p["ProjectCode"].ToString());
-            Assert.Contains("只能导入浙江省内的项目", member.Scalar("SELECT Content FROM Wygl_Charge_CalcError WHERE UserID=@p0", member.MemberID).ToString());
         }
     }
 }

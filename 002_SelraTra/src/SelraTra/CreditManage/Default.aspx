@@ -20,13 +20,21 @@
     <h3>项目批量导入</h3>
     <% foreach (System.Data.DataRow d in new RegisterManager.Activity.WebResourceActivity().GetWebResourceActivity(Convert.ToString(Session["WEBUserID"])).Rows)
        if (d["developId"] != DBNull.Value && ",0,1,4,".Contains("," + d["Status"] + ",")) { %>
-    <form method="post" enctype="multipart/form-data" target="uploadFrame" action="BatchUploadNewProject.aspx?developid=<%= d["developId"] %>">
+    <form method="post" enctype="multipart/form-data" target="uploadFrame" action="BatchUploadNewProject.aspx?developid=<%= d["developId"] %>" onsubmit="Upload.developId = '<%= d["developId"] %>';">
         <%= HttpUtility.HtmlEncode(d["Title"].ToString()) %> <input type="file" name="file" /> <input type="submit" value="导入项目" />
     </form>
     <% } %>
     <iframe name="uploadFrame" style="display:none"></iframe>
+    <table id="importLog"></table>
     <script type="text/javascript">
-        var Upload = { Error: function (msg) { alert(msg); }, Finish: function () { location.reload(); } };
+        var Upload = {
+            Error: function (msg) { alert(msg); },
+            Finish: function () {
+                fetch('AjaxProject.aspx?method=UpFinish&userId=<%= Session["WEBUserID"] %>&developId=' + Upload.developId, { credentials: 'same-origin' })
+                    .then(function (r) { return r.text(); })
+                    .then(function (t) { document.getElementById('importLog').innerHTML = t.split('§')[0]; });
+            }
+        };
         (function () {
             var links = document.querySelectorAll('a.Pdownload');
             for (var i = 0; i < links.length; i++) {
