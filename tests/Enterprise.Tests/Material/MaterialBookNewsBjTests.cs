@@ -32,6 +32,7 @@ namespace Enterprise.Tests.Material
                 Assert.Contains("MaterialBookNews_BJ.aspx?mid=" + mid, member.Get("SelraTra/Material/Default.aspx"));
                 PageForm form = PageForm.Get(member.Client, "SelraTra/Material/MaterialBookNews_BJ.aspx?mid=" + mid);
                 Assert.Contains("北京物业管理通讯", form.Html);
+                PageForm.Script(form.Html, @"id=""btnSave""[^>]*onclick=""save\(\)""|onclick=""save\(\)""[^>]*id=""btnSave""");
                 string url = PageForm.Script(form.Html, @"fetch\('([^']*method=save)'").Groups[1].Value;
                 string[] names = Regex.Matches(PageForm.Script(form.Html, @"\[('ID'[^\]]*)\]\s*\.forEach").Groups[1].Value, "'(\\w+)'").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
                 form.Set("rdoMaterialType", "1").Set("txtCompanyName", "京城物业").Set("txtContactName", "王五").Set("txtMobile", "13800000006");
