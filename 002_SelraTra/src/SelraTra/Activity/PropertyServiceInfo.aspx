@@ -23,5 +23,7 @@
         <p><input type="submit" value="保存" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="PropertyServiceInfoProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidID.Value) %>">在管项目</a><% } %>
+    <% if (GetValue("WebResourceActivityID") != "") { %><p><a href="download.aspx?typeId=1&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出Word版</a>
+        <a href="download.aspx?typeId=2&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出项目清单</a></p><% } %>
 </body>
 </html>

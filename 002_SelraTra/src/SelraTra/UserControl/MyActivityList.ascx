@@ -16,7 +16,7 @@
             else if (c == 'upload') send(page + 'hasproject' + key, function (n) {
                 if (n == '0') alert('请先填写项目清单'); else if (confirm('上报后不能修改，确定上报？')) send(page + 'upload' + key + '&title=' + encodeURIComponent(tr.getAttribute('title')), done);
             });
-            else if (c == 'Pdownload') location = page + 'print' + id;
+            else if (c == 'Pdownload') location = '<%= ResolveUrl("~/SelraTra/Activity/download.aspx") %>?typeId=1&activityTypeId=' + tr.getAttribute('typeId') + '&id=' + tr.getAttribute('trId');
             else return;
             e.preventDefault();
         };
