@@ -1782,6 +1782,7 @@ CREATE TABLE Hr_TrainingTeacher(
     UserID bigint,
     IsIn int DEFAULT(1),
     IsTop int DEFAULT(0),
+    TopTime datetime,                  -- 置顶时间
     LecturerLevel nvarchar(20),
     PhotoFileID bigint DEFAULT(0),
     Remark nvarchar(500)
@@ -1867,6 +1868,19 @@ BEGIN
         SELECT DISTINCT D.FatherDepartmentID FROM System_Department D
         WHERE D.DepartmentID IN (SELECT DepartmentID FROM @temp) AND D.FatherDepartmentID > 0
           AND D.FatherDepartmentID NOT IN (SELECT DepartmentID FROM @temp)
+    RETURN
+END
+GO
+-- 部门（@DepartmentID）及其全部下级部门
+CREATE FUNCTION FN_System_Department_ChildrenAll(@DepartmentID varchar(50))
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT DepartmentID FROM System_Department WHERE DepartmentID = @DepartmentID
+    WHILE @@ROWCOUNT > 0
+        INSERT @temp(DepartmentID)
+        SELECT D.DepartmentID FROM System_Department D
+        WHERE D.FatherDepartmentID IN (SELECT DepartmentID FROM @temp) AND D.DepartmentID NOT IN (SELECT DepartmentID FROM @temp)
     RETURN
 END
 GO
@@ -2054,6 +2068,17 @@ CREATE TABLE HR_WorkClass(
     OnTime1Type int DEFAULT(0), OffTime1Type int DEFAULT(0),
     OnTime2Type int DEFAULT(0), OffTime2Type int DEFAULT(0),
     OnTime3Type int DEFAULT(0), OffTime3Type int DEFAULT(0),
+    -- 各次上下班的有效打卡时段（HH:mm）及其当天/次日
+    OnTime1Begin nvarchar(10), OnTime1End nvarchar(10), OffTime1Begin nvarchar(10), OffTime1End nvarchar(10),
+    OnTime2Begin nvarchar(10), OnTime2End nvarchar(10), OffTime2Begin nvarchar(10), OffTime2End nvarchar(10),
+    OnTime3Begin nvarchar(10), OnTime3End nvarchar(10), OffTime3Begin nvarchar(10), OffTime3End nvarchar(10),
+    OnTime1BeginType int DEFAULT(0), OnTime1EndType int DEFAULT(0), OffTime1BeginType int DEFAULT(0), OffTime1EndType int DEFAULT(0),
+    OnTime2BeginType int DEFAULT(0), OnTime2EndType int DEFAULT(0), OffTime2BeginType int DEFAULT(0), OffTime2EndType int DEFAULT(0),
+    OnTime3BeginType int DEFAULT(0), OnTime3EndType int DEFAULT(0), OffTime3BeginType int DEFAULT(0), OffTime3EndType int DEFAULT(0),
+    Express nvarchar(500),                 -- 出勤算式
+    Number decimal(18,2) DEFAULT(1),       -- 一次班计出勤天数
+    LengthTime decimal(18,2) DEFAULT(0),   -- 班次时长（小时）
+    CreateTime datetime DEFAULT(getdate()),
     RestTime decimal(18,2) DEFAULT(0),
     WorkHours decimal(18,2) DEFAULT(0),
     WorkCheckID bigint,
@@ -2089,6 +2114,7 @@ CREATE TABLE HR_WorkClass_UserCommon(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     ClassID bigint,
     UserID bigint,
+    CreateUserID bigint,
     CreateDate datetime DEFAULT(getdate())
 )
 GO
@@ -2131,12 +2157,25 @@ CREATE TABLE HR_WorkClassInfo(
     CreateTime datetime DEFAULT(getdate())
 )
 GO
+-- 部门各月的定编人数
+CREATE TABLE HR_WorkClassAllocation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    WorkMonth datetime,
+    Number decimal(18,2) DEFAULT(0),
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
 -- 排班月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
 CREATE TABLE HR_WorkClassAudit(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     AuditMonth datetime,
     AuditDepartmentID bigint,
     AuditStatus int DEFAULT(0),
+    TaskID bigint,
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate()),
     AuditUserID bigint,
@@ -2169,6 +2208,7 @@ CREATE TABLE HR_WorkCheck(
     TaskID bigint,
     RecordID int DEFAULT(0),
     DepartmentID nvarchar(50),
+    AuditID bigint,
     IsEdited int DEFAULT(0),
     LateTimes int DEFAULT(0),
     LeaveEarlyTimes int DEFAULT(0)

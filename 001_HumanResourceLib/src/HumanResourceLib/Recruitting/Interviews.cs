@@ -11,7 +11,7 @@ namespace HumanResourceLib.Recruitting
     public class Interviews : COSystemLib.BusinessBase
     {
         public Interviews()
-            : base("WEB_JobInvitations")
+            : base("HR_JobInterviews")
         { }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace HumanResourceLib.Recruitting
     public class Invitations : COSystemLib.BusinessBase
     {
         public Invitations()
-            : base("WEB_JobInvitations")
+            : base("HR_JobInvitations")
         { }
 
         /// <summary>
