@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
+using COSystemLib.Base;
 using HumanResourceLib.Assess.WorkCheck;
 using Xunit;
 using static Enterprise.Tests.Hr.HrTest;
@@ -57,6 +59,80 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(100, year.Set(new Hashtable { { "@ID", yearId }, { "@YearDays", "7" } }).Code);
             Success(year.Reset(new Hashtable { { "@CheckYear", "2024" }, { "@Users", u } }));
             Assert.Equal(0.5m, Convert.ToDecimal(year.UserAnnualLeave(Convert.ToInt64(u), 2024).Rows[0]["YearDays"]));
+        }
+
+        private static string[] TwoUsers(string name, string code)
+        {
+            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,workDate) Values(N'" + name + "甲','" + code + "1',2,'3','2024-01-01')");
+            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,workDate) Values(N'" + name + "乙','" + code + "2',2,'3','2024-01-01')");
+            DataTable dt = Rows("Select UserID From System_Users Where certificateName IN('" + code + "1','" + code + "2') Order By UserID");
+            return new[] { dt.Rows[0][0].ToString(), dt.Rows[1][0].ToString() };
+        }
+
+        [Fact]
+        public void PunchCardsAndShiftsGiveTheMonthsAttendanceAndExcelRowsAreImported()
+        {
+            string[] u = TwoUsers("打卡", "K20");
+            string both = u[0] + "," + u[1];
+            Exec("Insert Into HR_WorkClass(ClassName,ClassShortName,OnTime1,OffTime1,DepartmentID) Values(N'打卡班','卡','08:00','17:00',2)");
+            string cls = Rows("Select Max(ID) From HR_WorkClass Where ClassName=N'打卡班'").Rows[0][0].ToString();
+            Success(new HumanResourceLib.WorkClass.UserWorkClass().AddWorkClass("", cls + ",", "1", new DateTime(2024, 11, 4), new DateTime(2024, 11, 5), both));
+
+            WorkCheck wc = new WorkCheck();
+            ReturnCode rc = wc.LoadCard(new Hashtable { { "@Cards", "K201,2024-11-04 08:10;K201,2024-11-04 17:05;K201,2024-11-05 07:58;"
+                + "K202,2024-11-04 07:50;K202,2024-11-04 17:30;K202,2024-11-05 07:55;K202,2024-11-05 16:00;K299,2024-11-05 08:00" } });
+            Assert.Equal(both, rc.Message);
+            Success(wc.ProcessExpress(new Hashtable { { "@UserID", both }, { "@Month", "2024-11" } }));
+
+            Hashtable period = new Hashtable { { "@BeginDate", "2024-11-01" }, { "@EndDate", "2024-11-30" }, { "@Users", both } };
+            DataTable list = wc.QueryUser(period);
+            DataRow a = list.Select("UserID=" + u[0])[0], b = list.Select("UserID=" + u[1])[0];
+            // 甲: late on the 4th, one punch only on the 5th; 乙: on time, left early on the 5th
+            Assert.Equal(new[] { 2m, 1m, 1m, 0m, 1m }, new[] { a["WorkDay"], a["RealDay"], a["LateTimes"], a["LeaveEarlyTimes"], a["ForgetClock"] }.Select(Convert.ToDecimal));
+            Assert.Equal(new[] { 2m, 2m, 0m, 1m, 0m }, new[] { b["WorkDay"], b["RealDay"], b["LateTimes"], b["LeaveEarlyTimes"], b["ForgetClock"] }.Select(Convert.ToDecimal));
+            DataTable day = wc.Query(u[0], new DateTime(2024, 11, 4), new DateTime(2024, 11, 4));
+            Assert.Equal("08:10-17:05", day.Rows[0]["CheckTime"]);
+            Assert.Equal(8.83m, Convert.ToDecimal(day.Rows[0]["trueTime"]));
+
+            // an Excel row of leave for 甲 on the 5th; an unknown work number is refused
+            Exec("Insert Into HR_WorkCheckType(WorkCheckID,WorkCheckName,TypeID,Mark) Values(93,N'病假K',2,'K')");
+            Success(wc.LoadExcel(new Hashtable { { "@UserCode", "K201" }, { "@CheckDate", "2024-11-05" }, { "@WorkCheckName", "病假K" }, { "@Number", "1" } }));
+            Assert.Equal(-1, wc.LoadExcel(new Hashtable { { "@UserCode", "K299" }, { "@CheckDate", "2024-11-05" }, { "@WorkCheckName", "病假K" }, { "@Number", "1" } }).Code);
+            a = wc.QueryUser(period).Select("UserID=" + u[0])[0];
+            Assert.Equal(1, Convert.ToInt32(a["CheckDays"]));
+            Assert.Equal(1m, Convert.ToDecimal(a["CheckNumber"]));
+        }
+
+        [Fact]
+        public void AnnualLeaveQueriesSumTheLeaveTakenPerYearAndMonth()
+        {
+            string[] u = TwoUsers("年休", "Y80");
+            Exec("Insert Into HR_WorkCheckType(WorkCheckID,WorkCheckName,TypeID,Mark,IsYear) Values(94,N'年休假Y',2,'Y',1)");
+            WorkYear year = new WorkYear();
+            Success(year.Add(new Hashtable { { "@CheckYear", "2024" }, { "@Users", u[0] + "," + u[1] }, { "@YearDays", "5" } }));
+            WorkCheck wc = new WorkCheck();
+            foreach (string[] r in new[] { new[] { "Y801", "2024-03-04", "1" }, new[] { "Y801", "2024-04-08", "2" }, new[] { "Y802", "2024-04-09", "0.5" } })
+                Success(wc.LoadExcel(new Hashtable { { "@UserCode", r[0] }, { "@CheckDate", r[1] }, { "@WorkCheckName", "年休假Y" }, { "@Number", r[2] } }));
+
+            Hashtable ht = new Hashtable { { "@CheckYear", "2024" }, { "@UserName", "年休" } };
+            DataTable list = year.QueryYear(ht);
+            Assert.Equal(2m, Convert.ToDecimal(list.Select("UserID=" + u[0])[0]["RemainDays"]));
+            Assert.Equal(4.5m, Convert.ToDecimal(list.Select("UserID=" + u[1])[0]["RemainDays"]));
+            DataTable total = year.Query(ht);
+            Assert.Equal(new[] { 10m, 3.5m, 6.5m }, new[] { total.Rows[0]["YearDays"], total.Rows[0]["UseDays"], total.Rows[0]["RemainDays"] }.Select(Convert.ToDecimal));
+            DataSet both = year.QueryNew(ht);
+            Assert.Equal(2, both.Tables[0].Rows.Count);
+            Assert.Equal(3.5m, Convert.ToDecimal(both.Tables[1].Rows[0]["UseDays"]));
+            DataRow[] months = year.QueryYearSummaryDetail(new Hashtable { { "@CheckYear", "2024" }, { "@DepartmentID", "2" } }).Select("UserID=" + u[0], "CloseMonth");
+            Assert.Equal(new[] { 1m, 2m }, months.Select(m => Convert.ToDecimal(m["UseDays"])));
+            Assert.Equal(0.5m, Convert.ToDecimal(year.QueryYearSummaryQingjia(new Hashtable { { "@CheckYear", "2024" } }).Select("UserID=" + u[1])[0]["Days"]));
+            Assert.Equal(0.5m, Convert.ToDecimal(wc.QueryUserYearInfo(new Hashtable { { "@UserID", u[1] }, { "@CheckYear", "2024" } }).Rows[0]["UseDays"]));
+
+            // both still have days to clear; after clearing none has
+            Hashtable clear = new Hashtable { { "@CheckYear", "2024" }, { "@Users", u[0] + "," + u[1] } };
+            Assert.Equal(2, year.QueryClearUser(clear).Rows.Count);
+            Success(year.Reset(new Hashtable { { "@CheckYear", "2024" }, { "@Users", u[0] + "," + u[1] } }));
+            Assert.Empty(year.QueryClearUser(clear).Rows);
         }
     }
 }
