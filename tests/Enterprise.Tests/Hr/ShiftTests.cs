@@ -106,5 +106,70 @@ namespace Enterprise.Tests.Hr
             Success(audit.Audit(new Hashtable { { "@Type", "4" }, { "@AuditID", id } }));
             Assert.Empty(audit.query(" And wca.ID=" + id).Rows);
         }
+
+        private static string[] TwoUsers(string name, string code, string post2)
+        {
+            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,Business) Values(N'" + name + "甲','" + code + "1',2,'3','1')");
+            Exec("Insert Into System_Users(UserName,certificateName,DepartmentID,Post,Business) Values(N'" + name + "乙','" + code + "2',2,'" + post2 + "','1')");
+            DataTable dt = Rows("Select UserID From System_Users Where certificateName IN('" + code + "1','" + code + "2') Order By UserID");
+            return new[] { dt.Rows[0][0].ToString(), dt.Rows[1][0].ToString() };
+        }
+
+        [Fact]
+        public void CopiedShiftsFavouritesAndWhoMayWorkAShift()
+        {
+            long id = AddClass("复制班丙", "08:00", "17:00");
+            Exec("Update HR_WorkClass Set OnTime1Begin='07:00',OffTime1End='19:00' Where ID=" + id);
+            WorkClass wc = new WorkClass();
+            Success(wc.Copy(id.ToString()));
+            DataTable copy = wc.Query(" And a.ClassName=N'复制班丙_复制'");
+            Assert.Equal("07:00", copy.Rows[0]["OnTime1Begin"]);
+            string copyId = copy.Rows[0]["ID"].ToString();
+
+            Success(wc.AddCommon(copyId));
+            Assert.Equal(copyId, wc.QueryCommon(new Hashtable { { "@ClassName", "复制班丙" } }).Rows[0]["ID"].ToString());
+            Success(wc.Status(copyId, "1"));
+            Assert.Empty(wc.QueryCommon(new Hashtable { { "@ClassName", "复制班丙" } }).Rows);
+            DataTable mine = wc.QueryMyManage(new Hashtable { { "@ClassName", "复制班丙" }, { "@IsDel", "0" } });
+            Assert.Equal(id, Convert.ToInt64(mine.Rows[0]["ID"]));
+            Assert.Equal(1, Convert.ToInt32(mine.Rows[0]["IsEdit"]));
+
+            // the shift is for posts 3 and 4: 乙 (post 5) may not work it
+            string[] u = TwoUsers("定班", "D90", "5");
+            DataTable may = wc.QueryUser(new Hashtable { { "@ClassID", id.ToString() }, { "@UserName", "定班" } });
+            Assert.Equal(u[0], may.Rows[0]["UserID"].ToString());
+            Assert.Single(may.Rows);
+        }
+
+        [Fact]
+        public void ExcelScheduleCopiedToAnotherEmployeeStaffingAndTransfer()
+        {
+            long cls = AddClass("导入班丁", "09:00", "18:00");
+            string[] u = TwoUsers("排表", "P10", "3");
+            UserWorkClass uwc = new UserWorkClass();
+            Success(uwc.LoadExcel(new Hashtable { { "@UserCode", "P101" }, { "@WorkDate", "2024-10-14" }, { "@ClassName", "导入班丁" } }));
+            Success(uwc.LoadExcel(new Hashtable { { "@UserCode", "P101" }, { "@WorkDate", "2024-10-15" }, { "@ClassName", "导" } }));
+            DataTable copied;
+            Success(uwc.CopyUser(new Hashtable { { "@FromUserID", u[0] }, { "@Users", u[1] }, { "@BeginDate", "2024-10-01" }, { "@EndDate", "2024-10-31" } }, out copied));
+            Assert.Equal(2, copied.Rows.Count);
+            Assert.Equal(cls, Convert.ToInt64(copied.Rows[1]["ClassID"]));
+            DataRow shift = uwc.QueryWorkClass(new Hashtable { { "@BeginDate", "2024-10-01" }, { "@EndDate", "2024-10-31" }, { "@DepartmentID", "2" } }).Select("ID=" + cls)[0];
+            Assert.Equal(4, Convert.ToInt32(shift["UseDays"]));
+            DataTable plan = new WorkClass().QueryPlan(new Hashtable { { "@BeginDate", "2024-10-01" }, { "@EndDate", "2024-10-31" }, { "@Users", u[0] + "," + u[1] } });
+            Assert.Equal(4, plan.Rows.Count);
+
+            // 乙 moves to 总部 from the 15th: his shifts from then on count there
+            Exec("Update System_Users Set DepartmentID=1 Where UserID=" + u[1]);
+            Success(uwc.CopyProcess(new Hashtable { { "@Users", u[1] }, { "@ForceDate", "2024-10-15" } }));
+            DataTable his = uwc.Query(" And A.UserID=" + u[1] + " Order By A.WorkDate");
+            Assert.Equal(new[] { "2", "1" }, new[] { his.Rows[0]["DepartmentID"].ToString(), his.Rows[1]["DepartmentID"].ToString() });
+
+            // staffing per department and month: saved again, the month is updated
+            WorkClassAllocation alloc = new WorkClassAllocation();
+            Success(alloc.Save("DepartmentID\t2㊣Month\t10㊣Number\t12ζDepartmentID\t2㊣Month\t11㊣Number\t13", "2024"));
+            Success(alloc.Save("DepartmentID\t2㊣Month\t10㊣Number\t14", "2024"));
+            DataTable staff = alloc.QueryWorkClassAllocation(" And B.DepartmentID=2 And Year(B.WorkMonth)=2024");
+            Assert.Equal(new[] { 14m, 13m }, new[] { Convert.ToDecimal(staff.Rows[0]["Number"]), Convert.ToDecimal(staff.Rows[1]["Number"]) });
+        }
     }
 }
