@@ -16,7 +16,9 @@ namespace SqlServerStandIn
             "yyyy-MM-dd HH:mm:ss.fff", "yyyy-MM-dd HH:mm:ss.ff", "yyyy-MM-dd HH:mm:ss.f", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm",
             "yyyy-M-d H:m:s.fff", "yyyy-M-d H:m:s", "yyyy-M-d H:m", "yyyy-M-d", "yyyy-MM-dd", "yyyy/M/d H:m:s", "yyyy/M/d H:m", "yyyy/M/d",
             "yyyy.M.d", "yyyyMMdd", "yyyyMMdd HH:mm:ss", "yyyy-MM-ddTHH:mm:ss.fff", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.FFFFFFFK",
-            "HH:mm:ss", "HH:mm", "MMM d yyyy h:mmtt", "MMM d yyyy", "yyyy-M", "yyyy年M月d日", "yyyy年M月", "yyyy-MM-dd HH:mm:ss.fffffff"
+            "HH:mm:ss", "HH:mm", "MMM d yyyy h:mmtt", "MMM d yyyy", "yyyy-M", "yyyy年M月d日", "yyyy年M月", "yyyy-MM-dd HH:mm:ss.fffffff",
+            // us_english (DATEFORMAT mdy), as DateTime.ToString() writes it
+            "M/d/yyyy H:m:s", "M/d/yyyy h:m:s tt", "M/d/yyyy H:m", "M/d/yyyy"
         };
 
         /// <summary>The class of a T-SQL type name: 's' string, 'n' number, 'd' date, 'b' binary, '?' unknown.</summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Data;
 using COSystemLib;
 using COSystemLib.Base;
@@ -95,6 +97,19 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("消防安全", grid.Rows[0]["LessonName"]);
             Assert.Equal(70m, PublicFuction.CNullToDec(grid.Rows[0]["AssessScore"]));
             Assert.Equal(80m, PublicFuction.CNullToDec(grid.Rows[0]["MaxAssessScore"]));
+        }
+        [Fact]
+        public void RecommendedTeachersAreStampedWhenRecommended()
+        {
+            TrainingTeacherSet teachers = new TrainingTeacherSet();
+            Success(teachers.Add(new Hashtable { { "TeacherName", "讲师甲" }, { "IsIn", "1" }, { "IsTop", "1" } }));
+            Success(teachers.Add(new Hashtable { { "TeacherName", "讲师乙" }, { "IsIn", "0" }, { "IsTop", "0" } }));
+            DataTable t = teachers.Query(" And A.TeacherName IN(N'讲师甲',N'讲师乙')");
+            Assert.Equal("推荐", t.Rows[0]["IsTopStr"]);
+            Assert.False(t.Rows[0]["TopTime"] is DBNull);
+            Assert.True(t.Rows[1]["TopTime"] is DBNull);
+            Success(teachers.Edit(new Hashtable { { "IsTop", "0" } }, t.Rows[0]["TeacherID"].ToString()));
+            Assert.True(teachers.Query(" And A.TeacherName=N'讲师甲'").Rows[0]["TopTime"] is DBNull);
         }
     }
 }

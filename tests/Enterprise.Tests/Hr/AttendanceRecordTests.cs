@@ -120,6 +120,10 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(4.5m, Convert.ToDecimal(list.Select("UserID=" + u[1])[0]["RemainDays"]));
             DataTable total = year.Query(ht);
             Assert.Equal(new[] { 10m, 3.5m, 6.5m }, new[] { total.Rows[0]["YearDays"], total.Rows[0]["UseDays"], total.Rows[0]["RemainDays"] }.Select(Convert.ToDecimal));
+            // the department's totals are those of its employees
+            Hashtable dept = new Hashtable { { "@CheckYear", "2024" }, { "@DepartmentID", "2" } };
+            Assert.Equal(year.QueryYear(dept).Select("ID IS NOT NULL").Sum(r => Convert.ToDecimal(r["RemainDays"])),
+                Convert.ToDecimal(year.QueryYearSummary(dept).Rows[0]["RemainDays"]));
             DataSet both = year.QueryNew(ht);
             Assert.Equal(2, both.Tables[0].Rows.Count);
             Assert.Equal(3.5m, Convert.ToDecimal(both.Tables[1].Rows[0]["UseDays"]));

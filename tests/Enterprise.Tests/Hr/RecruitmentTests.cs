@@ -124,6 +124,8 @@ namespace Enterprise.Tests.Hr
             Invitations inv = new Invitations();
             Success(inv.Save(new Hashtable { { "@CID", id.ToString() }, { "@MianTime", "2026-01-05" }, { "@Status", "1" }, { "@Remark", "" }, { "@YaoTime", "2026-01-01" } }));
             string invId = inv.Query(" And A.JobID=" + id).Rows[0]["ID"].ToString();
+            Success(inv.find(" And JobID=" + id));                 // the class's own table holds the invitation
+            Assert.Equal("2026-01-05", System.Convert.ToDateTime(inv.dataSet.Tables[0].Rows[0]["InterviewTime"]).ToString("yyyy-MM-dd"));
             // first round, asked back for a second (status 2)
             Success(inv.MianSave(new Hashtable { { "@CID", invId + "_0" }, { "@MianTime", "2026-01-05" }, { "@InterviewUserID", "1" },
                 { "@InterviewStatus", "2" }, { "@NextMianTime", "2026-01-09" }, { "@Remark", "复试" } }));
@@ -135,7 +137,9 @@ namespace Enterprise.Tests.Hr
                 { "@InterviewStatus", "1" }, { "@NextMianTime", "" }, { "@Remark", "通过" } }));
             Assert.Equal(2, System.Convert.ToInt32(inv.Query(" And A.JobID=" + id).Rows[0]["Number"]));
             string second = Rows("Select ID From HR_JobInterviews Where Number=2 And JobID=" + id).Rows[0][0].ToString();
-            Success(new Interviews().Back(new Hashtable { { "@CID", second } }));
+            Interviews iv = new Interviews();
+            Assert.Equal(long.Parse(second), iv.getMaxBusinessId());
+            Success(iv.Back(new Hashtable { { "@CID", second } }));
             Assert.True(Rows("Select NextID From HR_JobInterviews Where ID=" + first).Rows[0][0] is System.DBNull);
             Success(new JobList().DelUser(id.ToString()));
             Assert.Empty(Rows("Select * From HR_JobInvitations Where JobID=" + id).Rows);
