@@ -101,6 +101,14 @@ namespace Enterprise.Tests.Hr
             a = wc.QueryUser(period).Select("UserID=" + u[0])[0];
             Assert.Equal(1, Convert.ToInt32(a["CheckDays"]));
             Assert.Equal(1m, Convert.ToDecimal(a["CheckNumber"]));
+
+            // the month's totals from an Excel row; a leave form still in approval holds up the month
+            Success(wc.LoadExcel0(new Hashtable { { "@UserCode", "K202" }, { "@CheckMonth", "2024-11" }, { "@WorkDay", "21" }, { "@RealDay", "20.5" } }));
+            Assert.Equal(20.5m, Convert.ToDecimal(wc.QueryUser(period).Select("UserID=" + u[1])[0]["RealDay"]));
+            Exec("Insert Into BPMInstTasks(TaskID,ProcessName,State) Values(7201,N'请假','Running')");
+            Exec("Insert Into HR_BPM_WorkCheckQingjia(TaskID,UserID,BeginDate,EndDate,Days) Values(7201," + u[0] + ",'2024-11-06','2024-11-06',1)");
+            DataTable running = wc.QueryRunningBPM(new Hashtable { { "@BeginDate", "2024-11-01" }, { "@EndDate", "2024-11-30" }, { "@UserName", "打卡" } });
+            Assert.Equal(u[0] + " 请假", running.Rows[0]["UserID"] + " " + running.Rows[0]["FormName"]);
         }
 
         [Fact]
