@@ -1987,6 +1987,9 @@ CREATE TABLE HR_WorkCheckAuditList(
     AuditMonth datetime
 )
 GO
+-- WorkCheckAudit 类的表名（BusinessBase 的 find/findAll 读它）
+CREATE VIEW WorkCheckAudit AS SELECT * FROM HR_WorkCheckAudit
+GO
 -- 工作日历（WorkID 日历号；WorkTypeID 为参数 10401502 的参数号：1 工作日 2 休息日 3 节假日）
 CREATE TABLE HR_WorkDay(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
@@ -2190,6 +2193,9 @@ CREATE TABLE HR_WorkClassAuditList(
     AuditMonth datetime
 )
 GO
+-- WorkClassAudit 类的表名
+CREATE VIEW WorkClassAudit AS SELECT * FROM HR_WorkClassAudit
+GO
 
 -- 考勤记录：每人每天每种考勤一行（Number 为天数或次数）
 CREATE TABLE HR_WorkCheck(
@@ -2375,6 +2381,9 @@ CREATE TABLE HR_WorkCheckInstallation(
     fw_version nvarchar(50),
     Remark nvarchar(500)
 )
+GO
+-- App（考勤机）类的表名
+CREATE VIEW HR_WorkCheckApp AS SELECT * FROM HR_WorkCheckInstallation
 GO
 -- 考勤机的打卡权限（TypeID 0 所有人 1 指定员工 2 指定部门；CID 为员工或部门）
 CREATE TABLE HR_WorkCheckInstallationMethod(
@@ -3237,6 +3246,9 @@ CREATE TABLE BI_HR_Month(
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate())
 )
+GO
+-- BI_HR 类的表名
+CREATE VIEW BI_HR AS SELECT * FROM BI_HR_Month
 GO
 CREATE TABLE BI_HR_MonthDepartment(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
