@@ -102,6 +102,9 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(1, Convert.ToInt32(a["CheckDays"]));
             Assert.Equal(1m, Convert.ToDecimal(a["CheckNumber"]));
 
+            // the schedules give the department's working days; a month without schedules has nothing to submit
+            Assert.Equal(2, wc.LoadClass(new Hashtable { { "@TrialMonth", "2024-11-01" }, { "@TrialDepartmentID", "2" } }).Code);
+            Assert.Equal(-100, wc.LoadClass(new Hashtable { { "@TrialMonth", "2025-02-01" }, { "@TrialDepartmentID", "2" } }).Code);
             // the month's totals from an Excel row; a leave form still in approval holds up the month
             Success(wc.LoadExcel0(new Hashtable { { "@UserCode", "K202" }, { "@CheckMonth", "2024-11" }, { "@WorkDay", "21" }, { "@RealDay", "20.5" } }));
             Assert.Equal(20.5m, Convert.ToDecimal(wc.QueryUser(period).Select("UserID=" + u[1])[0]["RealDay"]));
