@@ -78,6 +78,10 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(1, Convert.ToInt32(Zk("Select Flag From HR_WorkCheckRecord").Rows[0][0]));
             Assert.Equal("0", Rows("Select ParamValue From System_ParamValue Where ParamTypeID=10401551 And ParamValueID=3").Rows[0][0]);
 
+            // an employee is sent to the machine again; one who may not punch there is refused
+            Success(app.ResetUserFlag(id.ToString(), a.ToString()));
+            Assert.Equal(-1, app.ResetUserFlag(id.ToString(), Rows("Select UserID From System_Users Where certificateName='ZB001'").Rows[0][0].ToString()).Code);
+
             // a machine with punches cannot be deleted
             Assert.Equal(-100, app.Del(id.ToString()).Code);
         }

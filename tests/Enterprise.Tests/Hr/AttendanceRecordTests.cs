@@ -72,7 +72,7 @@ namespace Enterprise.Tests.Hr
         [Fact]
         public void PunchCardsAndShiftsGiveTheMonthsAttendanceAndExcelRowsAreImported()
         {
-            string[] u = TwoUsers("打卡", "K20");
+            string[] u = TwoUsers("刷卡", "K20");
             string both = u[0] + "," + u[1];
             Exec("Insert Into HR_WorkClass(ClassName,ClassShortName,OnTime1,OffTime1,DepartmentID) Values(N'打卡班','卡','08:00','17:00',2)");
             string cls = Rows("Select Max(ID) From HR_WorkClass Where ClassName=N'打卡班'").Rows[0][0].ToString();
@@ -110,7 +110,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(20.5m, Convert.ToDecimal(wc.QueryUser(period).Select("UserID=" + u[1])[0]["RealDay"]));
             Exec("Insert Into BPMInstTasks(TaskID,ProcessName,State) Values(7201,N'请假','Running')");
             Exec("Insert Into HR_BPM_WorkCheckQingjia(TaskID,UserID,BeginDate,EndDate,Days) Values(7201," + u[0] + ",'2024-11-06','2024-11-06',1)");
-            DataTable running = wc.QueryRunningBPM(new Hashtable { { "@BeginDate", "2024-11-01" }, { "@EndDate", "2024-11-30" }, { "@UserName", "打卡" } });
+            DataTable running = wc.QueryRunningBPM(new Hashtable { { "@BeginDate", "2024-11-01" }, { "@EndDate", "2024-11-30" }, { "@UserName", "刷卡" } });
             Assert.Equal(u[0] + " 请假", running.Rows[0]["UserID"] + " " + running.Rows[0]["FormName"]);
         }
 
