@@ -1783,6 +1783,7 @@ CREATE TABLE Hr_TrainingTeacher(
     UserID bigint,
     IsIn int DEFAULT(1),
     IsTop int DEFAULT(0),
+    TopTime datetime,                  -- 置顶时间
     LecturerLevel nvarchar(20),
     PhotoFileID bigint DEFAULT(0),
     Remark nvarchar(500)
@@ -1868,6 +1869,19 @@ BEGIN
         SELECT DISTINCT D.FatherDepartmentID FROM System_Department D
         WHERE D.DepartmentID IN (SELECT DepartmentID FROM @temp) AND D.FatherDepartmentID > 0
           AND D.FatherDepartmentID NOT IN (SELECT DepartmentID FROM @temp)
+    RETURN
+END
+GO
+-- 部门（@DepartmentID）及其全部下级部门
+CREATE FUNCTION FN_System_Department_ChildrenAll(@DepartmentID varchar(50))
+RETURNS @temp TABLE(DepartmentID bigint)
+AS
+BEGIN
+    INSERT @temp(DepartmentID) SELECT DepartmentID FROM System_Department WHERE DepartmentID = @DepartmentID
+    WHILE @@ROWCOUNT > 0
+        INSERT @temp(DepartmentID)
+        SELECT D.DepartmentID FROM System_Department D
+        WHERE D.FatherDepartmentID IN (SELECT DepartmentID FROM @temp) AND D.DepartmentID NOT IN (SELECT DepartmentID FROM @temp)
     RETURN
 END
 GO
@@ -1974,6 +1988,9 @@ CREATE TABLE HR_WorkCheckAuditList(
     AuditMonth datetime
 )
 GO
+-- WorkCheckAudit 类的表名（BusinessBase 的 find/findAll 读它）
+CREATE VIEW WorkCheckAudit AS SELECT * FROM HR_WorkCheckAudit
+GO
 -- 工作日历（WorkID 日历号；WorkTypeID 为参数 10401502 的参数号：1 工作日 2 休息日 3 节假日）
 CREATE TABLE HR_WorkDay(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
@@ -2055,6 +2072,17 @@ CREATE TABLE HR_WorkClass(
     OnTime1Type int DEFAULT(0), OffTime1Type int DEFAULT(0),
     OnTime2Type int DEFAULT(0), OffTime2Type int DEFAULT(0),
     OnTime3Type int DEFAULT(0), OffTime3Type int DEFAULT(0),
+    -- 各次上下班的有效打卡时段（HH:mm）及其当天/次日
+    OnTime1Begin nvarchar(10), OnTime1End nvarchar(10), OffTime1Begin nvarchar(10), OffTime1End nvarchar(10),
+    OnTime2Begin nvarchar(10), OnTime2End nvarchar(10), OffTime2Begin nvarchar(10), OffTime2End nvarchar(10),
+    OnTime3Begin nvarchar(10), OnTime3End nvarchar(10), OffTime3Begin nvarchar(10), OffTime3End nvarchar(10),
+    OnTime1BeginType int DEFAULT(0), OnTime1EndType int DEFAULT(0), OffTime1BeginType int DEFAULT(0), OffTime1EndType int DEFAULT(0),
+    OnTime2BeginType int DEFAULT(0), OnTime2EndType int DEFAULT(0), OffTime2BeginType int DEFAULT(0), OffTime2EndType int DEFAULT(0),
+    OnTime3BeginType int DEFAULT(0), OnTime3EndType int DEFAULT(0), OffTime3BeginType int DEFAULT(0), OffTime3EndType int DEFAULT(0),
+    Express nvarchar(500),                 -- 出勤算式
+    Number decimal(18,2) DEFAULT(1),       -- 一次班计出勤天数
+    LengthTime decimal(18,2) DEFAULT(0),   -- 班次时长（小时）
+    CreateTime datetime DEFAULT(getdate()),
     RestTime decimal(18,2) DEFAULT(0),
     WorkHours decimal(18,2) DEFAULT(0),
     WorkCheckID bigint,
@@ -2090,6 +2118,7 @@ CREATE TABLE HR_WorkClass_UserCommon(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     ClassID bigint,
     UserID bigint,
+    CreateUserID bigint,
     CreateDate datetime DEFAULT(getdate())
 )
 GO
@@ -2132,12 +2161,25 @@ CREATE TABLE HR_WorkClassInfo(
     CreateTime datetime DEFAULT(getdate())
 )
 GO
+-- 部门各月的定编人数
+CREATE TABLE HR_WorkClassAllocation(
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    DepartmentID bigint,
+    WorkMonth datetime,
+    Number decimal(18,2) DEFAULT(0),
+    CreateUserID bigint,
+    CreateDate datetime DEFAULT(getdate()),
+    UpdateUserID bigint,
+    UpdateDate datetime
+)
+GO
 -- 排班月度报审（AuditStatus 0 未报审 1 未通过 5 待审核 6 已通过）
 CREATE TABLE HR_WorkClassAudit(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
     AuditMonth datetime,
     AuditDepartmentID bigint,
     AuditStatus int DEFAULT(0),
+    TaskID bigint,
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate()),
     AuditUserID bigint,
@@ -2151,6 +2193,9 @@ CREATE TABLE HR_WorkClassAuditList(
     DepartmentID bigint,
     AuditMonth datetime
 )
+GO
+-- WorkClassAudit 类的表名
+CREATE VIEW WorkClassAudit AS SELECT * FROM HR_WorkClassAudit
 GO
 
 -- 考勤记录：每人每天每种考勤一行（Number 为天数或次数）
@@ -2170,6 +2215,7 @@ CREATE TABLE HR_WorkCheck(
     TaskID bigint,
     RecordID int DEFAULT(0),
     DepartmentID nvarchar(50),
+    AuditID bigint,
     IsEdited int DEFAULT(0),
     LateTimes int DEFAULT(0),
     LeaveEarlyTimes int DEFAULT(0)
@@ -2336,6 +2382,9 @@ CREATE TABLE HR_WorkCheckInstallation(
     fw_version nvarchar(50),
     Remark nvarchar(500)
 )
+GO
+-- App（考勤机）类的表名
+CREATE VIEW HR_WorkCheckApp AS SELECT * FROM HR_WorkCheckInstallation
 GO
 -- 考勤机的打卡权限（TypeID 0 所有人 1 指定员工 2 指定部门；CID 为员工或部门）
 CREATE TABLE HR_WorkCheckInstallationMethod(
@@ -3198,6 +3247,9 @@ CREATE TABLE BI_HR_Month(
     CreateUserID bigint,
     CreateTime datetime DEFAULT(getdate())
 )
+GO
+-- BI_HR 类的表名
+CREATE VIEW BI_HR AS SELECT * FROM BI_HR_Month
 GO
 CREATE TABLE BI_HR_MonthDepartment(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
