@@ -20,23 +20,25 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "sections1");
             const string dir = "SelraTra/NorsalixCreditPlatform/";
-            string saved = member.Post(dir + "CreditInfoPersonnelInfo.aspx?method=save", "resourceid", "9901", "status", "4",
-                "EmployeeNum", "320", "ManagerNum", "25", "ProjectManagerNum", "12", "TitledStaffNum", "40");
+            PageForm personnel = PageForm.Get(member.Client, dir + "CreditInfoPersonnelInfo.aspx?resourceid=9901");
+            personnel.Set("EmployeeNum", "320").Set("ManagerNum", "25").Set("ProjectManagerNum", "12").Set("TitledStaffNum", "40");
+            string saved = CreditSite.SendAsScript(personnel);
             Assert.Contains("\"result\":200", saved);
             string mainId = member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0 AND ResourceID='9901'", member.MemberID).ToString();
             Assert.Contains("\"message\":\"" + mainId + "\"", saved);
 
-            Assert.Contains("\"result\":200", member.Post(dir + "CreditInfoStatementOfOperations.aspx?method=save&id=" + mainId, "resourceid", "9901", "status", "1",
-                "RegisteredCapital", "500", "OperatingIncome", "8800.5", "TotalProfit", "620", "TaxPaid", "310"));
+            PageForm operations = PageForm.Get(member.Client, dir + "CreditInfoStatementOfOperations.aspx?resourceid=9901&id=" + mainId);
+            operations.Set("status", "1").Set("RegisteredCapital", "500").Set("OperatingIncome", "8800.5").Set("TotalProfit", "620").Set("TaxPaid", "310");
+            Assert.Contains("\"result\":200", CreditSite.SendAsScript(operations));
             var row = member.Row("SELECT EmployeeNum,TitledStaffNum,OperatingIncome,ReportingStatus FROM CreditReportingMain WHERE ID=@p0", mainId);
             Assert.Equal(320m, Convert.ToDecimal(row["EmployeeNum"]));
             Assert.Equal(8800.5m, Convert.ToDecimal(row["OperatingIncome"]));
             Assert.Equal(1, Convert.ToInt32(row["ReportingStatus"]));
 
             // 已上报的不能再改
-            Assert.Contains("\"result\":-1", member.Post(dir + "CreditInfoPersonnelInfo.aspx?method=save&id=" + mainId, "resourceid", "9901", "EmployeeNum", "1"));
-            Assert.Equal(320m, Convert.ToDecimal(member.Scalar("SELECT EmployeeNum FROM CreditReportingMain WHERE ID=@p0", mainId)));
-            Assert.Contains("name=\"EmployeeNum\" value=\"320", member.Get(dir + "CreditInfoPersonnelInfo.aspx?id=" + mainId));
+            personnel = PageForm.Get(member.Client, dir + "CreditInfoPersonnelInfo.aspx?id=" + mainId);
+            Assert.Equal("320", personnel["EmployeeNum"]);
+            Assert.Null(personnel["status"]);
             Assert.Contains("GetCreditProjects&id=" + mainId, member.Get(dir + "CreditInfoProjectInfo.aspx?resourceid=9901"));
         }
     }

@@ -5,7 +5,9 @@ using System.Data.Common;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
+using Newtonsoft.Json;
 using SqlServerStandIn;
 using Xunit;
 
@@ -47,6 +49,23 @@ namespace Enterprise.Tests.Credit
                 form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
             using (HttpResponseMessage r = Client.PostAsync(url, new FormUrlEncodedContent(form)).Result)
                 return r.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>Sends a page's form where its script posts it: the address the script's call names (group 1 of pattern).</summary>
+        public static string SendAsScript(PageForm form, string pattern = "open\\(\"POST\", \"([^\"]+)\"")
+        {
+            string url = PageForm.Script(form.Html, pattern).Groups[1].Value;
+            form.Doc.DocumentNode.SelectSingleNode("//form").SetAttributeValue("action", url);
+            return form.SubmitForText();
+        }
+
+        /// <summary>An AjaxPro call as the page's proxy makes it; answers the value, unescaped</summary>
+        public string Ajax(string type, string method, object args)
+        {
+            HttpRequestMessage call = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",SelraTra.ashx") { Content = new StringContent(JsonConvert.SerializeObject(args)) };
+            call.Headers.Add("X-AjaxPro-Method", method);
+            using (HttpResponseMessage r = Client.SendAsync(call).Result)
+                return Uri.UnescapeDataString(Regex.Replace(r.Content.ReadAsStringAsync().Result, "%u([0-9A-Fa-f]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString()));
         }
 
         private DbCommand Command(DbConnection conn, string sql, object[] args)

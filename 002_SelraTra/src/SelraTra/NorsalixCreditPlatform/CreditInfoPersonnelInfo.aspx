@@ -15,7 +15,17 @@
             <tr><td>项目经理数</td><td><input name="ProjectManagerNum" value="<%= GetValue("ProjectManagerNum") %>" /></td></tr>
             <tr><td>中级以上职称人数</td><td><input name="TitledStaffNum" value="<%= GetValue("TitledStaffNum") %>" /></td></tr>
         </table>
-        <% if (type != "view") { %><input type="button" id="btnNext" runat="server" value="保存并下一步" /><% } %>
+        <% if (type != "view") { %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select>
+        <input type="button" id="btnNext" runat="server" value="保存并下一步" onclick="save(this.form)" /><% } %>
     </form>
+    <script>
+        // 表单发往 ?method=save，显示回答的 JSON
+        function save(f) {
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
+            x.onload = function () { alert(x.responseText); };
+            x.send(new FormData(f));
+        }
+    </script>
 </body>
 </html>

@@ -15,7 +15,17 @@
             <tr><td>利润总额（万元）</td><td><input name="TotalProfit" value="<%= GetValue("TotalProfit") %>" /></td></tr>
             <tr><td>纳税额（万元）</td><td><input name="TaxPaid" value="<%= GetValue("TaxPaid") %>" /></td></tr>
         </table>
-        <% if (type != "view") { %><input type="button" id="btnNext" runat="server" value="保存并下一步" /><% } %>
+        <% if (type != "view") { %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select>
+        <input type="button" id="btnNext" runat="server" value="保存并下一步" onclick="save(this.form)" /><% } %>
     </form>
+    <script>
+        // 表单发往 ?method=save，显示回答的 JSON
+        function save(f) {
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
+            x.onload = function () { alert(x.responseText); };
+            x.send(new FormData(f));
+        }
+    </script>
 </body>
 </html>
