@@ -20,19 +20,20 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "badcredit1");
             const string page = "SelraTra/NorsalixCreditPlatform/CreditInfoBadCredit.aspx";
-            Assert.Contains("\"status\":200", member.Post(page + "?method=save", "resourceid", "9902", "status", "4",
-                "0_BadName", "消防通道堵塞", "0_BadBehavior", "占用消防通道", "0_BadBehaviorType", "安全", "0_BadHandlingAuthority", "区住建局",
-                "0_BadProcessingDate", "2025-03-01", "0_BadProcessingValidityPeriod", "2026-03-01", "0_BadDeduction", "2",
-                "3_BadName", "未公示收费", "3_BadDeduction", "1.5"));
+            PageForm form = PageForm.Get(member.Client, page + "?resourceid=9902");
+            Assert.Contains("addRow11(LessonTable,1)", form.Html);
+            form.Set("n0_BadName", "消防通道堵塞").Set("n0_BadBehavior", "占用消防通道").Set("n0_BadHandlingAuthority", "区住建局")
+                .Set("n0_BadProcessingDate", "2025-03-01").Set("n0_BadDeduction", "2");
+            Assert.Contains("\"status\":200", CreditSite.SendAsScript(form));
             string mainId = member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0 AND ResourceID='9902'", member.MemberID).ToString();
-            Assert.Equal(3.5m, Convert.ToDecimal(member.Scalar("SELECT SUM(BadDeduction) FROM CreditBadCredit WHERE MainID=@p0", mainId)));
 
-            // 再次保存整表替换
-            member.Post(page + "?method=save&id=" + mainId, "resourceid", "9902", "1_BadName", "未公示收费", "1_BadDeduction", "1.5");
-            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT COUNT(*) FROM CreditBadCredit WHERE MainID=@p0", mainId)));
-            string shown = member.Get(page + "?id=" + mainId);
-            Assert.Contains(">未公示收费</textarea>", shown);
-            Assert.DoesNotContain("消防通道堵塞", shown);
+            // 再次保存：已有的行改写，空行不存
+            form = PageForm.Get(member.Client, page + "?resourceid=9902&id=" + mainId);
+            Assert.Equal("消防通道堵塞", form["0_BadName"]);
+            form.Set("0_BadDeduction", "1.5");
+            Assert.Contains("\"status\":200", CreditSite.SendAsScript(form));
+            Assert.Equal(1.5m, Convert.ToDecimal(member.Scalar("SELECT SUM(BadDeduction) FROM CreditBadCredit WHERE MainID=@p0", mainId)));
+            Assert.Contains("2025-03-01", member.Get(page + "?id=" + mainId));
         }
     }
 }

@@ -41,5 +41,19 @@ namespace Enterprise.Tests.Credit
             Assert.Null(personnel["status"]);
             Assert.Contains("GetCreditProjects&id=" + mainId, member.Get(dir + "CreditInfoProjectInfo.aspx?resourceid=9901"));
         }
+
+        [Fact]
+        public void ProjectPage_ListsEachProjectsHonorFiles()
+        {
+            CreditSite member = new CreditSite(_site, "honor1");
+            Assert.Contains("\"code\":200", member.Post("SelraTra/NorsalixCreditPlatform/AjaxProject.aspx?method=SaveCreditInfoProject", "resourceid", "9905", "ProjectName", "西溪小区",
+                "PropertyType", "1", "buildArea", "5000", "CostStandard", "2", "Honor", "2", "HonorFile", "7311"));
+            member.Scalar("INSERT INTO System_File (FileID,FileName,URL,FileSize) VALUES (7311,N'优秀项目证书.pdf','upload/h.pdf',10)");
+            PageForm page = PageForm.Get(member.Client, "SelraTra/NorsalixCreditPlatform/CreditInfoProjectInfo.aspx?resourceid=9905");
+            string mainId = PageForm.Script(page.Html, "GetEditHonorFileList\\(\"(\\d+)\", b.getAttribute\\(\"name\"\\)").Groups[1].Value;
+            string projects = member.Get(page.Doc.GetElementbyId("projects").GetAttributeValue("data-url", "").Replace("&amp;", "&").TrimStart('/'));
+            string fileId = System.Text.RegularExpressions.Regex.Match(projects, "<tbody[^>]* name='(\\d+)'").Groups[1].Value;
+            Assert.Contains("优秀项目证书.pdf", member.Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoProjectInfo", "GetEditHonorFileList", new { MainID = mainId, FileID = fileId }));
+        }
     }
 }

@@ -12,8 +12,32 @@
         <table id="LessonTable">
             <tr><th></th><th>名称</th><th>不良行为</th><th>行为类别</th><th>处理机关</th><th>处理日期</th><th>有效期至</th><th>扣分</th><th>附件</th></tr>
             <asp:PlaceHolder ID="BadPH" runat="server" />
+            <tr class="blank"><td><input type="checkbox" name="check_type1" /></td><td><textarea name="n0_BadName"></textarea></td><td><textarea name="n0_BadBehavior"></textarea></td>
+                <td><textarea name="n0_BadBehaviorType"></textarea></td><td><textarea name="n0_BadHandlingAuthority"></textarea></td><td><input type="text" name="n0_BadProcessingDate" /></td>
+                <td><input type="text" name="n0_BadProcessingValidityPeriod" /></td><td><input type="text" name="n0_BadDeduction" /></td><td></td></tr>
         </table>
-        <% if (type != "view") { %><%= BTN %><input type="button" id="btnNext" runat="server" value="保存" /><% } %>
+        <% if (type != "view") { %><%= BTN %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select><input type="button" id="btnNext" runat="server" value="保存" onclick="save(this.form)" /><% } %>
     </form>
+    <script>
+        // 新增：复制空行（序号前缀 n0_ 换成新序号）；删除：去掉勾选的行
+        function addRow11(t) {
+            var r = t.querySelector("tr.blank").cloneNode(true);
+            r.className = "";
+            r.innerHTML = r.innerHTML.replace(/n0_/g, "n" + t.rows.length + "_");
+            [].forEach.call(r.querySelectorAll("input[type=text],textarea"), function (e) { e.value = ""; });
+            t.tBodies[0].appendChild(r);
+        }
+        function isdel() { return confirm("删除勾选的行？"); }
+        function deleteRow(name, t) {
+            [].forEach.call(t.querySelectorAll("input[name=" + name + "]:checked"), function (c) { var r = c.closest("tr"); r.parentNode.removeChild(r); });
+        }
+        // 表单发往 ?method=save，显示回答的 JSON
+        function save(f) {
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
+            x.onload = function () { alert(x.responseText); };
+            x.send(new FormData(f));
+        }
+    </script>
 </body>
 </html>
