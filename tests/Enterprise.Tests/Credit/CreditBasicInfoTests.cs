@@ -1,5 +1,5 @@
 using System;
-using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Text;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -23,20 +23,16 @@ namespace Enterprise.Tests.Credit
             CreditSite member = new CreditSite(_site, "basicinfo1");
             member.Scalar("INSERT INTO CreditPreReporting (CreateMemberID,CompanyName,CreditCode,ReportingStatus,CreateDate) VALUES (@p0,N'良渚物业','91330110MA2',2,GETDATE())", member.MemberID);
             const string page = "SelraTra/NorsalixCreditPlatform/CreditInfoBasicInfo.aspx";
-            Assert.Contains("91330110MA2", member.Get(page + "?resourceid=9903"));
-
-            var form = new MultipartFormDataContent();
-            foreach (string[] f in new[] { new[] { "resourceid", "9903" }, new[] { "status", "4" }, new[] { "CompanyName", "良渚物业" }, new[] { "CorporationCode", "91330110MA2" },
-                new[] { "Corporation", "陈一" }, new[] { "EvaluationApplyForJob", "物业管理" }, new[] { "CompanyOperatingYearFile", "7301" } })
-                form.Add(new StringContent(f[1], Encoding.UTF8), f[0]);
-            form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("年度经营情况")), "CompanyOperatingYearFile", "report2025.txt");
-            string saved;
-            using (HttpResponseMessage r = member.Client.PostAsync(page + "?method=save", form).Result)
-                saved = r.Content.ReadAsStringAsync().Result;
-            Assert.Contains("\"I\":200", saved);
+            
+            PageForm form = PageForm.Get(member.Client, page + "?resourceid=9903");
+            PageForm.Script(form.Html, @"CreditInfoBasicInfo\.uploadFile\(\)");
+            string fileId = Regex.Match(member.Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoBasicInfo", "uploadFile", new { }), "\\d+").Value;
+            form.Set("CompanyName", "良渚物业").Set("CorporationCode", "91330110MA2").Set("Corporation", "陈一")
+                .Set("CompanyOperatingYearFile", fileId).SetFile("CompanyOperatingYearFile", "report2025.txt", Encoding.UTF8.GetBytes("年度经营情况"));
+            Assert.Contains("\"I\":200", CreditSite.SendAsScript(form));
             string mainId = member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0 AND ResourceID='9903'", member.MemberID).ToString();
             Assert.Equal("陈一", member.Scalar("SELECT Corporation FROM CreditBasicInfo WHERE MainID=@p0", mainId));
-            Assert.Equal("report2025.txt", member.Scalar("SELECT FileName FROM System_File WHERE FileID=7301"));
+            Assert.Equal("report2025.txt", member.Scalar("SELECT FileName FROM System_File WHERE FileID=@p0", fileId));
 
             string shown = member.Get(page + "?id=" + mainId);
             Assert.Contains("value=\"陈一\"", shown);

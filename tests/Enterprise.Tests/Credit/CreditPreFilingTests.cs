@@ -1,5 +1,5 @@
 using System;
-using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Text;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -17,14 +17,15 @@ namespace Enterprise.Tests.Credit
             _site = site;
         }
 
-        private static string Save(CreditSite member, string fileId)
+        private static string Save(CreditSite member)
         {
-            MultipartFormDataContent form = new MultipartFormDataContent();
-            foreach (var kv in new[] { new[] { "CompanyName", "钱江物业" }, new[] { "CreditCode", "91330100MA2XXXXX0X" }, new[] { "AreaCodes", "330000" }, new[] { "BusinessLicense", fileId } })
-                form.Add(new StringContent(kv[1], Encoding.UTF8), kv[0]);
-            form.Add(new ByteArrayContent(Encoding.ASCII.GetBytes("%PDF-1.4 licence")), "BusinessLicense", "licence.pdf");
-            using (HttpResponseMessage r = member.Client.PostAsync("SelraTra/NorsalixCreditPlatform/CreditInfoPreAdd.aspx?method=save", form).Result)
-                return r.Content.ReadAsStringAsync().Result;
+            PageForm form = PageForm.Get(member.Client, "SelraTra/NorsalixCreditPlatform/CreditInfoPreAdd.aspx");
+            // 附件组号由页面的 AjaxPro 方法取得
+            PageForm.Script(form.Html, @"CreditInfoPreAdd\.uploadFile\(\)");
+            string fileId = Regex.Match(member.Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoPreAdd", "uploadFile", new { }), "\\d+").Value;
+            form.Set("CompanyName", "钱江物业").Set("CreditCode", "91330100MA2XXXXX0X").Set("AreaCodes", "330000").Set("BusinessLicense", fileId)
+                .SetFile("BusinessLicense", "licence.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 licence"));
+            return CreditSite.SendAsScript(form);
         }
 
         [Fact]
@@ -32,20 +33,10 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "prefile1");
             Assert.Contains("去预填报", member.Get("SelraTra/NorsalixCreditPlatform/CreditCenter.aspx"));
-            Assert.Contains("BusinessLicense", member.Get("SelraTra/NorsalixCreditPlatform/CreditInfoPreAdd.aspx"));
-
-            // 附件组号由页面的 AjaxPro 方法取得
-            HttpRequestMessage call = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/SelraTra.NorsalixCreditPlatform.CreditInfoPreAdd,SelraTra.ashx") { Content = new StringContent("{}") };
-            call.Headers.Add("X-AjaxPro-Method", "uploadFile");
-            string fileId;
-            using (HttpResponseMessage r = member.Client.SendAsync(call).Result)
-                fileId = System.Text.RegularExpressions.Regex.Match(r.Content.ReadAsStringAsync().Result, "\\d+").Value;
-            Assert.NotEqual("", fileId);
-
-            Assert.Contains("\"result\":200", Save(member, fileId));
-            Assert.Equal("licence.pdf", member.Scalar("SELECT FileName FROM System_File WHERE FileID=@p0", fileId));
+            Assert.Contains("\"result\":200", Save(member));
+            Assert.Equal("licence.pdf", member.Scalar("SELECT FileName FROM System_File WHERE FileID=(SELECT BusinessLicense FROM CreditPreReporting WHERE CreateMemberID=@p0)", member.MemberID));
             Assert.Contains("已上报待审核", member.Get("SelraTra/NorsalixCreditPlatform/CreditCenter.aspx"));
-            Assert.Contains("已存在预填报信息", Save(member, fileId));
+            Assert.Contains("已存在预填报信息", Save(member));
 
             // 审核通过后信用中心显示评级
             string mainId = member.Scalar("INSERT INTO CreditReportingMain (ResourceID,CreateMemberID,ReportingStatus,ProjectNum,SystemScore) VALUES ('2024',@p0,2,3,18); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();

@@ -25,7 +25,20 @@
             <tr><td>党组织建设</td><td><input type="hidden" id="hidPartyOrganizationFile" runat="server" /><input type="hidden" name="PartyOrganizationFile" value="<%= GetValue("PartyOrganizationFile") %>" />
                 <%= GetEditPartyOrganizationFileList %><asp:FileUpload ID="PartyOrganizationFile" runat="server" AllowMultiple="true" /></td></tr>
         </table>
-        <% if (type != "view") { %><input type="button" id="btnNext" runat="server" value="保存并下一步" /><% } %>
+        <% if (type != "view") { %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select><input type="button" id="btnNext" runat="server" value="保存并下一步" onclick="save(this.form)" /><% } %>
     </form>
+    <script>
+        // 选了文件而附件组号为空时先取一个组号；表单发往 ?method=save，显示回答的 JSON
+        function save(f) {
+            [].forEach.call(f.querySelectorAll("input[type=file]"), function (e) {
+                var g = f.querySelector("input[type=hidden][name='" + e.name + "']");
+                if (e.files.length && g && !g.value) g.value = unescape(SelraTra.NorsalixCreditPlatform.CreditInfoBasicInfo.uploadFile().value);
+            });
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
+            x.onload = function () { alert(x.responseText); };
+            x.send(new FormData(f));
+        }
+    </script>
 </body>
 </html>

@@ -12,9 +12,22 @@
         <p>联系人 <input type="text" name="Contact" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Contact")) %>" />
            电话 <input type="text" name="ContactPhone" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ContactPhone")) %>" /></p>
         <p>经营地区 <input type="text" name="AreaCodes" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("AreaCodes")) %>" /></p>
-        <p>营业执照扫描件 <asp:FileUpload ID="BusinessLicense" runat="server" /></p>
+        <p>营业执照扫描件 <input type="hidden" name="BusinessLicense" value="<%= hidBusinessLicense.Value %>" /><asp:FileUpload ID="BusinessLicense" runat="server" /></p>
         <div id="fileList"><%= GetEditFileList %></div>
-        <input type="button" id="btnNext" runat="server" value="提交" />
+        <input type="button" id="btnNext" runat="server" value="提交" onclick="save(this.form)" />
     </form>
+    <script>
+        // 选了文件而附件组号为空时先取一个组号；表单发往 ?method=save，显示回答的 JSON
+        function save(f) {
+            [].forEach.call(f.querySelectorAll("input[type=file]"), function (e) {
+                var g = f.querySelector("input[type=hidden][name='" + e.name + "']");
+                if (e.files.length && g && !g.value) g.value = unescape(SelraTra.NorsalixCreditPlatform.CreditInfoPreAdd.uploadFile().value);
+            });
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
+            x.onload = function () { alert(x.responseText); };
+            x.send(new FormData(f));
+        }
+    </script>
 </body>
 </html>
