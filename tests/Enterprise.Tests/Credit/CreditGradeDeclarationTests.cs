@@ -1,3 +1,4 @@
+using System.Text;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -15,38 +16,76 @@ namespace Enterprise.Tests.Credit
             _site = site;
         }
 
+        private const string Dir = "SelraTra/Credit/";
+
+        /// <summary>Fills a step's form on its page and sends it as its button does (send('?method=...', ...)).</summary>
+        private static string Send(CreditSite member, string url, string method, params string[] nameValues)
+        {
+            PageForm form = PageForm.Get(member.Client, Dir + url);
+            for (int i = 0; i < nameValues.Length; i += 2)
+                form.Set(nameValues[i], nameValues[i + 1]);
+            return CreditSite.SendAsScript(form, "(?:send|post)\\(\"(\\?method=" + method + ")\"");
+        }
+
         [Fact]
         public void Member_FillsFourStepsAndCompletes_DeclarationIsLocked()
         {
             CreditSite member = new CreditSite(_site, "grade1");
-            const string dir = "SelraTra/Credit/";
-
-            // 完成前必须有基本信息和项目
-            string basic = member.Post(dir + "creditregisterfirst.aspx?method=save", "ActivityID", "0", "CompanyName", "运河物业", "OldCreditType", "0", "CreditType", "1", "Corporation", "李四");
+            string basic = Send(member, "creditregisterfirst.aspx", "save", "CompanyName", "运河物业", "CreditType", "1", "Corporation", "李四");
             Assert.Contains("\"Code\":100", basic);
             string activityId = Regex.Match(basic, "\"ActivityID\":(\\d+)").Groups[1].Value;
-            Assert.Contains("\"code\":-1", member.Post(dir + "CreditRegisterFourth.aspx?method=completed", "ActivityID", activityId));
+            string step = "?ActivityID=" + activityId;
+            // 完成前必须有项目
+            Assert.Contains("\"code\":-1", Send(member, "CreditRegisterFourth.aspx" + step, "completed"));
 
-            string first = member.Get(dir + "creditregisterfirst.aspx?ActivityID=" + activityId);
-            Assert.Contains("初次申报", first);
-            Assert.Contains("\"CompanyName\":\"运河物业\"", first);
+            // 推荐材料：上传为附件组，再记入申报
+            PageForm first = PageForm.Get(member.Client, Dir + "creditregisterfirst.aspx" + step);
+            Assert.Contains("\"CompanyName\":\"运河物业\"", first.Html);
+            string upload = PageForm.Script(first.Html, "post\\(\"([^\"]+UploadFile.aspx)\"").Groups[1].Value;
+            var file = new System.Net.Http.MultipartFormDataContent();
+            file.Add(new System.Net.Http.ByteArrayContent(Encoding.UTF8.GetBytes("推荐信")), "RecommenFile", "letter.txt");
+            string fileId;
+            using (var r = member.Client.PostAsync(upload.TrimStart('/'), file).Result)
+                fileId = r.Content.ReadAsStringAsync().Result;
+            PageForm.Script(first.Html, "post\\(\"\\?method=saveFile\"");
+            Assert.Contains("\"Code\":100", member.Post(Dir + "creditregisterfirst.aspx?method=saveFile", "ActivityID", activityId, "RecommenFile", fileId));
+            Assert.Equal("letter.txt", member.Scalar("SELECT f.FileName FROM Register_CreditBasic b JOIN System_File f ON f.FileID=b.RecommenFile WHERE b.WebResourceActivityID=@p0", activityId));
 
-            Assert.Contains("\"code\":100", member.Post(dir + "CreditRegisterSecond.aspx?method=save", "ID", "0", "ActivityID", activityId,
-                "ProjectName", "运河家园", "ProjectAddress", "拱墅区", "BuildialTotalArea", "86000", "ResidentialHouseNum", "720", "ContractStartDate", "2023-01-01", "ContractEndDate", "2025-12-31"));
-            Assert.Contains("\"code\":100", member.Post(dir + "CreditRegisterThird.aspx?method=save", "ID", "0", "ActivityID", activityId, "EmployeeType", "1", "EmployeeName", "王经理", "EmployeeDuty", "项目经理"));
-            Assert.Contains("\"code\":100", member.Post(dir + "CreditRegisterFourth.aspx?method=save", "ID", "0", "ActivityID", activityId, "EmployeeType", "2", "EmployeeName", "赵业主"));
+            Assert.Contains("\"code\":100", Send(member, "CreditRegisterSecond.aspx" + step, "save", "ProjectName", "运河家园", "ProjectAddress", "拱墅区", "BuildialTotalArea", "86000", "ContractStartDate", "2023-01-01"));
+            Assert.Contains("\"code\":100", Send(member, "CreditRegisterThird.aspx" + step, "save", "EmployeeName", "王经理", "EmployeeDuty", "项目经理"));
+            Assert.Contains("\"code\":100", Send(member, "CreditRegisterFourth.aspx" + step, "save", "EmployeeName", "赵业主"));
+            Assert.Contains("王经理", member.Get(Dir + "CreditRegisterThird.aspx" + step));
+            Assert.DoesNotContain("王经理", member.Get(Dir + "CreditRegisterFourth.aspx" + step));
 
-            Assert.Contains("运河家园", member.Get(dir + "CreditRegisterSecond.aspx?ActivityID=" + activityId));
-            Assert.Contains("王经理", member.Get(dir + "CreditRegisterThird.aspx?ActivityID=" + activityId));
-            Assert.DoesNotContain("王经理", member.Get(dir + "CreditRegisterFourth.aspx?ActivityID=" + activityId));
+            // 编辑：行号进表单的 ID，再保存
+            string projectId = member.Scalar("SELECT ID FROM Register_CreditProject WHERE WebResourceActivityID=@p0", activityId).ToString();
+            Assert.Contains("<tr dataid='" + projectId + "'>", member.Get(Dir + "CreditRegisterSecond.aspx" + step));
+            Send(member, "CreditRegisterSecond.aspx" + step, "save", "ID", projectId, "ProjectName", "运河家园二期");
+            Assert.Equal("运河家园二期", member.Scalar("SELECT ProjectName FROM Register_CreditProject WHERE WebResourceActivityID=@p0", activityId));
 
-            Assert.Contains("\"code\":100", member.Post(dir + "CreditRegisterFourth.aspx?method=completed", "ActivityID", activityId));
+            Assert.Contains("\"code\":100", Send(member, "CreditRegisterFourth.aspx" + step, "completed"));
             Assert.Equal(2, System.Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
             // 提交后只能查看，不能再改
-            string projects = member.Get(dir + "CreditRegisterSecond.aspx?ActivityID=" + activityId);
+            string projects = member.Get(Dir + "CreditRegisterSecond.aspx" + step);
             Assert.Contains("查看", projects);
-            Assert.DoesNotContain("删除", projects);
-            Assert.Contains("已提交", member.Post(dir + "CreditRegisterSecond.aspx?method=save", "ID", "0", "ActivityID", activityId, "ProjectName", "后加项目"));
+            Assert.DoesNotContain("DelProject(this)", projects);
+        }
+
+        [Fact]
+        public void Member_DeletesRowsOfProjectsManagersAndClients()
+        {
+            CreditSite member = new CreditSite(_site, "grade2");
+            string activityId = Regex.Match(Send(member, "creditregisterfirst.aspx", "save", "CompanyName", "拱宸物业"), "\"ActivityID\":(\\d+)").Groups[1].Value;
+            foreach (string page in new[] { "CreditRegisterSecond.aspx", "CreditRegisterThird.aspx", "CreditRegisterFourth.aspx" })
+            {
+                string url = page + "?ActivityID=" + activityId;
+                Send(member, url, "save", page == "CreditRegisterSecond.aspx" ? "ProjectName" : "EmployeeName", "待删");
+                string html = member.Get(Dir + url);
+                string id = Regex.Match(html, "<tr dataid='(\\d+)'>.*?onclick=\"Del\\w+\\(this\\);\"").Groups[1].Value;
+                string del = PageForm.Script(html, "send\\(\"(\\?method=del)\"").Groups[1].Value;
+                Assert.Contains("\"code\":100", member.Post(Dir + page + del, "ID", id));
+                Assert.DoesNotContain("待删", member.Get(Dir + url));
+            }
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("请如实填报", notice);
             Assert.Contains("value=\"同意\"", notice);
 
-            string basic = member.Post("SelraTra/Credit/creditregisterfirst.aspx?method=save", "ActivityID", "0", "CompanyName", "良渚物业", "OldCreditType", "0", "CreditType", "1", "Corporation", "周五");
+            string basic = CreditSite.SendAsScript(PageForm.Get(member.Client, "SelraTra/Credit/creditregisterfirst.aspx").Set("CompanyName", "良渚物业"), "post\\(\"(\\?method=save)\"");
             string activityId = Regex.Match(basic, "\"ActivityID\":(\\d+)").Groups[1].Value;
             member.Scalar("UPDATE Register_WebResourceActivity SET ResourceID=@p0 WHERE ID=@p1", resourceId, activityId);
 
@@ -35,7 +35,8 @@ namespace Enterprise.Tests.Credit
             // 已有申报时公告页给出修改入口
             Assert.Contains("我要修改", member.Get("SelraTra/Credit/Show.aspx?ResourceID=" + resourceId));
 
-            Assert.Contains("\"code\":100", member.Post("SelraTra/Credit/Default.aspx?method=del", "ID", activityId));
+            string del = PageForm.Script(list, "x.open\\(\"POST\", \"(\\?method=del)\"\\)").Groups[1].Value;
+            Assert.Contains("\"code\":100", member.Post("SelraTra/Credit/Default.aspx" + del, "ID", activityId));
             Assert.Equal(0L, System.Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM Register_CreditBasic WHERE WebResourceActivityID=@p0", activityId)));
             Assert.DoesNotContain("良渚物业", member.Get("SelraTra/Credit/Default.aspx"));
         }

@@ -17,5 +17,18 @@
             </asp:Repeater>
         </table>
     </form>
+    <script>
+        function EditBasicInfo(id) { location.href = "creditregisterfirst.aspx?ActivityID=" + id; }
+        var SeeBasicInfo = EditBasicInfo;
+        // 删除填报中的申报，显示回答；成功后重新载入列表
+        function DelActivityInfo(a, id) {
+            if (!confirm("删除这次申报？")) return;
+            var x = new XMLHttpRequest();
+            x.open("POST", "?method=del");
+            x.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+            x.onload = function () { var r = JSON.parse(x.responseText); alert(r.msg); if (r.code > 0) location.reload(); };
+            x.send("ID=" + id);
+        }
+    </script>
 </body>
 </html>
