@@ -27,25 +27,32 @@ namespace Enterprise.Tests.Credit
                 VALUES (@p0,@p1,N'钱塘物业',0,'330000','330100','330106',300) SELECT CAST(SCOPE_IDENTITY() AS bigint)", member.MemberID, activityId).ToString();
             member.Scalar("INSERT INTO Register_CompanyProject (developId,ProjectName,ContractFile,IsSecurity,IsOld) VALUES (@p0,N'钱塘花园','c.pdf',1,1)", developId);
 
-            string page = member.Get("SelraTra/CreditManage/Default.aspx");
+            const string list = "SelraTra/CreditManage/Default.aspx";
+            string page = member.Get(list);
             Assert.Contains("2025年度信用信息申报", page);
             Assert.Contains("未上报", page);
-            Assert.Equal("1", member.Get("SelraTra/CreditManage/Default.aspx?method=hasproject&id=" + activityId));
-
-            const string upload = "SelraTra/CreditManage/Default.aspx?method=upload&typeId=1&id=";
-            Assert.Contains("企业基本信息未填写完整", member.Get(upload + activityId));
+            // 行的 typeId、trId 与脚本的请求
+            Assert.Contains("<tr typeId='1' trId='" + activityId + "'", page);
+            string q = "typeId=1&id=" + activityId;
+            Assert.Equal("1", member.Get(list + PageForm.Script(page, "get\\(\"(\\?method=hasproject&id=)\"").Groups[1].Value + activityId));
+            string upload = list + PageForm.Script(page, "get\\(\"(\\?method=upload&)\"").Groups[1].Value + q;
+            string del = list + PageForm.Script(page, "get\\(\"(\\?method=del&)\"").Groups[1].Value + q;
+            Assert.Contains("企业基本信息未填写完整", member.Get(upload));
 
             member.Scalar(@"UPDATE Register_CompanyDeveloperInfo SET CompanyProvince='330000',CompanyCity='330100',Address=N'文三路1号',PostCode='310000',
                 CompanyRange=1,CreateDate='2010-01-01',WebSite='qt.example',CorporationCode='91330100X',RegisterType=N'有限责任公司',Corporation=N'张三',
                 CorporationBusiness=N'董事长',Telephone='0571-1',CorporationMail='a@qt',GeneralManager=N'李四',ManagerBusiness=N'总经理',MobilePhone='13900000000',
                 ManagerMail='b@qt',ContactName=N'王五',ContactBusiness=N'主管',ContactMobile='13900000001',ContactMail='c@qt',MainBusiness=N'住宅物业',
                 FileBusinesslicense='l.pdf',FileTaxproof='t.pdf',Filesocialsecurity='s.pdf' WHERE ID=@p0", developId);
-            Assert.Contains("\"Code\":100", member.Get(upload + activityId));
+            Assert.Contains("\"Code\":100", member.Get(upload));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
-            Assert.Contains("已上报待审", member.Get("SelraTra/CreditManage/Default.aspx"));
+            Assert.Contains("已上报待审", member.Get(list));
 
-            Assert.Contains("不能删除", member.Get("SelraTra/CreditManage/Default.aspx?method=del&typeId=1&id=" + activityId));
+            Assert.Contains("不能删除", member.Get(del));
+            string draft = member.Scalar("INSERT INTO Register_WebResourceActivity (ResourceID,MemberID,TypeID,Status) VALUES (@p0,@p1,1,0) SELECT CAST(SCOPE_IDENTITY() AS bigint)", resourceId, member.MemberID).ToString();
+            Assert.Contains("删除成功", member.Get(del.Replace("id=" + activityId, "id=" + draft)));
+            Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM Register_WebResourceActivity WHERE ID=@p0", draft)));
 
             member.Scalar("UPDATE Register_WebResourceActivity SET CreRank='AA' WHERE ID=@p0", activityId);
             Assert.Contains("AA", member.Get("SelraTra/CreditManage/Score.aspx?id=" + activityId));

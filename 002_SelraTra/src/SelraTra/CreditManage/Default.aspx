@@ -12,10 +12,26 @@
             <li><a href="Show.aspx?ID=<%= r["ID"] %>"><%= r["Title"] %></a></li>
         <% } %>
         </ul>
-        <table>
+        <table id="list">
             <tr><th>标题</th><th>上报日期</th><th>状态</th><th>原因</th><th>操作</th></tr>
             <%= GetList() %>
         </table>
     </form>
+    <script>
+        function get(url) { var x = new XMLHttpRequest(); x.open("GET", url, false); x.send(); return x.responseText; }
+        function answer(t) { var r = JSON.parse(t); alert(r.Message); if (r.Code > 0) location.reload(); }
+        // 行内的删除、上报（上报前先看企业有没有项目）：行的 typeId、trId 是申报的类别和编号
+        document.getElementById("list").onclick = function (e) {
+            var a = e.target, r = a.closest("tr"), id = r && r.getAttribute("trId");
+            if (!id) return;
+            var q = "typeId=" + r.getAttribute("typeId") + "&id=" + id;
+            if (a.classList.contains("del")) { e.preventDefault(); if (confirm("删除这次申报？")) answer(get("?method=del&" + q)); }
+            if (a.classList.contains("upload")) {
+                e.preventDefault();
+                if (get("?method=hasproject&id=" + id) == "0") alert("企业还没有项目，不能上报");
+                else answer(get("?method=upload&" + q));
+            }
+        };
+    </script>
 </body>
 </html>
