@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Data;
 using System.Net.Http;
 using System.Text;
@@ -29,17 +30,7 @@ namespace Enterprise.Tests.Credit
 
         private static string Ajax(CreditSite member, string type, string method, object args)
         {
-            HttpRequestMessage call = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/RalleDex.SelraTra.CreditManage." + type + ",SelraTra.ashx")
-            {
-                Content = new StringContent(JsonConvert.SerializeObject(args))
-            };
-            call.Headers.Add("X-AjaxPro-Method", method);
-            using (HttpResponseMessage r = member.Client.SendAsync(call).Result)
-            {
-                // 方法返回 escape() 过的文字（%uXXXX）
-                string text = System.Text.RegularExpressions.Regex.Replace(r.Content.ReadAsStringAsync().Result, "%u([0-9A-Fa-f]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
-                return Uri.UnescapeDataString(text);
-            }
+            return member.Ajax("RalleDex.SelraTra.CreditManage." + type, method, args);
         }
 
         [Fact]
@@ -51,18 +42,22 @@ namespace Enterprise.Tests.Credit
                 VALUES (@p0,@p1,N'云栖物业',3000,0,1,2500000); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
             member.Scalar("INSERT INTO Register_TypeValue_Integral (TypeCode,ParentTypeCode,TypeName,TypeValue) VALUES ('0101','01',N'市级荣誉',3)");
 
-            // 会员填优良信息：页面列出分值类型，取分值，保存后重算自评分（基础 31 分 + 3）
+            // 会员填优良信息：新增行选类别（GetIntegralID 给出分值类型）、分值类型（GetScore 给出分值），保存后重算自评分（基础 31 分 + 3）
             string page = member.Get("SelraTra/CreditManage/ExcellentInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(member.MemberID));
             Assert.Contains("市级荣誉-0101", page);
-            Assert.Contains("3", Ajax(member, "ExcellentInfo", "GetScore", new { TypeCode = "0101" }));
-            Assert.Contains("市级荣誉", Ajax(member, "ExcellentInfo", "GetIntegralID", new { IntegralType = "01", indexrow = "0", Type = "1" }));
+            PageForm.Script(page, "page\\.GetIntegralID\\(s\\.value, s\\.id\\.split\\(\"_\"\\)\\[1\\], String\\(n\\)\\)");
+            Assert.Contains("<option value='0101'>市级荣誉</option>", Ajax(member, "ExcellentInfo", "GetIntegralID", new { IntegralType = "01", indexrow = "1000", Type = "1" }));
+            PageForm.Script(page, "page\\.GetScore\\(s\\.value\\)");
+            Assert.Equal("{\"value\":\"3\",\"error\":null}", Ajax(member, "ExcellentInfo", "GetScore", new { TypeCode = "0101" }));
+            Match call = PageForm.Script(page, "page\\.SaveInfo\\(f\\.join\\(\"\\|\"\\), \"(\\d+)\", \"1\", \"([^\"]*)\", \"(\\d+)\", \"([^\"]*)\"\\)");
             string save = Ajax(member, "ExcellentInfo", "SaveInfo", new
             {
-                SaveString = "type1_0_Type=1|type1_0_DetailType=1|type1_0_IntegralType=01|type1_0_IntegralID=0101|type1_0_Remark=" + Uri.EscapeDataString("市优秀物业") + "|type1_0_NegativeScore=3",
-                DevelopID = developId, type = "1", CheckType = "", UserID = member.MemberID, jumpType = ""
+                SaveString = "type1_1000_Type=01|type1_1000_DetailType=01|type1_1000_IntegralType=01|type1_1000_IntegralID=0101|type1_1000_Remark=%u5E02%u4F18%u79C0|type1_1000_NegativeScore=3",
+                DevelopID = call.Groups[1].Value, type = "1", CheckType = call.Groups[2].Value, UserID = call.Groups[3].Value, jumpType = call.Groups[4].Value
             });
             Assert.Contains("100", save);
             Assert.Equal(34m, Convert.ToDecimal(member.Scalar("SELECT CompanyScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
+            Assert.Equal("市优秀", member.Scalar("SELECT Remark FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=1", developId));
 
             // 不良行为（NegativeInfo 页面用同一保存方法，type 10）：自评扣 2 分
             Assert.Contains("LessonTable8", member.Get("SelraTra/CreditManage/NegativeInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(member.MemberID)));
@@ -79,13 +74,18 @@ namespace Enterprise.Tests.Credit
             string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'杭州市审核员','330100'); SELECT SCOPE_IDENTITY()").ToString();
             string role = member.Scalar("INSERT INTO System_Roles (RoleName) VALUES (N'市级审核员'); SELECT SCOPE_IDENTITY()").ToString();
             member.Scalar("INSERT INTO System_RoleUser (RoleID,UserID) VALUES (@p0,@p1)", role, reviewer);
-            Assert.Contains("云栖物业", member.Get("SelraTra/CreditManage/CompanyInfoAuditDetail.aspx?developId=" + B64(developId) + "&type=" + B64("finalCheck") + "&UserID=" + B64(reviewer) + "&jumptype=web"));
-            string audit = Ajax(member, "CompanyInfoAuditDetail", "SaveInfo", new
+            string auditPage = member.Get("SelraTra/CreditManage/CompanyInfoAuditDetail.aspx?developId=" + B64(developId) + "&type=" + B64("finalCheck") + "&UserID=" + B64(reviewer) + "&jumptype=web");
+            Assert.Contains("云栖物业", auditPage);
+            Match audit = PageForm.Script(auditPage, "page\\.SaveInfo\\(escape\\(bas\\.join\\(\"\\|\"\\)\\), neg\\.join\\(\"\\|\"\\), \"(\\d+)\", \"(\\w+)\", s, \"(\\d+)\", r\\)");
+            Assert.Contains("<option value=\"5\">市级审核通过</option>", auditPage);
+            // 复审得分：不良行为行的 ID 与其审核得分（页面写出的值，核减为 1）
+            Assert.Contains("id='type6_0_ID'", auditPage);
+            string saved = Ajax(member, "CompanyInfoAuditDetail", "SaveInfo", new
             {
                 paramsBas = "FinalCompanyInfoScore=5", paramsNeg = "type6_0_ID=" + negId + "|type6_0_SecondAuditScore=1",
-                DevelopID = developId, Type = "finalCheck", status = "5", UserID = reviewer, remark = ""
+                DevelopID = audit.Groups[1].Value, Type = audit.Groups[2].Value, status = "5", UserID = audit.Groups[3].Value, remark = ""
             });
-            Assert.Contains("100", audit);
+            Assert.Contains("100", saved);
             DataRow row = member.Row("SELECT Status,AuditRemark,CityScore,ProvinceScore,FinalCompanyInfoScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId);
             Assert.Equal(5, Convert.ToInt32(row["Status"]));
             Assert.Equal("市级审核员：同意。", row["AuditRemark"]);
@@ -93,7 +93,8 @@ namespace Enterprise.Tests.Credit
             Assert.Equal(33m, Convert.ToDecimal(row["ProvinceScore"]));
             Assert.Equal(5m, Convert.ToDecimal(row["FinalCompanyInfoScore"]));
 
-            Assert.Contains("确认成功", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = developId, UserID = reviewer, remark = "" }));
+            Match confirm = PageForm.Script(auditPage, "page\\.ProvinceConfirm\\(\"(\\d+)\", \"(\\d+)\", document\\.getElementById\\(\"remark\"\\)\\.value\\)");
+            Assert.Contains("确认成功", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = confirm.Groups[1].Value, UserID = confirm.Groups[2].Value, remark = "" }));
             Assert.Equal(8, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             // 已确认的不能再确认
             Assert.Contains("不能确认", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = developId, UserID = reviewer, remark = "" }));

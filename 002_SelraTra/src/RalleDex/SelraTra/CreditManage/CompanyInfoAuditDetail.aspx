@@ -8,7 +8,7 @@
         <input type="hidden" id="hidID" runat="server" />
         <input type="hidden" id="hidCompanyName" runat="server" />
         <input type="hidden" id="hidMemberType" runat="server" />
-        <table>
+        <table id="basic">
             <tr><td>CompanyName</td><td><input type="text" id="CompanyName" name="CompanyName" runat="server" /></td></tr>
             <tr><td>CreateDate</td><td><input type="text" id="CreateDate" name="CreateDate" runat="server" /></td></tr>
             <tr><td>ParentCompany</td><td><input type="text" id="ParentCompany" name="ParentCompany" runat="server" /></td></tr>
@@ -55,6 +55,26 @@
         <table id="tbl_jsPc11"><asp:PlaceHolder ID="jsPc11" runat="server" /></table>
         <table id="tbl_jsPc12"><asp:PlaceHolder ID="jsPc12" runat="server" /></table>
         <table id="tbl_jsPc13"><asp:PlaceHolder ID="jsPc13" runat="server" /></table>
+        <p>审核结果 <select id="status"><option value="3">区县审核通过</option><option value="4">区县审核未通过</option><option value="5">市级审核通过</option>
+            <option value="6">市级审核未通过</option><option value="7">省级未通过</option></select>
+            意见 <textarea id="remark"></textarea>
+            <input type="button" value="提交审核" onclick="audit()" /> <input type="button" value="省级确认" onclick="confirmInfo()" /></p>
     </form>
+    <script>
+        var page = RalleDex.SelraTra.CreditManage.CompanyInfoAuditDetail;
+        // 初审、复审的得分与说明（First*、Final*）为 paramsBas；各行的 ID 与审核得分（typen_序号_列名）为 paramsNeg；名=值以 | 相连
+        function audit() {
+            var bas = [], neg = [];
+            [].forEach.call(document.querySelectorAll("#basic input[id^=First], #basic input[id^=Final]"), function (e) { if (e.value) bas.push(e.id + "=" + e.value); });
+            [].forEach.call(document.querySelectorAll("[id^=type]"), function (e) {
+                if (/^type\d+_\d+_(ID|\w*AuditScore)$/.test(e.id) && e.value) neg.push(e.id + "=" + escape(e.value));
+            });
+            var s = document.getElementById("status").value, r = document.getElementById("remark").value;
+            alert(unescape(page.SaveInfo(escape(bas.join("|")), neg.join("|"), "<%= developId %>", "<%= Type %>", s, "<%= userID %>", r).value));
+        }
+        function confirmInfo() {
+            alert(unescape(page.ProvinceConfirm("<%= developId %>", "<%= userID %>", document.getElementById("remark").value).value));
+        }
+    </script>
 </body>
 </html>
