@@ -1,10 +1,8 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Data;
-using System.Net.Http;
 using System.Text;
 using Enterprise.Tests.Site;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace Enterprise.Tests.Credit
