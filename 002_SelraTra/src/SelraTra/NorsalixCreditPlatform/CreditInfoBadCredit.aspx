@@ -12,9 +12,11 @@
         <table id="LessonTable">
             <tr><th></th><th>名称</th><th>不良行为</th><th>行为类别</th><th>处理机关</th><th>处理日期</th><th>有效期至</th><th>扣分</th><th>附件</th></tr>
             <asp:PlaceHolder ID="BadPH" runat="server" />
+            <% if (type != "view") { %>
             <tr class="blank"><td><input type="checkbox" name="check_type1" /></td><td><textarea name="n0_BadName"></textarea></td><td><textarea name="n0_BadBehavior"></textarea></td>
                 <td><textarea name="n0_BadBehaviorType"></textarea></td><td><textarea name="n0_BadHandlingAuthority"></textarea></td><td><input type="text" name="n0_BadProcessingDate" /></td>
                 <td><input type="text" name="n0_BadProcessingValidityPeriod" /></td><td><input type="text" name="n0_BadDeduction" /></td><td></td></tr>
+            <% } %>
         </table>
         <% if (type != "view") { %><%= BTN %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select><input type="button" id="btnNext" runat="server" value="保存" onclick="save(this.form)" /><% } %>
     </form>

@@ -15,19 +15,23 @@
         <table id="LessonTable">
             <tr><th></th><th>成果名称</th><th>类别</th><th>级别</th><th>成果内容</th><th>取得日期</th><th>附件</th></tr>
             <asp:PlaceHolder ID="WorkPH" runat="server" />
+            <% if (type != "view") { %>
             <tr class="blank"><td><input type="checkbox" name="check_type1" /></td><td><textarea name="n0_WorkName"></textarea></td>
                 <td><select name="n0_WorkType"><option value="1">标准编制</option><option value="2">课题研究</option><option value="3">发表文章和科技创新</option></select></td>
                 <td><select name="n0_WorkLevel"><option value="1">国家级-企业主编</option><option value="2">行业级-企业主编</option><option value="3">地方级-企业主编</option><option value="4">国家级-个人主编</option>
                     <option value="5">行业级-个人主编</option><option value="6">地方级-个人主编</option><option value="7">国家级</option><option value="8">行业级</option><option value="9">地方级</option>
                     <option value="10">发表文章</option><option value="11">科技创新</option></select></td>
                 <td><textarea name="n0_WorkAchievement"></textarea></td><td><input type="text" name="n0_WorkObtainDate" /></td><td></td></tr>
+            <% } %>
         </table>
         <table id="LessonTable1">
             <tr><th></th><th>奖励名称</th><th>授予单位</th><th>奖励类别</th><th>级别</th><th>获奖日期</th><th>附件</th></tr>
             <asp:PlaceHolder ID="AwardPH" runat="server" />
+            <% if (type != "view") { %>
             <tr class="blank"><td><input type="checkbox" name="check_type2" /></td><td><textarea name="n0_AwardName"></textarea></td><td><textarea name="n0_AwardParty"></textarea></td>
                 <td><textarea name="n0_AwardType"></textarea></td><td><select name="n0_AwardLevel"><option value="1">国家级</option><option value="2">省级</option><option value="3">市级</option></select></td>
                 <td><input type="text" name="n0_AwardDate" /></td><td></td></tr>
+            <% } %>
         </table>
         <% if (type != "view") { %><%= BTN %><%= BTN1 %><%= BTN2 %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select><input type="button" id="btnNext" runat="server" value="保存" onclick="save(this.form)" /><% } %>
     </form>
