@@ -33,17 +33,24 @@ namespace Enterprise.Tests.Meeting
 
             string info = c.GetStringAsync("Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx).Result;
             Assert.Contains("手机年会第一批", info);
-            Assert.Contains("RegistInfo.aspx?ID=" + m[1], info);
+            string load = PageForm.Script(info, "'(MeetInfo.aspx\\?Action=load&ID=\\d+)'").Groups[1].Value;
+            Assert.Equal("0", c.GetStringAsync("Mobile/Regist/" + load).Result);
+            string form = c.GetStringAsync("Mobile/Regist/" + PageForm.Script(info, "href=\"(RegistInfo.aspx\\?ID=\\d+)\"").Groups[1].Value).Result;
+            string check = PageForm.Script(form, "'(RegistInfo.aspx\\?Action=check&data=)'").Groups[1].Value;
+            string find = PageForm.Script(form, "'(RegistInfo.aspx\\?Action=find&Mobile=)'").Groups[1].Value;
 
             string mob = "139" + DateTime.Now.Ticks % 100000000;
             string mob2 = "138" + DateTime.Now.Ticks % 100000000;
+            Assert.Equal("", c.GetStringAsync("Mobile/Regist/" + check + Uri.EscapeDataString(mob + ",张三,1§" + mob2 + ",李四,0")).Result);
             string sent = c.GetStringAsync("Mobile/Regist/RegistSure.aspx?Action=Send&ID=" + m[1] + "&ComPanyName=" + Uri.EscapeDataString("甲物业公司")
                 + "&TrainingBeginDate=2030-05-10&TrainingEndDate=2030-05-12&SaveString=" + Uri.EscapeDataString("张三,男," + mob + ",1,1§李四,女," + mob2 + ",3,0")
                 + "&Savelist=" + Uri.EscapeDataString("2,1,1,1960,200,50,1200,80")).Result;
             Assert.StartsWith(wx + "§", Unescape(sent));
             Assert.Contains("\"Code\":1", Unescape(sent));
 
-            Assert.Contains(mob + "的手机号已被注册", c.GetStringAsync("Mobile/Regist/RegistInfo.aspx?Action=check&data=" + Uri.EscapeDataString(mob + ",张三,1")).Result);
+            Assert.Contains(mob + "的手机号已被注册", c.GetStringAsync("Mobile/Regist/" + check + Uri.EscapeDataString(mob + ",张三,1")).Result);
+            Assert.Contains("\"MemberName\":\"李四\"", c.GetStringAsync("Mobile/Regist/" + find + mob2).Result);
+            Assert.Equal("1", c.GetStringAsync("Mobile/Regist/" + load).Result);
 
             string show = c.GetStringAsync("Mobile/Regist/RegistShow.aspx?ID=" + m[1]).Result;
             string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
@@ -56,8 +63,15 @@ namespace Enterprise.Tests.Meeting
             byte[] png = c.GetByteArrayAsync("SelraTra/Meeting/QCodeImg/" + img).Result;
             Assert.StartsWith(regNo + "#张三#", Unescape(MeetingSite.DecodeQr(png)));
 
+            // the page's links: change the registration (the form holds both people), reload, cancel
+            string update = c.GetStringAsync("Mobile/Regist/" + WebUtility.HtmlDecode(PageForm.Script(show, "href=\"(RegistInfo.aspx\\?Action=update[^\"]+)\"").Groups[1].Value)).Result;
+            Assert.Contains("value=\"张三\"", update);
+            Assert.Contains("value=\"" + mob2 + "\"", update);
+            Assert.Contains(regNo, c.GetStringAsync("Mobile/Regist/" + PageForm.Script(show, "href=\"(RegistShow.aspx\\?Action=mload&ID=\\d+)\"").Groups[1].Value).Result);
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
-            Assert.Contains("%u64A4%u9500%u6210%u529F", c.GetStringAsync("Mobile/Regist/RegistShow.aspx?Action=del&ID=" + m[1] + "&MRegisterID=" + reg).Result);
+            string del = PageForm.Script(show, "'(RegistShow.aspx\\?Action=del&ID=\\d+&MRegisterID=)'").Groups[1].Value;
+            Assert.Contains("value=\"" + reg + "\"", PageForm.Script(show, "<input[^>]+id=\"hidMRegisterID\"[^>]*>").Value);
+            Assert.Contains("%u64A4%u9500%u6210%u529F", c.GetStringAsync("Mobile/Regist/" + del + reg).Result);
             Assert.Equal(5L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT Status FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
     }

@@ -18,8 +18,11 @@ namespace Enterprise.Tests.Meeting
 
         private HttpClient Phone(long cls, string weChatId)
         {
-            HttpClient p = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(_site.BaseUrl) };
-            p.GetStringAsync("Mobile/Regist/RegistSingn.aspx?ID=" + cls + "&appid=" + weChatId).Wait(); // the WeChat id lands in the session
+            CookieContainer jar = new CookieContainer();
+            jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", weChatId)); // this browser's WeChat user
+            HttpClient p = new HttpClient(new HttpClientHandler { CookieContainer = jar }) { BaseAddress = new Uri(_site.BaseUrl) };
+            // the sign-in page sends the phone through WeChat's sign-in and takes the openid it hands back
+            Assert.Contains("摇一摇会议第一批", p.GetStringAsync("Mobile/Regist/RegistSingn.aspx?ID=" + cls).Result);
             return p;
         }
 

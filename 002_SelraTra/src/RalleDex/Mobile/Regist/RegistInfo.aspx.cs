@@ -59,7 +59,7 @@ namespace RalleDex.Mobile.Regist
             UpType.Value = "1";//编辑类型
             txttitle.InnerText = PublicFunction.unescape(PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["title"]));
             int RegisterID = PublicFuction.CNullToInt(Request["RegisterID"]);
-            DataTable Tmp = Bll.GetStuInfo("  and a.RegisterID=" + RegisterID + " order by b.ID asc");
+            DataTable Tmp = Bll.GetStuInfo("  and a.ID=" + RegisterID + " order by b.ID asc");
             if (Tmp != null && Tmp.Rows.Count > 0)//填充第一个
             {
                 MemberName.Value = PublicFuction.CNullToStr(Tmp.Rows[0]["MemberName"]);

@@ -16,8 +16,21 @@
            合计：<span id="TotelPrice" runat="server"></span> 已缴：<span id="ActuralBalance" runat="server"></span></p>
         <div id="clist" runat="server"></div>
         <table id="dlistTable"><tbody id="dlist" runat="server"></tbody></table>
-        <div id="divUp" runat="server" visible="false"><a href="RegistInfo.aspx?Action=update&ID=<%= ResourceId %>">修改报名</a></div>
+        <div id="divUp" runat="server" visible="false"><a href="RegistInfo.aspx?Action=update&ID=<%= ResourceId %>&RegisterID=<%= hidMRegisterID.Value %>">修改报名</a>
+            <input type="button" value="撤销报名" onclick="cancelRegist()" /></div>
         <div id="divSingn" runat="server" visible="false"><a href="RegistSingn.aspx?ID=<%= ResourceId %>">签到</a></div>
     </form>
+    <p><a href="RegistShow.aspx?Action=mload&ID=<%= ResourceId %>">刷新</a></p>
+    <script type="text/javascript">
+        function cancelRegist() {
+            var x = new XMLHttpRequest();
+            x.open('GET', 'RegistShow.aspx?Action=del&ID=<%= ResourceId %>&MRegisterID=' + document.getElementById('hidMRegisterID').value);
+            x.onload = function () {
+                alert(JSON.parse(unescape(x.responseText)).Summary);
+                location.href = 'RegistShow.aspx?Action=mload&ID=<%= ResourceId %>';
+            };
+            x.send();
+        }
+    </script>
 </body>
 </html>

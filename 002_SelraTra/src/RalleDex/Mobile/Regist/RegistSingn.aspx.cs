@@ -64,7 +64,7 @@ namespace RalleDex.Mobile.Regist
 
                 //验证openid 是否为空， 为空则跳转授权
                 string wxid = PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["WXID"]);
-                string appid = PublicFuction.CNullToStr(Request["appid"]);
+                string appid = PublicFuction.CNullToStr(Request["openid"]);
                 if ((string.IsNullOrEmpty(wxid) || wxid == "") && appid == "")
                 {
                     string uri = ConfigurationSettings.AppSettings["appsrcString"].TrimEnd(new char[] { '/' }) + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + PublicFunction.escape(Request.Url.ToString());
