@@ -16,19 +16,11 @@ namespace Enterprise.Tests.Meeting
             _site = site;
         }
 
-        private string Register(HttpClient c, long cls, string mid, params string[] people)
-        {
-            return Register(c, "MeetingInfoV2", cls, mid, people);
-        }
+        private static readonly string[][] Invoice = { new[] { "BillCompanyName", "甲公司", "BillTaxpayer", "91110000", "BillPeopleNum", "2", "BillMoney", "1600", "BillAddress", "北京", "BillPhone", "010-1", "BillBank", "工行", "BillMail", "a@b.c" } };
 
-        private string Register(HttpClient c, string page, long cls, string mid, params string[] people)
+        private static string[] Person(string name, string mobile)
         {
-            return MeetingSite.Post(c, "SelraTra/Meeting/" + page + ".aspx?method=registeredit",
-                "INCID", cls + ",", "MID", mid, "IsHotel", "0", "LunchFee", "0", "ContactName", "王五", "ContactPhone", "13900000000",
-                "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/",
-                "StudentID", MeetingSite.SaveString(people),
-                "BillList", MeetingSite.SaveString("Invoice0", "", "BillCompanyName0", "甲公司", "BillTaxpayer0", "91110000", "BillPeopleNum0", "2",
-                    "BillMoney0", "1600", "BillAddress0", "北京", "BillPhone0", "010-1", "BillBank0", "工行", "BillMail0", "a@b.c", "BillContact0", "赵六", "BillType0", "2", "BillCredit0", ""));
+            return new[] { "MemberName", name, "Mobile", mobile };
         }
 
         [Fact]
@@ -37,11 +29,11 @@ namespace Enterprise.Tests.Meeting
             long[] m = MeetingSite.AddMeeting(_site, "年会A", 10);
             HttpClient c = MeetingSite.NewMember(_site, "meetA" + DateTime.Now.Ticks % 100000);
 
-            string form = c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Result;
-            Assert.Contains("年会A第一批", form);
-            Assert.Contains("value=\"" + m[1] + "\"", form);
-
-            string r = Register(c, m[1], "0", "MemberName1", "张三", "Mobile1", "13800000001", "MemberName2", "李四", "Mobile2", "13800000002");
+            PageForm f = MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]);
+            Assert.Contains("年会A第一批", f.Html);
+            Assert.Contains("年会A第一批", COSystemLib.Base.PublicFunction.unescape(MeetingSite.Ajax(c, f.Html, "getTrainingClass", m[1] + ""))); // ticking the batch shows its fees
+            f.Set("ContactName", "王五").Set("ContactPhone", "13900000000");
+            string r = MeetingSite.Register(f, m[1], new[] { Person("张三", "13800000001"), Person("李四", "13800000002") }, Invoice);
             Assert.StartsWith("{value:0,", r);
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Equal(1600m, Convert.ToDecimal(MeetingSite.Sql(_site, "SELECT ShouldBalance FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
@@ -71,8 +63,25 @@ namespace Enterprise.Tests.Meeting
             HttpClient other = MeetingSite.NewMember(_site, "meetB" + DateTime.Now.Ticks % 100000);
             Assert.DoesNotContain("张三", other.GetStringAsync("SelraTra/Meeting/MyRegisterPrint.aspx?ID=" + reg).Result);
 
-            // cancel
-            Assert.StartsWith("{value:0,", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?method=del&ID=" + reg).Result);
+            // the changing page's links: drop the invoice, cancel the registration
+            CancelFromEditPage(c, "MeetingInfoV2", reg, true);
+        }
+
+        /// <summary>Drops the registration's invoice (when the page lists invoices) and cancels it with the links the edit page's script writes.</summary>
+        private void CancelFromEditPage(HttpClient c, string page, long reg, bool invoices)
+        {
+            string url = "SelraTra/Meeting/" + page + ".aspx";
+            string edit = c.GetStringAsync(url + "?method=edit&cid=" + reg).Result;
+            Assert.Contains("var MRegister = '" + reg + "';", edit);
+            if (invoices)
+            {
+                PageForm.Script(edit, "'\\?method=DeleteInvoiceByID&billID=' \\+ b\\.ID");
+                string bill = (string)Newtonsoft.Json.Linq.JArray.Parse(PageForm.Script(edit, "var BillJSON = (.*);").Groups[1].Value)[0]["ID"];
+                Assert.Matches("^{\"?value\"?:", c.GetStringAsync(url + "?method=DeleteInvoiceByID&billID=" + bill).Result);
+                Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE ID=" + bill)));
+            }
+            PageForm.Script(edit, "'\\?method=del&ID=' \\+ MRegister");
+            Assert.StartsWith("{value:0,", c.GetStringAsync(url + "?method=del&ID=" + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
 
@@ -81,12 +90,36 @@ namespace Enterprise.Tests.Meeting
         {
             long[] m = MeetingSite.AddMeeting(_site, "年会B", 2);
             HttpClient c = MeetingSite.NewMember(_site, "meetC" + DateTime.Now.Ticks % 100000);
-            string full = Register(c, m[1], "0", "MemberName1", "甲", "Mobile1", "13700000001", "MemberName2", "乙", "Mobile2", "13700000002", "MemberName3", "丙", "Mobile3", "13700000003");
+            PageForm f = MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]);
+            string full = MeetingSite.Register(f, m[1], new[] { Person("甲", "13700000001"), Person("乙", "13700000002"), Person("丙", "13700000003") }, Invoice);
             Assert.StartsWith("{value:-1001,", full);
 
-            Assert.StartsWith("{value:0,", Register(c, m[1], "0", "MemberName1", "甲", "Mobile1", "13700000001"));
-            Assert.StartsWith("{value:-1,", Register(c, m[1], "0", "MemberName1", "乙", "Mobile1", "13700000002"));
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("甲", "13700000001") }, Invoice));
+            Assert.StartsWith("{value:-1,", MeetingSite.Register(f, m[1], new[] { Person("乙", "13700000002") }, Invoice)); // the form sent again
             Assert.Contains("你已经报名", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Result);
+        }
+
+        [Fact]
+        public void Member_BooksHotelRooms_WithinTheHotelsStock()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "住宿会议", 10);
+            MeetingSite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type, StateID, ViewState, OrderID) VALUES (" + m[1] + ", 3, N'会议酒店', '20300510', 1, 0, 0, 1, 1, 1)");
+            HttpClient c = MeetingSite.NewMember(_site, "hotel" + DateTime.Now.Ticks % 100000);
+            PageForm f = MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]);
+
+            // the hotel chosen from the page's list, its first night ticked, rooms for the people: the script sends them as HotelID, DateList and Days
+            string hotel = f.Doc.DocumentNode.SelectSingleNode("//select[@id='HotelName']/option[text()='会议酒店']").GetAttributeValue("value", "");
+            string night = f.Doc.DocumentNode.SelectSingleNode("//input[@name='HoteDay' and @value='20300510']").GetAttributeValue("value", "");
+            PageForm.Script(f.Html, "f\\.HotelID\\.value = h \\? h\\.value");
+            PageForm.Script(f.Html, "days\\[i\\]\\.value \\+ ',' \\+ f\\.StandNum\\.value \\+ ',' \\+ f\\.SingNum\\.value \\+ '#'");
+            f.Set("IsHotel", "1").Set("HotelID", hotel).Set("StandNum", "3").Set("Days", "1").Set("DateList", night + ",3,0#");
+            string[][] people = { Person("赵六", "13700000001"), Person("钱七", "13700000002") };
+            Assert.StartsWith("{value:-1,", MeetingSite.Register(f, m[1], people, Invoice)); // one standard room holds two people
+            f.Set("StandNum", "2").Set("DateList", night + ",2,0#");
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], people, Invoice));
+
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+            Assert.Contains("selected  >会议酒店", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?method=edit&cid=" + reg).Result);
         }
 
         [Theory]
@@ -99,16 +132,14 @@ namespace Enterprise.Tests.Meeting
         {
             long[] m = MeetingSite.AddMeeting(_site, "会议" + page, 10);
             HttpClient c = MeetingSite.NewMember(_site, "m" + page.Length + DateTime.Now.Ticks % 1000000);
-            Assert.Contains("value=\"" + m[1] + "\"", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?ID=" + m[0]).Result);
-
-            Assert.StartsWith("{value:0,", Register(c, page, m[1], "0", "MemberName1", "张三", "Mobile1", "13800000001", "IsMeal1", "0", "Is_Hotel1", "0", "DateList1", ""));
+            PageForm f = MeetingSite.RegisterForm(c, page, m[0]);
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("张三", "13800000001") }, Invoice));
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
-            if (page != "ZzsMeetingInfo") // that form takes no invoices
+            bool invoices = page != "ZzsMeetingInfo"; // that form takes no invoices
+            if (invoices)
                 Assert.Equal("甲公司", MeetingSite.Sql(_site, "SELECT BillCompanyName FROM Register_Invoice WHERE Kind=0 AND RegisterID=" + reg));
             Assert.Contains("张三", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=edit&cid=" + reg).Result);
-
-            Assert.StartsWith("{value:0,", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=del&ID=" + reg).Result);
-            Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
+            CancelFromEditPage(c, page, reg, invoices);
         }
 
         [Fact]

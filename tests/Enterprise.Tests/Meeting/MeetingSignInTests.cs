@@ -20,9 +20,8 @@ namespace Enterprise.Tests.Meeting
         {
             long[] m = MeetingSite.AddMeeting(_site, "签到会议", 10);
             HttpClient c = MeetingSite.NewMember(_site, "sg" + DateTime.Now.Ticks % 1000000);
-            c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Wait();
-            Assert.StartsWith("{value:0,", MeetingSite.Post(c, "SelraTra/Meeting/MeetingInfoV2.aspx?method=registeredit", "INCID", m[1] + ",", "MID", "0", "IsHotel", "0",
-                "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/", "StudentID", MeetingSite.SaveString("MemberName1", "赵签", "Mobile1", "13300000001", "MemberName2", "钱签", "Mobile2", "13300000002")));
+            Assert.StartsWith("{value:0,", MeetingSite.Register(MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]), m[1],
+                new[] { new[] { "MemberName", "赵签", "Mobile", "13300000001" }, new[] { "MemberName", "钱签", "Mobile", "13300000002" } }, new string[0][]));
 
             HttpClient phone = new HttpClient { BaseAddress = new Uri(_site.BaseUrl) };
             Assert.Contains("签到会议第一批", phone.GetStringAsync("Mobile/Regist/RegistSingn2.aspx?ID=" + m[1]).Result);

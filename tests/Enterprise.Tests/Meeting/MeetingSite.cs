@@ -5,6 +5,8 @@ using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Enterprise.Tests.Site;
 using SqlServerStandIn;
 using Xunit;
@@ -64,13 +66,55 @@ namespace Enterprise.Tests.Meeting
             return c.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
         }
 
-        /// <summary>An AjaxPro call as the page's proxy script makes it (type: full class name).</summary>
-        public static string Ajax(HttpClient c, string type, string method, string json)
+        /// <summary>
+        /// An AjaxPro call as a served page makes it: the page's script calls Class.method(, the page loads the proxy
+        /// script; the argument names come from the proxy's function for the method, the values from the test.
+        /// </summary>
+        public static string Ajax(HttpClient c, string html, string method, params object[] args)
         {
-            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",SelraTra.ashx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "text/plain") };
+            PageForm.Script(html, "AjaxWeb\\." + method + "\\(");
+            string proxy = c.GetStringAsync(WebUtility.HtmlDecode(PageForm.Script(html, "<script[^>]+src=\"([^\"]*/ajaxpro/[^\"]+\\.ashx)\"").Groups[1].Value)).Result;
+            string url = Regex.Match(proxy, "var url = \"([^\"]+)\"").Groups[1].Value;
+            JArray names = JArray.Parse(PageForm.Script(proxy, "\"" + method + "\", (\\[[^\\]]*\\])").Groups[1].Value);
+            JObject data = new JObject();
+            for (int i = 0; i < names.Count; i++) data[(string)names[i]] = args[i] == null ? null : JToken.FromObject(args[i]);
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new StringContent(data.ToString(), System.Text.Encoding.UTF8, "text/plain") };
             req.Headers.Add("X-AjaxPro-Method", method);
             using (HttpResponseMessage r = c.SendAsync(req).Result)
                 return r.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>The registration form of a meeting page (MeetingInfoV2*, ZzsMeetingInfo) for a meeting.</summary>
+        public static PageForm RegisterForm(HttpClient c, string page, long resourceId)
+        {
+            return PageForm.Get(c, "SelraTra/Meeting/" + page + ".aspx?ID=" + resourceId, "//form[@id='regForm']");
+        }
+
+        /// <summary>
+        /// Sends the registration form as its script does: the batch ticked, the people table as the save string
+        /// StudentID, the invoice table as BillList (each person or invoice: name/value pairs of its row).
+        /// </summary>
+        public static string Register(PageForm f, long cls, string[][] people, string[][] bills)
+        {
+            PageForm.Script(f.Html, "_reg.send\\('\\?method=registeredit', new FormData\\(f\\)");
+            f.Set("CID", cls + "").Set("INCID", cls + ",");
+            return f.Set("StudentID", Rows(f, "students", people)).Set("BillList", Rows(f, "bills", bills)).SubmitForText();
+        }
+
+        /// <summary>A table of the form as the page's script sends it: row fields numbered on from the page's first row.</summary>
+        private static string Rows(PageForm f, string table, string[][] rows)
+        {
+            List<string> parts = new List<string>();
+            HtmlAgilityPack.HtmlNodeCollection fields = f.Doc.DocumentNode.SelectNodes("//tbody[@id='" + table + "']//*[@name]");
+            for (int k = 0; k < rows.Length; k++)
+                foreach (HtmlAgilityPack.HtmlNode n in fields)
+                {
+                    Match name = Regex.Match(n.GetAttributeValue("name", ""), "^(.*?)(\\d+)$");
+                    int at = Array.IndexOf(rows[k], name.Groups[1].Value);
+                    string value = at >= 0 && at % 2 == 0 ? rows[k][at + 1] : k == 0 || n.Name == "select" ? f[name.Value] ?? "" : name.Groups[1].Value == "ID" ? "0" : "";
+                    parts.Add(name.Groups[1].Value + (int.Parse(name.Groups[2].Value) + k) + "\t" + value);
+                }
+            return string.Join("㊣", parts);
         }
 
         /// <summary>A save string: fields joined by ㊣, name and value by a tab.</summary>

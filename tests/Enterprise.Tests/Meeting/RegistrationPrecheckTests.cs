@@ -22,9 +22,8 @@ namespace Enterprise.Tests.Meeting
             MeetingSite.Sql(_site, "UPDATE WEB_Resource SET CompanyLimitedNum=3 WHERE ID=" + m[0]);
             HttpClient a = MeetingSite.NewMember(_site, "pcA" + DateTime.Now.Ticks % 1000000);
             HttpClient b = MeetingSite.NewMember(_site, "pcB" + DateTime.Now.Ticks % 1000000);
-            a.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Wait();
-            Assert.StartsWith("{value:0,", MeetingSite.Post(a, "SelraTra/Meeting/MeetingInfoV2.aspx?method=registeredit", "INCID", m[1] + ",", "MID", "0", "IsHotel", "0", "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/",
-                "StudentID", MeetingSite.SaveString("MemberName1", "甲", "Mobile1", "13600000001", "MemberName2", "乙", "Mobile2", "13600000002")));
+            Assert.StartsWith("{value:0,", MeetingSite.Register(MeetingSite.RegisterForm(a, "MeetingInfoV2", m[0]), m[1],
+                new[] { new[] { "MemberName", "甲", "Mobile", "13600000001" }, new[] { "MemberName", "乙", "Mobile", "13600000002" } }, new string[0][]));
 
             // seats left for another member: 4 - 2; the quota of member a: 3 - 2
             Assert.Contains("\"registerCount\":\"2\"", b.GetStringAsync("SelraTra/Meeting/AjaxService.aspx?method=GetSurplusRegisterNum&classId=" + m[1]).Result);
@@ -40,11 +39,8 @@ namespace Enterprise.Tests.Meeting
         {
             long[] m = MeetingSite.AddMeeting(_site, "发票会议", 10);
             HttpClient c = MeetingSite.NewMember(_site, "inv" + DateTime.Now.Ticks % 1000000);
-            c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Wait();
-            MeetingSite.Post(c, "SelraTra/Meeting/MeetingInfoV2.aspx?method=registeredit", "INCID", m[1] + ",", "MID", "0", "IsHotel", "0", "QRCodeSaveDir", System.IO.Path.Combine(_site.SiteDir, "qr") + "/",
-                "StudentID", MeetingSite.SaveString("MemberName1", "甲", "Mobile1", "13500000001"),
-                "BillList", MeetingSite.SaveString("Invoice0", "", "BillCompanyName0", "只属会议公司", "BillTaxpayer0", "1", "BillPeopleNum0", "1", "BillMoney0", "800",
-                    "BillAddress0", "", "BillPhone0", "", "BillBank0", "", "BillMail0", ""));
+            MeetingSite.Register(MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]), m[1], new[] { new[] { "MemberName", "甲", "Mobile", "13500000001" } },
+                new[] { new[] { "BillCompanyName", "只属会议公司", "BillTaxpayer", "1", "BillPeopleNum", "1", "BillMoney", "800" } });
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             long me = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MemberID FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
             // a training registration of the same member that happens to have the same ID

@@ -24,7 +24,7 @@ namespace SelraTra.Meeting
         /// TrainingClassID 报名ID集合
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.None)]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string getTrainingClass(string TrainingClassID)
         {
             try

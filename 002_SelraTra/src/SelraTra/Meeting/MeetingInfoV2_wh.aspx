@@ -1,32 +1,16 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Meeting.MeetingInfoV2_wh" %>
 <%@ Register TagPrefix="uc" TagName="LeftMenu" Src="~/SelraTra/UserControl/LeftMenu.ascx" %>
+<%@ Register TagPrefix="uc" TagName="RegisterForm" Src="~/SelraTra/Meeting/RegisterForm.ascx" %>
 <!DOCTYPE html>
 <html>
 <head><title>会议报名</title></head>
 <body>
     <uc:LeftMenu ID="LeftMenu1" runat="server" />
     <form id="form1" runat="server">
-        <asp:Label ID="lblMsg" runat="server" Visible="false" />
-        <asp:Repeater ID="Repeater1" runat="server">
-            <ItemTemplate>
-                <h1 class="title"><%# Eval("Title") %></h1>
-                <div class="content"><%# Eval("Content") %></div>
-                <%# GetFileList(Eval("FileID")) %>
-                <div id="trainingClass"><%# Eval("TrainingClass") %></div>
-            </ItemTemplate>
-        </asp:Repeater>
         <input type="file" id="Photo" runat="server" />
         <select id="MajorHidden" runat="server"></select>
         <select id="EducationHidden" runat="server"></select>
         <select id="JobTitleHidden" runat="server"></select>
-        <input type="hidden" id="InDate" runat="server" />
-        <input type="hidden" id="OutDate" runat="server" />
-        <input type="hidden" id="LunchFee" runat="server" />
-        <input type="hidden" id="HotelMealsFee" runat="server" />
-        <div id="divHotelName" runat="server"></div>
-        <div id="divHotelDays" runat="server"></div>
-        <div id="divTrainDays" runat="server"></div>
-        <div id="divWarmTips" runat="server"></div>
         <script type="text/javascript">
             var MJSON = <%= MJSON %>;
             var TJSON = <%= TJSON %>;
@@ -57,6 +41,26 @@
             var IsShowFileAttach = '<%= IsShowFileAttach %>';
             var fileAttach = '<%= fileAttach %>';
         </script>
+    </form>
+    <form id="regForm" method="post" action="?method=registeredit" onsubmit="return _reg.register()">
+        <asp:Label ID="lblMsg" runat="server" Visible="false" />
+        <asp:Repeater ID="Repeater1" runat="server">
+            <ItemTemplate>
+                <h1 class="title"><%# Eval("Title") %></h1>
+                <div class="content"><%# Eval("Content") %></div>
+                <%# GetFileList(Eval("FileID")) %>
+                <div id="trainingClass"><%# Eval("TrainingClass") %></div>
+            </ItemTemplate>
+        </asp:Repeater>
+        <input type="hidden" id="InDate" runat="server" />
+        <input type="hidden" id="OutDate" runat="server" />
+        <input type="hidden" id="LunchFee" runat="server" />
+        <input type="hidden" id="HotelMealsFee" runat="server" />
+        <div id="divHotelName" runat="server"></div>
+        <div id="divHotelDays" runat="server"></div>
+        <div id="divTrainDays" runat="server"></div>
+        <div id="divWarmTips" runat="server"></div>
+        <uc:RegisterForm ID="RegisterForm1" runat="server" />
     </form>
 </body>
 </html>
