@@ -100,6 +100,36 @@ namespace Enterprise.Tests.Meeting
         }
 
         [Fact]
+        public void MyRegistrationsList_ChangesOnTheAssociationsPage_ShowsAttendeeQrCodes_AndDeletes()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "列表会议", 10);
+            HttpClient c = MeetingSite.NewMember(_site, "lst" + DateTime.Now.Ticks % 100000);
+            MeetingSite.Register(MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]), m[1], new[] { Person("周列", "13800000031") }, new string[0][]);
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+
+            // this site's association (RegType 1) changes a registration on MeetingInfoV2_Norsalix
+            string list = c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result;
+            PageForm.Script(list, "_trclass.NorsalixEdit\\(" + reg + "\\)");
+            string page = PageForm.Script(list, "NorsalixEdit: function \\(id\\) \\{ _trclass.edit\\('(\\w+)', id\\)").Groups[1].Value;
+            PageForm.Script(list, "location.href = page \\+ '.aspx\\?method=edit&cid=' \\+ id");
+            Assert.Contains("\"MemberName\":\"周列\"", c.GetStringAsync("SelraTra/Meeting/" + page + ".aspx?method=edit&cid=" + reg).Result);
+
+            // once the registration is confirmed the list shows its attendees with their QR codes
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_MemberRegister SET Status=3 WHERE ID=" + reg);
+            list = c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result;
+            PageForm.Script(list, "_trclass.NewList\\(" + reg + "\\)");
+            string view = c.GetStringAsync("SelraTra/Meeting/" + PageForm.Script(list, "'(AjaxWeb.aspx\\?method=NewList&ID=)' \\+ id").Groups[1].Value + reg).Result;
+            Assert.Contains("周列", view);
+            string img = PageForm.Script(view, "src='(QCodeImg/[^']+)'").Groups[1].Value;
+            Assert.Contains("MemberRegisterPrint", MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Meeting/" + img).Result));
+
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_MemberRegister SET Status=1 WHERE ID=" + reg);
+            PageForm.Script(c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result, "_trclass.del\\(" + reg + "\\)");
+            Assert.Contains("value:0", MeetingSite.Ajax(c, list, "DelMemberRegister", reg));
+            Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
+        }
+
+        [Fact]
         public void Member_BooksHotelRooms_WithinTheHotelsStock()
         {
             long[] m = MeetingSite.AddMeeting(_site, "住宿会议", 10);

@@ -87,16 +87,16 @@ namespace SelraTra.Meeting
                         string Imgfilename = MemberRegisterID + "_" + sTable.Rows[i]["ID"] + ".jpg";
                         StringBuilder pQc = new StringBuilder();
 
-                        string path = Request.PhysicalApplicationPath + @"SelraTra\Meeting\QCodeImg";
+                        string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg");
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
 
-                        if (!System.IO.File.Exists(path + @"\" + Imgfilename))
+                        if (!System.IO.File.Exists(Path.Combine(path, Imgfilename)))
                         {
 
-                            CreateSaveQRCode(sUrl, path + @"\" + Imgfilename);
+                            CreateSaveQRCode(sUrl, Path.Combine(path, Imgfilename));
 
                         }
                         int ReportState = int.Parse(sTable.Rows[i]["Status"].ToString());
@@ -158,16 +158,16 @@ namespace SelraTra.Meeting
                         string Imgfilename = MemberRegisterID + "_" + sTable.Rows[i]["ID"] + ".jpg";
                         StringBuilder pQc = new StringBuilder();
 
-                        string path = Request.PhysicalApplicationPath + @"SelraTra\Meeting\QCodeImg";
+                        string path = Path.Combine(Request.PhysicalApplicationPath, "SelraTra", "Meeting", "QCodeImg");
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
                         }
 
-                        if (!System.IO.File.Exists(path + @"\" + Imgfilename))
+                        if (!System.IO.File.Exists(Path.Combine(path, Imgfilename)))
                         {
 
-                            CreateSaveQRCode(sUrl, path + @"\" + Imgfilename);
+                            CreateSaveQRCode(sUrl, Path.Combine(path, Imgfilename));
 
                         }
                         int ReportState = int.Parse(sTable.Rows[i]["Status"].ToString());
