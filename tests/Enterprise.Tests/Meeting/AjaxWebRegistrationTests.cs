@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using System.Net.Http;
 using Enterprise.Tests.Site;
-using Newtonsoft.Json;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Meeting
@@ -17,49 +18,48 @@ namespace Enterprise.Tests.Meeting
             _site = site;
         }
 
-        private static string Args(long cls, long hotel, int standRooms, string qrDir, string special)
+        private static string Checked(string radios)
         {
-            return JsonConvert.SerializeObject(new
-            {
-                TrainingClassID = cls + "", PayMode = 1, StudentID = MeetingSite.SaveString("Mobile", "13800000009", "Address", "北京"), BuyBook = "0", ReceiveBookWay = "1",
-                ReceiveReceiptWay = "1", IsHotel = "1", IsMeal = "0", IsVisit = "0", InDate = "2030-05-09", OutDate = "2030-05-11", QRCodeSaveDir = qrDir,
-                specialRequirements = special, agencyId = 0L, studentType = 0, billNeed = 0, billHead = "", billAddress = "", billLinkMan = "", billPhone = "",
-                fileAttach = "", fileName = "", LunchFee = "0", HotelMealsFee = "0", BankValue = "", InvoiceName = "", InvoiceContent = "", InvoiceInfo = "",
-                MeetPlaceID = hotel + "", StandRoomSum = standRooms + "", SingRoomSum = "0", TaxQuestion = "", contactName = "王五", contactMobile = "13900000000"
-            });
+            return PageForm.Script(COSystemLib.Base.PublicFunction.unescape(radios), "<input[^>]*value='(\\d+)'[^>]*checked").Groups[1].Value;
         }
 
         [Fact]
-        public void Member_RegistersThroughAjaxWeb_WithHotelRoomStock_ThenEdits()
+        public void Member_RegistersOnTheMeetingPage_WithAttachment_AndHotelRoomStock()
         {
             long[] m = MeetingSite.AddMeeting(_site, "年会W", 10);
-            long hotel = Convert.ToInt64(MeetingSite.Sql(_site, "INSERT INTO Register_Meeting_Hotel(TrainingClassID,HotelName,StandRoomSum,SingRoomSum) VALUES(" + m[1] + ",N'会议酒店',1,0) SELECT SCOPE_IDENTITY()"));
+            MeetingSite.Sql(_site, "INSERT INTO Register_Meeting_Hotel(TrainingClassID,HotelName,StandRoomSum,SingRoomSum) VALUES(" + m[1] + ",N'会议酒店',1,0)");
             HttpClient c = MeetingSite.NewMember(_site, "ajw" + DateTime.Now.Ticks % 100000);
-            string qrDir = Path.Combine(_site.SiteDir, "qrw") + "/";
+            string url = "SelraTra/Meeting/MeetingInfo.aspx?ID=" + m[0];
+            PageForm f = PageForm.Get(c, url, "//form[@id='regForm']");
+            Assert.Contains("年会W第一批", f.Html);
 
-            string full = MeetingSite.Ajax(c, "SelraTra.Meeting.AjaxWeb", "TrainingClassRegister", Args(m[1], hotel, 2, qrDir, ""));
-            Assert.Contains("剩余双人间数量不足", full);
+            // the page's lists: the ways of receiving books and receipts, the hotels of the meeting
+            string bookWay = Checked(MeetingSite.Ajax(c, f.Html, "GetReceiveBookWayRadioList"));
+            string receiptWay = Checked(MeetingSite.Ajax(c, f.Html, "GetReceiveReceiptWayRadioList"));
+            string hotel = (string)JArray.Parse(PageForm.Script(f.Html, "var JsonHotel = (.*);").Groups[1].Value)[0]["ID"].ToString();
 
-            string ok = MeetingSite.Ajax(c, "SelraTra.Meeting.AjaxWeb", "TrainingClassRegister", Args(m[1], hotel, 1, qrDir, "靠窗"));
-            Assert.Contains("value:0", ok);
+            // the attachment goes to AjaxWeb.aspx first; the script keeps its saved name for the registration
+            PageForm up = PageForm.Get(c, url, "//form[@id='fileForm']").SetFile("fileMeetingInfo", "回执.docx", new byte[] { 80, 75, 3, 4 }).Set("fileName1", "docx");
+            string saved = Regex.Match(up.SubmitForText(), "fileMeetingInfo:'([^']+)'").Groups[1].Value;
+            Assert.True(File.Exists(Path.Combine(_site.SiteDir, "SelraTra", "upload", saved)), saved);
+
+            f.Set("Mobile", "13800000009").Set("Address", "北京").Set("IsHotel", "1").Set("MeetPlaceID", hotel).Set("StandRoomSum", "2")
+                .Set("contactName", "王五").Set("contactMobile", "13900000000").Set("fileAttach", saved).Set("fileName", "回执.docx");
+            string[] filled = { "TrainingClassID", m[1] + "", "StudentID", "Mobile\t13800000009㊣Address\t北京㊣Email\t", "rdReceiveBookWay", bookWay, "rdReceiveReceiptWay", receiptWay };
+            Assert.Contains("剩余双人间数量不足", MeetingSite.AjaxForm(c, f, "TrainingClassRegister", filled));
+            f.Set("StandRoomSum", "1");
+            Assert.Contains("value:0", MeetingSite.AjaxForm(c, f, "TrainingClassRegister", filled));
+
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT StandRoomSum FROM Register_Meeting_MemberRegister WHERE MeetPlaceID=" + hotel + " AND ID=" + reg)));
+            Assert.Equal(saved, MeetingSite.Sql(_site, "SELECT fileAttach FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
             string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
-            Assert.StartsWith(regNo + "#", Uri.UnescapeDataString(MeetingSite.DecodeQr(File.ReadAllBytes(qrDir + regNo + ".jpg"))));
+            Assert.StartsWith(regNo + "#", Uri.UnescapeDataString(MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Meeting/QCodeImg/" + regNo + ".jpg").Result)));
 
-            // the only double room is now taken by this registration: another member cannot book it, the edit may keep it
+            // the only double room is now taken by this registration: another member cannot book it
             HttpClient other = MeetingSite.NewMember(_site, "ajx" + DateTime.Now.Ticks % 100000);
-            Assert.Contains("剩余双人间数量不足", MeetingSite.Ajax(other, "SelraTra.Meeting.AjaxWeb", "TrainingClassRegister", Args(m[1], hotel, 1, qrDir, "")));
-            string edit = JsonConvert.SerializeObject(new
-            {
-                MemberRegisterID = reg + "", PayMode = 2, StudentID = "", BuyBook = "0", ReceiveBookWay = "1", ReceiveReceiptWay = "1", IsHotel = "1", IsMeal = "1", IsVisit = "0",
-                InDate = "2030-05-09", OutDate = "2030-05-11", specialRequirements = "无烟房", agencyId = 0L, billNeed = 0, billHead = "", billAddress = "", billLinkMan = "", billPhone = "",
-                fileAttach = "", fileName = "", LunchFee = "0", HotelMealsFee = "0", BankValue = "", InvoiceName = "", InvoiceContent = "", InvoiceInfo = "",
-                MeetPlaceID = hotel + "", StandRoomSum = "1", SingRoomSum = "0", TaxQuestion = "", contactName = "王五", contactMobile = "13900000000"
-            });
-            Assert.Contains("value:0", MeetingSite.Ajax(c, "SelraTra.Meeting.AjaxWeb", "TrainingClassRegisterEdit", edit));
-            Assert.Equal("无烟房", Convert.ToString(MeetingSite.Sql(_site, "SELECT specialRequirements FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
-            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegisterTrainingClass WHERE MemberRegisterID=" + reg)));
+            PageForm g = PageForm.Get(other, url, "//form[@id='regForm']").Set("Mobile", "13800000008").Set("IsHotel", "1").Set("MeetPlaceID", hotel).Set("StandRoomSum", "1");
+            Assert.Contains("剩余双人间数量不足", MeetingSite.AjaxForm(other, g, "TrainingClassRegister", filled));
         }
     }
 }

@@ -84,6 +84,22 @@ namespace Enterprise.Tests.Meeting
                 return r.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>
+        /// An AjaxPro call the page's script makes with the form's fields, v('name') for each argument: the values of those
+        /// fields in the form, or for fields the script fills in itself, the values given (name, value pairs).
+        /// </summary>
+        public static string AjaxForm(HttpClient c, PageForm f, string method, params string[] filled)
+        {
+            string call = PageForm.Script(f.Html, "AjaxWeb\\." + method + "\\(((?:v\\('\\w+'\\),\\s*)+)").Groups[1].Value;
+            List<object> args = new List<object>();
+            foreach (Match m in Regex.Matches(call, "v\\('(\\w+)'\\)"))
+            {
+                int at = Array.IndexOf(filled, m.Groups[1].Value);
+                args.Add(at >= 0 && at % 2 == 0 ? filled[at + 1] : f[m.Groups[1].Value] ?? "");
+            }
+            return Ajax(c, f.Html, method, args.ToArray());
+        }
+
         /// <summary>The registration form of a meeting page (MeetingInfoV2*, ZzsMeetingInfo) for a meeting.</summary>
         public static PageForm RegisterForm(HttpClient c, string page, long resourceId)
         {
