@@ -94,9 +94,18 @@ namespace Enterprise.Tests.Meeting
             string full = MeetingSite.Register(f, m[1], new[] { Person("甲", "13700000001"), Person("乙", "13700000002"), Person("丙", "13700000003") }, Invoice);
             Assert.StartsWith("{value:-1001,", full);
 
-            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("甲", "13700000001") }, Invoice));
+            string card = "11010119900307" + DateTime.Now.Ticks % 10000;
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { new[] { "MemberName", "甲", "Mobile", "13700000001", "CardID", card } }, Invoice));
             Assert.StartsWith("{value:-1,", MeetingSite.Register(f, m[1], new[] { Person("乙", "13700000002") }, Invoice)); // the form sent again
             Assert.Contains("你已经报名", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?ID=" + m[0]).Result);
+
+            // another member's form checks the card numbers before it registers: 甲 is in already
+            HttpClient other = MeetingSite.NewMember(_site, "meetD" + DateTime.Now.Ticks % 100000);
+            PageForm g = MeetingSite.RegisterForm(other, "MeetingInfoV2", m[0]);
+            PageForm.Script(g.Html, "ValidateCardID\\(f\\.INCID\\.value\\.split\\(','\\)\\[0\\], cards\\.join\\(','\\)");
+            Func<string, string> validate = cards => (string)Newtonsoft.Json.Linq.JObject.Parse(MeetingSite.Ajax(other, g.Html, "ValidateCardID", m[1], cards))["value"];
+            Assert.Contains("\"MemberName\":\"甲\"", validate(card + ",220102198001011234"));
+            Assert.Equal("[]", validate("220102198001011234"));
         }
 
         [Fact]

@@ -100,7 +100,17 @@
             for (var i = 0; i < days.length; i++) list += days[i].value + ',' + f.StandNum.value + ',' + f.SingNum.value + '#';
             f.DateList.value = list;
             f.Days.value = days.length;
-            _reg.send('?method=registeredit', new FormData(f), function (c) { if (c == '0') location.href = 'Default.aspx'; });
+            var cards = [], c = document.querySelectorAll('#students input[name^=CardID]'), send = function () {
+                _reg.send('?method=registeredit', new FormData(f), function (c) { if (c == '0') location.href = 'Default.aspx'; });
+            };
+            for (var i = 0; i < c.length; i++) if (c[i].value != '') cards.push(c[i].value);
+            if (f.MID.value != '0' || cards.length == 0) { send(); return false; }
+            // a new registration: none of the people may be registered for the meeting already
+            SelraTra.Meeting.AjaxWeb.ValidateCardID(f.INCID.value.split(',')[0], cards.join(','), function (r) {
+                var rows = r.error ? [] : JSON.parse(r.value), names = [];
+                for (var i = 0; i < rows.length; i++) names.push(rows[i].MemberName + '（' + rows[i].CardID + '）');
+                if (names.length > 0) alert(names.join('、') + '已报名此会议'); else send();
+            });
             return false;
         }
     };
