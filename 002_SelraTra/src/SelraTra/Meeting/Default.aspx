@@ -30,6 +30,7 @@
             GdEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
             CdEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
             GyEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
+            NewEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
             del: function (id) {
                 if (!confirm('删除这条报名？')) return;
                 SelraTra.Meeting.AjaxWeb.DelMemberRegister(id, function (r) {
