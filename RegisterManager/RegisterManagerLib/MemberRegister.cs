@@ -49,14 +49,20 @@ Delete From Register_Invoice Where RegisterID=@ID And Kind=1
 Delete From Register_MemberRegister Where ID=@ID", pl);
         }
 
-        /// <summary>一条报名，带所报培训的住宿设置（IsShowHotel、HotelDateModify、IsHotelFeeUnion）与标题</summary>
+        /// <summary>
+        /// 一条报名，带所报培训的住宿设置（IsShowHotel、HotelDateModify、IsHotelFeeUnion）、标题与显示设置，
+        /// 以及所报班次（tid）与其培训起止日期
+        /// </summary>
         public DataTable GetMemberRigister(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,W.Title,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowInvoice
-From Register_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
+            DataSource.Query(@"Select A.*,W.Title,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowInvoice,W.IsShowFileAttach,W.IsShowCerMailAddr,W.CooperateList,
+ C.TrainingClassID As tid,B.TrainingBeginDate,B.TrainingEndDate
+From Register_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID
+Left Join Register_MemberRegisterTrainingClass C On C.ID=(Select Min(T.ID) From Register_MemberRegisterTrainingClass T Where T.MemberRegisterID=A.ID)
+Left Join Register_TrainingClass B On B.ID=C.TrainingClassID Where A.ID=@ID", pl, dt);
             return dt;
         }
 

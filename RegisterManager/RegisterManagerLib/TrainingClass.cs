@@ -55,14 +55,14 @@ Where 1=1 " + where + " Order By A.ID", dt);
         }
 
         /// <summary>
-        /// 报名所选的班次连同班次的价格与报名的住宿日期，条件以别名 A 引用 Register_MemberRegisterTrainingClass；
-        /// 带 RegisterID、InDate、OutDate（M 报名）与 IsHotelFeeUnion（W 培训信息：住宿餐费是否合并收取）
+        /// 报名所选的班次连同班次的价格与培训日期，条件以别名 A 引用 Register_MemberRegisterTrainingClass；
+        /// 带 RegisterID（M 报名）、InDate、OutDate（班次的培训起止日期）与 IsHotelFeeUnion（W 培训信息：住宿餐费是否合并收取）
         /// </summary>
         public DataTable QueryNewTrainingClass(string where)
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,B.TrainingClassName,B.MemberType,B.Price,B.DiscountPrice,B.HotelPrice,B.HotelPrice2,B.LunchPrice,B.HotelMealsPrice,B.StudyPlace,B.StudyLink,
- M.RegisterID,M.InDate,M.OutDate,IsNull(W.IsHotelFeeUnion,1) As IsHotelFeeUnion
+ M.RegisterID,B.TrainingBeginDate As InDate,B.TrainingEndDate As OutDate,IsNull(W.IsHotelFeeUnion,1) As IsHotelFeeUnion
 From Register_MemberRegisterTrainingClass A Left Join Register_TrainingClass B On A.TrainingClassID=B.ID
 Left Join Register_MemberRegister M On A.MemberRegisterID=M.ID Left Join WEB_Resource W On B.ResourceID=W.ID
 Where 1=1 " + where + " Order By A.ID", dt);

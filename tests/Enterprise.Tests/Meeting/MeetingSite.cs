@@ -39,7 +39,7 @@ namespace Enterprise.Tests.Meeting
         public static long[] AddTraining(SiteFixture site, string title)
         {
             long res = Convert.ToInt64(Sql(site, "INSERT INTO WEB_Resource(KindID,Title,Content,PublicDate,Hits,IsShowHotel,IsShowInvoice,IsRadioTrainingClass,IntegralType) VALUES('10600101',N'" + title + "',N'通知',GETDATE(),0,0,1,0,1) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT SCOPE_IDENTITY()"));
-            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "一班','2030-06-01','2030-06-03','2030-05-20',N'培训中心',500,400,5,0,0) SELECT SCOPE_IDENTITY()"));
+            long cls = Convert.ToInt64(Sql(site, "INSERT INTO Register_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status) VALUES(" + res + ",N'" + title + "一班','2030-06-01','2030-06-03','2030-06-01','2030-06-03','2030-05-20',N'培训中心',500,400,5,0,0) SELECT SCOPE_IDENTITY()"));
             return new[] { res, cls };
         }
 

@@ -38,10 +38,8 @@ namespace Enterprise.Tests.Meeting
             long[] t = MeetingSite.AddTraining(_site, "物业培训D");
             string user = "trD" + DateTime.Now.Ticks % 1000000;
             HttpClient c = MeetingSite.NewMember(_site, user);
-            long me = MeetingSite.MemberId(_site, user);
-            string person = "赵六,男,a@b.c,1," + user + ",1,朝阳,0,项目D,地址D,13800000004,010,,税号D,电话D,账号D,银行D,13800000004,3,项目,家,x,";
-            Assert.Equal("{\"status\":445}", MeetingSite.Post(c, "SelraTra/Training/TrainingInfo.aspx?method=save", "rid", t[0].ToString(),
-                "valList", me + ",物业培训D一班," + t[1] + "," + t[1] + ",1,500,0,0,0#" + person, "ContactName", "王五", "ContactMobile", "139", "IsShowHotel", "0", "MRegister", "0"));
+            Assert.Equal("{\"status\":445}", TrainingRegistrationTests.RegForm(c, "SelraTra/Training/TrainingInfo.aspx?ID=" + t[0], "MemberName", "赵六", "JobTitle", "1",
+                "Mobile", "13800000004", "OfficeProjectName", "项目D", "TaxRegistNo", "税号D").SubmitForText());
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
             string stuNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT StudentNo FROM Register_TrainingClassStudent WHERE MemberRegisterID=" + reg));
 
@@ -50,6 +48,7 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("物业培训D一班", body);
             Assert.Contains("赵六", body);
             Assert.Contains("项目D", body);
+            Assert.Contains("2030-06-01~2030-06-03", body);
             ZipArchiveEntry img = receipt.Entries.First(e => e.FullName.StartsWith("word/media/"));
             using (MemoryStream ms = new MemoryStream())
             {

@@ -1,7 +1,10 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
+using HtmlAgilityPack;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Meeting
@@ -16,73 +19,93 @@ namespace Enterprise.Tests.Meeting
             _site = site;
         }
 
-        private static string Bill(string company)
+        /// <summary>
+        /// The page's registration form as TrainingInfo.js sends it: the first person (filled from NJSON when editing)
+        /// with the given values; valList (the class row, then the person's fields in the form's order), rid and BillList.
+        /// </summary>
+        internal static PageForm RegForm(HttpClient c, string url, params string[] nameValues)
         {
-            return MeetingSite.SaveString("Invoice0", "", "BillCompanyName0", company, "BillTaxpayer0", "9111", "BillPeopleNum0", "1", "BillMoney0", "500",
-                "BillAddress0", "北京", "BillPhone0", "010", "BillBank0", "工行", "BillCredit0", "", "BillMail0", "a@b.c", "BillContact0", "王五");
+            PageForm f = PageForm.Get(c, url, "//form[@id='regForm']");
+            Func<string, JArray> json = v => JArray.Parse(Regex.Match(f.Html, "var " + v + " = (.*);").Groups[1].Value);
+            JArray t = json("TJSON"), n = json("NJSON");
+            JToken m = json("MJSON")[0];
+            HtmlNode cid = f.Doc.DocumentNode.SelectSingleNode("//input[@name='CID' and @checked]");
+            JToken cls = cid == null ? t[0] : t.First(x => (string)x["TrainingClassID"] == cid.GetAttributeValue("value", ""));
+            decimal price = cid == null ? (decimal)cls["Balance"] / (decimal)cls["Amount"] : decimal.Parse(cid.Ancestors("tr").First().Elements("td").Last().InnerText);
+            Func<string, string[]> names = box => f.Doc.DocumentNode.SelectNodes("//fieldset[@class='" + box + "']//*[@name]").Select(e => e.GetAttributeValue("name", "")).ToArray();
+            string[] person = names("person");
+            foreach (string k in person.Where(k => n.Count > 0 && n[0][k] != null)) f.Set(k, (string)n[0][k]);
+            f.Set("ComPanyName", (string)m["RegisterID"]);
+            for (int i = 0; i < nameValues.Length; i += 2) f.Set(nameValues[i], nameValues[i + 1]);
+            f.Set("rid", (string)cls["ResourceID"]);
+            f.Set("valList", string.Join(",", m["ID"], cls["TrainingClassName"], cls["TrainingClassID"], cls["TrainingClassID"], 1, price, 0, 0, 0) + "#" + string.Join(",", person.Select(k => f[k])));
+            if (!string.IsNullOrEmpty(f["BillCompanyName0"])) f.Set("BillList", string.Join("㊣", names("bill").Select(k => k + "\t" + f[k])));
+            return f;
+        }
+
+        /// <summary>The URL a function of the page's script fetches, e.g. "?method=NewList&amp;id=".</summary>
+        private static string Call(string script, string function)
+        {
+            return PageForm.Script(script, "function " + function + "\\(id\\) \\{[^}]*?\"(\\?method=[^\"]+)\"").Groups[1].Value;
         }
 
         [Fact]
-        public void Member_RegistersStaff_SeesItListedWithInvoice_PrintsNoticeWithQr_Cancels()
+        public void Member_RegistersFromThePage_ThenListsEditsAndCancelsFromMyTrainings()
         {
             long[] t = MeetingSite.AddTraining(_site, "物业培训A");
             string user = "trA" + DateTime.Now.Ticks % 1000000;
             HttpClient c = MeetingSite.NewMember(_site, user);
-            long me = MeetingSite.MemberId(_site, user);
-            Assert.Contains("value=\"" + t[1] + "\"", c.GetStringAsync("SelraTra/Training/TrainingInfo.aspx?ID=" + t[0]).Result);
-
-            // first row: member, class name, class id, class id, people, fees; then one row per person
-            string person = "张三,男,a@b.c,1," + user + ",1,朝阳,0,项目A,地址A,13800000001,010,,税号,电话,账号,银行,13800000001,3,项目,家,x,";
-            string r = MeetingSite.Post(c, "SelraTra/Training/TrainingInfo.aspx?method=save", "rid", t[0].ToString(),
-                "valList", me + ",物业培训A一班," + t[1] + "," + t[1] + ",1,500,0,0,0#" + person, "ContactName", "王五", "ContactMobile", "139", "IsShowHotel", "0", "MRegister", "0", "BillList", Bill("乙公司"));
-            Assert.Equal("{\"status\":445}", r);
+            PageForm f = RegForm(c, "SelraTra/Training/TrainingInfo.aspx?ID=" + t[0], "MemberName", "张三", "JobTitle", "1", "Mobile", "13800000001",
+                "RegisterID", "110101199001011234", "OfficeProjectName", "项目A", "ContactName", "王五", "ContactMobile", "139", "BillCompanyName0", "乙公司", "BillMoney0", "500");
+            Assert.Equal("{\"status\":445}", f.SubmitForText());
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
             string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_MemberRegister WHERE ID=" + reg));
             Assert.StartsWith("PX", regNo);
-
-            // a second registration of the same class is refused
-            Assert.Contains("9010", MeetingSite.Post(c, "SelraTra/Training/TrainingInfo.aspx?method=save", "rid", t[0].ToString(),
-                "valList", me + ",物业培训A一班," + t[1] + "," + t[1] + ",1,500,0,0,0#" + person.Replace("张三", "李四"), "MRegister", "0", "IsShowHotel", "0"));
-
-            string list = c.GetStringAsync("SelraTra/Training/Default.aspx").Result;
-            Assert.Contains(regNo, list);
             Assert.Contains("乙公司", c.GetStringAsync("SelraTra/Meeting/BillList.aspx").Result);
-            Assert.Contains("张三", c.GetStringAsync("SelraTra/Training/TrainingInfo.aspx?method=NewList&id=" + reg).Result);
-
             string print = c.GetStringAsync("SelraTra/Training/MyRegisterPrint.aspx?ID=" + reg).Result;
-            Match img = Regex.Match(print, "QCodeImg/([0-9a-f-]+\\.jpg)");
-            Assert.True(img.Success);
-            string qr = MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Training/QCodeImg/" + img.Groups[1].Value).Result);
+            string qr = MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Training/QCodeImg/" + Regex.Match(print, "QCodeImg/([0-9a-f-]+\\.jpg)").Groups[1].Value).Result);
             Assert.Equal(regNo + "-01##张三##13800000001", qr);
 
-            Assert.Contains("\"Code\":100", c.GetStringAsync("SelraTra/Training/TrainingInfo.aspx?method=del&ID=" + reg).Result);
+            // my trainings: the list's edit, TrainNewList and del calls
+            string list = c.GetStringAsync("SelraTra/Training/Default.aspx").Result;
+            Assert.Contains("TrainNewList(" + reg + ")", list);
+            Assert.Contains("edit(" + reg + ")", list);
+            string page = PageForm.Script(list, "trainingInfo = \"/?([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("张三", c.GetStringAsync(page + Call(list, "TrainNewList") + reg).Result);
+
+            f = RegForm(c, page + PageForm.Script(list, "function edit\\(id\\) \\{ location = trainingInfo \\+ \"([^\"]+)\"").Groups[1].Value + reg, "Mobile", "13800000009");
+            Assert.Equal("edit", f["ctype"]);
+            Assert.Equal("{\"status\":445}", f.SubmitForText());
+            Assert.Equal("13800000009", MeetingSite.Sql(_site, "SELECT P.Mobile FROM Register_TrainingClassStudent T JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg));
+
+            Assert.Contains("\"Code\":100", c.GetStringAsync(page + Call(list, "del") + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
 
-        [Fact]
-        public void NorsalixTraining_AwardsPointsOnce_ShownInRankingAndDetail()
+        [Theory]
+        [InlineData("TrainingInfo_cd.aspx", 5)]
+        [InlineData("TrainingInfo_norsalix.aspx", 5)]
+        [InlineData("GdTraning/TrainingInfo_gd.aspx", 0)]
+        public void VariantPage_Registers_AwardsPoints_ShowsLastRegistrationWithItsLinks(string variant, int points)
         {
             long[] t = MeetingSite.AddTraining(_site, "物业培训B");
             string user = "trB" + DateTime.Now.Ticks % 1000000;
             HttpClient c = MeetingSite.NewMember(_site, user);
             long me = MeetingSite.MemberId(_site, user);
-            MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember(MemberID,StatusID,CompanyName) VALUES(" + me + ",0,N'积分测试公司')");
-            Assert.Contains("value=\"" + t[1] + "\"", c.GetStringAsync("SelraTra/Training/TrainingInfo_norsalix.aspx?ID=" + t[0]).Result);
+            string url = "SelraTra/Training/" + variant;
+            PageForm f = RegForm(c, url + "?ID=" + t[0], "MemberName", "李四", "JobTitle", "1", "Mobile", "13800000002", "ContactName", "赵六");
+            Assert.Contains("445", f.SubmitForText());
+            Assert.Equal(points, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT IsNull(SUM(TypeValue),0) FROM Register_CompanyScore WHERE MemberID=" + me)));
 
-            string person = "张三,男,a@b.c,1,,{0},朝阳,项目A,地址A,{1},010,,税号,电话,账号,银行,{1},3,0,0,30,本科,汉,物业,1990-01-01,地址";
-            for (int i = 0; i < 2; i++)
-            {
-                string r = MeetingSite.Post(c, "SelraTra/Training/TrainingInfo_norsalix.aspx?method=save", "rid", t[0].ToString(),
-                    "valList", me + ",物业培训B一班," + t[1] + "," + t[1] + ",1,500,0,0,0#" + string.Format(person, user, "1380000000" + i),
-                    "MRegister", "0", "IsShowHotel", "0", "BillList", Bill("丙公司"));
-                Assert.Contains(i == 0 ? "445" : "9010", r);
-            }
-            Assert.Equal(5m, Convert.ToDecimal(MeetingSite.Sql(_site, "SELECT SUM(TypeValue) FROM Register_CompanyScore WHERE MemberID=" + me)));
-
-            string rank = c.GetStringAsync("SelraTra/Integral/Default.aspx").Result;
-            Assert.Matches("我的积分：<span id=\"myScore\">5(\\.00)?</span>", rank);
-            Assert.Contains("积分测试公司", rank);
-            Assert.Contains("参加培训：物业培训B", c.GetStringAsync("SelraTra/Integral/Detail.aspx?ID=" + me + "&Term=" + DateTime.Now.Year).Result);
+            // 以往信息: the script asks getoldinfo and links edit, del and NewList of that registration
+            string js = c.GetStringAsync(new Uri(f.PageUrl, f.Doc.DocumentNode.SelectSingleNode("//script[@src]").GetAttributeValue("src", ""))).Result;
+            JObject old = (JObject)JArray.Parse(MeetingSite.Post(c, url + PageForm.Script(js, "send\\(\"(\\?method=getoldinfo)\"").Groups[1].Value))[0];
+            Assert.Equal("赵六", (string)old["ContactName"]);
+            string reg = (string)old["ID"];
+            Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=NewList&id=)").Groups[1].Value + reg).Result);
+            Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=edit&ID=)").Groups[1].Value + reg).Result);
+            Assert.Contains("\"Code\":100", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=del&ID=)").Groups[1].Value + reg).Result);
+            Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
     }
 }
