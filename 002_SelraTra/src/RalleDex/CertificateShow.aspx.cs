@@ -89,9 +89,9 @@ namespace RalleDex
 					// Issue date in Chinese numerals taken from the validity start date, for
 					// example 2021-03-15 gives "二〇二一年三月十五日".
 					CertCreateDate = new DateTimeEx().Format(PublicFuction.CNullToDate(drShow["CertificateValidBeginDate"].ToString()));
-					// Same name pattern CreateQRCode writes: id followed by certificate number.
+					// The QR image of this page that CreateQRCode writes: named by id and certificate number.
 					// For example, id 12 and "A001" give "12A001.jpg".
-					QRCode = @"/Upload/Certificate/CertQRCode/" + CetID.ToString() + CertNo + ".jpg";
+					QRCode = @"/Upload/Certificate/CertQRCode/" + CreateQRCode(Request.Url.AbsoluteUri, CertNo, CetID.ToString());
 
 					// Precedence: a stored certificate image, then a template, then the "no image"
 					// label.
@@ -154,14 +154,11 @@ namespace RalleDex
 		/// <returns></returns>
 		private string CreateQRCode(string url, string CertNo, string CertID)
 		{
-			// Writes a QR image of url into Upload/Certificate/CertQRCode one directory above the
-			// current page, creating the folder if needed. Returns the file name, or "" on any
-			// failure.
+			// Writes a QR image of url into Upload/Certificate/CertQRCode under the site root,
+			// creating the folder if needed. Returns the file name, or "" on any failure.
 			try
 			{
-				// MapPath("..") resolves the parent of the page's folder. The slashes are switched
-				// to backslashes to form a Windows path.
-				string imgDir = Server.MapPath("..") + @"/Upload/Certificate/CertQRCode/".Replace("/", "\\");
+				string imgDir = Server.MapPath("~/Upload/Certificate/CertQRCode") + "/";
 
 				System.IO.DirectoryInfo DInfo = new System.IO.DirectoryInfo(imgDir);
 				if (!DInfo.Exists)

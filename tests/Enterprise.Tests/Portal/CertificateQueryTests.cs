@@ -41,7 +41,7 @@ namespace Enterprise.Tests.Portal
             Assert.Contains("138******234", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?CertID=" + id).Result);
             Assert.Contains("\"Code\":100", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=2&CertID=" + id).Result);
             string code = (string)PortalData.Run(_site, "SELECT VerificationCode FROM Register_Certificate WHERE ID=@p0", id);
-            Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234' AND Content LIKE @p0", "%" + code + "%")));
+            Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234' AND Content=@p0", "您的证书查询码为" + code + "，30分钟内有效。")));
 
             Assert.Contains("验证码错误", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=x&CertID=" + id).Result);
             string ok = _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=" + code + "&CertID=" + id).Result;
@@ -49,7 +49,9 @@ namespace Enterprise.Tests.Portal
             string show = _site.Client.GetStringAsync("CertificateShow.aspx?CertID=" + Uri.EscapeDataString(certID)).Result;
             Assert.Contains("证书查询人", show);
             Assert.Contains("二〇二一年三月十五日", show);
-            Assert.Contains("/Upload/Certificate/CertQRCode/" + id + "ZS2021001.jpg", show);
+            Assert.Contains("src=\"/Upload/Certificate/CertQRCode/" + id + "ZS2021001.jpg\"", show);
+            string qr = Meeting.MeetingSite.DecodeQr(_site.Client.GetByteArrayAsync("Upload/Certificate/CertQRCode/" + id + "ZS2021001.jpg").Result);
+            Assert.Contains("证书查询人", _site.Client.GetStringAsync(qr).Result);
         }
 
         [Fact]
