@@ -22,16 +22,13 @@ namespace Enterprise.Tests.Material
             CreditSite member = new CreditSite(_site, "matbook1");
             string mid = member.Scalar("INSERT INTO Register_MaterialOrder (MaterialName,UnitPrice,Postage,PostType,Status) VALUES (N'协会通讯',30,5,1,1); SELECT SCOPE_IDENTITY()").ToString();
             const string page = "SelraTra/Association/MaterialBook.aspx";
-            Assert.Contains("协会通讯", member.Get(page + "?mid=" + mid));
-
-            string books = "<Root><Items><MailType>2</MailType><MailPrice>5</MailPrice><PostCode>310000</PostCode><EachPrice>60</EachPrice>"
-                + "<ContactName>孙五</ContactName><ContactMobile>13900000000</ContactMobile><MailAddress>杭州市上城区</MailAddress><BookNum>2</BookNum></Items></Root>";
-            string save = member.Post(page + "?method=save", "ID", "", "MaterialOrderID", mid, "txtCompanyName", "上城物业", "txtPhone", "0571-1",
-                "txtContactName", "孙五", "txtContactMobile", "13900000000", "txtEMail", "", "txtPayDate", "2024-04-01", "txtTransName", "上城物业",
-                "rdoTransWay", "1", "txtBillTitle", "上城物业有限公司", "rdoIsBill", "1", "BookNum", "2", "PayPrice", "65", "BookList", COSystemLib.Base.PublicFunction.escape(COSystemLib.Base.PublicFunction.escape(books)));
-            Assert.Contains("\"Code\":100", save);
+            PageForm f = MaterialSite.BookForm(member.Client, page + "?mid=" + mid, "txtCompanyName", "上城物业", "txtContactName", "孙五", "txtPayDate", "2024-04-01",
+                "txtTransName", "上城物业", "rdoIsBill", "1", "txtBillTitle", "上城物业有限公司", "Num", "2", "MailType1", "2", "MailAddress", "杭州市上城区");
+            Assert.Contains("协会通讯", f.Html);
+            Assert.Contains("\"Code\":100", f.SubmitForText());
             string bid = member.Scalar("SELECT ID FROM Register_MaterialOrderBook WHERE MemberID=@p0", member.MemberID).ToString();
             Assert.Equal("上城物业有限公司", member.Scalar("SELECT BillTitle FROM Register_MaterialOrderBook WHERE ID=@p0", bid));
+            Assert.Equal(65m, Convert.ToDecimal(member.Scalar("SELECT PayPrice FROM Register_MaterialOrderBook WHERE ID=@p0", bid)));
 
             string view = member.Get(page + "?mid=" + mid + "&bid=" + bid);
             Assert.Contains("杭州市上城区", view);
@@ -39,7 +36,7 @@ namespace Enterprise.Tests.Material
 
             member.Scalar("UPDATE Register_MaterialOrderBook SET PayStatus=1 WHERE ID=@p0", bid);
             Assert.DoesNotContain("btnSave", member.Get(page + "?mid=" + mid + "&bid=" + bid));
-            Assert.Contains("\"Code\":-1", member.Post(page + "?method=save", "ID", bid, "MaterialOrderID", mid, "BookNum", "9", "PayPrice", "1"));
+            Assert.Contains("\"Code\":-1", MaterialSite.BookForm(member.Client, page + "?mid=" + mid + "&bid=" + bid, "Num", "9").SubmitForText());
         }
     }
 }

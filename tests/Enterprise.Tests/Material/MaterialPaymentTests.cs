@@ -101,8 +101,12 @@ namespace Enterprise.Tests.Material
             long bid = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, Status, TransWay, CreateDate)
                 VALUES (@p0, @p1, 1, 50, 5, 2, 0, 3, GETDATE()); SELECT SCOPE_IDENTITY()", mid, member).Rows[0][0]);
 
-            Assert.Contains("ZFwindow('" + bid + "'", Get(c, "SelraTra/Material/Default.aspx"));
-            foreach (string page in new[] { "WXPay/MaterialPayment.aspx?bid=" + bid, "SelraTra/Material/MaterialPayment.aspx?bid=" + bid + "&mid=" + mid })
+            // the list's pay link asks getstatus, then opens the payment page while the status is 0
+            string list = Get(c, "SelraTra/Material/Default.aspx");
+            Assert.Contains("ZFwindow('" + bid + "','" + mid + "')", list);
+            Assert.Equal("0", Get(c, "SelraTra/Material/Default.aspx" + PageForm.Script(list, "fetch\\(\"(\\?method=getstatus&id=)\"").Groups[1].Value + bid));
+            string pay = "SelraTra/Material/" + PageForm.Script(list, "location = \"(MaterialPayment.aspx\\?bid=)\"").Groups[1].Value + bid + "&mid=" + mid;
+            foreach (string page in new[] { "WXPay/MaterialPayment.aspx?bid=" + bid, pay })
             {
                 string html = Get(c, page);
                 Assert.Contains("扫码资料", html);
@@ -111,7 +115,6 @@ namespace Enterprise.Tests.Material
                 byte[] png = c.GetByteArrayAsync(new Uri(new Uri(_site.BaseUrl + page), src)).Result;
                 Assert.Equal(0x89, png[0]);
             }
-            Assert.Equal("0", Get(c, "SelraTra/Material/Default.aspx?method=getstatus&id=" + bid));
         }
 
         [Fact]

@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Security;
 using System.Text;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
+using Newtonsoft.Json.Linq;
 using SqlServerStandIn;
 using Xunit;
 
@@ -79,6 +83,31 @@ namespace Enterprise.Tests.Material
                 else sb.Append("%u").Append(((int)c).ToString("X4"));
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// The page's order form (bookForm) as MaterialBook.js sends it, with the given values: book count, prices, and
+        /// BookList / BillList built from its data-item, data-book and data-bill fields, escaped twice.
+        /// </summary>
+        public static PageForm BookForm(HttpClient c, string url, params string[] nameValues)
+        {
+            PageForm f = PageForm.Get(c, url, "//form[@id='bookForm']");
+            for (int i = 0; i < nameValues.Length; i += 2) f.Set(nameValues[i], nameValues[i + 1]);
+            decimal num = decimal.Parse(f["Num"]), each = num * decimal.Parse(f["hidUnitPrice"]);
+            decimal mail = JArray.Parse(Regex.Match(f.Html, @"PostJson = (\[.*?\]),").Groups[1].Value).Where(p => (string)p["ParamValueID"] == f["MailType1"]).Select(p => (decimal)p["ParamValue"]).FirstOrDefault();
+            f.Set("BookNum", num.ToString()).Set("EachPrice", each.ToString("f2")).Set("MailPrice", mail.ToString("f2")).Set("PayPrice", (each + mail).ToString("f2"));
+            if (f["BookSum"] != null) f.Set("BookSum", each.ToString("f2"));
+            f.Set("BookList", Escape(Escape(Xml(f, "data-item"))));
+            if (f["BillList"] != null) f.Set("BillList", f["rdoIsBill"] == "1" ? Escape(Escape(Xml(f, "data-bill"))) : "");
+            return f;
+        }
+
+        private static string Xml(PageForm f, string attr)
+        {
+            Func<string, string, string> each = (a, format) => string.Concat((f.Doc.DocumentNode.SelectNodes("//form[@id='bookForm']//*[@" + a + "]") ?? Enumerable.Empty<HtmlAgilityPack.HtmlNode>())
+                .Select(n => string.Format(format, n.GetAttributeValue(a, ""), SecurityElement.Escape(f[n.GetAttributeValue("name", "")] ?? ""))));
+            string book = attr == "data-item" ? each("data-book", " {0}=\"{1}\"") : "";
+            return "<Root><Items>" + each(attr, "<{0}>{1}</{0}>") + (book.Length > 0 ? "<Item><Book" + book + " /></Item>" : "") + "</Items></Root>";
         }
 
         public static long AddMaterial(SiteFixture site, string name, decimal unitPrice)

@@ -22,5 +22,14 @@
             </asp:Repeater>
         </table>
     </form>
+    <script type="text/javascript">
+        function open_window(id, mid) { location = "MaterialBookNews.aspx?mid=" + mid + "&bid=" + id; }
+        // 支付：订单状态（getstatus）仍为 0 时进入扫码支付页，否则刷新列表
+        function ZFwindow(id, mid) {
+            fetch("?method=getstatus&id=" + id, { credentials: "same-origin" }).then(function (r) { return r.text(); }).then(function (s) {
+                if (s == "0") location = "MaterialPayment.aspx?bid=" + id + "&mid=" + mid; else { alert("订单状态已变更"); location.reload(); }
+            });
+        }
+    </script>
 </body>
 </html>

@@ -14,13 +14,14 @@
         <div id="mailRemark" runat="server"></div>
         <div class="detail"><%= detail %></div>
         <% if (limitDate >= DateTime.Today) { %><a href="MaterialBookNews.aspx?mid=<%= HttpUtility.UrlEncode(id) %>">我要征订</a><% } %>
-        <table>
+    </form>
+    <table>
             <tr><th>订单</th><th>数量</th><th>金额</th><th>订购日期</th><th>操作</th></tr>
             <% if (list != null) foreach (System.Data.DataRow dr in list.Rows) { %>
             <tr><td><%= dr["ID"] %></td><td><%= dr["BookNum"] %></td><td><%= dr["PayPrice"] %></td><td><%= COSystemLib.Base.PublicFuction.CNullToDate(dr["CreateDate"]).ToString("yyyy-MM-dd") %></td>
-                <td><a href="MaterialBookNews.aspx?mid=<%= dr["MaterialOrderID"] %>&amp;bid=<%= dr["ID"] %>">查看</a></td></tr>
+                <td><a href="MaterialBookNews.aspx?mid=<%= dr["MaterialOrderID"] %>&amp;bid=<%= dr["ID"] %>">查看</a>
+                    <form method="post" action="MaterialDetail.aspx" onsubmit="return confirm('删除这个订单？')"><input type="hidden" name="method" value="del" /><input type="hidden" name="id" value="<%= dr["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
             <% } %>
-        </table>
-    </form>
+    </table>
 </body>
 </html>
