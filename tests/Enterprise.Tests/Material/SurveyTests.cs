@@ -58,5 +58,23 @@ namespace Enterprise.Tests.Material
             Assert.Contains("id=Answer_" + q[0] + "_" + q[1] + "_0 name=AnswersFor_" + q[0] + " checked", Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type));
         }
 
+        [Theory]
+        [InlineData("InvestCustomer")]
+        [InlineData("InvestCustomerNorsalix")]
+        public void Questionnaire_NextGoesToTheClosingPage(string page)
+        {
+            int type = 900 + new Random().Next(99);
+            long[] q = Plan("下一页调查" + type, type, "是", "否");
+            Sql(_site, "INSERT INTO CRM_InvestOtherContent (InvestType, OrderID, Content) VALUES (@p0, 1, @p1)", type, "感谢参与" + type);
+            HttpClient c = NewClient(_site);
+            Login(_site, c);
+
+            string html = Get(c, "SelraTra/Invest/" + page + ".aspx?InvestType=" + type + "&OrderID=0");
+            Match call = PageForm.Script(html, "RalleDex\\.SelraTra\\.Invest\\." + page + "\\.SaveNext\\(\"(\\d+)\", answerInfo\\(\\), \"(\\d+)\"");
+            Assert.Contains("ajaxpro/RalleDex.SelraTra.Invest." + page + ",SelraTra.ashx", html);
+            string json = "{\"RowID\":\"" + call.Groups[1].Value + "\",\"AnswerInfo\":\"" + q[0] + "￡￡\",\"InvestType\":\"" + call.Groups[2].Value + "\"}";
+            Assert.Contains("\"sum\":\"1\"", Uri.UnescapeDataString(Meeting.MeetingSite.Ajax(c, "RalleDex.SelraTra.Invest." + page, "SaveNext", json)));
+            Assert.Contains("感谢参与" + type, Get(c, "SelraTra/Invest/" + PageForm.Script(html, "location = \"([^\"]+)\"").Groups[1].Value));
+        }
     }
 }

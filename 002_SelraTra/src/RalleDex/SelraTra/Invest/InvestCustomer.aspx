@@ -24,6 +24,14 @@
             alert(r.result == "" ? "保存成功" : r.result);
         });
     }
+    // 下一页：问卷之后还有说明页（sum 为其最大序号）时转到下一页
+    function next() {
+        RalleDex.SelraTra.Invest.InvestCustomer.SaveNext("<%= RowID %>", answerInfo(), "<%= InvestType %>", function (res) {
+            var r = eval(unescape(res.value));
+            if (r.sum > <%= NextOrderID %>) location = "InvestList.aspx?InvestType=<%= InvestType %>&OrderID=<%= NextOrderID + 1 %>";
+            else alert(r.result == "" ? "已是最后一页" : r.result);
+        });
+    }
 </script>
 </head>
 <body>
@@ -36,6 +44,7 @@
     <a id="prev_link" runat="server" href="InvestDefault.aspx">返回</a>
     <input type="button" id="btnSave" runat="server" value="保存" onclick="save()" />
     <input type="button" id="btnSave2" runat="server" value="提交" onclick="save()" />
+    <input type="button" value="下一页" onclick="next()" />
 </form>
 </body>
 </html>
