@@ -47,12 +47,10 @@ namespace Enterprise.Tests.Material
             string page = Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type);
             Assert.Contains("name=AnswersFor_" + q[0], page);
 
-            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/RalleDex.SelraTra.Invest.InvestCustomer,SelraTra.ashx")
-            {
-                Content = new StringContent("{\"RowID\":\"" + member + "\",\"AnswerInfo\":\"" + q[0] + "￡" + q[1] + "￡\",\"InvestType\":\"" + type + "\"}", Encoding.UTF8, "text/plain"),
-            };
-            req.Headers.Add("X-AjaxPro-Method", "SaveAnswer");
-            string saved = Uri.UnescapeDataString(c.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+            Match call = PageForm.Script(page, "InvestCustomer\\.SaveAnswer\\(\"(\\d+)\", answerInfo\\(\\), \"(\\d+)\"");
+            Assert.Equal(member.ToString(), call.Groups[1].Value);
+            string json = "{\"RowID\":\"" + call.Groups[1].Value + "\",\"AnswerInfo\":\"" + q[0] + "￡" + q[1] + "￡\",\"InvestType\":\"" + call.Groups[2].Value + "\"}";
+            string saved = Uri.UnescapeDataString(Meeting.MeetingSite.Ajax(c, "RalleDex.SelraTra.Invest.InvestCustomer", "SaveAnswer", json));
             Assert.Contains("\"result\":\"\"", saved);
 
             Assert.Contains("id=Answer_" + q[0] + "_" + q[1] + "_0 name=AnswersFor_" + q[0] + " checked", Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type));
