@@ -24,8 +24,8 @@ function saveBook(f) {
     return false;
 }
 window.addEventListener("load", function () {
-    var f = document.getElementById("bookForm"), u = UserInfo[0] || {}, b = BookList[0];
-    for (var i = 0; f.MailType1.options.length == 0 && i < PostJson.length; i++) f.MailType1.add(new Option(PostJson[i].ParamValueName, PostJson[i].ParamValueID));
+    var f = document.getElementById("bookForm"), u = UserInfo[0] || {}, b = BookList[0], bound = f.MailType1.options.length > 0;
+    for (var i = 0; !bound && i < PostJson.length; i++) f.MailType1.add(new Option(PostJson[i].ParamValueName, PostJson[i].ParamValueID));
     f.MailContactName.value = b ? b.ContactName : u.ContactName || "";
     f.MailContactMobile.value = b ? b.ContactMobile : u.ContactMobile || "";
     f.MailAddress.value = b ? b.MailAddress : u.ContactAddress || "";
