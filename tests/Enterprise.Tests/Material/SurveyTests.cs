@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Xunit;
