@@ -24,7 +24,7 @@ namespace Enterprise.Tests.Activity
             PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
             // a new attachment first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
             PageForm.Script(form.Html, @"SelraTra\.StarRating\.SRResidential\.uploadFile\(function \(res\) \{ group\(e\)\.value = unescape\(res\.value\)");
-            string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.Ajax(_site.Client, "SelraTra.StarRating.SRResidential", "uploadFile", "{}"), "\\d+").Value;
+            string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(_site.Client, "SelraTra.StarRating.SRResidential", "uploadFile", "{}"), "\\d+").Value;
             form.Set("CompanyName", "星级物业").Set("R_YearCapital", "1500").Set("status", "0").Set("File_R_YearCapital", group)
                 .SetFile("File_R_YearCapital", "income.txt", Encoding.UTF8.GetBytes("营业收入"));
             Assert.StartsWith("{\"code\":200,\"data\":\"", form.SubmitForText());

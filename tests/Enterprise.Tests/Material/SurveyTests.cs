@@ -49,7 +49,7 @@ namespace Enterprise.Tests.Material
             Match call = PageForm.Script(page, "InvestCustomer\\.SaveAnswer\\(\"(\\d+)\", answerInfo\\(\\), \"(\\d+)\"");
             Assert.Equal(member.ToString(), call.Groups[1].Value);
             string json = "{\"RowID\":\"" + call.Groups[1].Value + "\",\"AnswerInfo\":\"" + q[0] + "￡" + q[1] + "￡\",\"InvestType\":\"" + call.Groups[2].Value + "\"}";
-            string saved = Uri.UnescapeDataString(Meeting.MeetingSite.Ajax(c, "RalleDex.SelraTra.Invest.InvestCustomer", "SaveAnswer", json));
+            string saved = Uri.UnescapeDataString(Meeting.MeetingSite.AjaxJson(c, "RalleDex.SelraTra.Invest.InvestCustomer", "SaveAnswer", json));
             Assert.Contains("\"result\":\"\"", saved);
 
             Assert.Contains("id=Answer_" + q[0] + "_" + q[1] + "_0 name=AnswersFor_" + q[0] + " checked", Get(c, "SelraTra/Invest/InvestCustomer.aspx?InvestType=" + type));
@@ -70,7 +70,7 @@ namespace Enterprise.Tests.Material
             Match call = PageForm.Script(html, "RalleDex\\.SelraTra\\.Invest\\." + page + "\\.SaveNext\\(\"(\\d+)\", answerInfo\\(\\), \"(\\d+)\"");
             Assert.Contains("ajaxpro/RalleDex.SelraTra.Invest." + page + ",SelraTra.ashx", html);
             string json = "{\"RowID\":\"" + call.Groups[1].Value + "\",\"AnswerInfo\":\"" + q[0] + "￡￡\",\"InvestType\":\"" + call.Groups[2].Value + "\"}";
-            Assert.Contains("\"sum\":\"1\"", Uri.UnescapeDataString(Meeting.MeetingSite.Ajax(c, "RalleDex.SelraTra.Invest." + page, "SaveNext", json)));
+            Assert.Contains("\"sum\":\"1\"", Uri.UnescapeDataString(Meeting.MeetingSite.AjaxJson(c, "RalleDex.SelraTra.Invest." + page, "SaveNext", json)));
             Assert.Contains("感谢参与" + type, Get(c, "SelraTra/Invest/" + PageForm.Script(html, "location = \"([^\"]+)\"").Groups[1].Value));
         }
     }

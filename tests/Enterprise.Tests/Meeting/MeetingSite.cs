@@ -66,6 +66,15 @@ namespace Enterprise.Tests.Meeting
             return c.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>Posts a JSON argument object to an AjaxPro method of a page class, as its proxy does.</summary>
+        public static string AjaxJson(HttpClient c, string type, string method, string json)
+        {
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",SelraTra.ashx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "text/plain") };
+            req.Headers.Add("X-AjaxPro-Method", method);
+            using (HttpResponseMessage r = c.SendAsync(req).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
         /// <summary>
         /// An AjaxPro call as a served page makes it: the page's script calls Class.method(, the page loads the proxy
         /// script; the argument names come from the proxy's function for the method, the values from the test.
