@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Web;
 using COSystemLib.Base;
 using Enterprise.Tests.Membership;
@@ -60,11 +61,69 @@ namespace Enterprise.Tests.Portal
             using (var member = new Member(_site))
             {
                 member.Client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0");
-                Assert.Contains("报告.txt", member.Get("SystemManager/system/downLoad.aspx?Action=getdowloadlist&FileID=" + group));
                 Assert.Equal("disk file", member.Get("SystemManager/system/downLoad.aspx?FileID=" + group + "&FileName=" + Uri.EscapeDataString("报告.txt")));
-                member.Get("SystemManager/system/downLoad.aspx?Action=delfilename&FileID=" + group + "&FileName=o.txt");
             }
-            Assert.Equal(2, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_File WHERE FileID=@p0", group)));
+        }
+
+        private const string GroupPage = "SystemManager/system/downFile.aspx?FileID=";
+
+        /// <summary>Sends what the group page's script sends for action: its query, the page's FileID where the script adds it, then the field the script names next, with value</summary>
+        private string Send(string html, string action, string value = "")
+        {
+            Match m = PageForm.Script(html, @"'(\?Action=" + action + @"(?=[&'])[^']*)'( \+ FileID)?(?: \+ '([^']*)')?");
+            string fileID = m.Groups[2].Success ? PageForm.Script(html, @"var FileID = (\d+);").Groups[1].Value : "";
+            return _site.Client.GetStringAsync("SystemManager/system/downFile.aspx" + m.Groups[1].Value + fileID + m.Groups[3].Value + value).Result;
+        }
+
+        [Fact]
+        public void GroupPage_ListsItsFiles()
+        {
+            long group = 881000 + DateTime.Now.Second;
+            long id = AddFile(group, "名单.txt", "upload/file/public/dl/l1.txt", null, "list");
+            string html = PageForm.Get(_site.Client, GroupPage + group).Html;
+            Assert.Contains("load();", html);
+            Assert.Contains("downFile.aspx?ID=" + HttpUtility.UrlEncode(PublicFuction.Encrypt(id.ToString())), Send(html, "getdowloadlist"));
+            string edit = Send(html, "geteditlist");
+            Assert.Contains("名单.txt", edit);
+            Assert.Contains("class='delFile' data-id='" + id + "'", edit);
+        }
+
+        [Fact]
+        public void GroupPage_DeletesByNameAndWholeGroup()
+        {
+            long group = 882000 + DateTime.Now.Second;
+            AddFile(group, "旧 表.txt", "upload/file/public/dl/d1.txt", null, "old");
+            AddFile(group, "b.txt", "upload/file/public/dl/d2.txt", "SelraTra/upload/file/public/dl/d2.txt", "kept");
+            string html = PageForm.Get(_site.Client, GroupPage + group).Html;
+            Assert.Contains("encodeURIComponent(escape(", html); // FileName as the handler unescapes it
+            Send(html, "delfilename", Uri.EscapeDataString(Microsoft.JScript.GlobalObject.escape("旧 表.txt")));
+            Assert.Equal("b.txt", PortalData.Run(_site, "SELECT FileName FROM System_File WHERE FileID=@p0", group));
+            Send(html, "delfile", "1"); // 挪到回收站 checked
+            Assert.Equal(0, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_File WHERE FileID=@p0", group)));
+            Assert.False(File.Exists(Path.Combine(_site.SiteDir, "SelraTra/upload/file/public/dl/d2.txt")));
+        }
+
+        [Fact]
+        public void GroupPage_AnswersSettingsAndFileIDs()
+        {
+            long group = 883000 + DateTime.Now.Second;
+            long id = AddFile(group, "查.txt", "upload/file/public/dl/q1.txt", null, "find");
+            string html = PageForm.Get(_site.Client, GroupPage + group).Html;
+            Assert.Equal("{MaxRequestLength:4096}", Send(html, "setting"));
+            Assert.Equal(PortalData.Run(_site, "SELECT MAX(FileID)+1 FROM System_File").ToString(), Send(html, "getmaxfileid"));
+            Assert.Contains("\"ID\":" + id + ",", Send(html, "getfileid", Uri.EscapeDataString(Microsoft.JScript.GlobalObject.escape("查.txt"))));
+            Assert.Contains("没有上传的文件", Send(html, "setfileid")); // nothing was uploaded in this session
+        }
+
+        [Fact]
+        public void GroupPage_DownloadsARecording()
+        {
+            string dir = Path.Combine(_site.SiteDir, "App_Data/BPMRecord/u7");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "c1.wav"), "recording");
+            PageForm form = PageForm.Get(_site.Client, GroupPage + "1", "//form[input[@value='downloadwebservicesfile']]");
+            using (HttpResponseMessage r = form.Set("FileName", "c1.wav").Set("UserPath", "u7").Submit())
+                Assert.Equal("recording", r.Content.ReadAsStringAsync().Result);
         }
     }
 }

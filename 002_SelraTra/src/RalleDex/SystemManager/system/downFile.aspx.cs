@@ -20,7 +20,7 @@ namespace RalleDex.SystemManager.system
         {
             if (Request.QueryString["Action"] != null)
             {
-
+                goAction();
             }
             else
             {
