@@ -76,7 +76,7 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
-        public void GroupPage_ListsItsFiles()
+        public void GroupPage_ListsItsFilesAndDeletesOne()
         {
             long group = 881000 + DateTime.Now.Second;
             long id = AddFile(group, "名单.txt", "upload/file/public/dl/l1.txt", null, "list");
@@ -86,6 +86,9 @@ namespace Enterprise.Tests.Portal
             string edit = Send(html, "geteditlist");
             Assert.Contains("名单.txt", edit);
             Assert.Contains("class='delFile' data-id='" + id + "'", edit);
+            // the edit list's 删除 sends del with the file's ID; the answer reloads the list in the page
+            Assert.Contains("parent._File.Reload(", Send(html, "del", id.ToString()));
+            Assert.Equal(0, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_File WHERE ID=@p0", id)));
         }
 
         [Fact]

@@ -518,8 +518,8 @@ if(typeof(parent._File)==""object"")parent._File.Reload(iHTML);else alert(""删�
         /// <returns></returns>
         private bool DelIndex(string ID)
         {
-            string str_IndexFileDir = this.Server.MapPath("../../../index") + "\\";//索引文件物理路径
-            string str_NewIndexFileDir = this.Server.MapPath("../../../index2") + "\\";//索引文件物理路径
+            string str_IndexFileDir = this.Server.MapPath("../../index") + "\\";//索引文件物理路径
+            string str_NewIndexFileDir = this.Server.MapPath("../../index2") + "\\";//索引文件物理路径
             NWLucene.LuceneDotNet obj_Lucene = new NWLucene.LuceneDotNet(str_IndexFileDir, str_NewIndexFileDir);
             //选择语句，按字段索引顺序排列
             String sql = "";
