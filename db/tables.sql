@@ -116,6 +116,8 @@ CREATE TABLE WEB_Resource (
     IsMeetSite int NULL,
     IsInvoice int NULL,
     IsWMeal int NULL,
+    agencyIds nvarchar(500) NULL,      -- 会议报名可选的备案代理商：编号与名称，逗号分隔
+    agencyNames nvarchar(1000) NULL,
     FromBy nvarchar(100) NULL,
     Keywords nvarchar(200) NULL,
     Summary nvarchar(1000) NULL,

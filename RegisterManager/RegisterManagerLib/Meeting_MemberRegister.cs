@@ -31,12 +31,13 @@ namespace RegisterManagerLib
             return string.Join(",", (ids ?? string.Empty).Split(',').Select(x => PublicFuction.CNullToInt64(x)).Where(x => x > 0).Select(x => x.ToString()).ToArray());
         }
 
-        /// <summary>报名的批次，条件以别名 A 引用 Register_Meeting_MemberRegisterTrainingClass</summary>
+        /// <summary>报名的批次（带报名的应缴与各项费用），条件以别名 A 引用 Register_Meeting_MemberRegisterTrainingClass</summary>
         public DataTable QueryTrainingClass(string where)
         {
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,B.ResourceID,B.TrainingClassName,B.TrainingClassType,B.Remark As TrainingClassRemark,B.StudyDate,B.StudyDateEnd,B.TrainingBeginDate,B.TrainingEndDate,
- B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,B.HotelPrice,M.fileAttach,M.RegisterID
+ B.StudyPlace,B.Price,B.DiscountPrice,B.LunchPrice,B.HotelMealsPrice,B.HotelPrice,B.TrainingEndDateContent,M.fileAttach,M.RegisterID,
+ M.ShouldBalance,M.RegisterFee,M.HotelFee,M.LunchFee,M.HotelMealsFee
 From Register_Meeting_MemberRegisterTrainingClass A Left Join Register_Meeting_TrainingClass B On A.TrainingClassID=B.ID
 Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1 " + where + " Order By A.ID", dt);
             return dt;
@@ -53,14 +54,15 @@ Left Join Register_Meeting_MemberRegister M On A.MemberRegisterID=M.ID Where 1=1
             return dt;
         }
 
-        /// <summary>一条报名，带报名会员名称（MemberName）、所报信息的设置（住宿、用餐、发票等开关与温馨提示）与所报批次（TrainingClassID）</summary>
+        /// <summary>一条报名，带报名会员名称（MemberName）、所报信息的设置（住宿、用餐、发票等开关、温馨提示、可选代理商与是否加税点）与所报批次（TrainingClassID）</summary>
         public DataTable GetMemberRigister(long memberRegisterId)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", memberRegisterId);
             DataTable dt = new DataTable();
             DataSource.Query(@"Select A.*,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,(Select M.MemberName From Register_Member M Where M.ID=A.MemberID) As MemberName,W.Title,W.Content,W.KindID,W.WarmTips,W.IsShowFileAttach,W.IsShowHotel,W.HotelDateModify,W.IsHotelFeeUnion,W.IsShowMeals,W.RegPeopleNum,
- W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal
+ W.IsShowInvoice,W.IsShowVisit,W.IsMeetSite,W.IsInvoice,W.IsWMeal,W.agencyIds,W.agencyNames,
+ (Select IsNull(Max(P.IsAddTax),0) From Register_ReportPrintMap P Where P.ResourceId=W.ResourceID) As IsAddTax
 From Register_Meeting_MemberRegister A Left Join WEB_Resource W On A.ResourceID=W.ID Where A.ID=@ID", pl, dt);
             return dt;
         }

@@ -30,7 +30,33 @@
             GdEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
             CdEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
             GyEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
-            NewEdit: function (id) { _trclass.edit('MeetingInfoV2', id); },
+            // a registration made on MeetingInfo.aspx: changed in the window, the form AjaxWeb.getMemberRegister writes
+            NewEdit: function (id) {
+                SelraTra.Meeting.AjaxWeb.getMemberRegister(id, function (r) {
+                    var m = r.error ? [0, r.error.Message] : /summary:"([^"]*)"/.exec(r.value);
+                    if (m) alert(m[1]); else _window.show(unescape(r.value));
+                });
+            },
+            // its 提交修改: the window's fields to AjaxWeb.TrainingClassRegisterEdit; v is the checked radio of a name, else the field of that id
+            registersavedo: function (id) {
+                var w = document.getElementById('trwindow'), v = function (n) {
+                    var e = w.querySelector('input[name=' + n + ']:checked') || w.querySelector('#' + n);
+                    return e == null ? '' : e.value;
+                };
+                // the people as a save string (name and value by a tab, fields by ㊣); a company's people numbered from 0
+                var a = [], people = w.querySelectorAll('#myform fieldset'), pay = w.querySelector('input[name=PayMode]:checked');
+                for (var k = 0; k < people.length; k++) {
+                    var els = people[k].querySelectorAll('[name]'), n = w.querySelector('[name=hidID]') ? k : '';
+                    for (var i = 0; i < els.length; i++) a.push(els[i].name.replace('hidID', 'ID') + n + '\t' + els[i].value);
+                }
+                SelraTra.Meeting.AjaxWeb.TrainingClassRegisterEdit(id, pay ? pay.id.split('_')[1] : 0, a.join('㊣'), v('rdBuyBook'), v('rdReceiveBookWay'), v('rdReceiveReceiptWay'), v('IsHotel'), v('IsMeal'), v('IsVisit'),
+                    v('InDate'), v('OutDate'), v('txtSpecialRequirements'), 0, v('BillNeed') || 0, v('txtBillHead'), v('txtBillAddress'), v('txtBillLinkMan'), v('txtBillPhone'), v('fileMeetingInfo'), '',
+                    v('LunchFee'), v('HotelMealsFee'), v('BankFile'), v('InvoiceName'), v('InvoiceContent'), v('InvoiceInfo'), v('MeetPlaceID'), v('StandRoomSum'), v('SingRoomSum'), v('TaxQuestion'),
+                    v('ContactName'), v('ContactMobile'), function (r) {
+                        alert(r.error ? r.error.Message : unescape(/text:"([^"]*)"/.exec(r.value)[1]));
+                        if (!r.error && /value:0/.test(r.value)) location.reload();
+                    });
+            },
             del: function (id) {
                 if (!confirm('删除这条报名？')) return;
                 SelraTra.Meeting.AjaxWeb.DelMemberRegister(id, function (r) {
