@@ -42,9 +42,15 @@ namespace Enterprise.Tests.Meeting
             string mob = "139" + DateTime.Now.Ticks % 100000000;
             string mob2 = "138" + DateTime.Now.Ticks % 100000000;
             Assert.Equal("", c.GetStringAsync("Mobile/Regist/" + check + Uri.EscapeDataString(mob + ",张三,1§" + mob2 + ",李四,0")).Result);
-            string sent = c.GetStringAsync("Mobile/Regist/RegistSure.aspx?Action=Send&ID=" + m[1] + "&ComPanyName=" + Uri.EscapeDataString("甲物业公司")
-                + "&TrainingBeginDate=2030-05-10&TrainingEndDate=2030-05-12&SaveString=" + Uri.EscapeDataString("张三,男," + mob + ",1,1§李四,女," + mob2 + ",3,0")
-                + "&Savelist=" + Uri.EscapeDataString("2,1,1,1960,200,50,1200,80")).Result;
+            // the form page goes on to RegistSure.aspx with the people; its 确认报名 sends them with their costs (Savelist)
+            PageForm.Script(form, "location.href = 'RegistSure.aspx\\?ID=");
+            string sure = "Mobile/Regist/RegistSure.aspx?ID=" + m[1] + "&ComPanyName=" + Uri.EscapeDataString("甲物业公司") + "&TrainingBeginDate=2030-05-10&TrainingEndDate=2030-05-12&SaveString="
+                + Uri.EscapeDataString(COSystemLib.Base.PublicFunction.escape("张三,男," + mob + ",1,1§李四,女," + mob2 + ",3,0"));
+            string page = c.GetStringAsync(sure).Result;
+            PageForm.Script(page, "'RegistSure.aspx' \\+ location.search \\+ '&Action=Send&Savelist=' \\+ encodeURIComponent\\(_sure.list\\(\\)\\)");
+            Assert.Contains("\"RegistPrice\":800", page);
+            // two people, meals, one staying: 2×800 + (200 + 2×50 + 80)×2 days
+            string sent = c.GetStringAsync(sure + "&Action=Send&Savelist=" + Uri.EscapeDataString("2,1,1,2360,200,100,1600,80")).Result;
             Assert.StartsWith(wx + "§", Unescape(sent));
             Assert.Contains("\"Code\":1", Unescape(sent));
 
@@ -56,7 +62,7 @@ namespace Enterprise.Tests.Meeting
             string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Contains(regNo, show);
             Assert.Contains("李四", show);
-            Assert.Contains("1960", show);
+            Assert.Contains("2360", show);
             Assert.Contains("400.00", show); // 住宿费：只张三住单间，200 元×2 天
 
             string img = Regex.Match(show, "QCodeImg/([^']+)'").Groups[1].Value;
