@@ -107,5 +107,36 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("\"Code\":100", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=del&ID=)").Groups[1].Value + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
+
+        /// <summary>The hotel booking as TrainingInfo.js adds it: the hotel of that name, every day offered, each day with the room counts.</summary>
+        private static PageForm Booking(HttpClient c, PageForm f, string hotel, string rooms)
+        {
+            string js = c.GetStringAsync(new Uri(f.PageUrl, f.Doc.DocumentNode.SelectSingleNode("//script[@src]").GetAttributeValue("src", ""))).Result;
+            PageForm.Script(js, "days.push\\(d\\[k\\].value \\+ \",\" \\+ stand \\+ \",\" \\+ sing\\)");
+            PageForm.Script(js, "f.HotelID.value = hn \\? hn.value : \"0\"; f.DateList.value = hn && hn.value != \"0\" \\? days.join\\(\"#\"\\)");
+            string id = f.Doc.DocumentNode.SelectSingleNode("//select[@id='HotelName']/option[text()='" + hotel + "']").GetAttributeValue("value", "");
+            return f.Set("HotelID", id).Set("DateList", string.Join("#", f.Doc.DocumentNode.SelectNodes("//input[@name='HoteDay']").Select(d => d.GetAttributeValue("value", "") + "," + rooms)));
+        }
+
+        [Theory]
+        [InlineData("TrainingInfo_norsalix.aspx")]
+        [InlineData("GdTraning/TrainingInfo_gd.aspx")]
+        public void HotelPage_BooksTheHotel_AndAChangeKeepsTheBooking(string variant)
+        {
+            long[] t = MeetingSite.AddTraining(_site, "物业培训H");
+            MeetingSite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces(TrainingClassID,HotelID,HotelName,HotelDate,StandRoomSum,SingRoomSum,Type,StateID,ViewState) VALUES(" + t[1] + ",7,N'培训酒店','20300601',5,5,1,1,1)");
+            string user = "trH" + DateTime.Now.Ticks % 1000000;
+            HttpClient c = MeetingSite.NewMember(_site, user);
+            string url = "SelraTra/Training/" + variant;
+            Assert.Contains("445", Booking(c, RegForm(c, url + "?ID=" + t[0], "MemberName", "王五", "JobTitle", "1", "Mobile", "13800000003"), "培训酒店", "0,0").SubmitForText());
+            string reg = Convert.ToString(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE MemberID=" + MeetingSite.MemberId(_site, user)));
+            string booked = "SELECT CAST(HotelID AS nvarchar(20)) + ':' + DateList FROM Register_MemberRegister WHERE ID=" + reg;
+            Assert.StartsWith("7:20300601,0,0", Convert.ToString(MeetingSite.Sql(_site, booked)));
+
+            // the change on the edit page sends the booking again
+            Assert.Contains("445", Booking(c, RegForm(c, url + "?method=edit&ID=" + reg, "ContactName", "钱七"), "培训酒店", "0,0").SubmitForText());
+            Assert.StartsWith("7:20300601,0,0", Convert.ToString(MeetingSite.Sql(_site, booked)));
+            Assert.Equal("钱七", MeetingSite.Sql(_site, "SELECT ContactName FROM Register_MemberRegister WHERE ID=" + reg));
+        }
     }
 }

@@ -1,6 +1,7 @@
 // 培训报名（TrainingInfo*.aspx）：报名表单 regForm 的提交、以往信息、修改时的回填。
 // valList：第一行 会员ID,班次名称,班次ID,班次ID,人数,报名费,住宿费,住宿餐费,午餐费；其后每位人员一行，
 // 值按 fieldset.person 中字段的顺序以逗号连接；行与行以 # 分隔。BillList：发票字段“名称\t值”以 ㊣ 连接。
+// 订酒店的页面（_norsalix、_gd）另送 HotelID 与 DateList（所选住宿日期）。
 function trainingClass() {
     var c = document.querySelector("input[name=CID]:checked"), cls = TJSON[0];
     for (var i = 0; c && i < TJSON.length; i++) if (TJSON[i].TrainingClassID == c.value) cls = TJSON[i];
@@ -22,7 +23,7 @@ function addPerson(row) {
     return n;
 }
 function saveRegist(f) {
-    var cls = trainingClass(), ps = f.querySelectorAll("fieldset.person"), rows = [], hotel = 0, bill = [];
+    var cls = trainingClass(), ps = f.querySelectorAll("fieldset.person"), rows = [], hotel = 0, bill = [], stand = 0, sing = 0;
     for (var i = 0; i < ps.length; i++) {
         var v = [], els = ps[i].querySelectorAll("[name]");
         ps[i].querySelector("[name=ComPanyName]").value = MJSON[0].RegisterID;
@@ -30,7 +31,12 @@ function saveRegist(f) {
         rows.push(v.join(","));
         var h = ps[i].querySelector("[name=Is_Hotel]").value;
         hotel += h == 1 ? +cls.HotelPrice || 0 : h == 2 ? +cls.HotelPrice2 || 0 : 0;
+        if (h == 1) sing++; else if (h == 2) stand++;
     }
+    // the hotel booking of pages that offer it: the hotel chosen and its days checked, each as 日期,双人间人数,单人间人数, by #
+    var hn = document.getElementById("HotelName"), d = document.querySelectorAll("input[name=HoteDay]:checked"), days = [];
+    for (var k = 0; k < d.length; k++) days.push(d[k].value + "," + stand + "," + sing);
+    if (f.DateList) { f.HotelID.value = hn ? hn.value : "0"; f.DateList.value = hn && hn.value != "0" ? days.join("#") : ""; }
     f.rid.value = cls.ResourceID;
     f.valList.value = [MJSON[0].ID, cls.TrainingClassName, cls.TrainingClassID, cls.TrainingClassID, ps.length, cls.ShowPrice * ps.length, hotel, 0, 0].join(",") + "#" + rows.join("#");
     var bs = f.querySelectorAll("fieldset.bill [name]");

@@ -56,6 +56,7 @@
     <form id="regForm" method="post" action="?method=save" onsubmit="return saveRegist(this)">
         <input type="hidden" name="rid" /><input type="hidden" name="valList" /><input type="hidden" name="BillList" />
         <input type="hidden" name="MRegister" value="<%= MRegister %>" /><input type="hidden" name="IsShowHotel" value="<%= IsShowHotel %>" />
+        <input type="hidden" name="HotelID" value="0" /><input type="hidden" name="DateList" />
         <input type="hidden" name="Cooperate" /><input type="hidden" name="ctype" value="<%= method == "edit" ? "edit" : "" %>" />
         <fieldset class="person"><legend>报名人员</legend>
             姓名 <input name="MemberName" /> 性别 <select name="Sex"><option>男</option><option>女</option></select> 邮箱 <input name="Email" />
