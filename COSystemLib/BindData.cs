@@ -10,10 +10,10 @@ namespace COSystemLib
     /// 把某类系统参数（System_ParamValue）绑定到下拉框：值为参数号（ParamValueID），文本为名称（ParamValueName），并选中给定的值。
     /// 方式 7 为“参数号/名称”；其它方式以参数值（ParamValue）为值。
     /// </summary>
-    /// <summary>BindData 的绑定方式：None 以参数值（ParamValue）为值</summary>
+    /// <summary>BindData 的绑定方式：None 即方式 7，以参数号（ParamValueID）为值、名称为文本</summary>
     public enum CodeType
     {
-        None = 0
+        None = 7
     }
 
     public class BindData
