@@ -24,7 +24,9 @@ namespace Enterprise.Tests.Activity
                 long resource = Convert.ToInt64(m.Scalar("INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'综合实力星级评定', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
                 string link = PageForm.Script(m.Get("SelraTra/StarRating/Default.aspx"), "SRComprehensive.aspx\\?resourceid=" + resource).Value;
                 PageForm form = PageForm.Get(m.Client, "SelraTra/StarRating/" + link, "//form[contains(@action,'method=save')]");
-                string group = "9300" + resource;   // the file group the page's upload asks for first
+                // a new attachment first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
+                PageForm.Script(form.Html, @"SelraTra\.StarRating\.SRComprehensive\.uploadFile\(function \(res\) \{ group\(e\)\.value = unescape\(res\.value\)");
+                string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(m.Client, "SelraTra.StarRating.SRComprehensive", "uploadFile", "{}"), "\\d+").Value;
                 form.Set("CompanyName", "综合物业").Set("IntermediateProfessionalNum", "12").Set("HasBuiltParty", "1")
                     .Set("File_HasBuiltParty", group).SetFile("File_HasBuiltParty", "party.txt", Encoding.UTF8.GetBytes("党支部"));
                 string saved = form.SubmitForText();

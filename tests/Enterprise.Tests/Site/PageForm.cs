@@ -63,6 +63,8 @@ namespace Enterprise.Tests.Site
             {
                 string html = r.Content.ReadAsStringAsync().Result;
                 Assert.True(r.IsSuccessStatusCode, url + " answered " + (int)r.StatusCode + ":\n" + html);
+                // a browser reads the page, and encodes its forms, in the charset the answer names
+                Assert.Equal("utf-8", r.Content.Headers.ContentType.CharSet);
                 return new PageForm(http, new Uri(http.BaseAddress, url), html, formXPath);
             }
         }

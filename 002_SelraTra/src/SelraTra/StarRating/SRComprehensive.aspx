@@ -32,7 +32,7 @@
         <input type="hidden" id="hidFile_IsJoiningTheAssociationOverAYear" runat="server" /><asp:FileUpload ID="File_IsJoiningTheAssociationOverAYear" runat="server" /> <%= GetFileListByFile_IsJoiningTheAssociationOverAYear %>
         <input type="hidden" id="hidFile_ParticipateInIndustryActivitiesNum" runat="server" /><asp:FileUpload ID="File_ParticipateInIndustryActivitiesNum" runat="server" /> <%= GetFileListByFile_ParticipateInIndustryActivitiesNum %>
     </form>
-    <form method="post" enctype="multipart/form-data" action="SRComprehensive.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
+    <form onsubmit="return save(this);" method="post" enctype="multipart/form-data" action="SRComprehensive.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
         <input type="hidden" name="resourceid" value="<%= HttpUtility.HtmlAttributeEncode(resourceid) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>HasBuiltParty <input type="text" name="HasBuiltParty" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("HasBuiltParty")) %>" /> <input type="hidden" name="File_HasBuiltParty" value="<%= hidFile_HasBuiltParty.Value %>" /><input type="file" name="File_HasBuiltParty" /></p>
@@ -61,5 +61,18 @@
         <p>ParticipateInIndustryActivitiesNum <input type="text" name="ParticipateInIndustryActivitiesNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ParticipateInIndustryActivitiesNum")) %>" /> <input type="hidden" name="File_ParticipateInIndustryActivitiesNum" value="<%= hidFile_ParticipateInIndustryActivitiesNum.Value %>" /><input type="file" name="File_ParticipateInIndustryActivitiesNum" /></p>
         <p><% if (type != "view") { %><select name="status"><option value="0">暂存</option><option value="1">上报</option></select> <input type="submit" value="保存" /><% } %></p>
     </form>
+    <script type="text/javascript">
+        // 新附件先取附件组号（uploadFile）写入同名隐藏域，申报保存时文件记在这个组号下
+        function save(f) {
+            var group = function (e) { return f.querySelector('input[type=hidden][name=' + e.name + ']'); };
+            var pending = [].filter.call(f.querySelectorAll('input[type=file]'), function (e) { return e.files.length && !group(e).value; });
+            (function next() {
+                var e = pending.shift();
+                if (e) { SelraTra.StarRating.SRComprehensive.uploadFile(function (res) { group(e).value = unescape(res.value); next(); }); return; }
+                f.submit();
+            })();
+            return false;
+        }
+    </script>
 </body>
 </html>

@@ -18,7 +18,7 @@
         <input type="hidden" id="hidFile_R_ScoreReductionFalsification" runat="server" /><asp:FileUpload ID="File_R_ScoreReductionFalsification" runat="server" /> <%= GetFileListByFile_R_ScoreReductionFalsification %>
         <input type="hidden" id="hidFile_R_ScoreReductionUnprocessed" runat="server" /><asp:FileUpload ID="File_R_ScoreReductionUnprocessed" runat="server" /> <%= GetFileListByFile_R_ScoreReductionUnprocessed %>
     </form>
-    <form method="post" enctype="multipart/form-data" action="SRNonResidential.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
+    <form onsubmit="return save(this);" method="post" enctype="multipart/form-data" action="SRNonResidential.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
         <input type="hidden" name="resourceid" value="<%= HttpUtility.HtmlAttributeEncode(resourceid) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>R_YearCapital <input type="text" name="R_YearCapital" value="<%= GetValue("R_YearCapital", 2) %>" /> 附件 <input type="hidden" name="File_R_YearCapital" value="<%= hidFile_R_YearCapital.Value %>" /><input type="file" name="File_R_YearCapital" /></p>
@@ -32,5 +32,18 @@
         <table id="LessonTable1"><tr><th></th><th>荣誉</th><th>级别</th><th>日期</th></tr><asp:PlaceHolder ID="AwardPH" runat="server" /></table> <%= BTN1 %>
         <p><select name="status"><option value="0">暂存</option><option value="1">上报</option></select> <input type="submit" value="保存" /></p>
     </form>
+    <script type="text/javascript">
+        // 新附件先取附件组号（uploadFile）写入同名隐藏域，申报保存时文件记在这个组号下
+        function save(f) {
+            var group = function (e) { return f.querySelector('input[type=hidden][name=' + e.name + ']'); };
+            var pending = [].filter.call(f.querySelectorAll('input[type=file]'), function (e) { return e.files.length && !group(e).value; });
+            (function next() {
+                var e = pending.shift();
+                if (e) { SelraTra.StarRating.SRNonResidential.uploadFile(function (res) { group(e).value = unescape(res.value); next(); }); return; }
+                f.submit();
+            })();
+            return false;
+        }
+    </script>
 </body>
 </html>
