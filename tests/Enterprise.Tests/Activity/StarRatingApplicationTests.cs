@@ -25,7 +25,13 @@ namespace Enterprise.Tests.Activity
             // a new attachment first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
             PageForm.Script(form.Html, @"SelraTra\.StarRating\.SRResidential\.uploadFile\(function \(res\) \{ group\(e\)\.value = unescape\(res\.value\)");
             string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(_site.Client, "SelraTra.StarRating.SRResidential", "uploadFile", "{}"), "\\d+").Value;
+            // the honour table's add button calls addRow11, which the page's script defines: a row of "index_R_Honor*" fields
+            PageForm.Script(form.Html, @"onclick=""addRow11\(LessonTable,1\);""");
+            string honor = _site.Client.GetStringAsync("SelraTra/StarRating/" + PageForm.Script(form.Html, "<script[^>]+src=\"(SRHonor\\.js)\"").Groups[1].Value).Result;
+            PageForm.Script(honor, @"function addRow11\(table, n\) \{ addHonorRow\(table, n, '_R_'\); \}");
+            PageForm.Script(honor, @"name='"" \+ i \+ prefix \+ ""HonorName'");
             form.Set("CompanyName", "星级物业").Set("R_YearCapital", "1500").Set("status", "0").Set("File_R_YearCapital", group)
+                .Add("0_R_HonorName", "省级示范项目").Add("0_R_HonorLevel", "省级").Add("0_R_HonorDate", "2024-05-06")
                 .SetFile("File_R_YearCapital", "income.txt", Encoding.UTF8.GetBytes("营业收入"));
             Assert.StartsWith("{\"code\":200,\"data\":\"", form.SubmitForText());
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
@@ -36,6 +42,7 @@ namespace Enterprise.Tests.Activity
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId).Result;
             Assert.Contains("value=\"星级物业\"", page);
             Assert.Contains("income.txt", page);
+            Assert.Contains("name = '0_R_HonorName' id = '0_R_HonorName' value='省级示范项目'", page);
             string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
             Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);
             Assert.Contains("<td>住宅物业服务星级评定</td><td>待上报</td>", home);

@@ -90,6 +90,13 @@ namespace Enterprise.Tests.Site
             return this;
         }
 
+        /// <summary>Fills a field that the page's script adds to the form (e.g. a new table row).</summary>
+        public PageForm Add(string name, string value)
+        {
+            _fields.Add(new KeyValuePair<string, string>(name, value));
+            return this;
+        }
+
         /// <summary>Chooses a file for a file input of the form.</summary>
         public PageForm SetFile(string name, string fileName, byte[] content)
         {

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.StarRating.SRResidential" %>
 <!DOCTYPE html>
 <html>
-<head><title>星级评定申报（住宅）</title></head>
+<head><script type="text/javascript" src="SRHonor.js"></script><title>星级评定申报（住宅）</title></head>
 <body>
     <h1>星级评定申报（住宅）</h1>
     <form id="form1" runat="server" enctype="multipart/form-data">
