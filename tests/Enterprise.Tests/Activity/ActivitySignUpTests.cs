@@ -106,6 +106,21 @@ namespace Enterprise.Tests.Activity
             Assert.StartsWith("{value:0,", edit.Set("INCID", classId + ",").Set("StudentID", Person(1, "赵一一", "1", memberId) + "㊣" + Person(2, "钱二", "2")).Set("BillList", "").SubmitForText());
             Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));
 
+            // where the site serves another association (here 4), the list's activity link calls that association's edit, which opens the same page
+            object regType = ActivitySite.Sql(_site, "SELECT ParamValue FROM System_ParamValue WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            ActivitySite.Sql(_site, "UPDATE System_ParamValue SET ParamValue='4' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            try
+            {
+                string zzs = _site.Client.GetStringAsync("SelraTra/Activity/MyActivitySingUpDefault.aspx").Result;
+                Assert.Contains("onclick=\"_trclass.ZzsEdit(" + regId + ");\"", zzs);
+                PageForm.Script(zzs, @"ZzsEdit: NewEdit,");
+                Assert.Equal(regId.ToString(), PageForm.Get(_site.Client, "SelraTra/Activity/" + PageForm.Script(zzs, @"location = '([^']+)' \+ id").Groups[1].Value + regId, "//form[@id='signup']")["MID"]);
+            }
+            finally
+            {
+                ActivitySite.Sql(_site, "UPDATE System_ParamValue SET ParamValue='" + regType + "' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            }
+
             // the list's 删除
             Assert.Contains("_trclass.del(" + regId + ")", list);
             string del = PageForm.Script(list, @"fetch\('([^']+)' \+ id").Groups[1].Value;

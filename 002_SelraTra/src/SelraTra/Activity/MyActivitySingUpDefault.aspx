@@ -15,6 +15,8 @@
         function NewEdit(id) { location = 'ActivitySingUpInfo.aspx?method=edit&cid=' + id; }
         var _trclass = {
             NewEdit: NewEdit,
+            // every association's activity registration is changed on ActivitySingUpInfo.aspx, the one registration page of activities (it reads the association type itself)
+            ZzsEdit: NewEdit, NorsalixEdit: NewEdit, GdEdit: NewEdit, BJEdit: NewEdit, CdEdit: NewEdit, GyEdit: NewEdit,
             del: function (id) {
                 if (!confirm('确定删除该报名？')) return;
                 fetch('ActivitySingUpInfo.aspx?method=del&ID=' + id, { credentials: 'same-origin' }).then(function (r) { return r.text(); })
