@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using System.Text;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -54,26 +53,23 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate, EndDate) VALUES ('10600115', 31, N'物业服务企业等级评定', GETDATE(), '0', 0, GETDATE(), DATEADD(dd, 10, GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "level" + resourceId);
-            using (MultipartFormDataContent form = new MultipartFormDataContent())
-            {
-                form.Add(new StringContent(resourceId.ToString()), "resourceid");
-                form.Add(new StringContent("等级物业"), "CompanyName");
-                form.Add(new StringContent("0"), "status");
-                form.Add(new StringContent("省级示范项目"), "0_HonorName_C");
-                form.Add(new StringContent("省级"), "0_HonorLevel_C");
-                form.Add(new StringContent("5"), "0_HonorScore_C");
-                Assert.StartsWith("{\"code\":200,", _site.Client.PostAsync("SelraTra/StarRating/SRLevelAssessment.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
-            }
+            // the honour table's add button calls addRow11, which the page's script defines: a row of "index_Honor*_C" fields
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(form.Html, @"onclick=""addRow11\(LessonTable,1\);""");
+            PageForm.Script(form.Html, @"function addRow11\(table, n\) \{ addHonorRow\(table, n\); \}");
+            PageForm.Script(form.Html, @"name='"" \+ i \+ ""_HonorName"" \+ t \+ ""'");
+            form.Set("CompanyName", "等级物业").Set("status", "0").Add("0_HonorName_C", "省级示范项目").Add("0_HonorLevel_C", "省级表彰");
+            Assert.StartsWith("{\"code\":200,", form.SubmitForText());
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId).Result;
             Assert.Contains("value=\"等级物业\"", page);
             Assert.Contains("省级示范项目", page);
 
-            using (MultipartFormDataContent form = new MultipartFormDataContent())
-            {
-                form.Add(new StringContent("8800" + resourceId), "ReportingFile");
-                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), "ReportingFile", "level.pdf");
-                Assert.Contains("\"Code\":100", _site.Client.PostAsync("SelraTra/StarRating/SRReportingFile.aspx?method=save&resourceid=" + resourceId, form).Result.Content.ReadAsStringAsync().Result);
-            }
+            // the signed form first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
+            PageForm signed = PageForm.Get(_site.Client, "SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(signed.Html, @"SelraTra\.StarRating\.SRReportingFile\.uploadFile\(function \(res\) \{ group\.value = unescape\(res\.value\)");
+            string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(_site.Client, "SelraTra.StarRating.SRReportingFile", "uploadFile", "{}"), "\\d+").Value;
+            signed.Set("ReportingFile", group).SetFile("ReportingFile", "level.pdf", Encoding.UTF8.GetBytes("%PDF-1.4"));
+            Assert.Contains("\"Code\":100", signed.SubmitForText());
             Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
             Assert.Contains("level.pdf", _site.Client.GetStringAsync("SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId).Result);
         }

@@ -75,9 +75,26 @@
         <p>TotalProfit <input type="text" name="TotalProfit" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("TotalProfit")) %>" /> <input type="hidden" name="File_TotalProfit" value="<%= hidFile_TotalProfit.Value %>" /><input type="file" name="File_TotalProfit" /></p>
         <p>ViolationOfBiddingRegulationsNum <input type="text" name="ViolationOfBiddingRegulationsNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ViolationOfBiddingRegulationsNum")) %>" /> <input type="hidden" name="File_ViolationOfBiddingRegulationsNum" value="<%= hidFile_ViolationOfBiddingRegulationsNum.Value %>" /><input type="file" name="File_ViolationOfBiddingRegulationsNum" /></p>
         <p>YearCapital <input type="text" name="YearCapital" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("YearCapital")) %>" /> <input type="hidden" name="File_YearCapital" value="<%= hidFile_YearCapital.Value %>" /><input type="file" name="File_YearCapital" /></p>
-        <table id="LessonTable"><tr><th></th><th>荣誉</th><th>级别</th><th>得分</th><th>授予单位</th><th>附件</th></tr><asp:PlaceHolder ID="HonorPH1" runat="server" /></table> <%= BTN %>
-        <table id="LessonTable1"><tr><th></th><th>荣誉</th><th>级别</th><th>得分</th><th>授予单位</th><th>附件</th></tr><asp:PlaceHolder ID="HonorPH2" runat="server" /></table> <%= BTN1 %>
+        <table id="LessonTable"><tr><th></th><th>级别</th><th>荣誉</th><th>授予单位</th><th>得分</th><th>附件</th></tr><asp:PlaceHolder ID="HonorPH1" runat="server" /></table> <%= BTN %>
+        <table id="LessonTable1"><tr><th></th><th>级别</th><th>荣誉</th><th>授予单位</th><th>得分</th><th>附件</th></tr><asp:PlaceHolder ID="HonorPH2" runat="server" /></table> <%= BTN1 %>
         <p><select name="status"><option value="0">暂存</option><option value="1">上报</option></select> <input type="submit" value="保存" /></p>
     </form>
+    <script type="text/javascript">
+        // 荣誉表格（表格 1 为表彰 序号_Honor*_C，表格 2 为荣誉 序号_Honor*_P，保存时按序号读取）：新增一行，删除勾选的行
+        var honorLevels = { 1: ['国家级表彰', '省级表彰', '市级表彰', '区（县）级表彰'], 2: ['市级荣誉', '区（县）级荣誉'] };
+        function addHonorRow(table, n) {
+            var i = 0, t = n == 1 ? '_C' : '_P';
+            [].forEach.call(table.querySelectorAll('input[name=check_type' + n + ']'), function (c) { i = Math.max(i, +c.value + 1); });
+            table.insertRow(-1).innerHTML = "<td><input type='checkbox' name='check_type" + n + "' value='" + i + "' /></td><td>"
+                + honorLevels[n].map(function (l) { return "<label><input type='radio' name='" + i + "_HonorLevel" + t + "' value='" + l + "' />" + l + "</label>"; }).join('<br />')
+                + "</td><td><input name='" + i + "_HonorName" + t + "' /></td><td><input name='" + i + "_HonorAwardingCompany" + t + "' /></td><td></td><td></td>";
+        }
+        function addRow11(table, n) { addHonorRow(table, n); }
+        function addRow12(table, n) { addHonorRow(table, n); }
+        function isdel() { return confirm('确定删除选中的行？'); }
+        function deleteRow(name, table) {
+            [].forEach.call(table.querySelectorAll('input[name=' + name + ']:checked'), function (c) { table.deleteRow(c.closest('tr').rowIndex); });
+        }
+    </script>
 </body>
 </html>

@@ -10,9 +10,18 @@
         <input type="hidden" id="hidReportingFile" runat="server" />
         <asp:FileUpload ID="ReportingFile" runat="server" />
     </form>
-    <form method="post" enctype="multipart/form-data" action="SRReportingFile.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
+    <form onsubmit="return save(this);" method="post" enctype="multipart/form-data" action="SRReportingFile.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
         <p>申报表盖章扫描件 <input type="hidden" name="ReportingFile" value="<%= hidReportingFile.Value %>" /><input type="file" name="ReportingFile" /> <%= GetReportingFileList %></p>
         <p><input type="submit" value="上报" /></p>
     </form>
+    <script type="text/javascript">
+        // 新上传的申报表先取附件组号（uploadFile）写入同名隐藏域，上报时文件记在这个组号下
+        function save(f) {
+            var file = f.querySelector('input[type=file]'), group = f.querySelector('input[type=hidden][name=ReportingFile]');
+            if (!file.files.length || group.value) { f.submit(); return false; }
+            SelraTra.StarRating.SRReportingFile.uploadFile(function (res) { group.value = unescape(res.value); f.submit(); });
+            return false;
+        }
+    </script>
 </body>
 </html>
