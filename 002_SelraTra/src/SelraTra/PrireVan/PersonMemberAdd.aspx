@@ -3,7 +3,7 @@
 <%@ Register Src="~/SelraTra/UserControl/StepMenu.ascx" TagPrefix="uc" TagName="StepMenu" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title>个人会员入会申请表</title></head>
+<head runat="server"><script type="text/javascript" src="../StarRating/SRHonor.js"></script><title>个人会员入会申请表</title></head>
 <body>
 <form id="frmMember" method="post" action="PersonMemberAdd.aspx?method=save1">
 <uc:LeftMenu ID="LeftMenu1" runat="server" />
@@ -21,8 +21,11 @@
         <tr><td>职务</td><td><%= ManagerJob %></td></tr>
         <tr><td>资质等级</td><td><%= ConstructionTable %></td></tr>
     </table>
+    <% string certs = GetOtherContact(); if (certs != "") { %><input type="hidden" name="OtherContact" /><% } %>
     <% if (canSave) { %><button type="button" onclick="save()">保存</button><% } %>
 </form>
+<%-- 已存证书：在表单之外，行内的 BtnDel(this) 才调到下面的函数（表单内会取到同名的按钮） --%>
+<% if (certs != "") { %><table id="certs"><tr><th>证书名称</th><th>颁发机构</th><th>证书编号</th><th>发证日期</th><th>有效期至</th></tr><%= certs %></table><% } %>
 <form id="frmSecond" method="post" action="PersonMemberAdd.aspx?method=save2">
     <input type="hidden" name="StatusID" value="<%= ent.ID %>" />
     <input type="hidden" name="ctype" value="1" />
@@ -35,8 +38,21 @@
     <% if (canSave) { %><button type="submit">保存第二步</button><% } %>
 </form>
 <script type="text/javascript">
+    // 删除已存证书的一行；保存时把余下各行写成 OtherContact（<Root><Item SatisfiedFrequencyOther=... /></Root>）
+    function BtnDel(b) { b.closest('tr').remove(); }
+    function certs() {
+        var x = document.implementation.createDocument(null, 'Root', null);
+        [].forEach.call(document.querySelectorAll('#certs tr'), function (r) {
+            if (!r.querySelector('input[name=InvestCountry1]')) return;
+            var e = x.createElement('Item');
+            ['SatisfiedFrequencyOther', 'SatisfiedContent', 'SatisfiedContentOther', 'EvaluatOrganizationOther', 'InvestCountry'].forEach(function (n) { e.setAttribute(n, r.querySelector('input[name=' + n + '1]').value); });
+            x.documentElement.appendChild(e);
+        });
+        return new XMLSerializer().serializeToString(x);
+    }
     function save() {
         var f = document.getElementById('frmMember');
+        if (f.elements.OtherContact) f.elements.OtherContact.value = certs();
         fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(function (t) { document.getElementById('hidID').value = t.split('§')[1]; });
     }
 </script>

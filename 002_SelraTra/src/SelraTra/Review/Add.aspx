@@ -18,7 +18,8 @@
         <p>地址 <input type="text" name="Address" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Address")) %>" /></p>
         <p>上年营业收入 <input type="text" name="YearCapital" value="<%= GetValue("YearCapital", 2) %>" /></p>
         <p>会员类型 <select name="MemberType"><% if (mDt != null) foreach (System.Data.DataRow m in mDt.Rows) { %><option value="<%= m["ParamValueID"] %>"<%= Convert.ToString(m["ParamValueID"]) == RealMemberType ? " selected" : "" %>><%= m["ParamValueName"] %></option><% } %></select></p>
-        <p>联系人 <%= GetOtherContact() %></p>
+        <p>联系人</p>
+        <table id="contacts"><%= GetOtherContact() %></table>
         <p>附件 <input type="text" name="CompanyInfoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyInfoFile")) %>" />
            <input type="text" name="SatisfiedFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("SatisfiedFile")) %>" />
            <input type="text" name="BankFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("BankFile")) %>" />
@@ -33,6 +34,8 @@
     <% if (hidID.Value != "") { %><a href="ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
     <script type="text/javascript">
         var page = 'Add.aspx?method=', info = document.getElementById('formInfo');
+        // 删除一位联系人（两行：带删除链接的一行与其下一行）
+        function DelContact(a) { var tr = a.closest('tr'); tr.nextElementSibling.remove(); tr.remove(); return false; }
         function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
         function upload(f) {
             var d = new FormData(), ext = '';

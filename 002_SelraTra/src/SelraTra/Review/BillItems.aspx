@@ -6,6 +6,12 @@
         <%= itemsBuilder %>
     </table>
     <script type="text/javascript">
+        // 第 i 行各项税额之和写入合计
+        function rowSum(i) {
+            var tr = document.getElementById('bills').rows[i + 1], sum = 0;
+            tr.querySelectorAll('input').forEach(function (e) { if (!/^(TaxID|CompanyName|TotalTax)$/.test(e.className)) sum += +e.value || 0; });
+            tr.querySelector('.TotalTax').value = Math.round(sum * 100) / 100;
+        }
         document.getElementById('bills').onclick = function (e) {
             if (e.target.className != 'save') return;
             var body = new URLSearchParams();

@@ -13,8 +13,8 @@ function isdel() { return confirm('确定删除选中的行？'); }
 function deleteRow(name, table) {
     [].forEach.call(table.querySelectorAll('input[name=' + name + ']:checked'), function (c) { table.deleteRow(c.closest('tr').rowIndex); });
 }
-// 已存荣誉的日期框（onfocus 调 WdatePicker，格式 yyyy-MM-dd）改用浏览器的日期选择
+// 已存荣誉、证书的日期框（onfocus 调 WdatePicker，格式 yyyy-MM-dd；只读的框也由它选日期）改用浏览器的日期选择
 function WdatePicker() {
     var e = window.event && window.event.target;
-    if (e && e.type != 'date') e.type = 'date';
+    if (e && e.type != 'date') { e.type = 'date'; e.readOnly = false; }
 }
