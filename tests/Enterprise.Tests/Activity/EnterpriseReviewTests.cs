@@ -41,6 +41,7 @@ namespace Enterprise.Tests.Activity
             ActivitySite.Sql(_site, "INSERT INTO Register_CompanyBill (RegisterID, Creator, TaxID, CompanyName, VAT, TotalTax) VALUES (" + developId + ", " + memberOfReview + ", '91330100X', N'测评物业公司', 12000, 12000)");
             string bills = _site.Client.GetStringAsync("SelraTra/Review/BillItems.aspx?developId=" + developId).Result;
             Assert.Contains("value='91330100X'", bills);
+            PageForm.Script(bills, @"onchange='rowSum\( 0\)'[\s\S]*function rowSum\(i\)");
             string save = PageForm.Script(bills, @"fetch\('([^']+)'").Groups[1].Value;
             Assert.Contains("value='91330100X'", ActivitySite.Post(_site, "SelraTra/Review/" + save, new Dictionary<string, string> { { "TaxID", "91330100X" } })); // save only checks the log-in and shows the list again
 
@@ -50,7 +51,13 @@ namespace Enterprise.Tests.Activity
             ActivitySite.Sql(_site, "UPDATE WEB_Resource SET ViewStateRank=100 WHERE ID=" + resourceId);
             Assert.Contains("RankList.aspx?ReviewID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
             long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
-            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember (MemberID, StatusID, CompanyName) VALUES (" + memberId + ", 0, N'测评物业公司')");
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID) VALUES (" + memberId + ") INSERT INTO Register_CompanyMember (MemberID, StatusID, CompanyName, OtherContact) VALUES (" + memberId + ", SCOPE_IDENTITY(), N'测评物业公司', N'<Root><Item ContactName=\"联系人甲\" /></Root>')");
+            foreach (string add in new[] { "Add.aspx", "GdReporting/ReviewAdd.aspx" }) // the member's contacts, each removable by DelContact
+            {
+                PageForm contacts = PageForm.Get(_site.Client, "SelraTra/Review/" + add, "//form[@id='formInfo']");
+                Assert.NotNull(contacts.Doc.DocumentNode.SelectSingleNode("//table[@id='contacts']/tr[td/input[@value='联系人甲']]/td/a[@onclick='return DelContact(this);']"));
+                PageForm.Script(contacts.Html, @"function DelContact\(a\) \{ var tr = a\.closest\('tr'\); tr\.nextElementSibling\.remove\(\); tr\.remove\(\);");
+            }
             ActivitySite.Sql(_site, "INSERT INTO Register_ReviewRank (ReviewID, MemberID, Score, RankNum) VALUES (" + resourceId + ", " + memberId + ", 95.5, 1)");
             string rank = _site.Client.GetStringAsync("SelraTra/Review/RankList.aspx?ReviewID=" + resourceId).Result;
             Assert.Contains("<tr class='select' ><td>1</td><td>测评物业公司</td><td>95.5</td></tr>", rank);

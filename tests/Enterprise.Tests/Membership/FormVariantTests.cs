@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -16,20 +17,33 @@ namespace Enterprise.Tests.Membership
 
         /// <summary>
         /// Every per-association application form shows the member's saved application; the personal form saves
-        /// both steps; the representative request posts back and sets IsRepresent.
+        /// both steps and the certificate rows its script leaves; the representative request posts back and sets IsRepresent.
         /// </summary>
         [Fact]
         public void ApplicationFormVariants_ShowSaveAndRequestRepresentative()
         {
             using (var m = new Member(_site))
             {
-                Assert.StartsWith("0§", m.Post("SelraTra/PrireVan/PersonMemberAdd.aspx?method=save1", "CompanyMemberID", "", "CompanyName", "多协会物业公司", "MemberType", "2"));
+                const string person = "SelraTra/PrireVan/PersonMemberAdd.aspx";
+                Assert.StartsWith("0§", PageForm.Get(m.Client, person, "//form[@id='frmMember']").Set("CompanyName", "多协会物业公司").SubmitForText());
                 foreach (string page in new[] { "Association/MemberAdd", "Association/FenmerexMemberAdd", "Association/GdMemberAdd", "Association/GyMemberAdd",
                     "Association/RalvarioMemberAdd", "Association/SocMemberAdd", "Association/NorsalixSocMemberAdd", "Association/SuppMemberAdd",
                     "Association/NorsalixSuppMemberAdd", "Association/HzYwhMemberAdd", "Association/jyhqSchMemberAdd", "Association/jyhqSocMemberAdd",
                     "Association/HzMemberAdd", "Association/HfZwhMember", "Association/SolbezoMemberAdd", "Association/ZwhMemberAdd",
                     "QualeRa/CdMemberAdd", "QualeRa/SuppMemberAdd", "PrireVan/PersonMemberAdd", "PrireVan/RelateMemberAdd" })
                     Assert.Contains("value=\"多协会物业公司\"", m.Get("SelraTra/" + page + ".aspx"));
+
+                // saved certificate rows: BtnDel removes one, save() sends the rows left as OtherContact; dates pick through WdatePicker
+                m.Scalar("Update Register_CompanyMember Set OtherContact=@p1 Where MemberID=@p0", m.ID, "<Root><Item SatisfiedFrequencyOther='甲证' SatisfiedContent='甲' SatisfiedContentOther='A1' EvaluatOrganizationOther='2020-01-01' InvestCountry='2025-01-01' />"
+                    + "<Item SatisfiedFrequencyOther='乙证' SatisfiedContent='乙' SatisfiedContentOther='B2' EvaluatOrganizationOther='2021-02-02' InvestCountry='2026-02-02' /></Root>");
+                PageForm certs = PageForm.Get(m.Client, person, "//form[@id='frmMember']");
+                PageForm.Script(certs.Html, @"function BtnDel\(b\) \{ b\.closest\('tr'\)\.remove\(\); \}[\s\S]*f\.elements\.OtherContact\.value = certs\(\)");
+                Assert.Contains("function WdatePicker", m.Get("SelraTra/StarRating/" + PageForm.Script(certs.Html, @"src=""\.\./StarRating/(SRHonor\.js)""").Groups[1].Value));
+                var left = certs.Doc.DocumentNode.SelectNodes("//table[@id='certs']//tr[.//input[@onclick='BtnDel(this)']]")[1].SelectNodes(".//input[@type='text']");
+                certs.Set("OtherContact", "<Root><Item " + string.Join(" ", left.Select(i => i.GetAttributeValue("name", "").TrimEnd('1') + "=\"" + i.GetAttributeValue("value", "") + "\"")) + " /></Root>").Submit().Dispose();
+                string reopened = m.Get(person);
+                Assert.DoesNotContain("甲证", reopened);
+                Assert.Contains("value='2026-02-02'", reopened);
 
                 string statusId = m.Scalar("Select StatusID From Register_CompanyMember Where MemberID=@p0", m.ID).ToString();
                 Assert.Contains("444", PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmSecond']").Set("EmployeeNum", "35").SubmitForText());
