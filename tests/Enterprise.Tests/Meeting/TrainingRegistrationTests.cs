@@ -95,9 +95,10 @@ namespace Enterprise.Tests.Meeting
             string url = "SelraTra/Training/" + variant;
             // the job title is picked from the page's served list (the script copies JobTitleHidden into the form)
             string title = PageForm.Get(c, url + "?ID=" + t[0]).Doc.DocumentNode.SelectSingleNode("//select[@id='JobTitleHidden']/option[text()='中级']").GetAttributeValue("value", "");
-            PageForm f = RegForm(c, url + "?ID=" + t[0], "MemberName", "李四", "JobTitle", title, "Mobile", "13800000002", "ContactName", "赵六");
+            PageForm f = RegForm(c, url + "?ID=" + t[0], "MemberName", "李四", "JobTitle", title, "Mobile", "13800000002", "ContactName", "赵六", "BillCompanyName0", "丙" + user);
             Assert.Contains("445", f.SubmitForText());
             Assert.Equal(2, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT MAX(JobTitle) FROM Register_Member WHERE MemberName='李四' AND Mobile='13800000002'")));
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE BillCompanyName='丙" + user + "'")));
             Assert.Equal(points, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT IsNull(SUM(TypeValue),0) FROM Register_CompanyScore WHERE MemberID=" + me)));
 
             // 以往信息: the script asks getoldinfo and links edit, del and NewList of that registration

@@ -77,7 +77,7 @@
         </fieldset>
         <fieldset class="bill"><legend>发票</legend><input type="hidden" name="Invoice0" />
             单位 <input name="BillCompanyName0" /> 税号 <input name="BillTaxpayer0" /> 人数 <input name="BillPeopleNum0" /> 金额 <input name="BillMoney0" />
-            地址 <input name="BillAddress0" /> 电话 <input name="BillPhone0" /> 开户行 <input name="BillBank0" /> 账号 <input name="BillCredit0" /> 邮箱 <input name="BillMail0" />
+            地址 <input name="BillAddress0" /> 电话 <input name="BillPhone0" /> 开户行 <input name="BillBank0" /> 账号 <input name="BillCredit0" /> 邮箱 <input name="BillMail0" /> 联系人 <input name="BillContact0" />
         </fieldset>
         <input type="submit" value="提交报名" />
         <% if (MRegister > 0) { %><a href="?method=NewList&amp;id=<%= MRegister %>">报名人员</a> <a href="?method=del&amp;ID=<%= MRegister %>" onclick="return confirm('删除这次报名？')">删除报名</a><% } %>
