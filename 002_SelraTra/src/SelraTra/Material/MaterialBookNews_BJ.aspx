@@ -50,7 +50,7 @@
             body.append('BookList', escape(escape(books))); body.append('BillList', escape(escape(bills)));
             fetch('MaterialBookNews_BJ.aspx?method=save', { method: 'POST', body: body, credentials: 'same-origin' })
                 .then(function (r) { return r.json(); })
-                .then(function (j) { document.getElementById('result').innerText = j.message; alert(j.message); });
+                .then(function (j) { var m = j.code == 100 ? '提交成功' : j.message; document.getElementById('result').innerText = m; alert(m); }); // on success the message is the order's number
         }
     </script>
 </body>
