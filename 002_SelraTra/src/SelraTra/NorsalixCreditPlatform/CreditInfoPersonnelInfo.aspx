@@ -19,11 +19,11 @@
         <input type="button" id="btnNext" runat="server" value="保存并下一步" onclick="save(this.form)" /><% } %>
     </form>
     <script>
-        // 表单发往 ?method=save，显示回答的 JSON
+        // 表单发往 ?method=save，显示回答（成功为“保存成功”，否则回答的消息）
         function save(f) {
             var x = new XMLHttpRequest();
             x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
-            x.onload = function () { alert(x.responseText); };
+            x.onload = function () { var r = JSON.parse(x.responseText), c = r.result || r.I || r.status || r.code; alert(c == 200 ? "保存成功" : r.message || r.M || r.msg); };
             x.send(new FormData(f));
         }
     </script>

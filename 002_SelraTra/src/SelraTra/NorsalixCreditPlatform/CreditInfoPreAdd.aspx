@@ -17,7 +17,7 @@
         <input type="button" id="btnNext" runat="server" value="提交" onclick="save(this.form)" />
     </form>
     <script>
-        // 选了文件而附件组号为空时先取一个组号；表单发往 ?method=save，显示回答的 JSON
+        // 选了文件而附件组号为空时先取一个组号；表单发往 ?method=save，显示回答（成功为“保存成功”，否则回答的消息）
         function save(f) {
             [].forEach.call(f.querySelectorAll("input[type=file]"), function (e) {
                 var g = f.querySelector("input[type=hidden][name='" + e.name + "']");
@@ -25,7 +25,7 @@
             });
             var x = new XMLHttpRequest();
             x.open("POST", "?method=save&id=<%= Server.UrlEncode(id) %>");
-            x.onload = function () { alert(x.responseText); };
+            x.onload = function () { var r = JSON.parse(x.responseText), c = r.result || r.I || r.status || r.code; alert(c == 200 ? "保存成功" : r.message || r.M || r.msg); };
             x.send(new FormData(f));
         }
     </script>
