@@ -70,10 +70,15 @@
                 if (/^type\d+_\d+_(ID|\w*AuditScore)$/.test(e.id) && e.value) neg.push(e.id + "=" + escape(e.value));
             });
             var s = document.getElementById("status").value, r = document.getElementById("remark").value;
-            alert(unescape(page.SaveInfo(escape(bas.join("|")), neg.join("|"), "<%= developId %>", "<%= Type %>", s, "<%= userID %>", r).value));
+            show(page.SaveInfo(escape(bas.join("|")), neg.join("|"), "<%= developId %>", "<%= Type %>", s, "<%= userID %>", r).value);
+        }
+        // 回答（escape 的 ReturnCode JSON）：其消息，没有消息时成功为“提交成功”
+        function show(v) {
+            var r = JSON.parse(unescape(v));
+            alert(r.Summary || r.Message || (r.Code == 100 ? "提交成功" : r.Code));
         }
         function confirmInfo() {
-            alert(unescape(page.ProvinceConfirm("<%= developId %>", "<%= userID %>", document.getElementById("remark").value).value));
+            show(page.ProvinceConfirm("<%= developId %>", "<%= userID %>", document.getElementById("remark").value).value);
         }
     </script>
 </body>

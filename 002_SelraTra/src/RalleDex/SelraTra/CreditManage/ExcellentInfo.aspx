@@ -48,13 +48,14 @@
         function ChangeArea(s, n) {
             document.getElementById(s.id.replace("_IntegralID", "_NegativeScore")).value = unescape(page.GetScore(s.value).value);
         }
-        // 各行字段 typen_序号_列名=值（escape）以 | 相连，交 SaveInfo；显示回答
+        // 各行字段 typen_序号_列名=值（escape）以 | 相连，交 SaveInfo；显示回答（成功为“保存成功”）
         function save() {
             var f = [];
             [].forEach.call(document.querySelectorAll("[id^=type]"), function (e) {
                 if (/^type\d+_\d+_[A-Za-z]+$/.test(e.id) && e.type != "radio") f.push(e.id + "=" + escape(e.value));
             });
-            alert(unescape(page.SaveInfo(f.join("|"), "<%= developId %>", "1", "<%= Type %>", "<%= UserID %>", "<%= jumpType %>").value));
+            var r = JSON.parse(unescape(page.SaveInfo(f.join("|"), "<%= developId %>", "1", "<%= Type %>", "<%= UserID %>", "<%= jumpType %>").value));
+            alert(r.Code == 100 ? "保存成功" : r.Summary || r.Message);
         }
     </script>
 </body>
