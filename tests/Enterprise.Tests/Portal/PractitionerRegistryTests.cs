@@ -29,6 +29,7 @@ namespace Enterprise.Tests.Portal
             long id = Convert.ToInt64(PortalData.Run(_site, "INSERT INTO Register_MemberPracticing (Name, EmployeeID, PostTitle, CompanyName, Status) VALUES (N'执业查询人', 'E100', '330106198001011234', N'执业物业公司', 1); SELECT SCOPE_IDENTITY()"));
             PortalData.Run(_site, "INSERT INTO Register_MemberPracticingInfo (PractID, InfoType, InfoName) VALUES (@p0, 1, N'项目经理证'); INSERT INTO Register_MemberPracticingInfo (PractID, InfoType, InfoName) VALUES (@p0, 4, N'优秀项目经理')", id);
 
+            PageForm.Script(_site.Client.GetStringAsync("SearchPracticing.aspx").Result, "ajaxpro/RalleDex.SearchCertificateVerify,SelraTra.ashx\"\\);\\s*x.setRequestHeader\\(\"X-AjaxPro-Method\", \"CertificateVerify\"\\)"); // 查询 verifies first
             Verify();
             string url = "SearchPracticing.aspx?Name=" + Uri.EscapeDataString("执业查询人") + "&EmployeeID=E100";
             PageForm check = PageForm.Get(_site.Client, url, "//form[@id='checkForm']");
