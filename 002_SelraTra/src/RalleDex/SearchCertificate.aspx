@@ -14,7 +14,19 @@
         <input type="text" id="PostTitle" runat="server" />
         <input type="text" id="bh" runat="server" />
         <asp:DropDownList ID="CertificateType" runat="server"></asp:DropDownList>
+        <input type="button" value="查询" onclick="search(this.form)" />
     </form>
+    <script type="text/javascript">
+        // 查询前先过验证（SearchCertificateVerify 的 CertificateVerify 记下 Cookie），再以条件打开本页
+        function search(f) {
+            var x = new XMLHttpRequest(), q = [];
+            ["OwnerName", "OwnerCertificateNO", "PostTitle", "bh", "CertificateType"].forEach(function (n) { if (f[n].value) q.push(n + "=" + encodeURIComponent(f[n].value)); });
+            x.open("POST", "<%= ResolveUrl("~/ajaxpro/RalleDex.SearchCertificateVerify,SelraTra.ashx") %>");
+            x.setRequestHeader("X-AjaxPro-Method", "CertificateVerify");
+            x.onload = function () { location.href = "SearchCertificate.aspx?" + q.join("&"); };
+            x.send("{}");
+        }
+    </script>
     <div id="CertificateContent" runat="server">
         <img src="<%= URL %>" alt="" />
         <p><%= _OwnerName %> <%= _PostTitle %> <%= _OwnerCertificateNO %> <%= _CompanyName %></p>

@@ -16,24 +16,21 @@ namespace Enterprise.Tests.Portal
             _site = site;
         }
 
-        private string Ajax(string method)
-        {
-            var req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/RalleDex.SearchCertificateVerify,SelraTra.ashx") { Content = new StringContent("{}", Encoding.UTF8, "text/plain") };
-            req.Headers.Add("X-AjaxPro-Method", method);
-            using (HttpResponseMessage r = _site.Client.SendAsync(req).Result)
-                return r.Content.ReadAsStringAsync().Result;
-        }
-
         [Fact]
         public void Certificate_FoundAfterVerifyAndShownAfterSmsCode()
         {
             long id = Convert.ToInt64(PortalData.Run(_site, @"INSERT INTO Register_Certificate (CertificateType, CertificateLevel, CertificateNumber, OwnerCertificateNO, OwnerName, PostTitle, CompanyName, MobilePhone, CertificateValidBeginDate, CertificateValidEndDate, CertStatus)
                 VALUES ('010001', N'中级', 'ZS2021001', 'OC001', N'证书查询人', '330106198001011234', N'证书物业公司', '13800001234', '2021-03-15', '2026-03-14', 1); SELECT SCOPE_IDENTITY()"));
-            string query = "SearchCertificate.aspx?OwnerName=" + Uri.EscapeDataString("证书查询人") + "&PostTitle=330106198001011234";
+            // 查询: the page's script verifies first, then opens the page with the conditions typed into its form
+            PageForm form = PageForm.Get(_site.Client, "SearchCertificate.aspx").Set("OwnerName", "证书查询人").Set("PostTitle", "330106198001011234");
+            var call = PageForm.Script(form.Html, @"\[""OwnerName"", ""OwnerCertificateNO"", ""PostTitle""[\s\S]*?x\.open\(""POST"", ""([^""]+)""\);\s*x\.setRequestHeader\(""X-AjaxPro-Method"", ""(CertificateVerify)""\);\s*x\.onload = function \(\) \{ location\.href = ""([^""]+)""");
+            string query = call.Groups[3].Value + "OwnerName=" + Uri.EscapeDataString(form["OwnerName"]) + "&PostTitle=" + form["PostTitle"];
 
             using (HttpResponseMessage r = _site.Client.GetAsync(query).Result) // not verified: back to the empty form
                 Assert.EndsWith("/SearchCertificate.aspx", r.Headers.Location.OriginalString);
-            Ajax("CertificateVerify");
+            var verify = new HttpRequestMessage(HttpMethod.Post, call.Groups[1].Value) { Content = new StringContent("{}", Encoding.UTF8, "text/plain") };
+            verify.Headers.Add("X-AjaxPro-Method", call.Groups[2].Value);
+            _site.Client.SendAsync(verify).Result.Dispose();
             string found = _site.Client.GetStringAsync(query).Result;
             Assert.Contains("ZS2021001", found);
             Assert.Contains("330106********1234", found);
