@@ -47,7 +47,8 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("\"Code\":100", member.Get(upload));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
-            Assert.Contains("已上报待审", member.Get(list));
+            string reported = member.Get(list);
+            Assert.Contains("已上报待审", reported);
 
             Assert.Contains("不能删除", member.Get(del));
             string draft = member.Scalar("INSERT INTO Register_WebResourceActivity (ResourceID,MemberID,TypeID,Status) VALUES (@p0,@p1,1,0) SELECT CAST(SCOPE_IDENTITY() AS bigint)", resourceId, member.MemberID).ToString();
@@ -55,7 +56,8 @@ namespace Enterprise.Tests.Credit
             Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM Register_WebResourceActivity WHERE ID=@p0", draft)));
 
             member.Scalar("UPDATE Register_WebResourceActivity SET CreRank='AA' WHERE ID=@p0", activityId);
-            Assert.Contains("AA", member.Get("SelraTra/CreditManage/Score.aspx?id=" + activityId));
+            Assert.Contains("class=\"score\">评分", reported); // the row's 评分 opens the declaration's score
+            Assert.Contains("AA", member.Get("SelraTra/CreditManage/" + PageForm.Script(reported, @"contains\(""score""\)\) \{ e\.preventDefault\(\); location\.href = ""(Score\.aspx\?id=)"" \+ id").Groups[1].Value + activityId));
             string show = member.Get("SelraTra/CreditManage/Show.aspx?ID=" + resourceId);
             Assert.Contains("申报须知", show);
             Assert.Contains("我要修改", show);

@@ -33,7 +33,7 @@
            <input type="text" name="SatisfiedFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("SatisfiedFile")) %>" />
            <input type="text" name="BankFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("BankFile")) %>" />
            <input type="text" name="LogoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LogoFile")) %>" /></p>
-        <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select> <input type="submit" value="提交" /></p>
+        <% if (viewType != "1") { %><p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select> <input type="submit" value="提交" /></p><% } %>
     </form>
     <form id="formFile" method="post" enctype="multipart/form-data" action="CreditInfoAdd.aspx?method=postFile">
         <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 内控情况 <input type="file" name="fileSatisfied" />

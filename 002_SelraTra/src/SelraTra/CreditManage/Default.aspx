@@ -44,11 +44,14 @@
         })();
         function get(url) { var x = new XMLHttpRequest(); x.open("GET", url, false); x.send(); return x.responseText; }
         function answer(t) { var r = JSON.parse(t); alert(r.Message); if (r.Code > 0) location.reload(); }
-        // 行内的删除、上报（上报前先看企业有没有项目）：行的 typeId、trId 是申报的类别和编号
+        // 行内的评分、查看（viewType=1 只看）、修改，删除、上报（上报前先看企业有没有项目）：行的 typeId、trId、origin 是申报的类别、编号和来源
         document.getElementById("list").onclick = function (e) {
             var a = e.target, r = a.closest("tr"), id = r && r.getAttribute("trId");
             if (!id) return;
-            var q = "typeId=" + r.getAttribute("typeId") + "&id=" + id;
+            var q = "typeId=" + r.getAttribute("typeId") + "&id=" + id, info = "CreditInfoAdd.aspx?id=" + id + "&origin=" + btoa(r.getAttribute("origin"));
+            if (a.classList.contains("score")) { e.preventDefault(); location.href = "Score.aspx?id=" + id; }
+            if (a.classList.contains("view")) { e.preventDefault(); location.href = info + "&viewType=" + btoa("1"); }
+            if (a.classList.contains("look") || a.classList.contains("update")) { e.preventDefault(); location.href = info; }
             if (a.classList.contains("del")) { e.preventDefault(); if (confirm("删除这次申报？")) answer(get("?method=del&" + q)); }
             if (a.classList.contains("upload")) {
                 e.preventDefault();
