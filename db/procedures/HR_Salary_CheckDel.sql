@@ -1,5 +1,6 @@
 -- 删除前检查工资项（@SalaryID）、考勤种类（@WorkCheckID，HR_WorkCheckType.ID，逗号分隔）或福利（@WellID）是否已被使用：
 -- 每个使用处一行（Summary 说明），没有行即可删除
+-- （公式按 SalaryID 引用工资项，如 Y01-[事假]*100）
 CREATE PROCEDURE HR_Salary_CheckDel
     @SalaryID varchar(2000) = '',
     @WorkCheckID varchar(2000) = '',
@@ -28,7 +29,7 @@ BEGIN
         WHERE S.SalaryID IN (SELECT F1 FROM f_splitstr(@SalaryID, ','))
         INSERT INTO @Used(ID, Summary)
         SELECT S.SalaryID, '工资项【' + S.SalaryName + '】被工资项【' + B.SalaryName + '】的公式引用'
-        FROM HR_SalarySet S INNER JOIN HR_SalarySet B ON B.SalaryID <> S.SalaryID AND CHARINDEX('[' + S.SalaryName + ']', IsNull(B.Expressions, '')) > 0
+        FROM HR_SalarySet S INNER JOIN HR_SalarySet B ON B.SalaryID <> S.SalaryID AND ' ' + IsNull(B.Expressions, '') + ' ' LIKE '%[^0-9A-Za-z_]' + S.SalaryID + '[^0-9A-Za-z_]%'
         WHERE S.SalaryID IN (SELECT F1 FROM f_splitstr(@SalaryID, ','))
     END
     IF IsNull(@WellID, '') <> ''

@@ -1,7 +1,9 @@
 -- 计算本期（@CAID）工资到 HR_SalaryTotalTemp（每人一行，每个工资项一列，列名为工资项名称）：
 -- 1 标准：有薪资标准（HR_SalaryLevel）的工资项取与员工部门、岗位相符的第一条标准；
 -- 2 考勤：每个考勤种类一列，取工资月份内该种类的合计（HR_WorkCheck.WorkCheckType = HR_WorkCheckType.ID）；
--- 3 公式：有计算公式（Expressions，如 [基本工资]*0.5）的工资项按 OrderID 依次计算；
+-- 3 公式：有计算公式（Expressions）的工资项按 OrderID 依次计算；公式与 PerUser、NewAccount 的写法相同：
+--   工资项写 SalaryID（可加方括号），考勤种类写名称，% 即 *0.01，如 S01*0.5、Y01-[事假]*100；
+--   计算前工资项换成本表以工资项名称命名的列；
 -- 4 个税：类别 3 的工资项以 BaseSalaryID 工资项减起征点（参数 10405020，默认 2000）为应纳税所得额，
 --   取 BeginMoney <= 所得额 < EndMoney 的税率，税额 = 所得额 * Scale / 100 - KMoney；然后公式再算一遍（实发可含个税）。
 -- @Users（逗号分隔）非空时只重算这些人，别人的计算结果不动（重算）；
@@ -43,7 +45,7 @@ BEGIN
             AND (@Users = '' OR CHARINDEX(',' + CAST(UserID AS varchar(20)) + ',', ',' + @Users + ',') > 0)
     END
 
-    DECLARE @Items TABLE(N int IDENTITY(1,1), Kind int, SalaryID nvarchar(20), Col nvarchar(210), Expr nvarchar(2000), BaseCol nvarchar(210))
+    DECLARE @Items TABLE(N int IDENTITY(1,1), Kind int, SalaryID nvarchar(20), Col nvarchar(210), Expr nvarchar(4000), BaseCol nvarchar(210))
     -- 标准
     INSERT INTO @Items(Kind, SalaryID, Col)
     SELECT 1, S.SalaryID, '[' + REPLACE(S.SalaryName, ']', ']]') + ']' FROM HR_SalarySet S
@@ -69,7 +71,54 @@ BEGIN
     IF @EditSalaryID <> ''
         DELETE FROM @Items WHERE Kind IN (1, 2) OR SalaryID = @EditSalaryID
 
-    DECLARE @i int, @n int, @Kind int, @SalaryID nvarchar(20), @Col nvarchar(210), @Expr nvarchar(2000), @BaseCol nvarchar(210), @sql nvarchar(4000), @Who nvarchar(200)
+    DECLARE @i int, @n int, @Kind int, @SalaryID nvarchar(20), @Col nvarchar(210), @Expr nvarchar(4000), @BaseCol nvarchar(210), @sql nvarchar(4000), @Who nvarchar(200)
+    -- 公式里的 SalaryID（单独的词或方括号里的名字）换成 [工资项名称]，其余照抄
+    DECLARE @p int, @q int, @c nvarchar(1), @Tok nvarchar(210), @Name nvarchar(100), @Ops nvarchar(30)
+    SET @Ops = N' +-*/()<>=!,''&|^~#' + CHAR(9) + CHAR(10) + CHAR(13)
+    SELECT @i = Min(N), @n = Max(N) FROM @Items
+    WHILE @i <= @n
+    BEGIN
+        SET @Expr = NULL
+        SELECT @Expr = REPLACE(Expr, '%', '*0.01') FROM @Items WHERE N = @i
+        IF @Expr IS NOT NULL
+        BEGIN
+            SELECT @Col = N'', @p = 1
+            WHILE @p <= LEN(@Expr)
+            BEGIN
+                SET @c = SUBSTRING(@Expr, @p, 1)
+                IF @c = '['
+                BEGIN
+                    SET @q = CHARINDEX(']', @Expr, @p)
+                    IF @q = 0 SET @q = LEN(@Expr) + 1
+                    SET @Tok = SUBSTRING(@Expr, @p + 1, @q - @p - 1)
+                    SET @p = @q + 1
+                END
+                ELSE IF CHARINDEX(@c, @Ops) = 0
+                BEGIN
+                    SET @q = @p
+                    WHILE @q <= LEN(@Expr) AND CHARINDEX(SUBSTRING(@Expr, @q, 1), @Ops + '[') = 0 SET @q = @q + 1
+                    SET @Tok = SUBSTRING(@Expr, @p, @q - @p)
+                    SET @p = @q
+                END
+                ELSE
+                BEGIN
+                    SET @Tok = NULL
+                    SET @Col = @Col + @c
+                    SET @p = @p + 1
+                END
+                IF @Tok IS NOT NULL
+                BEGIN
+                    SET @Name = NULL
+                    SELECT @Name = SalaryName FROM HR_SalarySet WHERE SalaryID = @Tok
+                    IF @Name IS NOT NULL SET @Col = @Col + '[' + REPLACE(@Name, ']', ']]') + ']'
+                    ELSE IF @c = '[' SET @Col = @Col + '[' + @Tok + ']'
+                    ELSE SET @Col = @Col + @Tok
+                END
+            END
+            UPDATE @Items SET Expr = @Col WHERE N = @i
+        END
+        SET @i = @i + 1
+    END
     SET @Who = N' AND (@Users = '''' OR CHARINDEX('','' + CAST(HR_SalaryTotalTemp.UserID AS varchar(20)) + '','', '','' + @Users + '','') > 0)'
     SELECT @i = Min(N), @n = Max(N) FROM @Items
     WHILE @i <= @n

@@ -144,7 +144,7 @@ namespace SqlServerStandIn
                         string cls = p.Substring(i + 1, close - i - 1);
                         re.Append('[');
                         if (cls.StartsWith("^")) { re.Append('^'); cls = cls.Substring(1); }
-                        foreach (char ch in cls) re.Append(ch == '-' || char.IsLetterOrDigit(ch) ? ch.ToString() : "\\" + ch);
+                        foreach (char ch in cls) re.Append(ch == '-' || ch == '_' || char.IsLetterOrDigit(ch) ? ch.ToString() : "\\" + ch);   // a word character takes no escape
                         re.Append(']');
                         i = close;
                     }

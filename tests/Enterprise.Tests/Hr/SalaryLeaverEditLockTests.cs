@@ -34,9 +34,9 @@ namespace Enterprise.Tests.Hr
         {
             SalarySet set = new SalarySet();
             Success(set.Save("SalaryID\t" + p + "1㊣SalaryName\t" + p + "基本㊣SalaryType\t1㊣OrderID\t81ζExpress\t4000㊣Department\t2"));
-            Ok(set, set.add(p + "2", p + "应发", "1", "82", "1", null, "[" + p + "基本]-[" + leave + "]*200", "1", "0"));
+            Ok(set, set.add(p + "2", p + "应发", "1", "82", "1", null, p + "1-[" + leave + "]*200", "1", "0"));
             Ok(set, set.add(p + "3", p + "个税", "1", "83", "3", p + "2", null, "1", "0"));
-            Ok(set, set.add(p + "4", p + "实发", "1", "84", "1", null, "[" + p + "应发]-[" + p + "个税]", "1", "0"));
+            Ok(set, set.add(p + "4", p + "实发", "1", "84", "1", null, p + "2-" + p + "3", "1", "0"));
             TaxSet tax = new TaxSet();      // the same brackets as the monthly run test
             Ok(tax, tax.add("0", "0", "1500", "3", "0", "3%"));
             Ok(tax, tax.add("0", "1500", "4500", "10", "105", "10%"));

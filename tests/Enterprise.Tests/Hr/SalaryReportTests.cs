@@ -46,7 +46,7 @@ namespace Enterprise.Tests.Hr
             SalarySet set = new SalarySet();
             Success(set.Save("SalaryID\tR01㊣SalaryName\t报表基本㊣SalaryType\t1㊣OrderID\t81ζExpress\t4000㊣Department\t1,2"));
             Ok(set, set.add("R02", "报表事假扣", "1", "82", "2", null, "[报表事假]*100", "1", "0"));
-            Ok(set, set.add("R03", "报表实发", "1", "83", "1", null, "[报表基本]-[报表事假扣]", "1", "0"));
+            Ok(set, set.add("R03", "报表实发", "1", "83", "1", null, "R01-R02", "1", "0"));
             Exec("Insert Into HR_WorkCheckType(WorkCheckID,WorkCheckName,TypeID) Values(960,N'报表事假','1')");
             _a = User("报表甲"); _b = User("报表乙乙"); _c = User("报表丙丙丙");
             Exec("Insert Into HR_WorkCheck(UserID,WorkCheckType,Number,CheckDate) Select " + _a + ",ID,2,'2037-02-10' From HR_WorkCheckType Where WorkCheckName=N'报表事假'");

@@ -64,10 +64,10 @@ namespace Enterprise.Tests.Hr
         {
             SalarySet set = new SalarySet();
             Success(set.Save("SalaryID\tM01㊣SalaryName\t月基本工资㊣SalaryType\t1㊣OrderID\t61ζExpress\t5000㊣Department\t2"));
-            Ok(set, set.add("M02", "月绩效", "1", "62", "1", null, "[月基本工资]*0.2", "1", "0"));
-            Ok(set, set.add("M03", "月应发", "1", "63", "1", null, "[月基本工资]+[月绩效]-[病假天]*100", "1", "0"));
+            Ok(set, set.add("M02", "月绩效", "1", "62", "1", null, "M01*0.2", "1", "0"));
+            Ok(set, set.add("M03", "月应发", "1", "63", "1", null, "M01+M02-[病假天]*100", "1", "0"));
             Ok(set, set.add("M04", "月个税", "1", "64", "3", "M03", null, "1", "0"));
-            Ok(set, set.add("M05", "月实发", "1", "65", "1", null, "[月应发]-[月个税]", "1", "0"));
+            Ok(set, set.add("M05", "月实发", "1", "65", "1", null, "M03-M04", "1", "0"));
             TaxSet tax = new TaxSet();
             Ok(tax, tax.add("0", "0", "1500", "3", "0", "3%"));
             Ok(tax, tax.add("0", "1500", "4500", "10", "105", "10%"));

@@ -20,7 +20,7 @@ namespace Enterprise.Tests.Hr
         {
             SalarySet set = new SalarySet();
             Ok(set, set.add("S01", "基本工资", "1", "1", "1", null, null, "1", "0"));
-            Ok(set, set.add("S02", "岗位工资", "1", "1", "1", null, "[基本工资]*0.5", "1", "0"));   // takes place 1, the first moves down
+            Ok(set, set.add("S02", "岗位工资", "1", "1", "1", null, "S01*0.5", "1", "0"));   // takes place 1, the first moves down
             DataTable items = set.Query(" And A.SalaryID IN('S01','S02')");
             Assert.Equal("岗位工资", items.Rows[0]["SalaryName"]);
             Assert.Equal(2, System.Convert.ToInt32(items.Rows[1]["OrderID"]));
