@@ -102,5 +102,24 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("1010,1020", res.GetInfoReleasePermissionByUserId(1));
             Assert.Equal(1, res.del(rid.ToString()));
         }
+
+        [Fact]
+        public void ManagementStatisticsCountItemsAndHitsPerKind()
+        {
+            Exec("Insert Into WEB_ResourceKind(KindID,KindName,Parent,Layer) Values('1091',N'统计甲','0',1),('1092',N'统计乙','0',1)");
+            Exec("Insert Into WEB_ResourceKind(KindID,KindName,Parent,Layer,PowerUsersID) Values('1093',N'他人栏目','0',1,'7')");
+            Resource res = new Resource();
+            long rid;
+            foreach (string[] item in new[] { new[] { "1091", "3" }, new[] { "1091", "4" }, new[] { "1092", "10" }, new[] { "1093", "1" } })
+                Success(res.Add(new Hashtable { { "KindID", item[0] }, { "Title", "统计" + item[1] }, { "TypeID", "1" }, { "FileID", "0" }, { "Hits", item[1] } }, new Hashtable(), out rid));
+            DataTable stat = res.Query(new Hashtable());
+            DataRow a = stat.Select("KindID='1091'")[0], b = stat.Select("KindID='1092'")[0];
+            Assert.Equal("统计甲", a["KindName"]);
+            Assert.Equal(2, System.Convert.ToInt32(a["ResourceCount"]));
+            Assert.Equal(7, System.Convert.ToInt32(a["Hits"]));
+            Assert.Equal(1, System.Convert.ToInt32(b["ResourceCount"]));
+            Assert.Equal(10, System.Convert.ToInt32(b["Hits"]));
+            Assert.Empty(stat.Select("KindID='1093'"));     // a kind that user 7 alone manages
+        }
     }
 }
