@@ -73,7 +73,7 @@ BEGIN
 
     DECLARE @i int, @n int, @Kind int, @SalaryID nvarchar(20), @Col nvarchar(210), @Expr nvarchar(4000), @BaseCol nvarchar(210), @sql nvarchar(4000), @Who nvarchar(200)
     -- 公式里的 SalaryID（单独的词或方括号里的名字）换成 [工资项名称]，其余照抄
-    DECLARE @p int, @q int, @c nvarchar(1), @Tok nvarchar(210), @Name nvarchar(100), @Ops nvarchar(30)
+    DECLARE @p int, @q int, @c nvarchar(1), @Tok nvarchar(210), @Name nvarchar(100), @Ops nvarchar(30), @Out nvarchar(4000)
     SET @Ops = N' +-*/()<>=!,''&|^~#' + CHAR(9) + CHAR(10) + CHAR(13)
     SELECT @i = Min(N), @n = Max(N) FROM @Items
     WHILE @i <= @n
@@ -82,7 +82,7 @@ BEGIN
         SELECT @Expr = REPLACE(Expr, '%', '*0.01') FROM @Items WHERE N = @i
         IF @Expr IS NOT NULL
         BEGIN
-            SELECT @Col = N'', @p = 1
+            SELECT @Out = N'', @p = 1
             WHILE @p <= LEN(@Expr)
             BEGIN
                 SET @c = SUBSTRING(@Expr, @p, 1)
@@ -99,23 +99,28 @@ BEGIN
                     WHILE @q <= LEN(@Expr) AND CHARINDEX(SUBSTRING(@Expr, @q, 1), @Ops + '[') = 0 SET @q = @q + 1
                     SET @Tok = SUBSTRING(@Expr, @p, @q - @p)
                     SET @p = @q
+                    IF CHARINDEX(@c, N'0123456789.') > 0   -- 数字照抄
+                    BEGIN
+                        SET @Out = @Out + @Tok
+                        SET @Tok = NULL
+                    END
                 END
                 ELSE
                 BEGIN
                     SET @Tok = NULL
-                    SET @Col = @Col + @c
+                    SET @Out = @Out + @c
                     SET @p = @p + 1
                 END
                 IF @Tok IS NOT NULL
                 BEGIN
                     SET @Name = NULL
                     SELECT @Name = SalaryName FROM HR_SalarySet WHERE SalaryID = @Tok
-                    IF @Name IS NOT NULL SET @Col = @Col + '[' + REPLACE(@Name, ']', ']]') + ']'
-                    ELSE IF @c = '[' SET @Col = @Col + '[' + @Tok + ']'
-                    ELSE SET @Col = @Col + @Tok
+                    IF @Name IS NOT NULL SET @Out = @Out + '[' + REPLACE(@Name, ']', ']]') + ']'
+                    ELSE IF @c = '[' SET @Out = @Out + '[' + @Tok + ']'
+                    ELSE SET @Out = @Out + @Tok
                 END
             END
-            UPDATE @Items SET Expr = @Col WHERE N = @i
+            UPDATE @Items SET Expr = @Out WHERE N = @i
         END
         SET @i = @i + 1
     END
