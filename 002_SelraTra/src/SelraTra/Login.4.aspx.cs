@@ -83,7 +83,7 @@ namespace SelraTra
                     string Url = Request.QueryString["URL"];
                     if (string.IsNullOrEmpty(Url))
                     {
-                        Response.Redirect("DefaultPerson.aspx");
+                        Response.Redirect("Default.aspx");
                     }
                     else
                     {

@@ -38,7 +38,7 @@
             parts.push('RegisterID\t' + document.getElementById('Mobile').value);
             SelraTra.RegisterPerson.Regist(parts.join('㊣'), function (res) {
                 var r = eval('(' + res.value + ')');
-                if (r.Code == 100) location.href = 'DefaultPerson.aspx';
+                if (r.Code == 100) location.href = 'Default.aspx';
                 else document.getElementById('msg').innerHTML = unescape(r.Summary);
             });
         }

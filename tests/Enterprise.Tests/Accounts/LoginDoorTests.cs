@@ -46,7 +46,7 @@ namespace Enterprise.Tests.Accounts
         {
             using (AccountClient b = new AccountClient(_site))
             {
-                b.Get("SelraTra/RegisterPerson.aspx");
+                string page = b.Get("SelraTra/RegisterPerson.aspx").Content.ReadAsStringAsync().Result;
                 Assert.Equal(100, (int)b.PostJson("SelraTra/RegisterPerson.aspx?Code=SendSMS", "Mobile", "13900000011")["Code"]);
                 string sms = (string)b.Sql("SELECT Content FROM System_SendMessage WHERE Mobile='13900000011' ORDER BY ID DESC");
                 string code = System.Text.RegularExpressions.Regex.Match(sms, "[0-9]{6}").Value;
@@ -55,9 +55,27 @@ namespace Enterprise.Tests.Accounts
                 Assert.Contains("-100", wrong);
                 string ok = b.Ajax("SelraTra/", "SelraTra.RegisterPerson", "Regist", new { SaveString = AccountClient.SaveString("RegisterID", "13900000011", "Mobile", "13900000011", "PassWord", "pw123456", "MemberName", "个人", "Code", code) });
                 Assert.Contains("Code:100", ok);
+                // after sign-up the page opens the member home, which shows the person member
+                string home = PageForm.Script(page, "if \\(r.Code == 100\\) location.href = '([^']+)'").Groups[1].Value;
+                Assert.Contains("<div id=\"member\">个人</div>", b.Get("SelraTra/" + home).Content.ReadAsStringAsync().Result);
             }
             using (AccountClient c = new AccountClient(_site))
-                Assert.Equal(100, (int)c.PostJson("SelraTra/Login.aspx?Code=2", "Mobile", "13900000011", "PassWord", "pw123456")["Code"]);
+            {
+                // 个人会员 on the login page: mobile and password (Code=2), then the login page leads to the home
+                PageForm login = PageForm.Get(c.Http, "SelraTra/Login.aspx", "//form[@id='mobileForm']").Set("Mobile", "13900000011").Set("PassWord", "pw123456");
+                Assert.Equal(100, (int)JObject.Parse(login.SubmitForText())["Code"]);
+                Assert.EndsWith("/SelraTra/Default.aspx", c.Get("SelraTra/Login.aspx").Headers.Location.ToString());
+            }
+            using (AccountClient d = new AccountClient(_site))
+            {
+                // mobile and SMS code: 发送验证码 (Code=31) sends the form's fields, the code stored for the account logs in (Code=3)
+                PageForm sms = PageForm.Get(d.Http, "SelraTra/Login.aspx", "//form[@id='smsForm']").Set("Mobile", "13900000011");
+                string send = PageForm.Script(sms.Html, "post\\(this.form, '([^']+)'\\)").Groups[1].Value;
+                Assert.Equal(100, (int)d.PostJson("SelraTra/" + send, "Mobile", sms["Mobile"], "SMS", sms["SMS"])["Code"]);
+                string code = (string)d.Sql("SELECT VerificationCode FROM Register_Member WHERE Mobile='13900000011'");
+                Assert.Equal(100, (int)JObject.Parse(sms.Set("SMS", code).SubmitForText())["Code"]);
+                Assert.Contains("<div id=\"member\">个人</div>", d.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result);
+            }
         }
 
         [Fact]
