@@ -35,15 +35,19 @@ namespace Enterprise.Tests.Portal
             Assert.Contains("ZS2021001", found);
             Assert.Contains("330106********1234", found);
 
-            Assert.Contains("138******234", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?CertID=" + id).Result);
-            Assert.Contains("\"Code\":100", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=2&CertID=" + id).Result);
+            // 查看证书 opens the code page: 发送验证码 (Code=2) posts the form's box, the form itself (Code=3) checks the code
+            PageForm codePage = PageForm.Get(_site.Client, "SearchCertificateVerifyCode.aspx?CertID=" + id);
+            Assert.Contains("138******234", codePage.Html);
+            string send = System.Net.WebUtility.HtmlDecode(PageForm.Script(codePage.Html, @"post\(this\.form, '([^']+)'\)").Groups[1].Value);
+            using (HttpResponseMessage r = _site.Client.PostAsync(send, new FormUrlEncodedContent(codePage.Fields)).Result)
+                Assert.Contains("\"Code\":100", r.Content.ReadAsStringAsync().Result);
             string code = (string)PortalData.Run(_site, "SELECT VerificationCode FROM Register_Certificate WHERE ID=@p0", id);
             Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234' AND Content=@p0", "您的证书查询码为" + code + "，30分钟内有效。")));
 
-            Assert.Contains("验证码错误", _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=x&CertID=" + id).Result);
-            string ok = _site.Client.GetStringAsync("SearchCertificateVerifyCode.aspx?Code=3&VerificationCode=" + code + "&CertID=" + id).Result;
-            string certID = Newtonsoft.Json.Linq.JObject.Parse(ok).Value<string>("Message");
-            string show = _site.Client.GetStringAsync("CertificateShow.aspx?CertID=" + Uri.EscapeDataString(certID)).Result;
+            Assert.Contains("验证码错误", codePage.Set("VerificationCode", "x").SubmitForText());
+            string certID = Newtonsoft.Json.Linq.JObject.Parse(codePage.Set("VerificationCode", code).SubmitForText()).Value<string>("Message");
+            string shown = PageForm.Script(codePage.Html, @"location\.href = '(CertificateShow\.aspx\?CertID=)' \+ encodeURIComponent\(r\.Message\)").Groups[1].Value;
+            string show = _site.Client.GetStringAsync(shown + Uri.EscapeDataString(certID)).Result;
             Assert.Contains("证书查询人", show);
             Assert.Contains("二〇二一年三月十五日", show);
             Assert.Contains("src=\"/Upload/Certificate/CertQRCode/" + id + "ZS2021001.jpg\"", show);
