@@ -13,6 +13,15 @@
         <input type="text" id="MemberKeyWord" runat="server" />
         <asp:DropDownList ID="MemberType" runat="server"></asp:DropDownList>
         <asp:TextBox ID="RegisterType" runat="server"></asp:TextBox>
+        <input type="button" value="查询" onclick="searchMember()" />
+        <script type="text/javascript">
+            // 以输入的条件打开本页（代码从请求读 KeyWord、MemberType、RegisterType）
+            function searchMember() {
+                var q = [];
+                [["KeyWord", "<%= MemberKeyWord.ClientID %>"], ["MemberType", "<%= MemberType.ClientID %>"], ["RegisterType", "<%= RegisterType.ClientID %>"]].forEach(function (p) { q.push(p[0] + "=" + encodeURIComponent(document.getElementById(p[1]).value)); });
+                location.href = "SearchMember.aspx?" + q.join("&");
+            }
+        </script>
         <table class="memberList">
             <asp:Repeater ID="rptNewsList" runat="server">
                 <ItemTemplate><tr><td><a href="<%# GetWebSite(Eval("WebSite")) %>" target="<%# GetWebTarget(Eval("WebSite")) %>"><%# Eval("CompanyName") %></a></td><td><%# Eval("MemberTypeName") %></td><td><%# Eval("RegisterType") %></td></tr></ItemTemplate>

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Xunit;
 
@@ -26,20 +27,39 @@ namespace Enterprise.Tests.Portal
             return memberID;
         }
 
+        /// <summary>
+        /// The search page's 查询: its script opens the page with each condition (["KeyWord", "box id"], ...) read from its
+        /// box, here typed with the given values; answers the page found.
+        /// </summary>
+        private string Search(string page, params string[] typed)
+        {
+            PageForm form = PageForm.Get(_site.Client, page);
+            PageForm.Script(form.Html, @"onclick=""searchMember\(\)""");
+            Match call = PageForm.Script(form.Html, @"\[(\[""KeyWord"".*?\])\]\.forEach[\s\S]*?location\.href = ""([^""]+)""");
+            var query = new System.Collections.Generic.List<string>();
+            foreach (Match p in Regex.Matches(call.Groups[1].Value, @"\[""(\w+)"", ""([^""]+)""\]"))
+            {
+                var box = form.Doc.GetElementbyId(p.Groups[2].Value);
+                int i = Array.IndexOf(typed, p.Groups[1].Value);
+                if (box.Name == "select" && i >= 0) Assert.NotNull(box.SelectSingleNode("option[@value='" + typed[i + 1] + "']"));
+                query.Add(p.Groups[1].Value + "=" + (i >= 0 && i % 2 == 0 ? Uri.EscapeDataString(typed[i + 1]) : ""));
+            }
+            return _site.Client.GetStringAsync(call.Groups[2].Value + string.Join("&", query)).Result;
+        }
+
         [Fact]
         public void MemberPages_FindMemberCompaniesAndShowTheirDirectory()
         {
             long id = AddMemberCompany(_site, "名录查询物业公司");
             AddMemberCompany(_site, "名录查询待审公司", 1);
-            string kw = Uri.EscapeDataString("名录查询");
 
-            string search = _site.Client.GetStringAsync("MemberSearch.aspx?KeyWord=" + kw + "&CompanyProvince=" + Uri.EscapeDataString("浙江省")).Result;
+            string search = Search("MemberSearch.aspx", "KeyWord", "名录查询", "CompanyProvince", "浙江省");
             Assert.Contains("名录查询物业公司", search);
             Assert.Contains("理事", search);
             Assert.DoesNotContain("名录查询待审公司", search);
-            Assert.Contains("名录查询物业公司", _site.Client.GetStringAsync("HfMemberSearch.aspx?KeyWord=" + kw).Result);
-            Assert.Contains("名录查询物业公司", _site.Client.GetStringAsync("MemberSearchNoMaster.aspx?KeyWord=" + kw + "&MemberType=5").Result);
-            Assert.Contains("名录查询物业公司", _site.Client.GetStringAsync("SearchMember.aspx?KeyWord=" + kw).Result);
+            Assert.Contains("名录查询物业公司", Search("HfMemberSearch.aspx", "KeyWord", "名录查询"));
+            Assert.Contains("名录查询物业公司", Search("MemberSearchNoMaster.aspx", "KeyWord", "名录查询", "MemberType", "5"));
+            Assert.Contains("名录查询物业公司", Search("SearchMember.aspx", "KeyWord", "名录查询"));
             Assert.Contains("MemberDetail.aspx?MemberID=" + id, _site.Client.GetStringAsync("MemberList.aspx").Result);
 
             string detail = _site.Client.GetStringAsync("MemberDetailH5.aspx?MemberID=" + id).Result;
