@@ -14,18 +14,24 @@ namespace Enterprise.Tests.Membership
             _site = site;
         }
 
-        /// <summary>Without login, ?Action=getinfo&amp;ID= answers one company member as a JSONP-style object; an unknown ID answers ID 0.</summary>
+        /// <summary>
+        /// Without login, ?Action=getinfo&amp;ID= answers one company member as a JSONP-style object of escaped values, which
+        /// the page's script shows unescaped; an unknown ID answers ID 0.
+        /// </summary>
         [Fact]
         public void CompanyMemberInfo_AnsweredWithoutLogin()
         {
             using (var m = new Member(_site))
             {
-                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "InfoLookupCo", "MemberType", "2");
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "信息查询公司", "MemberType", "2");
                 long statusId = Convert.ToInt64(m.Scalar("Select StatusID From Register_CompanyMember Where MemberID=@p0", m.ID));
-                string r = PageForm.Get(_site.Client, "SelraTra/MemberInfoQuaderio.aspx").Set("ID", statusId.ToString()).SubmitForText();
+                PageForm page = PageForm.Get(_site.Client, "SelraTra/MemberInfoQuaderio.aspx");
+                PageForm.Script(page.Html, @"fetch\(f\.action \+ '\?' \+ new URLSearchParams\(new FormData\(f\)\)\)[\s\S]*eval\(t\)[\s\S]*textContent = unescape\(r\[k\]\)");
+                string r = page.Set("ID", statusId.ToString()).SubmitForText();
                 Assert.StartsWith("({", r);
-                Assert.Contains("\"CompanyName\":\"InfoLookupCo\"", r);
-                Assert.Contains("\"StatusID\":\"" + statusId + "\"", r);
+                var info = Newtonsoft.Json.Linq.JObject.Parse(r.Substring(1, r.Length - 2));
+                Assert.Equal("信息查询公司", COSystemLib.Base.PublicFunction.unescape((string)info["CompanyName"]));
+                Assert.Equal(statusId.ToString(), (string)info["StatusID"]);
                 Assert.Equal("({'ID':0})", PageForm.Get(_site.Client, "SelraTra/MemberInfoQuaderio.aspx").Set("ID", "999999").SubmitForText());
             }
         }
