@@ -25,7 +25,14 @@ namespace Enterprise.Tests.Membership
             using (var m = new Member(_site))
             {
                 const string person = "SelraTra/PrireVan/PersonMemberAdd.aspx";
-                Assert.StartsWith("0§", PageForm.Get(m.Client, person, "//form[@id='frmMember']").Set("CompanyName", "多协会物业公司").SubmitForText());
+                // no saved rows yet: 添加证书 adds a row of the boxes that save() writes into OtherContact
+                PageForm blank = PageForm.Get(m.Client, person, "//form[@id='frmMember']");
+                PageForm.Script(blank.Html, @"onclick=""BtnAdd\(\)""");
+                string[] boxes = Regex.Matches(PageForm.Script(blank.Html, @"function BtnAdd\(\) \{[^}]*\}").Value, @"type='(?:text|date)'[^>]*name='(\w+)1'").Cast<Match>().Select(x => x.Groups[1].Value).ToArray();
+                string[] typed = { "物业管理师", "协会", "WY001", "2020-01-01", "2025-01-01" };
+                blank.Set("CompanyName", "多协会物业公司").Set("OtherContact", "<Root><Item " + string.Join(" ", boxes.Select((n, i) => n + "=\"" + typed[i] + "\"")) + " /></Root>");
+                Assert.StartsWith("0§", blank.SubmitForText());
+                Assert.Contains("value='WY001'", m.Get(person));
                 foreach (string page in new[] { "Association/MemberAdd", "Association/FenmerexMemberAdd", "Association/GdMemberAdd", "Association/GyMemberAdd",
                     "Association/RalvarioMemberAdd", "Association/SocMemberAdd", "Association/NorsalixSocMemberAdd", "Association/SuppMemberAdd",
                     "Association/NorsalixSuppMemberAdd", "Association/HzYwhMemberAdd", "Association/jyhqSchMemberAdd", "Association/jyhqSocMemberAdd",

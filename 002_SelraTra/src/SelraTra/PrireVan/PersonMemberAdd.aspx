@@ -21,11 +21,12 @@
         <tr><td>职务</td><td><%= ManagerJob %></td></tr>
         <tr><td>资质等级</td><td><%= ConstructionTable %></td></tr>
     </table>
-    <% string certs = GetOtherContact(); if (certs != "") { %><input type="hidden" name="OtherContact" /><% } %>
+    <% string certs = GetOtherContact(); %><input type="hidden" name="OtherContact" />
     <% if (canSave) { %><button type="button" onclick="save()">保存</button><% } %>
 </form>
-<%-- 已存证书：在表单之外，行内的 BtnDel(this) 才调到下面的函数（表单内会取到同名的按钮） --%>
-<% if (certs != "") { %><table id="certs"><tr><th>证书名称</th><th>颁发机构</th><th>证书编号</th><th>发证日期</th><th>有效期至</th></tr><%= certs %></table><% } %>
+<%-- 证书行（已存的与添加的）：在表单之外，行内的 BtnDel(this) 才调到下面的函数（表单内会取到同名的按钮） --%>
+<table id="certs"><tr><th>证书名称</th><th>颁发机构</th><th>证书编号</th><th>发证日期</th><th>有效期至</th></tr><%= certs %></table>
+<% if (canSave) { %><input type="button" value="添加证书" onclick="BtnAdd()" /><% } %>
 <form id="frmSecond" method="post" action="PersonMemberAdd.aspx?method=save2">
     <input type="hidden" name="StatusID" value="<%= ent.ID %>" />
     <input type="hidden" name="ctype" value="1" />
@@ -40,6 +41,12 @@
 <script type="text/javascript">
     // 删除已存证书的一行；保存时把余下各行写成 OtherContact（<Root><Item SatisfiedFrequencyOther=... /></Root>）
     function BtnDel(b) { b.closest('tr').remove(); }
+    // 添加一行证书（与已存的行同样的框），保存时一并写入 OtherContact
+    function BtnAdd() {
+        document.getElementById('certs').insertRow().innerHTML = "<td><input name='BtnDel' type='button' value='删 除' onclick='BtnDel(this)' /> <input type='text' maxlength='30' name='SatisfiedFrequencyOther1' /></td>"
+            + "<td><input type='text' maxlength='30' name='SatisfiedContent1' /></td><td><input type='text' maxlength='30' name='SatisfiedContentOther1' /></td>"
+            + "<td><input type='date' name='EvaluatOrganizationOther1' /></td><td><input type='date' name='InvestCountry1' /></td>";
+    }
     function certs() {
         var x = document.implementation.createDocument(null, 'Root', null);
         [].forEach.call(document.querySelectorAll('#certs tr'), function (r) {
