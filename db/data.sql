@@ -162,9 +162,11 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600103', '会�
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600115', '信息采集', 1)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Flag) VALUES ('10600152', '报名批次', 1)
 GO
--- Registration code rule 10601501 (PublicFuction.ConfirmRoleCode): HD + date + 4-digit serial; 2 holds the serial
-INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 1, 'HD{yyyy}{MM}{dd}{NNNN}', '报名号规则', 1)
-INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 2, '0', '报名号流水', 1)
+-- Registration code rule 10601501 (PublicFuction.ConfirmRoleCode): HD + date + 4-digit serial
+INSERT INTO System_CodeRule (RoleTypeID, RuleName, CodeRule, SerialNo) VALUES (10601501, '报名号规则', 'HD{yyyy}{MM}{dd}{NNNN}', 0)
+-- Ways of receiving the books (10601501, MeetingInfo.aspx 购买教材)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 1, '1', '现场领取', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601501, 2, '2', '教材邮寄', 1)
 GO
 -- Registration status names (10601505)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601505, 1, '1', '已报名', 1)
@@ -410,8 +412,10 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (107020, 99, '99', '其他', 1)
 GO
 -- Training registration code rule 10601502: PX + date + 4-digit serial
-INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 1, 'PX{yyyy}{MM}{dd}{NNNN}', '培训报名号规则', 1)
-INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 2, '0', '培训报名号流水', 1)
+INSERT INTO System_CodeRule (RoleTypeID, RuleName, CodeRule, SerialNo) VALUES (10601502, '培训报名号规则', 'PX{yyyy}{MM}{dd}{NNNN}', 0)
+-- Ways of receiving the receipt (10601502, MeetingInfo.aspx 收据领取)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 1, '1', '现场领取', 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10601502, 2, '2', '发票邮寄', 1)
 GO
 -- Point kinds (10704020: ParamValueID = kind code, ParamValue = points)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag) VALUES (10704020, 1, '5', '参加培训', 1)

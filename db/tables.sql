@@ -13,6 +13,19 @@ CREATE TABLE System_ParamValue (
     fatherParamTypeID nvarchar(50) NULL    -- 上级参数值（如证书名称所属的证书类型）
 )
 GO
+-- System_CodeRule: 编号规则（PublicFuction.GetRoleCode/ConfirmRoleCode），RoleTypeID 规则类型（10601501 会议报名号，10601502 培训报名号），
+-- CodeRule 规则（{yyyy}{MM}{dd} 日期，{0}{1}{2} 换为 Arg0..Arg2，{N..} 流水号），SerialNo 当前流水号
+CREATE TABLE System_CodeRule (
+    ID bigint IDENTITY(1,1) PRIMARY KEY,
+    RoleTypeID bigint NOT NULL,
+    RuleName nvarchar(100) NULL,
+    CodeRule nvarchar(200) NULL,
+    SerialNo int NULL DEFAULT 0,
+    Arg0 nvarchar(50) NULL,
+    Arg1 nvarchar(50) NULL,
+    Arg2 nvarchar(50) NULL
+)
+GO
 -- System_File: 上传的文件；FileID 为一组文件（一条信息的附件）的编号
 CREATE TABLE System_File (
     ID bigint IDENTITY(1,1) PRIMARY KEY,

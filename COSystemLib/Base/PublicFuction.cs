@@ -132,14 +132,13 @@ namespace COSystemLib.Base
         }
 
         /// <summary>
-        /// 按编码规则生成编号。规则存在 System_ParamValue（类型 roleTypeId，参数号 1），
+        /// 按编码规则生成编号。规则存在 System_CodeRule（RoleTypeID 为 roleTypeId，CodeRule 规则），
         /// 其中 {yyyy} {yy} {MM} {dd} {HH} {mm} {ss} 换为当前时间，{0} {1} {2} 换为 arg0..arg2，
-        /// {N..}（N 的个数为位数）换为该规则的流水号（参数号 2 保存当前流水号）。没有规则时按时间生成。
+        /// {N..}（N 的个数为位数）换为该规则的流水号（SerialNo 保存当前流水号）。没有规则时按时间生成。
         /// </summary>
         public static string ConfirmRoleCode(string roleTypeId, string arg0, string arg1, string arg2)
         {
-            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
-            string rule = spv.getParamValue(roleTypeId, "1");
+            string rule = CodeRule(roleTypeId, "", "CodeRule");
             DateTime now = DateTime.Now;
             if (string.IsNullOrEmpty(rule))
                 return now.ToString("yyyyMMddHHmmssfff");
@@ -150,8 +149,7 @@ namespace COSystemLib.Base
             System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(code, "\\{(N+)\\}");
             if (m.Success)
             {
-                int next = CNullToInt(spv.getParamValue(roleTypeId, "2")) + 1;
-                spv.SetParamValue(CNullToInt(roleTypeId), 2, next.ToString());
+                int next = CNullToInt(CodeRule(roleTypeId, "Update System_CodeRule Set SerialNo=IsNull(SerialNo,0)+1 Where RoleTypeID=@RoleTypeID \n", "SerialNo"));
                 code = code.Replace(m.Value, GetCodeFormat(next, m.Groups[1].Value.Length));
             }
             return code;
@@ -209,13 +207,22 @@ namespace COSystemLib.Base
 
 
         /// <summary>
-        /// 取编码规则的三个参数（System_ParamValue 类型 roleTypeId，参数号 3、4、5），以 &amp; 连接，
+        /// 取编码规则的三个参数（System_CodeRule 的 Arg0、Arg1、Arg2），以 &amp; 连接，
         /// 供 ConfirmRoleCode 换入规则中的 {0} {1} {2}；没有的参数为空串
         /// </summary>
         public static string GetRoleCode(string roleTypeId)
         {
-            COSystemLib.Ado.SystemParamValue spv = new COSystemLib.Ado.SystemParamValue();
-            return spv.getParamValue(roleTypeId, "3") + "&" + spv.getParamValue(roleTypeId, "4") + "&" + spv.getParamValue(roleTypeId, "5");
+            return CodeRule(roleTypeId, "", "Arg0") + "&" + CodeRule(roleTypeId, "", "Arg1") + "&" + CodeRule(roleTypeId, "", "Arg2");
+        }
+
+        /// <summary>编码规则（System_CodeRule）的一列，先执行 before（如流水号加一）；没有规则时为空串</summary>
+        private static string CodeRule(string roleTypeId, string before, string column)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@RoleTypeID", CNullToInt64(roleTypeId));
+            System.Data.DataTable dt = new System.Data.DataTable();
+            COSystemLib.DataSource.Query(before + "Select " + column + " From System_CodeRule Where RoleTypeID=@RoleTypeID", pl, dt);
+            return dt.Rows.Count > 0 ? CNullToStr(dt.Rows[0][0]) : string.Empty;
         }
 
 

@@ -100,7 +100,9 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("赵一", edit.Html);
             string billId = System.Text.RegularExpressions.Regex.Match(edit.Html, "BillJSON = \\[\\{\"ID\":\"(\\d+)\"").Groups[1].Value;
             string delBill = PageForm.Script(edit.Html, @"fetch\('([^']+)' \+ id").Groups[1].Value;
-            Assert.StartsWith("{value:", _site.Client.GetStringAsync("SelraTra/Activity/" + delBill + billId).Result);
+            string answer = _site.Client.GetStringAsync("SelraTra/Activity/" + delBill + billId).Result; // the script reads code 100 from it and shows 删除成功
+            Assert.Equal("100", System.Text.RegularExpressions.Regex.Match(answer, PageForm.Script(edit.Html, @"var r = /(.+?)/\.exec\(t\), done").Groups[1].Value).Groups[1].Value);
+            PageForm.Script(edit.Html, @"alert\(done \? '删除成功'");
             Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId)));
             long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MIN(MemberID) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId));
             Assert.StartsWith("{value:0,", edit.Set("INCID", classId + ",").Set("StudentID", Person(1, "赵一一", "1", memberId) + "㊣" + Person(2, "钱二", "2")).Set("BillList", "").SubmitForText());

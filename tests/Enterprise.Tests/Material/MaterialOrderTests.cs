@@ -45,7 +45,11 @@ namespace Enterprise.Tests.Material
             member.Scalar("UPDATE Register_MaterialOrderBook SET PayStatus=0 WHERE ID=@p0", bid);
             PageForm del = PageForm.Get(member.Client, detail, "//form[input[@name='method']]");
             Assert.Equal(bid, del["id"]);
-            Assert.Contains("\"code\":100", del.SubmitForText());
+            PageForm.Script(del.Html, "onsubmit=\"return delOrder\\(this\\)\"");
+            PageForm.Script(del.Html, "alert\\(r\\.message\\)"); // the page's script shows the answer's message
+            Newtonsoft.Json.Linq.JObject answer = Newtonsoft.Json.Linq.JObject.Parse(del.SubmitForText());
+            Assert.Equal(100, (int)answer["code"]);
+            Assert.Equal("删除成功！", (string)answer["message"]);
             Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM Register_MaterialOrderBook WHERE ID=@p0", bid)));
         }
     }

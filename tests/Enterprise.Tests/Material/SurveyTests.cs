@@ -69,6 +69,7 @@ namespace Enterprise.Tests.Material
             string html = Get(c, "SelraTra/Invest/" + page + ".aspx?InvestType=" + type + "&OrderID=0");
             Match call = PageForm.Script(html, "RalleDex\\.SelraTra\\.Invest\\." + page + "\\.SaveNext\\(\"(\\d+)\", answerInfo\\(\\), \"(\\d+)\"");
             Assert.Contains("ajaxpro/RalleDex.SelraTra.Invest." + page + ",SelraTra.ashx", html);
+            PageForm.Script(html, "function cb_onclick\\(\\) \\{"); // a multiple-choice answer's onclick keeps the ticks within MaxAnswerCount
             string json = "{\"RowID\":\"" + call.Groups[1].Value + "\",\"AnswerInfo\":\"" + q[0] + "￡￡\",\"InvestType\":\"" + call.Groups[2].Value + "\"}";
             Assert.Contains("\"sum\":\"1\"", Uri.UnescapeDataString(Meeting.MeetingSite.AjaxJson(c, "RalleDex.SelraTra.Invest." + page, "SaveNext", json)));
             Assert.Contains("感谢参与" + type, Get(c, "SelraTra/Invest/" + PageForm.Script(html, "location = \"([^\"]+)\"").Groups[1].Value));

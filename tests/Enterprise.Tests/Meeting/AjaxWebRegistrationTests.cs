@@ -33,8 +33,11 @@ namespace Enterprise.Tests.Meeting
             PageForm f = PageForm.Get(c, url, "//form[@id='regForm']");
             Assert.Contains("年会W第一批", f.Html);
 
-            // the page's lists: the ways of receiving books and receipts, the hotels of the meeting
-            string bookWay = Checked(MeetingSite.Ajax(c, f.Html, "GetReceiveBookWayRadioList"));
+            // the page's lists: the ways of receiving books and receipts (the registration-number rules are no way), the hotels of the meeting
+            string books = COSystemLib.Base.PublicFunction.unescape(MeetingSite.Ajax(c, f.Html, "GetReceiveBookWayRadioList"));
+            Assert.Contains("现场领取", books);
+            Assert.DoesNotContain("报名号", books);
+            string bookWay = PageForm.Script(books, "value='(\\d+)'[^>]*>\\s*<label[^>]*>教材邮寄").Groups[1].Value;
             string receiptWay = Checked(MeetingSite.Ajax(c, f.Html, "GetReceiveReceiptWayRadioList"));
             string hotel = (string)JArray.Parse(PageForm.Script(f.Html, "var JsonHotel = (.*);").Groups[1].Value)[0]["ID"].ToString();
 
@@ -53,7 +56,9 @@ namespace Enterprise.Tests.Meeting
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT StandRoomSum FROM Register_Meeting_MemberRegister WHERE MeetPlaceID=" + hotel + " AND ID=" + reg)));
             Assert.Equal(saved, MeetingSite.Sql(_site, "SELECT fileAttach FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
+            Assert.Equal(bookWay, Convert.ToString(MeetingSite.Sql(_site, "SELECT ReceiveBookWay FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
             string regNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
+            Assert.StartsWith("HD", regNo);
             Assert.StartsWith(regNo + "#", Uri.UnescapeDataString(MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Meeting/QCodeImg/" + regNo + ".jpg").Result)));
 
             // the only double room is now taken by this registration: another member cannot book it

@@ -75,9 +75,12 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("var MRegister = '" + reg + "';", edit);
             if (invoices)
             {
-                PageForm.Script(edit, "'\\?method=DeleteInvoiceByID&billID=' \\+ b\\.ID");
+                // the invoice's 删除 (_reg.delBill) reads the page's answer as its script does and shows 删除成功 for code 100
+                PageForm.Script(edit, "_reg\\.delBill\\(' \\+ b\\.ID");
                 string bill = (string)Newtonsoft.Json.Linq.JArray.Parse(PageForm.Script(edit, "var BillJSON = (.*);").Groups[1].Value)[0]["ID"];
-                Assert.Matches("^{\"?value\"?:", c.GetStringAsync(url + "?method=DeleteInvoiceByID&billID=" + bill).Result);
+                string answer = c.GetStringAsync(url + PageForm.Script(edit, "x\\.open\\('GET', '([^']+)' \\+ id\\)").Groups[1].Value + bill).Result;
+                Assert.Equal("100", Regex.Match(answer, PageForm.Script(edit, "var r = /(.+?)/\\.exec\\(x\\.responseText\\), done").Groups[1].Value).Groups[1].Value);
+                PageForm.Script(edit, "alert\\(done \\? '删除成功'");
                 Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE ID=" + bill)));
             }
             PageForm.Script(edit, "'\\?method=del&ID=' \\+ MRegister");
@@ -132,6 +135,14 @@ namespace Enterprise.Tests.Meeting
             string img = PageForm.Script(view, "src='(QCodeImg/[^']+)'").Groups[1].Value;
             Assert.Contains("MemberRegisterPrint", MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Meeting/" + img).Result));
 
+            // the change form of a registration made on MeetingInfo.aspx opens in this page, with its scripts: a person's 身份证 fills
+            // in the member registered with that number (ID_Chk), 学员性质 and the files' 删除
+            PageForm.Script(list, "function ID_Chk\\(id\\)");
+            PageForm.Script(list, "function SetMemberProperty\\(n, radio\\)");
+            PageForm.Script(list, "function fileDel\\(n, link\\)");
+            string user = Convert.ToString(MeetingSite.Sql(_site, "SELECT RegisterID FROM Register_Member WHERE ID=(SELECT MemberID FROM Register_Meeting_MemberRegister WHERE ID=" + reg + ")"));
+            Assert.Contains("ID:\"" + MeetingSite.MemberId(_site, user) + "\"", (string)Newtonsoft.Json.Linq.JObject.Parse(MeetingSite.Ajax(c, list, "GetMember", user))["value"]);
+
             MeetingSite.Sql(_site, "UPDATE Register_Meeting_MemberRegister SET Status=1 WHERE ID=" + reg);
             PageForm.Script(c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result, "_trclass.del\\(" + reg + "\\)");
             Assert.Contains("value:0", MeetingSite.Ajax(c, list, "DelMemberRegister", reg));
@@ -148,7 +159,10 @@ namespace Enterprise.Tests.Meeting
 
             // the hotel chosen from the page's list, its first night ticked, rooms for the people: the script sends them as HotelID, DateList and Days
             string hotel = f.Doc.DocumentNode.SelectSingleNode("//select[@id='HotelName']/option[text()='会议酒店']").GetAttributeValue("value", "");
-            string night = f.Doc.DocumentNode.SelectSingleNode("//input[@name='HoteDay' and @value='20300510']").GetAttributeValue("value", "");
+            HtmlAgilityPack.HtmlNode nightBox = f.Doc.DocumentNode.SelectSingleNode("//input[@name='HoteDay' and @value='20300510']");
+            string night = nightBox.GetAttributeValue("value", "");
+            Assert.StartsWith("CheckDate(", nightBox.GetAttributeValue("onclick", "")); // ticking a night sets its meals, with the form's script
+            PageForm.Script(f.Html, "function CheckDate\\(i\\) \\{");
             PageForm.Script(f.Html, "f\\.HotelID\\.value = h \\? h\\.value");
             PageForm.Script(f.Html, "days\\[i\\]\\.value \\+ ',' \\+ f\\.StandNum\\.value \\+ ',' \\+ f\\.SingNum\\.value \\+ '#'");
             f.Set("IsHotel", "1").Set("HotelID", hotel).Set("StandNum", "3").Set("Days", "1").Set("DateList", night + ",3,0#");

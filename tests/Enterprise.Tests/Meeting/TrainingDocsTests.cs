@@ -43,7 +43,10 @@ namespace Enterprise.Tests.Meeting
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
             string stuNo = Convert.ToString(MeetingSite.Sql(_site, "SELECT StudentNo FROM Register_TrainingClassStudent WHERE MemberRegisterID=" + reg));
 
-            ZipArchive receipt = Word(c, "SelraTra/Training/download.aspx?id=" + reg + "&typeId=1");
+            // my trainings list links each registration to its Word form (typeId 1) and tax declaration (typeId 2)
+            string list = c.GetStringAsync("SelraTra/Training/Default.aspx").Result;
+            Func<int, string> link = type => System.Net.WebUtility.HtmlDecode(PageForm.Script(list, "href=\"[^\"]*/SelraTra/(Training/download\\.aspx\\?method=down&amp;typeId=" + type + "&amp;id=" + reg + ")\"").Groups[1].Value);
+            ZipArchive receipt = Word(c, "SelraTra/" + link(1));
             string body = Body(receipt);
             Assert.Contains("物业培训D一班", body);
             Assert.Contains("赵六", body);
@@ -56,7 +59,7 @@ namespace Enterprise.Tests.Meeting
                 Assert.StartsWith(stuNo + "#", MeetingSite.DecodeQr(ms.ToArray()));
             }
 
-            string tax = Body(Word(c, "SelraTra/Training/download.aspx?id=" + reg + "&typeId=2"));
+            string tax = Body(Word(c, "SelraTra/" + link(2)));
             Assert.Contains("税号D", tax);
             Assert.Contains("培训报名费", tax);
             Assert.Contains("485.00", tax);

@@ -76,7 +76,12 @@
         }
         function delBill(id, a) {
             fetch('ActivitySingUpInfo.aspx?method=DeleteInvoiceByID&billID=' + id, { credentials: 'same-origin' }).then(function (r) { return r.text(); })
-                .then(function (t) { alert(t); var tr = a.parentNode.parentNode; tr.parentNode.removeChild(tr); });
+                .then(function (t) {
+                    // the page answers {value:code,Summary:message} (or in JSON), code 100 when the invoice is deleted
+                    var r = /"?value"?:(-?\d+),"?Summary"?:"?([^"}]*)/.exec(t), done = r != null && r[1] == '100';
+                    alert(done ? '删除成功' : '删除失败' + (r && r[2] ? '：' + r[2] : ''));
+                    if (done) { var tr = a.parentNode.parentNode; tr.parentNode.removeChild(tr); }
+                });
         }
         NJSON.forEach(function (p, i) { addPerson(p, i == 0); });
         BillJSON.forEach(function (b) { addBill(b); });

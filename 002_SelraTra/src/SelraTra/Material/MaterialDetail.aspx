@@ -20,8 +20,22 @@
             <% if (list != null) foreach (System.Data.DataRow dr in list.Rows) { %>
             <tr><td><%= dr["ID"] %></td><td><%= dr["BookNum"] %></td><td><%= dr["PayPrice"] %></td><td><%= COSystemLib.Base.PublicFuction.CNullToDate(dr["CreateDate"]).ToString("yyyy-MM-dd") %></td>
                 <td><a href="MaterialBookNews.aspx?mid=<%= dr["MaterialOrderID"] %>&amp;bid=<%= dr["ID"] %>">查看</a>
-                    <form method="post" action="MaterialDetail.aspx" onsubmit="return confirm('删除这个订单？')"><input type="hidden" name="method" value="del" /><input type="hidden" name="id" value="<%= dr["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
+                    <form method="post" action="MaterialDetail.aspx" onsubmit="return delOrder(this)"><input type="hidden" name="method" value="del" /><input type="hidden" name="id" value="<%= dr["ID"] %>" /><input type="submit" value="删除" /></form></td></tr>
             <% } %>
     </table>
+    <script type="text/javascript">
+        // 删除: the page answers {"code":100,"message":"删除成功！"} (another code with its reason, or a plain text); the list is shown again once deleted
+        function delOrder(f) {
+            if (!confirm('删除这个订单？')) return false;
+            fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' }).then(function (r) { return r.text(); })
+                .then(function (t) {
+                    var r;
+                    try { r = JSON.parse(t); } catch (e) { r = { message: t }; }
+                    alert(r.message);
+                    if (r.code == 100) location.reload();
+                });
+            return false;
+        }
+    </script>
 </body>
 </html>

@@ -76,6 +76,35 @@
                 for (var i = 0; i < imgs.length; i++) imgs[i].style.display = imgs[i].getAttribute('member') == id ? '' : 'none';
             }
         };
+        // the change form in the window (AjaxWeb.getMemberRegister): a person's 身份证 (RegisterID{id}) left: the member registered
+        // with that number (AjaxWeb.GetMember; ({ID:"0",...}) for none) fills in the person's fields of the same names
+        function ID_Chk(id) {
+            var card = document.getElementById('RegisterID' + id);
+            if (card == null || card.value == '') return;
+            SelraTra.Meeting.AjaxWeb.GetMember(card.value, function (r) {
+                var m = r.error ? null : eval(r.value), els = document.getElementById('member' + id).querySelectorAll('[name]');
+                if (m == null || m.ID == '0') return;
+                for (var i = 0; i < els.length; i++) if (els[i].name != 'hidID' && els[i].name != 'RegisterID' && m[els[i].name]) els[i].value = m[els[i].name];
+            });
+        }
+        // 学员性质 n of a person: the fields of that kind (in label lblMemberProperty{person}_{n}) are filled in, the other kinds' not
+        function SetMemberProperty(n, radio) {
+            var person = radio.name.substring('MemberProperty'.length);
+            for (var k = 1; k <= 3; k++) {
+                var els = document.getElementById('lblMemberProperty' + person + '_' + k).querySelectorAll('input,select');
+                for (var i = 0; i < els.length; i++) els[i].disabled = k != n;
+            }
+        }
+        // 删除 of an uploaded file: fileDel(3, link) the bank file (BankFile), fileDel(link) the attachment (fileMeetingInfo);
+        // 提交修改 then saves the registration without it
+        function fileDel(n, link) {
+            var bank = n == 3;
+            if (!bank) link = n;
+            document.getElementById(bank ? 'BankFile' : 'fileMeetingInfo').value = '';
+            document.getElementById(bank ? 'linkBankFile' : 'linkfileMeetingInfo').innerHTML = '';
+            link.style.display = 'none';
+            return false;
+        }
     </script>
 </body>
 </html>

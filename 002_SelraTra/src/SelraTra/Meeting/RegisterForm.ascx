@@ -89,6 +89,17 @@
             };
             x.send(data);
         },
+        // drops an invoice of the registration: the page answers {value:code,Summary:message} (or in JSON), code 100 when it is deleted
+        delBill: function (id) {
+            var x = new XMLHttpRequest();
+            x.open('GET', '?method=DeleteInvoiceByID&billID=' + id);
+            x.onload = function () {
+                var r = /"?value"?:(-?\d+),"?Summary"?:"?([^"}]*)/.exec(x.responseText), done = r != null && r[1] == '100';
+                alert(done ? '删除成功' : '删除失败' + (r && r[2] ? '：' + r[2] : ''));
+                if (done) location.reload();
+            };
+            x.send();
+        },
         register: function () {
             var f = _reg.form, ids = _reg.classes();
             if (ids.length > 0) f.INCID.value = ids.join(',') + ',';
@@ -115,6 +126,14 @@
         }
     };
     function HotelNameChange() { _reg.hotel(); }
+    // a night ticked or not (HoteDay_i): the meals of that day (HasBreakfast_i, HasLunch_i, HasDinner_i) go with it
+    function CheckDate(i) {
+        var day = document.getElementById('HoteDay_' + i), meals = ['HasBreakfast_', 'HasLunch_', 'HasDinner_'];
+        for (var k = 0; k < meals.length; k++) {
+            var m = document.getElementById(meals[k] + i);
+            if (m) { m.disabled = !day.checked; if (!day.checked) m.checked = false; }
+        }
+    }
     (function () {
         var f = _reg.form, c = document.querySelectorAll('input[name=CID]'), h = document.getElementById('HotelName');
         for (var i = 0; i < c.length; i++) c[i].onclick = _reg.showClass;
@@ -134,7 +153,7 @@
             var cols = ['BillCompanyName', 'BillTaxpayer', 'BillPeopleNum', 'BillMoney', 'BillAddress', 'BillPhone', 'BillBank', 'BillMail', 'BillContact', 'BillType', 'BillCredit'];
             row.querySelector('[name=Invoice' + i + ']').value = b.ID;
             for (var k = 0; k < cols.length; k++) row.querySelector('[name=' + cols[k] + i + ']').value = b[cols[k]] == null ? '' : b[cols[k]];
-            row.cells[row.cells.length - 1].innerHTML = '<a href="javascript:void(0)" onclick="_reg.send(\'?method=DeleteInvoiceByID&billID=' + b.ID + '\', null, function () { location.reload(); })">删除</a>';
+            row.cells[row.cells.length - 1].innerHTML = '<a href="javascript:void(0)" onclick="_reg.delBill(' + b.ID + ')">删除</a>';
         }
         var head = ['BillType', 'BillCredit', 'BillTaxpayer', 'BillAddress', 'BillMail', 'BillTele', 'BillReciever', 'InvoiceSendType'];
         for (var k = 0; k < head.length; k++) if (typeof window[head[k]] == 'string') f[head[k]].value = window[head[k]];

@@ -74,7 +74,7 @@ namespace SelraTra.UserControl
                     sbHTML.Append("<td class=C><a href=\"javascript:void(0);\" onclick=\"TrainNewList(" + dt.Rows[iIndex]["ID"].ToString() + ");\">(" + HttpUtility.HtmlEncode(dt.Rows[iIndex]["stuNum"].ToString()) + ")</a></td>");
                     sbHTML.Append("<td class=C>");
                     // Status 1 or 4 offers edit and delete, and status 3 offers the registration
-                    // notice print. Other statuses leave the cell empty.
+                    // notice print.
                     if (dt.Rows[iIndex]["Status"].ToString().Equals("1") || dt.Rows[iIndex]["Status"].ToString().Equals("4"))
                     {
                         sbHTML.Append("<a href=\"javascript:void(0);edit(" + dt.Rows[iIndex]["ID"].ToString() + ");\">修改</a>");
@@ -84,6 +84,9 @@ namespace SelraTra.UserControl
                     {
                         sbHTML.Append("<a href=\"" + Common.Util.PathPrefix + "Training/MyRegisterPrint.aspx?ID=" + dt.Rows[iIndex]["ID"].ToString() + "\" target=\"_blank\" ><b style='color:green;'>报到通知书</b></a>");
                     }
+                    // Every registration downloads its Word registration form (typeId 1) and its tax declaration (typeId 2).
+                    sbHTML.Append("&nbsp;&nbsp;<a href=\"" + Common.Util.PathPrefix + "Training/download.aspx?method=down&amp;typeId=1&amp;id=" + dt.Rows[iIndex]["ID"].ToString() + "\">报名表</a>");
+                    sbHTML.Append("&nbsp;&nbsp;<a href=\"" + Common.Util.PathPrefix + "Training/download.aspx?method=down&amp;typeId=2&amp;id=" + dt.Rows[iIndex]["ID"].ToString() + "\">税款申报单</a>");
                     sbHTML.Append("</td>");
                     sbHTML.Append("</tr>");
                 }

@@ -18,6 +18,13 @@
         }
         return all.join("￥");
     }
+    // 多选题的选项：勾选数超过该题（tr_题号）的 MaxAnswerCount 时不勾选
+    function cb_onclick() {
+        var e = window.event.target || window.event.srcElement, tr = document.getElementById("tr_" + e.id.split("_")[1]);
+        var max = tr ? parseInt(tr.getAttribute("MaxAnswerCount"), 10) : 0, n = 0, els = document.getElementsByName(e.name);
+        for (var i = 0; i < els.length; i++) if (els[i].type == "checkbox" && els[i].checked) n++;
+        if (e.checked && max > 0 && n > max) { e.checked = false; alert("本题最多选" + max + "项"); }
+    }
     function save() {
         RalleDex.SelraTra.Invest.InvestCustomerNorsalix.SaveAnswer("<%= RowID %>", answerInfo(), "<%= InvestType %>", function (res) {
             var r = eval(unescape(res.value));
