@@ -82,6 +82,7 @@ namespace Enterprise.Tests.Portal
             long id = AddFile(group, "名单.txt", "upload/file/public/dl/l1.txt", null, "list");
             string html = PageForm.Get(_site.Client, GroupPage + group).Html;
             Assert.Contains("load();", html);
+            Assert.DoesNotContain("找不到您要下载的文件", html);
             Assert.Contains("downFile.aspx?ID=" + HttpUtility.UrlEncode(PublicFuction.Encrypt(id.ToString())), Send(html, "getdowloadlist"));
             string edit = Send(html, "geteditlist");
             Assert.Contains("名单.txt", edit);

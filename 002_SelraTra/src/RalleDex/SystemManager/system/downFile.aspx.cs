@@ -22,7 +22,7 @@ namespace RalleDex.SystemManager.system
             {
                 goAction();
             }
-            else
+            else if (Request.QueryString["FileID"] == null) //?FileID= 打开的是文件组页，由页面按组取下载、编辑列表
             {
                 string fileName = Request.QueryString["FileName"];
                 string editpath = string.Empty;
