@@ -97,6 +97,9 @@ INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValue
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400501, 2, '', '副总经理', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400568, 1, '', '一级', 1, 1)
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (10400568, 2, '', '二级', 1, 1)
+-- 1055400501 注册类型（浙江信用申报的企业基本信息）
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (1055400501, 1, '', '有限责任公司', 1, 1)
+INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName, ParamFlag, Status) VALUES (1055400501, 2, '', '股份有限公司', 1, 1)
 GO
 -- ===== 会员 end =====
 -- ===== 会员账号 =====
@@ -194,9 +197,9 @@ GO
 -- ===== Credit declaration =====
 INSERT INTO System_ParamValue (ParamTypeID, ParamValueID, ParamValue, ParamValueName) VALUES (2010, 1, 'SelraTra/', N'附件存放路径')
 GO
-INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330000', N'浙江省', '0', 1)
-INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330100', N'杭州市', '330000', 2)
-INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330106', N'西湖区', '330100', 3)
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('33', N'浙江省', '0', 1)
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('3301', N'杭州市', '33', 2)
+INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330106', N'西湖区', '3301', 3)
 INSERT INTO Streets (StreetCode, StreetName, CountyCode) VALUES ('330106001', N'北山街道', '330106')
 GO
 -- 优良事实分值（一级分类 01-05）

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Membership;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -34,17 +35,22 @@ namespace Enterprise.Tests.Credit
                 Assert.Contains("CompanyName§之江物业", m.Post(call + "GetCompanyMember"));
                 Assert.StartsWith("2", m.Post(call + "GetOldInfo"));
                 PageForm.Script(form.Html, @"post\('CreditInfoAdd.aspx\?method=getCity', b\)");
-                Assert.Contains("<option value='330100'>杭州市</option>", m.Post(url + "?method=getCity", "pName", "浙江省"));
+                Assert.Contains("<option value='3301'>杭州市</option>", m.Post(url + "?method=getCity", "pName", "浙江省"));
 
+                // 上传只送选了文件的框，后缀取它自己的：内控情况的 pdf 不被当作企业介绍的后缀拒绝
                 PageForm upload = PageForm.Get(m.Client, url + "?resourceID=" + resource, "//form[@id='formFile']");
-                string uploaded = upload.Set("fileName1", "jpg").SetFile("fileLogo", "logo.jpg", Encoding.UTF8.GetBytes("logo")).SubmitForText();
-                string logo = PageForm.Script(uploaded, "LogoFile:'([^']+)'").Groups[1].Value;
-                Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)));
+                PageForm.Script(upload.Html, @"d\.append\(box\.name, box\.files\[0\]\);\s+d\.append\('fileName1', box\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
+                string uploaded = upload.Add("fileName1", "pdf").SetFile("fileSatisfied", "内控.pdf", Encoding.UTF8.GetBytes("pdf")).SubmitForText();
+                string satisfied = PageForm.Script(uploaded, "fileSatisfied:'([^']+\\.pdf)'").Groups[1].Value;
+                Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", satisfied)));
 
-                string saved = form.Set("CompanyName", "之江物业").Set("CompanyProvince", "浙江省").Set("City", "330100").Set("MainBusiness", "住宅物业").Set("LogoFile", logo).SubmitForText();
+                // 保存由脚本送出，回答以消息显示，成功后按申报重开本页
+                Match reopen = PageForm.Script(form.Html, @"post\(info\.action, new URLSearchParams\(new FormData\(info\)\)\)[\s\S]+?alert\(r\.code == 100 \? '(保存成功)'[\s\S]+?location\.href = '(CreditInfoAdd\.aspx\?developId=)' \+ btoa\(r\.id\)");
+                string saved = form.Set("CompanyName", "之江物业").Set("CompanyProvince", "浙江省").Set("CompanyCity", "3301").Set("MainBusiness", "住宅物业").Set("SatisfiedFile", satisfied).SubmitForText();
                 long developId = Convert.ToInt64(m.Scalar("SELECT D.ID FROM Register_CompanyDeveloperInfo D JOIN Register_WebResourceActivity A ON D.WebResourceActivityID=A.ID WHERE A.ResourceID=@p0 AND A.MemberID=@p1", resource, m.ID));
                 Assert.Equal("{\"code\":100,\"id\":\"" + developId + "\"}", saved);
-                Assert.Equal(logo, m.Scalar("SELECT LogoFile FROM Register_CompanyDeveloperInfo WHERE ID=@p0 AND City='330100' AND MainBusiness=N'住宅物业'", developId));
+                Assert.Equal(satisfied, m.Scalar("SELECT SatisfiedFile FROM Register_CompanyDeveloperInfo WHERE ID=@p0 AND CompanyCity='3301' AND MainBusiness=N'住宅物业'", developId));
+                Assert.Contains("value=\"之江物业\"", m.Get(url.Replace("CreditInfoAdd.aspx", reopen.Groups[2].Value) + Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(developId.ToString())))));
 
                 // 我要修改: the declaration opens again by its activity and saves the change
                 long activity = Convert.ToInt64(m.Scalar("SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId));
