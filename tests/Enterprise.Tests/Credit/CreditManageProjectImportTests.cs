@@ -18,54 +18,48 @@ namespace Enterprise.Tests.Credit
             _site = site;
         }
 
+        /// <summary>The import sheet (.xls) with the columns the page reads and the given rows</summary>
+        internal static byte[] Sheet(params string[][] rows)
+        {
+            string[] head = "项目所在省份,项目所在城市,项目所在区县,项目所在街道,详细地址,项目名称,项目负责人,项目负责人手机,合同甲方名称,合同起始日期,合同截止日期,项目开发企业名称,收缴率,是否保障性住房项目,是否老旧小区,收费方式,年物业费收入（万元）,业主委员会情况,物业类型,建筑面积,物业费标准,户数".Split(',');
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目");
+            for (int r = 0; r <= rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r);
+                string[] values = r == 0 ? head : rows[r - 1];
+                for (int c = 0; c < values.Length; c++) row.CreateCell(c).SetCellValue(values[c]);
+            }
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); return ms.ToArray(); }
+        }
+
         [Fact]
         public void Member_ImportsProjectsIntoOpenDeclaration_ZhejiangRowsStored()
         {
             CreditSite member = new CreditSite(_site, "zjimport1");
-            // 本页按省 33、市 3301、区县（前四位为市）编码校验
-            member.Scalar(@"IF NOT EXISTS (SELECT 1 FROM System_Area WHERE AreaCode='33') BEGIN INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('33', N'浙江', '0', 1)
-                INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('3301', N'杭州', '33', 2)
-                INSERT INTO System_Area (AreaCode, AreaName, ParentAreaCode, Layer) VALUES ('330108', N'滨江', '3301', 3) END");
-            try
-            {
-                string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, TypeID, Status, CreateDate) VALUES (0, @p0, 1, 1, GETDATE()); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
-                string developId = member.Scalar("INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName) VALUES (@p0, @p1, N'之江物业'); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+            // 本页按省 33、市 3301、区县（前四位为市）编码校验，库中的浙江地区即是这样编的
+            string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, TypeID, Status, CreateDate) VALUES (0, @p0, 1, 1, GETDATE()); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+            string developId = member.Scalar("INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName) VALUES (@p0, @p1, N'之江物业'); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
 
-                string[] head = "项目所在省份,项目所在城市,项目所在区县,项目所在街道,详细地址,项目名称,项目负责人,项目负责人手机,合同甲方名称,合同起始日期,合同截止日期,项目开发企业名称,收缴率,是否保障性住房项目,是否老旧小区,收费方式,年物业费收入（万元）,业主委员会情况,物业类型,建筑面积,物业费标准,户数".Split(',');
-                string[][] rows = {
-                    new[] { "浙江", "杭州", "滨江", "", "江南大道1号", "钱江花园", "张经理", "13900000009", "钱江业委会", "2024-01-01", "2026-12-31", "滨江开发", "95", "否", "是", "包干制", "120", "已成立", "高层住宅|商业物业", "50000|8000", "2.5|6", "400|20" },
-                    new[] { "江苏省", "南京市", "鼓楼区", "", "", "金陵小区", "", "", "", "", "", "", "", "否", "否", "包干制", "", "未成立", "多层住宅", "1000", "1", "10" } };
-                HSSFWorkbook book = new HSSFWorkbook();
-                ISheet sheet = book.CreateSheet("项目");
-                for (int r = 0; r <= rows.Length; r++)
-                {
-                    IRow row = sheet.CreateRow(r);
-                    string[] values = r == 0 ? head : rows[r - 1];
-                    for (int c = 0; c < values.Length; c++) row.CreateCell(c).SetCellValue(values[c]);
-                }
-                byte[] xls;
-                using (MemoryStream ms = new MemoryStream()) { book.Write(ms); xls = ms.ToArray(); }
+            string[][] rows = {
+                new[] { "浙江省", "杭州市", "西湖区", "", "江南大道1号", "钱江花园", "张经理", "13900000009", "钱江业委会", "2024-01-01", "2026-12-31", "滨江开发", "95", "否", "是", "包干制", "120", "已成立", "高层住宅|商业物业", "50000|8000", "2.5|6", "400|20" },
+                new[] { "江苏省", "南京市", "鼓楼区", "", "", "金陵小区", "", "", "", "", "", "", "", "否", "否", "包干制", "", "未成立", "多层住宅", "1000", "1", "10" } };
+            byte[] xls = Sheet(rows);
 
-                PageForm form = PageForm.Get(member.Client, "SelraTra/CreditManage/Default.aspx", "//form[contains(@action,'BatchUploadNewProject.aspx?developid=" + developId + "')]");
-                Assert.Contains("var Upload", form.Html);
-                string answer = form.SetFile("file", "projects.xls", xls).SubmitForText();
-                Assert.Contains("导入完成!成功1条，失败1条", answer);
-                Assert.Contains("parent.Upload.Finish()", answer);
-                // Upload.Finish 取导入日志并重算项目数
-                string log = PageForm.Script(form.Html, @"fetch\('(AjaxProject\.aspx\?method=UpFinish&userId=\d+&developId=)' \+ Upload\.developId").Groups[1].Value;
-                Assert.Contains("只能导入浙江省内的项目", member.Get("SelraTra/CreditManage/" + log + developId));
-                Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
+            PageForm form = PageForm.Get(member.Client, "SelraTra/CreditManage/Default.aspx", "//form[contains(@action,'BatchUploadNewProject.aspx?developid=" + developId + "')]");
+            Assert.Contains("var Upload", form.Html);
+            string answer = form.SetFile("file", "projects.xls", xls).SubmitForText();
+            Assert.Contains("导入完成!成功1条，失败1条", answer);
+            Assert.Contains("parent.Upload.Finish()", answer);
+            // Upload.Finish 取导入日志并重算项目数
+            string log = PageForm.Script(form.Html, @"fetch\('(AjaxProject\.aspx\?method=UpFinish&userId=\d+&developId=)' \+ Upload\.developId").Groups[1].Value;
+            Assert.Contains("只能导入浙江省内的项目", member.Get("SelraTra/CreditManage/" + log + developId));
+            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
 
-                System.Data.DataRow p = member.Row("SELECT Province, City, Area, IsOld, CostType, SonProperty, ProjectCode FROM Register_CompanyProject WHERE developId=@p0", developId);
-                Assert.Equal("33|3301|330108|2|1", p["Province"] + "|" + p["City"] + "|" + p["Area"] + "|" + p["IsOld"] + "|" + p["CostType"]);
-                Assert.Contains("PropertyType=\"8\" buildArea=\"8000\"", p["SonProperty"].ToString());
-                Assert.StartsWith(member.MemberID + "3301080", p["ProjectCode"].ToString());
-            }
-            finally
-            {
-                // 其余测试按省名取城市：编码 33 的浙江不留在库里
-                member.Scalar("DELETE FROM System_Area WHERE AreaCode IN ('33', '3301', '330108')");
-            }
+            System.Data.DataRow p = member.Row("SELECT Province, City, Area, IsOld, CostType, SonProperty, ProjectCode FROM Register_CompanyProject WHERE developId=@p0", developId);
+            Assert.Equal("33|3301|330106|2|1", p["Province"] + "|" + p["City"] + "|" + p["Area"] + "|" + p["IsOld"] + "|" + p["CostType"]);
+            Assert.Contains("PropertyType=\"8\" buildArea=\"8000\"", p["SonProperty"].ToString());
+            Assert.StartsWith(member.MemberID + "3301060", p["ProjectCode"].ToString());
         }
     }
 }
