@@ -1021,7 +1021,7 @@ CREATE TABLE Register_NegativeInfo (
     DevelopID bigint NOT NULL,
     Type int NOT NULL,
     DetailType int NULL,
-    IntegralID bigint NULL,
+    IntegralID nvarchar(20) NULL,
     Level nvarchar(50) NULL,
     AppearDate nvarchar(20) NULL,
     CertificateNo nvarchar(100) NULL,

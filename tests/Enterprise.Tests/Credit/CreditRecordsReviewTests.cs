@@ -56,16 +56,29 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("100", save);
             Assert.Equal(34m, Convert.ToDecimal(member.Scalar("SELECT CompanyScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             Assert.Equal("市优秀", member.Scalar("SELECT Remark FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=1", developId));
+            // 重开的行：分值类型按原样存的代码 0101 选中
+            string reopened = member.Get("SelraTra/CreditManage/ExcellentInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(member.MemberID));
+            Assert.Contains("<option value='0101'>市级荣誉</option>", reopened);
+            Assert.Contains("_IntegralID\").value='0101'", reopened);
 
-            // 不良行为（NegativeInfo 页面用同一保存方法，type 10）：自评扣 2 分
-            Assert.Contains("LessonTable8", member.Get("SelraTra/CreditManage/NegativeInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(member.MemberID)));
-            Ajax(member, "ExcellentInfo", "SaveInfo", new
+            // 不良行为（NegativeInfo 页面用同一保存方法，type 10）：新增的行取新附件组，填写后保存，自评扣 2 分
+            string negative = "SelraTra/CreditManage/NegativeInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(member.MemberID);
+            page = member.Get(negative);
+            PageForm.Script(page, "onclick=\"addRow11\\(LessonTable,1\\);\"");
+            PageForm.Script(page, "src=\"CreditItems\\.js\"");
+            Match added = PageForm.Script(page, "function addRow11\\(t, n\\)[\\s\\S]+?page\\.uploadFile\\(\\)[\\s\\S]+?id='\" \\+ p \\+ \"(Type)' value='(00)'[\\s\\S]+?id='\" \\+ p \\+ \"(DetailType)' value='0\" \\+ n");
+            string group = Regex.Match(Ajax(member, "ExcellentInfo", "uploadFile", new { }), "\"value\":\"(\\d+)\"").Groups[1].Value;
+            call = PageForm.Script(page, "page\\.SaveInfo\\(f\\.join\\(\"\\|\"\\), \"(\\d+)\", \"(10)\", \"([^\"]*)\", \"(\\d+)\", \"([^\"]*)\"\\)");
+            Assert.Contains("100", Ajax(member, "ExcellentInfo", "SaveInfo", new
             {
-                SaveString = "type6_0_Type=0|type6_0_DetailType=1|type6_0_Remark=" + Uri.EscapeDataString("业主投诉") + "|type6_0_NegativeScore=2",
-                DevelopID = developId, type = "10", CheckType = "", UserID = member.MemberID, jumpType = ""
-            });
+                SaveString = "type1_1000_" + added.Groups[1].Value + "=" + added.Groups[2].Value + "|type1_1000_" + added.Groups[3].Value + "=01|type1_1000_Remark=" + Uri.EscapeDataString("业主投诉")
+                    + "|type1_1000_FileID=" + group + "|type1_1000_NegativeScore=2",
+                DevelopID = call.Groups[1].Value, type = call.Groups[2].Value, CheckType = call.Groups[3].Value, UserID = call.Groups[4].Value, jumpType = call.Groups[5].Value
+            }));
             Assert.Equal(32m, Convert.ToDecimal(member.Scalar("SELECT CompanyScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
-            string negId = member.Scalar("SELECT ID FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=0", developId).ToString();
+            string negId = member.Scalar("SELECT ID FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=0 AND DetailType=1 AND FileID=@p1", developId, group).ToString();
+            // 重开时行的附件组链到附件组页面
+            Assert.Contains("FileID: " + group + ", Encrypt: false });", member.Get(negative));
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="RalleDex.SelraTra.CreditManage.ExcellentInfo" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><meta charset="utf-8" /><title>优良信息</title></head>
+<head runat="server"><meta charset="utf-8" /><title>优良信息</title><script type="text/javascript" src="CreditItems.js"></script></head>
 <body>
     <form id="myForm" runat="server">
         <input type="hidden" id="developId" value="<%= developId %>" />

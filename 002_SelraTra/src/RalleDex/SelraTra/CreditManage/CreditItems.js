@@ -1,0 +1,20 @@
+// 优良信息、不良行为页面的行内脚本（行由 ExcellentInfo.aspx.cs、NegativeInfo.aspx.cs 写出）
+// 审核列的通过/未通过：单选框的 name 即同名隐藏框的 id，选中的值（1 通过，0 未通过）写进隐藏框随行保存
+function SetCheck(r) {
+    document.getElementById(r.name).value = r.value;
+}
+// 载入时隐藏框按已选的单选框取值，没有选的为空
+document.addEventListener('DOMContentLoaded', function () {
+    [].forEach.call(document.querySelectorAll('input[type=hidden][value="1,0"]'), function (h) {
+        var c = document.querySelector('input[type=radio][name="' + h.id + '"]:checked');
+        h.value = c ? c.value : '';
+    });
+});
+// 舟山平台的附件（FileUrl）：打开文件地址
+function downLoadFile(url) {
+    window.open(url);
+}
+// 行的附件组（FileID）：在 ID 所指处放上附件组页面（downFile.aspx?FileID=，列出组内文件）的链接
+function ns_swfupload(o) {
+    document.getElementById(o.ID).innerHTML = "<a href='../../SystemManager/system/downFile.aspx?FileID=" + o.FileID + "' target='_blank'>附件</a>";
+}
