@@ -20,12 +20,12 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "zjcredit1");
             string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,CompanyName,YearCapital,Status,Province,City,Area)
-                VALUES (@p0,N'西湖物业',500,0,'330000','330100','330106'); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+                VALUES (@p0,N'西湖物业',500,0,'33','3301','330106'); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
             const string ajax = "SelraTra/CreditManage/AjaxProject.aspx?method=";
 
             // 没有合同附件的项目不能上报
             string save = member.Post(ajax + "SaveProject&projectId=&type=&userId=" + member.MemberID,
-                "developId", developId, "Province", "330000", "City", "330100", "Area", "330106", "Street", "330106001",
+                "developId", developId, "Province", "33", "City", "3301", "Area", "330106", "Street", "330106001",
                 "ProjectName", "西湖花园", "PropertyType", "2,8", "buildArea", "120000,30000", "CostStandard", "2.5,6", "ProjectHomeNum", "800,0",
                 "ContractBeginDate", "2024-01-01", "ContractCloseDate", "2026-12-31", "CostType", "1", "QwnersCommittee", "2");
             Assert.Contains("\"code\":100", save);

@@ -82,7 +82,7 @@ namespace Enterprise.Tests.Credit
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);
-            string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'杭州市审核员','330100'); SELECT SCOPE_IDENTITY()").ToString();
+            string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'杭州市审核员','3301'); SELECT SCOPE_IDENTITY()").ToString();
             string role = member.Scalar("INSERT INTO System_Roles (RoleName) VALUES (N'市级审核员'); SELECT SCOPE_IDENTITY()").ToString();
             member.Scalar("INSERT INTO System_RoleUser (RoleID,UserID) VALUES (@p0,@p1)", role, reviewer);
             string auditPage = member.Get("SelraTra/CreditManage/CompanyInfoAuditDetail.aspx?developId=" + B64(developId) + "&type=" + B64("finalCheck") + "&UserID=" + B64(reviewer) + "&jumptype=web");

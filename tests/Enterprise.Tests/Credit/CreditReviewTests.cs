@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Credit
             CreditSite member = new CreditSite(_site, "zjreview1");
             string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (MemberID,Status) VALUES (@p0,2); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
             string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,WebResourceActivityID,CompanyName,CompanyCity,YearCapital,Status,ProjectNum,ProjectArea)
-                VALUES (@p0,@p1,N'湖滨物业','330100',3000,0,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+                VALUES (@p0,@p1,N'湖滨物业','3301',3000,0,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
             string projectId = member.Scalar(@"INSERT INTO Register_CompanyProject (developId,ProjectName,Area,status,ContractFile,SonProperty)
                 VALUES (@p0,N'湖滨花园','330106',0,'CFile_2.pdf','<Root><Item PropertyType=""2"" buildArea=""2500000"" CostStandard=""3"" ProjectHomeNum=""900"" /></Root>'); SELECT SCOPE_IDENTITY()", developId).ToString();
             string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'西湖区审核员','330106'); SELECT SCOPE_IDENTITY()").ToString();

@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Credit
 
             // 没有项目不能上报；第一次保存项目时建立本年度的上报
             string save = member.Post(ajax + "SaveCreditInfoProject", "resourceid", "2024", "ProjectID", "",
-                "Province", "330000", "City", "330100", "ProjectName", "钱塘小区", "PropertyType", "1,8", "buildArea", "180000,20000", "CostStandard", "1.8,5",
+                "Province", "33", "City", "3301", "ProjectName", "钱塘小区", "PropertyType", "1,8", "buildArea", "180000,20000", "CostStandard", "1.8,5",
                 "ContractDeadline", "2027-06-30", "PropertyServiceFeesRate", "96", "ChargeMethod", "1", "OwnerCommitteeMember", "2",
                 "IsInformationDisclosure", "2", "IsrefuseClassification", "2", "IsPartyOrganization", "1", "IsAffordableHousing", "1", "IsOldResidentialArea", "1", "Honor", "2");
             Assert.Contains("\"code\":200", save);
