@@ -74,7 +74,7 @@ namespace RegisterManagerLib
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) == 1;
         }
 
-        /// <summary>保存企业基本信息；ID 为申报号，为 0 时新建一次申报（填报中）</summary>
+        /// <summary>保存企业基本信息；ID 为申报号，为 0 时新建一次申报（填报中），属于表单 ResourceID 所指的信息采集</summary>
         public ReturnCode SaveBasic(NameValueCollection form, ref long ID)
         {
             if (ID <= 0)
@@ -82,8 +82,10 @@ namespace RegisterManagerLib
                 ParameterList pa = new ParameterList();
                 pa.addParameter("@MemberID", PublicFuction.CNullToInt64(HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["WEBUserID"]));
                 pa.addParameter("@Now", SqlDbType.DateTime, 8, DateTime.Now);
+                long resourceID = PublicFuction.CNullToInt64(form["ResourceID"]);
+                pa.addParameter("@ResourceID", resourceID > 0 ? (object)resourceID : null);
                 DataTable dt = new DataTable();
-                DataSource.Query("Insert Into Register_WebResourceActivity (MemberID,TypeID,Title,Status,CreateDate) Values (@MemberID,10750,N'信用等级申报',1,@Now)\nSelect SCOPE_IDENTITY() NewID", pa, dt);
+                DataSource.Query("Insert Into Register_WebResourceActivity (ResourceID,MemberID,TypeID,Title,Status,CreateDate) Values (@ResourceID,@MemberID,10750,N'信用等级申报',1,@Now)\nSelect SCOPE_IDENTITY() NewID", pa, dt);
                 ID = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0]["NewID"]) : 0;
                 if (ID <= 0) return new ReturnCode(-1, "新建申报失败") { Message = "新建申报失败" };
             }

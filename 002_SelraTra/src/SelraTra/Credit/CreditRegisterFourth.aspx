@@ -17,9 +17,13 @@
         <p>岗位证书 <input name="JobCertificate" /></p>
         <p>建造师注册证号及有效期 <input name="Remark" /></p>
         <input type="button" id="btnSave" runat="server" value="保存" onclick="save(this.form)" />
-        <input type="button" id="btnDown" runat="server" value="打印" />
+        <input type="button" id="btnDown" runat="server" value="打印" onclick="document.getElementById('downForm').submit()" />
         <input type="button" id="btnOven" runat="server" value="完成申报" onclick="completed(this.form)" />
-        <input type="button" id="btnClose" runat="server" value="关闭" />
+        <input type="button" id="btnClose" runat="server" value="关闭" onclick="location.href = 'Default.aspx'" />
+    </form>
+    <%-- 打印：整份申报导出为 Word --%>
+    <form id="downForm" method="post" action="../Activity/download.aspx">
+        <input type="hidden" name="method" value="downCreditAll" /><input type="hidden" name="ID" value="<%: Request["ActivityID"] %>" />
     </form>
     <script>
         // 发出请求，显示回答的 msg；成功后重新载入

@@ -24,6 +24,7 @@
         <p>非住宅栋数 <input name="UnResidentialHouseNum" /></p>
         <p>工程进度情况 <input name="DegreeInfo" /></p>
         <input type="button" id="btnSave" runat="server" value="保存" onclick="save(this.form)" />
+        <input type="button" value="下一步" onclick="location.href = 'CreditRegisterThird.aspx?ActivityID=' + this.form.ActivityID.value" />
 
     </form>
     <script>

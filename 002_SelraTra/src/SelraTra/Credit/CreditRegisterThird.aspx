@@ -17,6 +17,7 @@
         <p>岗位证书 <input name="JobCertificate" /></p>
         <p>建造师注册证号及有效期 <input name="Remark" /></p>
         <input type="button" id="btnSave" runat="server" value="保存" onclick="save(this.form)" />
+        <input type="button" value="下一步" onclick="location.href = 'CreditRegisterFourth.aspx?ActivityID=' + this.form.ActivityID.value" />
 
     </form>
     <script>

@@ -23,7 +23,10 @@
     <script type="text/javascript">
         function downCredit(id) { document.getElementById('downID').value = id; document.getElementById('downForm').submit(); }
         function EditBasicInfo(id) { location.href = "creditregisterfirst.aspx?ActivityID=" + id; }
-        var SeeBasicInfo = EditBasicInfo;
+        // 查看：已提交的申报打开即为只读
+        function SeeBasicInfo(id) { location.href = "creditregisterfirst.aspx?ActivityID=" + id; }
+        // 进度：审核到的级别给出的意见（99 为已公告）
+        function SeeProgress(status, opinion) { alert((status == 99 ? "已公告。" : "") + (opinion ? "审核意见：" + opinion : "暂无审核意见")); }
         // 删除填报中的申报，显示回答；成功后重新载入列表
         function DelActivityInfo(a, id) {
             if (!confirm("删除这次申报？")) return;

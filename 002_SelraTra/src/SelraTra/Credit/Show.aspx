@@ -12,5 +12,11 @@
             </ItemTemplate>
         </asp:Repeater>
     </form>
+    <script type="text/javascript">
+        // 同意：以信息采集的编号打开信用等级申报第一步；我要修改：打开已有的申报
+        function gomyCreditRegister(id, typeId, resourceId) {
+            location.href = 'creditregisterfirst.aspx?ResourceID=' + resourceId + (id ? '&ActivityID=' + id : '');
+        }
+    </script>
 </body>
 </html>

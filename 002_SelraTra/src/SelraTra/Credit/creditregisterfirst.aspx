@@ -5,6 +5,7 @@
 <body>
     <form id="form1" runat="server">
         <input type="hidden" name="ActivityID" value="<%: Request["ActivityID"] %>" />
+        <input type="hidden" name="ResourceID" value="<%: Request["ResourceID"] %>" />
         <p>企业名称 <input name="CompanyName" /></p>
         <p>企业地址 <input name="CompanyAddress" /></p>
         <p>法定代表人 <input name="Corporation" /></p>
