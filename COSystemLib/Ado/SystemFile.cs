@@ -13,12 +13,23 @@ namespace COSystemLib.Ado
     /// </summary>
     public class SystemFile
     {
-        /// <summary>取一个新的附件组编号</summary>
+        /// <summary>各数据库已发出的最大附件组编号</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, long> lastFileIds = new System.Collections.Generic.Dictionary<string, long>();
+
+        /// <summary>取一个新的附件组编号；已发出的编号不再发出（一次保存里几个附件组各取一个，登记文件前也不重复）</summary>
         public long getFileId()
         {
             DataTable dt = new DataTable();
             DataSource.Query("Select IsNull(Max(FileID),0)+1 From System_File", null, dt);
-            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 1;
+            long id = dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 1;
+            string db = SysConfig.ConnectionString ?? string.Empty;
+            lock (lastFileIds)
+            {
+                long last;
+                if (lastFileIds.TryGetValue(db, out last) && id <= last) id = last + 1;
+                lastFileIds[db] = id;
+            }
+            return id;
         }
 
         /// <summary>登记一个文件（字段：CreateUserID, FileID, FileName, URL, DateTime, FileSize，可有 OrderNo：组内位置，登记时替换该位置原有的记录）</summary>

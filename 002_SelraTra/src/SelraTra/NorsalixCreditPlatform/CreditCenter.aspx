@@ -15,7 +15,7 @@
         <table>
             <tr><th>上报年度</th><th>项目数</th><th>系统评分</th></tr>
             <% foreach (System.Data.DataRow dr in MainList.Rows) { %>
-            <tr><td><%= dr["ResourceID"] %></td><td><%= dr["ProjectNum"] %></td><td><%= dr["SystemScore"] %></td></tr>
+            <tr><td><a href="FillIndex.aspx?id=<%= dr["ID"] %>&resourceid=<%= dr["ResourceID"] %>"><%= dr["ResourceID"] %></a></td><td><%= dr["ProjectNum"] %></td><td><%= dr["SystemScore"] %></td></tr>
             <% } %>
         </table>
         <% } %>

@@ -332,9 +332,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     BadPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + index1 + "_BadProcessingDate' id='" + index1 + "_BadProcessingDate' value='" + PublicFuction.CNullToDate(dt.Rows[i]["BadProcessingDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></div></td>"));
                     BadPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + index1 + "_BadProcessingValidityPeriod' id='" + index1 + "_BadProcessingValidityPeriod' value='" + PublicFuction.CNullToDate(dt.Rows[i]["BadProcessingValidityPeriod"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></div></td>"));
                     BadPH.Controls.Add(new LiteralControl("<td><div><input type='input' name = '" + index1 + "_BadDeduction' id = '" + index1 + "_BadDeduction' value='" + dt.Rows[i]["BadDeduction"] + "' style='width:98%;height:25px;line-height:18px;border:1px solid rgb(204, 204, 204);' ></div></td>"));
-                    BadPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' id='" + index1 + "_hidBadFile' value='" + dt.Rows[i]["BadFile"] + "' />"));
+                    BadPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' name='" + index1 + "_BadFile' id='" + index1 + "_hidBadFile' value='" + dt.Rows[i]["BadFile"] + "' />"));
                     BadPH.Controls.Add(new LiteralControl(GetEditBadFileList(dt.Rows[i]["BadFile"].ToString())));
-                    BadPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + dt.Rows[i]["BadFile"] + "_BadFile' id='" + index1 + "_WorkFile'>"));
+                    BadPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + index1 + "_BadFile' id='" + index1 + "_WorkFile'>"));//保存时以行的附件组号为名发出
                     BadPH.Controls.Add(new LiteralControl("</div></td>"));
                     BadPH.Controls.Add(new LiteralControl("</tr>"));
                     index1++;

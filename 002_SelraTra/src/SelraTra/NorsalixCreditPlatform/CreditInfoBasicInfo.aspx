@@ -19,11 +19,11 @@
             <tr><td>联系电话</td><td><input name="ContactPhone" value="<%= GetValue("ContactPhone") %>" /></td></tr>
             <tr><td>所属行业</td><td><%= ManagerJob %></td></tr>
             <tr><td>公司年度经营情况表</td><td><input type="hidden" id="hidCompanyOperatingYearFile" runat="server" /><input type="hidden" name="CompanyOperatingYearFile" value="<%= GetValue("CompanyOperatingYearFile") %>" />
-                <%= GetEditCompanyOperatingYearFileList %><asp:FileUpload ID="CompanyOperatingYearFile" runat="server" AllowMultiple="true" /></td></tr>
+                <%= GetEditCompanyOperatingYearFileList %><asp:FileUpload ID="CompanyOperatingYearFile" runat="server" AllowMultiple="true" multiple="multiple" /></td></tr>
             <tr><td>参与社区治理</td><td><input type="hidden" id="hidCommunityGovernanceFile" runat="server" /><input type="hidden" name="CommunityGovernanceFile" value="<%= GetValue("CommunityGovernanceFile") %>" />
-                <%= GetEditCommunityGovernanceFileList %><asp:FileUpload ID="CommunityGovernanceFile" runat="server" AllowMultiple="true" /></td></tr>
+                <%= GetEditCommunityGovernanceFileList %><asp:FileUpload ID="CommunityGovernanceFile" runat="server" AllowMultiple="true" multiple="multiple" /></td></tr>
             <tr><td>党组织建设</td><td><input type="hidden" id="hidPartyOrganizationFile" runat="server" /><input type="hidden" name="PartyOrganizationFile" value="<%= GetValue("PartyOrganizationFile") %>" />
-                <%= GetEditPartyOrganizationFileList %><asp:FileUpload ID="PartyOrganizationFile" runat="server" AllowMultiple="true" /></td></tr>
+                <%= GetEditPartyOrganizationFileList %><asp:FileUpload ID="PartyOrganizationFile" runat="server" AllowMultiple="true" multiple="multiple" /></td></tr>
         </table>
         <% if (type != "view") { %><select name="status"><option value="4">暂存</option><option value="1">上报</option></select><input type="button" id="btnNext" runat="server" value="保存并下一步" onclick="save(this.form)" /><% } %>
     </form>

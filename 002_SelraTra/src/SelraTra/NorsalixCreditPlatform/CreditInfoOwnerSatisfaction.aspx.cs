@@ -553,9 +553,9 @@ namespace SelraTra.NorsalixCreditPlatform
 
                     WorkPH.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='" + j + "_WorkAchievement' id='" + j + "_WorkAchievement' value='" + HttpUtility.HtmlEncode(Log_dt_Series2.Rows[i]["WorkAchievement"].ToString()) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HttpUtility.HtmlEncode(Log_dt_Series2.Rows[i]["WorkAchievement"].ToString()) + "</textarea></div></td>"));
                     WorkPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + j + "_WorkObtainDate' id='" + j + "_WorkObtainDate' value='" + PublicFuction.CNullToDate(Log_dt_Series2.Rows[i]["WorkObtainDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></div></td>"));//批准日期
-                    WorkPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' id='" + j + "_hidWorkFile' value='" + Log_dt_Series2.Rows[i]["WorkFile"] + "' />"));
+                    WorkPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' name='" + j + "_WorkFile' id='" + j + "_hidWorkFile' value='" + Log_dt_Series2.Rows[i]["WorkFile"] + "' />"));
                     WorkPH.Controls.Add(new LiteralControl(GetEditWorkFileList(Log_dt_Series2.Rows[i]["WorkFile"].ToString()))); //显示已上传的文件
-                    WorkPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + Log_dt_Series2.Rows[i]["WorkFile"] + "_WorkFile' id='" + j + "_WorkFile'>"));//操作上传文件
+                    WorkPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + j + "_WorkFile' id='" + j + "_WorkFile'>"));//操作上传文件（保存时以行的附件组号为名发出）
                     WorkPH.Controls.Add(new LiteralControl("</div></td>"));
 
 
@@ -599,9 +599,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     AwardPH.Controls.Add(new LiteralControl("</div></td>"));
 
                     AwardPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + j + "_AwardDate' id='" + j + "_AwardDate' value='" + PublicFuction.CNullToDate(Log_dt_Series3.Rows[i]["AwardDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></div></td>"));//批准日期
-                    AwardPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' id='" + j + "_hidAwardFile' value='" + Log_dt_Series3.Rows[i]["AwardFile"] + "' />"));
+                    AwardPH.Controls.Add(new LiteralControl("<td><div><input type='hidden' name='" + j + "_AwardFile' id='" + j + "_hidAwardFile' value='" + Log_dt_Series3.Rows[i]["AwardFile"] + "' />"));
                     AwardPH.Controls.Add(new LiteralControl(GetEditAwardFileList(Log_dt_Series3.Rows[i]["AwardFile"].ToString()))); //显示已上传的文件
-                    AwardPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + Log_dt_Series3.Rows[i]["AwardFile"] + "_AwardFile' id='" + j + "_AwardFile'>"));//操作上传文件
+                    AwardPH.Controls.Add(new LiteralControl("<input type='file' multiple='multiple' name='" + j + "_AwardFile' id='" + j + "_AwardFile'>"));//操作上传文件（保存时以行的附件组号为名发出）
                     AwardPH.Controls.Add(new LiteralControl("</div></td>"));
                     AwardPH.Controls.Add(new LiteralControl("</tr>"));
                     j++;
