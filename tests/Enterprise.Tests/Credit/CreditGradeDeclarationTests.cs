@@ -27,6 +27,12 @@ namespace Enterprise.Tests.Credit
             return CreditSite.SendAsScript(form, "(?:send|post)\\(\"(\\?method=" + method + ")\"");
         }
 
+        /// <summary>The page the step's 下一步 opens (with the form's ActivityID after it).</summary>
+        private static string Next(string html, string page)
+        {
+            return PageForm.Script(System.Net.WebUtility.HtmlDecode(html), "value=\"下一步\" onclick=\"location.href = '(" + page + ")\\?ActivityID=' \\+ this.form.ActivityID.value\"").Groups[1].Value;
+        }
+
         [Fact]
         public void Member_FillsFourStepsAndCompletes_DeclarationIsLocked()
         {
@@ -51,9 +57,13 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("\"Code\":100", member.Post(Dir + "creditregisterfirst.aspx?method=saveFile", "ActivityID", activityId, "RecommenFile", fileId));
             Assert.Equal("letter.txt", member.Scalar("SELECT f.FileName FROM Register_CreditBasic b JOIN System_File f ON f.FileID=b.RecommenFile WHERE b.WebResourceActivityID=@p0", activityId));
 
-            Assert.Contains("\"code\":100", Send(member, "CreditRegisterSecond.aspx" + step, "save", "ProjectName", "运河家园", "ProjectAddress", "拱墅区", "BuildialTotalArea", "86000", "ContractStartDate", "2023-01-01"));
-            Assert.Contains("\"code\":100", Send(member, "CreditRegisterThird.aspx" + step, "save", "EmployeeName", "王经理", "EmployeeDuty", "项目经理"));
-            Assert.Contains("\"code\":100", Send(member, "CreditRegisterFourth.aspx" + step, "save", "EmployeeName", "赵业主"));
+            // 每一步的“下一步”打开下一页
+            string second = Next(first.Html, "CreditRegisterSecond.aspx") + step;
+            Assert.Contains("\"code\":100", Send(member, second, "save", "ProjectName", "运河家园", "ProjectAddress", "拱墅区", "BuildialTotalArea", "86000", "ContractStartDate", "2023-01-01"));
+            string third = Next(member.Get(Dir + second), "CreditRegisterThird.aspx") + step;
+            Assert.Contains("\"code\":100", Send(member, third, "save", "EmployeeName", "王经理", "EmployeeDuty", "项目经理"));
+            string fourth = Next(member.Get(Dir + third), "CreditRegisterFourth.aspx") + step;
+            Assert.Contains("\"code\":100", Send(member, fourth, "save", "EmployeeName", "赵业主"));
             Assert.Contains("王经理", member.Get(Dir + "CreditRegisterThird.aspx" + step));
             Assert.DoesNotContain("王经理", member.Get(Dir + "CreditRegisterFourth.aspx" + step));
 
@@ -70,9 +80,20 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("查看", projects);
             Assert.DoesNotContain("DelProject(this)", projects);
 
-            // 申报列表的“导出Word版”下载整份申报：基本信息、项目、管理人员与客户
-            PageForm down = PageForm.Get(member.Client, Dir + "Default.aspx", "//form[@id='downForm']");
+            // 第四步的“打印”与申报列表的“导出Word版”发出同一张表；“关闭”回到列表，列表的“查看”打开只读的申报
+            PageForm print = PageForm.Get(member.Client, Dir + fourth, "//form[@id='downForm']");
+            string buttons = System.Net.WebUtility.HtmlDecode(print.Html);
+            PageForm.Script(buttons, "value=\"打印\" onclick=\"document.getElementById\\('downForm'\\).submit\\(\\)\"");
+            Assert.Equal(activityId, print["ID"]);
+            string list = Dir + PageForm.Script(buttons, "value=\"关闭\" onclick=\"location.href = '(Default.aspx)'\"").Groups[1].Value;
+            PageForm down = PageForm.Get(member.Client, list, "//form[@id='downForm']");
+            Assert.Equal(print.Action, down.Action);
             PageForm.Script(down.Html, "downCredit\\(" + activityId + "\\)");
+            PageForm.Script(down.Html, "SeeBasicInfo\\(" + activityId + ",");
+            string seen = member.Get(Dir + PageForm.Script(down.Html, "function SeeBasicInfo\\(id\\) \\{ location.href = \"(creditregisterfirst.aspx\\?ActivityID=)\" \\+ id").Groups[1].Value + activityId);
+            Assert.DoesNotContain("value=\"保存\"", seen);
+            Assert.Contains("value=\"下一步\"", seen);
+            // 申报列表的“导出Word版”下载整份申报：基本信息、项目、管理人员与客户
             using (System.Net.Http.HttpResponseMessage r = down.Set("ID", activityId).Submit())
             using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(r.Content.ReadAsByteArrayAsync().Result)))
             using (var xml = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
