@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Credit
 {
-    /// <summary>Credit platform bad-credit list of the annual report (NorsalixCreditPlatform/CreditInfoBadCredit).</summary>
+    /// <summary>Credit platform bad-credit list of the annual report with its attachments (NorsalixCreditPlatform/CreditInfoBadCredit).</summary>
     [Collection("Site")]
     public class CreditBadCreditTests
     {
@@ -27,12 +27,14 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("\"status\":200", CreditSite.SendAsScript(form));
             string mainId = member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0 AND ResourceID='9902'", member.MemberID).ToString();
 
-            // 再次保存：已有的行改写，空行不存
+            // 再次保存：已有的行改写并添上附件（取新的组号），空行不存
             form = PageForm.Get(member.Client, page + "?resourceid=9902&id=" + mainId);
             Assert.Equal("消防通道堵塞", form["0_BadName"]);
             form.Set("0_BadDeduction", "1.5");
+            string badFile = member.RowFile(form, "SelraTra.NorsalixCreditPlatform.CreditInfoBadCredit", "0_BadFile", "penalty.pdf");
             Assert.Contains("\"status\":200", CreditSite.SendAsScript(form));
             Assert.Equal(1.5m, Convert.ToDecimal(member.Scalar("SELECT SUM(BadDeduction) FROM CreditBadCredit WHERE MainID=@p0", mainId)));
+            Assert.Equal("penalty.pdf", member.Scalar("SELECT f.FileName FROM CreditBadCredit b JOIN System_File f ON f.FileID=b.BadFile WHERE b.MainID=@p0 AND b.BadFile=@p1", mainId, badFile));
             Assert.Contains("2025-03-01", member.Get(page + "?id=" + mainId));
         }
     }

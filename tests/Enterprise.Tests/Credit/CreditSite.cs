@@ -59,6 +59,21 @@ namespace Enterprise.Tests.Credit
             return form.SubmitForText();
         }
 
+        /// <summary>
+        /// Chooses a file in a table row's box (named like 0_WorkFile) as the page's save sends it: the row's hidden field of that
+        /// name takes a new group from the page's uploadFile, and the box goes named by the group (group_WorkFile); answers the group.
+        /// </summary>
+        public string RowFile(PageForm form, string ajaxType, string box, string fileName)
+        {
+            PageForm.Script(form.Html, "e.name = g.value \\+ e.name.substring\\(e.name.indexOf\\(\"_\"\\)\\)");
+            string group = Regex.Match(Ajax(ajaxType, "uploadFile", new { }), "\\d+").Value;
+            string named = group + box.Substring(box.IndexOf('_'));
+            form.Set(box, group);
+            form.Doc.DocumentNode.SelectSingleNode("//input[@type='file'][@name='" + box + "']").SetAttributeValue("name", named);
+            form.SetFile(named, fileName, System.Text.Encoding.ASCII.GetBytes("%PDF-1.4"));
+            return group;
+        }
+
         /// <summary>An AjaxPro call as the page's proxy makes it; answers the value, unescaped</summary>
         public string Ajax(string type, string method, object args)
         {
