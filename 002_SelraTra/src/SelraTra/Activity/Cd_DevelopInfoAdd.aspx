@@ -12,7 +12,7 @@
     <input type="hidden" id="hidID" runat="server" />
     <input type="hidden" id="hidCompanyName" runat="server" />
     <input type="hidden" id="hidMemberType" runat="server" />
-    <form id="formInfo" method="post" action="Cd_DevelopInfoAdd.aspx?method=save">
+    <form id="formInfo" method="post" action="Cd_DevelopInfoAdd.aspx?method=save&amp;id=<%= HttpUtility.UrlEncode(hidID.Value) %>">
         <input type="hidden" name="resourceID" value="<%= HttpUtility.HtmlAttributeEncode(hidResourceId.Value) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>统一社会信用代码 <input type="text" name="CorporationCode" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CorporationCode")) %>" /></p>
@@ -38,5 +38,15 @@
            后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="Cd_ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
+    <script type="text/javascript">
+        var info = document.getElementById('formInfo');
+        info.onsubmit = function () {
+            fetch(info.action, { method: 'POST', body: new URLSearchParams(new FormData(info)), credentials: 'same-origin' }).then(function (r) { return r.json(); }).then(function (r) {
+                alert({ 100: '保存成功', 444: '请先登录', 445: '该活动已申报过' }[r.code] || '保存失败');
+                if (r.code == 100) location.reload();
+            });
+            return false;
+        };
+    </script>
 </body>
 </html>

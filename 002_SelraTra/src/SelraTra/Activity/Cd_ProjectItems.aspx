@@ -16,11 +16,11 @@
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
         <p>省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
            城市 <select name="City"></select> 项目名称 <input type="text" name="ProjectName" /></p>
-        <p>物业类型 <input type="text" name="PropertyType" /> 建筑面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" />
+        <p>物业类型 <select name="PropertyType"><option value="1">多层住宅物业</option><option value="2">高层住宅物业</option><option value="3">独立式住宅物业</option><option value="4">保障性住宅物业</option><option value="5">办公写字楼物业</option><option value="6">产业园区物业</option><option value="7">商业物业</option><option value="8">学校物业</option><option value="9">医院物业</option><option value="10">场馆物业</option><option value="11">城市服务</option><option value="12">乡村服务</option><option value="13">其他物业</option><option value="14">公园物业</option></select> 建筑面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" />
            二手房均价 <input type="text" name="HouseFold" /> 年耗电量 <input type="text" name="ElectricLoss" /></p>
         <p>合同截止 <input type="text" name="ContractCloseDate" /> 开发企业 <input type="text" name="DevelopName" /> 负责人 <input type="text" name="ProjectPerson" />
-           收缴率 <input type="text" name="CostPercent" /> 收费方式 <input type="text" name="CostType" /> 业委会 <input type="text" name="QwnersCommittee" /></p>
-        <p>获奖年份 <input type="text" name="RewardInfoYear" /> 获奖级别 <input type="text" name="RewardInfo" /> 项目来源 <input type="text" name="ProjectOrigin" /> 竣工年份 <input type="text" name="ProjectFinishYear" />
+           收缴率 <input type="text" name="CostPercent" /> 收费方式 <select name="CostType"><option value="1">包干制</option><option value="2">酬金制</option></select> 业委会 <select name="QwnersCommittee"><option value="1">未成立</option><option value="2">已成立</option><option value="3">筹备中</option></select></p>
+        <p>获奖年份 <input type="text" name="RewardInfoYear" /> 获奖级别 <input type="text" name="RewardInfo" /> 项目来源 <select name="ProjectOrigin"><option value="0">所属或合作开发商项目</option><option value="1">第三方外拓</option></select> 竣工年份 <input type="text" name="ProjectFinishYear" />
            <input type="submit" value="保存项目" /></p>
     </form>
     <form method="post" enctype="multipart/form-data" action="CdBatchUploadNewProject.aspx?developid=<%= HttpUtility.UrlEncode(hidId.Value) %>">

@@ -10,7 +10,7 @@
     <input type="hidden" id="hidID" runat="server" />
     <input type="hidden" id="hidCompanyName" runat="server" />
     <input type="hidden" id="hidMemberType" runat="server" />
-    <form id="formInfo" method="post" action="DevelopInfoAdd.aspx?method=save">
+    <form id="formInfo" method="post" action="DevelopInfoAdd.aspx?method=save&amp;id=<%= HttpUtility.UrlEncode(hidID.Value) %>">
         <input type="hidden" name="resourceID" value="<%= HttpUtility.HtmlAttributeEncode(hidResourceId.Value) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>统一社会信用代码 <input type="text" name="CorporationCode" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CorporationCode")) %>" /></p>
@@ -60,6 +60,14 @@
             });
             return false;
         }
+        info.onsubmit = function () {
+            send(info.action, new URLSearchParams(new FormData(info)), function (t) {
+                var r = JSON.parse(t);
+                alert({ 100: '保存成功', 444: '请先登录', 445: '该活动已申报过' }[r.code] || '保存失败');
+                if (r.code == 100) location.reload();
+            });
+            return false;
+        };
         info.CompanyProvince.onchange = function () {
             send(page + 'getCity', new URLSearchParams({ pName: info.CompanyProvince.value }), function (t) { info.CompanyCity.innerHTML = t; });
         };

@@ -16,7 +16,7 @@
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
         <p>项目名称 <input type="text" name="ProjectName" /> 地址 <input type="text" name="ProjectAddress" />
            省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select> 城市 <input type="text" name="City" /></p>
-        <p>物业类型 <input type="text" name="PropertyType" /> 非住宅类型 <input type="text" name="PropertyType2" /> 满意率 <input type="text" name="OwnerSatisfactionRate" />
+        <p>物业类型 <select name="PropertyType"><option value="1">高层住宅</option><option value="2">多层住宅（洋房、叠拼）</option><option value="3">公寓</option><option value="4">别墅</option><option value="5">其他</option><option value="6">高层住宅（商住）</option><option value="7">商业</option><option value="8">否</option></select> 非住宅类型 <select name="PropertyType2"><option value="1">办公楼</option><option value="2">写字楼</option><option value="3">学校</option><option value="4">医院</option><option value="5">场馆</option><option value="6">酒店</option><option value="7">产业园区</option><option value="8">商业综合体</option><option value="9">其他</option><option value="10">否</option></select> 满意率 <input type="text" name="OwnerSatisfactionRate" />
            建筑面积 <input type="text" name="BuildTotalArea" /> 楼栋数 <input type="text" name="BuildingNum" /> <input type="submit" value="保存项目" /></p>
     </form>
 </body>

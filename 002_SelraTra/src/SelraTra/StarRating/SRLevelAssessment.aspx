@@ -91,6 +91,9 @@
         }
         function addRow11(table, n) { addHonorRow(table, n); }
         function addRow12(table, n) { addHonorRow(table, n); }
+        // 已存荣誉的级别单选（id 为 序号_HonorLevel_C1..4、序号_HonorLevel_P1..2）：选中该行的第 n 级
+        function ChangeHonorLevel1(i, n) { document.getElementById(i + '_HonorLevel_C' + n).checked = true; }
+        function ChangeHonorLevel2(i, n) { document.getElementById(i + '_HonorLevel_P' + n).checked = true; }
         function isdel() { return confirm('确定删除选中的行？'); }
         function deleteRow(name, table) {
             [].forEach.call(table.querySelectorAll('input[name=' + name + ']:checked'), function (c) { table.deleteRow(c.closest('tr').rowIndex); });

@@ -35,7 +35,7 @@
     <form id="formFile" method="post" enctype="multipart/form-data" action="Norsalix_DevelopInfoAdd.aspx?method=postFile">
         <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 满意度 <input type="file" name="fileSatisfied" />
            银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
-           后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
+           <input type="hidden" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="../ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
     <script>
@@ -46,15 +46,31 @@
         }
         function load(method) { post('Norsalix_DevelopInfoAdd.aspx?method=' + method).then(function (t) { fill(method == 'GetOldInfo' ? t.substring(1) : t); }); }
         function cities(p) { var b = new URLSearchParams(); b.append('pName', p); post('Norsalix_DevelopInfoAdd.aspx?method=getCity', b).then(function (h) { document.getElementById('CompanyCity').innerHTML = h; }); }
+        // 代码把收到的一个后缀（fileName1）用于收到的每个文件：每个选中的文件单独上传，带它自己的后缀
         document.getElementById('formFile').addEventListener('submit', function (e) {
             e.preventDefault();
-            post(this.action, new FormData(this)).then(function (t) {
-                var r = Function('return ' + t)();
-                if (r.code != 1) { alert(r.message); return; }
-                info.elements.CompanyInfoFile.value = r.CompanyInfoFile || info.elements.CompanyInfoFile.value;
-                info.elements.SatisfiedFile.value = r.fileSatisfied || info.elements.SatisfiedFile.value;
-                info.elements.BankFile.value = r.BankFile || info.elements.BankFile.value;
-                info.elements.LogoFile.value = r.LogoFile || info.elements.LogoFile.value;
+            var f = this;
+            [].filter.call(f.querySelectorAll('input[type=file]'), function (i) { return i.files.length; }).forEach(function (i) {
+                var d = new FormData();
+                d.append(i.name, i.files[0]);
+                d.append('fileName1', i.files[0].name.split('.').pop().toLowerCase());
+                post(f.action, d).then(function (t) {
+                    var r = Function('return ' + t)();
+                    if (r.code != 1) { alert(r.message); return; }
+                    info.elements.CompanyInfoFile.value = r.CompanyInfoFile || info.elements.CompanyInfoFile.value;
+                    info.elements.SatisfiedFile.value = r.fileSatisfied || info.elements.SatisfiedFile.value;
+                    info.elements.BankFile.value = r.BankFile || info.elements.BankFile.value;
+                    info.elements.LogoFile.value = r.LogoFile || info.elements.LogoFile.value;
+                    alert('上传成功');
+                });
+            });
+        });
+        info.addEventListener('submit', function (e) {
+            e.preventDefault();
+            post(info.action, new URLSearchParams(new FormData(info))).then(function (t) {
+                var r = JSON.parse(t);
+                alert({ 100: '保存成功', 444: '请先登录', 445: '该活动已申报过' }[r.code] || '保存失败');
+                if (r.code == 100) location.reload();
             });
         });
     </script>
