@@ -913,9 +913,19 @@ namespace RegisterManager.Activity
             return Save(form, ref id, memberID);
         }
 
-        /// <summary>广东评审申报的项目保存（同 SaveProjectItems），outputId 返回申报主表 ID</summary>
+        /// <summary>
+        /// 广东评审申报的项目保存（同 SaveProjectItems），outputId 返回申报主表 ID。广东的项目清单（同其导入）在 SonProperty 的
+        /// Item 上读物业业态大类 LargePropertyType、小类 PropertyType、收费面积、物业费标准、合同总金额、房屋总户数与业委会情况
+        /// </summary>
         public ReturnCode GdSaveProjectItems(Dictionary<string, string> dict, ref string outputId)
         {
+            if (!dict.ContainsKey("SonProperty") && dict.ContainsKey("PropertyType"))
+            {
+                Func<string, string> v = k => dict.ContainsKey(k) ? dict[k] : "";
+                dict["SonProperty"] = string.Format("<Root><Item LargePropertyType=\"{0}\" PropertyType=\"{1}\" buildArea=\"{2}\" CostStandard=\"{3}\" ContractCapital=\"{4}\" HouseNumber=\"{5}\" QwnersCommittee=\"{6}\" /></Root>",
+                    PublicFuction.CNullToInt(v("LargePropertyType")), PublicFuction.CNullToInt(v("PropertyType")), PublicFuction.CStrToDec(v("buildArea")), PublicFuction.CStrToDec(v("CostStandard")),
+                    PublicFuction.CStrToDec(v("ContractCapital")), PublicFuction.CNullToInt(v("HouseNumber")), PublicFuction.CNullToInt(v("QwnersCommittee")));
+            }
             return SaveProjectItems(dict, ref outputId);
         }
 

@@ -4,6 +4,7 @@
 <%@ Register TagPrefix="uc" TagName="NorsalixLeftMenu" Src="~/SelraTra/UserControl/NorsalixLeftMenu.ascx" %>
 <%@ Register TagPrefix="uc" TagName="ActivityList" Src="~/SelraTra/UserControl/ActivityList.ascx" %>
 <%@ Register TagPrefix="uc" TagName="MyActivityList" Src="~/SelraTra/UserControl/MyActivityList.ascx" %>
+<%@ Register TagPrefix="uc" TagName="PractitionersInfoList" Src="~/SelraTra/UserControl/PractitionersInfoList.ascx" %>
 <!DOCTYPE html>
 <html>
 <head><meta charset="utf-8" /><title>会员中心</title></head>
@@ -15,6 +16,7 @@
         <uc:ActivityList ID="ActivityList1" runat="server" />
         <h3>我的申报</h3>
         <uc:MyActivityList ID="MyActivity1" runat="server" />
+        <% if (RegType == 10 || RegType == 13) { %><h3>从业信息</h3><uc:PractitionersInfoList ID="PractitionersInfoList" runat="server" /><% } %>
     </form>
 </body>
 </html>

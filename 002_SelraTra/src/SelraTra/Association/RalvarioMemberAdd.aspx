@@ -24,6 +24,7 @@
         <tr><td>所在省份</td><td><select name="CompanyProvince"><% foreach (System.Data.DataRow p in proTable.Rows) { %><option value="<%= p["AreaName"] %>"><%= p["AreaName"] %></option><% } %></select></td></tr>
     </table>
     <% if (canSave) { %><span class="can-save">可修改</span><% } %>
+    <% if (hidID.Value != "") { %><a href="RalvarioProjectItems.aspx?CompanyMemberID=<%= HttpUtility.UrlEncode(hidID.Value) %>">荣誉及在管项目</a><% } %>
 </form>
 </body>
 </html>

@@ -28,6 +28,7 @@
     </table>
     <% if (canSave) { %><button type="button" onclick="save()">保存</button><% } %>
     <span id="result"></span>
+    <% if (hidID.Value != "") { %><a href="QuaderioProjectItems.aspx?CompanyMemberID=<%= HttpUtility.UrlEncode(hidID.Value) %>">在管项目</a><% } %>
 </form>
 <script type="text/javascript">
     function save() {

@@ -44,9 +44,26 @@
     document.querySelectorAll('#projects a.del').forEach(function (a) {
         a.onclick = function () {
             fetch(page + '&method=del', { method: 'POST', body: new URLSearchParams({ pid: a.getAttribute('pid') }), credentials: 'same-origin' })
-                .then(function (r) { return r.text(); }).then(function (t) { document.getElementById('result').innerText = t; location.reload(); });
+                .then(function (r) { return r.json(); }).then(function (r) { alert(r.Code == 100 ? '删除成功' : r.Summary || '删除失败'); location.reload(); });
         };
     });
+    // 保存项目答 ReturnCode（Code 100 成功），保存证明文件（save1）不答内容，提交（save2）答项目数：都以提示显示
+    var frmProject = document.getElementById('frmProject');
+    if (frmProject) {
+        frmProject.onsubmit = function () {
+            fetch(frmProject.action, { method: 'POST', body: new URLSearchParams(new FormData(frmProject)), credentials: 'same-origin' })
+                .then(function (r) { return r.json(); }).then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Summary || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
+        document.getElementById('frmBankFile').onsubmit = function () {
+            fetch(this.action + '?' + new URLSearchParams(new FormData(this)), { credentials: 'same-origin' }).then(function () { alert('证明文件已保存'); });
+            return false;
+        };
+        document.getElementById('sumLink').onclick = function () {
+            fetch(this.href, { credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(function (t) { alert('已提交，在管项目 ' + t + ' 个'); });
+            return false;
+        };
+    }
 </script>
 </body>
 </html>

@@ -5,6 +5,7 @@
         <li><a href="<%= GetDefaultUrl() %>">首页</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/Default.aspx">入会申请</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>PrireVan/PropMemberAdd.aspx">申请表</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>PrireVan/PersonMemberAdd.aspx">个人会员申请表</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Activity/MyActivitySingUpDefault.aspx">我的活动报名</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/MyFeedbackList.aspx">意见反馈</a></li>
         <% if (GetThirdPartyAuth() == 1) { %><li><a href="<%= SelraTra.Common.Util.PathPrefix %>ThirdParty/Default.aspx">第三方机构</a></li><% } %>

@@ -16,11 +16,9 @@
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
         <p>省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
            城市 <input type="text" name="City" /> 项目名称 <input type="text" name="ProjectName" /></p>
-        <p>物业类型 <input type="text" name="PropertyType" /> 建筑面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" />
-           二手房均价 <input type="text" name="HouseFold" /> 年耗电量 <input type="text" name="ElectricLoss" /></p>
-        <p>合同截止 <input type="text" name="ContractCloseDate" /> 开发企业 <input type="text" name="DevelopName" /> 负责人 <input type="text" name="ProjectPerson" />
-           收缴率 <input type="text" name="CostPercent" /> 收费方式 <input type="text" name="CostType" /> 业委会 <input type="text" name="QwnersCommittee" /></p>
-        <p>获奖年份 <input type="text" name="RewardInfoYear" /> 获奖级别 <input type="text" name="RewardInfo" /> 项目来源 <input type="text" name="ProjectOrigin" /> 竣工年份 <input type="text" name="ProjectFinishYear" />
+        <p>物业业态大类 <select name="LargePropertyType"><option value="1">住宅物业</option><option value="2">商写物业</option><option value="3">城市服务</option></select> 物业业态小类 <select name="PropertyType"><option value="1">多层住宅物业</option><option value="2">高层住宅物业</option><option value="3">独立式住宅物业</option><option value="4">其他类型住宅物业</option><option value="5">工业园区物业</option><option value="6">学校物业</option><option value="7">医院物业</option><option value="8">写字楼物业</option><option value="9">商场物业</option><option value="10">酒店物业</option><option value="11">场馆物业</option><option value="12">公共交通物业</option><option value="13">其他类型商写物业</option><option value="14">城市环境卫生管理</option><option value="15">城市公共绿地养护</option><option value="16">市政基础设施养护</option><option value="17">城市市容市貌管理</option><option value="18">其他类型城市服务</option><option value="19">政府机关物业</option></select> 收费面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" /></p>
+        <p>合同开始 <input type="text" name="ContractBeginDate" /> 合同截止 <input type="text" name="ContractCloseDate" /> 服务方案类型 <select name="ServiceType"><option value="1">全委</option><option value="2">顾问</option><option value="3">单项</option></select>
+           合同总金额 <input type="text" name="ContractCapital" /> 员工数量 <input type="text" name="EmployerNumber" /> 房屋总户数 <input type="text" name="HouseNumber" /> 业委会 <select name="QwnersCommittee"><option value="1">未成立</option><option value="2">已成立</option><option value="3">筹备中</option></select>
            <input type="submit" value="保存项目" /></p>
     </form>
     <a href="ProjectItems.aspx?method=UpFinish&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">完成上传</a>
