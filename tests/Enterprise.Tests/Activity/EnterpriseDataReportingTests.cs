@@ -45,9 +45,19 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "develop" + resourceId);
 
             long developId, activityId = Declare(resourceId, out developId);
-            Assert.Contains("绿城物业服务公司", _site.Client.GetStringAsync("SelraTra/Activity/DevelopInfoAdd.aspx?id=" + activityId).Result);
+            // 我要修改 on the activity's page opens the return; its form saves under the return's id and the page shows the answer
+            string show = _site.Client.GetStringAsync("SelraTra/Activity/Show.aspx?ID=" + resourceId).Result;
+            PageForm.Script(show, "gomyActivityregister\\('" + activityId + "','1','" + resourceId + "'\\)");
+            PageForm edit = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId + "&id=" + activityId, "//form[@id='formInfo']");
+            Assert.Equal("绿城物业服务公司", edit["CompanyName"]);
+            PageForm.Script(edit.Html, @"send\(info\.action, new URLSearchParams\(new FormData\(info\)\)[\s\S]*alert\(\{ 100: '保存成功'");
+            Assert.Equal("{\"code\":100,\"id\":\"" + activityId + "\"}", edit.Set("CompanyName", "绿城物业服务有限公司").SubmitForText());
+            Assert.Equal("绿城物业服务有限公司", ActivitySite.Sql(_site, "SELECT CompanyName FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
 
             PageForm project = PageForm.Get(_site.Client, "SelraTra/Activity/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
+            // the property type and the other codes the list shows are offered as lists
+            Assert.Contains("<select name=\"PropertyType\"><option value=\"1\">多层住宅</option><option value=\"2\">高层住宅</option>", project.Html);
+            Assert.Contains("<select name=\"ProjectOrigin\"><option value=\"0\">承接所属或合作开发商项目</option>", project.Html);
             project.Set("City", "杭州市").Set("ProjectName", "西溪花园").Set("PropertyType", "2").Set("buildArea", "50000").Set("CostStandard", "2.5").Set("CostType", "1").Set("QwnersCommittee", "2").Set("ProjectOrigin", "0");
             Assert.StartsWith("{\"code\":100,", project.SubmitForText());
 
@@ -66,6 +76,7 @@ namespace Enterprise.Tests.Activity
 
             string list = _site.Client.GetStringAsync("SelraTra/Activity/ProjectItems.aspx?developId=" + developId).Result;
             Assert.Contains("西溪花园", list);
+            Assert.Contains("<td>高层住宅</td>", list);
             Assert.Contains("外拓第三方项目", list);
             Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectNum FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
             Assert.Equal(30000m, Convert.ToDecimal(ActivitySite.Sql(_site, "SELECT BusinessArea FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));

@@ -40,11 +40,17 @@ namespace Enterprise.Tests.Activity
                 PageForm.Script(form.Html, @"post\('Norsalix_DevelopInfoAdd.aspx\?method=getCity', b\)");
                 Assert.Contains("<option value='杭州市'>", m.Post(url + "?method=getCity", "pName", form["CompanyProvince"]));
 
+                // each chosen file goes alone, with its own suffix
                 PageForm upload = PageForm.Get(m.Client, url + "?resourceID=" + resource, "//form[@id='formFile']");
+                PageForm.Script(upload.Html, @"d\.append\(i\.name, i\.files\[0\]\);\s*d\.append\('fileName1', i\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
                 string uploaded = upload.Set("fileName1", "docx").SetFile("fileCompanyInfo", "intro.docx", Encoding.UTF8.GetBytes("企业介绍")).SubmitForText();
                 string intro = PageForm.Script(uploaded, "CompanyInfoFile:'([^']+)'").Groups[1].Value;
                 Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", intro)));
+                upload = PageForm.Get(m.Client, url + "?resourceID=" + resource, "//form[@id='formFile']");
+                string logo = PageForm.Script(upload.Set("fileName1", "jpg").SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).SubmitForText(), "LogoFile:'([^']+_4\\.jpg)'").Groups[1].Value;
+                Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)));
 
+                PageForm.Script(form.Html, @"post\(info\.action, new URLSearchParams\(new FormData\(info\)\)\)[\s\S]*alert\(\{ 100: '保存成功'");
                 string saved = form.Set("CompanyName", "华北物业").Set("MobilePhone", "13900000001").Set("CompanyCity", "杭州市").Set("CompanyInfoFile", intro).SubmitForText();
                 long activity = Convert.ToInt64(m.Scalar("SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=@p0", resource));
                 Assert.Equal("{\"code\":100,\"id\":\"" + activity + "\"}", saved);

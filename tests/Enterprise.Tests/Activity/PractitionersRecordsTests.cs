@@ -19,11 +19,13 @@ namespace Enterprise.Tests.Activity
         private const string Dir = "SelraTra/PractitionersInfo/";
         private const string SaveForm = "//form[contains(@action,'method=save')]";
 
-        /// <summary>The member files (and so submits) a report from the Add page of its kind; returns the report ID.</summary>
+        /// <summary>The member home (association 13) lists the statistics to file; the member files (and so submits) one from its Add page; returns the report ID.</summary>
         private static long File(Member m, string kind, int typeId, string total)
         {
-            long resource = Convert.ToInt64(m.Scalar("INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', @p0, @p1, GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)", typeId, "从业人员统计" + kind + m.UserName));
-            PageForm add = PageForm.Get(m.Client, Dir + "Norsalix_PractitionersInfoAdd_" + kind + ".aspx?resourceID=" + resource, SaveForm);
+            long resource = Convert.ToInt64(m.Scalar("INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600117', @p0, @p1, GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)", typeId, "从业人员统计" + kind + m.UserName));
+            string link = null;
+            m.AsAssociation(13, () => link = PageForm.Script(m.Get("SelraTra/Default.aspx"), "/SelraTra/PractitionersInfo/(Norsalix_PractitionersInfoAdd_" + kind + "\\.aspx\\?resourceID=" + resource + ")").Groups[1].Value);
+            PageForm add = PageForm.Get(m.Client, Dir + link, SaveForm);
             Assert.Contains("\"code\":100", add.Set("InfoContactName", "李会计").Set("EmployeeTotal_" + (kind == "Year" ? "0" : "2"), total).SubmitForText());
             return Convert.ToInt64(m.Scalar("SELECT ID FROM Register_WebResourcePractitionersInfo WHERE ResourceID=@p0", resource));
         }
@@ -67,7 +69,9 @@ namespace Enterprise.Tests.Activity
             using (Member m = new Member(_site))
             {
                 File(m, "Year", 5, "420");
-                string page = m.Get(Dir + "Norsalix_PractitionersInfoHistory.aspx");
+                string history = null;
+                m.AsAssociation(13, () => history = PageForm.Script(m.Get("SelraTra/Default.aspx"), "/SelraTra/PractitionersInfo/(Norsalix_PractitionersInfoHistory\\.aspx)").Groups[1].Value);
+                string page = m.Get(Dir + history);
                 Assert.Contains("李会计", page);
                 string url = PageForm.Script(page, @"fetch\('([^']+method=GetList)'").Groups[1].Value;
                 string list = m.Get(Dir + url);

@@ -65,6 +65,13 @@ namespace Enterprise.Tests.Activity
             string list = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result;
             Assert.Equal("1", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "hasproject", activityId));
             Assert.Contains("粤海花园", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result);
+            // the list's form offers the property types and codes the list shows, and the list shows the project it saves
+            PageForm project = PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
+            project.Set("City", "广州市").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
+            Assert.StartsWith("{\"code\":100,", project.SubmitForText());
+            string projects = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result;
+            Assert.Contains("珠江花园", projects);
+            Assert.Contains("<td class='Center'>筹备中</td>", projects);
             Assert.Contains("\"Code\":100", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "upload", activityId));
         }
 

@@ -45,7 +45,11 @@ namespace Enterprise.Tests.Activity
             string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
             Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);
             Assert.Contains("<td>住宅物业服务星级评定</td><td>待上报</td>", home);
-            Assert.Contains("星级评定申报（非住宅）", _site.Client.GetStringAsync("SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId).Result);
+            // the non-residential form posts from its script and shows the answer as a message
+            PageForm non = PageForm.Get(_site.Client, "SelraTra/StarRating/SRNonResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(non.Html, @"fetch\(f\.action, \{ method: 'POST', body: new FormData\(f\)[\s\S]*alert\(r\.code == 200 \? '保存成功'");
+            Assert.Equal("{\"code\":200}", non.Set("CompanyName", "非住宅物业").Set("status", "0").SubmitForText());
+            Assert.Equal("非住宅物业", ActivitySite.Sql(_site, "SELECT N.CompanyName FROM Register_WebResourceActivity_StarRating_NonResidential N JOIN Register_WebResourceActivity B ON N.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
         }
 
         [Fact]
@@ -63,6 +67,9 @@ namespace Enterprise.Tests.Activity
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId).Result;
             Assert.Contains("value=\"等级物业\"", page);
             Assert.Contains("省级示范项目", page);
+            // a saved honour's level radios call ChangeHonorLevel1, which the page defines
+            PageForm.Script(page, "onclick='ChangeHonorLevel1\\(0, 1\\)'");
+            PageForm.Script(page, @"function ChangeHonorLevel1\(i, n\) \{ document\.getElementById\(i \+ '_HonorLevel_C' \+ n\)\.checked = true; \}");
 
             // the signed form first takes a file group from the page's uploadFile, which goes into the hidden field of the same name
             PageForm signed = PageForm.Get(_site.Client, "SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");

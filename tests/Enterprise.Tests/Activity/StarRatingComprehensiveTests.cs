@@ -29,6 +29,7 @@ namespace Enterprise.Tests.Activity
                 string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(m.Client, "SelraTra.StarRating.SRComprehensive", "uploadFile", "{}"), "\\d+").Value;
                 form.Set("CompanyName", "综合物业").Set("IntermediateProfessionalNum", "12").Set("HasBuiltParty", "1")
                     .Set("File_HasBuiltParty", group).SetFile("File_HasBuiltParty", "party.txt", Encoding.UTF8.GetBytes("党支部"));
+                PageForm.Script(form.Html, @"fetch\(f\.action, \{ method: 'POST', body: new FormData\(f\)[\s\S]*alert\(r\.code == 200 \? '保存成功'");
                 string saved = form.SubmitForText();
                 long activity = Convert.ToInt64(m.Scalar("SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=@p0 AND MemberID=@p1", resource, m.ID));
                 Assert.Equal("{\"code\":200,\"id\":\"" + activity + "\"}", saved);

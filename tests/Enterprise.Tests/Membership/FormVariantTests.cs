@@ -24,7 +24,8 @@ namespace Enterprise.Tests.Membership
         {
             using (var m = new Member(_site))
             {
-                const string person = "SelraTra/PrireVan/PersonMemberAdd.aspx";
+                // the member menu opens the personal member form
+                string person = "SelraTra/" + PageForm.Script(m.Get("SelraTra/Association/Default.aspx"), @"href=""[^""]*(PrireVan/PersonMemberAdd\.aspx)"">个人会员申请表").Groups[1].Value;
                 Assert.StartsWith("0§", PageForm.Get(m.Client, person, "//form[@id='frmMember']").Set("CompanyName", "多协会物业公司").SubmitForText());
                 foreach (string page in new[] { "Association/MemberAdd", "Association/FenmerexMemberAdd", "Association/GdMemberAdd", "Association/GyMemberAdd",
                     "Association/RalvarioMemberAdd", "Association/SocMemberAdd", "Association/NorsalixSocMemberAdd", "Association/SuppMemberAdd",

@@ -78,7 +78,13 @@ namespace Enterprise.Tests.Membership
             using (var m = new Member(_site))
             {
                 long cid = Apply(m);
-                string url = "SelraTra/PrireVan/QuaderioProjectItems.aspx?CompanyMemberID=" + cid;
+                // the membership form opens its project list; the list's answers show as messages
+                string url = "SelraTra/PrireVan/" + PageForm.Script(m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"), "QuaderioProjectItems.aspx\\?CompanyMemberID=" + cid).Value;
+                string page = m.Get(url);
+                PageForm.Script(page, @"fetch\(frmProject\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(frmProject\)\)[\s\S]*alert\(r\.Code == 100 \? '保存成功'");
+                PageForm.Script(page, @"alert\('证明文件已保存'\)");
+                PageForm.Script(page, @"alert\('已提交，在管项目 ' \+ t");
+                PageForm.Script(page, @"alert\(r\.Code == 100 \? '删除成功'");
                 string r = PageForm.Get(m.Client, url, "//form[@id='frmProject']").Set("ProjectName", "翠苑小区").Set("BuildName", "翠苑").Set("ProjectCity", "杭州")
                     .Set("ProjectCounty", "西湖区").Set("PropertyType", "2").Set("ProjectArea", "12.5").Set("CostStandard", "1.8").SubmitForText();
                 Assert.Contains("\"Code\":100", r);

@@ -84,7 +84,8 @@ namespace Enterprise.Tests.Membership
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "荣誉公司" + m.UserName, "MemberType", "2");
                 long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
-                string url = "SelraTra/Association/RalvarioProjectItems.aspx?CompanyMemberID=" + cid;
+                // the membership form opens its honours and projects
+                string url = "SelraTra/Association/" + PageForm.Script(m.Get("SelraTra/Association/RalvarioMemberAdd.aspx"), "RalvarioProjectItems.aspx\\?CompanyMemberID=" + cid).Value;
                 PageForm page = PageForm.Get(m.Client, url);
                 PageForm.Script(page.Html, "'method=' \\+ method");
                 PageForm.Script(page.Html, "Activity.SaveProject\\(\\)");
