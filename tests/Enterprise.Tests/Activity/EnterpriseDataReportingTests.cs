@@ -58,6 +58,7 @@ namespace Enterprise.Tests.Activity
             // the property type and the other codes the list shows are offered as lists
             Assert.Contains("<select name=\"PropertyType\"><option value=\"1\">多层住宅</option><option value=\"2\">高层住宅</option>", project.Html);
             Assert.Contains("<select name=\"ProjectOrigin\"><option value=\"0\">承接所属或合作开发商项目</option>", project.Html);
+            PageForm.Script(project.Html, @"fetch\(saveForm\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(saveForm\)\)[\s\S]*alert\(r\.code == 100 \? '保存成功' : r\.message");
             project.Set("City", "杭州市").Set("ProjectName", "西溪花园").Set("PropertyType", "2").Set("buildArea", "50000").Set("CostStandard", "2.5").Set("CostType", "1").Set("QwnersCommittee", "2").Set("ProjectOrigin", "0");
             Assert.StartsWith("{\"code\":100,", project.SubmitForText());
 

@@ -67,6 +67,7 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("粤海花园", _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result);
             // the list's form offers the property types and codes the list shows, and the list shows the project it saves
             PageForm project = PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(project.Html, @"alert\(r\.code == 100 \? '保存成功' : r\.msg");
             project.Set("City", "广州市").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
             Assert.StartsWith("{\"code\":100,", project.SubmitForText());
             string projects = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result;

@@ -41,5 +41,14 @@
         var province = document.querySelector('select[name=Province]');
         if (province) cities(province.value);
     </script>
+    <script type="text/javascript">
+        // 保存项目的答复以提示显示，保存成功后重新打开清单
+        var saveForm = document.querySelector('form[action*="method=save"]');
+        if (saveForm) saveForm.onsubmit = function () {
+            fetch(saveForm.action, { method: 'POST', body: new URLSearchParams(new FormData(saveForm)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.code == 100 ? '保存成功' : r.message || '保存失败'); if (r.code == 100) location.reload(); });
+            return false;
+        };
+    </script>
 </body>
 </html>

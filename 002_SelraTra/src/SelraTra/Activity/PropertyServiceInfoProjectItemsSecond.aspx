@@ -19,5 +19,14 @@
         <p>物业类型 <select name="PropertyType"><option value="1">高层住宅</option><option value="2">多层住宅（洋房、叠拼）</option><option value="3">公寓</option><option value="4">别墅</option><option value="5">其他</option><option value="6">高层住宅（商住）</option><option value="7">商业</option><option value="8">否</option></select> 非住宅类型 <select name="PropertyType2"><option value="1">办公楼</option><option value="2">写字楼</option><option value="3">学校</option><option value="4">医院</option><option value="5">场馆</option><option value="6">酒店</option><option value="7">产业园区</option><option value="8">商业综合体</option><option value="9">其他</option><option value="10">否</option></select> 满意率 <input type="text" name="OwnerSatisfactionRate" />
            建筑面积 <input type="text" name="BuildTotalArea" /> 楼栋数 <input type="text" name="BuildingNum" /> <input type="submit" value="保存项目" /></p>
     </form>
+    <script type="text/javascript">
+        // 保存项目的答复以提示显示，保存成功后重新打开清单
+        var saveForm = document.querySelector('form[action*="method=save"]');
+        if (saveForm) saveForm.onsubmit = function () {
+            fetch(saveForm.action, { method: 'POST', body: new URLSearchParams(new FormData(saveForm)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Summary || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
+    </script>
 </body>
 </html>

@@ -49,5 +49,14 @@
         function cities() { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { document.getElementsByName('City')[0].innerHTML = t; }); }
         if (province) { province.onchange = cities; cities(); }
     </script>
+    <script type="text/javascript">
+        // 保存项目的答复以提示显示，保存成功后重新打开清单
+        var saveForm = document.querySelector('form[action*="method=save"]');
+        if (saveForm) saveForm.onsubmit = function () {
+            fetch(saveForm.action, { method: 'POST', body: new URLSearchParams(new FormData(saveForm)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Summary || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
+    </script>
 </body>
 </html>
