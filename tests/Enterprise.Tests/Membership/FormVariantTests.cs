@@ -24,7 +24,8 @@ namespace Enterprise.Tests.Membership
         {
             using (var m = new Member(_site))
             {
-                const string person = "SelraTra/PrireVan/PersonMemberAdd.aspx";
+                // the member menu opens the personal member form
+                string person = "SelraTra/" + PageForm.Script(m.Get("SelraTra/Association/Default.aspx"), @"href=""[^""]*(PrireVan/PersonMemberAdd\.aspx)"">个人会员申请表").Groups[1].Value;
                 // no saved rows yet: 添加证书 adds a row of the boxes that save() writes into OtherContact
                 PageForm blank = PageForm.Get(m.Client, person, "//form[@id='frmMember']");
                 PageForm.Script(blank.Html, @"onclick=""BtnAdd\(\)""");
