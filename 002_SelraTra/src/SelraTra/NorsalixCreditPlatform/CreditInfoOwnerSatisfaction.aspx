@@ -11,7 +11,7 @@
         <div>良好信用信息　企业：<%= GetValue("CompanyName") %>　状态：<%= GetValue("ReportingStatus") %></div>
         <div>业主满意度（%）<input name="OwnerSatisfactionRate" value="<%= GetValue("OwnerSatisfactionRate") %>" /></div>
         <div>公示材料 <input type="hidden" id="hidPublicityFile" runat="server" /><input type="hidden" name="PublicityFile" value="<%= GetValue("PublicityFile") %>" />
-            <%= GetEditPublicityFileList %><asp:FileUpload ID="PublicityFile" runat="server" AllowMultiple="true" /></div>
+            <%= GetEditPublicityFileList %><asp:FileUpload ID="PublicityFile" runat="server" AllowMultiple="true" multiple="multiple" /></div>
         <table id="LessonTable">
             <tr><th></th><th>成果名称</th><th>类别</th><th>级别</th><th>成果内容</th><th>取得日期</th><th>附件</th></tr>
             <asp:PlaceHolder ID="WorkPH" runat="server" />
