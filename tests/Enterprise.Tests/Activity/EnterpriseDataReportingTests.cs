@@ -174,6 +174,11 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Resource("数据采集（成都）");
             ActivitySite.RegisterAndLogIn(_site, "cddevelop" + resourceId);
+            // each chosen file goes alone, with its own suffix
+            PageForm upload = PageForm.Get(_site.Client, "SelraTra/Activity/Cd_DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[@id='formFile']");
+            PageForm.Script(upload.Html, @"d\.append\(i\.name, i\.files\[0\]\);\s*d\.append\('fileName1', i\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
+            string logo = PageForm.Script(upload.Set("fileName1", "jpg").SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).SubmitForText(), "LogoFile:'([^']+_4\\.jpg)'").Groups[1].Value;
+            Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)));
             string saved = ActivitySite.Post(_site, "SelraTra/Activity/Cd_DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "蓉城物业" } });
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("{\"code\":100,\"resourceID\":\"" + activityId + "\"}", saved);

@@ -32,10 +32,10 @@
         <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select>
         <% if (canSave) { %><input type="submit" value="提交" /><% } %></p>
     </form>
-    <form method="post" enctype="multipart/form-data" action="Cd_DevelopInfoAdd.aspx?method=postFile">
+    <form id="formFile" method="post" enctype="multipart/form-data" action="Cd_DevelopInfoAdd.aspx?method=postFile">
         <p>企业介绍 <input type="file" name="fileCompanyInfo" /> 满意度 <input type="file" name="fileSatisfied" />
            银行资信 <input type="file" name="fileBank" /> 企业 logo <input type="file" name="fileLogo" />
-           后缀 <input type="text" name="fileName1" /> <input type="submit" value="上传" /></p>
+           <input type="hidden" name="fileName1" /> <input type="submit" value="上传" /></p>
     </form>
     <% if (hidID.Value != "") { %><a href="Cd_ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(GetValue("DevelopID")) %>">项目清单</a><% } %>
     <script type="text/javascript">
@@ -47,6 +47,25 @@
             });
             return false;
         };
+        // 代码把收到的一个后缀（fileName1）用于收到的每个文件：每个选中的文件单独上传，带它自己的后缀
+        document.getElementById('formFile').addEventListener('submit', function (e) {
+            e.preventDefault();
+            var f = this;
+            [].filter.call(f.querySelectorAll('input[type=file]'), function (i) { return i.files.length; }).forEach(function (i) {
+                var d = new FormData();
+                d.append(i.name, i.files[0]);
+                d.append('fileName1', i.files[0].name.split('.').pop().toLowerCase());
+                fetch(f.action, { method: 'POST', body: d, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(function (t) {
+                    var r = Function('return ' + t)();
+                    if (r.code != 1) { alert(r.message); return; }
+                    info.elements.CompanyInfoFile.value = r.CompanyInfoFile || info.elements.CompanyInfoFile.value;
+                    info.elements.SatisfiedFile.value = r.fileSatisfied || info.elements.SatisfiedFile.value;
+                    info.elements.BankFile.value = r.BankFile || info.elements.BankFile.value;
+                    info.elements.LogoFile.value = r.LogoFile || info.elements.LogoFile.value;
+                    alert('上传成功');
+                });
+            });
+        });
     </script>
 </body>
 </html>
