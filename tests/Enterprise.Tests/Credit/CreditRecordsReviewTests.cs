@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Data;
+using System.Net.Http;
 using System.Text;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -68,6 +69,16 @@ namespace Enterprise.Tests.Credit
             PageForm.Script(page, "src=\"CreditItems\\.js\"");
             Match added = PageForm.Script(page, "function addRow11\\(t, n\\)[\\s\\S]+?page\\.uploadFile\\(\\)[\\s\\S]+?id='\" \\+ p \\+ \"(Type)' value='(00)'[\\s\\S]+?id='\" \\+ p \\+ \"(DetailType)' value='0\" \\+ n");
             string group = Regex.Match(Ajax(member, "ExcellentInfo", "uploadFile", new { }), "\"value\":\"(\\d+)\"").Groups[1].Value;
+            // 行的上传按钮（CreditItems.js 的 ns_swfupload）：选的文件随组号交上传处，存入行的附件组
+            PageForm.Script(page, "new ns_swfupload\\(\\{ ID: \"BtnUpLoad\" \\+ n \\+ \"_\" \\+ i, UploadProgress: \"fsUploadProgress\" \\+ n \\+ \"_\" \\+ i, FileID: file \\}\\)");
+            Match upload = PageForm.Script(member.Get("SelraTra/CreditManage/CreditItems.js"), "d\\.append\\(\"(FileID)\", o\\.FileID\\);[\\s\\S]+?d\\.append\\(\"(\\w+)\", f\\)[\\s\\S]+?x\\.open\\(\"POST\", \"([^\"]+)\"");
+            using (MultipartFormDataContent files = new MultipartFormDataContent())
+            {
+                files.Add(new StringContent(group), upload.Groups[1].Value);
+                files.Add(new ByteArrayContent(Encoding.ASCII.GetBytes("%PDF-1.4")), upload.Groups[2].Value, "complaint.pdf");
+                Uri endpoint = new Uri(new Uri(member.Client.BaseAddress, negative), upload.Groups[3].Value);
+                Assert.Contains("\"Code\":100", member.Client.PostAsync(endpoint, files).Result.Content.ReadAsStringAsync().Result);
+            }
             call = PageForm.Script(page, "page\\.SaveInfo\\(f\\.join\\(\"\\|\"\\), \"(\\d+)\", \"(10)\", \"([^\"]*)\", \"(\\d+)\", \"([^\"]*)\"\\)");
             Assert.Contains("100", Ajax(member, "ExcellentInfo", "SaveInfo", new
             {
@@ -77,8 +88,11 @@ namespace Enterprise.Tests.Credit
             }));
             Assert.Equal(32m, Convert.ToDecimal(member.Scalar("SELECT CompanyScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             string negId = member.Scalar("SELECT ID FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=0 AND DetailType=1 AND FileID=@p1", developId, group).ToString();
-            // 重开时行的附件组链到附件组页面
-            Assert.Contains("FileID: " + group + ", Encrypt: false });", member.Get(negative));
+            // 组内有上传的文件；重开时行列出它，上传按钮用行的附件组
+            Assert.Equal("complaint.pdf", member.Scalar("SELECT FileName FROM System_File WHERE FileID=@p0", group));
+            string reopenedNegative = member.Get(negative);
+            Assert.Contains("complaint.pdf", reopenedNegative);
+            Assert.Contains("FileID: " + group + ", Encrypt: false });", reopenedNegative);
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);

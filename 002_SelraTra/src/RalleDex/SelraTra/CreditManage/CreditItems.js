@@ -14,7 +14,25 @@ document.addEventListener('DOMContentLoaded', function () {
 function downLoadFile(url) {
     window.open(url);
 }
-// 行的附件组（FileID）：在 ID 所指处放上附件组页面（downFile.aspx?FileID=，列出组内文件）的链接
+// 行的附件组（FileID）的上传按钮：在 ID 所指处放上选文件框（可多选），选好的文件随组号交上传处（upFile.ashx，存入该组），
+// 然后在 UploadProgress 所指处列出组内文件（downFile.aspx?Action=getdowloadlist）和附件组页面（downFile.aspx?FileID=）的链接
 function ns_swfupload(o) {
-    document.getElementById(o.ID).innerHTML = "<a href='../../SystemManager/system/downFile.aspx?FileID=" + o.FileID + "' target='_blank'>附件</a>";
+    var box = document.createElement("input");
+    box.type = "file";
+    box.multiple = true;
+    box.onchange = function () {
+        var d = new FormData(), x = new XMLHttpRequest();
+        d.append("FileID", o.FileID);
+        [].forEach.call(box.files, function (f) { d.append("Filedata", f); });
+        x.open("POST", "../../SystemManager/system/upFile.ashx", false);
+        x.send(d);
+        var r = JSON.parse(x.responseText);
+        alert(r.Summary);
+        if (r.Code != 100) return;
+        x.open("GET", "../../SystemManager/system/downFile.aspx?Action=getdowloadlist&FileID=" + o.FileID, false);
+        x.send();
+        document.getElementById(o.UploadProgress).innerHTML = x.responseText + "<a href='../../SystemManager/system/downFile.aspx?FileID=" + o.FileID + "' target='_blank'>附件</a>";
+        box.value = "";
+    };
+    document.getElementById(o.ID).appendChild(box);
 }

@@ -37,9 +37,9 @@
             var i = next++, p = "type" + n + "_" + i + "_", file = unescape(page.uploadFile().value);
             t.insertRow(-1).innerHTML = "<td><input type='checkbox' name='check_type" + n + "' /><input type='hidden' id='" + p + "Type' value='00' /><input type='hidden' id='" + p + "DetailType' value='0" + n + "' /></td>"
                 + "<td><input type='date' id='" + p + "AppearDate' /></td><td><textarea id='" + p + "CertificateNo'></textarea></td><td><textarea id='" + p + "Froms'></textarea></td>"
-                + "<td><textarea id='" + p + "Remark'></textarea></td><td><input type='hidden' id='" + p + "FileID' value='" + file + "' /><span id='BtnUpLoad" + n + "_" + i + "'></span></td>"
+                + "<td><textarea id='" + p + "Remark'></textarea></td><td><input type='hidden' id='" + p + "FileID' value='" + file + "' /><span id='BtnUpLoad" + n + "_" + i + "'></span><div id='fsUploadProgress" + n + "_" + i + "'></div></td>"
                 + "<td><input id='" + p + "NegativeScore' /></td>";
-            new ns_swfupload({ ID: "BtnUpLoad" + n + "_" + i, FileID: file });
+            new ns_swfupload({ ID: "BtnUpLoad" + n + "_" + i, UploadProgress: "fsUploadProgress" + n + "_" + i, FileID: file });
         }
         // 各行字段 typen_序号_列名=值（escape）以 | 相连，交 SaveInfo（type 10 为不良信息）；显示回答
         function save() {
