@@ -1,6 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/Site_Cre.Master" AutoEventWireup="true" Inherits="RalleDex.NewsInfo_Cre" Title="资讯" %>
 <%@ Register Src="~/control/hotNews.ascx" TagPrefix="uc" TagName="hotNews" %>
-<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"></asp:Content>
+<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"><script type="text/javascript" src="NewsInfo.js"></script></asp:Content>
 <asp:Content ID="cMain" ContentPlaceHolderID="Page_Content" runat="server">
     <div class="classImg"><%= strImg %></div>
     <asp:Repeater ID="rptNewsInfo" runat="server">

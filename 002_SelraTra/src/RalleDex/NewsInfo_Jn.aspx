@@ -1,7 +1,7 @@
 <%@ Page Language="C#" MasterPageFile="~/Site_jn.Master" AutoEventWireup="true" Inherits="RalleDex.NewsInfo_Jn" Title="资讯" %>
 <%@ Register Src="~/control/navSearch.ascx" TagPrefix="uc" TagName="navSearch" %>
 <%@ Register Src="~/control/hotNews.ascx" TagPrefix="uc" TagName="hotNews" %>
-<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"></asp:Content>
+<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"><script type="text/javascript" src="NewsInfo.js"></script></asp:Content>
 <asp:Content ID="cMain" ContentPlaceHolderID="Main" runat="server">
     <uc:navSearch ID="ucNavSearch" runat="server" />
     <div class="classImg"><%= strImg %></div>

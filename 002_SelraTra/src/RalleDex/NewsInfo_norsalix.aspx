@@ -1,5 +1,5 @@
 <%@ Page Language="C#" MasterPageFile="~/Site_norsalix.Master" AutoEventWireup="true" Inherits="RalleDex.NewsInfo_norsalix" Title="资讯" %>
-<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"></asp:Content>
+<asp:Content ID="cHead" ContentPlaceHolderID="head" runat="server"><script type="text/javascript" src="NewsInfo.js"></script></asp:Content>
 <asp:Content ID="cMain" ContentPlaceHolderID="Main" runat="server">
     <div class="classImg"><%= strImg %></div>
     <asp:Repeater ID="rptNewsInfo" runat="server">

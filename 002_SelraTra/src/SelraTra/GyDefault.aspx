@@ -44,5 +44,36 @@
         <h3>会费</h3><uc:MyFeeList ID="MyFee" runat="server" />
         <h3>票据</h3><uc:BillList ID="TabPage8" runat="server" />
     </form>
+    <div id="trwindow"></div>
+    <script type="text/javascript" src="<%= ResolveUrl("~/ajaxpro/SelraTra.Meeting.AjaxWeb,SelraTra.ashx") %>"></script>
+    <script type="text/javascript">
+        var _window = {
+            show: function (html) { document.getElementById('trwindow').innerHTML = html; },
+            hide: function () { document.getElementById('trwindow').innerHTML = ''; }
+        };
+        // 我的会议 (TabPage NorsalixMyMeetingList): a registration opens for change on the association's meeting page,
+        // 删除 drops it, 下载报到二维码 shows its people with their QR codes (the view Meeting/AjaxWeb.aspx builds)
+        var _trclass = {
+            NorsalixEdit: function (id) { location.href = 'Meeting/MeetingInfoV2_Norsalix.aspx?method=edit&cid=' + id; },
+            NorsalixEdit_Defult: function (id) { _trclass.NorsalixEdit(id); },
+            del: function (id) {
+                if (!confirm('删除这条报名？')) return;
+                SelraTra.Meeting.AjaxWeb.DelMemberRegister(id, function (r) {
+                    alert(r.error ? r.error.Message : unescape(/text:"([^"]*)"/.exec(r.value)[1]));
+                    location.reload();
+                });
+            },
+            NewList_Defult: function (id) {
+                var x = new XMLHttpRequest();
+                x.open('GET', 'Meeting/AjaxWeb.aspx?method=NewList&ID=' + id);
+                x.onload = function () { _window.show(x.responseText.replace(/src='QCodeImg\//g, "src='Meeting/QCodeImg/")); }; // its images sit beside it
+                x.send();
+            },
+            ShowQC: function (id) {
+                var imgs = document.getElementsByName('QCimg');
+                for (var i = 0; i < imgs.length; i++) imgs[i].style.display = imgs[i].getAttribute('member') == id ? '' : 'none';
+            }
+        };
+    </script>
 </body>
 </html>

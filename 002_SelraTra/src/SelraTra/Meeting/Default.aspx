@@ -34,9 +34,37 @@
             NewEdit: function (id) {
                 SelraTra.Meeting.AjaxWeb.getMemberRegister(id, function (r) {
                     var m = r.error ? [0, r.error.Message] : /summary:"([^"]*)"/.exec(r.value);
-                    if (m) alert(m[1]); else _window.show(unescape(r.value));
+                    if (m) alert(m[1]); else { _member.tpl = null; _window.show(unescape(r.value)); }
                 });
             },
+            // 增加 of a company's change form: a further person block, built as the form's first one with its fields empty
+            // and the person's ID 0 (a new person); its element ids take a new number in place of the person's ID
+            memberadd: function () {
+                var list = document.getElementById('MemberList'), tpl = _member.tpl || list.querySelector('fieldset.member');
+                if (tpl == null) return;
+                var box = document.createElement('div'), key = String(new Date().getTime());
+                box.innerHTML = tpl.outerHTML.replace(new RegExp('([A-Za-z(])' + tpl.id.substring('member'.length) + '(?!\\d)', 'g'), '$1' + key);
+                var p = box.firstChild, els = p.querySelectorAll('input,select,textarea');
+                for (var i = 0; i < els.length; i++) {
+                    var e = els[i];
+                    if (e.name == 'hidID') e.value = '0';
+                    else if (e.type == 'radio' || e.type == 'checkbox') e.checked = false;
+                    else if (e.tagName == 'SELECT') e.selectedIndex = 0;
+                    else e.value = '';
+                }
+                list.appendChild(p);
+                for (var i = 0; i < els.length; i++) if (els[i].onchange) els[i].onchange();
+            },
+            // the rows of the change form: 是否购买教材 shows 领取教材方式 for 是 (1), 是否需要发票 the invoice fields for 需要 (1)
+            ShowReceiveWay: function (radio) { document.getElementById('liReceiveBookWay').style.display = radio.value == '1' ? '' : 'none'; },
+            ShowBillNeed: function (need) { document.getElementById('spnBillNeed').style.display = need == 1 ? '' : 'none'; },
+            // 住宿意向 or the stay dates changed: the span InOutDate shows for 单住 (1) only, as the form is written
+            ShowHotel: function () {
+                var h = document.querySelector('#trwindow input[name=IsHotel]:checked');
+                document.getElementById('InOutDate').style.display = h != null && h.id == 'IsHotel_1' ? '' : 'none';
+            },
+            // 是否用餐 / 是否参观: the window has no further fields for them; the checked choice is what 提交修改 sends
+            ShowMeal: function (radio) { radio.checked = true; },
             // its 提交修改: the window's fields to AjaxWeb.TrainingClassRegisterEdit; v is the checked radio of a name, else the field of that id
             registersavedo: function (id) {
                 var w = document.getElementById('trwindow'), v = function (n) {
@@ -74,6 +102,21 @@
             ShowQC: function (id) {
                 var imgs = document.getElementsByName('QCimg');
                 for (var i = 0; i < imgs.length; i++) imgs[i].style.display = imgs[i].getAttribute('member') == id ? '' : 'none';
+            }
+        };
+        // the change form's selects of 专业 and 职务: their 请说明 field (span) shows when 其他 (0) or nothing (less) is chosen
+        var _reg = {
+            chg: function (select, span) { document.querySelector(span).style.display = document.querySelector(select).value <= 0 ? '' : 'none'; }
+        };
+        // 删除 of a person in a company's change form: the person's block goes (kept as the pattern of 增加 should it be the last);
+        // 提交修改 then saves the registration with the people left
+        var _member = {
+            tpl: null,
+            del: function (id) {
+                var p = document.getElementById('member' + id);
+                if (p == null || !confirm('删除这名报名人员？')) return;
+                if (_member.tpl == null) _member.tpl = p.cloneNode(true);
+                p.parentNode.removeChild(p);
             }
         };
         // the change form in the window (AjaxWeb.getMemberRegister): a person's 身份证 (RegisterID{id}) left: the member registered

@@ -65,6 +65,8 @@
             body.appendChild(row);
             return row;
         },
+        // the selects of 专业 and 职务 in the meetings' part (AjaxWeb.getTrainingClass): their 请说明 field (span) shows when 其他 (0) or nothing (less) is chosen
+        chg: function (select, span) { document.querySelector(span).style.display = document.querySelector(select).value <= 0 ? '' : 'none'; },
         classes: function () {
             var ids = [], c = document.querySelectorAll('input[name=CID]:checked');
             for (var i = 0; i < c.length; i++) ids.push(c[i].value);
@@ -125,6 +127,8 @@
             return false;
         }
     };
+    // 增加 in the meetings' part of a company (AjaxWeb.getTrainingClass): a further person in the people table, which the form sends
+    var _trclass = { memberadd: function () { _reg.add('students'); } };
     function HotelNameChange() { _reg.hotel(); }
     // a night ticked or not (HoteDay_i): the meals of that day (HasBreakfast_i, HasLunch_i, HasDinner_i) go with it
     function CheckDate(i) {

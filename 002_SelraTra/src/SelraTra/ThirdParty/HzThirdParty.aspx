@@ -8,4 +8,16 @@
     <p>所在省份 <select name="Province"><%= GetSelectProvinces(proTable, GetValue("Province")) %></select></p>
     <table id="region"><%= GetRegionContent() %></table>
     <table id="achievements"><%= GetMainAchievements() %></table>
+    <script type="text/javascript">
+        // a region select changed (省份, 城市, 区县): the next select of its row (named by its cid) gets the areas under the
+        // chosen one from the page, and the selects after that are emptied the same way
+        var Member = {
+            AddressChange: function (select) {
+                var next = select.parentNode.parentNode.querySelector('select[name=' + select.getAttribute('cid') + ']'), x = new XMLHttpRequest();
+                x.open('GET', '?method=GetCitys&name=' + encodeURIComponent(select.value) + '&dname=' + encodeURIComponent(next.getAttribute('dname')));
+                x.onload = function () { next.innerHTML = x.responseText; if (next.getAttribute('cid')) Member.AddressChange(next); };
+                x.send();
+            }
+        };
+    </script>
 </asp:Content>

@@ -47,6 +47,12 @@ namespace SelraTra.ThirdParty
             view = Request.QueryString["view"];
             isAdmin = Request.QueryString["isAdmin"];
             var method = Request.QueryString["method"];
+            if (method == "GetCitys")
+            {
+                // Member.AddressChange of a region select: the areas under the chosen one, as the options of the next select (dname 城市, 区县, 街道)
+                Response.Write(GetSelectCity(cmBll.GetCitysHz(Request.QueryString["name"]), Request.QueryString["dname"], ""));
+                Response.End();
+            }
             var userID = string.Empty;
             if (Session["WEBUserID"] != null)
             {

@@ -19,5 +19,9 @@
     <p><asp:Literal ID="SubList" runat="server" /></p>
     <p><a href="MaterialBookInfo.aspx?ID=<%= ResourceId %>">我要订阅</a></p>
 </form>
+<script type="text/javascript">
+    // a row of 我已订阅明细: that order (its encrypted ID) on the page that shows it and where it is paid
+    var _page = { jump: function (bid) { location.href = 'MaterialBookShow.aspx?ID=<%= ResourceId %>&BID=' + encodeURIComponent(bid); } };
+</script>
 </body>
 </html>
