@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using Enterprise.Tests.Membership;
 using Enterprise.Tests.Site;
 using HtmlAgilityPack;
 using Newtonsoft.Json.Linq;
@@ -37,17 +38,62 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("年会E第一批", w.DocumentNode.InnerText);
             w.DocumentNode.SelectSingleNode("//*[@name='Address']").SetAttributeValue("value", "上海路1号");
 
-            // 提交修改 sends the window's fields as the page's registersavedo does: the people as a save string, v('X') the field X
+            Assert.Contains("value:0", Save(c, list, reg, w));
+            Assert.Equal("上海路1号", MeetingSite.Sql(_site, "SELECT Address FROM Register_Member WHERE ID=" + MeetingSite.MemberId(_site, user)));
+        }
+
+        [Fact]
+        public void Company_DropsAPersonAndAddsOne_InTheChangeWindow()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "年会G", 10);
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET TrainingClassType='1' WHERE ID=" + m[1]);
+            using (Member co = new Member(_site))
+            {
+                MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID, MemberType) VALUES (" + co.ID + ", 1)");
+                co.LogIn();
+                Assert.Contains("value:0", MeetingSite.Register(MeetingSite.RegisterForm(co.Client, "MeetingInfoV2", m[0]), m[1], new[] { new[] { "MemberName", "甲一", "Mobile", "13800000021" }, new[] { "MemberName", "甲二", "Mobile", "13800000022" } }, new string[0][]));
+                long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+
+                // the window: 删除 of 甲一 (_member.del) drops the person's block, 增加 (_trclass.memberadd) adds a block as the first, empty, ID 0
+                string list = co.Get("SelraTra/Meeting/Default.aspx");
+                PageForm.Script(list, "del: function \\(id\\) \\{\\s*var p = document.getElementById\\('member' \\+ id\\)[\\s\\S]*?removeChild\\(p\\)");
+                PageForm.Script(list, "memberadd: function \\(\\) \\{[\\s\\S]*?e.name == 'hidID'\\) e.value = '0'");
+                HtmlDocument w = new HtmlDocument();
+                w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(co.Client, list, "getMemberRegister", reg + ""))["value"]));
+                HtmlNode people = w.GetElementbyId("MemberList"), first = people.SelectSingleNode("fieldset[.//input[@name='MemberName' and @value='甲一']]");
+                HtmlNode added = HtmlNode.CreateNode(people.SelectSingleNode("fieldset").OuterHtml);
+                first.Remove();
+                Dictionary<string, string> fill = new Dictionary<string, string> { { "hidID", "0" }, { "MemberName", "甲三" }, { "RegisterID", "110101199303033456" }, { "Mobile", "13800000023" } };
+                foreach (HtmlNode n in added.SelectNodes(".//input"))
+                    n.SetAttributeValue("value", fill.TryGetValue(n.GetAttributeValue("name", ""), out string v) ? v : "");
+                people.AppendChild(added);
+                Assert.Contains("value:0", Save(co.Client, list, reg, w));
+                string students = "FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg;
+                Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) " + students)));
+                Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) " + students + " AND P.MemberName IN (N'甲二', N'甲三')")));
+            }
+        }
+
+        /// <summary>
+        /// 提交修改 as the page's registersavedo sends the window's fields: the people as a save string (numbered by block when
+        /// they have IDs), v('X') the field X
+        /// </summary>
+        private static string Save(HttpClient c, string list, long reg, HtmlDocument w)
+        {
             string call = PageForm.Script(list, "AjaxWeb\\.TrainingClassRegisterEdit\\(([\\s\\S]*?)function \\(r\\)").Groups[1].Value;
-            List<object> args = new List<object> { reg + "", 0, string.Join("㊣", w.DocumentNode.SelectNodes("//form[@id='myform']//fieldset//*[@name]").Select(n => n.GetAttributeValue("name", "") + "\t" + Value(n))) };
+            bool numbered = w.DocumentNode.SelectSingleNode("//*[@name='hidID']") != null;
+            List<string> people = new List<string>();
+            HtmlNodeCollection blocks = w.DocumentNode.SelectNodes("//form[@id='myform']//fieldset");
+            for (int k = 0; k < blocks.Count; k++)
+                people.AddRange(blocks[k].SelectNodes(".//*[@name]").Select(n => n.GetAttributeValue("name", "").Replace("hidID", "ID") + (numbered ? k + "" : "") + "\t" + Value(n)));
+            List<object> args = new List<object> { reg + "", 0, string.Join("㊣", people) };
             foreach (string a in call.Split(',').Skip(3).Select(a => a.Trim()).Where(a => a != ""))
             {
                 Match v = Regex.Match(a, "^v\\('(\\w+)'\\)");
                 HtmlNode n = v.Success ? w.DocumentNode.SelectSingleNode("//input[@name='" + v.Groups[1].Value + "' and @checked] | //*[@id='" + v.Groups[1].Value + "']") : null;
                 args.Add(v.Success ? (n == null ? (a.EndsWith("|| 0") ? (object)0 : "") : Value(n)) : a == "0" ? (object)0 : "");
             }
-            Assert.Contains("value:0", MeetingSite.Ajax(c, list, "TrainingClassRegisterEdit", args.ToArray()));
-            Assert.Equal("上海路1号", MeetingSite.Sql(_site, "SELECT Address FROM Register_Member WHERE ID=" + MeetingSite.MemberId(_site, user)));
+            return MeetingSite.Ajax(c, list, "TrainingClassRegisterEdit", args.ToArray());
         }
 
         private static string Value(HtmlNode n)

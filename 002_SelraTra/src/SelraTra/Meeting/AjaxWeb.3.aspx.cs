@@ -259,15 +259,17 @@ namespace SelraTra.Meeting
                 htMember.Add("RegisterID", ht["RegisterID" + i]);
                 htMember.Add("MemberID", HttpContext.Current.Session["MemberID"].ToString());
                 htMember.Add("CardID", ht["CardID" + i]);
+                // the change window (GetRegisterEdit) names a person's 身份证 RegisterID
+                string cardID = Convert.ToString(ht["CardID" + i] ?? ht["RegisterID" + i]);
                 if (ht["Sex" + i] != null)
                 {
                     htMember.Add("Sex", ht["Sex" + i].ToString());
                 }
                 else
                 {
-                    htMember.Add("Sex", GetSex(ht["CardID" + i].ToString()));
+                    htMember.Add("Sex", GetSex(cardID));
                 }
-                htMember.Add("BirthDay", GetBirthDay(ht["CardID" + i].ToString()));
+                htMember.Add("BirthDay", GetBirthDay(cardID));
                 if (ht["Education" + i] != null) htMember.Add("Education", ht["Education" + i]);
                 if (ht["BeginWorkDate" + i] != null) htMember.Add("BeginWorkDate", ht["BeginWorkDate" + i]);
                 if (ht["JobTitle" + i] != null) htMember.Add("JobTitle", ht["JobTitle" + i]);
