@@ -45,8 +45,11 @@ namespace Enterprise.Tests.Material
             long mid = AddMaterial(_site, "手机征订资料", 80);
             long bid = MobileOrder(c, mid, "139" + DateTime.Now.ToString("HHmmssff"));
             string enc = WebUtility.UrlEncode(PublicFuction.Encrypt(bid.ToString()));
-            Assert.Contains("手机征订资料", Get(c, "Mobile/Material/MaterialBookNorsalix.aspx?ID=" + mid));
-            Assert.Contains("待审核", Get(c, "Mobile/Material/MaterialBookShowNorsalix.aspx?BID=" + enc));
+            string list = Get(c, "Mobile/Material/MaterialBookNorsalix.aspx?ID=" + mid);
+            Assert.Contains("手机征订资料", list);
+            // the order's row of 我已订阅明细 opens it (_page.jump with its encrypted ID)
+            Assert.Equal(enc, WebUtility.UrlEncode(PageForm.Script(list, "_page\\.jump\\('([^']+)'").Groups[1].Value));
+            Assert.Contains("待审核", Get(c, "Mobile/Material/" + PageForm.Script(list, "jump: function \\(bid\\) \\{ location.href = '([^']+)' \\+ encodeURIComponent\\(bid\\)").Groups[1].Value + enc));
 
             // 协会审核：待缴费，优惠 10 元
             Sql(_site, "UPDATE Register_MaterialOrderBook SET PayStatus=2, DiscountPrice=10 WHERE ID=@p0", bid);
