@@ -87,6 +87,26 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void NewsInfo_AttachmentLink_DownloadsTheFile()
+        {
+            string kind = PortalData.NewKind(_site, "附件栏目");
+            long fileId = 890000 + System.DateTime.Now.Millisecond;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(_site.SiteDir, "SelraTra/upload/file/public/news"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(_site.SiteDir, "SelraTra/upload/file/public/news/n1.txt"), "news file");
+            PortalData.Run(_site, "INSERT INTO System_File (FileID, FileName, URL, FileSize) VALUES (@p0, N'通知.txt', N'upload/file/public/news/n1.txt', 9)", fileId);
+            long id = PortalData.AddNews(_site, kind, "附件资讯");
+            PortalData.Run(_site, "UPDATE WEB_Resource SET FileID=@p0 WHERE ResourceID=@p1", fileId, id);
+
+            // the attachment's link calls _File.Download with the file's encrypted ID; the page's script opens the download page with it
+            string html = _site.Client.GetStringAsync("NewsInfo.aspx?NewsID=" + id).Result;
+            string js = _site.Client.GetStringAsync(PageForm.Script(html, "<script type=\"text/javascript\" src=\"([^\"]+)\"").Groups[1].Value).Result;
+            string url = PageForm.Script(js, "Download: function \\(id\\) \\{[^}]*location.href = '([^']+)' \\+ encodeURIComponent\\(id\\)").Groups[1].Value;
+            var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url + System.Uri.EscapeDataString(PageForm.Script(html, "onclick=\"_File.Download\\('([^']+)'\\)\"").Groups[1].Value));
+            req.Headers.Add("User-Agent", "Mozilla/5.0"); // the download page reads the browser's user agent
+            Assert.Equal("news file", _site.Client.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
         public void NewsList_norsalix_PagesThroughKind()
         {
             string kind = PortalData.NewKind(_site, "资讯栏目");
