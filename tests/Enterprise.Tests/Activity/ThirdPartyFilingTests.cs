@@ -45,7 +45,11 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdParty WHERE ID=" + agencyId)));
             Assert.Contains("signed.pdf", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyFile.aspx").Result);
 
-            Assert.Contains("value=\"杭州测评服务中心\"", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx").Result);
+            string info = _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx").Result;
+            Assert.Contains("value=\"杭州测评服务中心\"", info);
+            // a region select changed: the page's Member.AddressChange asks the page for the areas under the chosen one, the next select's options
+            string ask = PageForm.Script(info, "AddressChange: function[\\s\\S]*?x.open\\('GET', '(\\?method=\\w+)&name=' \\+ encodeURIComponent\\(select.value\\) \\+ '&dname=' \\+").Groups[1].Value;
+            Assert.Contains("<option value='杭州市'>", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx" + ask + "&name=" + Uri.EscapeDataString("浙江省") + "&dname=" + Uri.EscapeDataString("城市")).Result);
 
             Assert.Contains("\"Code\":100", Submit("HzThirdPartyBusinessFile", "&ID=" + businessId, "business.pdf", "EvaluateFullName", "西湖区住建局", "EvaluateSatisfaction", "95%", "EvaluateDate", "2026-05-01"));
             Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
