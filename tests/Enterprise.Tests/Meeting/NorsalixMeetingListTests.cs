@@ -35,7 +35,12 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("NM" + me, page);
             Assert.Contains(">600<", page);
             Assert.Contains("/Upload/pay" + me + ".jpg\">下载缴费信息", page);
-            Assert.Contains("_trclass.del(", page);
+            // 删除 of the registration: the page's _trclass.del sends its ID to AjaxWeb.DelMemberRegister
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE RegisterID='NM" + me + "'"));
+            Assert.Contains("_trclass.del(" + reg + ")", page);
+            PageForm.Script(page, "del: function \\(id\\) \\{[\\s\\S]*?AjaxWeb\\.DelMemberRegister\\(id,");
+            Assert.Contains("value:0", MeetingSite.Ajax(c, page, "DelMemberRegister", reg));
+            Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
     }
 }
