@@ -40,7 +40,7 @@
             // 增加 of a company's change form: a further person block, built as the form's first one with its fields empty
             // and the person's ID 0 (a new person); its element ids take a new number in place of the person's ID
             memberadd: function () {
-                var list = document.getElementById('MemberList'), tpl = _member.tpl || list.querySelector('fieldset.member');
+                var list = document.getElementById('MemberList'), tpl = list.querySelector('fieldset.member') || _member.tpl;
                 if (tpl == null) return;
                 var box = document.createElement('div'), key = String(new Date().getTime());
                 box.innerHTML = tpl.outerHTML.replace(new RegExp('([A-Za-z(])' + tpl.id.substring('member'.length) + '(?!\\d)', 'g'), '$1' + key);
