@@ -412,12 +412,12 @@ Where A.Status<>5 " + where + " Order By A.RegisterDate Desc", dt);
         /// <summary>
         /// 会员的会议报名列表（WEB_Resource 类别 10600103），条件以别名 A 引用报名。
         /// 带 Content（会议标题）、StatusName（System_ParamValue 类型 10601505）、stuNum 人数、stuSignNum 已签到人数、
-        /// isOut（会议各批次均已结束为 1，否则 0）、url（报名所附的缴费凭证 BankFile）
+        /// isOut（会议各批次均已结束为 1，否则 0）、url（报名所附的缴费凭证 BankFile）、TrainingClassID（所报批次）
         /// </summary>
         public DataTable Query(string where)
         {
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,
+            DataSource.Query(@"Select A.*,W.Title As Content,W.KindID,S.ParamValueName As StatusName,(Select Min(C.TrainingClassID) From Register_Meeting_MemberRegisterTrainingClass C Where C.MemberRegisterID=A.ID) As TrainingClassID,
  (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID) As stuNum,
  (Select Count(*) From Register_Meeting_TrainingClassStudent T Where T.MemberRegisterID=A.ID And IsNull(T.IsSign,0)=1) As stuSignNum,
  Case When (Select Max(IsNull(C.StudyDateEnd,C.StudyDate)) From Register_Meeting_TrainingClass C Where C.ResourceID=A.ResourceID) < GETDATE() Then 1 Else 0 End As isOut,A.BankFile As url

@@ -43,6 +43,29 @@ namespace Enterprise.Tests.Meeting
         }
 
         [Fact]
+        public void Member_ChangesTheMealOfAMeetingOfType3_InTheWindow()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "年会H", 10);
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET TrainingClassType='3' WHERE ID=" + m[1] + " UPDATE WEB_Resource SET IsShowMeals=1 WHERE ID=" + m[0]);
+            HttpClient c = MeetingSite.NewMember(_site, "mrh" + DateTime.Now.Ticks % 100000);
+            PageForm f = PageForm.Get(c, "SelraTra/Meeting/MeetingInfo.aspx?ID=" + m[0], "//form[@id='regForm']").Set("Mobile", "13800000008");
+            Assert.Contains("value:0", MeetingSite.AjaxForm(c, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", "Mobile\t13800000008"));
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+
+            // the window of a type 3 meeting holds the stay and meal part (ShowHotel, ShowMeal of the page); 用餐 is chosen
+            string list = c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result;
+            PageForm.Script(list, "ShowMeal: function \\(radio\\) \\{ radio.checked = true; \\}");
+            HtmlDocument w = new HtmlDocument();
+            w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(c, list, "getMemberRegister", reg + ""))["value"]));
+            Assert.NotNull(w.DocumentNode.SelectSingleNode("//input[@id='InDate' and contains(@onchange,'_trclass.ShowHotel')]"));
+            w.GetElementbyId("IsMeal_1").SetAttributeValue("checked", "checked");
+            w.GetElementbyId("IsMeal_0").Attributes.Remove("checked");
+
+            Assert.Contains("value:0", Save(c, list, reg, w));
+            Assert.Equal("1", MeetingSite.Sql(_site, "SELECT IsMeal FROM Register_Meeting_MemberRegister WHERE ID=" + reg) + "");
+        }
+
+        [Fact]
         public void Company_DropsAPersonAndAddsOne_InTheChangeWindow()
         {
             long[] m = MeetingSite.AddMeeting(_site, "年会G", 10);
