@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using Enterprise.Tests.Membership;
 using Enterprise.Tests.Site;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -65,6 +67,24 @@ namespace Enterprise.Tests.Meeting
             HttpClient other = MeetingSite.NewMember(_site, "ajx" + DateTime.Now.Ticks % 100000);
             PageForm g = PageForm.Get(other, url, "//form[@id='regForm']").Set("Mobile", "13800000008").Set("IsHotel", "1").Set("MeetPlaceID", hotel).Set("StandRoomSum", "1");
             Assert.Contains("剩余双人间数量不足", MeetingSite.AjaxForm(other, g, "TrainingClassRegister", filled));
+        }
+
+        [Fact]
+        public void Company_RegistersItsPeople_OnTheMeetingPage()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "年会Y", 10);
+            using (Member co = new Member(_site))
+            {
+                MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID, MemberType) VALUES (" + co.ID + ", 1)");
+                co.LogIn();
+                PageForm f = PageForm.Get(co.Client, "SelraTra/Meeting/MeetingInfo.aspx?ID=" + m[0], "//form[@id='regForm']")
+                    .Set("MemberName0", "乙一").Set("RegisterID0", "110101199202023456").Set("Mobile0", "13800000031");
+                // the people as the script sends them: every field of the people table, name and value by a tab
+                PageForm.Script(f.Html, "getElementById\\('students'\\).querySelectorAll\\('input,select'\\)[\\s\\S]*?a.push\\(els\\[i\\].name \\+ '\\\\t' \\+ els\\[i\\].value\\)");
+                string people = string.Join("㊣", f.Doc.DocumentNode.SelectNodes("//tbody[@id='students']//*[@name]").Select(n => n.GetAttributeValue("name", "") + "\t" + f[n.GetAttributeValue("name", "")]));
+                Assert.Contains("value:0", MeetingSite.AjaxForm(co.Client, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", people));
+                Assert.Equal("乙一", MeetingSite.Sql(_site, "SELECT P.MemberName FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID INNER JOIN Register_Meeting_MemberRegister M ON M.ID=T.MemberRegisterID WHERE M.ResourceID=" + m[0] + " AND P.RegisterID='110101199202023456'"));
+            }
         }
     }
 }

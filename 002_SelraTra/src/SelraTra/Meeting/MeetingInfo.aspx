@@ -45,7 +45,7 @@
         <table><tbody id="students">
 <% if (Convert.ToString(Session["MemberType"]) == "1") { %>
             <tr><td>姓名 <input name="MemberName0" /></td><td>性别 <select name="Sex0"><option>男</option><option>女</option></select></td>
-                <td>身份证号 <input name="CardID0" /></td><td>手机 <input name="Mobile0" /></td><td>邮箱 <input name="Email0" /></td></tr>
+                <td>身份证号 <input name="RegisterID0" /></td><td>手机 <input name="Mobile0" /></td><td>邮箱 <input name="Email0" /></td></tr>
 <% } else { %>
             <tr><td>手机 <input name="Mobile" /></td><td>地址 <input name="Address" /></td><td>邮箱 <input name="Email" /></td></tr>
 <% } %>
