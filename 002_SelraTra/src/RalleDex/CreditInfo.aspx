@@ -4,6 +4,7 @@
 <head runat="server">
     <meta charset="utf-8" />
     <title>信用信息</title>
+    <script type="text/javascript" src="NewsInfo.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
