@@ -161,8 +161,8 @@ namespace COSystemLib.Ado
             StringBuilder sb = new StringBuilder();
             foreach (DataRow dr in files.Rows)
             {
-                sb.AppendFormat("<li id='file_{0}'><a href='/OfficeManagement/SystemManager/system/download.aspx?ID={0}' target='_blank'>{1}</a>",
-                    dr["ID"], HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["FileName"])));
+                sb.AppendFormat("<li id='file_{0}'><a href='/SystemManager/system/downFile.aspx?ID={2}' target='_blank'>{1}</a>",
+                    dr["ID"], HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["FileName"])), HttpUtility.UrlEncode(PublicFuction.Encrypt(PublicFuction.CNullToStr(dr["ID"]))));
                 if (canDelete)
                     sb.AppendFormat("&nbsp;<a href='javascript:void(0);' class='delFile' data-id='{0}'>删除</a>", dr["ID"]);
                 sb.Append("</li>");

@@ -277,8 +277,10 @@ namespace RegisterManager.Activity
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", developId);
             pl.addParameter("@SubmitDate", SqlDbType.DateTime, 8, DateTime.Now);
-            return DataSource.Execute(@"Update Register_CompanyDeveloperInfo Set Status=2,SubmitDate=@SubmitDate Where ID=@ID And IsNull(Status,0) In (0,4,6,7)
+            ReturnCode rc = DataSource.Execute(@"Update Register_CompanyDeveloperInfo Set Status=2,SubmitDate=@SubmitDate Where ID=@ID And IsNull(Status,0) In (0,4,6,7)
                 Update Register_WebResourceActivity Set Status=2 Where ID=(Select WebResourceActivityID From Register_CompanyDeveloperInfo Where ID=@ID And Status=2)", pl);
+            if (rc.Code == ReturnCode.Success) rc.Summary = "上报成功";
+            return rc;
         }
 
         /// <summary>按项目重算申报的项目数和总建筑面积</summary>

@@ -77,7 +77,7 @@ namespace Enterprise.Tests.Credit
             Assert.Equal("330106", edit["Area"]);
             edit.Set("FileBusinesslicense", Upload(member, h5, "businessLicense")).Set("FileTaxproof", Upload(member, h5, "taxproof")).Set("Filesocialsecurity", Upload(member, h5, "socialSecurity"));
             Assert.Contains("\"code\":100", edit.SubmitForText());
-            Assert.Contains("\"Code\":100", member.Get(upload));
+            Assert.Contains("\"Code\":100,\"Message\":\"上报成功\"", member.Get(upload));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
             string reported = member.Get(list);

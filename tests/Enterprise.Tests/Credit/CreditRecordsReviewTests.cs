@@ -92,6 +92,8 @@ namespace Enterprise.Tests.Credit
             Assert.Equal("complaint.pdf", member.Scalar("SELECT FileName FROM System_File WHERE FileID=@p0", group));
             string reopenedNegative = member.Get(negative);
             Assert.Contains("complaint.pdf", reopenedNegative);
+            string fileLink = PageForm.Script(reopenedNegative, "<a href='/(SystemManager/system/downFile\\.aspx\\?ID=[^']+)' target='_blank'>complaint\\.pdf</a>").Groups[1].Value;
+            Assert.Equal("%PDF-1.4", member.Get(fileLink));
             Assert.Contains("FileID: " + group + ", Encrypt: false });", reopenedNegative);
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
