@@ -93,6 +93,7 @@ namespace Enterprise.Tests.Credit
             string reopenedNegative = member.Get(negative);
             Assert.Contains("complaint.pdf", reopenedNegative);
             string fileLink = PageForm.Script(reopenedNegative, "<a href='/(SystemManager/system/downFile\\.aspx\\?ID=[^']+)' target='_blank'>complaint\\.pdf</a>").Groups[1].Value;
+            member.Client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0");
             Assert.Equal("%PDF-1.4", member.Get(fileLink));
             Assert.Contains("FileID: " + group + ", Encrypt: false });", reopenedNegative);
 
