@@ -132,7 +132,8 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("<option value='杭州市'>", ActivitySite.Post(_site, "SelraTra/Activity/" + page + "getCity", new Dictionary<string, string> { { "pName", "浙江省" } }));
 
             PageForm upload = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]");
-            PageForm.Script(upload.Html, @"d\.append\('fileName1', ext\)");
+            // each chosen file goes alone, with its own suffix
+            PageForm.Script(upload.Html, @"d\.append\(e\.name, e\.files\[0\]\);\s*d\.append\('fileName1', e\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
             string reply = upload.SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText();
             string logo = Regex.Match(reply, "LogoFile:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_4.jpg", logo);
