@@ -417,7 +417,7 @@ namespace SelraTra.SyriTo
 
                 hidResourceId.Value = resourceID;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))//Response.End 结束的回答不再接着输出页面
             {
                 dbLog.LogException("武汉申报首页错误：", ex);
             }
