@@ -62,6 +62,8 @@ namespace Enterprise.Tests.Activity
             PageForm.Script(form.Html, @"onclick=""addRow11\(LessonTable,1\);""");
             PageForm.Script(form.Html, @"function addRow11\(table, n\) \{ addHonorRow\(table, n\); \}");
             PageForm.Script(form.Html, @"name='"" \+ i \+ ""_HonorName"" \+ t \+ ""'");
+            // the form posts from its script and shows the answer as a message
+            PageForm.Script(form.Html, @"onsubmit=""return save\(this\);""[\s\S]*fetch\(f\.action, \{ method: 'POST', body: new FormData\(f\)[\s\S]*alert\(r\.code == 200 \? '保存成功'");
             form.Set("CompanyName", "等级物业").Set("status", "0").Add("0_HonorName_C", "省级示范项目").Add("0_HonorLevel_C", "省级表彰");
             Assert.StartsWith("{\"code\":200,", form.SubmitForText());
             string page = _site.Client.GetStringAsync("SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId).Result;

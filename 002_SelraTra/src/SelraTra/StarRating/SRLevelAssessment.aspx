@@ -41,7 +41,7 @@
         <input type="hidden" id="hidFile_AdministrativeSanctionNum" runat="server" /><asp:FileUpload ID="File_AdministrativeSanctionNum" runat="server" /> <%= GetFileListByFile_AdministrativeSanctionNum %>
         <input type="hidden" id="hidFile_ViolationOfBiddingRegulationsNum" runat="server" /><asp:FileUpload ID="File_ViolationOfBiddingRegulationsNum" runat="server" /> <%= GetFileListByFile_ViolationOfBiddingRegulationsNum %>
     </form>
-    <form method="post" enctype="multipart/form-data" action="SRLevelAssessment.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
+    <form onsubmit="return save(this);" method="post" enctype="multipart/form-data" action="SRLevelAssessment.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
         <input type="hidden" name="resourceid" value="<%= HttpUtility.HtmlAttributeEncode(resourceid) %>" />
         <p>企业名称 <input type="text" name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></p>
         <p>AdministrativeSanctionNum <input type="text" name="AdministrativeSanctionNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("AdministrativeSanctionNum")) %>" /> <input type="hidden" name="File_AdministrativeSanctionNum" value="<%= hidFile_AdministrativeSanctionNum.Value %>" /><input type="file" name="File_AdministrativeSanctionNum" /></p>
@@ -95,6 +95,18 @@
         function ChangeHonorLevel1(i, n) { document.getElementById(i + '_HonorLevel_C' + n).checked = true; }
         function ChangeHonorLevel2(i, n) { document.getElementById(i + '_HonorLevel_P' + n).checked = true; }
         function isdel() { return confirm('确定删除选中的行？'); }
+        // 新附件先取附件组号（uploadFile）写入同名隐藏域；保存的回答以消息显示
+        function save(f) {
+            var group = function (e) { return f.querySelector('input[type=hidden][name=' + e.name + ']'); };
+            var pending = [].filter.call(f.querySelectorAll('input[type=file]'), function (e) { return e.files.length && !group(e).value; });
+            (function next() {
+                var e = pending.shift();
+                if (e) { SelraTra.StarRating.SRLevelAssessment.uploadFile(function (res) { group(e).value = unescape(res.value); next(); }); return; }
+                fetch(f.action, { method: 'POST', body: new FormData(f), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                    .then(function (r) { alert(r.code == 200 ? '保存成功' : r.message || '保存失败'); if (r.code == 200) location.reload(); });
+            })();
+            return false;
+        }
         function deleteRow(name, table) {
             [].forEach.call(table.querySelectorAll('input[name=' + name + ']:checked'), function (c) { table.deleteRow(c.closest('tr').rowIndex); });
         }
