@@ -22,7 +22,7 @@
     <uc:MemberNotice ID="MemberNotice1" runat="server" />
     <p>会员期限：<%= membermonth %> 年</p>
     <table><tbody id="MemberTypeList" runat="server"></tbody></table>
-    <p><a href="../PrireVan/PropMemberAdd.aspx">填写入会申请表</a>
+    <p><a href="<%= RegType == 2 ? "RalvarioNotice.aspx" : "../PrireVan/PropMemberAdd.aspx" %>">填写入会申请表</a>
        <button type="button" onclick="post({method:'<%= RegType == 2 ? "submitRalvario" : RegType == 15 ? "submitHz" : "submit" %>',typeId:'1'})">提交入会申请</button>
        <button type="button" onclick="SelraTra.Association.Default.SetIsRepresent(function (res) { document.getElementById('result').innerText = res.error ? res.error.Message : '已申请代表企业'; })">申请代表企业</button>
        <a href="QuitMember.aspx?typeId=1">退会</a></p>
