@@ -26,6 +26,8 @@ namespace Enterprise.Tests.Activity
             string link = null;
             m.AsAssociation(13, () => link = PageForm.Script(m.Get("SelraTra/Default.aspx"), "/SelraTra/PractitionersInfo/(Norsalix_PractitionersInfoAdd_" + kind + "\\.aspx\\?resourceID=" + resource + ")").Groups[1].Value);
             PageForm add = PageForm.Get(m.Client, Dir + link, SaveForm);
+            // the form posts from its script and shows the answer as a message
+            PageForm.Script(add.Html, @"fetch\(this\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(this\)\)[\s\S]*alert\(r\.code == 100 \? '提交成功'");
             Assert.Contains("\"code\":100", add.Set("InfoContactName", "李会计").Set("EmployeeTotal_" + (kind == "Year" ? "0" : "2"), total).SubmitForText());
             return Convert.ToInt64(m.Scalar("SELECT ID FROM Register_WebResourcePractitionersInfo WHERE ResourceID=@p0", resource));
         }

@@ -28,5 +28,13 @@
         </table>
         <p><input type="submit" value="提交" /></p>
     </form>
+    <script type="text/javascript">
+        // 提交的回答以消息显示
+        document.querySelector('form[action*="method=save"]').onsubmit = function () {
+            fetch(this.action, { method: 'POST', body: new URLSearchParams(new FormData(this)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.code == 100 ? '提交成功' : r.code == 444 || r.code == 445 ? '请先登录' : '提交失败'); if (r.code == 100) location.reload(); });
+            return false;
+        };
+    </script>
 </body>
 </html>
