@@ -46,6 +46,8 @@ namespace Enterprise.Tests.Membership
                     + "<Item SatisfiedFrequencyOther='乙证' SatisfiedContent='乙' SatisfiedContentOther='B2' EvaluatOrganizationOther='2021-02-02' InvestCountry='2026-02-02' /></Root>");
                 PageForm certs = PageForm.Get(m.Client, person, "//form[@id='frmMember']");
                 PageForm.Script(certs.Html, @"function BtnDel\(b\) \{ b\.closest\('tr'\)\.remove\(\); \}[\s\S]*f\.elements\.OtherContact\.value = certs\(\)");
+                // both steps post from the page's script and show the answer as a message
+                PageForm.Script(certs.Html, @"onsubmit=""return save2\(this\);""[\s\S]*\.then\(function \(\) \{ alert\('已保存'\); \}\)[\s\S]*alert\('已保存'\); location\.reload\(\);");
                 Assert.Contains("function WdatePicker", m.Get("SelraTra/StarRating/" + PageForm.Script(certs.Html, @"src=""\.\./StarRating/(SRHonor\.js)""").Groups[1].Value));
                 var left = certs.Doc.DocumentNode.SelectNodes("//table[@id='certs']//tr[.//input[@onclick='BtnDel(this)']]")[1].SelectNodes(".//input[@type='text']");
                 certs.Set("OtherContact", "<Root><Item " + string.Join(" ", left.Select(i => i.GetAttributeValue("name", "").TrimEnd('1') + "=\"" + i.GetAttributeValue("value", "") + "\"")) + " /></Root>").Submit().Dispose();

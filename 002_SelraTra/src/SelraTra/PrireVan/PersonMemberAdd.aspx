@@ -27,7 +27,7 @@
 <%-- 证书行（已存的与添加的）：在表单之外，行内的 BtnDel(this) 才调到下面的函数（表单内会取到同名的按钮） --%>
 <table id="certs"><tr><th>证书名称</th><th>颁发机构</th><th>证书编号</th><th>发证日期</th><th>有效期至</th></tr><%= certs %></table>
 <% if (canSave) { %><input type="button" value="添加证书" onclick="BtnAdd()" /><% } %>
-<form id="frmSecond" method="post" action="PersonMemberAdd.aspx?method=save2">
+<form id="frmSecond" method="post" action="PersonMemberAdd.aspx?method=save2" onsubmit="return save2(this);">
     <input type="hidden" name="StatusID" value="<%= ent.ID %>" />
     <input type="hidden" name="ctype" value="1" />
     <table>
@@ -57,10 +57,15 @@
         });
         return new XMLSerializer().serializeToString(x);
     }
+    // 第二步的回答总是 code 444（与申请表的第二步相同），保存后以消息显示
+    function save2(f) {
+        fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' }).then(function () { alert('已保存'); });
+        return false;
+    }
     function save() {
         var f = document.getElementById('frmMember');
         if (f.elements.OtherContact) f.elements.OtherContact.value = certs();
-        fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(function (t) { document.getElementById('hidID').value = t.split('§')[1]; });
+        fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(function (t) { document.getElementById('hidID').value = t.split('§')[1]; alert('已保存'); location.reload(); });
     }
 </script>
 </body>
