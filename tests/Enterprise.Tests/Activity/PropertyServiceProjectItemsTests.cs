@@ -22,7 +22,10 @@ namespace Enterprise.Tests.Activity
             {
                 long resource = Convert.ToInt64(m.Scalar("INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 13, N'物业服务企业情况登记', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
                 string info = "SelraTra/Activity/PropertyServiceInfo.aspx?resourceId=" + resource;
-                Assert.StartsWith("{\"Code\":100,", PageForm.Get(m.Client, info).Set("CompanyName", "安居物业").SubmitForText());
+                PageForm basic = PageForm.Get(m.Client, info);
+                // the form posts from its script and shows the answer as a message
+                PageForm.Script(basic.Html, @"fetch\(this\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(this\)\)[\s\S]*alert\(r\.Code == 100 \? '保存成功'");
+                Assert.StartsWith("{\"Code\":100,", basic.Set("CompanyName", "安居物业").SubmitForText());
                 string items = "SelraTra/Activity/" + PageForm.Script(m.Get(info), "PropertyServiceInfoProjectItems.aspx\\?developId=\\d+").Value;
 
                 PageForm form = PageForm.Get(m.Client, items, "//form[contains(@action,'method=save')]");

@@ -22,6 +22,14 @@
         <p>联系人职务 <%= ContactsJobTitle %></p>
         <p><input type="submit" value="保存" /></p>
     </form>
+    <script type="text/javascript">
+        // 保存的回答以消息显示，成功后重开本页（带出在管项目）
+        document.querySelector('form[action*="method=save"]').onsubmit = function () {
+            fetch(this.action, { method: 'POST', body: new URLSearchParams(new FormData(this)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.type == 445 ? '请先登录' : r.Message || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
+    </script>
     <% if (hidID.Value != "") { %><a href="PropertyServiceInfoProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidID.Value) %>">在管项目</a><% } %>
     <% if (GetValue("WebResourceActivityID") != "") { %><p><a href="download.aspx?typeId=1&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出Word版</a>
         <a href="download.aspx?typeId=2&amp;activityTypeId=13&amp;id=<%= GetValue("WebResourceActivityID") %>">导出项目清单</a></p><% } %>
