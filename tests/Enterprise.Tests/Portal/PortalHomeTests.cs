@@ -67,6 +67,12 @@ namespace Enterprise.Tests.Portal
             {
                 using (var r = _site.Client.GetAsync("Default.aspx").Result)
                     Assert.EndsWith("/HfMember/Default.aspx", r.Headers.Location.OriginalString);
+                using (var member = new Membership.Member(_site))
+                {
+                    string centre = System.Text.RegularExpressions.Regex.Match(member.Get("HfMember/Default.aspx"), "href=\"/([^\"]+)\">会员中心").Groups[1].Value;
+                    using (var r = member.Client.GetAsync(centre).Result)
+                        Assert.Equal(System.Net.HttpStatusCode.OK, r.StatusCode);
+                }
             }
             finally
             {
