@@ -37,6 +37,7 @@ namespace Enterprise.Tests.Portal
             Assert.Matches("(?s)id=\"b_rpt3310\">(?:(?!b_rpt).)*信用政策新", html);
             Assert.Matches("(?s)id=\"b_rptXMXX\">(?:(?!b_rpt).)*评级项目</a> 评级开发公司", html);
             Assert.Matches("(?s)id=\"b_rptCMagazine\">(?:(?!b_rpt).)*评级开发公司</a> AAA\\+ 2099", html);
+            AssertMemberCentreOpens("CreDefault.aspx");
         }
 
         [Fact]
@@ -67,17 +68,12 @@ namespace Enterprise.Tests.Portal
             {
                 using (var r = _site.Client.GetAsync("Default.aspx").Result)
                     Assert.EndsWith("/HfMember/Default.aspx", r.Headers.Location.OriginalString);
-                using (var member = new Membership.Member(_site))
-                {
-                    string centre = System.Text.RegularExpressions.Regex.Match(member.Get("HfMember/Default.aspx"), "href=\"/([^\"]+)\">会员中心").Groups[1].Value;
-                    using (var r = member.Client.GetAsync(centre).Result)
-                        Assert.Equal(System.Net.HttpStatusCode.OK, r.StatusCode);
-                }
             }
             finally
             {
                 PortalData.SetRegType(_site, old);
             }
+            AssertMemberCentreOpens("HfMember/Default.aspx");
         }
 
         [Fact]
@@ -91,6 +87,7 @@ namespace Enterprise.Tests.Portal
             Assert.Matches("(?s)id=\"b_rptTopic_top\">(?:(?!b_rpt).)*济南动态新", html);
             Assert.Matches("(?s)id=\"b_rptTopic\">(?:(?!b_rpt).)*济南动态旧", html);
             Assert.Contains("济南会员单位", html);
+            AssertMemberCentreOpens("Default_Jn.aspx");
         }
 
         [Fact]
@@ -130,6 +127,18 @@ namespace Enterprise.Tests.Portal
             Assert.Matches("id=\"b_rptPRegulations\">.*\\s*.*政策法规新", html);
             Assert.Contains("简介正文新", html);
             Assert.Contains("资本市场新", html);
+        }
+
+        /// <summary>A logged-in member's 会员中心 link on the site's top bar opens the member centre.</summary>
+        private void AssertMemberCentreOpens(string home)
+        {
+            using (var member = new Membership.Member(_site))
+            {
+                string centre = System.Text.RegularExpressions.Regex.Match(member.Get(home), "href=\"/([^\"]+)\">会员中心").Groups[1].Value;
+                Assert.StartsWith("SelraTra/", centre);
+                using (var r = member.Client.GetAsync(centre).Result)
+                    Assert.Equal(System.Net.HttpStatusCode.OK, r.StatusCode);
+            }
         }
     }
 }

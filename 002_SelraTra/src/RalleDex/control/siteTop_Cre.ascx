@@ -8,5 +8,5 @@
         <li class="<%= GetSelClass(3320) %>"><a href="/NewsList_Cre.aspx?NewsClassID=3320">信用知识</a></li>
         <li class="<%= GetSelClass(4020) %>"><a href="/MemberSearch.aspx?NewsClassID=4020">会员名录</a></li>
     </ul>
-    <% if (IsLogin == 1) { %><a href="/SelraTra/CreDefault.aspx">会员中心</a><% } else { %><a href="/SelraTra/Login.aspx">会员登录</a><% } %>
+    <% if (IsLogin == 1) { %><a href="/SelraTra/Default.aspx">会员中心</a><% } else { %><a href="/SelraTra/Login.aspx">会员登录</a><% } %>
 </div>
