@@ -54,10 +54,10 @@ namespace Enterprise.Tests.Portal
             AddMemberCompany(_site, "名录查询待审公司", 1);
 
             string search = Search("MemberSearch.aspx", "KeyWord", "名录查询", "CompanyProvince", "浙江省");
-            Assert.Contains("名录查询物业公司", search);
+            Assert.Single(Regex.Matches(search, ">名录查询物业公司<")); // listed once, under its one member type name
             Assert.Contains("理事", search);
             Assert.DoesNotContain("名录查询待审公司", search);
-            Assert.Contains("名录查询物业公司", Search("HfMemberSearch.aspx", "KeyWord", "名录查询"));
+            Assert.Single(Regex.Matches(Search("HfMemberSearch.aspx", "KeyWord", "名录查询"), ">名录查询物业公司<"));
             Assert.Contains("名录查询物业公司", Search("MemberSearchNoMaster.aspx", "KeyWord", "名录查询", "MemberType", "5"));
             Assert.Contains("名录查询物业公司", Search("SearchMember.aspx", "KeyWord", "名录查询"));
             Assert.Contains("MemberDetail.aspx?MemberID=" + id, _site.Client.GetStringAsync("MemberList.aspx").Result);
