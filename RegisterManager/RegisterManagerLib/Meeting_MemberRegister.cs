@@ -641,7 +641,7 @@ Where C.ID In(" + ids + ")", dt);
             DataSource.Query(@"Select P.*,T.ID As StuID,IsNull(T.IsHotel,P.IsHotel) As Is_Hotel,IsNull(T.IsSign,0) As IsSign,T.QRCodeImageName As StuQRCodeImageName,M.Status,
  J.ParamValueName As JobTitleName,J.ParamValueName As JobTitleNameZzs
 From Register_Meeting_TrainingClassStudent T Inner Join Register_Member P On T.MemberID=P.ID Inner Join Register_Meeting_MemberRegister M On T.MemberRegisterID=M.ID
-Left Join System_ParamValue J On J.ParamTypeID=10400501 And J.ParamValueID=P.JobTitle
+Left Join System_ParamValue J On J.ID=(Select Min(J2.ID) From System_ParamValue J2 Where J2.ParamTypeID=10400501 And J2.ParamValueID=P.JobTitle)
 Where T.MemberRegisterID=@ID And T.ID In(Select Min(S.ID) From Register_Meeting_TrainingClassStudent S Where S.MemberRegisterID=@ID Group By S.MemberID) Order By T.ID", pl, dt);
             return dt;
         }

@@ -65,11 +65,13 @@ namespace Enterprise.Tests.Meeting
             Assert.Equal("1", MeetingSite.Sql(_site, "SELECT IsMeal FROM Register_Meeting_MemberRegister WHERE ID=" + reg) + "");
         }
 
-        [Fact]
-        public void Company_DropsAPersonAndAddsOne_InTheChangeWindow()
+        [Theory]
+        [InlineData("1")]
+        [InlineData("4")]
+        public void Company_DropsAPersonAndAddsOne_InTheChangeWindow(string classType)
         {
-            long[] m = MeetingSite.AddMeeting(_site, "年会G", 10);
-            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET TrainingClassType='1' WHERE ID=" + m[1]);
+            long[] m = MeetingSite.AddMeeting(_site, "年会G" + classType, 10);
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET TrainingClassType='" + classType + "' WHERE ID=" + m[1]);
             using (Member co = new Member(_site))
             {
                 MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID, MemberType) VALUES (" + co.ID + ", 1)");
@@ -90,10 +92,18 @@ namespace Enterprise.Tests.Meeting
                 foreach (HtmlNode n in added.SelectNodes(".//input"))
                     n.SetAttributeValue("value", fill.TryGetValue(n.GetAttributeValue("name", ""), out string v) ? v : "");
                 people.AppendChild(added);
+                // a meeting of type 4 asks each person's 学员性质 (SetMemberProperty): 甲二 is an on-site project manager (2)
+                HtmlNode property = w.DocumentNode.SelectSingleNode("//fieldset[.//input[@value='甲二']]//input[@onclick='SetMemberProperty(2,this)']");
+                Assert.Equal(classType == "4", property != null);
+                if (property != null) property.SetAttributeValue("checked", "checked");
                 Assert.Contains("value:0", Save(co.Client, list, reg, w));
                 string students = "FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg;
                 Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) " + students)));
                 Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) " + students + " AND P.MemberName IN (N'甲二', N'甲三')")));
+                if (classType == "4") Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT P.MemberProperty " + students + " AND P.MemberName=N'甲二'")));
+                // opened again, the window shows each person once (their 职务 saved as the first of its list)
+                w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(co.Client, list, "getMemberRegister", reg + ""))["value"]));
+                Assert.Equal(2, w.DocumentNode.SelectNodes("//form[@id='myform']//fieldset").Count);
             }
         }
 
@@ -107,8 +117,10 @@ namespace Enterprise.Tests.Meeting
             bool numbered = w.DocumentNode.SelectSingleNode("//*[@name='hidID']") != null;
             List<string> people = new List<string>();
             HtmlNodeCollection blocks = w.DocumentNode.SelectNodes("//form[@id='myform']//fieldset");
+            PageForm.Script(list, "if \\(els\\[i\\].type != 'radio' \\|\\| els\\[i\\].checked\\) a.push\\(els\\[i\\].name.replace\\('hidID', 'ID'\\).replace\\(/\\^MemberProperty\\\\d\\+\\$/, 'MemberProperty'\\)");
             for (int k = 0; k < blocks.Count; k++)
-                people.AddRange(blocks[k].SelectNodes(".//*[@name]").Select(n => n.GetAttributeValue("name", "").Replace("hidID", "ID") + (numbered ? k + "" : "") + "\t" + Value(n)));
+                people.AddRange(blocks[k].SelectNodes(".//*[@name]").Where(n => n.GetAttributeValue("type", "") != "radio" || n.Attributes["checked"] != null)
+                    .Select(n => Regex.Replace(n.GetAttributeValue("name", "").Replace("hidID", "ID"), "^MemberProperty\\d+$", "MemberProperty") + (numbered ? k + "" : "") + "\t" + Value(n)));
             List<object> args = new List<object> { reg + "", 0, string.Join("㊣", people) };
             foreach (string a in call.Split(',').Skip(3).Select(a => a.Trim()).Where(a => a != ""))
             {

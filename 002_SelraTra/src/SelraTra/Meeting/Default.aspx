@@ -71,11 +71,12 @@
                     var e = w.querySelector('input[name=' + n + ']:checked') || w.querySelector('#' + n);
                     return e == null ? '' : e.value;
                 };
-                // the people as a save string (name and value by a tab, fields by ㊣); a company's people numbered from 0
+                // the people as a save string (name and value by a tab, fields by ㊣); a company's people numbered from 0;
+                // of the radios only the checked one, 学员性质 (MemberProperty{person's ID}) as MemberProperty
                 var a = [], people = w.querySelectorAll('#myform fieldset'), pay = w.querySelector('input[name=PayMode]:checked');
                 for (var k = 0; k < people.length; k++) {
                     var els = people[k].querySelectorAll('[name]'), n = w.querySelector('[name=hidID]') ? k : '';
-                    for (var i = 0; i < els.length; i++) a.push(els[i].name.replace('hidID', 'ID') + n + '\t' + els[i].value);
+                    for (var i = 0; i < els.length; i++) if (els[i].type != 'radio' || els[i].checked) a.push(els[i].name.replace('hidID', 'ID').replace(/^MemberProperty\d+$/, 'MemberProperty') + n + '\t' + els[i].value);
                 }
                 SelraTra.Meeting.AjaxWeb.TrainingClassRegisterEdit(id, pay ? pay.id.split('_')[1] : 0, a.join('㊣'), v('rdBuyBook'), v('rdReceiveBookWay'), v('rdReceiveReceiptWay'), v('IsHotel'), v('IsMeal'), v('IsVisit'),
                     v('InDate'), v('OutDate'), v('txtSpecialRequirements'), 0, v('BillNeed') || 0, v('txtBillHead'), v('txtBillAddress'), v('txtBillLinkMan'), v('txtBillPhone'), v('fileMeetingInfo'), '',
