@@ -58,6 +58,9 @@ namespace Enterprise.Tests.Meeting
             HtmlDocument w = new HtmlDocument();
             w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(c, list, "getMemberRegister", reg + ""))["value"]));
             Assert.NotNull(w.DocumentNode.SelectSingleNode("//input[@id='InDate' and contains(@onchange,'_trclass.ShowHotel')]"));
+            // its stay dates pick a date with WdatePicker, from the script the page loads
+            Assert.NotNull(w.DocumentNode.SelectSingleNode("//input[@id='InDate' and starts-with(@onfocus,'WdatePicker(')]"));
+            Assert.Contains("function WdatePicker()", c.GetStringAsync("SelraTra/" + PageForm.Script(list, "<script type=\"text/javascript\" src=\"../(StarRating/SRHonor.js)\">").Groups[1].Value).Result);
             w.GetElementbyId("IsMeal_1").SetAttributeValue("checked", "checked");
             w.GetElementbyId("IsMeal_0").Attributes.Remove("checked");
 

@@ -15,6 +15,8 @@
     </form>
     <div id="trwindow"></div>
     <script type="text/javascript" src="<%= ResolveUrl("~/ajaxpro/SelraTra.Meeting.AjaxWeb,SelraTra.ashx") %>"></script>
+    <%-- the date boxes of the change window (stay dates, 发证日期) call WdatePicker --%>
+    <script type="text/javascript" src="../StarRating/SRHonor.js"></script>
     <script type="text/javascript">
         var _window = {
             show: function (html) { document.getElementById('trwindow').innerHTML = html; },
