@@ -22,14 +22,22 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "review" + resourceId);
             Assert.Contains("Add.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
 
-            string saved = ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "测评物业公司" }, { "MemberType", "2" } });
+            // the page's script sends the form and shows the answer as a message
+            PageForm declare = PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");
+            string saved = declare.Set("CompanyName", "测评物业公司").Set("MemberType", "2").SubmitForText();
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("{\"code\":100,\"message\":\"" + activityId + "\"}", saved);
+            Assert.Equal("保存成功", PageForm.Script(declare.Html, @"send\(info\.action, new URLSearchParams\(new FormData\(info\)\)[\s\S]*alert\(\{[^}]*\b100: '([^']+)'[^}]*\}\[r\.code\]").Groups[1].Value);
+            // each chosen file goes alone with its own suffix: an introduction (docx) and a logo (jpg) both upload
             PageForm upload = PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]");
             Assert.Contains("测评物业公司", upload.Html);
+            PageForm.Script(upload.Html, @"d\.append\(e\.name, e\.files\[0\]\);\s*d\.append\('fileName1', e\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
             string file = System.Text.RegularExpressions.Regex.Match(upload.SetFile("fileCompanyInfo", "intro.docx", new byte[] { 80, 75 }).Set("fileName1", "docx").SubmitForText(), "CompanyInfoFile:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_1.docx", file);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(_site.SiteDir, "TrainingReg", "upload", file)), file);
+            string logo = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText(), "LogoFile:'([^']+)'").Groups[1].Value;
+            Assert.EndsWith("_4.jpg", logo);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), logo);
             Assert.Equal("0", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result, "hasproject", activityId));
 
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));

@@ -53,9 +53,20 @@ namespace Enterprise.Tests.Activity
             long resourceId = Resource("广东物业服务企业评审");
             ActivitySite.RegisterAndLogIn(_site, "gdreview" + resourceId);
             Assert.Contains("ReviewAdd.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result);
-            string saved = ActivitySite.Post(_site, "SelraTra/Review/GdReporting/ReviewAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "粤海物业" } });
+            // the page's script sends the form and shows the answer as a message
+            PageForm declare = PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ReviewAdd.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");
+            string saved = declare.Set("CompanyName", "粤海物业").SubmitForText();
             Assert.StartsWith("{\"code\":100,", saved);
+            Assert.Equal("保存成功", PageForm.Script(declare.Html, @"send\(info\.action, new URLSearchParams\(new FormData\(info\)\)[\s\S]*alert\(\{[^}]*\b100: '([^']+)'[^}]*\}\[r\.code\]").Groups[1].Value);
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT A.ID FROM Register_CompanyDeveloperInfo A JOIN Register_WebResourceActivity B ON A.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
+            // each chosen file goes alone with its own suffix: a satisfaction survey (pdf) and a logo (jpg) keep theirs
+            string addPage = "SelraTra/Review/GdReporting/ReviewAdd.aspx?resourceID=" + resourceId, fileForm = "//form[contains(@action,'method=postFile')]";
+            PageForm.Script(PageForm.Get(_site.Client, addPage, fileForm).Html, @"d\.append\(e\.name, e\.files\[0\]\);\s*d\.append\('fileName1', e\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
+            string survey = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileSatisfied", "survey.pdf", new byte[] { 37, 80, 68, 70 }).Set("fileName1", "pdf").SubmitForText(), "fileSatisfied:'([^']+)'").Groups[1].Value;
+            string logo = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText(), "LogoFile:'([^']+)'").Groups[1].Value;
+            Assert.EndsWith("_2.pdf", survey);
+            Assert.EndsWith("_4.jpg", logo);
+            Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", survey)) && File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), survey + " " + logo);
 
             byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同开始日期,合同截止日期,服务方案类型,项目所有员工数量（人）（包括外包人员）,物业业态大类,物业业态小类,收费面积（万平方米）,物业费标准,合同总金额（元）,房屋总户数,业主委员会情况",
                 new object[] { "浙江省", "杭州市", "粤海花园", "2024-01-01", "2027-12-31", "全委", "50", "住宅物业", "高层住宅物业", "3.5", "2.8", "", "600", "已成立" });
@@ -68,10 +79,12 @@ namespace Enterprise.Tests.Activity
             // the list's form offers the property types and codes the list shows, and the list shows the project it saves
             PageForm project = PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
             PageForm.Script(project.Html, @"alert\(r\.code == 100 \? '保存成功' : r\.msg");
-            project.Set("City", "广州市").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
+            Assert.Contains("<select name=\"Province\"><option>浙江省</option>", project.Html);
+            project.Set("Province", "浙江省").Set("City", "广州市").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
             Assert.StartsWith("{\"code\":100,", project.SubmitForText());
             string projects = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result;
             Assert.Contains("珠江花园", projects);
+            Assert.Contains("浙江省<br />广州市", projects);
             Assert.Contains("<td class='Center'>筹备中</td>", projects);
             Assert.Contains("\"Code\":100", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "upload", activityId));
         }

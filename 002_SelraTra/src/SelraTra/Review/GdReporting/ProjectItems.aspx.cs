@@ -173,6 +173,7 @@ namespace SelraTra.Review.GdReporting
                 Response.End();
             }
 
+            proTable = developBll.GetProvinces();
             if (!string.IsNullOrEmpty(developId))
             {
                 hidId.Value = developId;

@@ -37,17 +37,29 @@
         // 删除一位联系人（两行：带删除链接的一行与其下一行）
         function DelContact(a) { var tr = a.closest('tr'); tr.nextElementSibling.remove(); tr.remove(); return false; }
         function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
+        // 代码把收到的一个后缀（fileName1）用于收到的每个文件：每个选中的文件单独上传，带它自己的后缀
         function upload(f) {
-            var d = new FormData(), ext = '';
-            f.querySelectorAll('input[type=file]').forEach(function (e) { if (e.files.length) { d.append(e.name, e.files[0]); ext = e.files[0].name.split('.').pop().toLowerCase(); } });
-            d.append('fileName1', ext);
-            send(f.action, d, function (t) {
-                var r = eval('(' + t + ')'), names = { CompanyInfoFile: 'CompanyInfoFile', fileSatisfied: 'SatisfiedFile', BankFile: 'BankFile', LogoFile: 'LogoFile' };
-                for (var k in names) if (r[k]) info.elements[names[k]].value = r[k];
-                alert(r.message);
+            f.querySelectorAll('input[type=file]').forEach(function (e) {
+                if (!e.files.length) return;
+                var d = new FormData();
+                d.append(e.name, e.files[0]);
+                d.append('fileName1', e.files[0].name.split('.').pop().toLowerCase());
+                send(f.action, d, function (t) {
+                    var r = eval('(' + t + ')'), names = { CompanyInfoFile: 'CompanyInfoFile', fileSatisfied: 'SatisfiedFile', BankFile: 'BankFile', LogoFile: 'LogoFile' };
+                    for (var k in names) if (r[k]) info.elements[names[k]].value = r[k];
+                    alert(r.message);
+                });
             });
             return false;
         }
+        info.onsubmit = function () {
+            send(info.action, new URLSearchParams(new FormData(info)), function (t) {
+                var r = JSON.parse(t);
+                alert({ 100: '保存成功', 445: '该活动已申报过' }[r.code] || '保存失败');
+                if (r.code == 100) location.reload();
+            });
+            return false;
+        };
     </script>
 </body>
 </html>
