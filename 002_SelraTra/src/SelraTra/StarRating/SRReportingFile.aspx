@@ -15,11 +15,15 @@
         <p><input type="submit" value="上报" /></p>
     </form>
     <script type="text/javascript">
-        // 新上传的申报表先取附件组号（uploadFile）写入同名隐藏域，上报时文件记在这个组号下
+        // 新上传的申报表先取附件组号（uploadFile）写入同名隐藏域，上报时文件记在这个组号下；上报的回答以消息显示
         function save(f) {
             var file = f.querySelector('input[type=file]'), group = f.querySelector('input[type=hidden][name=ReportingFile]');
-            if (!file.files.length || group.value) { f.submit(); return false; }
-            SelraTra.StarRating.SRReportingFile.uploadFile(function (res) { group.value = unescape(res.value); f.submit(); });
+            var send = function () {
+                fetch(f.action, { method: 'POST', body: new FormData(f), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                    .then(function (r) { alert(r.Code == 100 ? '上报成功' : r.Summary || '上报失败'); if (r.Code == 100) location.reload(); });
+            };
+            if (!file.files.length || group.value) { send(); return false; }
+            SelraTra.StarRating.SRReportingFile.uploadFile(function (res) { group.value = unescape(res.value); send(); });
             return false;
         }
     </script>
