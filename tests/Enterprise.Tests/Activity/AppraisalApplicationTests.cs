@@ -22,10 +22,12 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "appraise" + resourceId);
             Assert.Contains("AdvancedCommunity.aspx?resourceId=" + resourceId, _site.Client.GetStringAsync("SelraTra/Appraise/Default.aspx").Result);
 
-            string url = "SelraTra/Appraise/AdvancedCommunity.aspx?method=save";
-            var form = new Dictionary<string, string> { { "ID", "" }, { "ResourceID", resourceId.ToString() }, { "ProjectName", "阳光花园" }, { "Manager", "张经理" }, { "Status", "1" } };
-            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url, form));
-            Assert.StartsWith("{\"Code\":-9010,", ActivitySite.Post(_site, url, form)); // one application per activity
+            // the form posts from its script and shows the answer as a message (保存成功, else the answer's Message or 保存失败)
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/Appraise/AdvancedCommunity.aspx?resourceId=" + resourceId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(form.Html, @"fetch\(this\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(this\)\)[\s\S]*alert\(r\.Code == 100 \? '保存成功' : r\.Message \|\| '保存失败'\); if \(r\.Code == 100\) location\.reload\(\)");
+            form.Set("ProjectName", "阳光花园").Set("Manager", "张经理");
+            Assert.StartsWith("{\"Code\":100,", form.SubmitForText());
+            Assert.StartsWith("{\"Code\":-9010,\"Message\":\"\"", form.SubmitForText()); // one application per activity
 
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             long id = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_AdvancedCommunity WHERE WebResourceActivityID=" + activityId));
@@ -48,7 +50,9 @@ namespace Enterprise.Tests.Activity
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 4, N'市优项目经理评选', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "submit" + resourceId);
             string url = "SelraTra/Appraise/AdvancedManager.aspx?method=save";
-            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url, new Dictionary<string, string> { { "ResourceID", resourceId.ToString() }, { "Manager", "李四" }, { "Status", "2" } }));
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/Appraise/AdvancedManager.aspx?resourceId=" + resourceId, "//form[contains(@action,'method=save')]");
+            PageForm.Script(form.Html, @"fetch\(this\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(this\)\)[\s\S]*alert\(r\.Code == 100 \? '保存成功' : r\.Message \|\| '保存失败'\)");
+            Assert.StartsWith("{\"Code\":100,", form.Set("Manager", "李四").Set("Status", "2").SubmitForText());
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             long id = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_AdvancedManager WHERE WebResourceActivityID=" + activityId));
 
