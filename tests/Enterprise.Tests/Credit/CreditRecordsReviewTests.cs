@@ -96,6 +96,16 @@ namespace Enterprise.Tests.Credit
             member.Client.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0");
             Assert.Equal("%PDF-1.4", member.Get(fileLink));
             Assert.Contains("FileID: " + group + ", Encrypt: false });", reopenedNegative);
+            // 删除 beside the file (class delFile, handled by CreditItems.js) opens downFile.aspx?Action=del in a hidden frame: the file
+            // leaves the group, and the answer hands the page (parent._File.Reload) the group's list without it
+            string fileId = PageForm.Script(reopenedNegative, "<a href='javascript:void\\(0\\);' class='delFile' data-id='(\\d+)'>删除</a>").Groups[1].Value;
+            string items = member.Get("SelraTra/CreditManage/CreditItems.js");
+            PageForm.Script(items, "Reload: function \\(iHTML\\) \\{[\\s\\S]+?l\\.insertAdjacentHTML\\(\"afterend\", unescape\\(iHTML\\)\\);\\s+l\\.parentNode\\.removeChild\\(l\\);");
+            string del = PageForm.Script(items, "e\\.target\\.className != 'delFile'[\\s\\S]+?frame\\.src = \"([^\"]+)\" \\+ e\\.target\\.getAttribute\\(\"data-id\"\\)").Groups[1].Value;
+            string deleted = member.Get(new Uri(new Uri(member.Client.BaseAddress, negative), del + fileId).ToString());
+            Assert.Contains("var iHTML=\"\";\nif(typeof(parent._File)==\"object\")parent._File.Reload(iHTML);", deleted.Replace("\r", ""));
+            Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(*) FROM System_File WHERE FileID=@p0", group)));
+            Assert.DoesNotContain("complaint.pdf", member.Get(negative));
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);

@@ -29,10 +29,34 @@ function ns_swfupload(o) {
         var r = JSON.parse(x.responseText);
         alert(r.Summary);
         if (r.Code != 100) return;
-        x.open("GET", "../../SystemManager/system/downFile.aspx?Action=getdowloadlist&FileID=" + o.FileID, false);
-        x.send();
-        document.getElementById(o.UploadProgress).innerHTML = x.responseText + "<a href='../../SystemManager/system/downFile.aspx?FileID=" + o.FileID + "' target='_blank'>附件</a>";
+        listFiles(o.UploadProgress, o.FileID);
         box.value = "";
     };
     document.getElementById(o.ID).appendChild(box);
 }
+function listFiles(progress, fileId) {
+    var x = new XMLHttpRequest();
+    x.open("GET", "../../SystemManager/system/downFile.aspx?Action=getdowloadlist&FileID=" + fileId, false);
+    x.send();
+    document.getElementById(progress).innerHTML = x.responseText + "<a href='../../SystemManager/system/downFile.aspx?FileID=" + fileId + "' target='_blank'>附件</a>";
+}
+// 行的附件列表（SystemFile.GetEditList）中文件的删除链接（class 为 delFile，data-id 为文件号）：在隐藏框中打开
+// downFile.aspx?Action=del 删除该文件，其回答调用 parent._File.Reload(iHTML)：iHTML 是该组余下文件的编辑列表（escape 过），
+// 换下原列表；上传后已列出组内文件的（UploadProgress 有内容），按行的附件组重列
+var _File = {
+    list: null,
+    Reload: function (iHTML) {
+        var l = this.list, cell = l.closest("td"), progress = cell.querySelector("[id^=fsUploadProgress]");
+        l.insertAdjacentHTML("afterend", unescape(iHTML));
+        l.parentNode.removeChild(l);
+        if (progress.innerHTML) listFiles(progress.id, cell.querySelector("input[id$=_FileID]").value);
+    }
+};
+document.addEventListener('click', function (e) {
+    if (e.target.className != 'delFile' || !confirm("删除这个文件？")) return;
+    var frame = document.getElementById("delFrame") || document.body.appendChild(document.createElement("iframe"));
+    frame.id = "delFrame";
+    frame.style.display = "none";
+    _File.list = e.target.closest("ul");
+    frame.src = "../../SystemManager/system/downFile.aspx?Action=del&ID=" + e.target.getAttribute("data-id");
+});
