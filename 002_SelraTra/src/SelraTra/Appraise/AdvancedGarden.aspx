@@ -24,6 +24,12 @@
         for (var i = 0; data.length > 0 && i < ids.length; i++) ids[i].value = data[0].ID;
         var f = document.forms[0];
         for (var k in (data[0] || {})) if (f[k] && k != "ID" && k != "Status") f[k].value = data[0][k];
+        // 保存、上报的回答以消息显示，成功后重开本页（带出已存的申报）
+        f.onsubmit = function () {
+            fetch(this.action, { method: 'POST', body: new URLSearchParams(new FormData(this)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Message || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
     </script>
 </body>
 </html>
