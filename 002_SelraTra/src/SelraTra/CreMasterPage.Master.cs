@@ -53,7 +53,7 @@ namespace SelraTra
                    url = Util.PathPrefix + "QuaderioDefault.aspx";
                else
                if (RegType == 4)
-                   url = Util.PathPrefix + "ZzsDefault.aspx";
+                   url = Util.PathPrefix + "TorvevioDefault.aspx";
            return url;
        }
      }

@@ -20,7 +20,7 @@ namespace SelraTra
         {
             Session.Clear();
             if (SelraTra.Common.Util.RegType == 3) Response.Redirect("QuaderioLogin.aspx");
-            else if (SelraTra.Common.Util.RegType == 4) Response.Redirect("ZzsLogin.aspx");
+            else if (SelraTra.Common.Util.RegType == 4) Response.Redirect("TorvevioLogin.aspx");
             else if (SelraTra.Common.Util.RegType == 2) Response.Redirect("RalvarioLogin.aspx");
             else if (SelraTra.Common.Util.RegType == 5) Response.Redirect("LorririoLogin.aspx");
             else if (SelraTra.Common.Util.RegType == 6) Response.Redirect("FenmerexLogin.aspx");

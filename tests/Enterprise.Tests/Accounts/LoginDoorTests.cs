@@ -1,4 +1,6 @@
+using System;
 using System.Net;
+using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -75,6 +77,38 @@ namespace Enterprise.Tests.Accounts
                 string code = (string)d.Sql("SELECT VerificationCode FROM Register_Member WHERE Mobile='13900000011'");
                 Assert.Equal(100, (int)JObject.Parse(sms.Set("SMS", code).SubmitForText())["Code"]);
                 Assert.Contains("<div id=\"member\">个人</div>", d.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void AssociationType4_MemberPageLeadsToItsLogin_HomeAndLogoutReachWorkingPages()
+        {
+            using (AccountClient reg = new AccountClient(_site))
+                reg.Register("torvevio01", "pw123456");
+            using (AccountClient b = new AccountClient(_site))
+            {
+                object regType = b.Sql("SELECT ParamValue FROM System_ParamValue WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                b.Sql("UPDATE System_ParamValue SET ParamValue='4' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                try
+                {
+                    // a visitor opening a member page is sent to the association's login, which leads back to that page
+                    Uri login = new Uri(b.Http.BaseAddress, b.Get("SelraTra/Password_Cre.aspx").Headers.Location);
+                    PageForm door = PageForm.Get(b.Http, login.ToString(), "//form[@id='loginForm']").Set("UserName", "torvevio01").Set("PassWord", "pw123456");
+                    Assert.True((int)JObject.Parse(door.SubmitForText())["Code"] > 0);
+                    PageForm.Script(door.Html, @"location.href = m \? decodeURIComponent\(m\[1\]\)");
+                    string page = b.Get(Uri.UnescapeDataString(Regex.Match(login.Query, "[?&]URL=([^&]*)").Groups[1].Value)).Content.ReadAsStringAsync().Result;
+
+                    // the menu's 首页 opens the member home, 退出 the login again
+                    string home = PageForm.Script(page, "href=\"([^\"]+)\">首页").Groups[1].Value;
+                    Assert.Contains("<div id=\"member\">单位torvevio01</div>", b.Get(home).Content.ReadAsStringAsync().Result);
+                    Uri logout = new Uri(PageForm.Script(page, "href=\"([^\"]+)\">退出").Groups[1].Value);
+                    PageForm.Get(b.Http, new Uri(logout, b.Get(logout.ToString()).Headers.Location).ToString(), "//form[@id='loginForm']");
+                    Assert.Equal(HttpStatusCode.Redirect, b.Get(home).StatusCode);
+                }
+                finally
+                {
+                    b.Sql("UPDATE System_ParamValue SET ParamValue='" + regType + "' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                }
             }
         }
 

@@ -75,7 +75,7 @@ namespace SelraTra.Common
                             Response.Redirect(iPath + "/SelraTra/QuaderioLogin.aspx?URL=" + returnUrl);
                             break;
                         case 4:
-                            Response.Redirect(iPath + "/SelraTra/ZzsLogin.aspx?URL=" + returnUrl);
+                            Response.Redirect(iPath + "/SelraTra/TorvevioLogin.aspx?URL=" + returnUrl);
                             break;
                         case 5:
                             Response.Redirect(iPath + "/SelraTra/LorririoLogin.aspx?URL=" + returnUrl);
@@ -253,7 +253,7 @@ namespace SelraTra.Common
                             Response.Redirect(iPath + "/SelraTra/QuaderioLogin.aspx?URL=" + returnUrl);
                             break;
                         case 4:
-                            Response.Redirect(iPath + "/SelraTra/ZzsLogin.aspx?URL=" + returnUrl);
+                            Response.Redirect(iPath + "/SelraTra/TorvevioLogin.aspx?URL=" + returnUrl);
                             break;
                         case 5:
                             Response.Redirect(iPath + "/SelraTra/LorririoLogin.aspx?URL=" + returnUrl);

@@ -30,7 +30,7 @@ namespace SelraTra.UserControl
             else if (regType == 3)
                 url = SelraTra.Common.Util.PathPrefix + "QuaderioDefault.aspx";
             else if (regType == 4)
-                url = SelraTra.Common.Util.PathPrefix + "ZzsDefault.aspx";
+                url = SelraTra.Common.Util.PathPrefix + "TorvevioDefault.aspx";
             else if (regType == 5)
                 url = SelraTra.Common.Util.PathPrefix + "LorririoDefault.aspx";
             else if (regType == 6)
