@@ -56,7 +56,11 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("value='2026-02-02'", reopened);
 
                 string statusId = m.Scalar("Select StatusID From Register_CompanyMember Where MemberID=@p0", m.ID).ToString();
-                Assert.Contains("444", PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmSecond']").Set("EmployeeNum", "35").SubmitForText());
+                Assert.Contains("444", PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmSecond']").Set("EmployeeNum", "35").Set("Remark", "第二步备注").SubmitForText());
+                // reopened, the page shows the second step as stored
+                PageForm second = PageForm.Get(m.Client, person, "//form[@id='frmSecond']");
+                Assert.Equal("35", second["EmployeeNum"]);
+                Assert.Equal("第二步备注", second["Remark"]);
                 Assert.Contains("name=\"EmployeeNum\" value=\"35\"", m.Get("SelraTra/PrireVan/PropMemberSecond.aspx?type=1"));
                 Assert.Contains("多协会物业公司", m.Get("SelraTra/Association/MemberInfoPrint.aspx?id=" + m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID)));
 

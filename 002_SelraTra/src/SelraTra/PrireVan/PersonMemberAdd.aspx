@@ -31,10 +31,10 @@
     <input type="hidden" name="StatusID" value="<%= ent.ID %>" />
     <input type="hidden" name="ctype" value="1" />
     <table>
-        <tr><td>在管项目数</td><td><input name="ManagerProjectNum" /></td></tr>
-        <tr><td>在管面积（万㎡）</td><td><input name="ManagerProjectArea" /></td></tr>
-        <tr><td>从业人数</td><td><input name="EmployeeNum" /></td></tr>
-        <tr><td>备注</td><td><textarea name="Remark"></textarea></td></tr>
+        <tr><td>在管项目数</td><td><input name="ManagerProjectNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ManagerProjectNum")) %>" /></td></tr>
+        <tr><td>在管面积（万㎡）</td><td><input name="ManagerProjectArea" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("ManagerProjectArea")) %>" /></td></tr>
+        <tr><td>从业人数</td><td><input name="EmployeeNum" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("EmployeeNum")) %>" /></td></tr>
+        <tr><td>备注</td><td><textarea name="Remark"><%= HttpUtility.HtmlEncode(GetValue("Remark")) %></textarea></td></tr>
     </table>
     <% if (canSave) { %><button type="submit">保存第二步</button><% } %>
 </form>
