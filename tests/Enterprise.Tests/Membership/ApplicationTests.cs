@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using Enterprise.Tests.Site;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Membership
@@ -34,8 +35,8 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("data-status=\"0\"", m.Get("SelraTra/Association/Default.aspx"));
                 Assert.Equal("00001", m.Scalar("Select MemberServices From Register_Member Where ID=@p0", m.ID));
 
-                Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
-                Assert.Contains("\"Code\":-2", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                Assert.Equal("提交成功", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx")));
+                Assert.Equal("申请已提交，不能重复提交", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx")));
                 Assert.Contains("申请状态：已提交，待审核", m.Get("SelraTra/Association/Default.aspx"));
                 Assert.DoesNotContain("onclick=\"save()\"", m.Get("SelraTra/PrireVan/PropMemberAdd.aspx"));
 
@@ -90,7 +91,7 @@ namespace Enterprise.Tests.Membership
             using (var m = new Member(_site))
             {
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "汕尾提交" + m.UserName);
-                m.AsAssociation(2, () => Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx")));
+                m.AsAssociation(2, () => Assert.Equal("提交成功", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx"))));
                 Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select SubmitSource From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
             }
             using (var m = new Member(_site))
@@ -98,12 +99,50 @@ namespace Enterprise.Tests.Membership
                 m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "杭州提交" + m.UserName);
                 m.AsAssociation(15, () =>
                 {
-                    Assert.Contains("附件未上传", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                    Assert.Equal("附件未上传", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx")));
                     m.Scalar("Update Register_CompanyMember Set BusinessLicenseFile='a.pdf',GeneralManagerFile='b.pdf',ApplicationFormFile='c.pdf',CompanyInfoFile='d.pdf' Where MemberID=@p0", m.ID);
-                    Assert.Contains("\"Code\":100", m.SubmitFromPage("SelraTra/Association/Default.aspx"));
+                    Assert.Equal("提交成功", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx")));
                 });
                 Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select Status From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
             }
+        }
+
+        /// <summary>
+        /// For Ralvario (type 2) the hub's 填写入会申请表 opens the notice, whose link opens the application form: it saves
+        /// through the application save (PropMemberAdd.aspx?method=save1) and reopens with the values; the hub's submit
+        /// before any application shows its failure.
+        /// </summary>
+        [Fact]
+        public void RalvarioApplication_FromTheNotice_SavesAndReopens()
+        {
+            using (var m = new Member(_site))
+            {
+                m.AsAssociation(2, () =>
+                {
+                    Assert.Equal("提交失败", Shown(m.Get("SelraTra/Association/Default.aspx"), m.SubmitFromPage("SelraTra/Association/Default.aspx")));
+                    string notice = "SelraTra/Association/" + PageForm.Script(m.Get("SelraTra/Association/Default.aspx"), @"href=""(RalvarioNotice\.aspx)"">填写入会申请表").Groups[1].Value;
+                    string url = PageForm.Script(m.Get(notice), @"href=""/(SelraTra/Association/RalvarioMemberAdd\.aspx)"">填写入会申请表").Groups[1].Value;
+                    PageForm form = PageForm.Get(m.Client, url, "//form[@id='frmMember']");
+                    PageForm.Script(form.Html, @"onclick=""save\(\)""[\s\S]*fetch\(f\.action, \{ method: 'POST', body: new URLSearchParams\(new FormData\(f\)\)[\s\S]*innerText = '已保存'");
+                    Assert.StartsWith("0§", form.Set("CompanyName", "汕尾物业" + m.UserName).Set("LegalPerson", "王五").Set("Address", "汕尾路1号")
+                        .Set("FoundDate", "2003-04-05").Set("ManagerJob", "副总经理").SubmitForText());
+
+                    string reopened = m.Get(url);
+                    Assert.Contains("value=\"汕尾物业" + m.UserName + "\"", reopened);
+                    Assert.Contains("value=\"汕尾路1号\"", reopened);
+                    Assert.Contains("value=\"2003-04-05\"", reopened);
+                    Assert.Contains("<option value=\"副总经理\" selected=\"selected\">", reopened);
+                    Assert.Contains("RalvarioProjectItems.aspx?CompanyMemberID=", reopened);
+                });
+            }
+        }
+
+        /// <summary>The message the hub's script shows for a submit's answer.</summary>
+        internal static string Shown(string hub, string answer)
+        {
+            string otherwise = PageForm.Script(hub, @"innerText = r\.Summary \|\| '([^']*)'").Groups[1].Value;
+            string summary = (string)JObject.Parse(answer)["Summary"];
+            return string.IsNullOrEmpty(summary) ? otherwise : summary;
         }
     }
 }

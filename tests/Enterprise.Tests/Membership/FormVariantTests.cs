@@ -89,7 +89,7 @@ namespace Enterprise.Tests.Membership
                     Assert.Contains("枢纽公司" + m.UserName, xml);
                     Assert.Contains("赵六", xml);
                 }
-                m.AsAssociation(2, () => Assert.Contains("\"Code\":100", m.SubmitFromPage(hub, function)));
+                m.AsAssociation(2, () => Assert.Equal("提交成功", ApplicationTests.Shown(m.Get(hub), m.SubmitFromPage(hub, function))));
                 Assert.Equal(2L, System.Convert.ToInt64(m.Scalar("Select SubmitSource From Register_CompanyMember_Status Where MemberID=@p0", m.ID)));
                 Assert.Contains("data-status=\"1\"", m.Get(hub));
             }

@@ -88,6 +88,7 @@ namespace Enterprise.Tests.Membership
                 string url = "SelraTra/Association/" + PageForm.Script(m.Get("SelraTra/Association/RalvarioMemberAdd.aspx"), "RalvarioProjectItems.aspx\\?CompanyMemberID=" + cid).Value;
                 PageForm page = PageForm.Get(m.Client, url);
                 PageForm.Script(page.Html, "'method=' \\+ method");
+                PageForm.Script(page.Html, @"if \(r\.Code == 100\) location\.reload\(\); else document\.getElementById\('result'\)\.innerText = r\.Message \|\| '操作失败'");
                 PageForm.Script(page.Html, "Activity.SaveProject\\(\\)");
                 PageForm.Script(page.Html, "Activity.SaveHonor\\(\\)");
                 string r = m.Post(url + "&method=SaveProject", Box(page, "projectBox", "ProjectName", "湖畔花园", "ProjectType", "住宅", "Region", "西湖区", "Manager", "李四"));

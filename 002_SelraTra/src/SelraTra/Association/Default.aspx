@@ -38,8 +38,8 @@
     function post(data) {
         var body = new URLSearchParams(data);
         fetch(location.pathname, { method: 'POST', body: body, credentials: 'same-origin' })
-            .then(function (r) { return r.text(); })
-            .then(function (t) { document.getElementById('result').innerText = t; });
+            .then(function (r) { return r.json(); })
+            .then(function (r) { document.getElementById('result').innerText = r.Summary || '提交失败'; });
     }
 </script>
 </body>

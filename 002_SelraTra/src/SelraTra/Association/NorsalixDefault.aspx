@@ -29,8 +29,8 @@
     var JsonCompany = <%= JsonCompany %>, MemberRecommandStatus = <%= MemberRecommandStatus %>, depid = '<%= depid %>';
     function post(data) {
         fetch(location.pathname, { method: 'POST', body: new URLSearchParams(data), credentials: 'same-origin' })
-            .then(function (r) { return r.text(); })
-            .then(function (t) { document.getElementById('result').innerText = t; });
+            .then(function (r) { return r.json(); })
+            .then(function (r) { document.getElementById('result').innerText = r.Summary || '提交失败'; });
     }
 </script>
 </body>

@@ -5,11 +5,12 @@
 <html>
 <head runat="server"><title>入会申请表</title></head>
 <body>
-<form id="frmMember" method="post" action="RalvarioMemberAdd.aspx?method=save1">
+<form id="frmMember" method="post" action="../PrireVan/PropMemberAdd.aspx?method=save1">
 <uc:LeftMenu ID="LeftMenu1" runat="server" />
 <uc:StepMenu ID="StepMenu1" runat="server" />
     <input type="hidden" id="hidID" runat="server" />
     <input type="hidden" id="hidMemberID" runat="server" />
+    <input type="hidden" id="CompanyMemberID" name="CompanyMemberID" value="<%= hidID.Value %>" />
     <table>
         <tr><td>申请状态</td><td data-status="<%= ent.Status %>"><%= ent.Status %></td></tr>
         <tr><td>单位名称</td><td><input name="CompanyName" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("CompanyName")) %>" /></td></tr>
@@ -21,10 +22,19 @@
         <tr><td>成立日期</td><td><input name="FoundDate" type="date" value="<%= GetDateValue("FoundDate") %>" /></td></tr>
         <tr><td>职务</td><td><%= ManagerJob %></td></tr>
         <tr><td>资质等级</td><td><%= ConstructionTable %></td></tr>
-        <tr><td>所在省份</td><td><select name="CompanyProvince"><% foreach (System.Data.DataRow p in proTable.Rows) { %><option value="<%= p["AreaName"] %>"><%= p["AreaName"] %></option><% } %></select></td></tr>
+        <tr><td>所在省份</td><td><select name="CompanyProvince"><% foreach (System.Data.DataRow p in proTable.Rows) { %><option value="<%= p["AreaName"] %>" <%= GetValue("CompanyProvince") == p["AreaName"].ToString() ? "selected=\"selected\"" : "" %>><%= p["AreaName"] %></option><% } %></select></td></tr>
     </table>
-    <% if (canSave) { %><span class="can-save">可修改</span><% } %>
+    <% if (canSave) { %><span class="can-save">可修改</span><button type="button" onclick="save()">保存</button><% } %>
+    <span id="result"></span>
     <% if (hidID.Value != "") { %><a href="RalvarioProjectItems.aspx?CompanyMemberID=<%= HttpUtility.UrlEncode(hidID.Value) %>">荣誉及在管项目</a><% } %>
 </form>
+<script type="text/javascript">
+    function save() {
+        var f = document.getElementById('frmMember');
+        fetch(f.action, { method: 'POST', body: new URLSearchParams(new FormData(f)), credentials: 'same-origin' })
+            .then(function (r) { return r.text(); })
+            .then(function (t) { var p = t.split('§'); document.getElementById('CompanyMemberID').value = p[1]; document.getElementById('result').innerText = '已保存'; });
+    }
+</script>
 </body>
 </html>

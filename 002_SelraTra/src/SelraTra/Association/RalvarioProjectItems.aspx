@@ -27,8 +27,8 @@
     var Activity = {
         post: function (method, body) {
             fetch((location.search ? location.search + '&' : '?') + 'method=' + method, { method: 'POST', body: body, credentials: 'same-origin' })
-                .then(function (r) { return r.text(); })
-                .then(function (t) { document.getElementById('result').innerText = t; if (/"Code":100/.test(t)) location.reload(); });
+                .then(function (r) { return r.json(); })
+                .then(function (r) { if (r.Code == 100) location.reload(); else document.getElementById('result').innerText = r.Message || '操作失败'; });
         },
         save: function (method, boxId) {
             var body = new URLSearchParams();

@@ -14,8 +14,8 @@
         var JsonCompany = <%= JsonCompany %>, MemberRecommandStatus = <%= MemberRecommandStatus %>, depid = '<%= depid %>';
         function tabPost(data) {
             fetch(location.pathname, { method: 'POST', body: new URLSearchParams(data), credentials: 'same-origin' })
-                .then(function (r) { return r.text(); })
-                .then(function (t) { document.getElementById('tabResult').innerText = t; });
+                .then(function (r) { return r.json(); })
+                .then(function (r) { document.getElementById('tabResult').innerText = r.Summary || '提交失败'; });
         }
     </script>
 </div>
