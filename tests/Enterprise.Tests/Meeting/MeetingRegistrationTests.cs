@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.Meeting
@@ -173,6 +175,48 @@ namespace Enterprise.Tests.Meeting
 
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Contains("selected  >会议酒店", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?method=edit&cid=" + reg).Result);
+        }
+
+        [Theory]
+        [InlineData("MeetingInfoV2")]
+        [InlineData("MeetingInfoV2_Norsalix")]
+        [InlineData("MeetingInfoV2_wh")]
+        public void ChangingARegistration_ResentUnchanged_KeepsItsStay(string page)
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "住宿修改" + page, 10);
+            foreach (string day in new[] { "20300510", "20300511" })
+                MeetingSite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type, StateID, ViewState, OrderID) VALUES (" + m[1] + ", 4, N'会议宾馆', '" + day + "', 5, 0, 0, 1, 1, 1)");
+            HttpClient c = MeetingSite.NewMember(_site, "stay" + page.Length + DateTime.Now.Ticks % 100000);
+            PageForm f = MeetingSite.RegisterForm(c, page, m[0]).Set("IsHotel", "1").Set("HotelID", "4").Set("StandNum", "2").Set("Days", "2")
+                .Set("DateList", "20300510,2,0#20300511,2,0#").Set("ContactName", "王五").Set("ContactPhone", "13900000000");
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("赵六", "13700000001"), Person("钱七", "13700000002") }, new string[0][]));
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+
+            // 修改: the page ticks the hotel and its nights; the script fills in the people (NJSON) and the stay (TrainJson), and sends
+            // the hotel chosen, each night ticked with the rooms, the nights' count and the people as the save string
+            PageForm e = PageForm.Get(c, "SelraTra/Meeting/" + page + ".aspx?method=edit&cid=" + reg, "//form[@id='regForm']");
+            JObject stay = (JObject)JArray.Parse(PageForm.Script(e.Html, "var TrainJson = (.*);").Groups[1].Value)[0];
+            PageForm.Script(e.Html, "var rooms = \\(stay\\.DateList \\|\\| ''\\)\\.split\\('#'\\)\\[0\\]\\.split\\(','\\);\\s*f\\.IsHotel\\.value = stay\\.IsHotel == '1' \\? '1' : '0';"
+                + "\\s*if \\(rooms\\.length > 2\\) \\{ f\\.StandNum\\.value = rooms\\[1\\]; f\\.SingNum\\.value = rooms\\[2\\]; \\}"
+                + "\\s*f\\.ContactName\\.value = stay\\.ContactName \\|\\| '';\\s*f\\.ContactPhone\\.value = stay\\.ContactPhone \\|\\| '';");
+            string[] rooms = ((string)stay["DateList"]).Split('#')[0].Split(',');
+            e.Set("IsHotel", (string)stay["IsHotel"] == "1" ? "1" : "0").Set("StandNum", rooms[1]).Set("SingNum", rooms[2])
+                .Set("ContactName", (string)stay["ContactName"]).Set("ContactPhone", (string)stay["ContactPhone"]);
+            PageForm.Script(e.Html, "f\\.MID\\.value = MRegister;\\s*f\\.INCID\\.value = TJSON\\[0\\]\\.TrainingClassID \\+ ','");
+            PageForm.Script(e.Html, "var cols = \\{ ID: p\\.ID, MemberName: p\\.MemberName, Sex: p\\.Sex, CardID: p\\.CardID, Mobile: p\\.Mobile \\}");
+            string[][] people = JArray.Parse(PageForm.Script(e.Html, "var NJSON = (.*);").Groups[1].Value)
+                .Select(p => new[] { "ID", (string)p["ID"], "MemberName", (string)p["MemberName"], "Sex", (string)p["Sex"], "CardID", (string)p["CardID"], "Mobile", (string)p["Mobile"] }).ToArray();
+            string nights = string.Concat(e.Doc.DocumentNode.SelectNodes("//input[@name='HoteDay' and @checked]").Select(n => n.GetAttributeValue("value", "") + "," + e["StandNum"] + "," + e["SingNum"] + "#"));
+            e.Set("MID", reg + "").Set("INCID", (string)JArray.Parse(PageForm.Script(e.Html, "var TJSON = (.*);").Groups[1].Value)[0]["TrainingClassID"] + ",")
+                .Set("StudentID", MeetingSite.Rows(e, "students", people)).Set("BillList", "")
+                .Set("HotelID", e.Doc.DocumentNode.SelectSingleNode("//select[@id='HotelName']/option[@selected]").GetAttributeValue("value", ""))
+                .Set("DateList", nights).Set("Days", nights.Split('#').Length - 1 + "");
+            string answer = e.SubmitForText();
+            Assert.Equal("完成报名", COSystemLib.Base.PublicFunction.unescape(Regex.Match(answer, "text:\"([^\"]*)\"").Groups[1].Value));
+            Assert.Equal("1|王五|13900000000|20300510,2,0#20300511,2,0", MeetingSite.Sql(_site, "SELECT CAST(IsHotel AS nvarchar) + '|' + ContactName + '|' + ContactPhone + '|' + DateList FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
+            Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + reg + " AND HotelID=4 AND StandRoom=2 AND SingRoom=0 AND HotelDate IN ('20300510','20300511')")));
+            Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + reg)));
+            Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + reg)));
         }
 
         [Theory]

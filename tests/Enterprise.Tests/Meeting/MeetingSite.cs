@@ -127,7 +127,7 @@ namespace Enterprise.Tests.Meeting
         }
 
         /// <summary>A table of the form as the page's script sends it: row fields numbered on from the page's first row.</summary>
-        private static string Rows(PageForm f, string table, string[][] rows)
+        public static string Rows(PageForm f, string table, string[][] rows)
         {
             List<string> parts = new List<string>();
             HtmlAgilityPack.HtmlNodeCollection fields = f.Doc.DocumentNode.SelectNodes("//tbody[@id='" + table + "']//*[@name]");

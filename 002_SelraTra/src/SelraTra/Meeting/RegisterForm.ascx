@@ -1,6 +1,6 @@
 <%@ Control Language="C#" %>
 <%-- The registration form of the meeting pages (MeetingInfoV2*, ZzsMeetingInfo): placed inside the page's form
-     regForm, after the page's script that writes MRegister, TJSON, NJSON and BillJSON. --%>
+     regForm, after the page's script that writes MRegister, TJSON, NJSON, BillJSON and TrainJson. --%>
 <input type="hidden" name="INCID" />
 <input type="hidden" name="MID" value="0" />
 <input type="hidden" name="StudentID" />
@@ -150,6 +150,15 @@
             var row = i == 0 ? document.getElementById('students').rows[0] : _reg.add('students'), p = NJSON[i];
             var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile };
             for (var k in cols) row.querySelector('[name=' + k + (i + 1) + ']').value = cols[k] == null ? '' : cols[k];
+        }
+        // its stay (TrainJson, the page ticks its hotel and nights): 住宿, the rooms of its first night (DateList: 日期,标间,单间 by #) and 联系人
+        var stay = TrainJson.length == 0 ? null : TrainJson[0];
+        if (stay) {
+            var rooms = (stay.DateList || '').split('#')[0].split(',');
+            f.IsHotel.value = stay.IsHotel == '1' ? '1' : '0';
+            if (rooms.length > 2) { f.StandNum.value = rooms[1]; f.SingNum.value = rooms[2]; }
+            f.ContactName.value = stay.ContactName || '';
+            f.ContactPhone.value = stay.ContactPhone || '';
         }
         var bills = typeof BillJSON == 'undefined' ? [] : BillJSON;
         for (var i = 0; i < bills.length; i++) {
