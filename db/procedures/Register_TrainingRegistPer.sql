@@ -1,4 +1,5 @@
 -- 保存一位培训学员（Register_Member）：按姓名在单位账号 @ComPanyName 下查找，有则修改，无则新增为该单位的人员；返回人员 ID
+-- @RegisterID 为报名表填的身份证号，同时存为报名表、人员列表读取的 CardID
 CREATE PROCEDURE Register_TrainingRegistPer
     @MemberName nvarchar(50) = NULL,
     @Sex nvarchar(20) = NULL,
@@ -34,16 +35,16 @@ BEGIN
         SELECT @ID = ID FROM Register_Member WHERE MemberName = @MemberName AND FatherMemberID = @FatherID
     IF @ID IS NULL
     BEGIN
-        INSERT INTO Register_Member (MemberName, Sex, RegisterID, JobTitle, OtherJobTitle, WorkCompany, FatherMemberID, MemberType, RegisterDate, District, OfficeProjectName,
+        INSERT INTO Register_Member (MemberName, Sex, RegisterID, CardID, JobTitle, OtherJobTitle, WorkCompany, FatherMemberID, MemberType, RegisterDate, District, OfficeProjectName,
             OfficeProjectAddress, Mobile, Phone, Email, JobTitleYears, HomeAddress, TaxRegistNo, EntPhone, TaxRegistBankAccount, TaxRegistBank, ProjectName, Education,
             PhotoIDFile, Age, Nation, Major, BirthDay, Address)
-        VALUES (@MemberName, @Sex, @RegisterID, @JobTitle, @OtherJobTitle, @WorkCompany, @FatherID, 2, GETDATE(), @District, @OfficeProjectName,
+        VALUES (@MemberName, @Sex, @RegisterID, @RegisterID, @JobTitle, @OtherJobTitle, @WorkCompany, @FatherID, 2, GETDATE(), @District, @OfficeProjectName,
             @OfficeProjectAddress, @Mobile, @Phone, @Email, @JobTitleYears, @HomeAddress, @TaxRegistNo, @EntPhone, @TaxRegistBankAccount, @TaxRegistBank, @ProjectName, @Education,
             @PhotoIDFile, @Age, @Nation, @Major, @BirthDay, @Address)
         SET @ID = SCOPE_IDENTITY()
     END
     ELSE
-        UPDATE Register_Member SET Sex = @Sex, RegisterID = IsNull(@RegisterID, RegisterID), JobTitle = @JobTitle, OtherJobTitle = @OtherJobTitle, District = @District,
+        UPDATE Register_Member SET Sex = @Sex, RegisterID = IsNull(@RegisterID, RegisterID), CardID = IsNull(@RegisterID, CardID), JobTitle = @JobTitle, OtherJobTitle = @OtherJobTitle, District = @District,
             OfficeProjectName = @OfficeProjectName, OfficeProjectAddress = @OfficeProjectAddress, Mobile = @Mobile, Phone = @Phone, Email = @Email, JobTitleYears = @JobTitleYears,
             HomeAddress = @HomeAddress, TaxRegistNo = @TaxRegistNo, EntPhone = @EntPhone, TaxRegistBankAccount = @TaxRegistBankAccount, TaxRegistBank = @TaxRegistBank,
             ProjectName = @ProjectName, Education = @Education, PhotoIDFile = IsNull(@PhotoIDFile, PhotoIDFile), Age = @Age, Nation = @Nation, Major = @Major,

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Membership;
 using Enterprise.Tests.Site;
@@ -108,6 +111,59 @@ namespace Enterprise.Tests.Meeting
                 w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(co.Client, list, "getMemberRegister", reg + ""))["value"]));
                 Assert.Equal(2, w.DocumentNode.SelectNodes("//form[@id='myform']//fieldset").Count);
             }
+        }
+
+        [Theory]
+        [InlineData("1")]
+        [InlineData("3")]
+        [InlineData("4")]
+        public void Company_PersonsCardNumber_ShowsInTheChangeWindow_AndStaysAfterTheChange(string classType)
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "年会K" + classType, 10);
+            MeetingSite.Sql(_site, "UPDATE Register_Meeting_TrainingClass SET TrainingClassType='" + classType + "' WHERE ID=" + m[1]);
+            string card = "11010119940404" + (4560 + int.Parse(classType));
+            using (Member co = new Member(_site))
+            {
+                MeetingSite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID, MemberType) VALUES (" + co.ID + ", 1)");
+                co.LogIn();
+                // the meeting page's people table with the person's 身份证号, as its script sends every field of the table
+                PageForm f = PageForm.Get(co.Client, "SelraTra/Meeting/MeetingInfo.aspx?ID=" + m[0], "//form[@id='regForm']")
+                    .Set("MemberName0", "丙一").Set("RegisterID0", card).Set("Mobile0", "13800000041");
+                string people = string.Join("㊣", f.Doc.DocumentNode.SelectNodes("//tbody[@id='students']//*[@name]").Select(n => n.GetAttributeValue("name", "") + "\t" + f[n.GetAttributeValue("name", "")]));
+                Assert.Contains("value:0", MeetingSite.AjaxForm(co.Client, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", people));
+                long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+
+                // the change window shows it in 身份证; 提交修改 without a change keeps it
+                string list = co.Get("SelraTra/Meeting/Default.aspx");
+                Func<HtmlDocument> window = () =>
+                {
+                    HtmlDocument d = new HtmlDocument();
+                    d.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(co.Client, list, "getMemberRegister", reg + ""))["value"]));
+                    return d;
+                };
+                HtmlDocument w = window();
+                Assert.Equal(card, w.DocumentNode.SelectSingleNode("//form[@id='myform']//input[@name='RegisterID']").GetAttributeValue("value", ""));
+                Assert.Equal("完成报名", COSystemLib.Base.PublicFunction.unescape(Regex.Match((string)JObject.Parse(Save(co.Client, list, reg, w))["value"], "text:\"([^\"]*)\"").Groups[1].Value));
+                Assert.Equal(card, window().DocumentNode.SelectSingleNode("//form[@id='myform']//input[@name='RegisterID']").GetAttributeValue("value", ""));
+                Assert.Equal(card + "|" + card, MeetingSite.Sql(_site, "SELECT P.RegisterID + '|' + P.CardID FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg));
+            }
+        }
+
+        [Fact]
+        public void PersonsCardNumber_ShowsOnTheTrainingRegistrationForm()
+        {
+            long[] t = MeetingSite.AddTraining(_site, "物业培训K");
+            HttpClient c = MeetingSite.NewMember(_site, "trK" + DateTime.Now.Ticks % 1000000);
+            Assert.Equal("{\"status\":445}", TrainingRegistrationTests.RegForm(c, "SelraTra/Training/TrainingInfo.aspx?ID=" + t[0], "MemberName", "丙二", "JobTitle", "1",
+                "Mobile", "13800000042", "RegisterID", "110101199505055678").SubmitForText());
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
+
+            // my trainings: the registration's 报名表 (typeId 1), a Word form, shows the person's 身份证号
+            string list = c.GetStringAsync("SelraTra/Training/Default.aspx").Result;
+            string url = System.Net.WebUtility.HtmlDecode(PageForm.Script(list, "href=\"[^\"]*/SelraTra/(Training/download\\.aspx\\?method=down&amp;typeId=1&amp;id=" + reg + ")\">报名表<").Groups[1].Value);
+            using (ZipArchive doc = new ZipArchive(new MemoryStream(c.GetByteArrayAsync("SelraTra/" + url).Result)))
+            using (StreamReader r = new StreamReader(doc.GetEntry("word/document.xml").Open(), Encoding.UTF8))
+                Assert.Contains("110101199505055678", r.ReadToEnd());
         }
 
         /// <summary>

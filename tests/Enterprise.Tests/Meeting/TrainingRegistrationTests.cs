@@ -64,7 +64,7 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("乙公司", c.GetStringAsync("SelraTra/Meeting/BillList.aspx").Result);
             string print = c.GetStringAsync("SelraTra/Training/MyRegisterPrint.aspx?ID=" + reg).Result;
             string qr = MeetingSite.DecodeQr(c.GetByteArrayAsync("SelraTra/Training/QCodeImg/" + Regex.Match(print, "QCodeImg/([0-9a-f-]+\\.jpg)").Groups[1].Value).Result);
-            Assert.Equal(regNo + "-01##张三##13800000001", qr);
+            Assert.Equal(regNo + "-01##张三#110101199001011234#13800000001", qr); // 考号#单位#姓名#身份证#手机号
 
             // my trainings: the list's edit, TrainNewList and del calls
             string list = c.GetStringAsync("SelraTra/Training/Default.aspx").Result;

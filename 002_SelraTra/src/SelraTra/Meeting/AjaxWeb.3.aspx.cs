@@ -259,8 +259,9 @@ namespace SelraTra.Meeting
                 htMember.Add("RegisterID", ht["RegisterID" + i]);
                 htMember.Add("MemberID", HttpContext.Current.Session["MemberID"].ToString());
                 htMember.Add("CardID", ht["CardID" + i]);
-                // the change window (GetRegisterEdit) names a person's 身份证 RegisterID
+                // the change window (GetRegisterEdit) and MeetingInfo name a person's 身份证 RegisterID: it is kept as the CardID that the window and the 报名表 read
                 string cardID = Convert.ToString(ht["CardID" + i] ?? ht["RegisterID" + i]);
+                htMember["CardID"] = cardID;
                 if (ht["Sex" + i] != null)
                 {
                     htMember.Add("Sex", ht["Sex" + i].ToString());
