@@ -151,11 +151,13 @@
             var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile };
             for (var k in cols) row.querySelector('[name=' + k + (i + 1) + ']').value = cols[k] == null ? '' : cols[k];
         }
-        // its stay (TrainJson, the page ticks its hotel and nights): 住宿, the rooms of its first night (DateList: 日期,标间,单间 by #) and 联系人
+        // its stay (TrainJson, the page ticks its hotel and nights): 住宿, the rooms of its first night (DateList: 日期,标间,单间 by #), 用餐, 参观 and 联系人
         var stay = TrainJson.length == 0 ? null : TrainJson[0];
         if (stay) {
             var rooms = (stay.DateList || '').split('#')[0].split(',');
             f.IsHotel.value = stay.IsHotel == '1' ? '1' : '0';
+            f.IsMeal.value = stay.IsMeal == '1' ? '1' : '0';
+            f.IsVisit.value = stay.IsVisit == '1' ? '1' : '0';
             if (rooms.length > 2) { f.StandNum.value = rooms[1]; f.SingNum.value = rooms[2]; }
             f.ContactName.value = stay.ContactName || '';
             f.ContactPhone.value = stay.ContactPhone || '';
