@@ -188,7 +188,7 @@ namespace Enterprise.Tests.Meeting
                 MeetingSite.Sql(_site, "INSERT INTO Register_Resource_MeetDatePlaces (TrainingClassID, HotelID, HotelName, HotelDate, StandRoomSum, SingRoomSum, Type, StateID, ViewState, OrderID) VALUES (" + m[1] + ", 4, N'会议宾馆', '" + day + "', 5, 0, 0, 1, 1, 1)");
             HttpClient c = MeetingSite.NewMember(_site, "stay" + page.Length + DateTime.Now.Ticks % 100000);
             PageForm f = MeetingSite.RegisterForm(c, page, m[0]).Set("IsHotel", "1").Set("HotelID", "4").Set("StandNum", "2").Set("Days", "2")
-                .Set("DateList", "20300510,2,0#20300511,2,0#").Set("ContactName", "王五").Set("ContactPhone", "13900000000");
+                .Set("DateList", "20300510,2,0#20300511,2,0#").Set("ContactName", "王五").Set("ContactPhone", "13900000000").Set("IsMeal", "1");
             Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("赵六", "13700000001"), Person("钱七", "13700000002") }, new string[0][]));
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
 
@@ -197,10 +197,11 @@ namespace Enterprise.Tests.Meeting
             PageForm e = PageForm.Get(c, "SelraTra/Meeting/" + page + ".aspx?method=edit&cid=" + reg, "//form[@id='regForm']");
             JObject stay = (JObject)JArray.Parse(PageForm.Script(e.Html, "var TrainJson = (.*);").Groups[1].Value)[0];
             PageForm.Script(e.Html, "var rooms = \\(stay\\.DateList \\|\\| ''\\)\\.split\\('#'\\)\\[0\\]\\.split\\(','\\);\\s*f\\.IsHotel\\.value = stay\\.IsHotel == '1' \\? '1' : '0';"
+                + "\\s*f\\.IsMeal\\.value = stay\\.IsMeal == '1' \\? '1' : '0';\\s*f\\.IsVisit\\.value = stay\\.IsVisit == '1' \\? '1' : '0';"
                 + "\\s*if \\(rooms\\.length > 2\\) \\{ f\\.StandNum\\.value = rooms\\[1\\]; f\\.SingNum\\.value = rooms\\[2\\]; \\}"
                 + "\\s*f\\.ContactName\\.value = stay\\.ContactName \\|\\| '';\\s*f\\.ContactPhone\\.value = stay\\.ContactPhone \\|\\| '';");
             string[] rooms = ((string)stay["DateList"]).Split('#')[0].Split(',');
-            e.Set("IsHotel", (string)stay["IsHotel"] == "1" ? "1" : "0").Set("StandNum", rooms[1]).Set("SingNum", rooms[2])
+            e.Set("IsHotel", (string)stay["IsHotel"] == "1" ? "1" : "0").Set("IsMeal", (string)stay["IsMeal"] == "1" ? "1" : "0").Set("IsVisit", (string)stay["IsVisit"] == "1" ? "1" : "0").Set("StandNum", rooms[1]).Set("SingNum", rooms[2])
                 .Set("ContactName", (string)stay["ContactName"]).Set("ContactPhone", (string)stay["ContactPhone"]);
             PageForm.Script(e.Html, "f\\.MID\\.value = MRegister;\\s*f\\.INCID\\.value = TJSON\\[0\\]\\.TrainingClassID \\+ ','");
             PageForm.Script(e.Html, "var cols = \\{ ID: p\\.ID, MemberName: p\\.MemberName, Sex: p\\.Sex, CardID: p\\.CardID, Mobile: p\\.Mobile \\}");
@@ -213,7 +214,7 @@ namespace Enterprise.Tests.Meeting
                 .Set("DateList", nights).Set("Days", nights.Split('#').Length - 1 + "");
             string answer = e.SubmitForText();
             Assert.Equal("完成报名", COSystemLib.Base.PublicFunction.unescape(Regex.Match(answer, "text:\"([^\"]*)\"").Groups[1].Value));
-            Assert.Equal("1|王五|13900000000|20300510,2,0#20300511,2,0", MeetingSite.Sql(_site, "SELECT CAST(IsHotel AS nvarchar) + '|' + ContactName + '|' + ContactPhone + '|' + DateList FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
+            Assert.Equal("1|1|王五|13900000000|20300510,2,0#20300511,2,0", MeetingSite.Sql(_site, "SELECT CAST(IsHotel AS nvarchar) + '|' + CAST(IsMeal AS nvarchar) + '|' + ContactName + '|' + ContactPhone + '|' + DateList FROM Register_Meeting_MemberRegister WHERE ID=" + reg));
             Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + reg + " AND HotelID=4 AND StandRoom=2 AND SingRoom=0 AND HotelDate IN ('20300510','20300511')")));
             Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + reg)));
             Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + reg)));
