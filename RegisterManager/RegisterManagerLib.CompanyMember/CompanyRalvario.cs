@@ -56,7 +56,7 @@ namespace RegisterManagerLib.CompanyMember
                 return DataSource.Execute("Update " + tableName + " Set " + string.Join(",", cols.ConvertAll(c => c + "=@" + c)) + " Where ID=@ID", pl);
             }
             long companyMemberID = PublicFuction.CNullToInt64(ht["CompanyMemberID"]);
-            if (companyMemberID < 1) return new ReturnCode(-1, "会员不存在");
+            if (companyMemberID < 1) return new ReturnCode(-1, "会员不存在") { Message = "会员不存在" };
             pl.addParameter("@CompanyMemberID", companyMemberID);
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.Query("Insert Into " + tableName + "(CompanyMemberID" + (cols.Count > 0 ? "," + string.Join(",", cols) : "") +

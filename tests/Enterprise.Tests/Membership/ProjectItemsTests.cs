@@ -110,6 +110,9 @@ namespace Enterprise.Tests.Membership
                 string after = m.Get(url);
                 Assert.DoesNotContain("湖畔花园", after);
                 Assert.DoesNotContain("优秀物业", after);
+
+                // opened without a member, a save is refused with the reason the page shows
+                Assert.Equal("会员不存在", (string)Newtonsoft.Json.Linq.JObject.Parse(m.Post("SelraTra/Association/RalvarioProjectItems.aspx?method=SaveHonor", Box(page, "honorBox", "RespectName", "优秀物业")))["Message"]);
             }
         }
     }
