@@ -57,6 +57,8 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate, EndDate) VALUES ('10600115', 31, N'物业服务企业等级评定', GETDATE(), '0', 0, GETDATE(), DATEADD(dd, 10, GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "level" + resourceId);
+            // 上报 before the application is made answers a message too
+            Assert.Contains("\"Summary\":\"请上传申报表盖章扫描件(PDF)\"", PageForm.Get(_site.Client, "SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]").SubmitForText());
             // the honour table's add button calls addRow11, which the page's script defines: a row of "index_Honor*_C" fields
             PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRLevelAssessment.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
             PageForm.Script(form.Html, @"onclick=""addRow11\(LessonTable,1\);""");
