@@ -20,6 +20,14 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("\"Code\":11", body);
         }
 
+        /// <summary>The address the member home's menu links under a text (评审申报, 星级评定, ...), relative to the site.</summary>
+        public static string MenuLink(SiteFixture site, string text)
+        {
+            string href = Regex.Match(site.Client.GetStringAsync("SelraTra/Default.aspx").Result, "<a href=\"([^\"]+)\">" + text + "</a>").Groups[1].Value;
+            Assert.NotEqual("", href);
+            return new System.Uri(site.BaseUrl).MakeRelativeUri(new System.Uri(new System.Uri(site.BaseUrl + "SelraTra/Default.aspx"), href)).ToString();
+        }
+
         /// <summary>Runs T-SQL on the site's database and returns the first column of the first row.</summary>
         public static object Sql(SiteFixture site, string sql)
         {

@@ -20,7 +20,7 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 2, N'市优住宅小区评选', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "appraise" + resourceId);
-            Assert.Contains("AdvancedCommunity.aspx?resourceId=" + resourceId, _site.Client.GetStringAsync("SelraTra/Appraise/Default.aspx").Result);
+            Assert.Contains("AdvancedCommunity.aspx?resourceId=" + resourceId, _site.Client.GetStringAsync(ActivitySite.MenuLink(_site, "评优申报")).Result);
 
             // the form posts from its script and shows the answer as a message (保存成功, else the answer's Message or 保存失败)
             PageForm form = PageForm.Get(_site.Client, "SelraTra/Appraise/AdvancedCommunity.aspx?resourceId=" + resourceId, "//form[contains(@action,'method=save')]");

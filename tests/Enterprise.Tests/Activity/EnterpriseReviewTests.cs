@@ -20,7 +20,7 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'物业服务企业综合实力测评', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
             ActivitySite.RegisterAndLogIn(_site, "review" + resourceId);
-            Assert.Contains("Add.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result);
+            Assert.Contains("Add.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync(ActivitySite.MenuLink(_site, "评审申报")).Result);
 
             // the page's script sends the form and shows the answer as a message
             PageForm declare = PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");

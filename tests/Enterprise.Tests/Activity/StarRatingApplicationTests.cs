@@ -42,7 +42,7 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("value=\"星级物业\"", page);
             Assert.Contains("income.txt", page);
             Assert.Contains("name = '0_R_HonorName' id = '0_R_HonorName' value='省级示范项目'", page);
-            string home = _site.Client.GetStringAsync("SelraTra/StarRating/Default.aspx").Result;
+            string home = _site.Client.GetStringAsync(ActivitySite.MenuLink(_site, "星级评定")).Result;
             Assert.Contains("SRResidential.aspx?resourceid=" + resourceId, home);
             Assert.Contains("<td>住宅物业服务星级评定</td><td>待上报</td>", home);
             // the non-residential form posts from its script and shows the answer as a message

@@ -7,6 +7,9 @@
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>PrireVan/PropMemberAdd.aspx">申请表</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>PrireVan/PersonMemberAdd.aspx">个人会员申请表</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Activity/MyActivitySingUpDefault.aspx">我的活动报名</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %><%= SelraTra.Common.Util.RegType == 5 ? "Review/GdReporting/Default.aspx" : "Review/Default.aspx" %>">评审申报</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>StarRating/Default.aspx">星级评定</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Appraise/Default.aspx">评优申报</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/MyFeedbackList.aspx">意见反馈</a></li>
         <% if (GetThirdPartyAuth() == 1) { %><li><a href="<%= SelraTra.Common.Util.PathPrefix %>ThirdParty/Default.aspx">第三方机构</a></li><% } %>
     </ul>
