@@ -148,7 +148,7 @@
         f.INCID.value = TJSON[0].TrainingClassID + ',';
         for (var i = 0; i < NJSON.length; i++) {
             var row = i == 0 ? document.getElementById('students').rows[0] : _reg.add('students'), p = NJSON[i];
-            var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile };
+            var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile, Is_Hotel: p.IsHotel == '1' ? '1' : '0' };
             for (var k in cols) row.querySelector('[name=' + k + (i + 1) + ']').value = cols[k] == null ? '' : cols[k];
         }
         // its stay (TrainJson, the page ticks its hotel and nights): 住宿, the rooms of its first night (DateList: 日期,标间,单间 by #), 用餐, 参观 and 联系人
