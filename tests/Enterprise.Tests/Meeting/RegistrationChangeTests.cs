@@ -30,12 +30,27 @@ namespace Enterprise.Tests.Meeting
             long[] m = MeetingSite.AddMeeting(_site, "年会E", 10);
             string user = "mre" + DateTime.Now.Ticks % 100000;
             HttpClient c = MeetingSite.NewMember(_site, user);
-            PageForm f = PageForm.Get(c, "SelraTra/Meeting/MeetingInfo.aspx?ID=" + m[0], "//form[@id='regForm']").Set("Mobile", "13800000007");
-            Assert.Contains("value:0", MeetingSite.AjaxForm(c, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", "Mobile\t13800000007"));
-            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
+            // an association that changes registrations in the window (2): the meetings list's 报名 opens MeetingInfo.aspx
+            object regType = MeetingSite.Sql(_site, "SELECT ParamValue FROM System_ParamValue WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            MeetingSite.Sql(_site, "UPDATE System_ParamValue SET ParamValue='2' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            string list;
+            long reg;
+            try
+            {
+                string link = Regex.Match(c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result, "href=\"[^\"]*/SelraTra/(Meeting/[^\"]+\\?ID=" + m[0] + ")\">报名</a>").Groups[1].Value;
+                Assert.Equal("Meeting/MeetingInfo.aspx?ID=" + m[0], link);
+                PageForm f = PageForm.Get(c, "SelraTra/" + link, "//form[@id='regForm']").Set("Mobile", "13800000007");
+                Assert.Contains("value:0", MeetingSite.AjaxForm(c, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", "Mobile\t13800000007"));
+                reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
 
-            // my registrations: its change window is the form AjaxWeb.getMemberRegister writes
-            string list = c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result;
+                // my registrations: its change window is the form AjaxWeb.getMemberRegister writes
+                list = c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result;
+                Assert.Contains("_trclass.NewEdit(" + reg + ")", list);
+            }
+            finally
+            {
+                MeetingSite.Sql(_site, "UPDATE System_ParamValue SET ParamValue='" + regType + "' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+            }
             HtmlDocument w = new HtmlDocument();
             w.LoadHtml(COSystemLib.Base.PublicFunction.unescape((string)JObject.Parse(MeetingSite.Ajax(c, list, "getMemberRegister", reg + ""))["value"]));
             Assert.Contains("年会E第一批", w.DocumentNode.InnerText);

@@ -26,6 +26,23 @@ namespace SelraTra.Common
             }
         }
 
+        /// <summary>会议报名页：与“我的会议报名”修改所开的页一致，其余协会在 MeetingInfo.aspx 报名、在弹窗中修改</summary>
+        public static string MeetingInfoPage
+        {
+            get
+            {
+                switch (RegType)
+                {
+                    case 1: return "MeetingInfoV2_Norsalix.aspx";
+                    case 3: return "MeetingInfoV2_wh.aspx";
+                    case 4: return "ZzsMeetingInfo.aspx";
+                    case 6: return "MeetingInfoV2_Bj.aspx";
+                    case 5: case 9: case 11: case 14: return "MeetingInfoV2.aspx";
+                    default: return "MeetingInfo.aspx";
+                }
+            }
+        }
+
         public static string LoginRedirectUrl
         {
             get

@@ -12,7 +12,7 @@
             </ItemTemplate>
         </asp:Repeater>
         <script type="text/javascript">
-            function gomeetinginfo(id) { location.href = "MeetingInfoV2.aspx?ID=" + id; }
+            function gomeetinginfo(id) { location.href = "<%= SelraTra.Common.Util.MeetingInfoPage %>?ID=" + id; }
         </script>
     </form>
 </body>

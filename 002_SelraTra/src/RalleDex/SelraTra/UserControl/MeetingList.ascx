@@ -5,7 +5,7 @@
             <tr>
                 <td><a href="<%= SelraTra.Common.Util.PathPrefix %>Meeting/Show.aspx?ID=<%# Eval("ID") %>"><%# Eval("Title") %></a></td>
                 <td><%# Eval("StudyDate") %></td>
-                <td><a href="<%= SelraTra.Common.Util.PathPrefix %>Meeting/MeetingInfoV2.aspx?ID=<%# Eval("ID") %>">报名</a></td>
+                <td><a href="<%= SelraTra.Common.Util.PathPrefix %>Meeting/<%= SelraTra.Common.Util.MeetingInfoPage %>?ID=<%# Eval("ID") %>">报名</a></td>
             </tr>
         </ItemTemplate>
     </asp:Repeater>
