@@ -189,7 +189,7 @@ namespace Enterprise.Tests.Meeting
             HttpClient c = MeetingSite.NewMember(_site, "stay" + page.Length + DateTime.Now.Ticks % 100000);
             PageForm f = MeetingSite.RegisterForm(c, page, m[0]).Set("IsHotel", "1").Set("HotelID", "4").Set("StandNum", "2").Set("Days", "2")
                 .Set("DateList", "20300510,2,0#20300511,2,0#").Set("ContactName", "王五").Set("ContactPhone", "13900000000").Set("IsMeal", "1");
-            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("赵六", "13700000001").Concat(new[] { "Is_Hotel", "1" }).ToArray(), Person("钱七", "13700000002") }, new string[0][]));
+            Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("赵六", "13700000001").Concat(new[] { "Is_Hotel", "1", "IsWMeal", "1" }).ToArray(), Person("钱七", "13700000002").Concat(new[] { "IsWMeal", "1" }).ToArray() }, new string[0][]));
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
 
             // 修改: the page ticks the hotel and its nights; the script fills in the people (NJSON) and the stay (TrainJson), and sends
@@ -204,9 +204,9 @@ namespace Enterprise.Tests.Meeting
             e.Set("IsHotel", (string)stay["IsHotel"] == "1" ? "1" : "0").Set("IsMeal", (string)stay["IsMeal"] == "1" ? "1" : "0").Set("IsVisit", (string)stay["IsVisit"] == "1" ? "1" : "0").Set("StandNum", rooms[1]).Set("SingNum", rooms[2])
                 .Set("ContactName", (string)stay["ContactName"]).Set("ContactPhone", (string)stay["ContactPhone"]);
             PageForm.Script(e.Html, "f\\.MID\\.value = MRegister;\\s*f\\.INCID\\.value = TJSON\\[0\\]\\.TrainingClassID \\+ ','");
-            PageForm.Script(e.Html, "var cols = \\{ ID: p\\.ID, MemberName: p\\.MemberName, Sex: p\\.Sex, CardID: p\\.CardID, Mobile: p\\.Mobile, Is_Hotel: p\\.IsHotel == '1' \\? '1' : '0' \\}");
+            PageForm.Script(e.Html, "var cols = \\{ ID: p\\.ID, MemberName: p\\.MemberName, Sex: p\\.Sex, CardID: p\\.CardID, Mobile: p\\.Mobile, Is_Hotel: p\\.IsHotel == '1' \\? '1' : '0', IsWMeal: p\\.IsWMeal == '1' \\? '1' : '0' \\}");
             string[][] people = JArray.Parse(PageForm.Script(e.Html, "var NJSON = (.*);").Groups[1].Value)
-                .Select(p => new[] { "ID", (string)p["ID"], "MemberName", (string)p["MemberName"], "Sex", (string)p["Sex"], "CardID", (string)p["CardID"], "Mobile", (string)p["Mobile"], "Is_Hotel", (string)p["IsHotel"] == "1" ? "1" : "0" }).ToArray();
+                .Select(p => new[] { "ID", (string)p["ID"], "MemberName", (string)p["MemberName"], "Sex", (string)p["Sex"], "CardID", (string)p["CardID"], "Mobile", (string)p["Mobile"], "Is_Hotel", (string)p["IsHotel"] == "1" ? "1" : "0", "IsWMeal", (string)p["IsWMeal"] == "1" ? "1" : "0" }).ToArray();
             string nights = string.Concat(e.Doc.DocumentNode.SelectNodes("//input[@name='HoteDay' and @checked]").Select(n => n.GetAttributeValue("value", "") + "," + e["StandNum"] + "," + e["SingNum"] + "#"));
             e.Set("MID", reg + "").Set("INCID", (string)JArray.Parse(PageForm.Script(e.Html, "var TJSON = (.*);").Groups[1].Value)[0]["TrainingClassID"] + ",")
                 .Set("StudentID", MeetingSite.Rows(e, "students", people)).Set("BillList", "")
@@ -219,6 +219,7 @@ namespace Enterprise.Tests.Meeting
             Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_HotelList WHERE MemberRegisterID=" + reg)));
             Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + reg)));
             Assert.Equal("赵六", MeetingSite.Sql(_site, "SELECT P.MemberName FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE P.IsHotel=1 AND T.MemberRegisterID=" + reg)); // each person's 住宿
+            Assert.Equal(2L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE P.IsWMeal=1 AND T.MemberRegisterID=" + reg))); // each person's 用餐
         }
 
         [Theory]

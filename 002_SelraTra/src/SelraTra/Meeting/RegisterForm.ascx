@@ -18,7 +18,7 @@
             <td><select name="Sex1"><option>男</option><option>女</option></select></td>
             <td><input name="CardID1" /></td><td><input name="Mobile1" /></td>
             <td><select name="Is_Hotel1"><option value="0">否</option><option value="1">是</option></select></td>
-            <td><select name="IsMeal1"><option value="0">否</option><option value="1">是</option></select><input type="hidden" name="DateList1" /></td></tr>
+            <td><select name="IsWMeal1"><option value="0">否</option><option value="1">是</option></select><input type="hidden" name="IsMeal1" value="0" /><input type="hidden" name="DateList1" /></td></tr>
     </tbody>
 </table>
 <input type="button" value="增加人员" onclick="_reg.add('students')" />
@@ -106,6 +106,9 @@
             var f = _reg.form, ids = _reg.classes();
             if (ids.length > 0) f.INCID.value = ids.join(',') + ',';
             if (f.INCID.value == '') { alert('请选择报名的会议'); return false; }
+            // each person's 用餐 (IsWMeal), sent as IsMeal too: MeetingInfoV2_zzs counts the meal fees by it
+            var meals = document.querySelectorAll('#students select[name^=IsWMeal]');
+            for (var i = 0; i < meals.length; i++) f['IsMeal' + (i + 1)].value = meals[i].value;
             f.StudentID.value = _reg.save('students');
             f.BillList.value = f.BillCompanyName0.value == '' ? '' : _reg.save('bills'); // no invoice unless the first is filled in
             var h = document.getElementById('HotelName'), days = document.querySelectorAll('input[name=HoteDay]:checked'), list = '';
@@ -148,7 +151,7 @@
         f.INCID.value = TJSON[0].TrainingClassID + ',';
         for (var i = 0; i < NJSON.length; i++) {
             var row = i == 0 ? document.getElementById('students').rows[0] : _reg.add('students'), p = NJSON[i];
-            var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile, Is_Hotel: p.IsHotel == '1' ? '1' : '0' };
+            var cols = { ID: p.ID, MemberName: p.MemberName, Sex: p.Sex, CardID: p.CardID, Mobile: p.Mobile, Is_Hotel: p.IsHotel == '1' ? '1' : '0', IsWMeal: p.IsWMeal == '1' ? '1' : '0' };
             for (var k in cols) row.querySelector('[name=' + k + (i + 1) + ']').value = cols[k] == null ? '' : cols[k];
         }
         // its stay (TrainJson, the page ticks its hotel and nights): 住宿, the rooms of its first night (DateList: 日期,标间,单间 by #), 用餐, 参观 and 联系人
