@@ -336,7 +336,7 @@ namespace SelraTra.Activity
                     XElement root = XElement.Parse(PublicFuction.CNullToStr(row["SonProperty"]));
                     IEnumerable<XElement> elements = root.Elements();
                     XElement ele = elements.First();
-                    sb.AppendFormat(@"<tbody class='{0}'><tr>
+                    sb.AppendFormat(@"<tbody class='{0}' data-HouseFold='{19}' data-ElectricLoss='{20}' data-ContractCloseDate='{21}' data-DevelopName='{22}' data-ProjectPerson='{23}' data-ProjectFinishYear='{24}'><tr>
                         <td class='sortNum' rowspan='{1}'>{2}</td>
                         <td rowspan='{1}'>{3}<br />{4}</td>
                         <td rowspan='{1}'>{5}</td>
@@ -370,7 +370,13 @@ namespace SelraTra.Activity
                     PublicFuction.CNullToStr(row["ProjectPushDate"]),
                     string.IsNullOrWhiteSpace(hasInfoYear) || hasInfoYear == "无" ? "" : hasInfoYear + "年",
                     PublicFuction.CNullToStr(row["RewardInfo"]),
-                    this.canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无"
+                    this.canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
+                    HttpUtility.HtmlAttributeEncode(ele.Attribute("HouseFold") != null ? ele.Attribute("HouseFold").Value : ""),
+                    HttpUtility.HtmlAttributeEncode(ele.Attribute("ElectricLoss") != null ? ele.Attribute("ElectricLoss").Value : ""),
+                    HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ContractCloseDate"])),
+                    HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["DevelopName"])),
+                    HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectPerson"])),
+                    HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectFinishYear"]))
                     );
 
                     int count = -1;

@@ -46,12 +46,32 @@
             });
         }
         document.getElementById('projects').onclick = function (e) {
+            if (e.target.className == 'update') return edit(e.target.closest('tbody'));
             if (e.target.className != 'del' || !confirm('确定删除该项目？')) return;
             send(page + 'del&id=' + e.target.closest('tbody').className, null, function (t) { var r = JSON.parse(t); alert(r.message || r.Summary || r.msg); projects('GetCurProject'); });
         };
         var province = document.getElementsByName('Province')[0];
-        function cities() { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { document.getElementsByName('City')[0].innerHTML = t; }); }
-        if (province) { province.onchange = cities; cities(); }
+        function cities(city) { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { var c = document.getElementsByName('City')[0]; c.innerHTML = t; if (city) c.value = city; }); }
+        if (province) { province.onchange = function () { cities(); }; cities(); }
+        // 修改：该行的值填入保存项目的表单，保存时带上该项目的 id
+        function edit(row) {
+            var f = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
+            function text(i) { return td[i].textContent.trim(); }
+            function set(name, value) {
+                var el = f.elements[name];
+                if (el.tagName == 'SELECT') { for (var i = 0; i < el.options.length; i++) if (el.options[i].text == value) el.selectedIndex = i; }
+                else el.value = value;
+            }
+            province.value = br.previousSibling ? br.previousSibling.textContent.trim() : '';
+            cities(br.nextSibling ? br.nextSibling.textContent.trim() : '');
+            var reward = /^(\d+)年([\s\S]*)$/.exec(text(13)) || [0, '', text(13)];
+            ['', '', 'ProjectName', 'PropertyType', 'buildArea', 'ContractCloseDate', 'DevelopName', 'ProjectPerson', 'CostStandard', 'CostPercent', 'HouseFold', 'CostType', 'QwnersCommittee', '', 'ProjectOrigin', 'ProjectFinishYear', 'ElectricLoss']
+                .forEach(function (name, i) { if (name) set(name, text(i)); });
+            set('RewardInfoYear', reward[1]);
+            set('RewardInfo', reward[2]);
+            f.setAttribute('action', f.getAttribute('action').split('&id=')[0] + '&id=' + row.className);
+            f.scrollIntoView();
+        }
     </script>
     <script type="text/javascript">
         // 保存项目的答复以提示显示，保存成功后重新打开清单

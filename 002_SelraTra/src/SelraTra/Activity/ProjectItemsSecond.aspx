@@ -10,7 +10,7 @@
     </form>
     <p>分类面积 <%= typeValueBuilder %></p>
     <table id="projects">
-        <thead><tr><th>序号</th><th>省市</th><th>项目名称</th><th>物业类型</th><th>建筑面积</th><th>合同截止</th><th>开发企业</th><th>负责人</th><th>物业费标准</th><th>收缴率</th><th>二手房均价</th><th>收费方式</th><th>业委会</th><th>获奖</th><th>项目来源</th><th>竣工年份</th><th>年耗电量</th><th>操作</th></tr></thead>
+        <thead><tr><th>序号</th><th>省市</th><th>项目名称</th><th>物业类型</th><th>建筑面积</th><th>合同截止</th><th>开发企业</th><th>负责人</th><th>物业费标准</th><th>收缴率</th><th>二手房均价</th><th>收费方式</th><th>业委会</th><th>获奖</th><th>操作</th></tr></thead>
         <%= itemsBuilder %>
     </table>
     <% if (canSave) { %>
@@ -34,12 +34,33 @@
         var page = 'ProjectItemsSecond.aspx?developId=<%= HttpUtility.UrlEncode(hidId.Value) %>&method=';
         function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
         document.getElementById('projects').onclick = function (e) {
+            if (e.target.className == 'update') return edit(e.target.closest('tbody'));
             if (e.target.className != 'del' || !confirm('确定删除该项目？')) return;
             send(page + 'del&id=' + e.target.closest('tbody').className, null, function (t) { var r = JSON.parse(t); alert(r.message || r.Summary || r.msg); location.reload(); });
         };
         var province = document.getElementsByName('Province')[0];
-        function cities() { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { document.getElementsByName('City')[0].innerHTML = t; }); }
-        if (province) { province.onchange = cities; cities(); }
+        function cities(city) { send(page + 'getCity', new URLSearchParams({ pName: province.value }), function (t) { var c = document.getElementsByName('City')[0]; c.innerHTML = t; if (city) c.value = city; }); }
+        if (province) { province.onchange = function () { cities(); }; cities(); }
+        // 修改：该行的值（清单不列的项目来源、竣工年份、年耗电量在行的 data- 属性上）填入保存项目的表单，保存时带上该项目的 id
+        function edit(row) {
+            var f = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
+            function text(i) { return td[i].textContent.trim(); }
+            function set(name, value) {
+                var el = f.elements[name];
+                if (el.tagName == 'SELECT') { for (var i = 0; i < el.options.length; i++) if (el.options[i].text == value) el.selectedIndex = i; }
+                else el.value = value;
+            }
+            province.value = br.previousSibling ? br.previousSibling.textContent.trim() : '';
+            cities(br.nextSibling ? br.nextSibling.textContent.trim() : '');
+            var reward = /^(\d+|无)年([\s\S]*)$/.exec(text(13)) || [0, '', text(13)];
+            ['', '', 'ProjectName', 'PropertyType', 'buildArea', 'ContractCloseDate', 'DevelopName', 'ProjectPerson', 'CostStandard', 'CostPercent', 'HouseFold', 'CostType', 'QwnersCommittee']
+                .forEach(function (name, i) { if (name) set(name, text(i)); });
+            set('RewardInfoYear', reward[1]);
+            set('RewardInfo', reward[2]);
+            ['ProjectOrigin', 'ProjectFinishYear', 'ElectricLoss'].forEach(function (name) { set(name, row.getAttribute('data-' + name)); });
+            f.setAttribute('action', f.getAttribute('action').split('&id=')[0] + '&id=' + row.className);
+            f.scrollIntoView();
+        }
     </script>
     <script type="text/javascript">
         // 保存项目的答复以提示显示，保存成功后重新打开清单

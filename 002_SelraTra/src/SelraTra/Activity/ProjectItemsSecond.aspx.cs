@@ -191,7 +191,7 @@ namespace SelraTra.Activity
                         var eles = properties.Elements();
                         //取第一条记录作为主表记录
                         var ele = eles.First();
-                        itemsBuilder.AppendFormat("<tbody class='{15}'><tr><td class='sortNum' rowspan='{14}'>{16}</td><td rowspan='{14}'>{0}<br />{1}</td><td rowspan='{14}'>{2}</td><td>{3}</td><td  class='Center'>{4}</td><td rowspan='{14}'>{5}</td>"
+                        itemsBuilder.AppendFormat("<tbody class='{15}' data-ProjectOrigin='{21}' data-ProjectFinishYear='{22}' data-ElectricLoss='{23}'><tr><td class='sortNum' rowspan='{14}'>{16}</td><td rowspan='{14}'>{0}<br />{1}</td><td rowspan='{14}'>{2}</td><td>{3}</td><td  class='Center'>{4}</td><td rowspan='{14}'>{5}</td>"
                             + "<td rowspan='{14}'>{20}</td><td rowspan='{14}'>{6}</td>\r\n                        "
                             + "<td class='Center'>{7}</td><td rowspan='{14}' class='Center'>{8}</td><td class='Center'>{9}</td><td rowspan='{14}'>{11}</td><td rowspan='{14}'>{12}</td>\r\n                        "
                             + "<td rowspan='{14}'>{17}{13}</td><td rowspan='{14}'>\r\n"
@@ -208,7 +208,10 @@ namespace SelraTra.Activity
                             !string.IsNullOrEmpty(rewardYear) ? rewardYear + "年" : "",
                             ele.Attribute("AdjustRemark") != null ? ele.Attribute("AdjustRemark").Value : "",
                             canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
-                            PublicFuction.CNullToStr(row["DevelopName"])
+                            PublicFuction.CNullToStr(row["DevelopName"]),
+                            HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectOrigin"])),
+                            HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectFinishYear"])),
+                            HttpUtility.HtmlAttributeEncode(ele.Attribute("ElectricLoss") != null ? ele.Attribute("ElectricLoss").Value : "")
                             );
 
                         int inx = -1;

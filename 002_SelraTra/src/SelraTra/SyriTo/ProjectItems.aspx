@@ -29,7 +29,7 @@
     <script>
         var developId = '<%= HttpUtility.JavaScriptStringEncode(hidId.Value) %>';
         function post(url, body) { return fetch(url, { method: 'POST', credentials: 'same-origin', body: body }).then(function (r) { return r.text(); }); }
-        function cities(p) { var b = new URLSearchParams(); b.append('pName', p); post('ProjectItems.aspx?method=getCity', b).then(function (h) { document.getElementById('City').innerHTML = h; }); }
+        function cities(p, city) { var b = new URLSearchParams(); b.append('pName', p); post('ProjectItems.aspx?method=getCity', b).then(function (h) { var c = document.getElementById('City'); c.innerHTML = h; if (city) c.value = city; }); }
         function projects(method) {
             post('ProjectItems.aspx?method=' + method + '&developId=' + encodeURIComponent(developId)).then(function (h) {
                 var t = document.getElementById('projects');
@@ -38,11 +38,31 @@
             });
         }
         document.getElementById('projects').addEventListener('click', function (e) {
+            if (e.target.className == 'update') return edit(e.target.closest('tbody'));
             if (e.target.className != 'del') return;
             post('ProjectItems.aspx?method=del&id=' + e.target.closest('tbody').className).then(function (t) { alert(JSON.parse(t).message); projects('GetCurProject'); });
         });
         var province = document.querySelector('select[name=Province]');
         if (province) cities(province.value);
+        // 修改：该行的值填入保存项目的表单，保存时带上该项目的 id
+        function edit(row) {
+            var f = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
+            function text(i) { return td[i].textContent.trim(); }
+            function set(name, value) {
+                var el = f.elements[name];
+                if (el.tagName == 'SELECT') { for (var i = 0; i < el.options.length; i++) if (el.options[i].text == value) el.selectedIndex = i; }
+                else el.value = value;
+            }
+            province.value = br.previousSibling ? br.previousSibling.textContent.trim() : '';
+            cities(province.value, br.nextSibling ? br.nextSibling.textContent.trim() : '');
+            var reward = /^(\d+|无)年([\s\S]*)$/.exec(text(13)) || [0, '', text(13)];
+            ['', '', 'ProjectName', 'PropertyType', 'buildArea', 'ContractCloseDate', 'DevelopName', 'ProjectPerson', 'CostStandard', 'CostPercent', 'HouseFold', 'CostType', 'QwnersCommittee']
+                .forEach(function (name, i) { if (name) set(name, text(i)); });
+            set('RewardInfoYear', reward[1]);
+            set('RewardInfo', reward[2]);
+            f.setAttribute('action', f.getAttribute('action').split('&id=')[0] + '&id=' + row.className);
+            f.scrollIntoView();
+        }
     </script>
     <% } %>
     <script type="text/javascript">
