@@ -113,6 +113,20 @@ namespace Enterprise.Tests.Accounts
         }
 
         [Fact]
+        public void MemberMenu_LogoutLeadsToTheLogin_AndEndsTheMemberPages()
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                b.Register("menuout01", "pw123456");
+                string page = b.Get("SelraTra/Activity/MyActivitySingUpDefault.aspx").Content.ReadAsStringAsync().Result;
+                // the member menu's 退出 logs out and opens the association's login; the member page then sends to the login
+                Uri logout = new Uri(PageForm.Script(page, "LeftMenu1_MenuList[\\s\\S]*href=\"([^\"]+)\">退出").Groups[1].Value);
+                PageForm.Get(b.Http, new Uri(logout, b.Get(logout.ToString()).Headers.Location).ToString(), "//form[@id='loginForm']");
+                Assert.Equal(HttpStatusCode.Redirect, b.Get("SelraTra/Activity/MyActivitySingUpDefault.aspx").StatusCode);
+            }
+        }
+
+        [Fact]
         public void LoginWhan_MemberDoorNeedsAnAdmittedMemberType_AndRedirectsOnlyLocally()
         {
             using (AccountClient b = new AccountClient(_site))

@@ -12,6 +12,7 @@
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Appraise/Default.aspx">评优申报</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/MyFeedbackList.aspx">意见反馈</a></li>
         <% if (GetThirdPartyAuth() == 1) { %><li><a href="<%= SelraTra.Common.Util.PathPrefix %>ThirdParty/Default.aspx">第三方机构</a></li><% } %>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>LoginOut.aspx">退出</a></li>
     </ul>
     <% if (GetIsStopMember() == "1") { %><div>会籍已暂停</div><% } %>
 </div>
