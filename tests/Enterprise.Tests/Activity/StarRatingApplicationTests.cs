@@ -82,7 +82,11 @@ namespace Enterprise.Tests.Activity
             // 上报 posts from the page's script and shows the answer as a message: 上报成功, else the answer's Summary (no file chosen)
             PageForm.Script(signed.Html, @"fetch\(f\.action, \{ method: 'POST', body: new FormData\(f\)[\s\S]*alert\(r\.Code == 100 \? '上报成功' : r\.Summary \|\| '上报失败'\)");
             Assert.Contains("\"Summary\":\"请上传申报表盖章扫描件(PDF)\"", signed.SubmitForText());
-            signed.Set("ReportingFile", group).SetFile("ReportingFile", "level.pdf", Encoding.UTF8.GetBytes("%PDF-1.4"));
+            // a file of a type the page refuses answers the refusal, and the application stays unsent
+            signed.Set("ReportingFile", group).SetFile("ReportingFile", "level.exe", Encoding.UTF8.GetBytes("MZ"));
+            Assert.Contains("个文件超出范围，请上传", signed.SubmitForText());
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
+            signed.SetFile("ReportingFile", "level.pdf", Encoding.UTF8.GetBytes("%PDF-1.4"));
             Assert.StartsWith("{\"Code\":100,", signed.SubmitForText());
             Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
             Assert.Contains("level.pdf", _site.Client.GetStringAsync("SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId).Result);

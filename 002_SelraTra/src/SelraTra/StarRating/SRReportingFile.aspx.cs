@@ -71,6 +71,11 @@ namespace SelraTra.StarRating
                 ReturnE returnE = new ReturnE() { code = 200, message = "成功" };
                 HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
                 returnE = this.AddFileList(files, Request.Form);
+                if (returnE.code < 0)
+                {
+                    Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = returnE.message }));
+                    Response.End();
+                }
                 if (resourceActivityID != "0") ReportingFileCount += PublicFuction.CNullToInt(sanbao_DT.Rows[0]["FileCount"].ToString());
                 if (ReportingFileCount == 0)
                 {
