@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Activity.PropertyServiceInfoProjectItems" %>
 <!DOCTYPE html>
 <html>
-<head><title>在管项目</title></head>
+<head><title>在管项目</title><style>.hid { display: none; }</style></head>
 <body>
     <h1>在管项目</h1>
     <form id="form1" runat="server">
@@ -26,7 +26,7 @@
     <script>
         var developId = '<%= HttpUtility.JavaScriptStringEncode(hidId.Value) %>';
         function post(url, body) { return fetch(url, { method: 'POST', credentials: 'same-origin', body: body }).then(function (r) { return r.text(); }); }
-        function cities(p) { var b = new URLSearchParams(); b.append('pName', p); post('PropertyServiceInfoProjectItems.aspx?method=getCity', b).then(function (h) { document.getElementById('City').innerHTML = h; }); }
+        function cities(p) { var b = new URLSearchParams(); b.append('pName', p); return post('PropertyServiceInfoProjectItems.aspx?method=getCity', b).then(function (h) { document.getElementById('City').innerHTML = h; }); }
         function projects(method) {
             post('PropertyServiceInfoProjectItems.aspx?method=' + method + '&developId=' + encodeURIComponent(developId)).then(function (h) {
                 var t = document.getElementById('projects');
@@ -34,7 +34,22 @@
                 t.insertAdjacentHTML('beforeend', h.replace(/^\d+/, ''));
             });
         }
+        // 修改：该行各格（id 为字段名）的值填入保存项目的表单，省市格拆成省份、城市，再保存到该行的 id
+        function edit(row) {
+            var form = document.querySelector('form[action*="method=save"]'), br = row.querySelector('td[id=Province] br');
+            form.reset();
+            Array.prototype.forEach.call(form.elements, function (f) {
+                var cell = row.querySelector('td[id="' + f.name + '"]');
+                if (!cell || f.name == 'Province') return;
+                if (f.tagName == 'SELECT') Array.prototype.forEach.call(f.options, function (o) { if (o.text == cell.textContent) f.value = o.value; });
+                else f.value = cell.textContent;
+            });
+            form.Province.value = br.previousSibling ? br.previousSibling.textContent : '';
+            cities(form.Province.value).then(function () { form.City.value = br.nextSibling ? br.nextSibling.textContent : ''; });
+            form.action = 'PropertyServiceInfoProjectItems.aspx?method=save&id=' + row.className;
+        }
         document.getElementById('projects').addEventListener('click', function (e) {
+            if (e.target.className == 'update') return edit(e.target.closest('tbody'));
             if (e.target.className != 'del') return;
             post('PropertyServiceInfoProjectItems.aspx?method=del&id=' + e.target.closest('tbody').className).then(function (t) { alert(JSON.parse(t).message); projects('GetCurProject'); });
         });

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelraTra.Activity.PropertyServiceInfoProjectItemsSecond" %>
 <!DOCTYPE html>
 <html>
-<head><title>在管项目</title></head>
+<head><title>在管项目</title><style>.hid { display: none; }</style></head>
 <body>
     <h1>在管项目</h1>
     <form id="form1" runat="server">
@@ -9,7 +9,7 @@
     <input type="hidden" id="hidApplyGood" runat="server" />
     </form>
     <table id="projects">
-        <thead><tr><th>序号</th><th>项目名称</th><th>地址</th><th>省市</th><th>物业类型</th><th>非住宅类型</th><th>满意率</th><th>建筑面积</th><th>楼栋数</th></tr></thead>
+        <thead><tr><th>序号</th><th>项目名称</th><th>地址</th><th>省市</th><th>物业类型</th><th>非住宅类型</th><th>满意率</th><th>建筑面积</th><th>楼栋数</th><th>操作</th></tr></thead>
         <%= itemsBuilder %>
     </table>
     <form method="post" action="PropertyServiceInfoProjectItemsSecond.aspx?method=save">
@@ -27,6 +27,21 @@
                 .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Summary || '保存失败'); if (r.Code == 100) location.reload(); });
             return false;
         };
+        // 修改：该行各格（id 为字段名）的值填入保存项目的表单，省市格拆成省份、城市，再保存到该行的 id
+        document.getElementById('projects').addEventListener('click', function (e) {
+            if (e.target.className != 'update') return;
+            var row = e.target.closest('tbody'), br = row.querySelector('td[id=Province] br');
+            saveForm.reset();
+            Array.prototype.forEach.call(saveForm.elements, function (f) {
+                var cell = row.querySelector('td[id="' + f.name + '"]');
+                if (!cell || f.name == 'Province') return;
+                if (f.tagName == 'SELECT') Array.prototype.forEach.call(f.options, function (o) { if (o.text == cell.textContent) f.value = o.value; });
+                else f.value = cell.textContent;
+            });
+            saveForm.Province.value = br.previousSibling ? br.previousSibling.textContent : '';
+            saveForm.City.value = br.nextSibling ? br.nextSibling.textContent : '';
+            saveForm.action = 'PropertyServiceInfoProjectItemsSecond.aspx?method=save&id=' + row.className;
+        });
     </script>
 </body>
 </html>
