@@ -8,7 +8,7 @@
     <input type="hidden" id="hidApplyGood" runat="server" />
     
     <table id="projects">
-        <thead><tr><th>序号</th><th>省市</th><th>项目名称</th><th>物业类型</th><th>建筑面积</th><th>合同截止</th><th>开发企业</th><th>负责人</th><th>物业费标准</th><th>收缴率</th><th>二手房均价</th><th>收费方式</th><th>业委会</th><th>获奖</th><th>项目来源</th><th>竣工年份</th><th>年耗电量</th><th>操作</th></tr></thead>
+        <thead><tr><th>序号</th><th>省市</th><th>是否位于广东</th><th>项目名称</th><th>物业业态大类</th><th>物业业态小类</th><th>收费面积</th><th>合同开始</th><th>合同截止</th><th>服务方案类型</th><th>物业费标准</th><th>合同总金额</th><th>员工数量</th><th>房屋总户数</th><th>业委会</th><th>操作</th></tr></thead>
         <%= itemsBuilder %>
     </table>
     <% if (canSave) { %>
@@ -39,7 +39,23 @@
                 table.insertAdjacentHTML('beforeend', i < 0 ? '' : t.substring(i));
             });
         }
+        // 修改：该行的值填入保存项目的表单（省市格拆成省份、城市），再保存到该行的 id
+        var fields = ['', '', '', 'ProjectName', 'LargePropertyType', 'PropertyType', 'buildArea', 'ContractBeginDate', 'ContractCloseDate', 'ServiceType', 'CostStandard', 'ContractCapital', 'EmployerNumber', 'HouseNumber', 'QwnersCommittee'];
+        function edit(row) {
+            var form = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
+            form.reset();
+            fields.forEach(function (name, i) {
+                if (!name) return;
+                var f = form.elements[name];
+                if (f.tagName == 'SELECT') Array.prototype.forEach.call(f.options, function (o) { if (o.text == td[i].textContent) f.value = o.value; });
+                else f.value = td[i].textContent;
+            });
+            form.Province.value = br.previousSibling ? br.previousSibling.textContent : '';
+            form.City.value = br.nextSibling ? br.nextSibling.textContent : '';
+            form.action = 'ProjectItems.aspx?method=save&id=' + row.className;
+        }
         document.getElementById('projects').onclick = function (e) {
+            if (e.target.className == 'update') return edit(e.target.closest('tbody'));
             if (e.target.className != 'del' || !confirm('确定删除该项目？')) return;
             send(page + 'del&id=' + e.target.closest('tbody').className, null, function (t) { var r = JSON.parse(t); alert(r.message || r.Summary || r.msg); projects('GetCurProject'); });
         };
