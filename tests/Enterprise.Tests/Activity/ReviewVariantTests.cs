@@ -86,6 +86,9 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("珠江花园", projects);
             Assert.Contains("浙江省<br />广州市", projects);
             Assert.Contains("<td class='Center'>筹备中</td>", projects);
+            // a heading stands over each cell of the project's row
+            string head = projects.Substring(0, projects.IndexOf("</thead>")), row = projects.Substring(projects.IndexOf("<tbody"));
+            Assert.Equal(System.Text.RegularExpressions.Regex.Matches(head, "<th>").Count, System.Text.RegularExpressions.Regex.Matches(row.Substring(0, row.IndexOf("</tr>")), "<td").Count);
             Assert.Contains("\"Code\":100", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "upload", activityId));
         }
 
