@@ -179,6 +179,16 @@ namespace SelraTra.Review
                 Response.End();
 
             }
+            else if (method == "getProject")
+            {
+                // 修改时表单要填而清单不显示的项目来源、竣工年份与年耗电量
+                DataRow project = developBll.GetProjectsByDevelopId(developId).Select("ID=" + PublicFuction.CNullToInt64(id))[0];
+                XElement firstProperty = XElement.Parse(PublicFuction.CNullToStr(project["SonProperty"])).Elements().First();
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { ProjectOrigin = PublicFuction.CNullToStr(project["ProjectOrigin"]), ProjectFinishYear = PublicFuction.CNullToStr(project["ProjectFinishYear"]),
+                    ElectricLoss = firstProperty.Attribute("ElectricLoss") != null ? firstProperty.Attribute("ElectricLoss").Value : "" }));
+                Response.End();
+            }
             else if (method == "del")
             {
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
