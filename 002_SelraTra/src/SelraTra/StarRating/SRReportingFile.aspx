@@ -8,7 +8,7 @@
         <input type="hidden" id="hidID" runat="server" />
         <input type="hidden" id="hidMemberType" runat="server" />
         <input type="hidden" id="hidReportingFile" runat="server" />
-        <asp:FileUpload ID="ReportingFile" runat="server" />
+        <asp:FileUpload ID="ReportingFile" runat="server" Visible="false" />
     </form>
     <form onsubmit="return save(this);" method="post" enctype="multipart/form-data" action="SRReportingFile.aspx?method=save&amp;resourceid=<%= HttpUtility.UrlEncode(resourceid) %>">
         <p>申报表盖章扫描件 <input type="hidden" name="ReportingFile" value="<%= hidReportingFile.Value %>" /><input type="file" name="ReportingFile" /> <%= GetReportingFileList %></p>
