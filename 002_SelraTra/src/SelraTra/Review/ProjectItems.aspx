@@ -41,7 +41,7 @@
                 table.insertAdjacentHTML('beforeend', i < 0 ? '' : t.substring(i));
             });
         }
-        // 修改：该行的值填入保存项目的表单（省市格拆成省份、城市，获奖格拆成年份与级别；清单不显示的项目来源、竣工年份与年耗电量另取），再保存到该行的 id
+        // 修改：该行的值填入保存项目的表单（省市格拆成省份、城市，获奖格拆成年份与级别；清单不显示的项目来源、竣工年份与年耗电量在行的 data- 属性上），再保存到该行的 id
         var fields = ['', '', 'ProjectName', 'PropertyType', 'buildArea', '', 'ContractCloseDate', 'DevelopName', 'ProjectPerson', 'CostStandard', 'CostPercent', '', 'HouseFold', 'CostType', 'QwnersCommittee'];
         function edit(row) {
             var form = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
@@ -57,7 +57,7 @@
             form.RewardInfo.value = reward[2];
             province.value = br.previousSibling ? br.previousSibling.textContent : '';
             cities().then(function () { form.City.value = br.nextSibling ? br.nextSibling.textContent : ''; });
-            send(page + 'getProject&id=' + row.className, null, function (t) { var p = JSON.parse(t); form.ProjectOrigin.value = p.ProjectOrigin; form.ProjectFinishYear.value = p.ProjectFinishYear; form.ElectricLoss.value = p.ElectricLoss; });
+            ['ProjectOrigin', 'ProjectFinishYear', 'ElectricLoss'].forEach(function (name) { form.elements[name].value = row.getAttribute('data-' + name); });
             form.action = 'ProjectItems.aspx?method=save&id=' + row.className;
         }
         document.getElementById('projects').onclick = function (e) {

@@ -179,16 +179,6 @@ namespace SelraTra.Review
                 Response.End();
 
             }
-            else if (method == "getProject")
-            {
-                // 修改时表单要填而清单不显示的项目来源、竣工年份与年耗电量
-                DataRow project = developBll.GetProjectsByDevelopId(developId).Select("ID=" + PublicFuction.CNullToInt64(id))[0];
-                XElement firstProperty = XElement.Parse(PublicFuction.CNullToStr(project["SonProperty"])).Elements().First();
-                Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new { ProjectOrigin = PublicFuction.CNullToStr(project["ProjectOrigin"]), ProjectFinishYear = PublicFuction.CNullToStr(project["ProjectFinishYear"]),
-                    ElectricLoss = firstProperty.Attribute("ElectricLoss") != null ? firstProperty.Attribute("ElectricLoss").Value : "" }));
-                Response.End();
-            }
             else if (method == "del")
             {
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
@@ -293,7 +283,7 @@ namespace SelraTra.Review
                     XElement rootProperty = XElement.Parse(PublicFuction.CNullToStr(tableRow["SonProperty"]));
                     IEnumerable<XElement> propertyElements = rootProperty.Elements();
                     XElement firstProperty = propertyElements.First();
-                    builder.AppendFormat(@"<tbody class='{15}'><tr>
+                    builder.AppendFormat(@"<tbody class='{15}' data-ProjectOrigin='{23}' data-ProjectFinishYear='{24}' data-ElectricLoss='{25}'><tr>
                         <td class='sortNum' rowspan='{14}'>{16}</td>
                         <td rowspan='{14}'>{0}<br />{1}</td>
                         <td rowspan='{14}'>{2}</td>
@@ -329,7 +319,10 @@ namespace SelraTra.Review
                          PublicFuction.CNullToStr(tableRow["ContractBeginDate"])
                          ,
                          string.IsNullOrEmpty(PublicFuction.CNullToStr(tableRow["PropAdjustYear"])) ? "" : (PublicFuction.CNullToStr(tableRow["PropAdjustYear"]) +
-                         "年" + PublicFuction.CNullToStr(tableRow["PropAdjustCost"])));
+                         "年" + PublicFuction.CNullToStr(tableRow["PropAdjustCost"])),
+                         System.Web.HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(tableRow["ProjectOrigin"])),
+                         System.Web.HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(tableRow["ProjectFinishYear"])),
+                         System.Web.HttpUtility.HtmlAttributeEncode(firstProperty.Attribute("ElectricLoss") != null ? firstProperty.Attribute("ElectricLoss").Value : ""));
                     int index = -1;
                     foreach (XElement propertyElement in propertyElements)
                     {
