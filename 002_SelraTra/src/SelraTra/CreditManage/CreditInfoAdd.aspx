@@ -80,8 +80,10 @@
             text.split('∮').forEach(function (pair) { var kv = pair.split('§'); if (info.elements[kv[0]] && kv[0] != 'resourceID') info.elements[kv[0]].value = kv[1]; });
         }
         function load(method) { post('CreditInfoAdd.aspx?method=' + method).then(function (t) { fill(method == 'GetOldInfo' ? t.substring(1) : t); }); }
-        function cities(p) { var b = new URLSearchParams(); b.append('pName', p); post('CreditInfoAdd.aspx?method=getCity', b).then(function (h) { document.getElementById('CompanyCity').innerHTML = h; areas(info.elements.CompanyCity.value); }); }
-        function areas(c) { post('AjaxProject.aspx?method=GetCity&areaCode=' + encodeURIComponent(c)).then(function (h) { document.getElementById('Area').innerHTML = h; }); }
+        function cities(p, city, area) { var b = new URLSearchParams(); b.append('pName', p); post('CreditInfoAdd.aspx?method=getCity', b).then(function (h) { document.getElementById('CompanyCity').innerHTML = h; if (city) info.elements.CompanyCity.value = city; areas(info.elements.CompanyCity.value, area); }); }
+        function areas(c, area) { post('AjaxProject.aspx?method=GetCity&areaCode=' + encodeURIComponent(c)).then(function (h) { document.getElementById('Area').innerHTML = h; if (area) info.elements.Area.value = area; }); }
+        // 重开的申报：按存的省份、城市加载城市、区县列表，选中存的编码（city、area）
+        if (info.elements.CompanyCity.value) cities(info.elements.CompanyProvince.value, info.elements.CompanyCity.value, info.elements.Area.value);
         // 保存：回答 {code,id}，100 为成功，id 为申报主表编号；成功后按申报重开本页
         info.addEventListener('submit', function (e) {
             e.preventDefault();
