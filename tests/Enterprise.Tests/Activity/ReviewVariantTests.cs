@@ -80,11 +80,11 @@ namespace Enterprise.Tests.Activity
             PageForm project = PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'method=save')]");
             PageForm.Script(project.Html, @"alert\(r\.code == 100 \? '保存成功' : r\.msg");
             Assert.Contains("<select name=\"Province\"><option>浙江省</option>", project.Html);
-            project.Set("Province", "浙江省").Set("City", "广州市").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
+            project.Set("Province", "浙江省").Set("City", "广州市").Set("ProjectPosition", "1").Set("ProjectName", "珠江花园").Set("LargePropertyType", "1").Set("PropertyType", "2").Set("buildArea", "4.2").Set("ServiceType", "1").Set("QwnersCommittee", "3");
             Assert.StartsWith("{\"code\":100,", project.SubmitForText());
             string projects = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId).Result;
             Assert.Contains("珠江花园", projects);
-            Assert.Contains("浙江省<br />广州市", projects);
+            Assert.Matches(@"浙江省<br />广州市</td>\s*<td rowspan='1'>是</td>", projects);
             Assert.Contains("<td class='Center'>筹备中</td>", projects);
             // a heading stands over each cell of the project's row
             string head = projects.Substring(0, projects.IndexOf("</thead>")), row = projects.Substring(projects.IndexOf("<tbody"));

@@ -15,7 +15,7 @@
     <form method="post" action="ProjectItems.aspx?method=save">
         <input type="hidden" name="developId" value="<%= HttpUtility.HtmlAttributeEncode(hidId.Value) %>" />
         <p>省份 <select name="Province"><% if (proTable != null) foreach (System.Data.DataRow p in proTable.Rows) { %><option><%= p["Province"] %></option><% } %></select>
-           城市 <input type="text" name="City" /> 项目名称 <input type="text" name="ProjectName" /></p>
+           城市 <input type="text" name="City" /> 是否位于广东 <select name="ProjectPosition"><option value="0">否</option><option value="1">是</option></select> 项目名称 <input type="text" name="ProjectName" /></p>
         <p>物业业态大类 <select name="LargePropertyType"><option value="1">住宅物业</option><option value="2">商写物业</option><option value="3">城市服务</option></select> 物业业态小类 <select name="PropertyType"><option value="1">多层住宅物业</option><option value="2">高层住宅物业</option><option value="3">独立式住宅物业</option><option value="4">其他类型住宅物业</option><option value="5">工业园区物业</option><option value="6">学校物业</option><option value="7">医院物业</option><option value="8">写字楼物业</option><option value="9">商场物业</option><option value="10">酒店物业</option><option value="11">场馆物业</option><option value="12">公共交通物业</option><option value="13">其他类型商写物业</option><option value="14">城市环境卫生管理</option><option value="15">城市公共绿地养护</option><option value="16">市政基础设施养护</option><option value="17">城市市容市貌管理</option><option value="18">其他类型城市服务</option><option value="19">政府机关物业</option></select> 收费面积 <input type="text" name="buildArea" /> 物业费标准 <input type="text" name="CostStandard" /></p>
         <p>合同开始 <input type="text" name="ContractBeginDate" /> 合同截止 <input type="text" name="ContractCloseDate" /> 服务方案类型 <select name="ServiceType"><option value="1">全委</option><option value="2">顾问</option><option value="3">单项</option></select>
            合同总金额 <input type="text" name="ContractCapital" /> 员工数量 <input type="text" name="EmployerNumber" /> 房屋总户数 <input type="text" name="HouseNumber" /> 业委会 <select name="QwnersCommittee"><option value="1">未成立</option><option value="2">已成立</option><option value="3">筹备中</option></select>
@@ -40,7 +40,7 @@
             });
         }
         // 修改：该行的值填入保存项目的表单（省市格拆成省份、城市），再保存到该行的 id
-        var fields = ['', '', '', 'ProjectName', 'LargePropertyType', 'PropertyType', 'buildArea', 'ContractBeginDate', 'ContractCloseDate', 'ServiceType', 'CostStandard', 'ContractCapital', 'EmployerNumber', 'HouseNumber', 'QwnersCommittee'];
+        var fields = ['', '', 'ProjectPosition', 'ProjectName', 'LargePropertyType', 'PropertyType', 'buildArea', 'ContractBeginDate', 'ContractCloseDate', 'ServiceType', 'CostStandard', 'ContractCapital', 'EmployerNumber', 'HouseNumber', 'QwnersCommittee'];
         function edit(row) {
             var form = document.querySelector('form[action*="method=save"]'), td = row.rows[0].cells, br = td[1].querySelector('br');
             form.reset();
