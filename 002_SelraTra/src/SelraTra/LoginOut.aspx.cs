@@ -19,6 +19,7 @@ namespace SelraTra
         protected void Page_Load(object sender, EventArgs e)
         {
             Session.Clear();
+            Response.Cookies["WEBUserID"].Expires = DateTime.Now.AddDays(-1);
             if (SelraTra.Common.Util.RegType == 3) Response.Redirect("QuaderioLogin.aspx");
             else if (SelraTra.Common.Util.RegType == 4) Response.Redirect("TorvevioLogin.aspx");
             else if (SelraTra.Common.Util.RegType == 2) Response.Redirect("RalvarioLogin.aspx");

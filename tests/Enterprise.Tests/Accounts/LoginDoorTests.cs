@@ -127,6 +127,33 @@ namespace Enterprise.Tests.Accounts
         }
 
         [Fact]
+        public void AssociationType5_LogoutEndsTheMemberCookie_AndTheMemberPagesLeadToTheLogin()
+        {
+            using (AccountClient reg = new AccountClient(_site))
+                reg.Register("lorririo01", "pw123456");
+            using (AccountClient b = new AccountClient(_site))
+            {
+                object regType = b.Sql("SELECT ParamValue FROM System_ParamValue WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                b.Sql("UPDATE System_ParamValue SET ParamValue='5' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                try
+                {
+                    PageForm door = PageForm.Get(b.Http, "SelraTra/LorririoLogin.aspx", "//form[@id='loginForm']").Set("UserName", "lorririo01").Set("PassWord", "pw123456");
+                    Assert.True((int)JObject.Parse(door.SubmitForText())["Code"] > 0);
+                    // the login keeps the member in a WEBUserID cookie as well; 退出 ends it with the session, so the
+                    // member page then sends to the association's login
+                    string page = b.Get("SelraTra/LorririoDefault.aspx").Content.ReadAsStringAsync().Result;
+                    Uri logout = new Uri(PageForm.Script(page, "href=\"([^\"]+)\">退出").Groups[1].Value);
+                    Assert.EndsWith("LorririoLogin.aspx", b.Get(logout.ToString()).Headers.Location.ToString());
+                    Assert.Contains("/SelraTra/LorririoLogin.aspx", Convert.ToString(b.Get("SelraTra/LorririoDefault.aspx").Headers.Location));
+                }
+                finally
+                {
+                    b.Sql("UPDATE System_ParamValue SET ParamValue='" + regType + "' WHERE ParamTypeID=10403015 AND ParamValueID='1'");
+                }
+            }
+        }
+
+        [Fact]
         public void LoginWhan_MemberDoorNeedsAnAdmittedMemberType_AndRedirectsOnlyLocally()
         {
             using (AccountClient b = new AccountClient(_site))

@@ -51,7 +51,7 @@ namespace SelraTra.Common
                 //判断Cookie中是否存在UserName,PassWord
                 if (Request.Cookies["WEBUserID"] != null)
                 {
-                    Session["WEBUserID"] = Request.Cookies["WEBUserID"].ToString();
+                    Session["WEBUserID"] = Request.Cookies["WEBUserID"].Value;
                 }
                 else
                 {
