@@ -46,7 +46,7 @@
         <p>营业执照 <input type="text" name="FileBusinesslicense" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("FileBusinesslicense")) %>" />
            完税证明 <input type="text" name="FileTaxproof" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("FileTaxproof")) %>" />
            社保证明 <input type="text" name="Filesocialsecurity" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("Filesocialsecurity")) %>" /></p>
-        <% if (viewType != "1") { %><p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select> <input type="submit" value="提交" /></p><% } %>
+        <% if (viewType != "1") { %><p><input type="submit" value="提交" /></p><% } %>
     </form>
     <form id="formFile" method="post" enctype="multipart/form-data" action="CreditInfoAdd.aspx?method=postFile">
         <p>企业介绍 <input type="file" name="fileCompanyInfo" data-to="CompanyInfoFile" data-key="CompanyInfoFile" /> 内控情况 <input type="file" name="fileSatisfied" data-to="SatisfiedFile" data-key="fileSatisfied" />
