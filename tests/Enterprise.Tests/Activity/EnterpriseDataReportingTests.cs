@@ -87,7 +87,7 @@ namespace Enterprise.Tests.Activity
         private long Declare(long resourceId, out long developId)
         {
             PageForm form = PageForm.Get(_site.Client, "SelraTra/Activity/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[@id='formInfo']");
-            string saved = form.Set("CompanyName", "绿城物业服务公司").Set("YearCapital", "1200.5").Set("CompanyProvince", "浙江省").Set("Status", "1").SubmitForText();
+            string saved = form.Set("CompanyName", "绿城物业服务公司").Set("YearCapital", "1200.5").Set("CompanyProvince", "浙江省").SubmitForText();
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
             Assert.Equal("{\"code\":100,\"id\":\"" + activityId + "\"}", saved);
             developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
