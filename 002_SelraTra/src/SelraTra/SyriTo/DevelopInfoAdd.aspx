@@ -27,7 +27,7 @@
            <input type="text" name="SatisfiedFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("SatisfiedFile")) %>" />
            <input type="text" name="BankFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("BankFile")) %>" />
            <input type="text" name="LogoFile" value="<%= HttpUtility.HtmlAttributeEncode(GetValue("LogoFile")) %>" /></p>
-        <p><select name="Status"><option value="1">保存</option><option value="2">上报</option></select>
+        <p>
         <% if (canSave) { %><input type="submit" value="提交" /><% } %></p>
     </form>
     <form method="post" enctype="multipart/form-data" action="DevelopInfoAdd.aspx?method=postFile" onsubmit="return upload(this);">
