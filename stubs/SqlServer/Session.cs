@@ -97,7 +97,7 @@ namespace SqlServerStandIn
         internal Session(string path)
         {
             TsqlFunctions.Register();
-            conn = new SqliteConnection("Data Source=" + path + ";Version=3");
+            conn = new SqliteConnection("Data Source=" + path + ";Version=3;Journal Mode=WAL");
             conn.Open();
             Raw("PRAGMA busy_timeout=30000");
             Raw("PRAGMA journal_mode=WAL");

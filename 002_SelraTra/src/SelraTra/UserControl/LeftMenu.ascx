@@ -10,6 +10,7 @@
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %><%= SelraTra.Common.Util.RegType == 5 ? "Review/GdReporting/Default.aspx" : "Review/Default.aspx" %>">评审申报</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>StarRating/Default.aspx">星级评定</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Appraise/Default.aspx">评优申报</a></li>
+        <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Appraise/Default.aspx?type=6">诚信承诺</a></li>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>Association/MyFeedbackList.aspx">意见反馈</a></li>
         <% if (GetThirdPartyAuth() == 1) { %><li><a href="<%= SelraTra.Common.Util.PathPrefix %>ThirdParty/Default.aspx">第三方机构</a></li><% } %>
         <li><a href="<%= SelraTra.Common.Util.PathPrefix %>LoginOut.aspx">退出</a></li>
