@@ -27,6 +27,21 @@
     <script type="text/javascript">
         var data = <%= jsonTheme %>;
         if (data.length > 0) { document.getElementsByName("ID")[0].value = data[0].ID; document.getElementsByName("ThemeActivityID")[0].value = data[0].ID; }
+        var f = document.forms[0], fi = document.forms[1];
+        for (var k in (data[0] || {})) if (f[k] && k != "ID" && k != "Status") f[k].value = data[0][k];
+        // 提交、保存明细的回答以消息显示，成功后重开本页（带出已存的申报与明细）
+        f.onsubmit = fi.onsubmit = function () {
+            fetch(this.action, { method: 'POST', body: new URLSearchParams(new FormData(this)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Message || '保存失败'); if (r.Code == 100) location.reload(); });
+            return false;
+        };
+        // 明细的编辑：把该行各格（含隐藏的联系人、电话、协办单位）带入明细表单，ItemID 为该行 dataid，保存明细即修改该条
+        document.getElementById("themeItems").onclick = function (e) {
+            if (e.target.className != "edit") return;
+            var tr = e.target.parentNode.parentNode, names = ["City", "AreaName", "Content", "ContentDate", "ItemType", "Contact", "Tel", "OtherUnit"];
+            for (var i = 0; i < names.length; i++) fi[names[i]].value = tr.cells[i].textContent;
+            fi.ItemID.value = tr.getAttribute("dataid");
+        };
     </script>
 </body>
 </html>
