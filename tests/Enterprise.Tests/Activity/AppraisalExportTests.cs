@@ -52,17 +52,20 @@ namespace Enterprise.Tests.Activity
         {
             long resourceId = NewAppraisal(6, "诚信承诺评选");
             ActivitySite.RegisterAndLogIn(_site, "integrity" + resourceId);
-            string url = "SelraTra/Appraise/IntegrityActivity.aspx?method=";
-            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "save", new Dictionary<string, string> { { "id", "" }, { "ResourceID", resourceId.ToString() }, { "ProjectName", "诚信花园" }, { "Region", "南山" }, { "isHistory", "1" } }));
+            string url = "SelraTra/Appraise/IntegrityActivity.aspx?resourceId=" + resourceId;
+            const string Save = "//form[@action='IntegrityActivity.aspx?method=save']";
+            Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, Save).Set("ProjectName", "诚信花园").Set("region", "北山").Set("isHistory", "1").SubmitForText());
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
-            string integrityId = Convert.ToString(ActivitySite.Sql(_site, "SELECT ID FROM Register_IntegrityActivity WHERE WebResourceActivityID=" + activityId));
-            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "saveHonor", new Dictionary<string, string> { { "IntegrityID", integrityId }, { "respectname", "优秀企业" }, { "degree", "市级" } }));
-            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, url + "saveProject", new Dictionary<string, string> { { "IntegrityID", integrityId }, { "ProjectName", "一号项目" }, { "Manager", "王经理" } }));
+            // reopened, the form saves the same declaration
+            Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, Save).Set("ProjectName", "诚信花园").Set("region", "南山").SubmitForText());
+            Assert.Equal(1L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_IntegrityActivity WHERE WebResourceActivityID=" + activityId)));
+            Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, "//form[contains(@action,'method=saveHonor')]").Set("respectname", "优秀企业").Set("degree", "市级").SubmitForText());
+            Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, "//form[contains(@action,'method=saveProject')]").Set("ProjectName", "一号项目").Set("Manager", "王经理").SubmitForText());
 
-            string page = _site.Client.GetStringAsync("SelraTra/Appraise/IntegrityActivity.aspx?resourceId=" + resourceId).Result;
+            string page = _site.Client.GetStringAsync(url).Result;
             Assert.Contains("<td>优秀企业</td>", page);
             Assert.Contains("<td>一号项目</td>", page);
-            Assert.Contains("诚信花园", _site.Client.GetStringAsync(url + "saveHistory").Result);
+            Assert.Contains("诚信花园", _site.Client.GetStringAsync("SelraTra/Appraise/IntegrityActivity.aspx?method=saveHistory").Result);
 
             string doc = ActivitySite.WordText(_site, DownloadLink(activityId, "Integrity"));
             Assert.Contains("项目名称||诚信花园", doc);
