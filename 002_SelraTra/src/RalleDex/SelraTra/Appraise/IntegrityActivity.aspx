@@ -21,6 +21,7 @@
     <table class="gridlist" id="honorList"><tr><th>荣誉名称</th><th>等级</th><th>颁发部门</th><th>时间</th><th>操作</th></tr><asp:Literal ID="litHonor" runat="server" /></table>
     <form method="post" action="IntegrityActivity.aspx?method=saveHonor">
         <input type="hidden" name="IntegrityID" value="<%= txtid.Value %>" />
+        <input type="hidden" name="id" />
         荣誉名称 <input type="text" name="respectname" /> 等级 <input type="text" name="degree" /> 颁发部门 <input type="text" name="department" /> 时间 <input type="text" name="ontime" />
         <input type="submit" value="保存荣誉" />
     </form>
@@ -28,10 +29,32 @@
     <table class="gridlist" id="projectList"><tr><th>项目名称</th><th>类型</th><th>区域</th><th>面积</th><th>电话</th><th>项目经理</th><th>荣誉</th><th>操作</th></tr><asp:Literal ID="litProject" runat="server" /></table>
     <form method="post" action="IntegrityActivity.aspx?method=saveProject">
         <input type="hidden" name="IntegrityID" value="<%= txtid.Value %>" />
+        <input type="hidden" name="id" />
         项目名称 <input type="text" name="ProjectName" /> 类型 <input type="text" name="ProjectType" /> 区域 <input type="text" name="Region" /> 面积 <input type="text" name="Area" />
         电话 <input type="text" name="Telphone" /> 项目经理 <input type="text" name="Manager" /> 荣誉 <input type="text" name="Respect" /> 地址 <input type="text" name="Address" />
         <input type="submit" value="保存项目" />
     </form>
     <script type="text/javascript">var data = <%= jsonActivity %>, old = <%= jsonOldActivity %>, isMember = '<%= IsMember %>';</script>
+    <script type="text/javascript">
+        // 所获荣誉、在管项目：保存、删除的回答以消息显示，成功后重开本页；行的编辑把各列填进表单，id 为行的 dataid
+        function sendHonorAndProject(url, body, act) {
+            fetch(url, { method: 'POST', body: body, credentials: 'same-origin' }).then(function (r) { return r.json(); })
+                .then(function (r) { alert(r.Code == 100 ? act + '成功' : r.Message || act + '失败'); if (r.Code == 100) location.reload(); });
+        }
+        [["honorList", "saveHonor", "delHonor", ["respectname", "degree", "department", "ontime"]],
+         ["projectList", "saveProject", "delProject", ["ProjectName", "ProjectType", "Region", "Area", "Telphone", "Manager", "Respect", "Address"]]].forEach(function (p) {
+            var form = document.querySelector('form[action$="method=' + p[1] + '"]');
+            form.onsubmit = function () { sendHonorAndProject(this.action, new URLSearchParams(new FormData(this)), '保存'); return false; };
+            document.getElementById(p[0]).onclick = function (e) {
+                var tr = e.target.closest("tr");
+                if (e.target.className == "edit") {
+                    form.elements["id"].value = tr.getAttribute("dataid");
+                    p[3].forEach(function (n, i) { form.elements[n].value = tr.cells[i].textContent; });
+                } else if (e.target.className == "delete" && confirm("确定删除这一行？")) {
+                    sendHonorAndProject("IntegrityActivity.aspx?method=" + p[2], new URLSearchParams({ id: tr.getAttribute("dataid") }), '删除');
+                }
+            };
+        });
+    </script>
 </body>
 </html>
