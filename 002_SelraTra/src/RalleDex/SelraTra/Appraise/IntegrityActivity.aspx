@@ -54,27 +54,24 @@
             fetch('IntegrityActivity.aspx?method=saveHistory', { credentials: 'same-origin' }).then(function (r) { return r.json(); })
                 .then(function (h) { var d = h[0] || old[0]; if (d) fillForm(d); else alert('没有可引用的申报'); });
         };
-        infoForm.onsubmit = function () {
-            fetch(this.action, { method: 'POST', body: new URLSearchParams(new FormData(this)), credentials: 'same-origin' }).then(function (r) { return r.json(); })
-                .then(function (r) { alert(r.Code == 100 ? '保存成功' : r.Message || '保存失败'); if (r.Code == 100) location.reload(); });
-            return false;
-        };
-        // 所获荣誉、在管项目：保存、删除的回答以消息显示，成功后重开本页；行的编辑把各列填进表单，id 为行的 dataid
-        function sendHonorAndProject(url, body, act) {
+        // 保存、删除的回答以消息显示，成功后重开本页
+        function sendAndReload(url, body, act) {
             fetch(url, { method: 'POST', body: body, credentials: 'same-origin' }).then(function (r) { return r.json(); })
                 .then(function (r) { alert(r.Code == 100 ? act + '成功' : r.Message || act + '失败'); if (r.Code == 100) location.reload(); });
         }
+        infoForm.onsubmit = function () { sendAndReload(this.action, new URLSearchParams(new FormData(this)), '保存'); return false; };
+        // 所获荣誉、在管项目：行的编辑把各列填进表单，id 为行的 dataid
         [["honorList", "saveHonor", "delHonor", ["respectname", "degree", "department", "ontime"]],
          ["projectList", "saveProject", "delProject", ["ProjectName", "ProjectType", "Region", "Area", "Telphone", "Manager", "Respect", "Address"]]].forEach(function (p) {
             var form = document.querySelector('form[action$="method=' + p[1] + '"]');
-            form.onsubmit = function () { sendHonorAndProject(this.action, new URLSearchParams(new FormData(this)), '保存'); return false; };
+            form.onsubmit = function () { sendAndReload(this.action, new URLSearchParams(new FormData(this)), '保存'); return false; };
             document.getElementById(p[0]).onclick = function (e) {
                 var tr = e.target.closest("tr");
                 if (e.target.className == "edit") {
                     form.elements["id"].value = tr.getAttribute("dataid");
                     p[3].forEach(function (n, i) { form.elements[n].value = tr.cells[i].textContent; });
                 } else if (e.target.className == "delete" && confirm("确定删除这一行？")) {
-                    sendHonorAndProject("IntegrityActivity.aspx?method=" + p[2], new URLSearchParams({ id: tr.getAttribute("dataid") }), '删除');
+                    sendAndReload("IntegrityActivity.aspx?method=" + p[2], new URLSearchParams({ id: tr.getAttribute("dataid") }), '删除');
                 }
             };
         });
