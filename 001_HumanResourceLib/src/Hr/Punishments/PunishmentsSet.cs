@@ -171,6 +171,7 @@ namespace Hr.Punishments
             Parameters.addParameter("@Deal", Deal);
             Parameters.addParameter("@PunishmentsDate", PunishmentsDate);
             Parameters.addParameter("@AvisoDate", (AvisoDate == "" ? null : AvisoDate));
+            Parameters.addParameter("@State", State);
             Parameters.addParameter("@ActionUserID", ActionUserID);
             Parameters.addParameter("@ActionDate", ActionDate);
             Parameters.addParameter("@PunishmentsMoney", PunishmentsMoney);
