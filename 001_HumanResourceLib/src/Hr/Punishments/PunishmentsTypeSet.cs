@@ -31,7 +31,7 @@ namespace Hr.Punishments
         /// </summary>
         public DataTable findA()
         {
-		    string strSql = " SELECT A.*,B.ParamValueName,CASE WHEN IsEnabled='1' THEN '否' ELSE '是' END AS IsEnabledName from HR_PunishmentsType A WITH(NOLOCK) \n Left join System_paramValue B WITH(NOLOCK) on (A.PunishmentsType = B.ParamValue and B.ParamTypeId =10405001) \n Order by A.OrderID \n";
+		    string strSql = " SELECT A.*,B.ParamValueName,CASE WHEN IsEnabled='1' THEN '是' ELSE '否' END AS IsEnabledName from HR_PunishmentsType A WITH(NOLOCK) \n Left join System_paramValue B WITH(NOLOCK) on (A.PunishmentsType = B.ParamValue and B.ParamTypeId =10405001) \n Order by A.OrderID \n";
             DataTable dt = new DataTable();
             DataSource.Query(strSql,null, dt);
             return dt;
