@@ -17,7 +17,7 @@ namespace HumanResourceLib.HumanInfo
 
         public DataTable findByUserID(string userId)
         {
-            String str = " SELECT  A.*,C.ParamValueName AS AuthenticationProject,D.UserName AS RegisterPersonName, \n"+
+            String str = " SELECT  A.*,C.ParamValueName AS AuthenticationProject,R.UserName AS RegisterPersonName, \n"+
             " E.ParamValueName AS AuthenticationResultsName  \n";
             
             str += " FROM  HR_Authentication A WITH(NOLOCK) \n";
@@ -25,6 +25,7 @@ namespace HumanResourceLib.HumanInfo
             str += " LEFT JOIN System_ParamValue C ON A.AuthenticationProjectID = C.ParamValue AND C.ParamTypeID = 10405045 \n";
             str += " LEFT JOIN System_ParamValue E ON A.AuthenticationResults = E.ParamValue AND E.ParamTypeID = 260000 \n";
             str += " LEFT JOIN System_Users D WITH(NOLOCK) ON A.UserID = D.UserID \n";
+            str += " LEFT JOIN System_Users R WITH(NOLOCK) ON A.RegisterPerson = R.UserID \n";
             ParameterList cmdParameters = new ParameterList();
             if (!String.IsNullOrEmpty(userId))
             {
