@@ -344,7 +344,7 @@ namespace HumanResourceLib.HumanInfo
             dt = new DataTable();
             pl = new ParameterList();
             pl.addParameter("@ContractType", ContractType ?? "");
-            DataSource.Query("Select ParamValue,ParamValueName From System_ParamValue Where ParamTypeID='10405011' And ParamValueID=@ContractType", pl, dt);
+            DataSource.Query("Select ParamValue,ParamValueName From System_ParamValue Where ParamTypeID='10405011' And ParamValue=@ContractType", pl, dt);
             if (dt.Rows.Count > 0)
             {
                 Code = Code.Replace("{ContractTypeID}", ContractType);
