@@ -54,10 +54,10 @@ namespace HumanResourceLib.HumanInfo
 				+ " LEFT JOIN System_Users D WITH(NOLOCK) ON A.RegisterPerson = D.UserID \n"
 				+ " Left Join ( \n"
 				+ "\t        Select top 1 BeForeDays ,TimeType FROM System_WakeSetup Where ID IN( \n"
-				+ "\t\t\t    Select top 1 ID From System_WakeSetup Where WakeType='50'  And Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + SystemUsers.UserID + " )  Order By ID Desc  \n"
+				+ "\t\t\t    Select ID From (Select top 1 ID From System_WakeSetup Where WakeType='50'  And Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + SystemUsers.UserID + " )  Order By ID Desc) R1  \n"
 				+ "\t\t\t\tUNION\n"
-				+ "\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='50'  Order By ID Desc \n"
-				+ "\t\t\t)\n"
+				+ "\t\t\t\tSelect ID From (Select top 1 ID From System_WakeSetup Where WakeType='50'  Order By ID Desc) R2 \n"
+				+ "\t\t\t) Order By CASE WHEN Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + SystemUsers.UserID + " ) THEN 0 ELSE 1 END, ID Desc\n"
 				+ "\t\t) B On 1=1  \n"
 				+ "\t\tWhere CASE WHEN A.Birthday IS NULL THEN 0 \n" //无生日信息则返回假
 				+ "             WHEN((DATEDIFF(week,GetDate(),DATEADD(year,(Year(GetDate())-Year(A.Birthday)),A.Birthday))=0 And B.TimeType='1') \n" //按周
