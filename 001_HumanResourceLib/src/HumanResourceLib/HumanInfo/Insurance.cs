@@ -268,7 +268,7 @@ namespace HumanResourceLib.HumanInfo
                 this.Parameters.addParameter("@remark", remark);
 
             //添加条件
-            this.Parameters.addConditions("AND", "ID=" + Id);
+            this.Parameters.addConditions("AND", "ID=" + Convert.ToString(Convert.ToInt64(Id)));
             //提交操作
             return this.submit(OperatorType.Update);
         }
