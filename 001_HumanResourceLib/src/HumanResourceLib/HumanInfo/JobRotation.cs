@@ -98,7 +98,7 @@ namespace HumanResourceLib.HumanInfo
         {
             string idList = ToIdList(ID);
             DataTable dtTemp = new DataTable();
-            dtTemp = Query(" AND A.ID=" + idList);
+            dtTemp = Query(" AND A.ID IN(" + idList + ")");
             ReturnCode rc = new ReturnCode();
             StringBuilder sbSql = new StringBuilder();
             sbSql.Append("Delete From HR_JobRotation Where ID in(" + idList + ")");
