@@ -255,7 +255,7 @@ namespace HumanResourceLib.Recruitting
                     ht["AttachmentID"] = new COSystemLib.Ado.SystemFile().getFileId();
 
                 }
-                else
+                else if (!ht.ContainsKey("AttachmentID"))
                 {
                     ht.Add("AttachmentID", new COSystemLib.Ado.SystemFile().getFileId());
                 }
