@@ -262,7 +262,13 @@ namespace HumanResourceLib.Recruitting
                     break;
             }
             sql += where;
-            sql += " \n select * from ( Select row_number() over( Order By A.ID Desc ) RowIndex,@SumCount as SumCount,A.ID,A.TaskID,A.LockUpdateUserID,A.Name,A.IDCard,A.Mobile,A.Post,A.CreateTime,A.speciality,A.School,";
+            string sqls = @"select * from System_RoleRight sr with(nolock) 
+                              inner join System_RoleUser su with(nolock) on sr.RoleID=su.RoleID  
+                              where sr.MenuID='1040102010' and su.UserID=" + SystemUsers.UserID;
+            DataTable dtAd = new DataTable();
+            DataSource.Query(sqls, null, dtAd);
+            string idCardMobile = dtAd.Rows.Count > 0 ? "A.IDCard,A.Mobile," : "LEFT(A.IDCard,4) + '******' + RIGHT(A.IDCard,4) AS IDCard,LEFT(A.Mobile,3) + '***' + RIGHT(A.Mobile,3) AS Mobile,";
+            sql += " \n select * from ( Select row_number() over( Order By A.ID Desc ) RowIndex,@SumCount as SumCount,A.ID,A.TaskID,A.LockUpdateUserID,A.Name," + idCardMobile + "A.Post,A.CreateTime,A.speciality,A.School,";
             sql += " A.LockDepartmentID,A.IsBlacklist,A.IsLocked,isnull(P.paramValueName,'男') As SexName,DateDiff(Year,A.Birthday,GetDate()) Age, \n";
             sql += " C.AncestorName,C.departmentName,D.paramvalueName as StationName,E.paramValueName as eduLevelName,U.UserName As CreateUserName ,F.paramvalueName AS IDTypeName,ISNULL(R.ReportStatus,-1) AS RecruittingStatus, ";
             sql += " A.UserID,CASE WHEN ISNULL(U1.ID,0)=0 THEN 0 ELSE 1 END AS IsUser ";
