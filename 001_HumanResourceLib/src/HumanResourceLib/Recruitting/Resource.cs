@@ -1271,7 +1271,7 @@ namespace HumanResourceLib.Recruitting
             sb.Append("end");
             ParameterList parameterList = new ParameterList();
             parameterList.addParameter("@RoleID", SqlDbType.BigInt, 1, roleId);
-            parameterList.addParameter("@Values", SqlDbType.VarChar, 20, values);
+            parameterList.addParameter("@Values", SqlDbType.VarChar, values == null ? 20 : Math.Max(values.Length, 20), values);
 
             ReturnCode Ret = DataSource.Execute(sb.ToString(), parameterList);
             return Ret;
