@@ -215,6 +215,11 @@ namespace HumanResourceLib.Salary
                         taxBase = PublicFuction.CStrToDec(temp) - NOTAX;
                         //判断职务
                         DataRow[] escapeRows = dtEscape.Select("SalaryId='" + salaryId + "' ");
+                        if (escapeRows.Length == 0)
+                        {
+                            salaryTable.Rows[tempS][salaryId] = 0m;
+                            continue;
+                        }
                         string postIds=escapeRows[0]["PostId"].ToString();
                         string[] myPosts = postIds.Split(new[] { ',' });
                         decimal mEscape=0;
