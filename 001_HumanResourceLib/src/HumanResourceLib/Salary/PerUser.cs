@@ -158,7 +158,7 @@ namespace HumanResourceLib.Salary
 		public void ClearLiquidateWorkCheck(string LiquidateYear, string LiquidateMonth)
 		{
 			// Attendance is reloaded only when the period changes. This throws if no period was
-			// set earlier. The new rows are added to the existing table without clearing it.
+			// set earlier. The table is replaced with the rows of the new period.
 			if(!this.LiquidateYear.Equals( LiquidateYear) || !this.LiquidateMonth.Equals(LiquidateMonth))
 			{
 				this.LiquidateYear =LiquidateYear;
@@ -172,6 +172,7 @@ namespace HumanResourceLib.Salary
 				{
 					PostDate = DateTime.Now;
 				}
+				dtWorkCheck = new DataTable();
 				DataSource.Query(@"Select A.UserID,B.WorkCheckName,sum(A.number) as SumNum from HR_WorkCheck A 
  left join HR_WorkCheckType B on A.WorkCheckType = B.ID 
  where DateDiff(m,A.checkDate,'" + PostDate.AddMonths(-1).ToString("yyyy-MM-dd") + @"') =0 
