@@ -231,7 +231,7 @@ And A.[Status]=1	Order By OrderID
             else
             {
                 DataTable dt = new DataTable();
-                COSystemLib.DataSource.Query("select * from hr_salaryAccountSet where accountFlag=1 ", 
+                COSystemLib.DataSource.Query("select * from hr_salaryAccountSet where accountFlag=1 and ID<>" + PublicFuction.CNullToInt64(id), 
                     null, dt);
                 if (dt.Rows == null || dt.Rows.Count <= 0)
                 {
