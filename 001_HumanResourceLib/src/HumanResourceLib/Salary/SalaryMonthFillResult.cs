@@ -189,6 +189,10 @@ namespace HumanResourceLib.Salary
                 Sql = Sql + " AND GUID=@GUID ";
                 pal.addParameter("@GUID", SqlDbType.VarChar, 0, GUID ?? "");
             }
+            else
+            {
+                Sql = Sql + " AND 1=0 ";
+            }
             ReturnCode rc = DataSource.Execute(Sql, pal);
             return rc;
         }
