@@ -185,6 +185,13 @@ namespace HumanResourceLib.Salary
                 Sql = Sql + " AND GUID=@GUID ";
                 pal.addParameter("@GUID", SqlDbType.VarChar, 0, GUID ?? "");
             }
+            else
+            {
+                ReturnCode rcEmpty = new ReturnCode();
+                rcEmpty.Code = -100;
+                rcEmpty.Summary = "未指定删除条件";
+                return rcEmpty;
+            }
             ReturnCode rc = DataSource.Execute(Sql, pal);
             return rc;
         }
