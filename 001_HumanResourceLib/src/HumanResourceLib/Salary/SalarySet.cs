@@ -212,7 +212,7 @@ Update HR_SalaryOperateLog Set [Status]=0,SaveTime=GETDATE() Where [Status]=1 An
                             strValue.Append("GetDate(),");
                             break;
                         default:
-                            if (emun.Value.ToString().Substring(0, 1).Equals("@"))
+                            if (System.Text.RegularExpressions.Regex.IsMatch(emun.Value.ToString(), @"^@\w+$"))
                                 strValue.Append(PublicFuction.CStrToSqlStr(emun.Value.ToString()) + ",");
                             else
                                 strValue.Append("'" + PublicFuction.CStrToSqlStr(emun.Value.ToString()) + "',");
@@ -248,7 +248,7 @@ Update HR_SalaryOperateLog Set [Status]=0,SaveTime=GETDATE() Where [Status]=1 An
                     if (!string.IsNullOrEmpty(RetStr))
                     {
                         returnValue.Append("Insert Into HR_SalaryLevelList(SalaryLevelID,TypeID,[SID])\n" +
-                            "Select @SalaryLevelID,'" + emun.Key + "',F1 From dbo.f_splitstr('" + RetStr + "',',')  \n");
+                            "Select @SalaryLevelID,'" + PublicFuction.CStrToSqlStr(emun.Key.ToString()) + "',F1 From dbo.f_splitstr('" + RetStr + "',',')  \n");
 
                     }
                 }
