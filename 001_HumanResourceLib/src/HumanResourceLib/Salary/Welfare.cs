@@ -340,7 +340,7 @@ Inner Join HR_SalaryUserWellRight DR WITH(NOLOCK) ON DR.UserID=@UserID And DR.We
                     long ID = PublicFuction.CNullToInt64(H["ID"]);
                     H.Remove("ID");
                     Sql.Append("Select @WellID=" + ID + " \n");
-                    Sql.Append("Select @OldWellName='HR_SalaryTotalWelfare.['+WellName+']' From HR_SalaryWell Where ID=@WellID \n");
+                    Sql.Append("Select @OldWellName='HR_SalaryTotalWelfare.'+QUOTENAME(WellName) From HR_SalaryWell Where ID=@WellID \n");
                     Sql.Append(PublicFunction.GetUpdateSql(H, "HR_SalaryWell", ID));
                 }
                 else
@@ -350,7 +350,9 @@ Inner Join HR_SalaryUserWellRight DR WITH(NOLOCK) ON DR.UserID=@UserID And DR.We
                 }
                 Sql.Append(@"Declare @WellName varchar(200)
 Select @WellName=WellName From HR_SalaryWell Where ID=@WellID 
-if(@OldWellName Is Not Null)
+Declare @QuotedWellName varchar(500)
+Select @QuotedWellName=QUOTENAME(@WellName)
+if(@OldWellName Is Not Null And Cast(@OldWellName As varbinary(2000))<>Cast(Cast('HR_SalaryTotalWelfare.'+@QuotedWellName As varchar(2000)) As varbinary(2000)))
 Begin 
   EXEC  sp_rename   @OldWellName,   @WellName,   'COLUMN '  End 
 Else 
@@ -361,7 +363,7 @@ if Not exists(
 ) 
  begin 
 	exec ('alter table HR_SalaryTotalWelfare  
-	add ['+@WellName+'] Money default(0)  ') 
+	add '+@QuotedWellName+' Money default(0)  ') 
 end 
 end 
 ");
