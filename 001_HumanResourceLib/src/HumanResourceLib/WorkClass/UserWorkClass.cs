@@ -107,10 +107,10 @@ namespace HumanResourceLib.WorkClass
         public StringBuilder SaveClass(Hashtable ht)
         {
             StringBuilder Sql = new StringBuilder();
-            string UserID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["UserID"].ToString());
+            string UserID = ToIdList(COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["UserID"].ToString()));
             string DepartmentID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["DepartmentID"].ToString());
             string BusinessID = PublicFunction.IsNull(COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["BusinessID"].ToString()));
-            string PostID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["PostID"].ToString());
+            string PostID = ToIdList(COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["PostID"].ToString()));
             string ClassID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["ClassID"].ToString());
             int Cycidx = COSystemLib.Base.PublicFuction.CNullToInt(ht["CycIDX"].ToString());
             string Date = COSystemLib.Base.PublicFuction.CNullToDate(ht["Date"], "yyyy-MM-dd");
@@ -129,7 +129,7 @@ namespace HumanResourceLib.WorkClass
                            "Else \n" +
                            "Begin\n" +
                            "\tInsert Into HR_UserWorkClass(UserID,DepartmentID,PostID,BusinessID,ClassID,CycIndex,WorkDate,UpdateUserID,UpdateDate) \n" +
-                           "\tSelect " + UserID + "," + DepartmentID + "," + PostID + "," + BusinessID + "," + ClassID + "," + Cycidx + ",'" + Date + "'," + UUserID + ",GetDate() \n" +
+                           "\tSelect " + UserID + ",'" + DepartmentID + "'," + PostID + "," + BusinessID + "," + ClassID + "," + Cycidx + ",'" + Date + "'," + UUserID + ",GetDate() \n" +
                            "End \n");
             }
             else
@@ -146,8 +146,8 @@ namespace HumanResourceLib.WorkClass
         public StringBuilder SaveRemark(Hashtable ht)
         {
             StringBuilder Sql = new StringBuilder();
-            string UserID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["UserID"].ToString());
-            string DepartmentID = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["DepartmentID"].ToString());
+            string UserID = ToIdList(COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["UserID"].ToString()));
+            string DepartmentID = ToIdList(COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["DepartmentID"].ToString()));
             string Remark = COSystemLib.Base.PublicFuction.CStrToSqlStr(ht["Remark"].ToString());
             decimal WorkDay = COSystemLib.Base.PublicFuction.CNullToDec(ht["WorkDay"].ToString());
             DateTime dtCheckMonth = PublicFuction.CNullToDate(ht["CheckMonth"]);
