@@ -77,9 +77,11 @@ namespace RalleDex
 
                             + "left join Register_WebResourceActivity act on com.WebResourceActivityID = act.id\r\n"
                             + "where act.status = 5";
+            sql += string.IsNullOrEmpty(comName.Value) ? "" : " and     com.companyname like @comName ";
+            sql += string.IsNullOrEmpty(CreRank.Value) ? "" : " and  act.CreRank = @CreRank ";
 
             dt = new DataTable();
-            COSystemLib.DataSource.Query(sql, null, dt);
+            COSystemLib.DataSource.Query(sql, pl, dt);
 
             aspNetPager.RecordCount = int.Parse(dt.Rows[0][0].ToString());
         }
