@@ -8,7 +8,7 @@ namespace RalleDex
 		protected void Application_Start(Object sender, EventArgs e)
 		{
             //初始化系统配置
-            log4net.Config.XmlConfigurator.Configure(new System.IO.FileInfo("log4net.config"));
+            log4net.Config.XmlConfigurator.Configure(new System.IO.FileInfo(System.IO.Path.Combine(HttpRuntime.AppDomainAppPath, "log4net.config")));
             COSystemLib.Base.SysConfig.ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
         }
 		protected void Session_Start(Object sender, EventArgs e)
