@@ -192,9 +192,9 @@ namespace RalleDex
         protected string GetWebSite(object url)
         {
             string powerUrl = "javascript:void(0)";
-            if (url != null && url.ToString().Length >= 7)
+            if (url != null && url.ToString().Trim().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                if (!url.ToString().Trim().StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.ToString().Trim().StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     powerUrl = "http://" + url.ToString().Trim();
                 else
                     powerUrl = url.ToString();
