@@ -79,9 +79,10 @@ namespace RalleDex
         protected string GetWebSite(object url)
         {
             string site = "javascript:void(0)";
-            if (url != null && url.ToString().Length >= 7)
+            if (url != null && url.ToString().Trim().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                string trimmed = url.ToString().Trim();
+                if (!trimmed.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !trimmed.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                     site = "http://" + url.ToString().Trim();
                 else
                     site = url.ToString();
