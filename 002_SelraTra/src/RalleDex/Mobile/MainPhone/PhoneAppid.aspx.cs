@@ -35,6 +35,7 @@ namespace RalleDex.Mobile.MainPhone
                 if (model.openid != null && model.openid != "")
                 {
                     string url = PublicFunction.unescape(purl);
+                    if (!IsAllowedReturnUrl(url, appsrc)) url = appsrc;
                     if (url.Contains("?")) url = url + "&openid=" + model.openid;
                     else url = url + "?openid=" + model.openid;
                     Response.Redirect(url);
@@ -80,6 +81,25 @@ namespace RalleDex.Mobile.MainPhone
                 //可能发生错误
             }
             return returnText;
+        }
+
+        private static bool IsAllowedReturnUrl(string url, string appsrc)
+        {
+            if (string.IsNullOrEmpty(url)) return false;
+            foreach (char c in url)
+            {
+                if (char.IsControl(c)) return false;
+            }
+            string trimmed = url.Trim();
+            Uri target;
+            if (!trimmed.StartsWith("/") && Uri.TryCreate(trimmed, UriKind.Absolute, out target))
+            {
+                Uri baseUri;
+                return (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps)
+                    && Uri.TryCreate(appsrc, UriKind.Absolute, out baseUri)
+                    && string.Equals(target.Host, baseUri.Host, StringComparison.OrdinalIgnoreCase);
+            }
+            return !trimmed.StartsWith("//") && !trimmed.StartsWith("/\\") && !trimmed.StartsWith("\\");
         }
 
         
