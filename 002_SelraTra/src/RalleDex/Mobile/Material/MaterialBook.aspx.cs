@@ -17,7 +17,7 @@ namespace RalleDex.Mobile.Material
             {
                 if (PublicFuction.CNullToInt64(Request["ID"]) > 0) ResourceId = PublicFuction.CNullToInt(Request["ID"]);
                 string action = Request["Action"] != null ? Request["Action"].ToString() : string.Empty;
-                if (PublicFuction.CNullToStr(HttpContext.Current.Session["WXID"]) == "") HttpContext.Current.Session["WXID"] = "13900000000";
+
                
                 InitData();
                 CurData();
