@@ -60,6 +60,8 @@ namespace RalleDex.Mobile.Material
             string Mobile = PublicFuction.CNullToStr(Request["Mobile"]);
             string safeMobile = Mobile.Replace("'", "''");
             string where = " and Mobile='" + safeMobile + "'  and RegisterID='" + safeMobile + "'";
+            DataTable dtExist = bllOrder.FindMemberInfo(where);
+            bool isOwn = dtExist == null || dtExist.Rows.Count == 0 || PublicFuction.CNullToStr(dtExist.Rows[0]["ID"]) == PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["UserID"]);
             COSystemLib.Base.ParameterList pl = new COSystemLib.Base.ParameterList();
             pl.addParameter("@Mobile", System.Data.SqlDbType.NVarChar, 50, Mobile);
             pl.addParameter("@MemberName", System.Data.SqlDbType.NVarChar, 50, PublicFuction.CNullToStr(Request["MemberName"]));
@@ -70,12 +72,15 @@ namespace RalleDex.Mobile.Material
             pl.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, System.Web.HttpContext.Current.Session["WXID"]);
             string pass = PublicFuction.Encrypt(Mobile);
             pl.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, pass);
-            ReturnCode returnCode = bllMember.UpPhoneMember(pl);
+            if (isOwn)
+            {
+                ReturnCode returnCode = bllMember.UpPhoneMember(pl);
+            }
 
             DataTable dt = bllOrder.FindMemberInfo(where);
             if (dt != null && dt.Rows.Count > 0)
             {
-                if (IsSetUser == 0)
+                if (IsSetUser == 0 && isOwn)
                 {
                     System.Web.HttpContext.Current.Session["UserID"] = dt.Rows[0]["ID"];
                     IsSetUser = 1;
