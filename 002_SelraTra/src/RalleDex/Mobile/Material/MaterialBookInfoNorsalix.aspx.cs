@@ -48,6 +48,8 @@ namespace RalleDex.Mobile.Material
             string iType = COSystemLib.Base.PublicFuction.CNullToStr(Request["Type"]);
             string mobile = COSystemLib.Base.PublicFuction.CNullToStr(Request["Mobile"]);
             string sqlWhere = " and Mobile='" + mobile.Replace("'", "''") + "'  and RegisterID='" + mobile.Replace("'", "''") + "'";
+            DataTable dtExist = bllOrder.FindMemberInfo(sqlWhere);
+            bool isOwn = dtExist == null || dtExist.Rows.Count == 0 || COSystemLib.Base.PublicFuction.CNullToStr(dtExist.Rows[0]["ID"]) == COSystemLib.Base.PublicFuction.CNullToStr(HttpContext.Current.Session["UserID"]);
             COSystemLib.Base.ParameterList mlist = new COSystemLib.Base.ParameterList();
             mlist.addParameter("@Mobile", System.Data.SqlDbType.NVarChar, 50, mobile);
             mlist.addParameter("@MemberName", System.Data.SqlDbType.NVarChar, 50, COSystemLib.Base.PublicFuction.CNullToStr(Request["MemberName"]));
@@ -57,11 +59,14 @@ namespace RalleDex.Mobile.Material
             mlist.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, COSystemLib.Base.PublicFuction.CNullToStr(Request["CompanyName"]));
             mlist.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, HttpContext.Current.Session["WXID"]);
             mlist.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, COSystemLib.Base.PublicFuction.Encrypt(mobile));
-            var retc = bllMember.UpPhoneMember(mlist);
+            if (isOwn)
+            {
+                var retc = bllMember.UpPhoneMember(mlist);
+            }
             DataTable dtUser = bllOrder.FindMemberInfo(sqlWhere);
             if (dtUser != null && dtUser.Rows.Count > 0)
             {
-                if (iType == "1")
+                if (iType == "1" && isOwn)
                     HttpContext.Current.Session["UserID"] = dtUser.Rows[0]["ID"];
                 Response.Clear();
                 Response.Write(COSystemLib.Base.PublicFunction.DR2Json(dtUser.Rows[0]));
@@ -191,6 +196,13 @@ namespace RalleDex.Mobile.Material
         }
         public void Save()
         {
+            int saveBookID = COSystemLib.Base.PublicFuction.CNullToInt(Request.Form["BookID"]);
+            if (saveBookID > 0)
+            {
+                DataTable dtOwn = bllOrder.GetMaterialOrderBookByID(saveBookID.ToString());
+                if (dtOwn == null || dtOwn.Rows.Count == 0 || COSystemLib.Base.PublicFuction.CNullToStr(dtOwn.Rows[0]["MemberID"]) != COSystemLib.Base.PublicFuction.CNullToStr(Session["UserID"]))
+                    Show();
+            }
             string BookList = COSystemLib.Base.PublicFunction.unescape(COSystemLib.Base.PublicFunction.unescape(Request.Form["BookList"]));
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(BookList);
