@@ -41,7 +41,7 @@ namespace RalleDex.Mobile.Material
                 String Action = Request["Action"] != null ? Request["Action"].ToString() : string.Empty;
 
                 if (COSystemLib.Base.PublicFuction.CNullToStr(HttpContext.Current.Session["WXID"]) == "")
-                    HttpContext.Current.Session["WXID"] = "10000000001";
+                    HttpContext.Current.Session["WXID"] = System.Configuration.ConfigurationSettings.AppSettings["MobileMaterialTestWXID"];
 
                 InitData();
                 CurData();
