@@ -109,7 +109,7 @@ namespace RalleDex.Mobile.Material
                         int BookNum1 = PublicFuction.CNullToInt(row["BookNum"]);
                         decimal UnitPrice = PublicFuction.CNullToDec(row["UnitPrice"]);//单册价格
                         decimal PayPrice1 = PublicFuction.CNullToDec(row["PayPrice"]);
-                        BookListJson = "[{MailType:\"" + row["MailType"] + "\",MailPrice:\"" + (PayPrice1 - BookNum1 * UnitPrice).ToString("f2") + "\",PostCode:\"" + row["PostCode"] + "\",EachPrice:\"" + (BookNum1 * UnitPrice).ToString("f2") + "\",ContactName:\"" + row["ContactName"] + "\",ContactMobile:\"" + row["Mobile"] + "\",MailAddress:\"" + row["MailAddress"] + "\",BookNum:\"" + BookNum1 + "\"}]";
+                        BookListJson = "[{MailType:\"" + HttpUtility.JavaScriptStringEncode(PublicFuction.CNullToStr(row["MailType"])) + "\",MailPrice:\"" + (PayPrice1 - BookNum1 * UnitPrice).ToString("f2") + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(PublicFuction.CNullToStr(row["PostCode"])) + "\",EachPrice:\"" + (BookNum1 * UnitPrice).ToString("f2") + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(PublicFuction.CNullToStr(row["ContactName"])) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(PublicFuction.CNullToStr(row["Mobile"])) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(PublicFuction.CNullToStr(row["MailAddress"])) + "\",BookNum:\"" + BookNum1 + "\"}]";
                     }
                     else
                     {
