@@ -184,7 +184,7 @@ namespace RalleDex.Mobile.Material
                         int BookNum = COSystemLib.Base.PublicFuction.CNullToInt(dr["BookNum"]);
                         decimal UnitPrice = COSystemLib.Base.PublicFuction.CNullToDec(dr["UnitPrice"]);
                         Decimal Postage = COSystemLib.Base.PublicFuction.CNullToDec(dr["PayPrice"]);
-                        BookListJson = "[{MailType:\"" + dr["MailType"] + "\",MailPrice:\"" + (Postage - BookNum * UnitPrice).ToString("f2") + "\",PostCode:\"" + dr["PostCode"] + "\",EachPrice:\"" + (BookNum * UnitPrice).ToString("f2") + "\",ContactName:\"" + dr["ContactName"] + "\",ContactMobile:\"" + dr["Mobile"] + "\",MailAddress:\"" + dr["MailAddress"] + "\",BookNum:\"" + BookNum + "\"}]";
+                        BookListJson = "[{MailType:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["MailType"])) + "\",MailPrice:\"" + (Postage - BookNum * UnitPrice).ToString("f2") + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["PostCode"])) + "\",EachPrice:\"" + (BookNum * UnitPrice).ToString("f2") + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["ContactName"])) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["Mobile"])) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["MailAddress"])) + "\",BookNum:\"" + BookNum + "\"}]";
                     }
                     else
                     {
@@ -202,7 +202,7 @@ namespace RalleDex.Mobile.Material
                                 BookNum = GetBookSum(node);
                             else
                                 BookNum = COSystemLib.Base.PublicFuction.CNullToInt(n.InnerText);
-                            BookListJson += "{MailType:\"" + node.SelectSingleNode("MailType").InnerText + "\",MailPrice:\"" + node.SelectSingleNode("MailPrice").InnerText + "\",PostCode:\"" + node.SelectSingleNode("PostCode").InnerText + "\",EachPrice:\"" + node.SelectSingleNode("EachPrice").InnerText + "\",ContactName:\"" + node.SelectSingleNode("ContactName").InnerText + "\",ContactMobile:\"" + node.SelectSingleNode("ContactMobile").InnerText + "\",MailAddress:\"" + node.SelectSingleNode("MailAddress").InnerText + "\",BookNum:\"" + BookNum + "\"},";
+                            BookListJson += "{MailType:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailType").InnerText) + "\",MailPrice:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailPrice").InnerText) + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("PostCode").InnerText) + "\",EachPrice:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("EachPrice").InnerText) + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("ContactName").InnerText) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("ContactMobile").InnerText) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailAddress").InnerText) + "\",BookNum:\"" + BookNum + "\"},";
                         }
                         BookListJson = BookListJson.TrimEnd(',') + "]";
                     }
