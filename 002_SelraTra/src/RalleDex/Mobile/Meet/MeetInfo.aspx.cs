@@ -35,7 +35,6 @@ namespace RalleDex.Mobile.Meet
                         Register(ResourceId);
                         break;
                     default:
-                        HttpContext.Current.Session["WXID"] = "10000000000";
                         FromInit(ResourceId);
                         break;
                 }
@@ -94,7 +93,7 @@ namespace RalleDex.Mobile.Meet
 
             GenerateCode(dt, QRCodeSaveDir);
             Response.Clear();
-            Response.Write("({code:100,result:\"微信报名成功！\",RegisterID:\"" + RegisterID + "\",MemberName:\"" + MemberName + "\",Mobile:\"" + Mobile + "\",EntName:\"" + EntName + "\",QRCodeImageName:\"" + dt.Rows[0]["QRCodeImageName"] + "\",MeetSite:\"" + dt.Rows[0]["MeetSite"] + "\"})");
+            Response.Write("({code:100,result:\"微信报名成功！\",RegisterID:\"" + RegisterID + "\",MemberName:\"" + HttpUtility.JavaScriptStringEncode(MemberName) + "\",Mobile:\"" + HttpUtility.JavaScriptStringEncode(Mobile) + "\",EntName:\"" + HttpUtility.JavaScriptStringEncode(EntName) + "\",QRCodeImageName:\"" + dt.Rows[0]["QRCodeImageName"] + "\",MeetSite:\"" + dt.Rows[0]["MeetSite"] + "\"})");
             Response.End();
         }
         private void GenerateCode(DataTable dt, string QRCodeSaveDir)//报名码（包含报名人姓名，身份证号码，报名ID）
