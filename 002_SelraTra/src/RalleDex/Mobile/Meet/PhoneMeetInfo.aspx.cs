@@ -84,7 +84,7 @@ where m.id = " + ID;
             qcodeid = dtqcodeid.Rows.Count > 0 ? dtqcodeid.Rows[0]["WeCFileId"].ToString() : "";
 
             string qsql = "select * from System_File with(nolock) where FileID=" + qcodeid;
-            COSystemLib.DataSource.Query(qsql, null, dtWecFiles);
+            if (qcodeid != "") COSystemLib.DataSource.Query(qsql, null, dtWecFiles);
 
             DataTable dt = new Meeting_TrainingClass().mQuery(" and a.ID=" + ID);
             if (dt != null && dt.Rows.Count > 0)
@@ -178,7 +178,7 @@ where m.id = " + ID;
             //生成二维码
             GenerateCode(dt.Rows[0]["QRCodeImageName"].ToString(), dt.Rows[0]["RegisterID"].ToString(), dt.Rows[0]["TrainingStuID"].ToString(), QRCodeSaveDir);
             Response.Clear();
-            Response.Write("({code:100,result:\"" + msg + "！\",RegisterID:\"" + dt.Rows[0]["RegisterID"].ToString() + "\",MemberName:\"" + MemberName + "\",Mobile:\"" + Mobile + "\",EntName:\"" + EntName + "\",QRCodeImageName:\"" + dt.Rows[0]["QRCodeImageName"] + "\",IsSign:\"" + dt.Rows[0]["IsSign"] + "\",MeetSite:\"" + dt.Rows[0]["MeetSite"] + "\"})");
+            Response.Write("({code:100,result:\"" + msg + "！\",RegisterID:\"" + dt.Rows[0]["RegisterID"].ToString() + "\",MemberName:\"" + HttpUtility.JavaScriptStringEncode(MemberName) + "\",Mobile:\"" + HttpUtility.JavaScriptStringEncode(Mobile) + "\",EntName:\"" + HttpUtility.JavaScriptStringEncode(EntName) + "\",QRCodeImageName:\"" + dt.Rows[0]["QRCodeImageName"] + "\",IsSign:\"" + dt.Rows[0]["IsSign"] + "\",MeetSite:\"" + dt.Rows[0]["MeetSite"] + "\"})");
             Response.End();
         }
         private void GenerateCode(string QRCodeImageName,string RegisterID,string TrainingStuID, string QRCodeSaveDir)//报名码（包含报名ID，学员ID）
