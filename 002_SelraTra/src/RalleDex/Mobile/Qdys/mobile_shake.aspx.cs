@@ -23,7 +23,7 @@ namespace RalleDex.Mobile.Qdys
                 {
                     case "restart"://管理端重新开始比赛
                         CereState = 0;
-                        CereList.Clear();
+                        lock (CereList.SyncRoot) CereList.Clear();
                         GetTrainClassID();
                         break;
                     case "start"://管理端  开始摇动
@@ -35,7 +35,7 @@ namespace RalleDex.Mobile.Qdys
                         break;
                     case "close"://管理端  关闭摇动比赛
                         CereState = -1;
-                        CereList.Clear();
+                        lock (CereList.SyncRoot) CereList.Clear();
                         break;
                     case "getState":
                         PhoneShake();
@@ -69,10 +69,13 @@ namespace RalleDex.Mobile.Qdys
             {
                 int pointI = PublicFuction.CNullToInt(Request["point"]);
                 string userWX = PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["WXID"]);
-                if (CereList.ContainsKey(userWX))
-                    CereList[userWX] = pointI;
-                else
-                    CereList.Add(userWX, pointI);
+                lock (CereList.SyncRoot)
+                {
+                    if (CereList.ContainsKey(userWX))
+                        CereList[userWX] = pointI;
+                    else
+                        CereList.Add(userWX, pointI);
+                }
             }
             Response.Clear();
             Response.Write(CereState);
@@ -100,9 +103,12 @@ namespace RalleDex.Mobile.Qdys
             {
                 string cmdSql = " delete Register_MemberRank where ClassID=" + TrainClassID + " ; insert into Register_MemberRank(ClassID,WechatID,RankSum)  values" ;
                     
-                foreach (var item in CereList.Keys)
+                lock (CereList.SyncRoot)
                 {
-                    cmdSql += "(" + TrainClassID + ",'" + item.ToString().Replace("'", "''") + "'," + CereList[item] + "),";
+                    foreach (var item in CereList.Keys)
+                    {
+                        cmdSql += "(" + TrainClassID + ",'" + item.ToString().Replace("'", "''") + "'," + CereList[item] + "),";
+                    }
                 }
                 COSystemLib.DataSource.Execute(cmdSql.TrimEnd(',') , null);
             }
