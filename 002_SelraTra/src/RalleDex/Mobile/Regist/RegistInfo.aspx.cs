@@ -91,10 +91,10 @@ namespace RalleDex.Mobile.Regist
                     "  </div>" +
                     "  <div class=\"ui-abox\">" +
                     "    <div class=\"section2\">" +
-                    "       <input type=\"text\" name=\"Mobile\" class=\"ui-bordbox\"  placeholder=\"请输入手机号码\" value=\"" + tr["Mobile"] + "\"  maxlength=\"11\"/>" +
+                    "       <input type=\"text\" name=\"Mobile\" class=\"ui-bordbox\"  placeholder=\"请输入手机号码\" value=\"" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tr["Mobile"])) + "\"  maxlength=\"11\"/>" +
                     "    </div>" +
                     "    <div class=\"section2\">" +
-                    "     <input type=\"text\" name=\"MemberName\"  class=\"ui-Minbordbox\"   placeholder=\"请输入姓名\" value=\"" + tr["MemberName"] + "\"  maxlength=\"50\"/>" +
+                    "     <input type=\"text\" name=\"MemberName\"  class=\"ui-Minbordbox\"   placeholder=\"请输入姓名\" value=\"" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tr["MemberName"])) + "\"  maxlength=\"50\"/>" +
                     "     <input type=\"radio\" id=\"Radio1" + i + "\"  name=\"RadName" + i + "\"  class=\"ui-cradio\" value=\"1\" " + (PublicFuction.CNullToStr(tr["Sex"]) == "男" ? "checked=\"true\"" : "") + "/><label for=\"Radio1" + i + "\">男</label>" +
                     "     <input type=\"radio\" id=\"Radio2" + i + "\"  name=\"RadName" + i + "\"  class=\"ui-cradio\" value=\"0\" " + (PublicFuction.CNullToStr(tr["Sex"]) == "男" ? "" : "checked=\"true\"") + "/><label for=\"Radio2" + i + "\">女</label>" +
                     "    </div>" +
