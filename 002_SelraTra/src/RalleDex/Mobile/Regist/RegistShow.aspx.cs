@@ -84,12 +84,12 @@ namespace RalleDex.Mobile.Regist
                             if (PublicFuction.CNullToStr(Tmp1.Rows[i]["IsSign"]) == "1" && PublicFuction.CNullToInt(Tmp1.Rows[i]["ID"]) == MemberID)
                                 sign = 1;
 
-                            Datahtml += "<tr><td colspan='3' rowspan='5'><img  src='../../SelraTra/Meeting/QCodeImg/" + Tmp1.Rows[i]["QRCodeImageName"] + "' style='height:150px;width:150px;'/></td><td>姓名:" + Tmp1.Rows[i]["MemberName"] + "</td></tr>";
-                            Datahtml += "<tr><td>性别:" + Tmp1.Rows[i]["Sex"] + "</td></tr>";
-                            Datahtml += "<tr><td>手机:<br/>" + Tmp1.Rows[i]["Mobile"] + "</td></tr>";
+                            Datahtml += "<tr><td colspan='3' rowspan='5'><img  src='../../SelraTra/Meeting/QCodeImg/" + HttpUtility.HtmlAttributeEncode(Tmp1.Rows[i]["QRCodeImageName"].ToString()) + "' style='height:150px;width:150px;'/></td><td>姓名:" + HttpUtility.HtmlEncode(Tmp1.Rows[i]["MemberName"].ToString()) + "</td></tr>";
+                            Datahtml += "<tr><td>性别:" + HttpUtility.HtmlEncode(Tmp1.Rows[i]["Sex"].ToString()) + "</td></tr>";
+                            Datahtml += "<tr><td>手机:<br/>" + HttpUtility.HtmlEncode(Tmp1.Rows[i]["Mobile"].ToString()) + "</td></tr>";
                             Datahtml += "<tr><td>住宿:" + GetHotelName(Tmp1.Rows[i]["IsHotel"].ToString()) + "</td></tr>";
                             Datahtml += "<tr><td>" + signhtml + "</td></tr>";
-                            WorkCompany = Tmp1.Rows[i]["WorkCompany"].ToString();
+                            WorkCompany = HttpUtility.HtmlEncode(Tmp1.Rows[i]["WorkCompany"].ToString());
 
                             HotelFeeSum += GetPerHotelFee(Tmp1.Rows[i]["IsHotel"], Tmp1.Rows[i]["HotelPrice"], Tmp1.Rows[i]["DaySum"]);
                             MealFeeSum += GetPerMealFee(Tmp1.Rows[i]["IsMeal"], Tmp1.Rows[i]["IsHotel"], Tmp1.Rows[i]["HotelMealsPrice"], Tmp1.Rows[i]["lunchPrice"], Tmp1.Rows[i]["DaySum"]);
@@ -178,6 +178,18 @@ namespace RalleDex.Mobile.Regist
         protected void DeleRegister()
         {
             long MRegisterID = long.Parse(PublicFuction.CNullToStr(Request["MRegisterID"]));
+            int MemberID = RegisterWXID != "" ? Bll.GetMemberID(" and WeChatID='" + RegisterWXID.Replace("'", "''") + "'") : 0;
+            DataTable Owned = MemberID > 0 ? Bll.WeChatQuery(" and k.MemberID=" + MemberID, "") : null;
+            bool IsOwner = false;
+            if (Owned != null)
+                foreach (DataRow Row in Owned.Rows)
+                    if (PublicFuction.CNullToInt64(Row["ID"]) == MRegisterID) IsOwner = true;
+            if (!IsOwner)
+            {
+                Response.Clear();
+                Response.End();
+                return;
+            }
             ReturnCode fromCode = Bll.Delete(MRegisterID);
             Response.Clear();
             Response.Write(PublicFunction.escape(PublicFunction.Code2Json(fromCode)));
