@@ -49,6 +49,7 @@ namespace RalleDex.Mobile.Regist
                 }
 
                 ResourceId = PublicFuction.CNullToInt64(base.Request["ID"]);
+                this.Session["SignClassID"] = ResourceId;
                 if (ResourceId > 0L)
                 {
                     this.FromInit(ResourceId);
@@ -81,11 +82,12 @@ namespace RalleDex.Mobile.Regist
         {
             string sqlName = str1.Replace("'", "''");
             string sqlMobile = str2.Replace("'", "''");
+            long resourceId = PublicFuction.CNullToInt64(base.Request["ID"] ?? this.Session["SignClassID"]);
             Meeting_MemberRegister bll = this.Bll;
-            int num1 = bll.PhoneSignSum(" and (a.IsSign<>'1' or a.IsSign IS NULL) and d.ID=" + ResourceId + " and b.MemberName='" + sqlName + "' and b.Mobile='" + sqlMobile + "'");
+            int num1 = bll.PhoneSignSum(" and (a.IsSign<>'1' or a.IsSign IS NULL) and d.ID=" + resourceId + " and b.MemberName='" + sqlName + "' and b.Mobile='" + sqlMobile + "'");
             Meeting_MemberRegister signedBll = this.Bll;
-            int num = signedBll.PhoneSignSum(" and a.IsSign='1' and d.ID=" + ResourceId + " and b.MemberName='" + sqlName + "' and b.Mobile='" + sqlMobile + "'");
-            ReturnCode code = this.Bll.PhoneSign(str1, str2, ResourceId);
+            int num = signedBll.PhoneSignSum(" and a.IsSign='1' and d.ID=" + resourceId + " and b.MemberName='" + sqlName + "' and b.Mobile='" + sqlMobile + "'");
+            ReturnCode code = this.Bll.PhoneSign(str1, str2, resourceId);
             return Microsoft.JScript.GlobalObject.escape(num1 + "§" + num + "§" + PublicFunction.Code2Json(code));
         }
 
