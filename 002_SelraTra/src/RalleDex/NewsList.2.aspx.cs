@@ -110,6 +110,7 @@ namespace RalleDex
         /// </summary>
         protected void AspNetPager_PageChanged(object sender, EventArgs e)
         {
+            BindClass(NewsClassID);
             BindNews();
         }
 
