@@ -47,7 +47,7 @@ namespace RalleDex
                 {
                     PanGu.Segment seg = new PanGu.Segment();
                     System.Collections.Generic.ICollection<PanGu.WordInfo> wordlist = seg.DoSegment(keyword);
-                    strWhere += " A.Title like '%" + keyword.Replace("'", "''") + "%' OR ";
+                    strWhere += " A.Title like '%" + keyword.Replace("'", "''") + "%'  OR";
                     splitKeyWord += keyword + ",";
                     for (int i = 0; i < wordlist.Count; i++)
                     {
