@@ -80,6 +80,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
             else
             {
                 bool r = false, tag = false;
+                string DecryptedName = FileName;
                 if (System.IO.File.Exists(FileName)) r = true;
                 if (!r && System.IO.File.Exists(FileName + ".enf") && System.IO.File.Exists(FileName + ".key"))
                 {
@@ -132,7 +133,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                                 GoError(exp.Message);
                             }
                         }
-                        if (tag) System.IO.File.Delete(FileName);
+                        if (tag) System.IO.File.Delete(DecryptedName);
                     }
                     catch (Exception exp)
                     {
