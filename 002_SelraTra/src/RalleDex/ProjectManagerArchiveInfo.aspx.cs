@@ -19,6 +19,12 @@ public partial class ProjectManagerArchiveInfo : System.Web.UI.Page
     {
         string id = Request["id"];
         DataTable dt = cc.GetProjectManagerArchive(id);
+        if (dt == null || dt.Rows.Count == 0)
+        {
+            Response.StatusCode = 404;
+            Response.Write("Record not found.");
+            return;
+        }
         propertyManagementCompany.Text = PublicFuction.CNullToStr(dt.Rows[0]["PropertyManagementCompany"]);
         areaForDevelopment.Text = PublicFuction.CNullToStr(dt.Rows[0]["AreaForDevelopment"]);
         projectName.Text = PublicFuction.CNullToStr(dt.Rows[0]["ProjectName"]);
