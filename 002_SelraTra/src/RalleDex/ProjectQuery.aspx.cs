@@ -80,9 +80,15 @@ join system_area area on com.CompanyCity = area.AreaCode
 left
 join Register_WebResourceActivity act on com.WebResourceActivityID = act.id
                             where act.status = 5  and prj.status=1";
+            sql += string.IsNullOrEmpty(this.comName.Value) ? "" : " and  com.companyname like '%' + @ComName + '%' ";
+            sql += string.IsNullOrEmpty(this.proName.Value) ? "" : " and  prj.ProjectName like '%' + @ProName + '%' ";
+
+            ParameterList countParas = new ParameterList();
+            countParas.addParameter("@ComName", System.Data.SqlDbType.NVarChar, 200, comName.Value ?? "");
+            countParas.addParameter("@ProName", System.Data.SqlDbType.NVarChar, 200, proName.Value ?? "");
 
             dt = new DataTable();
-            DataSource.Query(sql, null, dt);
+            DataSource.Query(sql, countParas, dt);
             aspNetPager.RecordCount = int.Parse(dt.Rows[0][0].ToString());
         }
 
