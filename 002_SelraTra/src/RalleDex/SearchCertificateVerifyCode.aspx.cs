@@ -69,7 +69,7 @@ namespace RalleDex
                 }
                 else
                 {
-                    if (gxVerificationCode != VerificationCode)
+                    if (string.IsNullOrEmpty(gxVerificationCode) || gxVerificationCode != VerificationCode)
                     {
                         return_code.Code = -1;
                         return_code.Message = "验证码错误";
