@@ -53,13 +53,6 @@ namespace RalleDex.SelraTra.Association
         protected string ApplyType = "";
         protected override void OnInit(System.EventArgs e)
         {
-             if (Request["isAdmin"] == "1")
-             {
-                 if (Session["UserID"] == null)
-                 {
-                     Session["UserID"] = Request.Form["UserID"];
-                 }
-             }
              if (Session["UserID"]==null)
             {
                 base.OnInit(e);
