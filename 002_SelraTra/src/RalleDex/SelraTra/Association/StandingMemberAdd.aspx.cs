@@ -27,7 +27,8 @@ namespace RalleDex.SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (Session["UserID"] == null)
