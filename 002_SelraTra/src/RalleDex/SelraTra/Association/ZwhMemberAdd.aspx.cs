@@ -30,7 +30,8 @@ namespace RalleDex.SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    Response.Clear();
+                    Response.End();
                 }
             }
         }
@@ -44,7 +45,8 @@ namespace RalleDex.SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    Response.Clear();
+                    Response.End();
                 }
 
                 userID = Request["id"].ToString();
@@ -83,7 +85,7 @@ namespace RalleDex.SelraTra.Association
                 Response.Write("子账号无法申请协会会员，请用主账号登录申请！");
                 Response.End();
             }
-            string memberID = Request.QueryString["id"];
+            string memberID = isAdmin == "1" ? Request.QueryString["id"] : null;
             DataTable dt;
             if (!string.IsNullOrEmpty(memberID))
             {
