@@ -1060,7 +1060,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
                          (PublicFuction.CNullToStr(dr["PropAdjustYear"]) == "" ? "" : PublicFuction.CNullToStr(dr["PropAdjustYear"]) + "年" + PublicFuction.CNullToStr(dr["PropAdjustCost"]))
                                     );
 
-                    Int32 buildAreaItems = firstElement.Attribute("buildArea") != null ? Int32.Parse(firstElement.Attribute("buildArea").Value) : 0;//使用面积
+                    decimal buildAreaItems = firstElement.Attribute("buildArea") != null ? PublicFuction.CNullToDec(firstElement.Attribute("buildArea").Value) : 0;//使用面积
                     sumArea += buildAreaItems;
                     switch (PublicFuction.CNullToInt(firstElement.Attribute("PropertyType").Value))
                     {
