@@ -25,7 +25,7 @@ namespace RalleDex.SelraTra.Common
         public COSystemLib.Ado.SystemFile sfile = new COSystemLib.Ado.SystemFile();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (PublicFuction.CNullToStr(Session["WEBUserID"]).Equals("") && PublicFuction.CNullToStr(Request["isAdmin"]) != "1" && PublicFuction.CNullToStr(Request["UserID"]).Equals(""))
+            if (PublicFuction.CNullToStr(Session["WEBUserID"]).Equals("") && PublicFuction.CNullToStr(HttpContext.Current.Request.Headers["Authorization"]) == "")
             {
                 Response.Write("您没有权限下载附件！.");
                 Response.End();
@@ -35,6 +35,7 @@ namespace RalleDex.SelraTra.Common
             {
                 SystemParamValue sp = new SystemParamValue();
                 string Token_URL = sp.getParamValue("90100516", "8");
+                bool tokenOk = false;
                 try
                 {
                     string str = HttpHelper.PostHeader(Token_URL + "/union/base/verifyToken?authorization=" + PublicFuction.CNullToStr(HttpContext.Current.Request.Headers["Authorization"]), "", null);
@@ -46,6 +47,7 @@ namespace RalleDex.SelraTra.Common
                         Response.Write("{\"resultCode\":-1,\"resultMsg\":\"您没有权限下载附件！\"}");
                         return;
                     }
+                    tokenOk = true;
                 }
                 catch (Exception)
                 {
@@ -54,7 +56,10 @@ namespace RalleDex.SelraTra.Common
                 }
                 finally
                 {
-                    Response.End();
+                    if (!tokenOk)
+                    {
+                        Response.End();
+                    }
                 }
             }
 
