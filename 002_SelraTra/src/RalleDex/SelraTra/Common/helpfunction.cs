@@ -14,7 +14,7 @@ namespace RalleDex.SelraTra.Common
 {
     public class HelpFunction
     {
-        private static HttpSessionState _session = System.Web.HttpContext.Current.Session;
+        private static HttpSessionState _session { get { return System.Web.HttpContext.Current.Session; } }
 
         public static string EncodeBase64(string code_type, string code)
         {
