@@ -416,6 +416,12 @@ namespace RalleDex.SelraTra.CreditManage
             string developId = Request["developId"];
             if (type.Equals("projectFirstCheck"))
             {
+                if (Session["WEBUserID"] == null && Session["UserID"] == null)
+                {
+                    Response.Clear();
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", data = "-1'" }));
+                    Response.End();
+                }
                 var dic = new Dictionary<string, string>();
                 dic.Add("id", projectId);
                 dic.Add("CompanyMemberID", userId);
@@ -693,18 +699,18 @@ namespace RalleDex.SelraTra.CreditManage
                                                                                  PublicFuction.CNullToStr(row["c"]) != "" ? PublicFuction.CNullToStr(row["c"]) : "选择市",
                                                                                  PublicFuction.CNullToStr(row["a"]) != "" ? PublicFuction.CNullToStr(row["a"]) : "选择区县",
                                                                                  PublicFuction.CNullToStr(row["s"]) != "" ? PublicFuction.CNullToStr(row["s"]) : "无街道",
-                                                                                 PublicFuction.CNullToStr(row["Address"]),
-                                                                                 PublicFuction.CNullToStr(row["ProjectName"]),
+                                                                                 HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Address"])),
+                                                                                 HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"])),
                                                                                  listType[PublicFuction.CNullToInt(firstSon.Attribute("PropertyType").Value)],
         firstSon.Attribute("buildArea").Value,
         firstSon.Attribute("CostStandard").Value,
-        firstSon.Attribute("ProjectHomeNum").Value,
+        firstSon.Attribute("ProjectHomeNum") != null ? firstSon.Attribute("ProjectHomeNum").Value : "",
                                                                                 PublicFuction.CNullToStr(row["ContractBeginDate"]),
                                                                                 PublicFuction.CNullToStr(row["ContractCloseDate"]),
-                                                                                 PublicFuction.CNullToStr(row["CompanyName"]),
-                                                                                 PublicFuction.CNullToStr(row["DevelopName"]),
-                                                                                 PublicFuction.CNullToStr(row["ProjectPerson"]),
-                                                                                PublicFuction.CNullToStr(row["ProjectManagePhone"]),
+                                                                                 HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CompanyName"])),
+                                                                                 HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["DevelopName"])),
+                                                                                 HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectPerson"])),
+                                                                                HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectManagePhone"])),
                                                                                 PublicFuction.CNullToStr(row["IsOld"] != null ?
                                                                                 listIsNot[PublicFuction.CNullToInt(row["IsOld"])]
                                                                                 : ""),
@@ -805,6 +811,12 @@ namespace RalleDex.SelraTra.CreditManage
         /// </summary>
         public void DeleteProject()
         {
+            if (Session["WEBUserID"] == null && Session["UserID"] == null)
+            {
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效" }));
+                Response.End();
+            }
             string projectId = Request["projectId"];
             string type = Request["type"];
             string userId = Request["userId"];
@@ -831,6 +843,12 @@ namespace RalleDex.SelraTra.CreditManage
                 result = true,
                 message = "成功!"
             };
+            if (Session["WEBUserID"] == null && Session["UserID"] == null)
+            {
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效" }));
+                Response.End();
+            }
             string userId = Request["userId"];
             string developId = Request["developId"];
             string type = Request["type"];
@@ -946,7 +964,7 @@ namespace RalleDex.SelraTra.CreditManage
                     SonProperty sp = new SonProperty();
                     sp.propertyType = listType[PublicFuction.CNullToInt(first.Attribute("PropertyType").Value)];
                     sp.buildArea = first.Attribute("buildArea").Value;
-                    sp.projectHomeNum = first.Attribute("ProjectHomeNum").Value;/*楼栋数*/
+                    sp.projectHomeNum = first.Attribute("ProjectHomeNum") != null ? first.Attribute("ProjectHomeNum").Value : "";/*楼栋数*/
                     sp.costStandard = first.Attribute("CostStandard").Value;/*物业收费标准*/
                     pi.sonPropertyList.Add(sp);
                 }
