@@ -68,12 +68,12 @@ namespace RalleDex.SelraTra.CreditManage
                 string userId = HelpFunction.DecodeBase64("utf-8", Request.QueryString["UserID"]);
                 if (jumpType.Equals("web"))
                 {
-                    Session["UserID"] = userId;
+                    userId = PublicFuction.CNullToStr(Session["UserID"]);
 
                 }
                 else
                 {
-                    Session["WEBUserID"] = userId;
+                    userId = PublicFuction.CNullToStr(Session["WEBUserID"]);
                 }
                 developId = HelpFunction.DecodeBase64("utf-8", Request.QueryString["developId"]);
                 status = developBll.GetDevelopStatus(developId);
@@ -250,7 +250,7 @@ namespace RalleDex.SelraTra.CreditManage
                                 string url = dt1.Rows[i]["FileUrl"].ToString();
                                 jsPc.Controls.Add(new LiteralControl("<td><div><input  style='width:180px' class='specialUrl' type='text' name='type1_" + a + "_FileUrl'  id='type1_" + a + "_FileUrl' data-url='" + dt1.Rows[i]["FileUrl"].ToString() + "'  value='" + dt1.Rows[i]["FileUrl"].ToString().Split('/')[dt1.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt1.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
                             }                           
-                            jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + a + "_Remark' id='type1_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt1.Rows[i]["Remark"] + "</textarea></div></td>"));
+                            jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + a + "_Remark' id='type1_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt1.Rows[i]["Remark"])) + "</textarea></div></td>"));
                             jsPc.Controls.Add(new LiteralControl("<td><div><input type='input' class='type1' name='type1_" + a + "_NegativeScore' id='type1_" + a + "_NegativeScore' value='" + dt1.Rows[i]["NegativeScore"] + "' readonly='readonly' style='width:60px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:30px;line-height:30px;padding-left:5px;'></div></td>"));
                             //初审
                             if (Type == "totalFirstCheck" || Type == "finalCheck" || (Type.Equals("update")
@@ -337,9 +337,9 @@ namespace RalleDex.SelraTra.CreditManage
                         else
                         {
                             string url = dt2.Rows[i]["FileUrl"].ToString();
-                            jsPc1.Controls.Add(new LiteralControl("<td><div><input  style='width:180px' class='specialUrl' type='text' name='type1_" + a + "_FileUrl'  id='type1_" + a + "_FileUrl' data-url='" + dt2.Rows[i]["FileUrl"].ToString() + "'  value='" + dt2.Rows[i]["FileUrl"].ToString().Split('/')[dt2.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt2.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
+                            jsPc1.Controls.Add(new LiteralControl("<td><div><input  style='width:180px' class='specialUrl' type='text' name='type2_" + a + "_FileUrl'  id='type2_" + a + "_FileUrl' data-url='" + dt2.Rows[i]["FileUrl"].ToString() + "'  value='" + dt2.Rows[i]["FileUrl"].ToString().Split('/')[dt2.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt2.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
                         }
-                        jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + a + "_Remark' id='type2_" + a + "_Remark' style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt2.Rows[i]["Remark"] + "</textarea></div></td>"));
+                        jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + a + "_Remark' id='type2_" + a + "_Remark' style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt2.Rows[i]["Remark"])) + "</textarea></div></td>"));
                         jsPc1.Controls.Add(new LiteralControl("<td><div><input type='input' name='type2_" + a + "_NegativeScore' id='type2_" + a + "_NegativeScore' value='" + dt2.Rows[i]["NegativeScore"] + "' readonly='readonly'  style='width:60px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:30px;line-height:30px;padding-left:5px;'></div></td>"));
                         //初审
                         if (Type == "finalCheck" || Type == "totalFirstCheck" || (Type.Equals("update")
@@ -425,7 +425,7 @@ namespace RalleDex.SelraTra.CreditManage
                             string url = dt3.Rows[i]["FileUrl"].ToString();
                             jsPc2.Controls.Add(new LiteralControl("<td><div><input style='width:180px' class='specialUrl' type='text' name='type3_" + a + "_FileUrl'  id='type3_" + a + "_FileUrl' data-url='" + dt3.Rows[i]["FileUrl"].ToString() + "'  value='" + dt3.Rows[i]["FileUrl"].ToString().Split('/')[dt3.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt3.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
                         }                      
-                        jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + a + "_Remark' id='type3_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt3.Rows[i]["Remark"] + "</textarea></div></td>"));
+                        jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + a + "_Remark' id='type3_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt3.Rows[i]["Remark"])) + "</textarea></div></td>"));
                         jsPc2.Controls.Add(new LiteralControl("<td><div><input type='input' name='type3_" + a + "_NegativeScore' id='type3_" + a + "_NegativeScore' value='" + dt3.Rows[i]["NegativeScore"] + "' readonly='readonly'  style='width:60px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:30px;line-height:30px;padding-left:5px;'></div></td>"));
                         //初审
                         if (Type == "finalCheck" || Type == "totalFirstCheck" || (Type.Equals("update")
@@ -517,7 +517,7 @@ namespace RalleDex.SelraTra.CreditManage
                             string url = dt4.Rows[i]["FileUrl"].ToString();
                             jsPc3.Controls.Add(new LiteralControl("<td><div><input  style='width:180px' class='specialUrl' type='text' name='type4_" + a + "_FileUrl'  id='type4_" + a + "_FileUrl' data-url='" + dt4.Rows[i]["FileUrl"].ToString() + "'  value='" + dt4.Rows[i]["FileUrl"].ToString().Split('/')[dt4.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt4.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
                         }
-                        jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + a + "_Remark' id='type4_" + a + "_Remark' style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto'  maxlength='150'>" + dt4.Rows[i]["Remark"] + "</textarea></div></td>"));
+                        jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + a + "_Remark' id='type4_" + a + "_Remark' style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto'  maxlength='150'>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt4.Rows[i]["Remark"])) + "</textarea></div></td>"));
                         jsPc3.Controls.Add(new LiteralControl("<td><div><input type='input' name='type4_" + a + "_NegativeScore' id='type4_" + a + "_NegativeScore' value='" + dt4.Rows[i]["NegativeScore"] + "' readonly='readonly'  style='width:60px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:30px;line-height:30px;padding-left:5px;'></div></td>"));
                         //初审
                         if (Type == "finalCheck" || Type == "totalFirstCheck" || (Type.Equals("update")
@@ -601,7 +601,7 @@ namespace RalleDex.SelraTra.CreditManage
                             string url = dt5.Rows[i]["FileUrl"].ToString();
                             jsPc4.Controls.Add(new LiteralControl("<td><div><input style='width:180px' class='specialUrl' type='text' name='type5_" + a + "_FileUrl'  id='type5_" + a + "_FileUrl' data-url='" + dt5.Rows[i]["FileUrl"].ToString() + "'  value='" + dt5.Rows[i]["FileUrl"].ToString().Split('/')[dt5.Rows[i]["FileUrl"].ToString().Split('/').Length - 1] + "' onclick='downLoadFile(\"" + dt5.Rows[i]["FileUrl"].ToString() + "\")' /></div></td>"));
                         }                       
-                        jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + a + "_Remark' id='type5_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt5.Rows[i]["Remark"] + "</textarea></div></td>"));
+                        jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + a + "_Remark' id='type5_" + a + "_Remark'  style='width:100%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt5.Rows[i]["Remark"])) + "</textarea></div></td>"));
                         jsPc4.Controls.Add(new LiteralControl("<td><div><input type='input' name='type5_" + a + "_NegativeScore' id='type5_" + a + "_NegativeScore' value='" + dt5.Rows[i]["NegativeScore"] + "' readonly='readonly' style='width:60px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:30px;line-height:30px;padding-left:5px;'></div></td>"));
                         //初审
                         if (Type == "finalCheck" || Type == "totalFirstCheck" || (Type.Equals("update")
@@ -718,6 +718,8 @@ namespace RalleDex.SelraTra.CreditManage
                 returnCode.Summary = "登陆失效，请重新登陆！";
                 return PublicFunction.escape(PublicFunction.Code2Json(returnCode));
             }
+            UserID = PublicFuction.CNullToStr(jumpType == "web" ? Session["UserID"] : Session["WEBUserID"]);
+            this.UserID = UserID;
             string sqlDevelopID = EscapeSql(DevelopID);
             DataTable dtR = new RegisterCreditInfo().QueryResourceInfo(" and a.ID = '" + sqlDevelopID + "'");//判断是否是监管人员修改自己添加的数据
 
