@@ -6,6 +6,7 @@ using RegisterManager.Activity;
 using RegisterManagerLib;
 using RalleDex.SelraTra.Common;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -172,12 +173,12 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='01' id='type1_" + num + "_DetailType'></div></td>"));
 
                     jsPc.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type1_" + num + "_AppearDate' id='type1_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_CertificateNo' id='type1_" + num + "_CertificateNo' value='" + dt.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_CertificateNo' id='type1_" + num + "_CertificateNo' value='" + HtmlText(dt.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_Froms' id='type1_" + num + "_Froms' value='" + dt.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_Froms' id='type1_" + num + "_Froms' value='" + HtmlText(dt.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
 
-                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_Remark' id='type1_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type1_" + num + "_Remark' id='type1_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -190,7 +191,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt.Rows[i]["FileUrl"].ToString();
-                        jsPc.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type1_" + num + "_FileUrl'  id='type1_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type1_" + num + "_FileUrl'  id='type1_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type1_" + num + "_NegativeScore' id='type1_" + num + "_NegativeScore' value='" + dt.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -261,11 +262,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc1.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='02' id='type2_" + num + "_DetailType'></div></td>"));
 
                     jsPc1.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type2_" + num + "_AppearDate' id='type2_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt1.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_CertificateNo' id='type2_" + num + "_CertificateNo' value='" + dt1.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt1.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_CertificateNo' id='type2_" + num + "_CertificateNo' value='" + HtmlText(dt1.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt1.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_Froms' id='type2_" + num + "_Froms' value='" + dt1.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt1.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_Froms' id='type2_" + num + "_Froms' value='" + HtmlText(dt1.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt1.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_Remark' id='type2_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto'  maxlength='150'>" + dt1.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc1.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type2_" + num + "_Remark' id='type2_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto'  maxlength='150'>" + HtmlText(dt1.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -278,7 +279,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt1.Rows[i]["FileUrl"].ToString();
-                        jsPc1.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type2_" + num + "_FileUrl'  id='type2_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc1.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type2_" + num + "_FileUrl'  id='type2_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                    
@@ -351,11 +352,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc2.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='03' id='type3_" + num + "_DetailType'></div></td>"));
 
                     jsPc2.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type3_" + num + "_AppearDate' id='type3_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt2.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_CertificateNo' id='type3_" + num + "_CertificateNo' value='" + dt2.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt2.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_CertificateNo' id='type3_" + num + "_CertificateNo' value='" + HtmlText(dt2.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt2.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_Froms' id='type3_" + num + "_Froms' value='" + dt2.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt2.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_Froms' id='type3_" + num + "_Froms' value='" + HtmlText(dt2.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt2.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_Remark' id='type3_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt2.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc2.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type3_" + num + "_Remark' id='type3_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt2.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -368,7 +369,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt2.Rows[i]["FileUrl"].ToString();
-                        jsPc2.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type3_" + num + "_FileUrl'  id='type3_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc2.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type3_" + num + "_FileUrl'  id='type3_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     
@@ -440,11 +441,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc3.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='04' id='type4_" + num + "_DetailType'></div></td>"));
 
                     jsPc3.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type4_" + num + "_AppearDate' id='type4_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt3.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_CertificateNo' id='type4_" + num + "_CertificateNo' value='" + dt3.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt3.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_CertificateNo' id='type4_" + num + "_CertificateNo' value='" + HtmlText(dt3.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt3.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_Froms' id='type4_" + num + "_Froms' value='" + dt3.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt3.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_Froms' id='type4_" + num + "_Froms' value='" + HtmlText(dt3.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt3.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_Remark' id='type4_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt3.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc3.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type4_" + num + "_Remark' id='type4_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt3.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -457,7 +458,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt3.Rows[i]["FileUrl"].ToString();
-                        jsPc3.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type4_" + num + "_FileUrl'  id='type4_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc3.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type4_" + num + "_FileUrl'  id='type4_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc3.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type4_" + num + "_NegativeScore' id='type4_" + num + "_NegativeScore' value='" + dt3.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -528,11 +529,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc4.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='05' id='type5_" + num + "_DetailType'></div></td>"));
 
                     jsPc4.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type5_" + num + "_AppearDate' id='type5_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt4.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_CertificateNo' id='type5_" + num + "_CertificateNo' value='" + dt4.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt4.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_CertificateNo' id='type5_" + num + "_CertificateNo' value='" + HtmlText(dt4.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt4.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_Froms' id='type5_" + num + "_Froms' value='" + dt4.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt4.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_Froms' id='type5_" + num + "_Froms' value='" + HtmlText(dt4.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt4.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_Remark' id='type5_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt4.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc4.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type5_" + num + "_Remark' id='type5_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt4.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -545,7 +546,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt4.Rows[i]["FileUrl"].ToString();
-                        jsPc4.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type5_" + num + "_FileUrl'  id='type5_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc4.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type5_" + num + "_FileUrl'  id='type5_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc4.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type5_" + num + "_NegativeScore' id='type5_" + num + "_NegativeScore' value='" + dt4.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -616,11 +617,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc5.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='06' id='type6_" + num + "_DetailType'></div></td>"));
 
                     jsPc5.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type6_" + num + "_AppearDate' id='type6_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt5.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_CertificateNo' id='type6_" + num + "_CertificateNo' value='" + dt5.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt5.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_CertificateNo' id='type6_" + num + "_CertificateNo' value='" + HtmlText(dt5.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt5.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_Froms' id='type6_" + num + "_Froms' value='" + dt5.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt5.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_Froms' id='type6_" + num + "_Froms' value='" + HtmlText(dt5.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt5.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_Remark' id='type6_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt5.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc5.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type6_" + num + "_Remark' id='type6_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt5.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -633,7 +634,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt5.Rows[i]["FileUrl"].ToString();
-                        jsPc5.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type6_" + num + "_FileUrl'  id='type6_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc5.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type6_" + num + "_FileUrl'  id='type6_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc5.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type6_" + num + "_NegativeScore' id='type6_" + num + "_NegativeScore' value='" + dt5.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -704,11 +705,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc6.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='07' id='type7_" + num + "_DetailType'></div></td>"));
 
                     jsPc6.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type7_" + num + "_AppearDate' id='type7_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt6.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_CertificateNo' id='type7_" + num + "_CertificateNo' value='" + dt6.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt6.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_CertificateNo' id='type7_" + num + "_CertificateNo' value='" + HtmlText(dt6.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt6.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_Froms' id='type7_" + num + "_Froms' value='" + dt6.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt6.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_Froms' id='type7_" + num + "_Froms' value='" + HtmlText(dt6.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt6.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_Remark' id='type7_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt6.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc6.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type7_" + num + "_Remark' id='type7_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt6.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -721,7 +722,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt6.Rows[i]["FileUrl"].ToString();
-                        jsPc6.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type7_" + num + "_FileUrl'  id='type7_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc6.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type7_" + num + "_FileUrl'  id='type7_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc6.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type7_" + num + "_NegativeScore' id='type7_" + num + "_NegativeScore' value='" + dt6.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -791,11 +792,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc7.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='08' id='type8_" + num + "_DetailType'></div></td>"));
 
                     jsPc7.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type8_" + num + "_AppearDate' id='type8_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt7.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_CertificateNo' id='type8_" + num + "_CertificateNo' value='" + dt7.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt7.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_CertificateNo' id='type8_" + num + "_CertificateNo' value='" + HtmlText(dt7.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt7.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_Froms' id='type8_" + num + "_Froms' value='" + dt7.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt7.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_Froms' id='type8_" + num + "_Froms' value='" + HtmlText(dt7.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt7.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_Remark' id='type8_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt7.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc7.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type8_" + num + "_Remark' id='type8_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt7.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -808,7 +809,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt7.Rows[i]["FileUrl"].ToString();
-                        jsPc7.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type8_" + num + "_FileUrl'  id='type8_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc7.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type8_" + num + "_FileUrl'  id='type8_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc7.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type8_" + num + "_NegativeScore' id='type8_" + num + "_NegativeScore' value='" + dt7.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -879,11 +880,11 @@ namespace RalleDex.SelraTra.CreditManage
                     jsPc8.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='09' id='type9_" + num + "_DetailType'></div></td>"));
 
                     jsPc8.Controls.Add(new LiteralControl("<td><input onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='type9_" + num + "_AppearDate' id='type9_" + num + "_AppearDate' value='" + PublicFuction.CNullToDate(dt8.Rows[i]["AppearDate"], "yyyy-MM-dd") + "' style='width:98%;height:25px;line-height:18px;'></td>"));
-                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_CertificateNo' id='type9_" + num + "_CertificateNo' value='" + dt8.Rows[i]["CertificateNo"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt8.Rows[i]["CertificateNo"] + "</textarea></div></td>"));
+                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_CertificateNo' id='type9_" + num + "_CertificateNo' value='" + HtmlText(dt8.Rows[i]["CertificateNo"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt8.Rows[i]["CertificateNo"]) + "</textarea></div></td>"));
 
-                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_Froms' id='type9_" + num + "_Froms' value='" + dt8.Rows[i]["Froms"] + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + dt8.Rows[i]["Froms"] + "</textarea></div></td>"));
+                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_Froms' id='type9_" + num + "_Froms' value='" + HtmlText(dt8.Rows[i]["Froms"]) + "' style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' maxlength='50'>" + HtmlText(dt8.Rows[i]["Froms"]) + "</textarea></div></td>"));
 
-                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_Remark' id='type9_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + dt8.Rows[i]["Remark"] + "</textarea></div></td>"));
+                    jsPc8.Controls.Add(new LiteralControl("<td><div><textarea type='input' name='type9_" + num + "_Remark' id='type9_" + num + "_Remark'  style='width:98%;padding:5px;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:63px;' overflow='auto' maxlength='150'>" + HtmlText(dt8.Rows[i]["Remark"]) + "</textarea></div></td>"));
                     if (origin != "zhoushanPlatform")
                     {
                         string FileID = "";
@@ -896,7 +897,7 @@ namespace RalleDex.SelraTra.CreditManage
                     else
                     {
                         string fileUrl = dt8.Rows[i]["FileUrl"].ToString();
-                        jsPc8.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type9_" + num + "_FileUrl'  id='type9_" + num + "_FileUrl' data-url='" + fileUrl + "'  value='" + fileUrl.Split('/')[fileUrl.Split('/').Length - 1] + "' onclick='downLoadFile(\"" + fileUrl + "\")' /></div></td>"));
+                        jsPc8.Controls.Add(new LiteralControl("<td><div><input class='specialUrl' type='text' name='type9_" + num + "_FileUrl'  id='type9_" + num + "_FileUrl' data-url='" + HtmlText(fileUrl) + "'  value='" + HtmlText(fileUrl.Split('/')[fileUrl.Split('/').Length - 1]) + "' onclick='downLoadFile(\"" + HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(fileUrl)) + "\")' /></div></td>"));
 
                     }
                     jsPc8.Controls.Add(new LiteralControl("<td><div><span style='>display:inline-block;>line-height:25px;>vertical-align:text-bottom;'>–&nbsp;</span><input type='input' name='type9_" + num + "_NegativeScore' id='type9_" + num + "_NegativeScore' value='" + dt8.Rows[i]["NegativeScore"] + "' style='width:70%;background:#ffffff;border:1px solid #cccccc;border-radius:3px;height:25px;line-height:25px;padding-left:5px;' maxlength='50'>"));
@@ -952,6 +953,11 @@ namespace RalleDex.SelraTra.CreditManage
                 }
                 jsPc8.Controls.Add(new LiteralControl("<script>rowindex1='" + num + "';</script>"));
             }
+        }
+
+        private static string HtmlText(object value)
+        {
+            return HttpUtility.HtmlEncode(Convert.ToString(value));
         }
 
         /// <summary>
