@@ -135,8 +135,8 @@ namespace RalleDex.SelraTra.Facilitie
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 string sId = PublicFuction.Encrypt(dt.Rows[i]["ID"].ToString());
-                html.Append("<div><a  class=\"File\"  href=\"/" + dt.Rows[i]["url"].ToString().TrimStart('/') + "\"  onclick=\"_File.Download('" + sId + "')\"><span style=\"background-image:url(" +resourcePath + "/images/file/" + sFile.GetFileType(dt.Rows[i]["FileName"].ToString()) + ");\"></span>");
-                html.Append(dt.Rows[i]["FileName"].ToString() + "(" + sFile.GetFileSize(PublicFuction.CNullToInt64(dt.Rows[i]["FileSize"])) + ")</a></div>");
+                html.Append("<div><a  class=\"File\"  href=\"/" + HttpUtility.HtmlAttributeEncode(dt.Rows[i]["url"].ToString().TrimStart('/')) + "\"  onclick=\"_File.Download('" + sId + "')\"><span style=\"background-image:url(" +resourcePath + "/images/file/" + sFile.GetFileType(dt.Rows[i]["FileName"].ToString()) + ");\"></span>");
+                html.Append(HttpUtility.HtmlEncode(dt.Rows[i]["FileName"].ToString()) + "(" + sFile.GetFileSize(PublicFuction.CNullToInt64(dt.Rows[i]["FileSize"])) + ")</a></div>");
             }
             return html.ToString();
         }
