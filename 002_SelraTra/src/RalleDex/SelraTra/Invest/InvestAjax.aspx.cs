@@ -31,7 +31,7 @@ namespace RalleDex.SelraTra.Invest
         {
 
             string type = Request["InvestType"];
-            string memberId = Session["WebUserID"].ToString();
+            string memberId = COSystemLib.Base.PublicFuction.CNullToStr(Session["WebUserID"]);
             if (new WyglClass.Invest.InvestPlan().IfWriteDone(type, memberId))
             {
                 Response.Write(JsonConvert.SerializeObject(new { Code = 100, Message = "您已经填写过问卷！" }));
