@@ -440,13 +440,13 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = 0 order by a.ID ";
                                 if (DecideQuestion)
                                 {
                                     TmpStr += "<input type=text " + canEdit + " class=\"Short\" id=" + AnswerID + " name=" + AnswerContent + " maxlength="
-                                        + MaxInputLength + " " + ValidateExpression + " value=" + AnswerValue1 + ">" + "\r\n" +
+                                        + MaxInputLength + " " + ValidateExpression + " value=\"" + HttpUtility.HtmlEncode(AnswerValue1) + "\">" + "\r\n" +
                                         "<label>&nbsp;" + Template + "</label>\r\n";
                                 }
                                 else
                                 {
                                     TmpStr += "<input type=text " + canEdit + " " + (LongText ? "class=\"Short\"" : "") + " id=" + AnswerID + " name=" + AnswerContent + " maxlength="
-                                           + MaxInputLength + " " + ValidateExpression + " value=" + AnswerValue1 + ">" + "\r\n";
+                                           + MaxInputLength + " " + ValidateExpression + " value=\"" + HttpUtility.HtmlEncode(AnswerValue1) + "\">" + "\r\n";
                                 }
                             }
                             if (IsLeaf.Equals("1"))//叶子节点
@@ -495,10 +495,10 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = 0 order by a.ID ";
                 {
                     case 3://单项填空
                         TmpStr = "<input type=text " + canEdit + (LongText ? " class=\"Short\"" : "") + " id=" + AnswerID + " name=" + AnswerContent + " maxlength="
-                            + MaxInputLength + " " + ValidateExpression + (NotEdit ? "  readonly=\"true\"" : "") + "  value=" + AnswerValue + "  >";
+                            + MaxInputLength + " " + ValidateExpression + (NotEdit ? "  readonly=\"true\"" : "") + "  value=\"" + HttpUtility.HtmlEncode(AnswerValue) + "\"  >";
                         break;
                     case 6://回答文本框
-                        TmpStr = "<textarea " + canEdit + " id=" + AnswerID + " name=" + AnswerContent + (NotEdit ? "  readonly=\"true\"" : "") + "  value=" + AnswerValue + ">" + AnswerValue + "</textarea>";
+                        TmpStr = "<textarea " + canEdit + " id=" + AnswerID + " name=" + AnswerContent + (NotEdit ? "  readonly=\"true\"" : "") + "  value=\"" + HttpUtility.HtmlEncode(AnswerValue) + "\">" + HttpUtility.HtmlEncode(AnswerValue) + "</textarea>";
                         break;
                 }
                 if (TmpStr.Length > 0)
@@ -650,7 +650,7 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = " + ParentAnswerID + " 
                     {
                         case 1://回答性填空
                             ResultStr += Template + "<input type=text " + canEdit + " class=UTB id=" + AnswerID + " name=" + AnswerContent
-                                + " maxlength=200  value=" + AnswerValue + ">&nbsp;\r\n";
+                                + " maxlength=200  value=\"" + HttpUtility.HtmlEncode(AnswerValue) + "\">&nbsp;\r\n";
                             break;
                         case 2://文本选项
                             ResultStr += "<input type=checkbox " + canEdit + " id=" + AnswerID + " name=" + AnswerContent + " " + OnClick
@@ -660,7 +660,7 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = " + ParentAnswerID + " 
                             ResultStr += "<input type=checkbox " + canEdit + " id=" + AnswerID + " name=" + AnswerContent + " " + OnClick
                                 + " " + IsChecked + "><label for=" + AnswerID + ">&nbsp;" + Template + "</label>\r\n";
                             ResultStr += "<input type=text " + canEdit + " class=UTB id=" + AnswerID + " name=" + AnswerContent
-                                + " maxlength=200  value=" + AnswerValue + ">&nbsp;\r\n";
+                                + " maxlength=200  value=\"" + HttpUtility.HtmlEncode(AnswerValue) + "\">&nbsp;\r\n";
                             break;
                     }
                 }
@@ -684,6 +684,10 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = " + ParentAnswerID + " 
             try
             {
                 RowID = int.Parse(RowID).ToString();
+                if (RowID != PublicFuction.CNullToInt(HttpContext.Current.Session["WEBUserID"]).ToString())
+                {
+                    throw new Exception("无效的用户");
+                }
                 StringBuilder Sql = new StringBuilder();
                 string[] strArr1 = AnswerInfo.Split('￥');
                 for (int i = 0; i < strArr1.Length; i++)
