@@ -44,7 +44,7 @@ public class InvestCustomerNorsalix : System.Web.UI.Page
         AjaxPro.Utility.RegisterTypeForAjax(typeof(InvestCustomerNorsalix));
         InvestType = PublicFuction.CNullToStr(Request.QueryString["InvestType"]);
         NextOrderID = COSystemLib.Base.PublicFuction.CNullToInt(Request.QueryString["OrderID"]);
-        RowID = Session["WebUserID"].ToString();
+        RowID = PublicFuction.CNullToStr(Session["WebUserID"]);
         InvestName = COSystemLib.Base.PublicFunction.unescape(COSystemLib.Base.PublicFuction.CNullToStr(Request.QueryString["InvestName"]));
         bolRead = (Request.QueryString["OnlyCanRead"] != null);
         if (bolRead) canEdit = "disabled='disabled'";
@@ -466,11 +466,11 @@ where a.Layer = 1 and a.ID = " + InvestItemID;
                         {//文本框
                             if (isSuggest)
                             {
-                                sExist = sExist + @"<input type=text " + canEdit + datatypehtml + @" class=""Short"" id=" + id + @" name=" + name + @" maxlength=" + MaxInputLength + @" " + ValidateExpression + @" value=" + AnswerValue + ">\r\n"
+                                sExist = sExist + @"<input type=text " + canEdit + datatypehtml + @" class=""Short"" id=" + id + @" name=" + name + @" maxlength=" + MaxInputLength + @" " + ValidateExpression + @" value=""" + HttpUtility.HtmlEncode(AnswerValue) + "\">\r\n"
                                     + "<label>&nbsp;" + sName + "</label>\r\n";
                             }
                             else
-                                sExist = sExist + "<input type=text " + canEdit + (isNumber ? " class=\"Short\"" : "") + datatypehtml + " id=" + id + @" name=" + name + @" maxlength=" + MaxInputLength + " " + ValidateExpression + " value=" + AnswerValue + ">\r\n";
+                                sExist = sExist + "<input type=text " + canEdit + (isNumber ? " class=\"Short\"" : "") + datatypehtml + " id=" + id + @" name=" + name + @" maxlength=" + MaxInputLength + " " + ValidateExpression + " value=\"" + HttpUtility.HtmlEncode(AnswerValue) + "\">\r\n";
                         }
 
                         if (IsLeaf.Equals("1"))
@@ -532,11 +532,11 @@ where a.Layer = 1 and a.ID = " + InvestItemID;
                 switch (int.Parse(QuestionKind))
                 {
                     case 3://单行文本
-                        sExist = "<input type=text " + canEdit + (isNumber ? " class=\"Short\" " : "") + (isInteger ? " datatype=\"Number\" " : "") + (isDouble ? " datatype=\"Double\" " : "") + (isDate ? " datatype=\"Date\" " : "") + " id=" + id + " name=" + name + " maxlength=" + MaxInputLength + " " + ValidateExpression + (isPersonSearch ? @"  readonly=""true""" : "") + "  value=" + sStr + "  >";
+                        sExist = "<input type=text " + canEdit + (isNumber ? " class=\"Short\" " : "") + (isInteger ? " datatype=\"Number\" " : "") + (isDouble ? " datatype=\"Double\" " : "") + (isDate ? " datatype=\"Date\" " : "") + " id=" + id + " name=" + name + " maxlength=" + MaxInputLength + " " + ValidateExpression + (isPersonSearch ? @"  readonly=""true""" : "") + "  value=\"" + HttpUtility.HtmlEncode(sStr) + "\"  >";
 
                         break;
                     case 6://多行文本
-                        sExist = "<textarea " + canEdit + " id=" + id + " name=" + name + (isPersonSearch ? @"  readonly=""true""" : "") + "  value=" + sStr + ">" + sStr + "</textarea>";
+                        sExist = "<textarea " + canEdit + " id=" + id + " name=" + name + (isPersonSearch ? @"  readonly=""true""" : "") + "  value=\"" + HttpUtility.HtmlEncode(sStr) + "\">" + HttpUtility.HtmlEncode(sStr) + "</textarea>";
                         break;
                 }
 
@@ -721,6 +721,9 @@ where a.QuestionID = " + QuestionID + " and a.ParentID = " + ParentAnswerID + " 
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
             RowID = SqlNumber(RowID);
+            string sessionRowID = PublicFuction.CNullToStr(HttpContext.Current.Session["WebUserID"]);
+            if (!IsNumeric(sessionRowID)) sessionRowID = "0";
+            if (RowID != sessionRowID) throw new Exception("参数错误");
 			string[] Answers = AnswerInfo.Split(new char[] { '￥' });
 			foreach (string answer in Answers)
 			{
