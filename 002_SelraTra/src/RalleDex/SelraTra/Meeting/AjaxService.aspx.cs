@@ -83,7 +83,7 @@ namespace RalleDex.SelraTra.Meeting
                 // query. The inner join yields no row when the member has no registrations.
                 sql = "select t1.CompanyLimitedNum-t2.RegisterNum from WEB_Resource t1 inner join (select d.id,SUM(b.Amount) as RegisterNum from Register_Meeting_MemberRegister a INNER JOIN Register_Meeting_MemberRegisterTrainingClass b ON a.ID = b.MemberRegisterID " +
                     "LEFT JOIN Register_Meeting_TrainingClass c ON b.TrainingClassID = c.ID LEFT JOIN WEB_Resource d ON c.ResourceID = d.id where d.id =(select ResourceID from Register_Meeting_TrainingClass where ID=" +
-                   "(select TrainingClassID from Register_Meeting_MemberRegisterTrainingClass where MemberRegisterID = " + SqlNumber(registerId) + "))  and a.MemberID = " + memberId + " group by d.id)t2 on t1.id = t2.id";
+                   "(select top 1 TrainingClassID from Register_Meeting_MemberRegisterTrainingClass where MemberRegisterID = " + SqlNumber(registerId) + "))  and a.MemberID = " + memberId + " group by d.id)t2 on t1.id = t2.id";
             }
             DataSource.Query(sql, null, dt);
             // Discards any output buffered so far, so the response body is only the number.
@@ -170,6 +170,7 @@ namespace RalleDex.SelraTra.Meeting
             if (StatusType < 2)
             {
                 Response.Write(JsonConvert.SerializeObject(new { flag = false}));
+                Response.End();
                 return;
             }
             DataTable tabCompany = new DataTable();
@@ -215,6 +216,7 @@ namespace RalleDex.SelraTra.Meeting
             }
             // flag is true when at least one required column is empty.
             Response.Write(JsonConvert.SerializeObject(new { flag = flag }));
+            Response.End();
         }
 
 
