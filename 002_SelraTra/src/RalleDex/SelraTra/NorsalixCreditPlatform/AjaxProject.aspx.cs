@@ -126,7 +126,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             try
             {
                 string filePath = "";
-                string timeS = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                string timeS = DateTime.Now.ToString("yyyyMMddHHmmssfffffff");
                 if (FileContract != null)
                 {
                     int length1 = FileContract.FileName.Split('.').Length;
@@ -622,12 +622,12 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                         PublicFuction.CNullToStr(dr["c"]) != "" ? PublicFuction.CNullToStr(dr["c"]) : "选择市",
                         PublicFuction.CNullToStr(dr["a"]) != "" ? PublicFuction.CNullToStr(dr["a"]) : "选择区县",
                         PublicFuction.CNullToStr(dr["s"]) != "" ? PublicFuction.CNullToStr(dr["s"]) : "无街道",
-                        PublicFuction.CNullToStr(dr["Address"]),
-                        PublicFuction.CNullToStr(dr["ProjectName"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["Address"])),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["ProjectName"])),
                         listType[PublicFuction.CNullToInt(first.Attribute("PropertyType").Value)],
                         first.Attribute("buildArea").Value,
                         first.Attribute("CostStandard").Value,
-                        first.Attribute("ProjectHomeNum").Value,
+                        first.Attribute("ProjectHomeNum") != null ? first.Attribute("ProjectHomeNum").Value : "",
                         PublicFuction.CNullToStr(dr["ContractBeginDate"]),
                         PublicFuction.CNullToStr(dr["ContractCloseDate"]),
                         PublicFuction.CNullToStr(dr["CompanyName"]),
@@ -1026,9 +1026,10 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 foreach (var file in fileList)
                 {
                     filename = Path.GetFileName(file.FileName);
-                    file.SaveAs(upFilePath + upPath + filename);
+                    string saveName = Guid.NewGuid().ToString("N") + Path.GetExtension(filename);
+                    file.SaveAs(upFilePath + upPath + saveName);
                     //写入数据库
-                    AddFileToData(Request.Form["HonorFile"], filename, upPath + filename, file.ContentLength.ToString());
+                    AddFileToData(Request.Form["HonorFile"], filename, upPath + saveName, file.ContentLength.ToString());
                 }
             }
             #endregion
@@ -1326,8 +1327,8 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             Response.Clear();
             Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new
             {
-                code = 200,
-                message = ""
+                code = rc.Code > 0 ? 200 : -1,
+                message = rc.Code > 0 ? "" : rc.Summary
             }));
             Response.End();
         }
