@@ -29,7 +29,7 @@ namespace RalleDex.SelraTra
                 if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
                 {
                     string url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(url))
+                    if (string.IsNullOrEmpty(url) || !IsLocalReturnUrl(url))
                     {
                         Response.Redirect("RalvarioDefault.aspx");
                     }
@@ -40,6 +40,11 @@ namespace RalleDex.SelraTra
                 }
             }
             
+        }
+        private static bool IsLocalReturnUrl(string url)
+        {
+            Uri parsed;
+            return Uri.TryCreate(url, UriKind.Relative, out parsed) && !url.StartsWith("//") && !url.StartsWith("/\\") && !url.StartsWith("\\");
         }
         #region 会员登陆
         /// <summary>
