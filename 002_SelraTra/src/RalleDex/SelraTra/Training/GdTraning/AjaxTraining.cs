@@ -23,8 +23,8 @@ namespace RalleDex.SelraTra.Training.GdTraning
         protected void Page_Load(System.Object sender, System.EventArgs e)
         {
             string methodName = Request["method"];
-            Type thisType = this.GetType();
-            System.Reflection.MethodInfo theMethod = thisType.GetMethod(methodName);
+            Type thisType = typeof(AjaxTraining);
+            System.Reflection.MethodInfo theMethod = thisType.GetMethod(methodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
             if (theMethod == null)
                 throw new Exception(
 "The method \"" + methodName + "\" is not found.");
