@@ -531,7 +531,7 @@ namespace RalleDex.SelraTra.Training
                 if (d != "零") Result += d + t;
                 else
                 {
-                    if (d == "零" && t == "元") Result += t;
+                    if (d == "零" && (t == "元" || t == "亿" || (t == "万" && !Result.EndsWith("亿")))) Result += t;
                 }
             }
             return Result;
