@@ -40,9 +40,9 @@ namespace RalleDex
                 CertificateSearchBtn = PublicFuction.CNullToStr(dtst.Rows[0]["ParamValue"]);
                 DataTable dt = getNewsByTypeID(7085, 99);
 
-                // Banner fields change only when more than one row comes back. Otherwise IsShow
+                // Banner fields change only when at least one row comes back. Otherwise IsShow
                 // keeps its default of 1 and StrUrl stays empty.
-                if (dt.Rows.Count > 1)
+                if (dt.Rows.Count > 0)
                 {
                     StrUrl = GetImageUrl(dt.Rows[0]["NewsImgUrl"], dt.Rows[0]["ImgFileID"]);
 
