@@ -45,9 +45,11 @@ namespace RalleDex.SystemManager.system
                 String URL = String.Empty;
                 object textname = Request.QueryString["textname"];
                 long FileSize = 0;
+                bool pathChecked = false;
                 if (!String.IsNullOrEmpty((string)FileName) && ((String)FileName).IndexOf(":") < 0 && !String.IsNullOrEmpty((string)textname))
                 {
                     FileName = Server.MapPath((string)FileName);
+                    pathChecked = true;
                 }
                 if (Request.QueryString["ID"] != null && Request.Url.Query.Length > 4)
                 {
@@ -78,6 +80,7 @@ namespace RalleDex.SystemManager.system
                             }
                             FileName = (!URL.Equals(String.Empty)) ? ((!SaveDir.Equals(String.Empty)) ? SaveDir + URL : Server.MapPath("~\\" + URL)) : "";
                             FileSize = PublicFuction.CNullToInt64(dt.Rows[0]["FileSize"]);
+                            pathChecked = true;
                         }
                     }
                 }
@@ -111,6 +114,7 @@ namespace RalleDex.SystemManager.system
                         }
                         FileName = (!URL.Equals(String.Empty)) ? ((!SaveDir.Equals(String.Empty)) ? SaveDir + URL : Server.MapPath("~\\" + URL)) : "";
                         FileSize = PublicFuction.CNullToInt64(dt.Rows[0]["FileSize"]);
+                        pathChecked = true;
                     }
                 }
                 if (this.FileInfo != null && this.FileInfo.OSS)
@@ -118,7 +122,7 @@ namespace RalleDex.SystemManager.system
                     bool IsAndroid = System.Web.HttpContext.Current.Request.UserAgent.IndexOf("Android") > -1;
                     OssHelper.Download(this.FileInfo.BucketName, this.FileInfo.FileSize, this.FileInfo.URL, this.FileInfo.FileName, System.Web.HttpContext.Current.Response, true, IsAndroid);
                 }
-                else if (FileName != null && (string)FileName != "")
+                else if (pathChecked && FileName != null && (string)FileName != "")
                 {
                     LoadFile((string)FileName, (string)textname, URL, FileSize);
                 }
@@ -431,7 +435,7 @@ namespace RalleDex.SystemManager.system
                 cxl = true;
                 if (string.IsNullOrEmpty(filename) || (!filename.EndsWith(".wav")))
                 {
-                    Response.Write("抱歉,录音文件不存在!文件名:" + filename);
+                    Response.Write("抱歉,录音文件不存在!文件名:" + HttpUtility.HtmlEncode(filename));
                 }
             }
             if (!string.IsNullOrEmpty(filename))
