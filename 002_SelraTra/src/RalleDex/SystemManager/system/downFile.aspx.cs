@@ -28,7 +28,11 @@ namespace RalleDex.SystemManager.system
                 string editpath = string.Empty;
                 string textname = Request.QueryString["textname"];
                 long filesize = 0;
-                if (!string.IsNullOrEmpty(fileName) && fileName.IndexOf(":") < 0 && !string.IsNullOrEmpty(textname))
+                if (!string.IsNullOrEmpty(fileName) && (fileName.IndexOf(":") >= 0 || fileName.IndexOf("..") >= 0 || string.IsNullOrEmpty(textname)))
+                {
+                    fileName = string.Empty;
+                }
+                else if (!string.IsNullOrEmpty(fileName) && fileName.IndexOf(":") < 0 && !string.IsNullOrEmpty(textname))
                 {
                     fileName = Server.MapPath(fileName);
                 }
@@ -535,7 +539,7 @@ if(typeof(parent._File)==""object"")parent._File.Reload(iHTML);else alert(""åˆ é
             {
                 string URL = dt.Rows[i]["URL"].ToString();
                 string SavePath = dt.Rows[i]["SavePath"].ToString();
-                if (string.IsNullOrEmpty(SavePath) && URL.ToLower().IndexOf("http".ToLower()) <= 1)
+                if (string.IsNullOrEmpty(SavePath) && URL.ToLower().IndexOf("http".ToLower()) == 0)
                 { dirfoldername[i] = null; continue; }
                 dirfoldername[i] = !URL.Equals(string.Empty) ? (!SavePath.Equals(string.Empty) ? SavePath + URL : Server.MapPath("~\\" + URL)) : "";
             }
