@@ -141,8 +141,8 @@ namespace RalleDex.VoteManage
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 var fielIdEncrypt = PublicFuction.Encrypt(dt.Rows[i]["ID"].ToString());
-                str.Append("<div><a  class=\"File\"  href=\"/" + dt.Rows[i]["url"].ToString().TrimStart('/') + "\"  onclick=\"_File.Download('" + fielIdEncrypt + "')\"><span style=\"background-image:url(" + path + "/images/file/" + objFile.GetFileType(dt.Rows[i]["FileName"].ToString()) + ");\"></span>");
-                str.Append(dt.Rows[i]["FileName"].ToString() + "(" + objFile.GetFileSize(PublicFuction.CNullToInt64(dt.Rows[i]["FileSize"])) + ")</a></div>");
+                str.Append("<div><a  class=\"File\"  href=\"/" + HttpUtility.HtmlAttributeEncode(dt.Rows[i]["url"].ToString().TrimStart('/')) + "\"  onclick=\"_File.Download('" + fielIdEncrypt + "')\"><span style=\"background-image:url(" + path + "/images/file/" + objFile.GetFileType(dt.Rows[i]["FileName"].ToString()) + ");\"></span>");
+                str.Append(HttpUtility.HtmlEncode(dt.Rows[i]["FileName"].ToString()) + "(" + objFile.GetFileSize(PublicFuction.CNullToInt64(dt.Rows[i]["FileSize"])) + ")</a></div>");
             }
 
             return str.ToString();
