@@ -188,7 +188,7 @@ namespace RalleDex.WXPay
                         int BookNum = dr["BookNum"].CNullToInt();
                         decimal UnitPrice = dr["UnitPrice"].CNullToDec();
                         decimal PayPrice = dr["PayPrice"].CNullToDec();
-                        BookListJson = "[{MailType:\"" + dr["MailType"] + "\",MailPrice:\"" + (PayPrice - BookNum * UnitPrice).ToString("f2") + "\",PostCode:\"" + dr["PostCode"] + "\",EachPrice:\"" + (BookNum * UnitPrice).ToString("f2") + "\",ContactName:\"" + dr["ContactName"] + "\",ContactMobile:\"" + dr["Mobile"] + "\",MailAddress:\"" + dr["MailAddress"] + "\",BookNum:\"" + BookNum + "\"}]";
+                        BookListJson = "[{MailType:\"" + HttpUtility.JavaScriptStringEncode(dr["MailType"].CNullToStr()) + "\",MailPrice:\"" + (PayPrice - BookNum * UnitPrice).ToString("f2") + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(dr["PostCode"].CNullToStr()) + "\",EachPrice:\"" + (BookNum * UnitPrice).ToString("f2") + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(dr["ContactName"].CNullToStr()) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(dr["Mobile"].CNullToStr()) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(dr["MailAddress"].CNullToStr()) + "\",BookNum:\"" + BookNum + "\"}]";
                     }
                     else
                     {
@@ -204,7 +204,7 @@ namespace RalleDex.WXPay
                                 BookNum = GetBookSum(node);
                             else
                                 BookNum = Node1.InnerText.CNullToInt();
-                            BookListJson = BookListJson + "{MailType:\"" + node.SelectSingleNode("MailType").InnerText + "\",MailPrice:\"" + node.SelectSingleNode("MailPrice").InnerText + "\",PostCode:\"" + node.SelectSingleNode("PostCode").InnerText + "\",EachPrice:\"" + node.SelectSingleNode("EachPrice").InnerText + "\",ContactName:\"" + node.SelectSingleNode("ContactName").InnerText + "\",ContactMobile:\"" + node.SelectSingleNode("ContactMobile").InnerText + "\",MailAddress:\"" + node.SelectSingleNode("MailAddress").InnerText + "\",BookNum:\"" + BookNum + "\"},";
+                            BookListJson = BookListJson + "{MailType:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailType").InnerText) + "\",MailPrice:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailPrice").InnerText) + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("PostCode").InnerText) + "\",EachPrice:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("EachPrice").InnerText) + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("ContactName").InnerText) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("ContactMobile").InnerText) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("MailAddress").InnerText) + "\",BookNum:\"" + BookNum + "\"},";
                         }
                         BookListJson = BookListJson.TrimEnd(',') + "]";
                     }
