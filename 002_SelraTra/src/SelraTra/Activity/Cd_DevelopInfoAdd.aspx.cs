@@ -36,7 +36,7 @@ namespace SelraTra.Activity
         protected bool canSave = true;
         protected bool isAdmin = false;
         protected String isback;
-        protected static string jumptype = "";
+        protected string jumptype = "";
         protected string LastYearCapital = "";
         protected Resource resource;
         #endregion
@@ -210,6 +210,11 @@ namespace SelraTra.Activity
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     save = false;
                 }
+                else if (!IsSafeExt(extSatisfied) || !IsSafeExt(extBank))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    save = false;
+                }
                 else
                 {
                     //10M限制
@@ -232,7 +237,7 @@ namespace SelraTra.Activity
                 {
                     if (save)
                     {
-                        string fileBaseName = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string fileBaseName = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string url1 = "";
                         string url2 = "";
                         string url3 = "";
@@ -268,7 +273,7 @@ namespace SelraTra.Activity
                 }
                 catch (Exception ex)
                 {
-                    Response.Write("{code:1,message:'success'}");
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传失败！'}"));
                 }
                 Response.End();
             }
@@ -503,6 +508,14 @@ namespace SelraTra.Activity
             }
         }
         #endregion
+
+        private static bool IsSafeExt(string ext)
+        {
+            if (ext == "") return true;
+            if (!ext.All(char.IsLetterOrDigit)) return false;
+            string[] blocked = { "aspx", "asp", "ashx", "asmx", "ascx", "asax", "axd", "cer", "config", "cshtml", "vbhtml", "svc", "soap", "rem", "exe", "dll", "bat", "cmd", "php", "jsp", "shtml", "htm", "html", "js" };
+            return !blocked.Contains(ext.ToLowerInvariant());
+        }
 
         #region 文件名中文转码 防止中文乱码
         /// <summary>
