@@ -26,8 +26,8 @@ namespace SelraTra.Activity
         public string webResourceActivityID;
         public string resourceID;
         public string comPro, comCity;
-        public static string jumptype = "";
-        public static string userID = "";
+        public string jumptype = "";
+        public string userID = "";
 
         protected override void OnInit(EventArgs e)
         {
@@ -355,21 +355,21 @@ namespace SelraTra.Activity
                     PublicFuction.CNullToStr(row["ID"]),
                     elements.Count(),
                     index++,
-                    PublicFuction.CNullToStr(row["Province"]),
-                    PublicFuction.CNullToStr(row["City"]),
-                    PublicFuction.CNullToStr(row["ProjectName"]),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Province"])),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["City"])),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"])),
                     sonProptyList[PublicFuction.CNullToInt(ele.Attribute("PropertyType").Value)],
                     PublicFuction.CNullToStr(proSourceList[PublicFuction.CNullToInt(row["ProjectOrigin"])]),
                     Convert.ToDouble(ele.Attribute("buildArea").Value).ToString("f2"),
                     Convert.ToDouble(ele.Attribute("CostStandard").Value).ToString("f2"),
                     PublicFuction.CNullToStr(row["IfUpPropertyPrice"]) == "1" ? "是" : "否",
-                    PublicFuction.CNullToStr(row["UpPropertyPriceRange"])+(PublicFuction.CNullToStr(row["UpPropertyPriceRange"])==""?"":"%"),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["UpPropertyPriceRange"]))+(PublicFuction.CNullToStr(row["UpPropertyPriceRange"])==""?"":"%"),
                     costTypeList[PublicFuction.CNullToInt(row["CostType"])],
-                    PublicFuction.CNullToStr(row["CostPercent"]),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CostPercent"])),
                     qwnersComList[PublicFuction.CNullToInt(row["QwnersCommittee"])],
-                    PublicFuction.CNullToStr(row["ProjectPushDate"]),
-                    string.IsNullOrWhiteSpace(hasInfoYear) || hasInfoYear == "无" ? "" : hasInfoYear + "年",
-                    PublicFuction.CNullToStr(row["RewardInfo"]),
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectPushDate"])),
+                    string.IsNullOrWhiteSpace(hasInfoYear) || hasInfoYear == "无" ? "" : HttpUtility.HtmlEncode(hasInfoYear) + "年",
+                    HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["RewardInfo"])),
                     this.canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
                     HttpUtility.HtmlAttributeEncode(ele.Attribute("HouseFold") != null ? ele.Attribute("HouseFold").Value : ""),
                     HttpUtility.HtmlAttributeEncode(ele.Attribute("ElectricLoss") != null ? ele.Attribute("ElectricLoss").Value : ""),
