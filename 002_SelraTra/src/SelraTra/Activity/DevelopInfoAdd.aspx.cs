@@ -30,7 +30,7 @@ namespace SelraTra.Activity
         protected bool canSave = true;
         protected bool isAdmin = false;//是管理员
         protected string LastYearCapital = "";//开发体系认证上一年信息
-        protected static string jumptype = "";
+        protected string jumptype = "";
 
         protected string isback;//是否返回
 
@@ -183,6 +183,11 @@ namespace SelraTra.Activity
                     this.Response.Write(GetUTF8FileName("{code:-1,message:'企业介绍信息后缀名有误！'}"));
                     isok = false;
                 }
+                else if ((fileName02 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, fileName02) < 0) || (fileName03 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, fileName03) < 0))
+                {
+                    this.Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    isok = false;
+                }
                 else if (fileName04 != "" && fileName04 != "jpg" && fileName04 != "jpeg")
                 {
                     this.Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
@@ -239,7 +244,7 @@ namespace SelraTra.Activity
                 }
                 catch (Exception ex)
                 {
-                    this.Response.Write("{code:1,message:'success'}");
+                    this.Response.Write(GetUTF8FileName("{code:-1,message:'文件上传失败！'}"));
                 }
 
                 Response.End();
@@ -402,7 +407,7 @@ namespace SelraTra.Activity
                 else if (!string.IsNullOrEmpty(resourceId))
                 {
                     RegisterManager.Activity.WebResourceActivity wa = new RegisterManager.Activity.WebResourceActivity();
-                    DataTable dt = wa.GetWebResourceActivity(Session["WEBUserID"].ToString(), resourceId);
+                    DataTable dt = wa.GetWebResourceActivity(memberID, resourceId);
                     if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
                     {
                         DataRow r = dt.Rows[0];
