@@ -149,6 +149,11 @@ namespace SelraTra.Activity
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     allowCopy = false;
                 }
+                else if ((!string.IsNullOrEmpty(extension2) && !IsAllowedExtension(extension2)) || (!string.IsNullOrEmpty(extension3) && !IsAllowedExtension(extension3)))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    allowCopy = false;
+                }
                 else
                 {
                     int fileMaxSize = 1024 * 1024 * 10;
@@ -228,6 +233,8 @@ namespace SelraTra.Activity
 
                 #region 取去年注资金额
 
+                if (dtResult != null && dtResult.Rows != null && dtResult.Rows.Count > 0)
+                {
                 string sql = @"select b.YearCapital from Register_CompanyDeveloperInfo B 
                                 left join Register_WebResourceActivity C on B.WebResourceActivityID = C.ID
                                 where c.memberid = " + dtResult.Rows[0]["MemberID"].ToString() + "    " +
@@ -238,6 +245,7 @@ namespace SelraTra.Activity
                 if (dt.Rows.Count > 0)
                 {
                     LastYearCapital = dt.Rows[0][0].ToString();
+                }
                 }
 
                 #endregion
@@ -372,7 +380,7 @@ namespace SelraTra.Activity
             else if (!string.IsNullOrEmpty(resourceID))
             {
                 //通过获奖资源来的
-                DataTable dt = new RegisterManager.Activity.WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), resourceID);
+                DataTable dt = new RegisterManager.Activity.WebResourceActivity().GetWebResourceActivity(WebName, resourceID);
                 if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
                 {
                     DataRow row = dt.Rows[0];
@@ -418,7 +426,12 @@ namespace SelraTra.Activity
         }
         #region 公司附属方法
 
-        protected static string jumptype = "";
+        protected string jumptype = "";
+        private static bool IsAllowedExtension(string extension)
+        {
+            string[] allowed = { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" };
+            return allowed.Contains(extension.ToLower());
+        }
         private bool CanSave
         {
             get
