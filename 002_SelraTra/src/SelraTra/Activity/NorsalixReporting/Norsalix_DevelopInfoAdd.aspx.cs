@@ -45,7 +45,7 @@ namespace SelraTra.Activity.NorsalixReporting
         protected HtmlInputHidden hidCompanyName;
         protected HtmlInputHidden hidMemberType;
 
-        protected static string jumptype = "";           // "web"网站平台登录， ""内网jhinformatin 登录
+        protected string jumptype = "";           // "web"网站平台登录， ""内网jhinformatin 登录
 
         /// <summary>
         /// 权限检查，内网与外网使用不同的权限检查方式
@@ -198,6 +198,12 @@ namespace SelraTra.Activity.NorsalixReporting
 
                     checkSuccess = false;
                 }
+                else if (!IsAllowedFileType(postFileType2) || !IsAllowedFileType(postFileType3))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+
+                    checkSuccess = false;
+                }
                 else
                 {
                     int size = 10485760;    // 10M
@@ -247,7 +253,7 @@ namespace SelraTra.Activity.NorsalixReporting
                 }
                 catch (Exception ex)
                 {
-                    Response.Write("{code:1,message:'success'}");
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件失败！'}"));
                 }
                 Response.End();
             }
@@ -413,7 +419,7 @@ namespace SelraTra.Activity.NorsalixReporting
             }
             else if (!string.IsNullOrEmpty(resourceID))     // 获取资源号，加载资源信息
             {
-                DataTable oraArr = new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), resourceID);
+                DataTable oraArr = new WebResourceActivity().GetWebResourceActivity(memberCode, resourceID);
                 if (oraArr != null && oraArr.Rows != null && oraArr.Rows.Count > 0)
                 {
                     DataRow row_time = oraArr.Rows[0];
@@ -471,6 +477,19 @@ namespace SelraTra.Activity.NorsalixReporting
                 string status = PublicFuction.CNullToStr(row["status"]);
                 return status != "2" && status != "3" && status != "5" && Session["WEBUserID"] != null;
             }
+        }
+
+        private static bool IsAllowedFileType(string fileType)
+        {
+            if (string.IsNullOrEmpty(fileType))
+                return true;
+            foreach (char c in fileType)
+            {
+                if (!((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9')))
+                    return false;
+            }
+            string[] blocked = { "asp", "aspx", "ashx", "asmx", "ascx", "asax", "axd", "svc", "config", "cshtml", "vbhtml", "shtml", "shtm", "stm", "cer", "asa", "php", "jsp", "exe", "dll", "bat", "cmd" };
+            return Array.IndexOf(blocked, fileType.ToLowerInvariant()) < 0;
         }
 
         #region(去除中文乱码)
