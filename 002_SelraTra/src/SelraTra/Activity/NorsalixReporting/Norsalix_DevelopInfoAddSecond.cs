@@ -32,7 +32,7 @@ namespace SelraTra.Activity.NorsalixReporting
         protected string isback = "";
         protected string LastYearCapital = "";
         bool isGet = false;
-        protected static string jumptype = "";
+        protected string jumptype = "";
         protected RegisterManagerLib.Resource resource;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected System.Web.UI.HtmlControls.HtmlInputHidden hidResourceId;
@@ -47,7 +47,6 @@ namespace SelraTra.Activity.NorsalixReporting
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             else {
                 jumptype = "";
@@ -58,9 +57,9 @@ namespace SelraTra.Activity.NorsalixReporting
 
             if (method != "postFile")
             {
-                if (method == "save" || method == "getCity" || jumptype == "web")
+                if (method == "save" || method == "getCity")
                 {
-                    if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
+                    if (Session["WEBUserID"] == null && Session["UserID"] == null)
                     {
                         Response.Clear();
                         Response.Write(JsonConvert.SerializeObject(new { code = 444, id = -1 }));
@@ -74,7 +73,13 @@ namespace SelraTra.Activity.NorsalixReporting
                         base.OnInit(e);
                     }
                 }
-            } 
+            }
+            else if (Session["WEBUserID"] == null && Session["UserID"] == null)
+            {
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { code = 444, id = -1 }));
+                Response.End();
+            }
         }
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -184,6 +189,11 @@ namespace SelraTra.Activity.NorsalixReporting
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     success = false;
                 }
+                else if ((exname2 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, exname2) < 0) || (exname3 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, exname3) < 0))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    success = false;
+                }
                 else
                 {
                     int fileConentLenth = 10 * 1024 * 1024;//文件大小数量小于10M
@@ -225,7 +235,7 @@ namespace SelraTra.Activity.NorsalixReporting
                 }
                 catch (System.Exception)
                 {
-                    Response.Write("{code:1,message:'success'}");
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件失败！'}"));
                 }
                 Response.End();
             }
@@ -406,7 +416,7 @@ namespace SelraTra.Activity.NorsalixReporting
             {
                 #region 
                 RegisterManager.Activity.WebResourceActivity webResAct = new RegisterManager.Activity.WebResourceActivity();
-                DataTable dt = webResAct.GetWebResourceActivity(Session["WEBUserID"].ToString(), resourceId);
+                DataTable dt = webResAct.GetWebResourceActivity(webUserId, resourceId);
                 if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
                 {
                     DataRow dr = dt.Rows[0];
