@@ -27,12 +27,12 @@ namespace SelraTra.Activity
         public bool canSave = true;
         public bool isAdmin = false;
 
-        public static string jumptype = "";
+        public string jumptype = "";
         public string webResourceActivityID;
         public string resourceID;
         public string comPro;
         public string comCity;
-        public static string userID = "";
+        public string userID = "";
 
         protected HtmlInputHidden hidId;
         protected HtmlInputHidden hidApplyGood;
@@ -305,29 +305,29 @@ namespace SelraTra.Activity
                     IEnumerable<XElement> elements = xelement.Elements();
                     XElement first = elements.First();
                     builder.AppendFormat("<tbody class='{15}'><tr><td class='sortNum' rowspan='{14}'>{16}</td><td rowspan='{14}'>{0}<br />{1}</td><td rowspan='{14}'>{2}</td><td>{3}</td><td name='buildArea' class='Center'>{4}</td><td rowspan='{14}' class='Center'>{5}</td><td rowspan='{14}' class='Center'>{20}</td><td rowspan='{14}' class='Center'>{6}</td><td class='Center'>{7}</td><td rowspan='{14}' class='Center'>{8}</td><td class='Center'>{9}</td><td rowspan='{14}' class='Center'>{11}</td><td rowspan='{14}' class='Center'>{12}</td><td rowspan='{14}' class='Center'>{17}{13}</td><td rowspan='{14}' class='Center'>{21}</td><td rowspan='{14}' class='Center'>{22}</td><td class='Center'>{23} </td><td rowspan='{14}' class='Center'>{19} </td></tr>",
-                        PublicFuction.CNullToStr(row["Province"]),
-                        PublicFuction.CNullToStr(row["City"]),
-                        PublicFuction.CNullToStr(row["ProjectName"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Province"])),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["City"])),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"])),
                         propertyTypes[PublicFuction.CNullToInt(first.Attribute("PropertyType").Value)],
                         Convert.ToDouble(first.Attribute("buildArea").Value).ToString("f2"),
-                        PublicFuction.CNullToStr(row["ContractCloseDate"]),
-                        PublicFuction.CNullToStr(row["ProjectPerson"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ContractCloseDate"])),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectPerson"])),
                         Convert.ToDouble(first.Attribute("CostStandard").Value).ToString("f2"),
-                        PublicFuction.CNullToStr(row["CostPercent"]),
-                        first.Attribute("HouseFold") != null ? first.Attribute("HouseFold").Value : "",
-                        first.Attribute("HouseFold") != null ? first.Attribute("HouseFold").Value : "",
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CostPercent"])),
+                        first.Attribute("HouseFold") != null ? HttpUtility.HtmlEncode(first.Attribute("HouseFold").Value) : "",
+                        first.Attribute("HouseFold") != null ? HttpUtility.HtmlEncode(first.Attribute("HouseFold").Value) : "",
                         costType[PublicFuction.CNullToInt(row["CostType"])],
                         qwnersCommittee[PublicFuction.CNullToInt(row["QwnersCommittee"])],
-                        PublicFuction.CNullToStr(row["RewardInfo"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["RewardInfo"])),
                         elements.Count(),
                         PublicFuction.CNullToStr(row["ID"]),
                         index++,
-                        !(string.IsNullOrWhiteSpace(str) || str == "无") ? str + "年" : "",
+                        !(string.IsNullOrWhiteSpace(str) || str == "无") ? HttpUtility.HtmlEncode(str) + "年" : "",
                         first.Attribute("AdjustRemark") != null ? first.Attribute("AdjustRemark").Value : "",
                         canSave ? "<a class='update' href='javascript:void(0);'>修改</a><br/><a class='del' style='float:none' href='javascript:void(0);'>删除</a>" : "无",
-                        PublicFuction.CNullToStr(row["DevelopName"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["DevelopName"])),
                         PublicFuction.CNullToStr(projectFrom[PublicFuction.CNullToInt(row["ProjectOrigin"])]),
-                        PublicFuction.CNullToStr(PublicFuction.CNullToStr(row["ProjectFinishYear"])),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(PublicFuction.CNullToStr(row["ProjectFinishYear"]))),
                         PublicFuction.CNullToDec(first.Attribute("ElectricLoss") != null ? first.Attribute("ElectricLoss").Value : "0").ToString("f2")
                         );
                     int curIn = -1;
@@ -338,9 +338,9 @@ namespace SelraTra.Activity
                         {
                             builder.AppendFormat("<tr><td>{0}</td><td name='buildArea' class='Center'>{1}</td><td class='Center'>{2}</td><td class='Center'>{3}</td><td class='Center'>{4}</td></tr>",
                                 propertyTypes[PublicFuction.CNullToInt(element.Attribute("PropertyType").Value)],
-                                element.Attribute("buildArea").Value,
-                                element.Attribute("CostStandard").Value,
-                                element.Attribute("HouseFold") != null ? element.Attribute("HouseFold").Value : "",
+                                HttpUtility.HtmlEncode(element.Attribute("buildArea").Value),
+                                HttpUtility.HtmlEncode(element.Attribute("CostStandard").Value),
+                                element.Attribute("HouseFold") != null ? HttpUtility.HtmlEncode(element.Attribute("HouseFold").Value) : "",
                                 element.Attribute("ElectricLoss") != null ? Convert.ToDouble(PublicFuction.CNullToDec(element.Attribute("ElectricLoss") != null ? element.Attribute("ElectricLoss").Value : "0")).ToString("f2") : ""
                                 );
                         }
