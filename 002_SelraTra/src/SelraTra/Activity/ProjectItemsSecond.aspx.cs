@@ -37,7 +37,7 @@ namespace SelraTra.Activity
             }
             if (method != "save")
             {
-                if (Session["UserID"] == null && jumptype != "web")
+                if (Session["UserID"] == null && (jumptype != "web" || Session["WEBUserID"] == null))
                     base.OnInit(e);
             }
             else
@@ -59,6 +59,20 @@ namespace SelraTra.Activity
             }
             string status = COSystemLib.Base.PublicFuction.CNullToStr(row["status"]);
             return status != "2" && status != "3" && status != "5" && Session["WEBUserID"] != null;
+        }
+
+        private bool CanOperateDeveloper(string developId)
+        {
+            if (Session["UserID"] != null)
+                return true;
+            if (Session["WEBUserID"] == null || string.IsNullOrEmpty(developId))
+                return false;
+            var ds = developBll.GetCompanyDeveloperInfoById(developId);
+            if (ds == null || ds.Rows == null || ds.Rows.Count == 0)
+                return false;
+            ds = developBll.GetCompanyDeveloperInfo(PublicFuction.CNullToStr(ds.Rows[0]["WebResourceActivityID"]));
+            return ds != null && ds.Rows != null && ds.Rows.Count > 0
+                && PublicFuction.CNullToStr(ds.Rows[0]["CreateUserID"]) == Session["WEBUserID"].ToString();
         }
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -106,6 +120,12 @@ namespace SelraTra.Activity
             }
             else if (method == "setapplygood")
             {
+                if (!CanOperateDeveloper(developId))
+                {
+                    Response.Clear();
+                    Response.Write(JsonConvert.SerializeObject(new { type = 444, message = "登入失效", data = "-1'" }));
+                    Response.End();
+                }
                 var cDevelop = new CompanyDeveloperInfo();
                 var result = cDevelop.SetApplygood(value, developId);
                 cDevelop.UpdateNumArea(result, developId);
@@ -196,19 +216,19 @@ namespace SelraTra.Activity
                             + "<td class='Center'>{7}</td><td rowspan='{14}' class='Center'>{8}</td><td class='Center'>{9}</td><td rowspan='{14}'>{11}</td><td rowspan='{14}'>{12}</td>\r\n                        "
                             + "<td rowspan='{14}'>{17}{13}</td><td rowspan='{14}'>\r\n"
                             + "                          {19} </td></tr>",
-                            PublicFuction.CNullToStr(row["Province"]), PublicFuction.CNullToStr(row["City"]), PublicFuction.CNullToStr(row["ProjectName"]),
-                            propertyTypes[PublicFuction.CNullToInt(ele.Attribute("PropertyType").Value)], ele.Attribute("buildArea").Value,
-                            PublicFuction.CNullToStr(row["ContractCloseDate"]), PublicFuction.CNullToStr(row["ProjectPerson"]),
-                            ele.Attribute("CostStandard").Value, PublicFuction.CNullToStr(row["CostPercent"]),
-                            ele.Attribute("HouseFold")!=null?ele.Attribute("HouseFold").Value: "",
-                            ele.Attribute("HouseFold")!=null?ele.Attribute("HouseFold").Value: "",
+                            HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Province"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["City"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"])),
+                            propertyTypes[PublicFuction.CNullToInt(ele.Attribute("PropertyType").Value)], HttpUtility.HtmlEncode(ele.Attribute("buildArea").Value),
+                            HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ContractCloseDate"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectPerson"])),
+                            HttpUtility.HtmlEncode(ele.Attribute("CostStandard").Value), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CostPercent"])),
+                            ele.Attribute("HouseFold")!=null?HttpUtility.HtmlEncode(ele.Attribute("HouseFold").Value): "",
+                            ele.Attribute("HouseFold")!=null?HttpUtility.HtmlEncode(ele.Attribute("HouseFold").Value): "",
                             feeType[PublicFuction.CNullToInt(row["CostType"])], hasCommittees[PublicFuction.CNullToInt(row["QwnersCommittee"])],
-                            PublicFuction.CNullToStr(row["RewardInfo"]), eles.Count(),
-                            PublicFuction.CNullToStr(row["ID"]), a++,
-                            !string.IsNullOrEmpty(rewardYear) ? rewardYear + "年" : "",
-                            ele.Attribute("AdjustRemark") != null ? ele.Attribute("AdjustRemark").Value : "",
+                            HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["RewardInfo"])), eles.Count(),
+                            HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ID"])), a++,
+                            !string.IsNullOrEmpty(rewardYear) ? HttpUtility.HtmlEncode(rewardYear) + "年" : "",
+                            ele.Attribute("AdjustRemark") != null ? HttpUtility.HtmlEncode(ele.Attribute("AdjustRemark").Value) : "",
                             canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
-                            PublicFuction.CNullToStr(row["DevelopName"]),
+                            HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["DevelopName"])),
                             HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectOrigin"])),
                             HttpUtility.HtmlAttributeEncode(PublicFuction.CNullToStr(row["ProjectFinishYear"])),
                             HttpUtility.HtmlAttributeEncode(ele.Attribute("ElectricLoss") != null ? ele.Attribute("ElectricLoss").Value : "")
@@ -221,10 +241,10 @@ namespace SelraTra.Activity
                             if (inx == 0)
                                 continue;
                             itemsBuilder.AppendFormat("<tr><td>{0}</td><td class='Center'>{1}</td><td class='Center'>{2}</td><td class='Center'>{3}</td></tr>",
-                                propertyTypes[PublicFuction.CNullToInt(elem.Attribute("PropertyType").Value)], elem.Attribute("buildArea").Value,
-                                elem.Attribute("CostStandard").Value,
-                                elem.Attribute("HouseFold") != null ? elem.Attribute("HouseFold").Value : "",
-                                elem.Attribute("HouseFold") != null ? elem.Attribute("HouseFold").Value : "");
+                                propertyTypes[PublicFuction.CNullToInt(elem.Attribute("PropertyType").Value)], HttpUtility.HtmlEncode(elem.Attribute("buildArea").Value),
+                                HttpUtility.HtmlEncode(elem.Attribute("CostStandard").Value),
+                                elem.Attribute("HouseFold") != null ? HttpUtility.HtmlEncode(elem.Attribute("HouseFold").Value) : "",
+                                elem.Attribute("HouseFold") != null ? HttpUtility.HtmlEncode(elem.Attribute("HouseFold").Value) : "");
                         }
                         itemsBuilder.Append("</tbody>");
                     }
