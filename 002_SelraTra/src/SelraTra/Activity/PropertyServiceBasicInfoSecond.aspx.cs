@@ -27,7 +27,7 @@ namespace SelraTra.Activity
             string method = Request.QueryString["method"];
             string resourceId = Request.QueryString["resourceId"];
             long ID = PublicFuction.CNullToInt64(Request.QueryString["id"]);
-            string webUserId = string.Empty;
+            string webUserId = PublicFuction.CNullToStr(Session["WebUserID"]);
             if (string.IsNullOrEmpty(resourceId))
             {
                 resourceId = Request.Form["resourceId"];
