@@ -69,7 +69,7 @@ namespace SelraTra.Activity
                 if (ID > 0)
                 {
                     DataTable dt = webResourcePropertyServiceInfoBLL.GetInfoByResourceActivityID(ID.ToString());
-                    if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
+                    if (dt != null && dt.Rows != null && dt.Rows.Count > 0 && PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) == webUserId)
                     {
                         isGet = true;
                         row = dt.Rows[0];
