@@ -28,16 +28,12 @@ namespace SelraTra.Activity
         public string comPro;
         public string comCity;
         public bool isAdmin = false;
-        public static string userID = "";
+        public string userID = "";
         protected HtmlInputHidden hidId;
         protected HtmlInputHidden hidApplyGood;
         protected override void OnInit(EventArgs e)
         {
-            if (Session["UserID"] == null)
-            {
-                Session["UserID"] = Request.QueryString["UserID"];
-            }
-            if (string.IsNullOrWhiteSpace(Request.QueryString["UserID"]))
+            if (Session["UserID"] == null || string.IsNullOrWhiteSpace(Request.QueryString["UserID"]))
             {
                 base.OnInit(e);
             }
@@ -213,6 +209,11 @@ namespace SelraTra.Activity
                 int i = 1;
                 foreach (DataRow row in dt.Rows)
                 {
+                    foreach (DataColumn col in dt.Columns)
+                    {
+                        if (col.DataType == typeof(string) && !row.IsNull(col))
+                            row[col] = HttpUtility.HtmlEncode((string)row[col]);
+                    }
                     builder.AppendFormat(@"<tbody class='{0}'><tr><td class='sortNum'>{1}</td>
 <td id='ProjectName'>{2}</td>
 <td id='ProjectAddress'>{3}</td>
