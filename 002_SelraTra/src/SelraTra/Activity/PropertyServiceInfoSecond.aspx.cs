@@ -26,18 +26,14 @@ namespace SelraTra.Activity
         protected HtmlInputHidden hidID;
         protected override void OnInit(EventArgs e)
         {
-            if (Session["UserID"] == null)
-            {
-                Session["UserID"] = Request.QueryString["UserID"];
-            }
-            if (string.IsNullOrWhiteSpace(Request.QueryString["UserID"]))
+            if (Session["UserID"] == null || string.IsNullOrWhiteSpace(Request.QueryString["UserID"]))
             {
                 base.OnInit(e);
             }
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(Request.QueryString["UserID"]) && PublicFuction.CNullToStr(Request.QueryString["UserID"]) == "1")
+            if (Session["UserID"] != null && PublicFuction.CNullToStr(Session["UserID"]) == "1")
                 isAdmin = true;
 
             resource = new RegisterManagerLib.Resource();
