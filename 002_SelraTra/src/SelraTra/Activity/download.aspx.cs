@@ -692,10 +692,10 @@ namespace SelraTra.Activity
 
                     if (fieldName == "SatisfiedContent")
                     {
-                        string SatisfiedContent = PublicFuction.CNullToStr(table.Rows[0][fieldName]) + ",";
+                        string SatisfiedContent = "," + PublicFuction.CNullToStr(table.Rows[0][fieldName]) + ",";
                         for (int i = 1; i <= 11; i++)
                         {
-                            if (SatisfiedContent.IndexOf(i + ",") >= 0)
+                            if (SatisfiedContent.IndexOf("," + i + ",") >= 0)
                             {
                                 builder.MoveToBookmark("SatisfiedContent" + i);
                                 builder.Write("√");
