@@ -89,6 +89,7 @@ namespace SelraTra.Appraise
             string html = File.ReadAllText(Server.MapPath("AdvancedServicer.htm"));
             if (tb.Rows.Count > 0)
             {
+                if (!ActivityCan(PublicFuction.CNullToStr(tb.Rows[0]["MemberId"]))) { ShowErrLogin(); return; }
                 html = PublicFunction.Replace(html, tb.Rows[0]);
             }
             Word w = new Word();
