@@ -49,7 +49,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity")
@@ -122,10 +123,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>",
-                           m.Attribute("ContactName").Value,
-                         m.Attribute("ContactTelephone").Value,
-                         m.Attribute("ContactMobile").Value,
-                         m.Attribute("ContactMail").Value,
+                           HttpUtility.HtmlEncode(m.Attribute("ContactName").Value),
+                         HttpUtility.HtmlEncode(m.Attribute("ContactTelephone").Value),
+                         HttpUtility.HtmlEncode(m.Attribute("ContactMobile").Value),
+                         HttpUtility.HtmlEncode(m.Attribute("ContactMail").Value),
                          jobStr
                          );
                             }
