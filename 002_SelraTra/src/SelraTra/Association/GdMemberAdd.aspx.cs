@@ -135,10 +135,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>",
-                                    ve.Attribute("ContactName") == null ? "" : ve.Attribute("ContactName").Value,
-                                    ve.Attribute("ContactTelephone") == null ? "" : ve.Attribute("ContactTelephone").Value,
-                                    ve.Attribute("ContactMobile") == null ? "" : ve.Attribute("ContactMobile").Value,
-                                    ve.Attribute("ContactMail") == null ? "" : ve.Attribute("ContactMail").Value,
+                                    ve.Attribute("ContactName") == null ? "" : HttpUtility.HtmlEncode(ve.Attribute("ContactName").Value),
+                                    ve.Attribute("ContactTelephone") == null ? "" : HttpUtility.HtmlEncode(ve.Attribute("ContactTelephone").Value),
+                                    ve.Attribute("ContactMobile") == null ? "" : HttpUtility.HtmlEncode(ve.Attribute("ContactMobile").Value),
+                                    ve.Attribute("ContactMail") == null ? "" : HttpUtility.HtmlEncode(ve.Attribute("ContactMail").Value),
                                     dts
                                     );
                             }
