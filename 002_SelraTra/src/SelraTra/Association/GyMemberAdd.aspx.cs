@@ -119,10 +119,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>",
-                                    ve.Attribute("ContactName").Value,
-                                    ve.Attribute("ContactTelephone").Value,
-                                    ve.Attribute("ContactMobile").Value,
-                                    ve.Attribute("ContactMail").Value,
+                                    HttpUtility.HtmlAttributeEncode(ve.Attribute("ContactName").Value),
+                                    HttpUtility.HtmlAttributeEncode(ve.Attribute("ContactTelephone").Value),
+                                    HttpUtility.HtmlAttributeEncode(ve.Attribute("ContactMobile").Value),
+                                    HttpUtility.HtmlAttributeEncode(ve.Attribute("ContactMail").Value),
                                     dts
                                     );
                             }
@@ -143,7 +143,7 @@ namespace SelraTra.Association
             }
 
             string id = Request.QueryString["id"];
-            DataTable dt = string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
+            DataTable dt = string.IsNullOrEmpty(id) || Session["UserID"] == null ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];
