@@ -88,7 +88,7 @@ namespace SelraTra.Association
                         this.txtContactMobile.Value = PublicFuction.CNullToStr(dr["ContactMobile"]);
                         this.txtEMail.Value = PublicFuction.CNullToStr(dr["ContactMail"]);
                     }
-                    this.UserJson = "[{CompanyName:\"" + dr["CompanyName"] + "\",ContactMail:\"" + dr["ContactMail"] + "\",ContactTelephone:\"" + dr["ContactTelephone"] + "\"  ,PostCode:\"" + dr["PostCode"] + "\",ContactName:\"" + dr["ContactName"] + "\",ContactMobile:\"" + dr["ContactMobile"] + "\",ContactAddress:\"" + dr["ContactAddress"] + "\" }]";
+                    this.UserJson = "[{CompanyName:\"" + JsEncode(dr["CompanyName"]) + "\",ContactMail:\"" + JsEncode(dr["ContactMail"]) + "\",ContactTelephone:\"" + JsEncode(dr["ContactTelephone"]) + "\"  ,PostCode:\"" + JsEncode(dr["PostCode"]) + "\",ContactName:\"" + JsEncode(dr["ContactName"]) + "\",ContactMobile:\"" + JsEncode(dr["ContactMobile"]) + "\",ContactAddress:\"" + JsEncode(dr["ContactAddress"]) + "\" }]";
                 }
             }
             if (!string.IsNullOrEmpty(bid))
@@ -126,7 +126,7 @@ namespace SelraTra.Association
                         int bsum = PublicFuction.CNullToInt(dr["BookNum"]);
                         decimal price = PublicFuction.CNullToDec(dr["UnitPrice"]);
                         decimal totalprice = PublicFuction.CNullToDec(dr["PayPrice"]);
-                        BookListJson = "[{MailType:\"" + dr["MailType"] + "\",MailPrice:\"" + (totalprice - (decimal)bsum * price).ToString("f2") + "\",PostCode:\"" + dr["PostCode"] + "\",EachPrice:\"" + ((decimal)bsum * price).ToString("f2") + "\",ContactName:\"" + dr["ContactName"] + "\",ContactMobile:\"" + dr["Mobile"] + "\",MailAddress:\"" + dr["MailAddress"] + "\",BookNum:\"" + bsum + "\"}]";
+                        BookListJson = "[{MailType:\"" + JsEncode(dr["MailType"]) + "\",MailPrice:\"" + (totalprice - (decimal)bsum * price).ToString("f2") + "\",PostCode:\"" + JsEncode(dr["PostCode"]) + "\",EachPrice:\"" + ((decimal)bsum * price).ToString("f2") + "\",ContactName:\"" + JsEncode(dr["ContactName"]) + "\",ContactMobile:\"" + JsEncode(dr["Mobile"]) + "\",MailAddress:\"" + JsEncode(dr["MailAddress"]) + "\",BookNum:\"" + bsum + "\"}]";
                     }
                     else 
                     {
@@ -143,13 +143,18 @@ namespace SelraTra.Association
                                 bsum = GetBookSum(node);
                             else
                                 bsum = PublicFuction.CNullToInt(nodeSum.InnerText);
-                            BookListJson += "{MailType:\"" + node.SelectSingleNode("MailType").InnerText + "\",MailPrice:\"" + node.SelectSingleNode("MailPrice").InnerText + "\",PostCode:\"" + node.SelectSingleNode("PostCode").InnerText + "\",EachPrice:\"" + node.SelectSingleNode("EachPrice").InnerText + "\",ContactName:\"" + node.SelectSingleNode("ContactName").InnerText + "\",ContactMobile:\"" + node.SelectSingleNode("ContactMobile").InnerText + "\",MailAddress:\"" + node.SelectSingleNode("MailAddress").InnerText + "\",BookNum:\"" + bsum + "\"},";
+                            BookListJson += "{MailType:\"" + JsEncode(node.SelectSingleNode("MailType").InnerText) + "\",MailPrice:\"" + JsEncode(node.SelectSingleNode("MailPrice").InnerText) + "\",PostCode:\"" + JsEncode(node.SelectSingleNode("PostCode").InnerText) + "\",EachPrice:\"" + JsEncode(node.SelectSingleNode("EachPrice").InnerText) + "\",ContactName:\"" + JsEncode(node.SelectSingleNode("ContactName").InnerText) + "\",ContactMobile:\"" + JsEncode(node.SelectSingleNode("ContactMobile").InnerText) + "\",MailAddress:\"" + JsEncode(node.SelectSingleNode("MailAddress").InnerText) + "\",BookNum:\"" + bsum + "\"},";
                         }
                         BookListJson = BookListJson.TrimEnd(',') + "]";
                     }
                 }
                 else Show();
             }
+        }
+
+        private static string JsEncode(object value)
+        {
+            return System.Web.HttpUtility.JavaScriptStringEncode(Convert.ToString(value));
         }
 
         protected int GetBookSum(XmlNode pnode)
