@@ -169,10 +169,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>"
-                                    , tttt.Attribute("ContactName") == null ? "" : tttt.Attribute("ContactName").Value
-                                   , tttt.Attribute("ContactTelephone") == null ? "" : tttt.Attribute("ContactTelephone").Value//电话
-                                   , tttt.Attribute("ContactMobile") == null ? "" : tttt.Attribute("ContactMobile").Value//手机
-                                   , tttt.Attribute("ContactMail") == null ? "" : tttt.Attribute("ContactMail").Value//邮箱
+                                    , tttt.Attribute("ContactName") == null ? "" : HttpUtility.HtmlEncode(tttt.Attribute("ContactName").Value)
+                                   , tttt.Attribute("ContactTelephone") == null ? "" : HttpUtility.HtmlEncode(tttt.Attribute("ContactTelephone").Value)//电话
+                                   , tttt.Attribute("ContactMobile") == null ? "" : HttpUtility.HtmlEncode(tttt.Attribute("ContactMobile").Value)//手机
+                                   , tttt.Attribute("ContactMail") == null ? "" : HttpUtility.HtmlEncode(tttt.Attribute("ContactMail").Value)//邮箱
                                    , job
                                     );
                             }
@@ -203,7 +203,7 @@ namespace SelraTra.Association
             string id = Request.QueryString["id"];
             //检查是否已经有记录 
             DataTable dt;
-            if (!string.IsNullOrEmpty(id))
+            if (!string.IsNullOrEmpty(id) && Session["UserID"] != null)
             {
                 dt = cmBll.GetCompanyMember(id);
             }
