@@ -59,6 +59,12 @@ namespace SelraTra.Association
             Hashtable data = new Hashtable();
             ReturnCode rCode = new ReturnCode();
 
+            long sessionMemberId = PublicFuction.CNullToInt64(HttpContext.Current.Session["WEBUserID"]);
+            if (sessionMemberId <= 0 || memberID != sessionMemberId || (iD > 0 && !IsOwnFeedback(iD, sessionMemberId)))
+            {
+                return GlobalObject.escape(rCode.Code + "#" + rCode.Summary);
+            }
+
             data.Add("MemberID", memberID);
             data.Add("FeedbackTitle", feedbackTitle);
             data.Add("FeedbackContent", feedbackContent);
@@ -82,8 +88,21 @@ namespace SelraTra.Association
         {
             ReturnCode rCode = new ReturnCode();
 
+            long sessionMemberId = PublicFuction.CNullToInt64(HttpContext.Current.Session["WEBUserID"]);
+            if (sessionMemberId <= 0 || !IsOwnFeedback(iD, sessionMemberId))
+            {
+                return GlobalObject.escape(rCode.Code + "#" + rCode.Summary);
+            }
+
             rCode = bllFeedback.Delete(iD);
             return GlobalObject.escape(rCode.Code + "#" + rCode.Summary);
+        }
+
+        private bool IsOwnFeedback(long iD, long memberId)
+        {
+            int rowCount = 0;
+            bllFeedback.GetByQuery(1, 0, " and A.ID=" + iD + " and A.MemberID=" + memberId, "a.id desc", out rowCount);
+            return rowCount > 0;
         }
     }
 }
