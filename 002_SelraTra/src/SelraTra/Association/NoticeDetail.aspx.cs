@@ -38,10 +38,10 @@ namespace SelraTra.Association
                 string keyID = PublicFuction.Encrypt(dt.Rows[i]["ID"].ToString());
                 string fileDown = "<a title=\"点击下载\" target=\"_blank\" href=\"/OfficeManagement/SystemManager/system/download.aspx?ID=" + dt.Rows[i]["ID"] + "\">" + dt.Rows[i]["FileName"].ToString() + "</a>";
                 fileDown = fileDown.Replace("—", "&mdash;");
-                string strls = "<div><a  class=\"File\"  href=\"/" + dt.Rows[i]["url"].ToString()
+                string strls = "<div><a  class=\"File\"  href=\"/" + HttpUtility.HtmlAttributeEncode(dt.Rows[i]["url"].ToString())
                         + "\"  onclick=\"_File.Download('" + keyID + "')\"><span style=\"background-image:url(" + str1
                         + "/images/file/" + sysFile.GetFileType(dt.Rows[i]["FileName"].ToString()) + ");\">"
-                        + "</span>" + dt.Rows[i]["FileName"].ToString() + "("
+                        + "</span>" + HttpUtility.HtmlEncode(dt.Rows[i]["FileName"].ToString()) + "("
                         + sysFile.GetFileSize(PublicFuction.CNullToInt64(dt.Rows[i]["FileSize"])) + ")</a></div>";
                 NewFileList += strls;
             }
