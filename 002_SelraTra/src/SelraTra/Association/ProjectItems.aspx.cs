@@ -95,8 +95,7 @@ namespace SelraTra.Association
                     DataRow row = dt.Rows[0];
                     MemberID = PublicFuction.CNullToInt64(row["MemberID"]);
                     RegisterType = PublicFuction.CNullToStr(row["RegisterType"]);
-                    if (Session["WEBUserID"] != null && Session["UserID"] == null && PublicFuction.CNullToStr(row["MemberID"]) != Session["WEBUserID"].ToString() 
-                        && !Request.Url.Authority.Contains("localhost"))
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && PublicFuction.CNullToStr(row["MemberID"]) != Session["WEBUserID"].ToString())
                     {
                         string path = Request.ApplicationPath == "/" ? "" : Request.ApplicationPath;
                         Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");
@@ -149,18 +148,18 @@ namespace SelraTra.Association
 <td>{6}</td><td>{7}</td>
 <td><input type='text' class='remark' value='{9}' /></td>
                         <td class='op'>" + (!canSave ? "" : string.Format("<a href='javascript:void(0)' class='save' pid='{0}'>保存</a>&nbsp;<a href='javascript:void(0)' class='del' pid='{0}'>删除</a>", PublicFuction.CNullToInt(row["id"]))) + "</td></tr>",
-                            PublicFuction.CNullToStr(row["ProjectName"]),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"])),
                             PublicFuction.CNullToStr(row["PropertyType"]),
                             PublicFuction.CNullToStr(row["buildArea"]),
-                            PublicFuction.CNullToStr(row["CostStandard"]),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["CostStandard"])),
                             PublicFuction.CNullToStr(row["CostPercent"]),
                             GetPType(PublicFuction.CNullToInt(row["PropertyType"])),
                             GetCostType(PublicFuction.CNullToInt(row["CostType"])),//收费方式
                             GetCommittee(PublicFuction.CNullToInt(row["QwnersCommittee"])),//业主委员会状态
-                            PublicFuction.CNullToStr(row["Province"]) + "(" + PublicFuction.CNullToStr(row["City"]) + ")",
-                            PublicFuction.CNullToStr(row["Remark"]),
-                            PublicFuction.CNullToStr(row["ProjectManager"]),
-                            PublicFuction.CNullToStr(row["ContactMobile"]));
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Province"]) + "(" + PublicFuction.CNullToStr(row["City"]) + ")"),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Remark"])),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["ProjectManager"])),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["ContactMobile"])));
                         sort++;
                     }
                 }
