@@ -41,14 +41,19 @@ namespace SelraTra.Association
             {
                 string id = Request.Form["id"];
                 string remark = Request.Form["remark"];
+                DataTable own;
                 switch (typeId)
                 {
                     case "1":
-                        result = new CompanyMember_Status().QuitMember(id, remark);
+                        own = cmBll.GetCompanyMember(WEBUserID);
+                        if (own != null && own.Rows.Cast<DataRow>().Any(r => COSystemLib.Base.PublicFuction.CNullToStr(r["StatusID"]) == id))
+                            result = new CompanyMember_Status().QuitMember(id, remark);
                         break;
                     case "5":
                     case "6":
-                        result = cmrBll.QuitMember(id, remark);
+                        own = cmrBll.GetRecommenByMemberID(WEBUserID);
+                        if (own != null && own.Select("MemberType=" + typeId).Any(r => COSystemLib.Base.PublicFuction.CNullToStr(r["ID"]) == id))
+                            result = cmrBll.QuitMember(id, remark);
                         break;
                     default: break;
                 }
