@@ -40,7 +40,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity")
@@ -113,10 +114,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>"
-                             , xElement.Attribute("ContactName").Value
-                             , xElement.Attribute("ContactTelephone").Value
-                             , xElement.Attribute("ContactMobile").Value
-                             , xElement.Attribute("ContactMail").Value
+                             , HttpUtility.HtmlAttributeEncode(xElement.Attribute("ContactName").Value)
+                             , HttpUtility.HtmlAttributeEncode(xElement.Attribute("ContactTelephone").Value)
+                             , HttpUtility.HtmlAttributeEncode(xElement.Attribute("ContactMobile").Value)
+                             , HttpUtility.HtmlAttributeEncode(xElement.Attribute("ContactMail").Value)
                              , strJob);
                             }
                         }
@@ -142,7 +143,7 @@ namespace SelraTra.Association
             }
             #region   数据绑定
             string id = Request.QueryString["id"];
-            DataTable tblApply = string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
+            DataTable tblApply = (string.IsNullOrEmpty(id) || Session["UserID"] == null) ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
             if (tblApply != null && tblApply.Rows != null && tblApply.Rows.Count > 0)
             {
                 row = tblApply.Rows[0];
