@@ -49,10 +49,10 @@ namespace SelraTra.Association
             DataTable dtHonor = bllHonor.GetHonor(companyMemberID);
             foreach (DataRow dr in dtHonor.Rows)
             {
-                honorBuilder.Append("<tr pid=\"" + dr["ID"] + "\"><td>" + dr["RespectName"]
-                    + "</td><td>" + dr["Degree"]
-                    + "</td><td>" + dr["DepartName"]
-                    + "</td><td>" + dr["OnTime"]
+                honorBuilder.Append("<tr pid=\"" + dr["ID"] + "\"><td>" + Server.HtmlEncode(Convert.ToString(dr["RespectName"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Degree"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["DepartName"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["OnTime"]))
                     + "</td><td><a href=\"javascript:void(0)\" onclick=\"Activity.EditHonor(" + dr["ID"]
                     + ");\">编辑</a> &nbsp; <a href=\"javascript:void(0)\" onclick=\"Activity.DelHonor(" + dr["ID"]
                     + ");\">删除</a></td></tr>");
@@ -63,14 +63,14 @@ namespace SelraTra.Association
             DataTable dtProject = bllProject.GetProject(companyMemberID);
             foreach (DataRow dr in dtProject.Rows)
             {
-                projectBuilder.Append("<tr pid=\"" + dr["ID"] + "\"><td>" + dr["ProjectName"]
-                    + "</td><td>" + dr["ProjectType"]
-                    + "</td><td>" + dr["Region"]
-                    + "</td><td>" + dr["Area"]
-                    + "</td><td>" + dr["Manager"]
-                    + "</td><td>" + dr["Telphone"]
-                    + "</td><td>" + dr["Respect"]
-                    + "</td><td class=\"hide\">" + dr["Address"]
+                projectBuilder.Append("<tr pid=\"" + dr["ID"] + "\"><td>" + Server.HtmlEncode(Convert.ToString(dr["ProjectName"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["ProjectType"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Region"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Area"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Manager"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Telphone"]))
+                    + "</td><td>" + Server.HtmlEncode(Convert.ToString(dr["Respect"]))
+                    + "</td><td class=\"hide\">" + Server.HtmlEncode(Convert.ToString(dr["Address"]))
                     + "</td><td><a href=\"javascript:void(0)\" onclick=\"Activity.EditProject(" + dr["ID"]
                     + ");\">编辑</a> &nbsp; <a href=\"javascript:void(0)\" onclick=\"Activity.DelProject(" + dr["ID"]
                     + ");\">删除</a></td></tr>");
