@@ -37,7 +37,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity")
@@ -114,7 +115,7 @@ namespace SelraTra.Association
             proTable = cmBll.GetProvinces();
 
 
-            string id = Request.QueryString["id"];
+            string id = Session["UserID"] != null ? Request.QueryString["id"] : null;
             DataTable tblApply = string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
             if (tblApply != null && tblApply.Rows != null && tblApply.Rows.Count > 0)
             {
