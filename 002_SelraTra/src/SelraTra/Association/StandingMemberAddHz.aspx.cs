@@ -30,13 +30,6 @@ namespace SelraTra.Association
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.QueryString["UserID"];
-                }
-            }
             if (method!= "postFile" && Session["UserID"] == null)
             {
                 base.OnInit(e);
@@ -193,14 +186,14 @@ namespace SelraTra.Association
                                                                          <input type='text' class='NPT' value='{1}' maxlength='50' name='HonorDate' disabled/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{2}' maxlength='50' name='HonorName' disabled/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{3}' maxlength='50' name='HonorIssuingCompany' disabled/></td>
-                                                    </tr>", xe.Attribute("HonorDate") == null ? "" : xe.Attribute("HonorDate").Value, xe.Attribute("HonorName") == null ? "" : xe.Attribute("HonorName").Value, xe.Attribute("HonorIssuingCompany") == null ? "" : xe.Attribute("HonorIssuingCompany").Value);
+                                                    </tr>", HttpUtility.HtmlEncode(xe.Attribute("HonorDate") == null ? "" : xe.Attribute("HonorDate").Value), HttpUtility.HtmlEncode(xe.Attribute("HonorName") == null ? "" : xe.Attribute("HonorName").Value), HttpUtility.HtmlEncode(xe.Attribute("HonorIssuingCompany") == null ? "" : xe.Attribute("HonorIssuingCompany").Value));
                                 else
                                     strHtml.AppendFormat(@"<tr><td colspan='2'>
                                                                          {0}&nbsp;&nbsp;&nbsp;&nbsp;
                                                                          <input type='text' class='NPT' value='{1}' maxlength='50' name='HonorDate'/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{2}' maxlength='50' name='HonorName'/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{3}' maxlength='50' name='HonorIssuingCompany'/></td>
-                                                    </tr>", index == 0 ? "<input name='BtnAdd' type='button' class='submit' value='增加' />" : "<input name='BtnDel' type='button' class='submit' value='删除' onclick='BtnDel(this)' />", xe.Attribute("HonorDate") == null ? "" : xe.Attribute("HonorDate").Value, xe.Attribute("HonorName") == null ? "" : xe.Attribute("HonorName").Value, xe.Attribute("HonorIssuingCompany") == null ? "" : xe.Attribute("HonorIssuingCompany").Value);
+                                                    </tr>", index == 0 ? "<input name='BtnAdd' type='button' class='submit' value='增加' />" : "<input name='BtnDel' type='button' class='submit' value='删除' onclick='BtnDel(this)' />", HttpUtility.HtmlEncode(xe.Attribute("HonorDate") == null ? "" : xe.Attribute("HonorDate").Value), HttpUtility.HtmlEncode(xe.Attribute("HonorName") == null ? "" : xe.Attribute("HonorName").Value), HttpUtility.HtmlEncode(xe.Attribute("HonorIssuingCompany") == null ? "" : xe.Attribute("HonorIssuingCompany").Value));
                                 index++;
                             }
                         }
