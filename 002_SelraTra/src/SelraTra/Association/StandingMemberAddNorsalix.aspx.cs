@@ -22,13 +22,6 @@ namespace SelraTra.Association
 
         protected override void OnInit(EventArgs e)
         {
-            if (Request["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                }
-            }
             if (Session["UserID"] == null)
             {
                 base.OnInit(e);
