@@ -33,14 +33,6 @@ namespace SelraTra.Association
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                }
-            }
-
             ILogger logger = new DBLogger();
             logger.LogMessage("--【OnInit：步骤1】--:" + method + "；isAdmin：" + Request.QueryString["isAdmin"] + "；UserID：" + Session["UserID"]);
             if (method != "postFile" && method != "getCity" && Session["UserID"] == null)
@@ -133,9 +125,9 @@ namespace SelraTra.Association
                                                                                          <input type='text'  value='{0}' maxlength='10' class='LPT' name='ServerCompanyName1'/></td>
                                                                                 <td><input type='text'  value='{1}' maxlength='12' class='IPT' name='ServerCompanyContactName1'/></td>
                                                                                 <td><input type='text'  value='{2}' maxlength='10' class='IPT' name='YearContractAmount1'/></td>
-                                                                          </tr>", item.Attribute("ServerCompanyName") == null ? "" : item.Attribute("ServerCompanyName").Value,
-                                                                                    item.Attribute("ServerCompanyContactName") == null ? "" : item.Attribute("ServerCompanyContactName").Value,
-                                                                                    item.Attribute("YearContractAmount") == null ? "" : item.Attribute("YearContractAmount").Value
+                                                                          </tr>", item.Attribute("ServerCompanyName") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("ServerCompanyName").Value),
+                                                                                    item.Attribute("ServerCompanyContactName") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("ServerCompanyContactName").Value),
+                                                                                    item.Attribute("YearContractAmount") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("YearContractAmount").Value)
                                                                                     );
                             }
                         }
@@ -160,7 +152,7 @@ namespace SelraTra.Association
             proTable = cmBll.GetProvinces();
             //判断是否是修改
             string id = Request.QueryString["id"];
-            DataTable dt = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
+            DataTable dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];
