@@ -33,13 +33,6 @@ namespace SelraTra.Association
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                }
-            }
             if (method != "postFile" && method != "getCity")
             {
                 if (Session["UserID"] == null)
@@ -119,9 +112,9 @@ namespace SelraTra.Association
                                                                                 <td><input type='text'  value='{1}' maxlength='12' class='IPT' name='ServerCompanyContactName1'/></td>
                                                                                 <td><input type='text'  value='{2}' maxlength='10' class='IPT' name='YearContractAmount1'/></td>
                                                                           </tr>",
-                                                                      item.Attribute("ServerCompanyName") == null ? "" : item.Attribute("ServerCompanyName").Value,
-                                                                      item.Attribute("ServerCompanyContactName") == null ? "" : item.Attribute("ServerCompanyContactName").Value,
-                                                                      item.Attribute("YearContractAmount") == null ? "" : item.Attribute("YearContractAmount").Value);
+                                                                      item.Attribute("ServerCompanyName") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("ServerCompanyName").Value),
+                                                                      item.Attribute("ServerCompanyContactName") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("ServerCompanyContactName").Value),
+                                                                      item.Attribute("YearContractAmount") == null ? "" : HttpUtility.HtmlEncode(item.Attribute("YearContractAmount").Value));
                             }
                         }
                     }
@@ -142,7 +135,7 @@ namespace SelraTra.Association
             proTable = cmBll.GetProvinces();
             string id = Request.QueryString["id"];
             DataTable dt;
-            if (!string.IsNullOrEmpty(id))
+            if (!string.IsNullOrEmpty(id) && Session["UserID"] != null)
             {
                 dt = cmBll.GetCompanyMember(id);
             }
