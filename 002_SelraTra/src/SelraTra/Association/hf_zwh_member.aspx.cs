@@ -155,10 +155,10 @@ namespace SelraTra.Association
                                                                                 <td><input type='text'  value='{2}' maxlength='10' class='IPT' name='YearContractAmount1'/></td>
                                                                           </tr>"
                                
-                                ,table.Attribute("ServerCompanyName") == null ? "" : table.Attribute("ServerCompanyName").Value
-                                 , table.Attribute("ServerCompanyContactName") == null ? "" : table.Attribute("ServerCompanyContactName").Value
+                                ,table.Attribute("ServerCompanyName") == null ? "" : HttpUtility.HtmlAttributeEncode(table.Attribute("ServerCompanyName").Value)
+                                 , table.Attribute("ServerCompanyContactName") == null ? "" : HttpUtility.HtmlAttributeEncode(table.Attribute("ServerCompanyContactName").Value)
                                  
-                                , table.Attribute("YearContractAmount") == null ? "" : table.Attribute("YearContractAmount").Value);
+                                , table.Attribute("YearContractAmount") == null ? "" : HttpUtility.HtmlAttributeEncode(table.Attribute("YearContractAmount").Value));
                         }
                             }
                    
@@ -185,7 +185,7 @@ namespace SelraTra.Association
             proTable = cmBll.GetProvinces();
             #region 查看存在用户信息
             string id = Request.QueryString["id"];
-            DataTable dt = !string.IsNullOrEmpty(id)
+            DataTable dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null
                 ? cmBll.GetCompanyMember(id)
                 : cmBll.GetCompanyMember(userID);
 
