@@ -102,7 +102,7 @@ namespace SelraTra.Association
             }
             #region 查看存在用户信息
             string id = Request.QueryString["id"];
-            DataTable dt = (!string.IsNullOrEmpty(id) && id != "0")
+            DataTable dt = (!string.IsNullOrEmpty(id) && id != "0" && Session["UserID"] != null)
                 ? cmBll.GetCompanyMember(id)
                 : cmBll.GetCompanyMember(userID);
 
@@ -170,9 +170,9 @@ namespace SelraTra.Association
                                                                          <input type='text' class='NPT' value='{0}' maxlength='50' name='HonorDate' disabled/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{1}' maxlength='50' name='HonorName' disabled/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{2}' maxlength='50' name='HonorIssuingCompany' disabled/></td>
-                                                    </tr>", table.Attribute("HonorDate") == null ? "" : table.Attribute("HonorDate").Value
-                                   , table.Attribute("HonorName") == null ? "" : table.Attribute("HonorName").Value
-                                    , table.Attribute("HonorIssuingCompany") == null ? "" : table.Attribute("HonorIssuingCompany").Value);
+                                                    </tr>", table.Attribute("HonorDate") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorDate").Value)
+                                   , table.Attribute("HonorName") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorName").Value)
+                                    , table.Attribute("HonorIssuingCompany") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorIssuingCompany").Value));
                                 else
                                     sb.AppendFormat(@"<tr><td colspan='2'>
                                                                          {0}&nbsp;&nbsp;&nbsp;&nbsp;
@@ -180,9 +180,9 @@ namespace SelraTra.Association
                                                          <td colspan='2'><input type='text' class='NPT' value='{2}' maxlength='50' name='HonorName'/></td>
                                                          <td colspan='2'><input type='text' class='NPT' value='{3}' maxlength='50' name='HonorIssuingCompany'/></td>
                                                     </tr>", i == 0 ? "<input name='BtnAdd' type='button' class='submit' value='增加' />" : "<input name='BtnDel' type='button' class='submit' value='删除' onclick='BtnDel(this)' />"
-                                   , table.Attribute("HonorDate") == null ? "" : table.Attribute("HonorDate").Value
-                                   , table.Attribute("HonorName") == null ? "" : table.Attribute("HonorName").Value
-                                    , table.Attribute("HonorIssuingCompany") == null ? "" : table.Attribute("HonorIssuingCompany").Value);
+                                   , table.Attribute("HonorDate") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorDate").Value)
+                                   , table.Attribute("HonorName") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorName").Value)
+                                    , table.Attribute("HonorIssuingCompany") == null ? "" : HttpUtility.HtmlEncode(table.Attribute("HonorIssuingCompany").Value));
                                     i++;
                             }
                         }
