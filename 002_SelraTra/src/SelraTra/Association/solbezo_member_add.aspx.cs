@@ -129,10 +129,10 @@ namespace SelraTra.Association
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>
                          <tr><td>职    务</td><td colspan='3'>{4}</td></tr>"
-                           , table.Attribute("ContactName").Value
-                            , table.Attribute("ContactTelephone").Value
-                            , table.Attribute("ContactMobile").Value
-                            , table.Attribute("ContactMail").Value
+                           , HttpUtility.HtmlEncode(table.Attribute("ContactName").Value)
+                            , HttpUtility.HtmlEncode(table.Attribute("ContactTelephone").Value)
+                            , HttpUtility.HtmlEncode(table.Attribute("ContactMobile").Value)
+                            , HttpUtility.HtmlEncode(table.Attribute("ContactMail").Value)
                             , selectJobs);
                             }
                         }
@@ -158,7 +158,7 @@ namespace SelraTra.Association
             }
             #region 查看存在用户信息
             string id = Request.QueryString["id"];
-            DataTable dt = !string.IsNullOrEmpty(id)
+            DataTable dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null
                 ? cmBll.GetCompanyMember(id)
                 : cmBll.GetCompanyMember(userID);
             
