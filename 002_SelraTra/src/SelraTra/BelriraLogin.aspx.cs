@@ -29,7 +29,7 @@ namespace SelraTra
                 if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
                 {
                     string url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(url))
+                    if (string.IsNullOrEmpty(url) || !IsLocalUrl(url))
                     {
                         Response.Redirect("Default.aspx");
                     }
@@ -40,6 +40,12 @@ namespace SelraTra
 
                 }
             }
+        }
+
+        private static bool IsLocalUrl(string url)
+        {
+            Uri uri;
+            return Uri.TryCreate(url, UriKind.Relative, out uri) && !url.StartsWith("//") && !url.StartsWith("/\\") && !url.StartsWith("\\");
         }
 
         private COSystemLib.Base.ReturnCode MemberLogin(HttpContext context)
