@@ -47,9 +47,9 @@ namespace SelraTra.Common {
             strHTML.Append("<div class=\"textcenter\"><table class=\"Grid\" cellpadding=\"0\"  cellspacing=\"0\" border=\"0\">");
             strHTML.Append("<tr class=\"head\"><td>文件名称</td><td>发布日期</td><td>文件大小</td><td>下载次数</td><td>点击下载</td>");
             strHTML.Append("</tr>");
-            for (int i = 0; i < dt.Rows.Count; i++) {
+            for (int i = startIndex; i < endIndex; i++) {
                 strHTML.Append("<tr>");
-                strHTML.Append("<td><a href=\"down.aspx?ID=" + dt.Rows[i]["FID"].ToString() + "\"  target=\"_blank\">" + (!dt.Rows[i]["FileName"].ToString().Equals("") ? dt.Rows[i]["FileName"].ToString() : dt.Rows[i]["Title"].ToString()) + "</a></td>");
+                strHTML.Append("<td><a href=\"down.aspx?ID=" + dt.Rows[i]["FID"].ToString() + "\"  target=\"_blank\">" + HttpUtility.HtmlEncode(!dt.Rows[i]["FileName"].ToString().Equals("") ? dt.Rows[i]["FileName"].ToString() : dt.Rows[i]["Title"].ToString()) + "</a></td>");
                 strHTML.Append("<td>" + COSystemLib.Base.PublicFuction.CNullToDate(dt.Rows[i]["PublicDate"], "yyyy-MM-dd") + "</td>");
                 strHTML.Append("<td>" + GetFileSize(COSystemLib.Base.PublicFuction.CNullToDec(dt.Rows[i]["FileSize"])) + "</td>");
                 strHTML.Append("<td>" + dt.Rows[i]["FileHits"].ToString() + "</td>");
