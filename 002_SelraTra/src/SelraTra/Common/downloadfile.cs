@@ -33,19 +33,19 @@ namespace SelraTra.Common
                     {
                         case "1":
                             fileName += "企业介绍材料";
-                            file = context.Request["CompanyInfoFile"];
+                            file = PublicFuction.CNullToStr(row["CompanyInfoFile"]);
                             break;
                         case "2":
                             fileName += "企业服务满意度（率）调查测评报告";
-                            file = context.Request["SatisfiedFile"];
+                            file = PublicFuction.CNullToStr(row["SatisfiedFile"]);
                             break;
                         case "3":
                             fileName += "空白测评问卷";
-                            file = context.Request["BankFile"];
+                            file = PublicFuction.CNullToStr(row["BankFile"]);
                             break;
                         case "4":
                             fileName += "企业logo";
-                            file = context.Request["LogoFile"];
+                            file = PublicFuction.CNullToStr(row["LogoFile"]);
                             break;
                         default:
                             break;
