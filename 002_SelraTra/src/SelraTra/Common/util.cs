@@ -74,7 +74,13 @@ namespace SelraTra.Common
                     return HttpContext.Current.Request.Url.ToString().Substring(0, HttpContext.Current.Request.Url.ToString().ToLower().IndexOf("selratra/")) + "SelraTra/";
                 }
                 else
-                    return HttpContext.Current.Request.UrlReferrer.ToString().Substring(0, HttpContext.Current.Request.UrlReferrer.ToString().ToLower().IndexOf("selratra/")) + "SelraTra/";
+                {
+                    string referrer = HttpContext.Current.Request.UrlReferrer == null ? "" : HttpContext.Current.Request.UrlReferrer.ToString();
+                    int idx = referrer.ToLower().IndexOf("selratra/");
+                    if (idx >= 0)
+                        return referrer.Substring(0, idx) + "SelraTra/";
+                    return HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority) + "/SelraTra/";
+                }
             }
         }
 
