@@ -206,10 +206,10 @@ namespace HumanResourceLib.HumanInfo
             String str = sys.getParamValue("10400552", "1");//0部门1机构
             String sqlStr = "Declare  @BeForeDays int ,@TimeType int ,@UserID bigint\nSelect @UserID=" + System.Web.HttpContext.Current.Session["UserID"].ToString() + " \n" +
                             "  Select top 1 @BeForeDays=BeForeDays ,@TimeType=TimeType FROM System_WakeSetup Where ID IN( \n" +
-                            "	Select top 1 ID From System_WakeSetup Where WakeType='2'  And Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID)   Order By ID Desc  \n" +
+                            "	Select ID From (Select top 1 ID From System_WakeSetup Where WakeType='2'  And Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID)   Order By ID Desc) R1  \n" +
                             "	UNION \n" +
-                            "	Select top 1 ID From System_WakeSetup Where WakeType='2'  Order By ID Desc \n" +
-                            ") \n";
+                            "	Select ID From (Select top 1 ID From System_WakeSetup Where WakeType='2'  Order By ID Desc) R2 \n" +
+                            ") Order By CASE WHEN Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID) THEN 0 ELSE 1 END, ID Desc \n";
             sqlStr += "SELECT A.*,CONVERT(VARCHAR(10),B.Birthday,120) AS BirthdayDateTime,f.paramValueName as BusinessName,d.DepartmentName as DepartmentName,d.AncestorName,p.paramValueName AS PostName,Py.paramValueName AS SexName,\n"
                         + "CONVERT(VARCHAR(10),A.SignDate,120) AS SignDateTime, \n"
                         + "CONVERT(VARCHAR(10),A.BeginDate,120) AS BeginDateTime,CONVERT(VARCHAR(10),A.EndDate,120) AS EndDateTime, \n"
@@ -297,10 +297,10 @@ namespace HumanResourceLib.HumanInfo
         {
             String sqlStr = "Declare  @BeForeDays int ,@TimeType int ,@UserID bigint\nSelect @UserID=" + System.Web.HttpContext.Current.Session["UserID"].ToString() + " \n" +
                             "  Select top 1 @BeForeDays=BeForeDays ,@TimeType=TimeType FROM System_WakeSetup Where ID IN( \n" +
-                            "	Select top 1 ID From System_WakeSetup Where WakeType='2'  And Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID)   Order By ID Desc  \n" +
+                            "	Select ID From (Select top 1 ID From System_WakeSetup Where WakeType='2'  And Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID)   Order By ID Desc) R1  \n" +
                             "	UNION \n" +
-                            "	Select top 1 ID From System_WakeSetup Where WakeType='2'  Order By ID Desc \n" +
-                            ") \n";
+                            "	Select ID From (Select top 1 ID From System_WakeSetup Where WakeType='2'  Order By ID Desc) R2 \n" +
+                            ") Order By CASE WHEN Roles IN(Select  cast (RoleID as varchar(50)) From System_RoleUser Where  UserID=@UserID) THEN 0 ELSE 1 END, ID Desc \n";
             sqlStr += "SELECT A.*,d.DepartmentName as DepartmentName,d.AncestorName,p.paramValueName AS PostName,Py.paramValueName AS SexName,\n"
                         + "CONVERT(VARCHAR(10),A.SignDate,120) AS SignDateTime, \n"
                         + "CONVERT(VARCHAR(10),A.BeginDate,120) AS BeginDateTime,CONVERT(VARCHAR(10),A.EndDate,120) AS EndDateTime, \n"
