@@ -74,6 +74,19 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void EditingARewardOrPunishmentSavesItsState()
+        {
+            PunishmentsTypeSet types = new PunishmentsTypeSet();
+            Ok(types, types.add("1", "全勤奖", "全勤", "2", "1"));
+            string typeId = types.findA().Select("PunishmentsName='全勤奖'")[0]["PunishmentsTypeID"].ToString();
+            PunishmentsSet p = new PunishmentsSet();
+            Ok(p, p.add("五月全勤", typeId, "", "1", "", "2024-05-31", "", "1", "1", "2024-05-31", "100"));
+            string id = p.query(" And A.PunishmentsTitle='五月全勤'").Rows[0]["ID"].ToString();
+            Ok(p, p.update("五月全勤", typeId, "", "1", "", "2024-05-31", "", "2", "1", "2024-06-01", id, "100"));
+            Assert.Equal("2", Rows("Select State From Hr_Punishments Where ID=" + id).Rows[0][0].ToString());
+        }
+
+        [Fact]
         public void TrainingLessonsPlansAndEvaluations()
         {
             TrainingLessonSet lessons = new TrainingLessonSet();
