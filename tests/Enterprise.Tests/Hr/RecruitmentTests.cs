@@ -108,6 +108,15 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ASeekerWithAnUploadedAttachmentIsSaved()
+        {
+            JobSeeker js = new JobSeeker();
+            long id;
+            Success(js.AddJob(new Hashtable { { "Name", "求职丁" }, { "IDCard", "110101199505050066" }, { "AttachmentID", "501" } }, out id));
+            Assert.Equal(501L, System.Convert.ToInt64(js.GetJobSeeker(id).Rows[0]["AttachmentID"]));
+        }
+
+        [Fact]
         public void ResumeRecordsInvitationAndInterviewRounds()
         {
             JobSeeker js = new JobSeeker();
