@@ -102,6 +102,23 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void NewAccountRunsWhenASecretPayItemHasNoCapsSetUp()
+        {
+            SalarySet set = new SalarySet();
+            Ok(set, set.add("E01", "基本E", "1", "1", "1", null, null, "1", "0"));
+            Ok(set, set.add("E02", "保密E", "1", "2", "7", "E01", null, "1", "0"));
+            long u = User("引擎丁", "3", "1", "2030-01-01");
+            SalaryLevel level = new SalaryLevel();
+            Ok(level, level.add("E01", null, null, null, null, "6000", null, "," + u + ",", "引擎丁"));   // for him alone
+            Exec("Insert Into HR_Salary(UserID,SYear,SMonth,SalaryID,PersonMoney,DepartmentID) Values(" + u + ",2042,3,'E01',0,2)");
+
+            DataTable users = new Salary().getSalaryPersByCondition("0", u.ToString(), "", "0", "", "0", "2042", "3", null);
+            NewAccount engine = new NewAccount();
+            engine.StartAccount("2042", "3", users);
+            Assert.Equal(0m, NewAccount.salaryTable.Rows[0]["E02"]);
+        }
+
+        [Fact]
         public void OneFormulaGivesTheSamePayThroughTheProcedureAndPerUser()
         {
             SalarySet set = new SalarySet();
