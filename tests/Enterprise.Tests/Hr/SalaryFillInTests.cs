@@ -82,5 +82,16 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(5000m, System.Convert.ToDecimal(Rows("Select [公积金基数] M From HR_SalaryTotalWelfare Where UserID=" + user).Rows[0]["M"]));
             Assert.Equal("3904", Rows("Select TaskID From HR_SalaryUserWellLog Where UserID=" + user).Rows[0][0].ToString());
         }
+
+        [Fact]
+        public void DeletingWithoutTaskOrFormKeepsTheRows()
+        {
+            Exec("Insert Into HR_SalaryMonthFIll(TaskID,GUID) Values('3911','g3911')");
+            Exec("Insert Into HR_SalaryPartnershipIncome(TaskID,GUID) Values('3911','g3911')");
+            new SalaryMonthFillResult().Delete("", "");
+            new SalaryPartnershipIncomeResult().Delete("", "");
+            Assert.Single(Rows("Select * From HR_SalaryMonthFIll Where TaskID='3911'").Rows);
+            Assert.Single(Rows("Select * From HR_SalaryPartnershipIncome Where TaskID='3911'").Rows);
+        }
     }
 }
