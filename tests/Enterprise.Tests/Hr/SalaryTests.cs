@@ -106,5 +106,15 @@ namespace Enterprise.Tests.Hr
             Exec("Update System_Users Set SalaryAccountSet=" + all.Rows[0]["ID"] + " Where UserID=" + u);
             Assert.Equal(2, acc.GetUserSalarySet(u).Rows.Count);
         }
+
+        [Fact]
+        public void EditingTheOnlyDefaultTemplateKeepsItTheDefault()
+        {
+            SalaryAccountSet acc = new SalaryAccountSet();
+            Ok(acc, acc.add("后勤账套", "T02", "1", "0"));
+            string id = acc.find(" And AccountName='后勤账套'").Rows[0]["ID"].ToString();
+            Ok(acc, acc.update("后勤岗账套", "T02", "0", "0", id));
+            Assert.Equal("1", acc.find(" And ID=" + id).Rows[0]["AccountFlag"].ToString());
+        }
     }
 }
