@@ -88,10 +88,13 @@ namespace Enterprise.Tests.Hr
         {
             Exec("Insert Into HR_SalaryMonthFIll(TaskID,GUID) Values('3911','g3911')");
             Exec("Insert Into HR_SalaryPartnershipIncome(TaskID,GUID) Values('3911','g3911')");
+            Exec("Insert Into HR_SalaryMonthAssessFill(TaskID,GUID) Values('3911','g3911')");
             new SalaryMonthFillResult().Delete("", "");
             new SalaryPartnershipIncomeResult().Delete("", "");
+            new SalaryMonthAssessFillResult().Delete("", "");
             Assert.Single(Rows("Select * From HR_SalaryMonthFIll Where TaskID='3911'").Rows);
             Assert.Single(Rows("Select * From HR_SalaryPartnershipIncome Where TaskID='3911'").Rows);
+            Assert.Single(Rows("Select * From HR_SalaryMonthAssessFill Where TaskID='3911'").Rows);
         }
     }
 }

@@ -184,6 +184,8 @@ namespace HumanResourceLib.Salary
                 strSql += " AND TaskID='" + (TaskID ?? "").Replace("'", "''") + "' ";
             else if (GUID != "")
                 strSql += " AND GUID='" + (GUID ?? "").Replace("'", "''") + "' ";
+            else
+                strSql += " AND 1=0 ";
             COSystemLib.Base.ReturnCode rc = COSystemLib.DataSource.Execute(strSql, null);
             return rc;
         }
