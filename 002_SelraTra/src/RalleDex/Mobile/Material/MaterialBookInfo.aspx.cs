@@ -232,6 +232,13 @@ namespace RalleDex.Mobile.Material
 
         public void Save()
         {
+            int saveBookID = PublicFuction.CNullToInt(Request.Form["BookID"]);
+            if (saveBookID > 0)
+            {
+                DataTable dtOwn = bllOrder.GetMaterialOrderBookByID(saveBookID.ToString());
+                if (dtOwn == null || dtOwn.Rows.Count == 0 || PublicFuction.CNullToStr(dtOwn.Rows[0]["MemberID"]) != PublicFuction.CNullToStr(Session["UserID"]))
+                    Show();
+            }
             string BookList = PublicFunction.unescape(PublicFunction.unescape(Request.Form["BookList"]));
             string BillList = PublicFunction.unescape(PublicFunction.unescape(Request.Form["BillList"]));
 
