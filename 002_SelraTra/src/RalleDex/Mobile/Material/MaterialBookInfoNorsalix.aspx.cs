@@ -147,9 +147,9 @@ namespace RalleDex.Mobile.Material
                     {
                         int ibn = COSystemLib.Base.PublicFuction.CNullToInt(dr["BookNum"]);
                         decimal eup = COSystemLib.Base.PublicFuction.CNullToDec(dr["UnitPrice"]), pcount = COSystemLib.Base.PublicFuction.CNullToDec(dr["PayPrice"]);
-                        BookListJson = "[{MailType:\"" + dr["MailType"] + "\",MailPrice:\"" + (pcount - ibn * eup).ToString("f2")
-                              + "\",PostCode:\"" + dr["PostCode"] + "\",EachPrice:\"" + (ibn * eup).ToString("f2")
-                              + "\",ContactName:\"" + dr["ContactName"] + "\",ContactMobile:\"" + dr["Mobile"] + "\",MailAddress:\"" + dr["MailAddress"] + "\",BookNum:\"" + ibn + "\"}]";
+                        BookListJson = "[{MailType:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["MailType"])) + "\",MailPrice:\"" + (pcount - ibn * eup).ToString("f2")
+                              + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["PostCode"])) + "\",EachPrice:\"" + (ibn * eup).ToString("f2")
+                              + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["ContactName"])) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["Mobile"])) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(COSystemLib.Base.PublicFuction.CNullToStr(dr["MailAddress"])) + "\",BookNum:\"" + ibn + "\"}]";
                     }
                     else
                     {
@@ -167,7 +167,7 @@ namespace RalleDex.Mobile.Material
                                 ibnum = GetBookSum(pnode);
                             else
                                 ibnum = COSystemLib.Base.PublicFuction.CNullToInt(BookNode.InnerText);
-                            BookListJson += "{MailType:\"" + pnode.SelectSingleNode("MailType").InnerText + "\",MailPrice:\"" + pnode.SelectSingleNode("MailPrice").InnerText + "\",PostCode:\"" + pnode.SelectSingleNode("PostCode").InnerText + "\",EachPrice:\"" + pnode.SelectSingleNode("EachPrice").InnerText + "\",ContactName:\"" + pnode.SelectSingleNode("ContactName").InnerText + "\",ContactMobile:\"" + pnode.SelectSingleNode("ContactMobile").InnerText + "\",MailAddress:\"" + pnode.SelectSingleNode("MailAddress").InnerText + "\",BookNum:\"" + ibnum + "\"},";
+                            BookListJson += "{MailType:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("MailType").InnerText) + "\",MailPrice:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("MailPrice").InnerText) + "\",PostCode:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("PostCode").InnerText) + "\",EachPrice:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("EachPrice").InnerText) + "\",ContactName:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("ContactName").InnerText) + "\",ContactMobile:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("ContactMobile").InnerText) + "\",MailAddress:\"" + HttpUtility.JavaScriptStringEncode(pnode.SelectSingleNode("MailAddress").InnerText) + "\",BookNum:\"" + ibnum + "\"},";
                         }
 
                         BookListJson = BookListJson.TrimEnd(',') + "]";
