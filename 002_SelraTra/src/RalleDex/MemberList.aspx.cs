@@ -44,7 +44,7 @@ namespace RalleDex
             string site = "javascript:void(0)";
             if (url != null && url.ToString().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://" && !url.ToString().Trim().ToLower().StartsWith("https://"))
+                if (!url.ToString().Trim().ToLower().StartsWith("http://") && !url.ToString().Trim().ToLower().StartsWith("https://"))
                     site = "http://" + url.ToString().Trim();
                 else
                     site = url.ToString();
