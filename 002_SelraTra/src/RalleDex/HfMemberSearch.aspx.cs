@@ -198,7 +198,7 @@ namespace RalleDex
             string powerUrl = "javascript:void(0)";
             if (url != null && url.ToString().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                if (!url.ToString().Trim().ToLower().StartsWith("http://") && !url.ToString().Trim().ToLower().StartsWith("https://"))
                     powerUrl = "http://" + url.ToString().Trim();
                 else
                     powerUrl = url.ToString();

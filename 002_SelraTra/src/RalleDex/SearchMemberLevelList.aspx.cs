@@ -98,7 +98,7 @@ namespace RalleDex
             string reUrl = "javascript:void(0)";
             if (url != null && url.ToString().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                if (!url.ToString().Trim().ToLower().StartsWith("http://") && !url.ToString().Trim().ToLower().StartsWith("https://"))
                     reUrl = "http://" + url.ToString().Trim();
                 else
                     reUrl = url.ToString();

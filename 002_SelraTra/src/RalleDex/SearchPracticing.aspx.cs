@@ -138,7 +138,7 @@ namespace RalleDex
             if (url != null
                 && url.ToString().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                if (!url.ToString().Trim().ToLower().StartsWith("http://") && !url.ToString().Trim().ToLower().StartsWith("https://"))
                     Website = "http://" + url.ToString().Trim();
                 else
                     Website = url.ToString();

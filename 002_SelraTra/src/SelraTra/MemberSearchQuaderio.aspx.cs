@@ -66,7 +66,7 @@ namespace SelraTra
             string result = "javascript:void(0)";
             if (url != null && url.ToString().Length >= 7)
             {
-                if (url.ToString().Trim().Substring(0, 7).ToLower() != "http://")
+                if (!url.ToString().Trim().ToLower().StartsWith("http://") && !url.ToString().Trim().ToLower().StartsWith("https://"))
                     result = "http://" + url.ToString().Trim();
                 else
                     result = url.ToString();
