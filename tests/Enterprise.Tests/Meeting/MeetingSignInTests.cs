@@ -37,5 +37,23 @@ namespace Enterprise.Tests.Meeting
             string nobody = phone.GetStringAsync("Mobile/Regist/PhoneRegist.ashx?classid=" + m[1] + "&username=x&mobile=1&callbackparam=cb").Result;
             Assert.StartsWith("cb({ReturnCode:-1,", nobody);
         }
+
+        [Fact]
+        public void Attendee_SignsInToTheClassOpened_WhileAnotherPhoneOpensAnotherClass()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "签到甲会", 10);
+            long[] other = MeetingSite.AddMeeting(_site, "签到乙会", 10);
+            HttpClient c = MeetingSite.NewMember(_site, "sh" + DateTime.Now.Ticks % 1000000);
+            Assert.StartsWith("{value:0,", MeetingSite.Register(MeetingSite.RegisterForm(c, "MeetingInfoV2", m[0]), m[1],
+                new[] { new[] { "MemberName", "孙签", "Mobile", "13300000011" } }, new string[0][]));
+
+            HttpClient phone = new HttpClient { BaseAddress = new Uri(_site.BaseUrl) };
+            Assert.Contains("签到甲会第一批", phone.GetStringAsync("Mobile/Regist/RegistSingn2.aspx?ID=" + m[1]).Result);
+            HttpClient phone2 = new HttpClient { BaseAddress = new Uri(_site.BaseUrl) };
+            Assert.Contains("签到乙会第一批", phone2.GetStringAsync("Mobile/Regist/RegistSingn2.aspx?ID=" + other[1]).Result);
+            string first = COSystemLib.Base.PublicFunction.unescape(MeetingSite.Post(phone, "Mobile/Regist/RegistSingn2.aspx?Action=save", "MemberName", "孙签", "Mobile", "13300000011"));
+            Assert.StartsWith("1§0§", first);
+            Assert.Contains("签到成功", first);
+        }
     }
 }
