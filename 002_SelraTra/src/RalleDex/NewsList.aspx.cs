@@ -196,6 +196,7 @@ namespace RalleDex
 
         protected void AspNetPager_PageChanged(object sender, EventArgs e)
         {
+            this.BindClass(NewsClassID);
             this.BindNews();
         }
 

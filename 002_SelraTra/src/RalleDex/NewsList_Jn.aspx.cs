@@ -177,6 +177,7 @@ namespace RalleDex
         /// </summary>
         protected void AspNetPager_PageChanged(object sender, EventArgs e)
         {
+            BindClass(NewsClassID);
             BindNews();
         }
 
