@@ -56,5 +56,23 @@ namespace Enterprise.Tests.Credit
             Assert.Matches("湖滨物业</td><td>AA</td>", _site.Client.GetStringAsync("CompanyQuery.aspx").Result);
             Assert.Matches("湖滨花园</td><td>湖滨物业</td><td>杭州市</td><td>AA</td>", _site.Client.GetStringAsync("ProjectQuery.aspx").Result);
         }
+
+        [Fact]
+        public void ProjectQuery_PagerCountsOnlyTheProjectsFound()
+        {
+            CreditSite member = new CreditSite(_site, "zjquery1");
+            string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (MemberID,Status,CreRank) VALUES (@p0,5,'A'); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+            string developId = member.Scalar(@"INSERT INTO Register_CompanyDeveloperInfo (MemberID,WebResourceActivityID,CompanyName,CompanyCity,YearCapital,Status,ProjectNum,ProjectArea)
+                VALUES (@p0,@p1,N'分页物业','3301',100,5,0,0); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+            for (int i = 1; i <= 21; i++)
+                member.Scalar("INSERT INTO Register_CompanyProject (developId,ProjectName,status) VALUES (@p0,@p1,1)", developId, (i == 21 ? "筛选小区" : "分页小区") + i);
+
+            PageForm form = PageForm.Get(_site.Client, "ProjectQuery.aspx");
+            Assert.Contains(">2</a>", form.Html);
+            string button = PageForm.Script(form.Html, "<input type=\"submit\" name=\"([^\"]+)\" value=\"查询\"").Groups[1].Value;
+            string found = form.Set("proName", "筛选小区").SubmitForText(button);
+            Assert.Contains("筛选小区21", found);
+            Assert.DoesNotContain(">2</a>", found);
+        }
     }
 }
