@@ -81,5 +81,12 @@ namespace Enterprise.Tests.Portal
             Assert.Contains("330106********1234", archive);
             Assert.Contains("138****1234", archive);
         }
+
+        [Fact]
+        public void ProjectManagerArchive_UnknownIdAnswersNotFound()
+        {
+            using (HttpResponseMessage r = _site.Client.GetAsync("ProjectManagerArchiveInfo.aspx?id=0").Result)
+                Assert.Equal(System.Net.HttpStatusCode.NotFound, r.StatusCode);
+        }
     }
 }
