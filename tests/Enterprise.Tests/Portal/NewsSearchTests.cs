@@ -45,6 +45,15 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void NewsSearch_FindsKeywordOfSingleLetters()
+        {
+            PortalData.AddNews(_site, "9050", "电梯A B两线保养");
+
+            string html = _site.Client.GetStringAsync("NewsSearch.aspx?KeyWord=A%20B").Result;
+            Assert.Contains("电梯A B两线保养", html);
+        }
+
+        [Fact]
         public void FacSearch_LimitsToTheKindsGivenAndRefusesSql()
         {
             PortalData.AddNews(_site, "9080", "消防栓维护指南");
