@@ -11,8 +11,8 @@ namespace RalleDex.SelraTra.Training
         protected void Page_Load(object sender, EventArgs e)
         {
             string methodName = Request["method"];
-            Type type = this.GetType();
-            System.Reflection.MethodInfo method = type.GetMethod(methodName);
+            Type type = typeof(AjaxTraining);
+            System.Reflection.MethodInfo method = type.GetMethod(methodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
             if (method == null)
             {
                 throw new Exception("The method \"" + methodName + "\" is not found.");
