@@ -212,7 +212,7 @@ namespace SelraTra.Activity
                 {
                     if (isok)
                     {
-                        string rt = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string rt = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string fname1 = "";
                         string fname2 = "";
                         string fname3 = "";

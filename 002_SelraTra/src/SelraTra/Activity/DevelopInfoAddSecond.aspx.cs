@@ -171,7 +171,7 @@ namespace SelraTra.Activity
                 {
                     if (allowCopy)
                     {
-                        string uniqueKey = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string uniqueKey = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string attachFile1 = "";
                         string attachFile2 = "";
                         string attachFile3 = "";

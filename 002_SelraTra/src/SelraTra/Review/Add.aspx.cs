@@ -203,7 +203,7 @@ namespace SelraTra.Review
                 {
                     if ((strCheckPass))
                     {
-                        string strNewFileName = System.DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string strNewFileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string strPostfileName = "";
                         string strPostfileNameA = "";
                         string strPostfileNameB = "";

@@ -185,7 +185,7 @@ namespace SelraTra.SyriTo
                     {
                         if (flag)
                         {
-                            var nowStr = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                            var nowStr = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                             string CompanyInfoFileName = "";
                             string fileSatisfiedName = "";
                             string BankFileName = "";

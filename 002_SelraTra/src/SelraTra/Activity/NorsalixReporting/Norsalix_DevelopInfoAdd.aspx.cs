@@ -220,7 +220,7 @@ namespace SelraTra.Activity.NorsalixReporting
                 {
                     if (checkSuccess == true)
                     {
-                        string fileData = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string fileData = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string fileName1 = "";
                         string fileName2 = "";
                         string fileName3 = "";

@@ -208,7 +208,7 @@ namespace SelraTra.Activity.NorsalixReporting
                 {
                     if (success)
                     {
-                        string subjectstr = System.DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string subjectstr = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string filename1 = "", filename2 = "", filename3 = "", filename4 = "";
                         if (exname1 != "")
                         {
