@@ -66,5 +66,18 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("15.00", tax);
             Assert.Contains("伍佰元整", tax);
         }
+
+        [Fact]
+        public void TaxDeclaration_WritesTenThousandsInCapitals()
+        {
+            long[] t = MeetingSite.AddTraining(_site, "物业培训W");
+            MeetingSite.Sql(_site, "UPDATE Register_TrainingClass SET Price=100000 WHERE ID=" + t[1]);
+            string user = "trW" + DateTime.Now.Ticks % 1000000;
+            HttpClient c = MeetingSite.NewMember(_site, user);
+            Assert.Equal("{\"status\":445}", TrainingRegistrationTests.RegForm(c, "SelraTra/Training/TrainingInfo.aspx?ID=" + t[0], "MemberName", "钱七", "JobTitle", "1",
+                "Mobile", "13800000005", "OfficeProjectName", "项目W", "TaxRegistNo", "税号W").SubmitForText());
+            long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_MemberRegister WHERE ResourceID=" + t[0]));
+            Assert.Contains("壹拾万元整", Body(Word(c, "SelraTra/Training/download.aspx?method=down&typeId=2&id=" + reg)));
+        }
     }
 }
