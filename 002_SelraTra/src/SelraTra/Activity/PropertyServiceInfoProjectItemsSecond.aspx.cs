@@ -62,7 +62,7 @@ namespace SelraTra.Activity
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(Request.QueryString["UserID"]) && PublicFuction.CNullToStr(Request.QueryString["UserID"]) == "1")
+            if (Session["UserID"] != null && PublicFuction.CNullToStr(Session["UserID"]) == "1")
                 isAdmin = true;
             string strFunction = Request.QueryString["method"];
             string id = Request.QueryString["id"];
