@@ -58,7 +58,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity" && Session["UserID"] == null)
