@@ -149,7 +149,7 @@ namespace SelraTra.Association
             #endregion
             string id = Request.QueryString["id"];
 
-            DataTable cmTable = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
+            DataTable cmTable = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
 
             if (cmTable != null && cmTable.Rows != null && cmTable.Rows.Count > 0)
             {

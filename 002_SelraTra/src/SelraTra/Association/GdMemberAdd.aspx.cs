@@ -160,7 +160,7 @@ namespace SelraTra.Association
             }
 
             string id = Request.QueryString["id"];
-            DataTable dt = string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
+            DataTable dt = string.IsNullOrEmpty(id) || Session["UserID"] == null ? cmBll.GetCompanyMember(userID) : cmBll.GetCompanyMember(id);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];
