@@ -28,7 +28,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile")
@@ -86,7 +87,7 @@ namespace SelraTra.Association
 
             DataTable dt;
             id = Request.QueryString["id"];
-            if (!string.IsNullOrEmpty(id)&&id!="0")
+            if (!string.IsNullOrEmpty(id)&&id!="0"&&Session["UserID"] != null)
             {
                 dt = cmBll.GetCompanyMember(id);
             }
