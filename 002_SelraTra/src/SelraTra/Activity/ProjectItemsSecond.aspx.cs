@@ -21,7 +21,7 @@ namespace SelraTra.Activity
         protected StringBuilder typeValueBuilder = new StringBuilder();
         protected bool canSave = true;
         protected bool isAdmin = false;
-        protected static string jumptype = "";
+        protected string jumptype = "";
         protected string webResourceActivityID;
         protected string resourceID;
         protected override void OnInit(EventArgs e)

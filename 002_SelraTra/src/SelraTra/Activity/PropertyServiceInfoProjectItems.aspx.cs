@@ -30,8 +30,8 @@ namespace SelraTra.Activity
         public bool isAdmin = false;
         protected System.Web.UI.HtmlControls.HtmlInputHidden hidId;
         protected System.Web.UI.HtmlControls.HtmlInputHidden hidApplyGood;
-        public static string jumptype = "";
-        public static string userID = "";
+        public string jumptype = "";
+        public string userID = "";
 
         private bool CanSave(DataRow row)
         {

@@ -20,10 +20,10 @@ namespace SelraTra.Review
         public StringBuilder itemsBuilder = new StringBuilder();
         public StringBuilder typeValueBuilder = new StringBuilder();
         public StringBuilder ErrorBuilder = new StringBuilder();
-        public static string jumptype = "";
+        public string jumptype = "";
         public bool canSave = true;
         public bool isAdmin = false;
-        public static string userID = "";
+        public string userID = "";
         public string webResourceActivityID;
         public string resourceID;
         protected System.Web.UI.HtmlControls.HtmlInputHidden hidId;

@@ -38,7 +38,7 @@ namespace SelraTra.SyriTo
         protected DataTable memberRankDt;
         protected string LastYearCapital = "";
         private COSystemLib.Ado.SystemParamValue pBll = new COSystemLib.Ado.SystemParamValue();
-        protected static string jumptype = "";
+        protected string jumptype = "";
         protected string RealMemberType
         {
             get {

@@ -32,8 +32,8 @@ namespace SelraTra.SyriTo
         public bool isAdmin = false;
         public string webResourceActivityID;
         public string resourceID;
-        public static string jumptype = "";
-        public static string userID = "";
+        public string jumptype = "";
+        public string userID = "";
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
