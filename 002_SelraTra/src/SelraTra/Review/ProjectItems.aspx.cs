@@ -39,11 +39,10 @@ namespace SelraTra.Review
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"];
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             if (method != "save")
             {
-                if (Session["UserID"] == null && jumptype != "web")
+                if (Session["UserID"] == null && (jumptype != "web" || Session["WEBUserID"] == null))
                 {
                     base.OnInit(e);
                 }
