@@ -50,7 +50,7 @@ namespace SelraTra.Appraise
             if (id > 0)
             {
                 System.Data.DataTable tb = Garden.GetInfoByResourceActivityID(id.ToString());
-                if (tb == null || tb.Rows.Count <= 0)
+                if (tb == null || tb.Rows.Count <= 0 || !ActivityCan(PublicFuction.CNullToStr(tb.Rows[0]["MemberId"])))
                 {
                     Response.Write("<script type='text/javascript'>alert('出错了，你没有权限查看该页面！');window.close();</script>");
                     Response.End();
@@ -89,6 +89,7 @@ namespace SelraTra.Appraise
             string html = File.ReadAllText(Server.MapPath("AdvancedGarden.htm"));
             if (tb.Rows.Count > 0)
             {
+                if (!ActivityCan(PublicFuction.CNullToStr(tb.Rows[0]["MemberId"]))) { ShowErrLogin(); return; }
                 html = PublicFunction.Replace(html, tb.Rows[0]);
             }
             Word w = new Word();
