@@ -126,7 +126,7 @@ namespace SelraTra.PrireVan
                         DataRow row = table1.Rows[0];
                         MemberID = COSystemLib.Base.PublicFuction.CNullToInt64(row["MemberID"]);
                         RegisterType = COSystemLib.Base.PublicFuction.CNullToStr(row["RegisterType"]);
-                        if (Session["WEBUserID"] != null && Session["UserID"] == null && COSystemLib.Base.PublicFuction.CNullToStr(row["MemberID"]) != Session["WEBUserID"].ToString() && (!Request.Url.Authority.Contains("localhost")))
+                        if (Session["WEBUserID"] != null && Session["UserID"] == null && COSystemLib.Base.PublicFuction.CNullToStr(row["MemberID"]) != Session["WEBUserID"].ToString())
                         {
                             string path = Request.ApplicationPath == "/" ? "" : Request.ApplicationPath;
                             Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");

@@ -125,12 +125,10 @@ namespace SelraTra.QualeRa {
                     //非管理员
                     if (this.Session["WEBUserID"] != null && this.Session["UserID"] == null) {
                         if (COSystemLib.Base.PublicFuction.CNullToStr(row["MemberID"]) != this.Session["WEBUserID"].ToString()) {//非同一用户
-                            if (!this.Request.Url.Authority.Contains("localhost")) {
-                                string ApplicationPath = Request.ApplicationPath == "/" ? "" : Request.ApplicationPath;
-                                Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");
-                                Response.Write("window.location='" + ApplicationPath + "/TrainingReg'");
-                                Response.Write("</script>"); Response.End();
-                            }
+                            string ApplicationPath = Request.ApplicationPath == "/" ? "" : Request.ApplicationPath;
+                            Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");
+                            Response.Write("window.location='" + ApplicationPath + "/TrainingReg'");
+                            Response.Write("</script>"); Response.End();
                         }
                     }
                     canSave = CanSave(row);

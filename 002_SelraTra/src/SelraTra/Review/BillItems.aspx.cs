@@ -75,7 +75,7 @@ namespace SelraTra.Review
                     Creator = COSystemLib.Base.PublicFuction.CNullToInt64(tableQuery.Rows[0]["Creator"]);
                     if (Session["WEBUserID"] != null && Session["UserID"] == null)
                     {
-                        if (Creator.ToString() != Session["WEBUserID"].ToString() && !Request.Url.Authority.Contains("localhost"))
+                        if (Creator.ToString() != Session["WEBUserID"].ToString())
                         {
                             string path = Request.ApplicationPath == "/" ? "" : Request.ApplicationPath;
                             Response.Write("<script type='text/javascript'>alert('你没有操作的权限！，请重新登录');");
