@@ -44,5 +44,14 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("只允许 会员单位 参加", page);
             Assert.DoesNotContain("value=\"同意\"", page);
         }
+
+        [Fact]
+        public void ReviewArticle_OfAMissingId_ShowsAnEmptyPage()
+        {
+            long id = System.Convert.ToInt64(ActivitySite.Sql(_site, "SELECT isnull(max(ID), 0) + 1000 FROM WEB_Resource"));
+            ActivitySite.RegisterAndLogIn(_site, "reviewnone" + id);
+            using (HttpResponseMessage r = _site.Client.GetAsync("SelraTra/Activity/Review/Show.aspx?ID=" + id).Result)
+                Assert.Equal(HttpStatusCode.OK, r.StatusCode);
+        }
     }
 }
