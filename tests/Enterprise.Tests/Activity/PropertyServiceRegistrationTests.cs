@@ -55,5 +55,14 @@ namespace Enterprise.Tests.Activity
             string projects = System.Net.WebUtility.HtmlDecode(PageForm.Script(page, "href=\"(download\\.aspx\\?typeId=2[^\"]*)\"").Groups[1].Value);
             Assert.Contains("安居小区", _site.Client.GetStringAsync("SelraTra/Activity/" + projects).Result);
         }
+
+        [Fact]
+        public void BasicInfoSecondStep_OpensThePropertyServiceOfTheMember()
+        {
+            long resource = Resource(12, "物业服务企业基本情况登记第二步");
+            ActivitySite.RegisterAndLogIn(_site, "propbasic2" + resource);
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Activity/PropertyServiceBasicInfoSecond.aspx?method=save", new Dictionary<string, string> { { "resourceId", resource.ToString() }, { "id", "" }, { "CompanyName", "乐居物业" } }));
+            Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT substring(M.MemberServices, 2, 1) FROM Register_Member M JOIN Register_WebResourceActivity A ON A.MemberID=M.ID WHERE A.ResourceID=" + resource)));
+        }
     }
 }
