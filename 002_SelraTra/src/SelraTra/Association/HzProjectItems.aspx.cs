@@ -27,7 +27,8 @@ namespace SelraTra.Association
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity")

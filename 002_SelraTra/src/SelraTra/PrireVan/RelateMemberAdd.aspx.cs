@@ -38,7 +38,8 @@ namespace SelraTra.PrireVan
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if(queryType != "postFile" && queryType !="getCity" )

@@ -40,8 +40,8 @@ namespace SelraTra.ThirdParty
             {
                 if (Session["UserID"] == null)//用来检查是否管理员登录
                 {
-                    //只能获取POST请求，不能获取URL里面的参数了。
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (requestType != "postFile")
