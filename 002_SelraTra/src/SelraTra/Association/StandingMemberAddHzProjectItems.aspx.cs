@@ -23,13 +23,6 @@ namespace SelraTra.Association
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (this.Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                }
-            }
             if (method != "postFile" && method != "getCity" && Session["UserID"] == null)
             {
                 base.OnInit(e);

@@ -39,15 +39,6 @@ namespace SelraTra.Association
         {
             string method = Request.QueryString["method"];
 
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                  
-                }
-            }
-
             if (method != "postFile" && method != "getCity" && Session["UserID"] == null) {
                 base.OnInit(e);
             }

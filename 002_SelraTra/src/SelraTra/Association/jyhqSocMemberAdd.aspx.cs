@@ -26,13 +26,6 @@ namespace SelraTra.Association
         protected override void OnInit(EventArgs e)
         {
             string method = Request.QueryString["method"];
-            if (Request.QueryString["isAdmin"] == "1")
-            {
-                if (Session["UserID"] == null)
-                {
-                    Session["UserID"] = Request.Form["UserID"];
-                }
-            }
             if (method != "postFile" && method != "getCity")
             {
                 if (Session["UserID"] == null)
