@@ -113,7 +113,7 @@ namespace SelraTra.Association
             proTable = cmBll.GetProvinces();
             //判断是否是修改
             string id = Request.QueryString["id"];
-            DataTable dt = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
+            DataTable dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];

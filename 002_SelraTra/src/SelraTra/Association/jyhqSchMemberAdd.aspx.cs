@@ -92,7 +92,7 @@ namespace SelraTra.Association
 
             DataTable dt;
             id = Request.QueryString["id"];
-            if (!string.IsNullOrEmpty(id))
+            if (!string.IsNullOrEmpty(id) && Session["UserID"] != null)
             {
                 dt = cmBll.GetCompanyMember(id);
             }
