@@ -41,6 +41,24 @@ namespace Enterprise.Tests.Portal
         }
 
         [Fact]
+        public void DownloadList_ShowsTwentyFilesAPage()
+        {
+            long group = 880000 + DateTime.Now.Second;
+            for (int i = 1; i <= 21; i++)
+                PortalData.Run(_site, "INSERT INTO System_File (FileID, FileName, URL) VALUES (@p0, @p1, 'upload/file/public/res/notice.txt')", group, "分页资料" + i.ToString("D2") + ".txt");
+            string kind = PortalData.NewKind(_site, "分页下载");
+            PortalData.Run(_site, "UPDATE WEB_ResourceKind SET Flag=1 WHERE KindID=@p0; INSERT INTO WEB_Resource (KindID, Title, FileID, PublicDate) VALUES (@p0, N'分页资料', @p1, GETDATE())", kind, group);
+
+            string first = _site.Client.GetStringAsync("SelraTra/Common/download.aspx?ID=" + kind).Result;
+            Assert.Contains("分页资料01.txt", first);
+            Assert.Contains("分页资料20.txt", first);
+            Assert.DoesNotContain("分页资料21.txt", first);
+            string second = _site.Client.GetStringAsync("SelraTra/Common/download.aspx" + System.Text.RegularExpressions.Regex.Match(first, "<a href=\"(\\?[^\"]*)\">下一页</a>").Groups[1].Value).Result;
+            Assert.Contains("分页资料21.txt", second);
+            Assert.DoesNotContain("分页资料01.txt", second);
+        }
+
+        [Fact]
         public void DownloadFileHandler_ServesUploadsUnderTheCompanyNameOnly()
         {
             Store("SelraTra/upload/apply/intro.doc", "intro");
