@@ -58,7 +58,6 @@ namespace SelraTra.Activity
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             else
             {
@@ -69,7 +68,7 @@ namespace SelraTra.Activity
             isback = string.IsNullOrEmpty(isback) ? "" : isback;
             if (type != "postFile")
             {
-                if (type != "save" && type != "getCity" && jumptype != "web")
+                if (type != "save" && type != "getCity")
                 {
                     if (Session["UserID"] == null)
                     {
@@ -78,7 +77,7 @@ namespace SelraTra.Activity
                 }
                 else
                 {
-                    if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
+                    if (Session["WEBUserID"] == null && Session["UserID"] == null)
                     {
                         Response.Clear();
                         Response.Write(JsonConvert.SerializeObject(new { code = 444, resourceID = -1 }));

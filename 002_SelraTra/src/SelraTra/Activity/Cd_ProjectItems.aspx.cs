@@ -44,16 +44,15 @@ namespace SelraTra.Activity
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"];
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             if (method != "save")
             {
-                if (Session["UserID"] == null && jumptype != "web")
+                if (Session["UserID"] == null)
                     base.OnInit(e);
             }
             else
             {
-                if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
+                if (Session["WEBUserID"] == null && Session["UserID"] == null)
                 {
                     Response.Clear();
                     Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new

@@ -52,7 +52,6 @@ namespace SelraTra.Activity
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             else
             {
@@ -63,9 +62,9 @@ namespace SelraTra.Activity
 
             if (method != "postFile")
             {
-                if (method == "save" || method == "getCity" || jumptype == "web")
+                if (method == "save" || method == "getCity")
                 {
-                    if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
+                    if (Session["WEBUserID"] == null && Session["UserID"] == null)
                     {
                         Response.Clear();
                         Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = 444, id = -1 }));

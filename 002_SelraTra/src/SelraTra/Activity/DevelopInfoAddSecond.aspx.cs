@@ -36,7 +36,6 @@ namespace SelraTra.Activity
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             else
             {
@@ -46,9 +45,9 @@ namespace SelraTra.Activity
             isback = string.IsNullOrEmpty(isback) ? "" : isback;
             if (method != "postFile")
             {
-                if (method == "save" || method == "getCity" || jumptype == "web")
+                if (method == "save" || method == "getCity")
                 {
-                    if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
+                    if (Session["WEBUserID"] == null && Session["UserID"] == null)
                     {
                         Response.Clear();
                         Response.Write(JsonConvert.SerializeObject(new { code = 444, id = -1 }));

@@ -28,7 +28,8 @@ namespace SelraTra.QualeRa {
             {
                 if (Session["UserID"] == null)
                 {
-                    Session["UserID"] = Request.Form["UserID"];
+                    base.OnInit(e);
+                    return;
                 }
             }
             if (method != "postFile" && method != "getCity" && Session["UserID"] == null)

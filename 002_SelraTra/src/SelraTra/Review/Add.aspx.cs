@@ -31,17 +31,6 @@ namespace SelraTra.Review
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                if ((Session["UserID"] == null || !Session["UserID"].ToString().Equals(Request.QueryString["UserID"])) && Request.QueryString["UserID"] != null)
-                {
-                    Session["UserID"] = Request.QueryString["UserID"].ToString();
-                }
-            }
-            else
-            {
-                if (Session["WEBUserID"] == null && Request.QueryString["UserID"] != null)
-                {
-                    Session["WEBUserID"] = Request.QueryString["UserID"].ToString();
-                }
             }
             
             isback = Request.QueryString["isback"];

@@ -53,13 +53,12 @@ namespace SelraTra.SyriTo
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             isback = Request.QueryString["isback"];
             isback = string.IsNullOrEmpty(isback) ? "" : isback;
             if (method != "postFile")
             {
-                if (method != "save" && method != "getCity" && jumptype != "web")
+                if (method != "save" && method != "getCity")
                 {
                     if (Session["UserID"] == null)
                     {
@@ -68,7 +67,7 @@ namespace SelraTra.SyriTo
                 }
                 else
                 {
-                    if (Session["WEBUserID"] == null && jumptype != "web")
+                    if (Session["WEBUserID"] == null)
                     {
                         Response.Clear();
                         Response.Write(JsonConvert.SerializeObject(new { code = 444, msg = -1}));

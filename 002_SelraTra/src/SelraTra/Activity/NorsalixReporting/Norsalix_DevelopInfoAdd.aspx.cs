@@ -57,16 +57,15 @@ namespace SelraTra.Activity.NorsalixReporting
             if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                Session["UserID"] = Request.QueryString["UserID"].ToString();
             }
             else { jumptype = ""; }
             isback = Request.QueryString["isback"];
             isback = string.IsNullOrEmpty(isback) ? "" : isback;
             if (!(method == "postFile"))
             {
-                if (method == "save" || method == "getCity" || jumptype == "web")
+                if (method == "save" || method == "getCity")
                 {
-                    if ((Session["WEBUserID"] == null && Session["UserID"] == null) && jumptype != "web")
+                    if ((Session["WEBUserID"] == null && Session["UserID"] == null))
                     {
                         Response.Clear();
                         Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new COSystemLib.Base.h<int, int>(444, -1)));

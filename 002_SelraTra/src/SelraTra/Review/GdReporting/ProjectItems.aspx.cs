@@ -34,29 +34,18 @@ namespace SelraTra.Review.GdReporting
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                if ((Session["UserID"] == null || !Session["UserID"].ToString().Equals(Request.QueryString["UserID"])) && Request.QueryString["UserID"] != null)
-                {
-                    Session["UserID"] = Request.QueryString["UserID"].ToString();
-                }
-            }
-            else
-            {
-                if (Session["WEBUserID"] == null && Request.QueryString["UserID"] != null)
-                {
-                    Session["WEBUserID"] = Request.QueryString["UserID"].ToString();
-                }
             }
 
             if (method != "save")
             {
-                if (Session["WEBUserID"] == null && jumptype != "web")
+                if (Session["WEBUserID"] == null && (jumptype != "web" || Session["UserID"] == null))
                 {
                     base.OnInit(e);
                 }
             }
             else
             {
-                if (Session["WEBUserID"] == null && jumptype != "web")
+                if (Session["WEBUserID"] == null && (jumptype != "web" || Session["UserID"] == null))
                 {
                     Response.Clear();
                     Response.Write(JsonConvert.SerializeObject(new { code = 444, msg = -1 }));

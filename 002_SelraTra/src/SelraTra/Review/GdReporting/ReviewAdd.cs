@@ -55,17 +55,6 @@ namespace SelraTra.Review.GdReporting
             {
 
                 jumptype = Request.QueryString["jumptype"].ToString();
-                if ((Session["UserID"] == null || !Session["UserID"].ToString().Equals(Request.QueryString["UserID"])) && Request.QueryString["UserID"] != null)
-                {
-                    Session["UserID"] = Request.QueryString["UserID"].ToString();
-                }
-            }
-            else
-            {
-                if (Session["WEBUserID"] == null && Request.QueryString["UserID"] != null)
-                {
-                    Session["WEBUserID"] = Request.QueryString["UserID"].ToString();
-                }
             }
             isback = Request.QueryString["isback"];
             isback = string.IsNullOrEmpty(isback) ? "" : isback;
