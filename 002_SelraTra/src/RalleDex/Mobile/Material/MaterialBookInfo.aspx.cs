@@ -213,7 +213,7 @@ namespace RalleDex.Mobile.Material
                         BillListJson = "[";
                         foreach (XmlNode node in xnl)
                         {
-                            BillListJson += "{BillTitle:\"" + node.SelectSingleNode("BillTitle").InnerText + "\",BContactName:\"" + node.SelectSingleNode("BContactName").InnerText + "\",BContactMobile:\"" + node.SelectSingleNode("BContactMobile").InnerText + "\",BillMoney:\"" + node.SelectSingleNode("BillMoney").InnerText + "\",BillCode:\"" + node.SelectSingleNode("BillCode").InnerText + "\",BillAddress:\"" + node.SelectSingleNode("BillAddress").InnerText + "\",BillRemark:\"" + node.SelectSingleNode("BillRemark").InnerText + "\"},";
+                            BillListJson += "{BillTitle:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BillTitle").InnerText) + "\",BContactName:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BContactName").InnerText) + "\",BContactMobile:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BContactMobile").InnerText) + "\",BillMoney:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BillMoney").InnerText) + "\",BillCode:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BillCode").InnerText) + "\",BillAddress:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BillAddress").InnerText) + "\",BillRemark:\"" + System.Web.HttpUtility.JavaScriptStringEncode(node.SelectSingleNode("BillRemark").InnerText) + "\"},";
                         }
                         BillListJson = BillListJson.TrimEnd(',') + "]";
                     }

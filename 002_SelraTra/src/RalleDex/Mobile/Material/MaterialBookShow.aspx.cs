@@ -141,7 +141,7 @@ namespace RalleDex.Mobile.Material
                         BillListJson = "[";
                         foreach (XmlNode xxyNode in xxyNodeList)
                         {
-                            BillListJson = BillListJson + "{BillTitle:\"" + xxyNode.SelectSingleNode("BillTitle").InnerText + "\",BContactName:\"" + xxyNode.SelectSingleNode("BContactName").InnerText + "\",BContactMobile:\"" + xxyNode.SelectSingleNode("BContactMobile").InnerText + "\",BillMoney:\"" + xxyNode.SelectSingleNode("BillMoney").InnerText + "\",BillCode:\"" + xxyNode.SelectSingleNode("BillCode").InnerText + "\",BillAddress:\"" + xxyNode.SelectSingleNode("BillAddress").InnerText + "\",BillRemark:\"" + xxyNode.SelectSingleNode("BillRemark").InnerText + "\"},";
+                            BillListJson = BillListJson + "{BillTitle:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BillTitle").InnerText) + "\",BContactName:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BContactName").InnerText) + "\",BContactMobile:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BContactMobile").InnerText) + "\",BillMoney:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BillMoney").InnerText) + "\",BillCode:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BillCode").InnerText) + "\",BillAddress:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BillAddress").InnerText) + "\",BillRemark:\"" + HttpUtility.JavaScriptStringEncode(xxyNode.SelectSingleNode("BillRemark").InnerText) + "\"},";
 
                         }
                         BillListJson = BillListJson.TrimEnd(',') + "]";
