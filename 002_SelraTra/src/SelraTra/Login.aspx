@@ -41,7 +41,7 @@
                 if (sms) document.getElementById('msg').innerHTML = r.Summary || r.Message;
                 else if (r.Code > 0) {
                     if (r.Code == 666 || r.Code == 667) alert(r.Summary);
-                    var m = /[?&]URL=([^&]*)/.exec(location.search);
+                    var m = /[?&]URL=([^&]*)/.exec(location.search); if (m && /^[\x00-\x20]*(\/\/|\/\\|\\|[a-z][a-z0-9+.-]*:)/i.test(decodeURIComponent(m[1]).replace(/[\t\n\r]/g, ''))) m = null;
                     location.href = m ? decodeURIComponent(m[1]) : 'Default.aspx';
                 } else document.getElementById('msg').innerHTML = r.Summary || r.Message;
             };

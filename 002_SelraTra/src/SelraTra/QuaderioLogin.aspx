@@ -21,7 +21,7 @@
             xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
             xhr.onload = function () {
                 var r = JSON.parse(xhr.responseText);
-                if (r.Code > 0) { var m = /[?&]URL=([^&]*)/.exec(location.search); location.href = m ? decodeURIComponent(m[1]) : 'QuaderioDefault.aspx'; }
+                if (r.Code > 0) { var m = /[?&]URL=([^&]*)/.exec(location.search); if (m && /^[\x00-\x20]*(\/\/|\/\\|\\|[a-z][a-z0-9+.-]*:)/i.test(decodeURIComponent(m[1]).replace(/[\t\n\r]/g, ''))) m = null; location.href = m ? decodeURIComponent(m[1]) : 'QuaderioDefault.aspx'; }
                 else document.getElementById('msg').innerHTML = r.Summary || r.Message;
             };
             xhr.send(data.join('&'));
