@@ -81,7 +81,7 @@ namespace SelraTra
                 if (Session["MemberType"] != null && Session["MemberType"].ToString() == "-1")
                 {
                     string Url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(Url) || !IsLocalUrl(Url))
+                    if (string.IsNullOrEmpty(Url) || !Common.Util.IsLocalUrl(Url))
                     {
                         Response.Redirect("Default.aspx");
                     }
@@ -94,7 +94,7 @@ namespace SelraTra
                 if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
                 {
                     string Url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(Url) || !IsLocalUrl(Url))
+                    if (string.IsNullOrEmpty(Url) || !Common.Util.IsLocalUrl(Url))
                     {
                         Response.Redirect("Default.aspx");
                     }
@@ -104,17 +104,6 @@ namespace SelraTra
                     }
                 }
             }
-        }
-
-        private static bool IsLocalUrl(string url)
-        {
-            string t = url.Trim();
-            if (t.StartsWith("//") || t.StartsWith("/\\") || t.StartsWith("\\"))
-            {
-                return false;
-            }
-            Uri u;
-            return Uri.TryCreate(t, UriKind.Relative, out u);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace SelraTra
                 if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
                 {
                     string url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(url) || !IsLocalUrl(url))
+                    if (string.IsNullOrEmpty(url) || !Common.Util.IsLocalUrl(url))
                     {
                         Response.Redirect("QuaderioDefault.aspx");
                     }
@@ -36,17 +36,6 @@ namespace SelraTra
                 }
             }
         }
-        private static bool IsLocalUrl(string url)
-        {
-            string t = url.Trim();
-            if (t.StartsWith("//") || t.StartsWith("/\\") || t.StartsWith("\\"))
-            {
-                return false;
-            }
-            Uri u;
-            return Uri.TryCreate(t, UriKind.Relative, out u);
-        }
-
         private ReturnCode MemberLogin(HttpContext context)
         {
             ReturnCode rc = new ReturnCode();

@@ -29,23 +29,12 @@ namespace SelraTra
                     if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
             {
                 string s = Request.QueryString["URL"];
-                if (String.IsNullOrEmpty(s) || !IsLocalUrl(s))
+                if (String.IsNullOrEmpty(s) || !Common.Util.IsLocalUrl(s))
                 {
                     Response.Redirect("CreditManage/Default.aspx");
                 }
                 else Response.Redirect(s);
             }
-        }
-
-        private static bool IsLocalUrl(string url)
-        {
-            string t = url.Trim();
-            if (t.StartsWith("//") || t.StartsWith("/\\") || t.StartsWith("\\"))
-            {
-                return false;
-            }
-            Uri u;
-            return Uri.TryCreate(t, UriKind.Relative, out u);
         }
 
 		#region 协会管理系统单点登录验证

@@ -29,7 +29,7 @@ namespace RalleDex.SelraTra
                 if (Session["WebUserID"] != null && Session["WebUserID"].ToString().Length > 0)
                 {
                     string url = Request.QueryString["URL"];
-                    if (string.IsNullOrEmpty(url) || !IsLocalUrl(url))
+                    if (string.IsNullOrEmpty(url) || !global::SelraTra.Common.Util.IsLocalUrl(url))
                     {
                         Response.Redirect("Default.aspx");
                     }
@@ -40,17 +40,6 @@ namespace RalleDex.SelraTra
 
                 }
             }
-        }
-
-        private static bool IsLocalUrl(string url)
-        {
-            string t = url.Trim();
-            if (t.StartsWith("//") || t.StartsWith("/\\") || t.StartsWith("\\"))
-            {
-                return false;
-            }
-            Uri u;
-            return Uri.TryCreate(t, UriKind.Relative, out u);
         }
 
         private COSystemLib.Base.ReturnCode MemberLogin(HttpContext context, string code)

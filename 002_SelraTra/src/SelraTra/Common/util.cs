@@ -9,6 +9,18 @@ namespace SelraTra.Common
 {
     public class Util
     {
+        /// <summary>登录后返回地址是否为本站地址（相对地址，不以 //、/\、\ 开头）</summary>
+        public static bool IsLocalUrl(string url)
+        {
+            string t = url.Trim();
+            if (t.StartsWith("//") || t.StartsWith("/\\") || t.StartsWith("\\"))
+            {
+                return false;
+            }
+            Uri u;
+            return Uri.TryCreate(t, UriKind.Relative, out u);
+        }
+
         public static int RegType
         {
             get
