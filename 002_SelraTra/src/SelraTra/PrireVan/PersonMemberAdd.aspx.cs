@@ -141,7 +141,7 @@ namespace SelraTra.PrireVan
                 Response.End();
             }
             string id = Request.QueryString["id"];
-            DataTable dtCompanyMember = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(id)) : cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(userID));
+            DataTable dtCompanyMember = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(id)) : cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(userID));
 
             if (dtCompanyMember != null && dtCompanyMember.Rows != null && dtCompanyMember.Rows.Count > 0)
             {

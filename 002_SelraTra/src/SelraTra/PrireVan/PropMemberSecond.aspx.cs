@@ -104,7 +104,7 @@ namespace SelraTra.PrireVan
 
             string id = Request.QueryString["id"];
             DataTable dt ;
-            if (!string.IsNullOrEmpty(id))
+            if (!string.IsNullOrEmpty(id) && Session["UserID"] != null)
                 dt = cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(id));
             else
                 dt = cmBll.GetCompanyMemberSecond(" and C.MemberID =" + PublicFuction.CNullToInt64(userID));

@@ -137,7 +137,7 @@ namespace SelraTra.PrireVan
             }
 
             string id = Request.QueryString["id"];
-            DataTable dt = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
+            DataTable dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];

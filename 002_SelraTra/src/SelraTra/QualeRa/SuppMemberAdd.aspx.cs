@@ -116,7 +116,7 @@ namespace SelraTra.QualeRa {
             proTable = cmBll.GetProvinces();
             string id = Request.QueryString["id"];
 
-            var dt = !string.IsNullOrEmpty(id) ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
+            var dt = !string.IsNullOrEmpty(id) && Session["UserID"] != null ? cmBll.GetCompanyMember(id) : cmBll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0) {
                 row = dt.Rows[0];
                 if (PublicFuction.CNullToInt(row["Status"]) == 7) {
