@@ -22,7 +22,7 @@ public partial class ProjectManagerArchiveInfo : System.Web.UI.Page
         if (dt == null || dt.Rows.Count == 0)
         {
             Response.StatusCode = 404;
-            Response.Write("Record not found.");
+            Response.Write("记录不存在。");
             return;
         }
         propertyManagementCompany.Text = PublicFuction.CNullToStr(dt.Rows[0]["PropertyManagementCompany"]);

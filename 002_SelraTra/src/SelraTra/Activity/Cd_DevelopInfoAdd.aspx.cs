@@ -209,7 +209,7 @@ namespace SelraTra.Activity
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     save = false;
                 }
-                else if (!IsSafeExt(extSatisfied) || !IsSafeExt(extBank))
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(extSatisfied) || !SelraTra.Common.Util.IsSafeUploadExt(extBank))
                 {
                     Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
                     save = false;
@@ -507,14 +507,6 @@ namespace SelraTra.Activity
             }
         }
         #endregion
-
-        private static bool IsSafeExt(string ext)
-        {
-            if (ext == "") return true;
-            if (!ext.All(char.IsLetterOrDigit)) return false;
-            string[] blocked = { "aspx", "asp", "ashx", "asmx", "ascx", "asax", "axd", "cer", "config", "cshtml", "vbhtml", "svc", "soap", "rem", "exe", "dll", "bat", "cmd", "php", "jsp", "shtml", "htm", "html", "js" };
-            return !blocked.Contains(ext.ToLowerInvariant());
-        }
 
         #region 文件名中文转码 防止中文乱码
         /// <summary>

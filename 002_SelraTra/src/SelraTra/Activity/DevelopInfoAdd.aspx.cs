@@ -182,7 +182,7 @@ namespace SelraTra.Activity
                     this.Response.Write(GetUTF8FileName("{code:-1,message:'企业介绍信息后缀名有误！'}"));
                     isok = false;
                 }
-                else if ((fileName02 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, fileName02) < 0) || (fileName03 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, fileName03) < 0))
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(fileName02) || !SelraTra.Common.Util.IsSafeUploadExt(fileName03))
                 {
                     this.Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
                     isok = false;

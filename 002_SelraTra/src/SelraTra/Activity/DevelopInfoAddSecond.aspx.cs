@@ -148,7 +148,7 @@ namespace SelraTra.Activity
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     allowCopy = false;
                 }
-                else if ((!string.IsNullOrEmpty(extension2) && !IsAllowedExtension(extension2)) || (!string.IsNullOrEmpty(extension3) && !IsAllowedExtension(extension3)))
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(extension2) || !SelraTra.Common.Util.IsSafeUploadExt(extension3))
                 {
                     Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
                     allowCopy = false;
@@ -426,11 +426,6 @@ namespace SelraTra.Activity
         #region 公司附属方法
 
         protected string jumptype = "";
-        private static bool IsAllowedExtension(string extension)
-        {
-            string[] allowed = { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" };
-            return allowed.Contains(extension.ToLower());
-        }
         private bool CanSave
         {
             get

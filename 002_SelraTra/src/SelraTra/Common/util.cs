@@ -21,6 +21,20 @@ namespace SelraTra.Common
             return Uri.TryCreate(t, UriKind.Relative, out u);
         }
 
+        /// <summary>申报页附件的后缀名可否保存：只含字母数字，且不是服务器会执行或网页会运行的类型</summary>
+        public static bool IsSafeUploadExt(string ext)
+        {
+            if (string.IsNullOrEmpty(ext))
+                return true;
+            foreach (char c in ext)
+            {
+                if (!((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9')))
+                    return false;
+            }
+            string[] blocked = { "asp", "aspx", "ashx", "asmx", "ascx", "asax", "axd", "svc", "soap", "rem", "config", "cshtml", "vbhtml", "shtml", "shtm", "stm", "htm", "html", "js", "cer", "asa", "php", "jsp", "exe", "dll", "bat", "cmd" };
+            return Array.IndexOf(blocked, ext.ToLowerInvariant()) < 0;
+        }
+
         public static int RegType
         {
             get

@@ -197,7 +197,7 @@ namespace SelraTra.Activity.NorsalixReporting
 
                     checkSuccess = false;
                 }
-                else if (!IsAllowedFileType(postFileType2) || !IsAllowedFileType(postFileType3))
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(postFileType2) || !SelraTra.Common.Util.IsSafeUploadExt(postFileType3))
                 {
                     Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
 
@@ -476,19 +476,6 @@ namespace SelraTra.Activity.NorsalixReporting
                 string status = PublicFuction.CNullToStr(row["status"]);
                 return status != "2" && status != "3" && status != "5" && Session["WEBUserID"] != null;
             }
-        }
-
-        private static bool IsAllowedFileType(string fileType)
-        {
-            if (string.IsNullOrEmpty(fileType))
-                return true;
-            foreach (char c in fileType)
-            {
-                if (!((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9')))
-                    return false;
-            }
-            string[] blocked = { "asp", "aspx", "ashx", "asmx", "ascx", "asax", "axd", "svc", "config", "cshtml", "vbhtml", "shtml", "shtm", "stm", "cer", "asa", "php", "jsp", "exe", "dll", "bat", "cmd" };
-            return Array.IndexOf(blocked, fileType.ToLowerInvariant()) < 0;
         }
 
         #region(去除中文乱码)

@@ -189,7 +189,7 @@ namespace SelraTra.Activity.NorsalixReporting
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     success = false;
                 }
-                else if ((exname2 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, exname2) < 0) || (exname3 != "" && Array.IndexOf(new string[] { "doc", "docx", "pdf", "jpg", "jpeg", "png", "gif", "bmp" }, exname3) < 0))
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(exname2) || !SelraTra.Common.Util.IsSafeUploadExt(exname3))
                 {
                     Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
                     success = false;
