@@ -134,8 +134,8 @@ namespace SelraTra.Credit
                                           "</tr>",
                                         PublicFuction.CNullToStr(dataRow["ID"]),
                                         i + 1,   //序号
-                                        PublicFuction.CNullToStr(dataRow["ProjectName"]),   //工程名称
-                                        PublicFuction.CNullToStr(dataRow["ProjectAddress"]),   //座落
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["ProjectName"])),   //工程名称
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["ProjectAddress"])),   //座落
                                         PublicFuction.CNullToStr(dataRow["BuildialTotalArea"]),   //总建筑面积
                                         PublicFuction.CNullToStr(dataRow["ResidentialTotalArea"]),//----住宅总面积
                                         PublicFuction.CNullToStr(dataRow["ResidentialMultArea"]), //======多层
@@ -148,9 +148,9 @@ namespace SelraTra.Credit
                                         PublicFuction.CNullToStr(dataRow["UnResidentialOtherArea"]),   //>>>>其他
                                         PublicFuction.CNullToStr(dataRow["ResidentialHouseNum"]),   //住宅户数
                                         PublicFuction.CNullToStr(dataRow["UnResidentialHouseNum"]),  //非住宅栋数 
-                                        PublicFuction.CNullToStr(dataRow["ContractStartDate"]),   //合同时间(开始)
-                                        PublicFuction.CNullToStr(dataRow["ContractEndDate"]),   //合同时间（结束）
-                                        PublicFuction.CNullToStr(dataRow["DegreeInfo"])   //工程进度情况
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["ContractStartDate"])),   //合同时间(开始)
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["ContractEndDate"])),   //合同时间（结束）
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["DegreeInfo"]))   //工程进度情况
                                         );
                 }
                 this.litEmployee.Text = htmlStr.ToString();
