@@ -124,16 +124,16 @@ namespace SelraTra.Credit
                                                   "<a href=\"javascript:void(0);\" onclick=\"EditEmployee(this);\">查看</a>") +
                                               "</td>" +
                                           "</tr>",
-                                        PublicFuction.CNullToStr(dataRow["ID"]),
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["ID"])),
                                         i + 1,   //序号
-                                        PublicFuction.CNullToStr(dataRow["EmployeeName"]),   //姓名
-                                        PublicFuction.CNullToStr(dataRow["EmployeeSex"]),   //性别
-                                        PublicFuction.CNullToStr(dataRow["EmployeeDuty"]),   //职务
-                                        PublicFuction.CNullToStr(dataRow["IdentityNumber"]),   //身份证号
-                                        PublicFuction.CNullToStr(dataRow["EducationLevel"]),   //文化程度
-                                        PublicFuction.CNullToStr(dataRow["EmployeeJob"]),   //现从事专业
-                                        PublicFuction.CNullToStr(dataRow["JobCertificate"]),   //岗位证书
-                                        PublicFuction.CNullToStr(dataRow["Remark"])   //建造师注册证号及有效期
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["EmployeeName"])),   //姓名
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["EmployeeSex"])),   //性别
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["EmployeeDuty"])),   //职务
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["IdentityNumber"])),   //身份证号
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["EducationLevel"])),   //文化程度
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["EmployeeJob"])),   //现从事专业
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["JobCertificate"])),   //岗位证书
+                                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dataRow["Remark"]))   //建造师注册证号及有效期
                                         );
                 }
 
