@@ -79,7 +79,7 @@ namespace SelraTra.Credit
              if ((dt2 != null) && (dt2.Rows.Count > 0))
                  AdditionalCheckOpinion = PublicFuction.CNullToStr(dt2.Rows[0]["CheckRemark"]);
 
-             str = str + "<a name=\"Progress\" href=\"#\" onclick=\"SeeProgress(" + LongcheckStatus + ",'" + AdditionalCheckOpinion + "');return false;\">进度</a>";
+             str = str + "<a name=\"Progress\" href=\"#\" onclick=\"SeeProgress(" + LongcheckStatus + ",'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(AdditionalCheckOpinion)) + "');return false;\">进度</a>";
 
              return str;
          }
