@@ -95,6 +95,14 @@ namespace SelraTra.CreditManage
             }
             else
             {
+                foreach (Worksheet sheet in workbook.Worksheets)
+                {
+                    if (sheet.Cells.MaxRow > 0 && sheet.Cells.MaxColumn > 0 && !CheckDt(sheet.Cells.ExportDataTableAsString(0, 0, sheet.Cells.MaxRow + 1, sheet.Cells.MaxColumn + 1, true)))
+                    {
+                        Response.Write("<script>parent.Upload.Error('上传的文件格式不正确');</script>");
+                        return;
+                    }
+                }
                 ParameterList deleteParameters = new ParameterList();
                 deleteParameters.addParameter("@developId", SqlDbType.VarChar, 50, developId);
                 deleteParameters.addParameter("@UserID", SqlDbType.VarChar, 50, UserID);
