@@ -331,7 +331,7 @@ namespace SelraTra.CreditManage
 
 
                         //时间
-                        string filePrefix = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string filePrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         //企业介绍信息
                         string fileToUpload = "";
                         //内控情况
@@ -372,7 +372,7 @@ namespace SelraTra.CreditManage
                 }
                 catch (Exception)
                 {
-                    Response.Write("{code:1,message:'success'}");
+                    Response.Write(GetUTF8FileName("{code:-1,message:'文件上传失败！'}"));
                 }
 
                 Response.End();
@@ -460,7 +460,7 @@ namespace SelraTra.CreditManage
                             sb.AppendFormat(dt.Columns[i].ColumnName + "§" + DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
                         }
                         else
-                            sb.AppendFormat(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
+                            sb.Append(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
                     }
                     Response.Clear();
                     Response.Write(sb.ToString().TrimEnd('∮'));
@@ -526,7 +526,7 @@ namespace SelraTra.CreditManage
                                 sb.AppendFormat(ds.Tables[0].Columns[i].ColumnName + "§0" + "∮");
                             }
                             else
-                                sb.AppendFormat(ds.Tables[0].Columns[i].ColumnName + "§" + ds.Tables[0].Rows[0][i].ToString() + "∮");
+                                sb.Append(ds.Tables[0].Columns[i].ColumnName + "§" + ds.Tables[0].Rows[0][i].ToString() + "∮");
 
                         }
 
@@ -548,7 +548,7 @@ namespace SelraTra.CreditManage
                                 sb.AppendFormat(dt.Columns[i].ColumnName + "§0" + "∮");
                             }
                             else
-                                sb.AppendFormat(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
+                                sb.Append(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
                         }
                         Response.Clear();
                         Response.Write("2" + sb.ToString().TrimEnd('∮'));
@@ -566,7 +566,7 @@ namespace SelraTra.CreditManage
             else if (!string.IsNullOrEmpty(resourceID))
             {
                 //查询是否已有开发主体信息
-                DataTable TempDt = new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), resourceID);
+                DataTable TempDt = new WebResourceActivity().GetWebResourceActivity(userid, resourceID);
 
                 if (TempDt != null && TempDt.Rows != null && TempDt.Rows.Count > 0)
                 {
