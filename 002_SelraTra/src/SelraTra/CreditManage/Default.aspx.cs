@@ -52,6 +52,12 @@ namespace SelraTra.CreditManage
                 string id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
                 ReturnCode code = new ReturnCode();
+                if (!IsOwnRecord(id))
+                {
+                    code.Code = -1;
+                    code.Summary = "无权操作该记录";
+                }
+                else
                 switch (typeId)
                 {
                     case "1":
@@ -78,7 +84,12 @@ namespace SelraTra.CreditManage
                 ParameterList prjParame = new ParameterList();
                 prjParame.addParameter("@id", SqlDbType.Int, 20, id);
                 DataSource.Query(strExistsPrjSql, prjParame, dtExistsPrjSql);
-                if (dtExistsPrjSql.Rows.Count > 0) //项目有附件没上传也会被禁止
+                if (!IsOwnRecord(id))
+                {
+                    code.Code = -1;
+                    code.Summary = "无权操作该记录";
+                }
+                else if (dtExistsPrjSql.Rows.Count > 0) //项目有附件没上传也会被禁止
                 {
                     prjname = "\"" + dtExistsPrjSql.Rows[0]["ProjectName"].ToString() + "\"";
                     if (dtExistsPrjSql.Rows.Count > 1)
@@ -220,6 +231,17 @@ or Filesocialsecurity =''
                 string typeId = Request.QueryString["typeId"];
             }
         }
+        private bool IsOwnRecord(string id)
+        {
+            if (Session["WEBUserID"] == null) return false;
+            DataTable dtOwn = new DataTable();
+            ParameterList ownParame = new ParameterList();
+            ownParame.addParameter("@id", SqlDbType.Int, 20, id);
+            ownParame.addParameter("@MemberID", SqlDbType.Int, 20, Session["WEBUserID"].ToString());
+            DataSource.Query("select ID from Register_WebResourceActivity where ID=@id and MemberID=@MemberID", ownParame, dtOwn);
+            return dtOwn.Rows.Count > 0;
+        }
+
         /// <summary>
         /// 根据得分顺序获取等级
         /// </summary>
@@ -268,25 +290,25 @@ or Filesocialsecurity =''
                     if (status == 0 || status == 1 || status == 4)
                     {
                         sb.AppendFormat(@"<tr typeId='{4}' trId='{5}' origin='{7}'><td><a href='#'  style='font-size:13px;' class='look'>{0}</a></td><td style='font-size:13px;'>{1}</td><td style='font-size:13px;'>{2}</td> <td style='font-size:13px;'>{6}</td>   <td style='font-size:13px;'>{3}</td></tr>",
-                        PublicFuction.CNullToStr(row["Title"]),
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),
                         PublicFuction.CNullToDateString(row["ReportDate"]),
                         GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
                         GetOperate(status, row),
                         row["TypeID"].ToString(),
                         row["ID"].ToString(),
-                         getRemark(row, row["ID"].ToString()),
+                         HttpUtility.HtmlEncode(getRemark(row, row["ID"].ToString())),
                           row["developInfoOrigin"].ToString());
                     }
                     else
                     {
                         sb.AppendFormat(@"<tr typeId='{4}' trId='{5}' origin='{7}'><td style='font-size:13px;'>{0}</td><td style='font-size:13px;'>{1}</td><td style='font-size:13px;'>{2}</td>   <td style='font-size:13px;'>{6}</td><td style='font-size:13px;'>{3}</td></tr>",
-                         PublicFuction.CNullToStr(row["Title"]),
+                         HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),
                          PublicFuction.CNullToDateString(row["ReportDate"]),
                          GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
                          GetOperate(status, row),
                         row["TypeID"].ToString(),
                         row["ID"].ToString(),
-                        getRemark(row, row["ID"].ToString()),
+                        HttpUtility.HtmlEncode(getRemark(row, row["ID"].ToString())),
                          row["developInfoOrigin"].ToString());
                     }
                 }
