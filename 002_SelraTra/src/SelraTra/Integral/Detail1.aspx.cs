@@ -23,7 +23,7 @@ namespace SelraTra.Integral
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Session["PageIndex"] = "1";
+            if (!IsPostBack) Session["PageIndex"] = "1";
             bindData();
         }
         private void bindData()
