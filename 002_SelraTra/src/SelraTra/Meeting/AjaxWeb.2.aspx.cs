@@ -58,7 +58,6 @@ namespace SelraTra.Meeting
                     sb.AppendLine("</li>");
                     break;
                 case 2:
-                    sb.AppendLine(GetAgencyHtml(dr["agencyId"].ToString(), dr["agencyIds"].ToString(), dr["agencyNames"].ToString()));
                     break;
                 case 3:
                     //申请酒店
