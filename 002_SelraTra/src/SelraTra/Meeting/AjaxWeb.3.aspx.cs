@@ -34,15 +34,15 @@ namespace SelraTra.Meeting
             hSB.AppendLine("<input type='radio' value='1' name='MemberProperty" + ctrlIndex + "' id='MemberProperty" + ctrlIndex + "_1' onclick='SetMemberProperty(1,this)' " + radio1 + "  />");
             hSB.AppendLine("<label ID='lblMemberProperty" + ctrlIndex + "_1' for='MemberProperty" + ctrlIndex + "_1' disabled='disabled'>");
             hSB.AppendLine("    所持证书<select name='Certificate' id='Certificate" + ctrlIndex + "' " + strDisable + " datatype=\"Require\"  min=\"1\" max=\"10\" msg=\"请选择持有证书\" >" + this.GetCertificate(Member["Certificate"].ToString()) + "</select><br>");
-            hSB.AppendLine("    &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;证书编号<input type=\"text\"  name=\"CertificateNo\" id=\"CertificateNo" + ctrlIndex + "\" " + strDisable + " maxlength=\"100\" class=\"SPT\" value=\"" + Member["CertificateNo"].ToString() + "\"  datatype=\"LimitB\" min=\"1\" msg=\"请输入所持证书编号\" />");
+            hSB.AppendLine("    &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;证书编号<input type=\"text\"  name=\"CertificateNo\" id=\"CertificateNo" + ctrlIndex + "\" " + strDisable + " maxlength=\"100\" class=\"SPT\" value=\"" + HttpUtility.HtmlEncode(Member["CertificateNo"].ToString()) + "\"  datatype=\"LimitB\" min=\"1\" msg=\"请输入所持证书编号\" />");
             hSB.AppendLine("    发证日期<input type=\"text\"  name=\"CertificateDate\" id=\"CertificateDate" + ctrlIndex + "\" " + strDisable + " maxlength=\"100\" class=\"UTB Wdate\"   onfocus=\"WdatePicker()\"  value=\"" + COSystemLib.Base.PublicFuction.CNullToDate(Member["CertificateDate"], "yyyy-MM-dd") + "\" style=\"width:100px\"  datatype=\"LimitB\" min=\"1\" msg=\"请输入发证日期\" />");
             hSB.AppendLine("</label><br/>");
 
             hSB.AppendLine("<input type='radio' value='2' name='MemberProperty" + ctrlIndex + "' id='MemberProperty" + ctrlIndex + "_2' onclick='SetMemberProperty(2,this)' " + radio2 + "/>");
             hSB.AppendLine("<label ID='lblMemberProperty" + ctrlIndex + "_2' for='MemberProperty" + ctrlIndex + "_2' disabled='disabled'>");
-            hSB.AppendLine("    任职项目名称<input type=\"text\"  name='OfficeProjectName'   id='OfficeProjectName" + ctrlIndex + "' " + strDisable + "  datatype=\"LimitB\" min=\"1\" msg=\"请输入任职项目名称\" value='" + Member["OfficeProjectName"].ToString() + "' />");
-            hSB.AppendLine("    任职项目地址<input type=\"text\"  name='OfficeProjectAddress' id='OfficeProjectAddress" + ctrlIndex + "' " + strDisable + "  style=\"width:250px\"   datatype=\"LimitB\" min=\"1\" msg=\"请输入任职项目地址\" value='" + Member["OfficeProjectAddress"].ToString() + "' /><br/>");
-            hSB.AppendLine("    &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;连续在岗年限<input type=\"text\"  name='ProjectTitleYears' id='ProjectTitleYears" + ctrlIndex + "' " + strDisable + "   datatype=\"Number\" min=\"0\" msg=\"连续在岗年限必须为数字\" value='" + Member["ProjectTitleYears"].ToString() + "' />");
+            hSB.AppendLine("    任职项目名称<input type=\"text\"  name='OfficeProjectName'   id='OfficeProjectName" + ctrlIndex + "' " + strDisable + "  datatype=\"LimitB\" min=\"1\" msg=\"请输入任职项目名称\" value='" + HttpUtility.HtmlEncode(Member["OfficeProjectName"].ToString()) + "' />");
+            hSB.AppendLine("    任职项目地址<input type=\"text\"  name='OfficeProjectAddress' id='OfficeProjectAddress" + ctrlIndex + "' " + strDisable + "  style=\"width:250px\"   datatype=\"LimitB\" min=\"1\" msg=\"请输入任职项目地址\" value='" + HttpUtility.HtmlEncode(Member["OfficeProjectAddress"].ToString()) + "' /><br/>");
+            hSB.AppendLine("    &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;连续在岗年限<input type=\"text\"  name='ProjectTitleYears' id='ProjectTitleYears" + ctrlIndex + "' " + strDisable + "   datatype=\"Number\" min=\"0\" msg=\"连续在岗年限必须为数字\" value='" + HttpUtility.HtmlEncode(Member["ProjectTitleYears"].ToString()) + "' />");
 
             hSB.AppendLine("</label><br/>");
             hSB.AppendLine("<input type='radio' value='3' name='MemberProperty" + ctrlIndex + "' id='MemberProperty" + ctrlIndex + "_3' onclick='SetMemberProperty(3,this)' " + radio3 + "/>");
@@ -221,7 +221,7 @@ namespace SelraTra.Meeting
                     return "{value:" + rc2.Code + ",text:\"" + Microsoft.JScript.GlobalObject.escape(rcMsg).Replace("\\", "\\\\") + "\"}";  
                 }
             }
-            catch (EvaluateException aex)
+            catch (Exception aex)
             {
                 return "{value:1,text:\"" + Microsoft.JScript.GlobalObject.escape(aex.Message).Replace("\\", "\\\\") + "\"}";
             }
@@ -320,6 +320,10 @@ namespace SelraTra.Meeting
                     {
                         studentIDBuilder.Append(PublicFuction.CNullToInt(ht["ID" + i]) + ",");
                     }
+                    else
+                    {
+                        throw new Exception("报名信息保存异常");
+                    }
                 }
                 else
                 {
@@ -338,6 +342,10 @@ namespace SelraTra.Meeting
                     else if (rc.Code == -10)
                     {
                         throw new Exception("不得重复报名！");
+                    }
+                    else if (rc.Code < 0)
+                    {
+                        throw new Exception("报名信息保存异常");
                     }
                 }
                 i++;
