@@ -487,7 +487,7 @@ namespace SelraTra.Meeting
             else
             {
 
-                return "({ID:\"0\",RegisterID:\"" + RegisterID + "\"})";
+                return "({ID:\"0\",RegisterID:\"" + HttpUtility.JavaScriptStringEncode(RegisterID) + "\"})";
             }
         }
 
@@ -605,7 +605,7 @@ namespace SelraTra.Meeting
             }
             catch (Exception)
             {
-                Response.Write("{code:1,message:'success'}");
+                Response.Write(GetUTF8FileName("{code:-1,message:'附件上传失败！'}"));
             }
             finally
             {
