@@ -21,6 +21,11 @@ namespace SelraTra.Meeting
             {
 
                 DataTable dt = new RegisterManagerLib.Meeting_MemberRegister().QueryByMemberRegisterID(MemberRegisterID);
+                DataTable raw = dt.Copy(); // GetMemberProperty encodes its own values
+                foreach (DataRow row in dt.Rows)
+                    foreach (DataColumn col in dt.Columns)
+                        if (col.DataType == typeof(string) && !col.ReadOnly && row[col] != DBNull.Value)
+                            row[col] = System.Web.HttpUtility.HtmlEncode(row[col].ToString());
                 DataTable dtproperty = new COSystemLib.Ado.SystemParamValue().queryParam(10400501L);
                 DataTable dtEducation = new COSystemLib.Ado.SystemParamValue().queryParam(5L);
                 DataTable dtMajor = new COSystemLib.Ado.SystemParamValue().queryParam(10400562L);
@@ -77,7 +82,7 @@ namespace SelraTra.Meeting
                             strJson.AppendLine("         <table width=\"100%\" cellpadding=\"0\" cellspacing=\"1\" border=\"0\"> ");
                             strJson.AppendLine("             <tr>");
                             strJson.AppendLine("                 <td colspan='2'>");
-                            strJson.AppendLine(GetMemberProperty(dt.Rows[i], dt.Rows[i]["ID"].ToString(), false));
+                            strJson.AppendLine(GetMemberProperty(raw.Rows[i], dt.Rows[i]["ID"].ToString(), false));
                             strJson.AppendLine("                 </td>");
                             strJson.AppendLine("             </tr>");
                             strJson.AppendLine("             <tr>");
