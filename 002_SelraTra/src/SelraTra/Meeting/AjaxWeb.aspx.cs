@@ -340,7 +340,7 @@ namespace SelraTra.Meeting
                 string PayModeShow = "11110000";
                 // Warm tips and pay modes come from the first training row's ResourceID. When no
                 // row matches, both are sent empty.
-                DataTable dtWarmTips = new MemberRegister().GetReportPrintMap(" and B.ID=" + training.Rows[0]["ResourceID"]); //会议地点id
+                DataTable dtWarmTips = training.Rows.Count > 0 ? new MemberRegister().GetReportPrintMap(" and B.ID=" + training.Rows[0]["ResourceID"]) : new DataTable(); //会议地点id
                 WarmTips = dtWarmTips.Rows.Count > 0 ? dtWarmTips.Rows[0]["WarmTips"].ToString() : "";
                 
                 PayModeShow = dtWarmTips.Rows.Count > 0 ? dtWarmTips.Rows[0]["PayModeShow"].ToString() : "";
