@@ -123,7 +123,7 @@ namespace SelraTra
                 foreach (HttpPostedFile file in list)
                 {
                     if (file.ContentLength > 104857600) fileFlag1 += 1;
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(file.FileName)) < 0) fileFlag2 += 1;
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(file.FileName), StringComparer.OrdinalIgnoreCase)) fileFlag2 += 1;
                 }
                 string sizeMessage = fileFlag1 > 0 ? "有" + fileFlag1 + "个文件超出100M" : "";
                 string typeMessage = fileFlag2 > 0 ? "有" + fileFlag2 + "个文件超出范围，请上传" + fileTypes + "类型文件。" : "";
