@@ -86,6 +86,8 @@ namespace SelraTra
                 {
                     // 验证码不匹配
                     string vc = user == null ? "" : user["VerificationCode"].ToString();
+                    // 验证码仅可使用一次，校验后即替换为新的未发送验证码
+                    SendVerificationCode(this.Context, RegisterID, "", GenerateVerificationCode());
                     if (vc != Request["VerificationCode"].ToString())
                     {
                         retCode.Code = -1;
@@ -93,8 +95,6 @@ namespace SelraTra
                     }
                     else
                     {
-                        if (!string.IsNullOrWhiteSpace(RegisterMobile))
-                            SendRegisterMobile(Request["UserName"].ToString(), RegisterMobile);
                         DataTable dtUser = MemberGet(RegisterID, PassWord);
                         if (dtUser.Rows.Count == 0)
                         {
@@ -103,6 +103,8 @@ namespace SelraTra
                         }
                         else
                         {
+                            if (!string.IsNullOrWhiteSpace(RegisterMobile))
+                                SendRegisterMobile(Request["UserName"].ToString(), RegisterMobile);
                             SetLogin(dtUser.Rows[0], RegisterID);
                             string chargePwdDate = dtUser.Rows[0]["ChargePwdDate"].ToString();
                             DateTime pwdDate = !string.IsNullOrEmpty(chargePwdDate) ? PublicFuction.CNullToDate(dtUser.Rows[0]["ChargePwdDate"].ToString()) : DateTime.MinValue;
