@@ -94,6 +94,18 @@ namespace SelraTra.NorsalixCreditPlatform
                     DataSource.RunProc("Credit_GetMainID", pl, tlb);
                     MainID = PublicFuction.CNullToStr(tlb.Rows[0]["ID"]);
                 }
+                foreach (Worksheet sheet in workbook.Worksheets)
+                {
+                    if (sheet.Cells.MaxRow <= 0 || sheet.Cells.MaxColumn <= 0)
+                    {
+                        continue;
+                    }
+                    if (!CheckDt(sheet.Cells.ExportDataTableAsString(0, 0, sheet.Cells.MaxRow + 1, sheet.Cells.MaxColumn + 1, true)))
+                    {
+                        Response.Write("<script>parent.Upload.Error('上传的文件格式不正确');</script>");
+                        return;
+                    }
+                }
                 string clearSql = "delete from  CreditProject where MainID=@MainID;delete from Wygl_Charge_CalcError where UserID=@UserID";
                 ParameterList clearParams = new ParameterList();
                 clearParams.addParameter("@MainID", SqlDbType.NVarChar, 20, MainID);
