@@ -488,7 +488,7 @@ namespace SelraTra.NorsalixCreditPlatform
         private bool IsAllowedFileType(string fileName)
         {
             string ext = Path.GetExtension(fileName);
-            return !string.IsNullOrEmpty(ext) && fileTypes.Split('|').Contains(ext);
+            return !string.IsNullOrEmpty(ext) && fileTypes.Split('|').Contains(ext, StringComparer.OrdinalIgnoreCase);
         }
 
 
