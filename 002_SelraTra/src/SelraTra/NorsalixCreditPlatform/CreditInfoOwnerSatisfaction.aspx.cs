@@ -139,7 +139,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.ContentLength > 104857600) { Wrong_size++; }; //文件大于100M
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.FileName)) < 0) { Wrong_Type++; };
+                        if (fileTypes.IndexOf(Path.GetExtension(attach.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
@@ -158,8 +158,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         var flollName = Path.GetFileName(attach.FileName);
-                        attach.SaveAs(FilePath + XJPathDetail1 + flollName);
-                        AddFileToData(Request.Form["PublicityFile"], flollName, XJPathDetail1 + flollName, attach.ContentLength.ToString());
+                        var saveName = Guid.NewGuid().ToString("N") + "_" + flollName;
+                        attach.SaveAs(FilePath + XJPathDetail1 + saveName);
+                        AddFileToData(Request.Form["PublicityFile"], flollName, XJPathDetail1 + saveName, attach.ContentLength.ToString());
                     }
 
                 }
@@ -177,7 +178,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.Value.ContentLength > 104857600) { Wrong_size++; }
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName)) < 0) { Wrong_Type++; };
+                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
@@ -196,8 +197,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         var flollName = Path.GetFileName(attach.Value.FileName);
-                        attach.Value.SaveAs(FilePath + XJPathDetail1 + flollName);
-                        AddFileToData(file.Key.Split('_')[1], flollName, XJPathDetail1 + flollName, attach.Value.ContentLength.ToString());
+                        var saveName = Guid.NewGuid().ToString("N") + "_" + flollName;
+                        attach.Value.SaveAs(FilePath + XJPathDetail1 + saveName);
+                        AddFileToData(file.Key.Split('_')[1], flollName, XJPathDetail1 + saveName, attach.Value.ContentLength.ToString());
                     }
 
                 }
@@ -214,7 +216,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.Value.ContentLength > 104857600) { Wrong_size++; }
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName)) < 0) { Wrong_Type++; };
+                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
@@ -233,8 +235,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         var flollName = Path.GetFileName(attach.Value.FileName);
-                        attach.Value.SaveAs(FilePath + XJPathDetail1 + flollName);
-                        AddFileToData(file.Key.Split('_')[1], flollName, XJPathDetail1 + flollName, attach.Value.ContentLength.ToString());
+                        var saveName = Guid.NewGuid().ToString("N") + "_" + flollName;
+                        attach.Value.SaveAs(FilePath + XJPathDetail1 + saveName);
+                        AddFileToData(file.Key.Split('_')[1], flollName, XJPathDetail1 + saveName, attach.Value.ContentLength.ToString());
                     }
                 }
 
