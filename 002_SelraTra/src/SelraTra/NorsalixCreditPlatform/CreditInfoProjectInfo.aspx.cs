@@ -53,7 +53,8 @@ namespace SelraTra.NorsalixCreditPlatform
             }
             origin = HelpFunction.DecodeBase64("utf-8", Request.QueryString["origin"]);
             DataTable dt2 = creditInfoBll.GetCreditInfoReportingInfoById(id);
-            if (dt2 != null && dt2.Rows != null && dt2.Rows.Count > 0)
+            if (dt2 != null && dt2.Rows != null && dt2.Rows.Count > 0
+                && PublicFuction.CNullToStr(dt2.Rows[0]["CreateMemberID"]) == PublicFuction.CNullToStr(Session["WEBUserID"]))
             {
                 isGet = true;
                 row = dt2.Rows[0];
