@@ -30,7 +30,8 @@ namespace SelraTra.NorsalixCreditPlatform
                 }
             }
             DataTable dt2 = creditInfoBll.GetCreditInfoReportingInfoById(id);
-            if (dt2 != null && dt2.Rows != null && dt2.Rows.Count > 0)
+            if (dt2 != null && dt2.Rows != null && dt2.Rows.Count > 0
+                && PublicFuction.CNullToStr(dt2.Rows[0]["CreateMemberID"]) == PublicFuction.CNullToStr(Session["WEBUserID"]))
             {
                 row = dt2.Rows[0];
             }
