@@ -71,8 +71,13 @@ namespace SelraTra
 
                 
 
-                this.AddFileList(files, Request.Form);
-                if (this.FileLogoCount > 1)
+                re = this.AddFileList(files, Request.Form);
+                if (re.code < 0)
+                {
+                    Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = re.message }));
+                    Response.End();
+                }
+                else if (this.FileLogoCount > 1)
                 {
                     Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = "头像最多只能上传一张" }));
                     Response.End();
@@ -171,8 +176,9 @@ namespace SelraTra
                 {
                     HttpPostedFile f = file;
                     string fileName = System.IO.Path.GetFileName(f.FileName);
-                    f.SaveAs(path + relatePath + fileName);
-                    this.AddFileToData(fileId, fileName, relatePath + fileName, f.ContentLength.ToString());
+                    string saveName = Guid.NewGuid().ToString("N") + fileName;
+                    f.SaveAs(path + relatePath + saveName);
+                    this.AddFileToData(fileId, fileName, relatePath + saveName, f.ContentLength.ToString());
 
                 }
 
