@@ -60,7 +60,7 @@ namespace SelraTra.PractitionersInfo
                     if (dt2 != null && dt2.Rows != null && dt2.Rows.Count > 0)
                     {
                         row1 = dt2.Rows[0];
-                        row2 = dt2.Rows[1];
+                        row2 = dt2.Rows.Count > 1 ? dt2.Rows[1] : null;
                     }
                 }
             }
@@ -94,12 +94,12 @@ namespace SelraTra.PractitionersInfo
                 string[] col = colName.Split('_');
                 if (col.Count() > 1)
                 {
-                    if (col[1].Contains("0") || col[1].Contains("2"))
+                    if (row1 != null && (col[1].Contains("0") || col[1].Contains("2")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row1[col[0]])))
                             return PublicFuction.CNullToStr(row1[col[0]]);
                     }
-                    if (col[1].Contains("1") || col[1].Contains("3"))
+                    if (row2 != null && (col[1].Contains("1") || col[1].Contains("3")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row2[col[0]])))
                             return PublicFuction.CNullToStr(row2[col[0]]);
