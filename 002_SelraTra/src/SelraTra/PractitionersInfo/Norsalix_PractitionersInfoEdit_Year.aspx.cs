@@ -79,7 +79,7 @@ namespace SelraTra.PractitionersInfo
                     {
                         row1 = data1.Rows[0];//本年度
 
-                        row2 = data1.Rows[1];//去年
+                        row2 = data1.Rows.Count > 1 ? data1.Rows[1] : null;//去年
                     }
                 }
             }
@@ -121,7 +121,7 @@ namespace SelraTra.PractitionersInfo
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row1[array[0]])))
                             return PublicFuction.CNullToStr(row1[array[0]]);
                     }
-                    if (array[1].Contains("1") || array[1].Contains("3"))
+                    if (row2 != null && (array[1].Contains("1") || array[1].Contains("3")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row2[array[0]])))
                             return PublicFuction.CNullToStr(row2[array[0]]);
