@@ -75,7 +75,8 @@ namespace SelraTra.PractitionersInfo
                     {
                         row1 = data1.Rows[0];//本年度
 
-                        row2 = data1.Rows[1];//去年
+                        if (data1.Rows.Count > 1)
+                            row2 = data1.Rows[1];//去年
                     }
                 }
             }
@@ -112,12 +113,12 @@ namespace SelraTra.PractitionersInfo
                 string[] array = colName.Split('_');
                 if (array.Count() > 1)
                 {
-                    if (array[1].Contains("0") || array[1].Contains("2"))
+                    if (row1 != null && (array[1].Contains("0") || array[1].Contains("2")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row1[array[0]])))
                             return PublicFuction.CNullToStr(row1[array[0]]);
                     }
-                    if (array[1].Contains("1") || array[1].Contains("3"))
+                    if (row2 != null && (array[1].Contains("1") || array[1].Contains("3")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row2[array[0]])))
                             return PublicFuction.CNullToStr(row2[array[0]]);
