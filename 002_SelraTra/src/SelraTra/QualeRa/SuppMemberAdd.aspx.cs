@@ -96,7 +96,7 @@ namespace SelraTra.QualeRa {
                                                                                          <input type='text'  value='{0}' maxlength='10' class='LPT' name='ContactPanyName1'/></td>
                                                                                 <td><input type='text'  value='{1}' maxlength='12' class='IPT' name='ContactName1'/></td>
                                                                                 <td><input type='text'  value='{2}' maxlength='10' class='IPT' name='ContactMobile1'/></td>
-                                                                          </tr>", item.Attribute("ContactPanyName") == null ? "" : item.Attribute("ContactPanyName").Value, item.Attribute("ContactName") == null ? "" : item.Attribute("ContactName").Value, item.Attribute("ContactMobile") == null ? "" : item.Attribute("ContactMobile").Value);
+                                                                          </tr>", Server.HtmlEncode(item.Attribute("ContactPanyName") == null ? "" : item.Attribute("ContactPanyName").Value), Server.HtmlEncode(item.Attribute("ContactName") == null ? "" : item.Attribute("ContactName").Value), Server.HtmlEncode(item.Attribute("ContactMobile") == null ? "" : item.Attribute("ContactMobile").Value));
                             }
                         }
 
