@@ -230,7 +230,7 @@ namespace SelraTra.Review
                 {
 
 
-                    Response.Write("{code:1,message:'success'}");
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件失败！'}"));
 
                 }
                 Response.End();
@@ -265,7 +265,7 @@ namespace SelraTra.Review
                 {
                     row = dt.Rows[0];
                     //修改时，如果不是管理员，那么操作人必须是申请发布人
-                    if (string.IsNullOrEmpty(userID) && PublicFuction.CNullToStr(row["CreateUserID"]) != userID && jumptype != "web")
+                    if ((string.IsNullOrEmpty(userID) || PublicFuction.CNullToStr(row["CreateUserID"]) != userID) && jumptype != "web")
                     {
                         string path = (Request.ApplicationPath == "/" ? "" : Request.ApplicationPath);
                         Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");
@@ -528,8 +528,8 @@ namespace SelraTra.Review
                                 sb.AppendFormat(@"<tr><td rowspan='2'>联系人<br /><br /><a href='#' onclick='return DelContact(this);'>删除</a>
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>",
-                                        ele.Attribute("ContactName") == null ? "" : ele.Attribute("ContactName").Value, ele.Attribute("ContactTelephone") == null ? "" : ele.Attribute("ContactTelephone").Value,
-                                       ele.Attribute("ContactMobile") == null ? "" : ele.Attribute("ContactMobile").Value, ele.Attribute("ContactMail") == null ? "" : ele.Attribute("ContactMail").Value);
+                                        HttpUtility.HtmlEncode(ele.Attribute("ContactName") == null ? "" : ele.Attribute("ContactName").Value), HttpUtility.HtmlEncode(ele.Attribute("ContactTelephone") == null ? "" : ele.Attribute("ContactTelephone").Value),
+                                       HttpUtility.HtmlEncode(ele.Attribute("ContactMobile") == null ? "" : ele.Attribute("ContactMobile").Value), HttpUtility.HtmlEncode(ele.Attribute("ContactMail") == null ? "" : ele.Attribute("ContactMail").Value));
                             }
                         }
                     }
