@@ -35,6 +35,7 @@ namespace SelraTra.Review
                 string id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
                 COSystemLib.Base.ReturnCode returnCode = new COSystemLib.Base.ReturnCode();
+                if (OwnsRecord(id))
                 switch (typeId)
                 {
                     case "1":
@@ -57,7 +58,7 @@ namespace SelraTra.Review
                 //上报数据          
                 string id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
-                COSystemLib.Base.ReturnCode returnCode = new RegisterManager.Activity.WebResourceActivity().UpdateWebResourceActivityStatus("2", id);
+                COSystemLib.Base.ReturnCode returnCode = OwnsRecord(id) ? new RegisterManager.Activity.WebResourceActivity().UpdateWebResourceActivityStatus("2", id) : new COSystemLib.Base.ReturnCode();
                 Response.Clear();
                 Response.Write(
                     Newtonsoft.Json.JsonConvert.SerializeObject(new
@@ -135,9 +136,9 @@ namespace SelraTra.Review
                     if (status == 0 || status == 1 || status == 4)
                     {
                         strBulider.AppendFormat("<tr typeId='{4}' trId='{5}'><td><a href='#'  class='look'>{0}</a></td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                           PublicFuction.CNullToStr(row["Title"]),//title
+                           HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),//title
                             PublicFuction.CNullToDateString(row["CreateDate"]),                      //创建时间
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
+                            GetStatusStr(status, HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))),
                             GetOperate(status, row),
                             row["TypeID"].ToString(),
                              row["ID"].ToString()
@@ -146,9 +147,9 @@ namespace SelraTra.Review
                     else
                     {
                         strBulider.AppendFormat("<tr typeId='{4}' trId='{5}'><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                           PublicFuction.CNullToStr(row["Title"]),//title
+                           HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),//title
                             PublicFuction.CNullToDateString(row["CreateDate"]),                      //创建时间
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
+                            GetStatusStr(status, HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))),
                             GetOperate(status, row),
                             row["TypeID"].ToString(),
                              row["ID"].ToString()
@@ -158,6 +159,17 @@ namespace SelraTra.Review
             }
             return strBulider.ToString();
 
+        }
+        private bool OwnsRecord(string id)
+        {
+            if (Session["WEBUserID"] == null || string.IsNullOrEmpty(id)) return false;
+            DataTable table = new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), null);
+            if (table == null) return false;
+            foreach (DataRow row in table.Rows)
+            {
+                if (row["ID"].ToString() == id) return true;
+            }
+            return false;
         }
         private string GetStatusStr(int status, string remark, string endremark)
         {
