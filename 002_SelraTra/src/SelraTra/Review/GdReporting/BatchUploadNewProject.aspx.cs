@@ -82,6 +82,16 @@ namespace SelraTra.Review.GdReporting
             }
             else
             {
+                foreach (Aspose.Cells.Worksheet sheet in workbook.Worksheets)
+                {
+                    if (sheet.Cells.MaxRow <= 0 || sheet.Cells.MaxColumn <= 0)
+                        continue;
+                    if (!CheckDt(sheet.Cells.ExportDataTableAsString(0, 0, sheet.Cells.MaxRow + 1, sheet.Cells.MaxColumn + 1, true)))
+                    {
+                        Response.Write("<script>parent.Upload.Error('上传的文件格式不正确');</script>");
+                        return;
+                    }
+                }
                 string sql = "delete from  Register_CompanyProject where developId=@developId;delete from Wygl_Charge_CalcError where UserID=@UserID";
                 ParameterList deleteParams = new ParameterList();
                 deleteParams.addParameter("@developId", SqlDbType.NVarChar, 50, developId);
@@ -203,6 +213,12 @@ namespace SelraTra.Review.GdReporting
                     AddErrorLog("导入项目第[" + (i + 1) + "]条数据失败！原因：每个物业业态小类都必须拥有建筑面积等数据！", userId);
                     continue;
                 }
+                if (arr1.Length < arr2.Length)
+                {
+                    aList[1]++;
+                    AddErrorLog("导入项目第[" + (i + 1) + "]条数据失败！原因：每个物业业态小类都必须拥有物业业态大类数据！", userId);
+                    continue;
+                }
                 bool log = true;
                 StringBuilder xmlstr = new StringBuilder("<Root>");
                 
@@ -279,7 +295,7 @@ namespace SelraTra.Review.GdReporting
                     }
                   
                     //costStandard
-                    string costStandard = dt.Rows[i]["物业费标准"].ToString().Equals("")?"0":arr3[j].Trim();
+                    string costStandard = (dt.Rows[i]["物业费标准"].ToString().Equals("") || j >= arr3.Length)?"0":arr3[j].Trim();
                     float cSresult;
                     bool cS = float.TryParse(costStandard, out cSresult);
                     if (string.IsNullOrEmpty(costStandard) || !cS)
@@ -287,7 +303,7 @@ namespace SelraTra.Review.GdReporting
                         costStandard = "0";
                     }
 
-                    string ContractCapital = dt.Rows[i]["合同总金额（元）"].ToString().Equals("") ? "0" : arr5[j].Trim();
+                    string ContractCapital = (dt.Rows[i]["合同总金额（元）"].ToString().Equals("") || j >= arr5.Length) ? "0" : arr5[j].Trim();
 
                     float ccresult;
                     bool cc = float.TryParse(ContractCapital, out ccresult);
@@ -338,14 +354,14 @@ namespace SelraTra.Review.GdReporting
                     }
                     else
                     {
-                        if(!arr6[j].Trim().Equals(""))
+                        if(j < arr6.Length && !arr6[j].Trim().Equals(""))
                         {
                             aList[1]++;
                             AddErrorLog("导入项目第[" + (i + 1) + "]条数据失败！原因：非住宅物业的房屋总户数不填！", userId);
                             log = false;
                             break;
                         }
-                        if (!arr7[j].Trim().Equals(""))
+                        if (j < arr7.Length && !arr7[j].Trim().Equals(""))
                         {
                             aList[1]++;
                             AddErrorLog("导入项目第[" + (i + 1) + "]条数据失败！原因：非住宅物业的业主委员会情况不填！", userId);
