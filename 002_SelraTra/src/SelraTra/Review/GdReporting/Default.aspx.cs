@@ -35,7 +35,8 @@ namespace SelraTra.Review.GdReporting
                 switch (typeId)
                 {
                     case "1":
-                        rc = new CompanyDeveloperInfo().del(id);
+                        if (FindOwnRow("ID", id) != null)
+                            rc = new CompanyDeveloperInfo().del(id);
                         break;
                 }
                 Response.Clear();
@@ -46,7 +47,9 @@ namespace SelraTra.Review.GdReporting
             {
                 string developId = Request.QueryString["developId"];
                 string typeId = Request.QueryString["typeId"];
-                ReturnCode rc = new WebResourceActivity().GdUpdateWebResourceActivityStatus("2", developId);
+                DataRow own = FindOwnRow("developId", developId);
+                int ownStatus = own == null ? -1 : PublicFuction.CNullToInt(own["Status"]);
+                ReturnCode rc = (own != null && ownStatus != 2 && ownStatus != 3 && ownStatus != 5) ? new WebResourceActivity().GdUpdateWebResourceActivityStatus("2", developId) : new ReturnCode();
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rc.Code, Summary = rc.Summary }));
                 Response.End();
@@ -64,6 +67,22 @@ namespace SelraTra.Review.GdReporting
                 string id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
             }
+        }
+
+        private DataRow FindOwnRow(string column, string value)
+        {
+            if (Session["WEBUserID"] == null || string.IsNullOrEmpty(value))
+                return null;
+            DataTable dt = new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), null);
+            if (dt != null && dt.Rows != null)
+            {
+                foreach (DataRow row in dt.Rows)
+                {
+                    if (PublicFuction.CNullToStr(row[column]) == value)
+                        return row;
+                }
+            }
+            return null;
         }
 
         protected string GetCheckStr(List<string> list, int index)
@@ -105,15 +124,15 @@ namespace SelraTra.Review.GdReporting
                     if (status == 0 || status == 1 || status == 4)
                     {
                         str.AppendFormat(@"<tr typeId='{4}' trId='{5}' developId='{7}'><td><a href='#'  class='look' id={6}>{0}</a></td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                            PublicFuction.CNullToStr(row["Title"]), PublicFuction.CNullToDateString(row["CreateDate"]),
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])), GetOperate(status, row), row["TypeID"].ToString(), row["ID"].ToString(), row["resourceID"].ToString(), row["developId"].ToString());
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Title"])), PublicFuction.CNullToDateString(row["CreateDate"]),
+                            GetStatusStr(status, Server.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), Server.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))), GetOperate(status, row), row["TypeID"].ToString(), row["ID"].ToString(), row["resourceID"].ToString(), row["developId"].ToString());
 
                     }
                     else
                     {
                         str.AppendFormat(@"<tr typeId='{4}' trId='{5}'><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                            PublicFuction.CNullToStr(row["Title"]), PublicFuction.CNullToDateString(row["CreateDate"]),
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])), GetOperate(status, row), row["TypeID"].ToString(), row["ID"].ToString());
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Title"])), PublicFuction.CNullToDateString(row["CreateDate"]),
+                            GetStatusStr(status, Server.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), Server.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))), GetOperate(status, row), row["TypeID"].ToString(), row["ID"].ToString());
 
                     }
                 }
