@@ -82,7 +82,7 @@ namespace SelraTra.Review.GdReporting
             }
             else
             {
-                MyID = Session["WEBUserID"].ToString();
+                MyID = PublicFuction.CNullToStr(Session["WEBUserID"]);
             }
             if (method == "save")
             {
@@ -108,6 +108,11 @@ namespace SelraTra.Review.GdReporting
             }
             else if (method == "GetOldProject")
             {
+                if (!OwnsDeveloper(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 int code = developBll.CopyProject(MyID, developId, "1");
                 string content = GetProjects(developId);
 
@@ -117,6 +122,11 @@ namespace SelraTra.Review.GdReporting
             }
             else if (method == "setapplygood")
             {
+                if (!OwnsDeveloper(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 RegisterManager.Activity.CompanyDeveloperInfo developerInfo = new RegisterManager.Activity.CompanyDeveloperInfo();
                 COSystemLib.Base.ReturnCode retCode = developerInfo.SetApplygood(value, developId);
                 //调用更新信息数量
@@ -223,6 +233,16 @@ namespace SelraTra.Review.GdReporting
         }
 
 
+        private bool OwnsDeveloper(string developId)
+        {
+            if (Session["UserID"] != null) return true;
+            DataTable t = developBll.GetCompanyDeveloperInfoById(developId);
+            if (t == null || t.Rows == null || t.Rows.Count == 0) return false;
+            t = developBll.GetCompanyDeveloperInfo(PublicFuction.CNullToStr(t.Rows[0]["WebResourceActivityID"]));
+            return t != null && t.Rows != null && t.Rows.Count > 0 && Session["WEBUserID"] != null
+                && PublicFuction.CNullToStr(t.Rows[0]["CreateUserID"]) == Session["WEBUserID"].ToString();
+        }
+
         protected string GetProjects(string developId)
         {
             StringBuilder retBuilder = new StringBuilder();
@@ -257,22 +277,22 @@ namespace SelraTra.Review.GdReporting
                         <td class='Center'>{17}</td>
                         <td rowspan='{1}'>{18}</td>
                         </tr>",
-                        PublicFuction.CNullToStr(dr["ID"]),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["ID"])),
                         elements.Count(),
                         count1++,
-                        PublicFuction.CNullToStr(dr["Province"]),
-                        PublicFuction.CNullToStr(dr["City"]),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["Province"])),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["City"])),
                         PublicFuction.CNullToStr(dr["ProjectPosition"])=="1"?"是":"否",
-                        PublicFuction.CNullToStr(dr["ProjectName"]),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["ProjectName"])),
                         proMain[PublicFuction.CNullToInt(headEle.Attribute("LargePropertyType").Value)],
                         proSon[PublicFuction.CNullToInt(headEle.Attribute("PropertyType").Value)],
-                        headEle.Attribute("buildArea").Value,
-                        PublicFuction.CNullToStr(dr["ContractBeginDate"]),
-                        PublicFuction.CNullToStr(dr["ContractCloseDate"]),
+                        Server.HtmlEncode(headEle.Attribute("buildArea").Value),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["ContractBeginDate"])),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["ContractCloseDate"])),
                         proType[PublicFuction.CNullToInt(dr["ServiceType"])],
                         headEle.Attribute("CostStandard").Value,
                         headEle.Attribute("ContractCapital").Value,
-                        PublicFuction.CNullToStr(dr["EmployerNumber"]),
+                        Server.HtmlEncode(PublicFuction.CNullToStr(dr["EmployerNumber"])),
                         headEle.Attribute("HouseNumber").Value,
                         projcircs[PublicFuction.CNullToInt(headEle.Attribute("QwnersCommittee").Value)],
                         canSave ? "<a class='update' href='javascript:void(0);'>修改</a><a class='del' href='javascript:void(0);' style='float:none;margin-left:5px'>删除</a>" : "无"
