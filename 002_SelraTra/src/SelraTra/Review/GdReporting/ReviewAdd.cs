@@ -200,7 +200,7 @@ namespace SelraTra.Review.GdReporting
                 }
                 catch (Exception ep)
                 {
-                    Response.Write("{code:1,message:'success'}"); 
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件失败！'}")); 
                 }
                 Response.End();
             }
@@ -228,7 +228,7 @@ namespace SelraTra.Review.GdReporting
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     row = dt.Rows[0];
-                    if (string.IsNullOrEmpty(UserID) && PublicFuction.CNullToStr(row["CreateUserID"]) != UserID && this.jumptype != "web")
+                    if (!string.IsNullOrEmpty(UserID) && PublicFuction.CNullToStr(row["CreateUserID"]) != UserID && this.jumptype != "web")
                     {
                         string appPath = this.Request.ApplicationPath == "/" ? "" : this.Request.ApplicationPath;
                         Response.Write("<script type='text/javascript'>alert('你没有操作的权限！');");
@@ -268,7 +268,7 @@ namespace SelraTra.Review.GdReporting
                         for (int i = 0; i < memberDt.Columns.Count; i++)
                         {
                             if (memberDt.Columns[i].ColumnName == "FoundDate") 
-                            returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§" + DateTime.Parse(memberDt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                            returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(memberDt.Rows[0][i].ToString()) ? "" : DateTime.Parse(memberDt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                             else
                                 returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§" + memberDt.Rows[0][i].ToString() + "∮");
                         }
@@ -508,10 +508,10 @@ namespace SelraTra.Review.GdReporting
                                 strGetContect.AppendFormat(@"<tr><td rowspan='2'>联系人<br /><br /><a href='#' onclick='return DelContact(this);'>删除</a>
                         </td><td>姓    名</td><td><input type='text'  value='{0}' maxlength='50' class='LPT' name='ContactName1'/></td><td>电    话</td><td><input type='text'  value='{1}' maxlength='50' class='LPT' name='ContactTelephone1'/></td></tr>
                         <tr><td>手    机</td><td><input type='text'  value='{2}' maxlength='50' class='LPT' name='ContactMobile1'/></td><td>邮    箱</td><td><input type='text' value='{3}' maxlength='50' class='LPT' name='ContactMail1'/></td></tr>"
-                                                , nodeadd.Attribute("ContactName") != null ? nodeadd.Attribute("ContactName").Value : ""
-                                                , nodeadd.Attribute("ContactTelephone") == null ? "" : nodeadd.Attribute("ContactTelephone").Value
-                                                , nodeadd.Attribute("ContactMobile") == null ? "" : nodeadd.Attribute("ContactMobile").Value
-                                                , nodeadd.Attribute("ContactMail") == null ? "" : nodeadd.Attribute("ContactMail").Value);
+                                                , HttpUtility.HtmlEncode(nodeadd.Attribute("ContactName") != null ? nodeadd.Attribute("ContactName").Value : "")
+                                                , HttpUtility.HtmlEncode(nodeadd.Attribute("ContactTelephone") == null ? "" : nodeadd.Attribute("ContactTelephone").Value)
+                                                , HttpUtility.HtmlEncode(nodeadd.Attribute("ContactMobile") == null ? "" : nodeadd.Attribute("ContactMobile").Value)
+                                                , HttpUtility.HtmlEncode(nodeadd.Attribute("ContactMail") == null ? "" : nodeadd.Attribute("ContactMail").Value));
                             }
                         }
                     }
