@@ -173,12 +173,17 @@ namespace SelraTra
             System.Web.HttpContext.Current.Session["ContactMobile"] = User["ContactMobile"].ToString();
             CompanyMember tmpCompanyMember = new CompanyMember();
             DataTable dtCompanyMember = tmpCompanyMember.GetCompanyMember(HttpContext.Current.Session["WEBUserID"].ToString());
-            // Company keys are written only when a company-member row exists; otherwise earlier
-            // values stay.
+            // Company keys are written only when a company-member row exists; otherwise they are
+            // cleared.
             if (dtCompanyMember != null && dtCompanyMember.Rows != null && dtCompanyMember.Rows.Count > 0)
             {
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["Status"]);
+            }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
             }
         }
     }
