@@ -77,7 +77,12 @@ namespace SelraTra.StarRating
 
                 #region 保存报名信息   
                 HttpFileCollection files = HttpContext.Current.Request.Files; //获取所有的文件集合
-                AddFileList(files, Request.Form);//添加报名者上传的文件
+                e1 = AddFileList(files, Request.Form);//添加报名者上传的文件
+                if (e1.code < 0)
+                {
+                    Response.Write(JsonConvert.SerializeObject(new j<int, string>(e1.code, e1.message)));
+                    Response.End();
+                }
 
                 int status = PublicFuction.CNullToInt(Request.Form["status"]);
                 System.Collections.Hashtable ht = new System.Collections.Hashtable();
