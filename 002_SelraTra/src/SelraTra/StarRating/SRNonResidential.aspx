@@ -41,7 +41,7 @@
                 var e = pending.shift();
                 if (e) { SelraTra.StarRating.SRNonResidential.uploadFile(function (res) { group(e).value = unescape(res.value); next(); }); return; }
                 fetch(f.action, { method: 'POST', body: new FormData(f), credentials: 'same-origin' }).then(function (r) { return r.json(); })
-                    .then(function (r) { alert(r.code == 200 ? '保存成功' : '保存失败'); if (r.code == 200) location.reload(); });
+                    .then(function (r) { alert(r.code == 200 ? '保存成功' : r.message || '保存失败'); if (r.code == 200) location.reload(); });
             })();
             return false;
         }

@@ -110,6 +110,11 @@ namespace SelraTra.StarRating
                 ReturnE msg = new ReturnE() { code = 200, message = "成功" };
                 HttpFileCollection files = HttpContext.Current.Request.Files;
                 msg = this.AddFileList(files, Request.Form);
+                if (msg.code < 0)
+                {
+                    Response.Write(JsonConvert.SerializeObject(new { code = msg.code, message = msg.message }));
+                    Response.End();
+                }
                 var status = PublicFuction.CNullToInt(Request.Form["status"]);
                 Hashtable ht = new Hashtable();
                 string[] controlID = Request.Form.AllKeys;
@@ -269,7 +274,7 @@ namespace SelraTra.StarRating
                 foreach (var item in list)
                 {
                     var file = item;
-                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(System.IO.Path.GetFileName(file.FileName))))//判断是否是默认的类型
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(System.IO.Path.GetFileName(file.FileName)).ToLowerInvariant()))//判断是否是默认的类型
                     {
                         typenum++;
                     }
@@ -297,9 +302,10 @@ namespace SelraTra.StarRating
                 {
                     var file = item;
                     var fileName = System.IO.Path.GetFileName(file.FileName);
+                    var saveName = Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(fileName);
                     HttpPostedFile res = file;
-                    res.SaveAs(baseAddress + webAddress + fileName);
-                    AddFileToData(fileId, fileName, webAddress + fileName, res.ContentLength.ToString());
+                    res.SaveAs(baseAddress + webAddress + saveName);
+                    AddFileToData(fileId, fileName, webAddress + saveName, res.ContentLength.ToString());
                 }
             }
 
@@ -531,8 +537,8 @@ namespace SelraTra.StarRating
                     WorkPH.Controls.Add(new LiteralControl("<input type='hidden' name='Type' value='00' id='type1_" + rowidx + "_Type'>"));
                     WorkPH.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='01' id='type1_" + rowidx + "_DetailType'></div></td>"));
 
-                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_R_HonorName' id = '" + rowidx + "_R_HonorName' value='" + tabdata.Rows[i]["HonorName"] + "'  /></div></td>"));//奖项名称
-                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_R_HonorLevel' id = '" + rowidx + "_R_HonorLevel' value='" + tabdata.Rows[i]["HonorLevel"] + "'  /></div></td>"));//获奖等级
+                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_R_HonorName' id = '" + rowidx + "_R_HonorName' value='" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tabdata.Rows[i]["HonorName"])) + "'  /></div></td>"));//奖项名称
+                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_R_HonorLevel' id = '" + rowidx + "_R_HonorLevel' value='" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tabdata.Rows[i]["HonorLevel"])) + "'  /></div></td>"));//获奖等级
                     WorkPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + rowidx + "_R_HonorDate' id='" + rowidx + "_R_HonorDate' value='" + PublicFuction.CNullToDate(tabdata.Rows[i]["HonorDate"], "yyyy-MM-dd") + "' style='width:38%;height:25px;line-height:18px;'></div></td>"));//获奖日
 
                     WorkPH.Controls.Add(new LiteralControl("</tr>"));
@@ -551,8 +557,8 @@ namespace SelraTra.StarRating
                     AwardPH.Controls.Add(new LiteralControl("<input type='hidden' name='Type' value='00' id='type1_" + rowidx + "_Type'>"));
                     AwardPH.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='01' id='type1_" + rowidx + "_DetailType'></div></td>"));
 
-                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_NR_HonorName' id = '" + rowidx + "_NR_HonorName' value='" + tabdata1.Rows[i]["HonorName"] + "'  /></div></td>"));//获奖名称
-                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_NR_HonorLevel' id = '" + rowidx + "_NR_HonorLevel' value='" + tabdata1.Rows[i]["HonorLevel"] + "'  /></div></td>"));//获奖等级
+                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_NR_HonorName' id = '" + rowidx + "_NR_HonorName' value='" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tabdata1.Rows[i]["HonorName"])) + "'  /></div></td>"));//获奖名称
+                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + rowidx + "_NR_HonorLevel' id = '" + rowidx + "_NR_HonorLevel' value='" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(tabdata1.Rows[i]["HonorLevel"])) + "'  /></div></td>"));//获奖等级
                     AwardPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + rowidx + "_NR_HonorDate' id='" + rowidx + "_NR_HonorDate' value='" + PublicFuction.CNullToDate(tabdata1.Rows[i]["HonorDate"], "yyyy-MM-dd") + "' style='width:38%;height:25px;line-height:18px;'></div></td>"));//颁发时间
 
                     AwardPH.Controls.Add(new LiteralControl("</tr>"));
