@@ -41,7 +41,7 @@
                 var e = pending.shift();
                 if (e) { SelraTra.StarRating.SRResidential.uploadFile(function (res) { group(e).value = unescape(res.value); next(); }); return; }
                 fetch(f.action, { method: 'POST', body: new FormData(f), credentials: 'same-origin' }).then(function (r) { return r.json(); })
-                    .then(function (r) { alert(r.data != '0' ? '保存成功' : '保存失败'); if (r.data != '0') location.reload(); });
+                    .then(function (r) { alert(r.data != '0' ? '保存成功' : r.message || '保存失败'); if (r.data != '0') location.reload(); });
             })();
             return false;
         }

@@ -134,7 +134,12 @@ namespace SelraTra.StarRating
                 };
                 //处理文件
                 HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
-                AddFileList(files, Request.Form);
+                re = AddFileList(files, Request.Form);
+                if (re.code < 0)
+                {
+                    Response.Write(JsonConvert.SerializeObject(new { code = re.code, data = "0", message = re.message }));
+                    Response.End();
+                }
 
                 int isReport = PublicFuction.CNullToInt(Request.Form["status"]);
 
@@ -599,8 +604,8 @@ namespace SelraTra.StarRating
                     WorkPH.Controls.Add(new LiteralControl("<td><div><input type='checkbox' name='check_type1' id='check_type1_" + indexxz + "' value=" + indexxz + ">"));
                     WorkPH.Controls.Add(new LiteralControl("<input type='hidden' name='Type' value='00' id='type1_" + indexxz + "_Type'>"));
                     WorkPH.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='01' id='type1_" + indexxz + "_DetailType'></div></td>"));
-                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_R_HonorName' id = '" + indexxz + "_R_HonorName' value='" + dt.Rows[z]["HonorName"] + "'  /></div></td>"));
-                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_R_HonorLevel' id = '" + indexxz + "_R_HonorLevel' value='" + dt.Rows[z]["HonorLevel"] + "'  /></div></td>"));
+                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_R_HonorName' id = '" + indexxz + "_R_HonorName' value='" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[z]["HonorName"])) + "'  /></div></td>"));
+                    WorkPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_R_HonorLevel' id = '" + indexxz + "_R_HonorLevel' value='" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[z]["HonorLevel"])) + "'  /></div></td>"));
                     WorkPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + indexxz + "_R_HonorDate' id='" + indexxz + "_R_HonorDate' value='" + PublicFuction.CNullToDate(dt.Rows[z]["HonorDate"], "yyyy-MM-dd") + "' style='width:38%;height:25px;line-height:18px;'></div></td>"));
                     WorkPH.Controls.Add(new LiteralControl("</tr>"));
                     indexxz++;
@@ -620,8 +625,8 @@ namespace SelraTra.StarRating
                     AwardPH.Controls.Add(new LiteralControl("<td><div><input type='checkbox' name='check_type2' id='check_type2_"+ indexxz + "' value=" + indexxz + ">"));
                     AwardPH.Controls.Add(new LiteralControl("<input type='hidden' name='Type' value='00' id='type1_" + indexxz + "_Type'>"));
                     AwardPH.Controls.Add(new LiteralControl("<input type='hidden' name='DetailType' value='01' id='type1_" + indexxz + "_DetailType'></div></td>"));
-                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_NR_HonorName' id = '" + indexxz + "_NR_HonorName' value='" + dt2.Rows[z]["HonorName"] + "'  /></div></td>"));
-                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_NR_HonorLevel' id = '" + indexxz + "_NR_HonorLevel' value='" + dt2.Rows[z]["HonorLevel"] + "'  /></div></td>"));
+                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_NR_HonorName' id = '" + indexxz + "_NR_HonorName' value='" + HttpUtility.HtmlEncode(Convert.ToString(dt2.Rows[z]["HonorName"])) + "'  /></div></td>"));
+                    AwardPH.Controls.Add(new LiteralControl("<td><div><input name = '" + indexxz + "_NR_HonorLevel' id = '" + indexxz + "_NR_HonorLevel' value='" + HttpUtility.HtmlEncode(Convert.ToString(dt2.Rows[z]["HonorLevel"])) + "'  /></div></td>"));
                     AwardPH.Controls.Add(new LiteralControl("<td><div><input  onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"Wdate ListIPT\" type='input' name='" + indexxz + "_NR_HonorDate' id='" + indexxz + "_NR_HonorDate' value='" + PublicFuction.CNullToDate(dt2.Rows[z]["HonorDate"], "yyyy-MM-dd") + "' style='width:38%;height:25px;line-height:18px;'></div></td>"));
                     
                     AwardPH.Controls.Add(new LiteralControl("</tr>"));
