@@ -357,7 +357,7 @@ namespace SelraTra.StarRating
                     var file = item;
                     if (file.ContentLength > 104857600)//超过100M
                         countFileSize++;
-                    if (fileTypes.IndexOf(Path.GetExtension(file.FileName)) < 0)//不包含
+                    if (!IsAllowedFileType(file.FileName))//不包含
                         countFileType++;
                 }
                 var messageFileSize = countFileSize > 0 ? "有" + countFileSize + "个文件超出100M" : "";
@@ -373,8 +373,9 @@ namespace SelraTra.StarRating
                 {
                     var file = item;
                     string orgfilename = Path.GetFileName(file.FileName);
-                    file.SaveAs(root + savepath + orgfilename);
-                    AddFileToData(fileId, orgfilename, savepath + orgfilename, file.ContentLength.ToString());
+                    string savename = Guid.NewGuid().ToString("N") + Path.GetExtension(orgfilename);
+                    file.SaveAs(root + savepath + savename);
+                    AddFileToData(fileId, orgfilename, savepath + savename, file.ContentLength.ToString());
                 }
             }
             return returnE;
@@ -393,7 +394,7 @@ namespace SelraTra.StarRating
                     var file = item;
                     if (file.Value.ContentLength > 104857600)//超过100M
                         countFileSize++;
-                    if (fileTypes.IndexOf(Path.GetExtension(file.Value.FileName)) < 0)//不包含
+                    if (!IsAllowedFileType(file.Value.FileName))//不包含
                         countFileType++;
                 }
                 var messageFileSize = countFileSize > 0 ? "有" + countFileSize + "个文件超出100M" : "";
@@ -409,13 +410,20 @@ namespace SelraTra.StarRating
                 {
                     var file = item;
                     string orgfilename = Path.GetFileName(file.Value.FileName);
-                    file.Value.SaveAs(root + savepath + orgfilename);
+                    string savename = Guid.NewGuid().ToString("N") + Path.GetExtension(orgfilename);
+                    file.Value.SaveAs(root + savepath + savename);
                     var arrKey = file.Key.Split('_');
                     var fileId = arrKey[1];
-                    AddFileToData(fileId, orgfilename, savepath + orgfilename, file.Value.ContentLength.ToString());
+                    AddFileToData(fileId, orgfilename, savepath + savename, file.Value.ContentLength.ToString());
                 }
             }
             return returnE;
+        }
+
+        private bool IsAllowedFileType(string fileName)
+        {
+            string ext = Path.GetExtension(fileName);
+            return !string.IsNullOrEmpty(ext) && fileTypes.Split('|').Contains(ext, StringComparer.OrdinalIgnoreCase);
         }
 
         protected string GetValue(string colName)
@@ -780,8 +788,8 @@ namespace SelraTra.StarRating
                     HonorPH1.Controls.Add(new LiteralControl("<label for='" + i + "_HonorLevel_C3'>市级表彰</label><br />"));
                     HonorPH1.Controls.Add(new LiteralControl("<input id='" + i + "_HonorLevel_C4' name='" + i + "_HonorLevel_C' onclick='ChangeHonorLevel1(" + i + ",4)' value='区（县）级表彰' type='radio' class='chk' " + (dt.Rows[j]["HonorLevel"].Equals("区（县）级表彰") ? "checked='checked'" : "") + " />"));
                     HonorPH1.Controls.Add(new LiteralControl("<label for='" + i + "_HonorLevel_C4'>区（县）级表彰</label><br /></div></td>"));
-                    HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorName_C' id='" + i + "_HonorName_C' value='" + dt.Rows[j]["HonorName"] + "' /></div></td>"));
-                    HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorAwardingCompany_C' id='" + i + "_HonorAwardingCompany_C' value='" + dt.Rows[j]["HonorAwardingCompany"] + "'/></div></td>"));
+                    HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorName_C' id='" + i + "_HonorName_C' value='" + HttpUtility.HtmlEncode(dt.Rows[j]["HonorName"].ToString()) + "' /></div></td>"));
+                    HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorAwardingCompany_C' id='" + i + "_HonorAwardingCompany_C' value='" + HttpUtility.HtmlEncode(dt.Rows[j]["HonorAwardingCompany"].ToString()) + "'/></div></td>"));
                     HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorScore_C' id='txtScore" + i + "_HonorScore_C' value='" + dt.Rows[j]["HonorScore"] + "' class='LPTss' disabled /></div></td>"));
                     HonorPH1.Controls.Add(new LiteralControl("<td><div><input type='hidden' id='" + i + "_hidHonorFile_C' value='" + dt.Rows[j]["HonorFile"] + "' />"));
                     HonorPH1.Controls.Add(new LiteralControl(GetEditHonorFileList(dt.Rows[j]["HonorFile"].ToString())));
@@ -805,8 +813,8 @@ namespace SelraTra.StarRating
                     HonorPH2.Controls.Add(new LiteralControl("<label for='" + i + "_HonorLevel_P1'>市级荣誉</label><br />"));
                     HonorPH2.Controls.Add(new LiteralControl("<input id='" + i + "_HonorLevel_P2' name='" + i + "_HonorLevel_P' onclick='ChangeHonorLevel2(" + i + ",2)' value='区（县）级荣誉' type='radio' class='chk' " + (dt.Rows[j]["HonorLevel"].Equals("区（县）级荣誉") ? "checked='checked'" : "") + " />"));
                     HonorPH2.Controls.Add(new LiteralControl("<label for='" + i + "_HonorLevel_P2'>区（县）级荣誉</label><br /></div></td>"));
-                    HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorName_P' id='" + i + "_HonorName_P' value='" + dt.Rows[j]["HonorName"] + "'/></div></td>"));
-                    HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorAwardingCompany_P' id='" + i + "_HonorAwardingCompany_P' value='" + dt.Rows[j]["HonorAwardingCompany"] + "'/></div></td>"));
+                    HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorName_P' id='" + i + "_HonorName_P' value='" + HttpUtility.HtmlEncode(dt.Rows[j]["HonorName"].ToString()) + "'/></div></td>"));
+                    HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorAwardingCompany_P' id='" + i + "_HonorAwardingCompany_P' value='" + HttpUtility.HtmlEncode(dt.Rows[j]["HonorAwardingCompany"].ToString()) + "'/></div></td>"));
                     HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='input' name='" + i + "_HonorScore_P' id='txtScore" + i + "_HonorScore_P' value='" + dt.Rows[j]["HonorScore"] + "' class='LPTss' disabled/></div></td>"));
                     HonorPH2.Controls.Add(new LiteralControl("<td><div><input type='hidden' id='" + i + "_hidHonorFile_P' value='" + dt.Rows[j]["HonorFile"] + "' />"));
                     HonorPH2.Controls.Add(new LiteralControl(GetEditHonorFileList(dt.Rows[j]["HonorFile"].ToString())));
