@@ -38,7 +38,7 @@ namespace SelraTra.SyriTo
                 string developId = Request.QueryString["developId"];
                 string typeId = Request.QueryString["typeId"];
 
-                ReturnCode r = new WebResourceActivity().GdUpdateWebResourceActivityStatus("2", developId);
+                ReturnCode r = OwnsRow("developId", developId) ? new WebResourceActivity().GdUpdateWebResourceActivityStatus("2", developId) : new ReturnCode();
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = r.Code, msg = r.Summary }));
                 Response.End();
@@ -57,6 +57,19 @@ namespace SelraTra.SyriTo
                 string id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
             }
+        }
+
+        private bool OwnsRow(string column, string value)
+        {
+            DataTable own = Session["WEBUserID"] == null || string.IsNullOrEmpty(value) ? null : new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString(), null);
+            if (own != null)
+            {
+                foreach (DataRow ownRow in own.Rows)
+                {
+                    if (ownRow[column].ToString() == value) return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -108,9 +121,9 @@ namespace SelraTra.SyriTo
                     {
                         //未申报/待上报 未通过（退回到会员手上）(带操作按钮)
                         sb.AppendFormat("<tr typeId='{4}' trId='{5}' developId='{7}'><td><a href='#'  class='look' id={6}>{0}</a></td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                            PublicFuction.CNullToStr(row["Title"]),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),
                             PublicFuction.CNullToDateString(row["CreateDate"]),
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
+                            GetStatusStr(status, Server.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), Server.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))),
                             GetOperate(status, row),
                             row["TypeID"].ToString(),
                             row["ID"].ToString(),
@@ -121,9 +134,9 @@ namespace SelraTra.SyriTo
                     else
                     {
                         sb.AppendFormat("<tr typeId='{4}' trId='{5}'><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                            PublicFuction.CNullToStr(row["Title"]),
+                            Server.HtmlEncode(PublicFuction.CNullToStr(row["Title"])),
                             PublicFuction.CNullToDateString(row["CreateDate"]),
-                            GetStatusStr(status, PublicFuction.CNullToStr(row["AuditRemark"]), PublicFuction.CNullToStr(row["EndAuditRemark"])),
+                            GetStatusStr(status, Server.HtmlEncode(PublicFuction.CNullToStr(row["AuditRemark"])), Server.HtmlEncode(PublicFuction.CNullToStr(row["EndAuditRemark"]))),
                             GetOperate(status, row),
                             row["TypeID"].ToString(),
                             row["ID"].ToString()
