@@ -42,7 +42,7 @@ namespace SelraTra.SyriTo
             {
                 dt.Rows[0]["Content"] = dt.Rows[0]["Content"].ToString() + GetWebResourceInfo(dt.Rows[0]["ID"].ToString(), dt.Rows[0]["TypeID"].ToString());
             }
-            dt.Rows[0]["Content"] = dt.Rows[0]["Content"].ToString();
+            if (dt.Rows.Count > 0) dt.Rows[0]["Content"] = dt.Rows[0]["Content"].ToString();
             Repeater1.DataSource = dt;
             Repeater1.DataBind();
         }
