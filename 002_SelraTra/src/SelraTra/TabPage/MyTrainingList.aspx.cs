@@ -51,12 +51,12 @@ namespace SelraTra.TabPage
                     }
                     sb.Append("<tr>");
                     sb.Append("<td class=L>" + dt1.Rows[i]["RegisterID"].ToString()+"</td>");
-                    sb.Append("<td><a href=\"javascript:void(0);\" onclick=\"edit(" + dt1.Rows[i]["ID"].ToString() + ");\">(" + tcName + ")" + dt1.Rows[i]["Content"].ToString() + "</a></td>");
+                    sb.Append("<td><a href=\"javascript:void(0);\" onclick=\"edit(" + dt1.Rows[i]["ID"].ToString() + ");\">(" + HttpUtility.HtmlEncode(tcName) + ")" + HttpUtility.HtmlEncode(dt1.Rows[i]["Content"].ToString()) + "</a></td>");
                     sb.Append("<td class=C>" + PublicFuction.CNullToDate(dt1.Rows[i]["RegisterDate"], "yyyy-MM-dd HH:mm:ss") + "</td>");
                     sb.Append("<td class=R>" + dt1.Rows[i]["ShouldBalance"].ToString() + "</td>");
                     sb.Append("<td class=R>" + dt1.Rows[i]["ActuralBalance"].ToString() + "</td>");
                     sb.Append("<td class=C>" + dt1.Rows[i]["StatusName"].ToString() + "</td>");
-                    sb.Append("<td class=L>" + dt1.Rows[i]["Remark"].ToString() + "</td>");
+                    sb.Append("<td class=L>" + HttpUtility.HtmlEncode(dt1.Rows[i]["Remark"].ToString()) + "</td>");
                     sb.Append("<td class=C><a href=\"javascript:void(0);\" onclick=\"TrainNewList(" + dt1.Rows[i]["ID"].ToString() + ");\">(" + dt1.Rows[i]["stuNum"].ToString() + ")</a></td>");
                     //显示内容
                     sb.Append("<td class=C>");
