@@ -62,12 +62,12 @@ namespace SelraTra.TabPage
                     bool isOut = _dt.Rows[i]["isOut"].ToString().Equals("0");
                     strBld.Append("<tr>");
                     strBld.Append("<td class=L " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + _dt.Rows[i]["RegisterID"] + "</td>");
-                    strBld.Append("<td " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit_Defult(" + _dt.Rows[i]["ID"].ToString() + ");\">" + _dt.Rows[i]["Content"] + "</a></td>");
+                    strBld.Append("<td " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit_Defult(" + _dt.Rows[i]["ID"].ToString() + ");\">" + System.Web.HttpUtility.HtmlEncode(_dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     strBld.Append("<td class=C " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + PublicFuction.CNullToDate(_dt.Rows[i]["RegisterDate"], "yyyy-MM-dd") + "</td>");
                     strBld.Append("<td class=R " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + (PublicFuction.CNullToDec(_dt.Rows[i]["ShouldBalance"]) - PublicFuction.CNullToDec(_dt.Rows[i]["DiscountBalance"])) + "</td>");
                     strBld.Append("<td class=R " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + _dt.Rows[i]["ActuralBalance"] + "</td>");
                     strBld.Append("<td class=C " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + _dt.Rows[i]["StatusName"] + "</td>");
-                    strBld.Append("<td class=L " + (isOut ? "style='color:red;background-color:white;'" : "style='color:red;background-color:#e9e9e9'") + ">" + _dt.Rows[i]["Remark"] + "</td>");
+                    strBld.Append("<td class=L " + (isOut ? "style='color:red;background-color:white;'" : "style='color:red;background-color:#e9e9e9'") + ">" + System.Web.HttpUtility.HtmlEncode(_dt.Rows[i]["Remark"].ToString()) + "</td>");
                     strBld.Append("<td class=C " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a  href=\"javascript:void(0);\" >" + _dt.Rows[i]["stuNum"] + "(" + PublicFuction.CNullToInt(_dt.Rows[i]["stuSignNum"]) + ")</a></td>");
                     strBld.Append("<td class=C " + (isOut ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">");
 
