@@ -70,6 +70,17 @@ namespace SelraTra.ThirdParty
                 //读取所有附件
                 HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
 
+                if (!isGet)
+                {
+                    Response.Write(JsonConvert.SerializeObject(
+                         new ReturnCode()
+                         {
+                             Code = -1,
+                             Summary = "记录不存在"
+                         }));
+                    Response.End();
+                }
+                ReportingFileCount = PublicFuction.CNullToInt(row["FileCount"].ToString());//原来库里的文件数量。
                 reut = AddFileList(files, Request.Form);
                 if (reut.code < 0)
                 {
@@ -77,11 +88,10 @@ namespace SelraTra.ThirdParty
                            new ReturnCode()
                            {
                                Code = -1,
-                               Summary = "请上传申报表盖章扫描件(PDF)"
+                               Summary = reut.message
                            }));
                     Response.End();
                 }
-                ReportingFileCount += PublicFuction.CNullToInt(dt.Rows[0]["FileCount"].ToString());//加上原来库里的文件数量。
                 if (ReportingFileCount == 0)
                 {
                     Response.Write(JsonConvert.SerializeObject(
@@ -153,7 +163,9 @@ namespace SelraTra.ThirdParty
                 }
             }
 
-            ReportingFileCount = ReportingFileList.Count;
+            ReportingFileCount += ReportingFileList.Count;//加上原来库里的文件数量。
+            if (ReportingFileCount > 1)
+                return new ReturnE() { code = -1, message = "申报表最多只能上传一个文件" };
 
             reut = AddFile(ReportingFileList, Request.Form["ReportingFile"]);
             if (reut.code < 0)
@@ -185,7 +197,7 @@ namespace SelraTra.ThirdParty
                     HttpPostedFile file = item;
                     if (file.ContentLength > 104857600)
                         num++;
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(file.FileName)) < 0)
+                    if (Array.IndexOf(fileTypes.Split('|'), System.IO.Path.GetExtension(file.FileName).ToLowerInvariant()) < 0)
                         fileTypeNum++;
                 }
                 string size = num > 0 ? "有" + num + "个文件超出100M" : "";
@@ -205,8 +217,9 @@ namespace SelraTra.ThirdParty
                 {
                     HttpPostedFile file = item;
                     string fileName = System.IO.Path.GetFileName(file.FileName);
-                    file.SaveAs(path + xmmcPath + fileName);
-                    AddFileToData(fileId, fileName, xmmcPath + fileName, file.ContentLength.ToString());
+                    string saveName = Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(fileName);
+                    file.SaveAs(path + xmmcPath + saveName);
+                    AddFileToData(fileId, fileName, xmmcPath + saveName, file.ContentLength.ToString());
                 }
 
             }
