@@ -65,6 +65,7 @@ namespace SelraTra.ThirdParty
                 //读取所有附件
                 HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
 
+                ReportingFileCount = jgID != "0" ? PublicFuction.CNullToInt(dt.Rows[0]["FileCount"].ToString()) : 0;//加上原来库里的文件数量。
                 reut = AddFileList(files, Request.Form);
                 if (reut.code < 0)
                 {
@@ -76,7 +77,6 @@ namespace SelraTra.ThirdParty
                            }));
                     Response.End();
                 }
-                ReportingFileCount += PublicFuction.CNullToInt(dt.Rows[0]["FileCount"].ToString());//加上原来库里的文件数量。
                 if (ReportingFileCount == 0)
                 {
                     Response.Write(JsonConvert.SerializeObject(
@@ -147,7 +147,9 @@ namespace SelraTra.ThirdParty
                 }
             }
 
-            ReportingFileCount = ReportingFileList.Count;
+            ReportingFileCount += ReportingFileList.Count;
+            if (ReportingFileCount > 1)
+                return reut;//超出数量时不保存，由调用方提示
 
             reut = AddFile(ReportingFileList, Request.Form["ReportingFile"]);
             if (reut.code < 0)
@@ -179,7 +181,7 @@ namespace SelraTra.ThirdParty
                     HttpPostedFile file = item;
                     if (file.ContentLength > 104857600)
                         num++;
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(file.FileName)) < 0)
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(file.FileName).ToLowerInvariant()))
                         fileTypeNum++;
                 }
                 string size = num > 0 ? "有" + num + "个文件超出100M" : "";
@@ -199,8 +201,9 @@ namespace SelraTra.ThirdParty
                 {
                     HttpPostedFile file = item;
                     string fileName = System.IO.Path.GetFileName(file.FileName);
-                    file.SaveAs(path + xmmcPath + fileName);
-                    AddFileToData(fileId, fileName, xmmcPath + fileName, file.ContentLength.ToString());
+                    string saveName = Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(fileName);
+                    file.SaveAs(path + xmmcPath + saveName);
+                    AddFileToData(fileId, fileName, xmmcPath + saveName, file.ContentLength.ToString());
                 }
 
             }
