@@ -147,7 +147,7 @@ namespace SelraTra.Training.GdTraning
                     COSystemLib.Base.ParameterList pl = new COSystemLib.Base.ParameterList();
                     pl.addParameter("@TrainingClassID", System.Data.SqlDbType.Int, 8, arr[2]);
                     pl.addParameter("@TrainingClassName", System.Data.SqlDbType.VarChar, 100, arr[1]);
-                    pl.addParameter("@MemberID", System.Data.SqlDbType.Int, 8, arr[0]);
+                    pl.addParameter("@MemberID", System.Data.SqlDbType.Int, 8, MemberID);
                     pl.addParameter("@Amount", System.Data.SqlDbType.Int, 8, arr[4]);
                     pl.addParameter("@IsMeal", System.Data.SqlDbType.Int, 8, 0);
                     pl.addParameter("@IsHotel", System.Data.SqlDbType.Int, 8, Request.Params["IsShowHotel"]);
@@ -201,8 +201,8 @@ namespace SelraTra.Training.GdTraning
                     strTr = strTr + "<tr class=\"head\"><td>姓名</td><td>身份证号</td><td>职务</td><td>手机</td><td>住宿标准</td></tr>";
                     foreach (DataRow dr in dt.Rows)
                     {
-                        strTr = strTr + "<tr><td>" + dr["MemberName"] + "</td><td>" + dr["CardID"] + "</td><td>" + GetJobName(dr["JobTitle"])
-                            + "</td><td>" + dr["Mobile"] + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
+                        strTr = strTr + "<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["MemberName"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["CardID"])) + "</td><td>" + GetJobName(dr["JobTitle"])
+                            + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["Mobile"])) + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
 
                     }
                     strTr = strTr + "</table>";
@@ -492,17 +492,17 @@ namespace SelraTra.Training.GdTraning
             for (int i = 0; i < dr.Length; i++)
             {
                 sb1.Append("<tr>");
-                IsOverStudentsiCnt = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : IsOverStudentsiCnt;
+                IsOverStudentsiCnt = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : false;
 
                 if (isRadio)
                 {
                     sb1.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (IsOverStudentsiCnt ? " disabled=disabled " : string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" " + (!bHadSelCnt && !IsOverStudentsiCnt ? "checked" : "") + " /></td>");
-                    IsOverStudentsiCnt = !IsOverStudentsiCnt ? true : IsOverStudentsiCnt;
+                    bHadSelCnt = !IsOverStudentsiCnt ? true : bHadSelCnt;
                 }
                 else
                 {
                     sb1.Append("<td><input type=\"checkbox\" RID=\"" + dr[i]["ResourceID"].ToString() + "\"  name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\" value=\"" + dr[i]["ID"].ToString() + "\"  " + (!bHadSelCnt && !IsOverStudentsiCnt ? "checked" : "") + "/> </td>");
-                    IsOverStudentsiCnt = !IsOverStudentsiCnt ? true : IsOverStudentsiCnt;
+                    bHadSelCnt = !IsOverStudentsiCnt ? true : bHadSelCnt;
                 }
 
                 sb1.Append("<td style='text-align:left;'>" + dr[i]["TrainingClassName"].ToString() + ((!dr[i]["Remark"].ToString().Trim().Equals("")) ? "<br>" + dr[i]["Remark"].ToString() : "") + "</td>");
