@@ -348,7 +348,7 @@ namespace SelraTra.Training
                         retStr += "<tr class=\"head\"><td>姓名</td><td>身份证号</td><td>职务</td><td>手机</td><td>住宿标准</td></tr>";
                         foreach (DataRow dr in dt.Rows)
                         {
-                            retStr += "<tr><td>" + dr["MemberName"] + "</td><td>" + dr["CardID"] + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + dr["Mobile"] + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
+                            retStr += "<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["MemberName"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["CardID"])) + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["Mobile"])) + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
                         }
                         retStr += "</table>";
                     }
@@ -575,10 +575,10 @@ namespace SelraTra.Training
                 foreach (DataRow dr in _dt.Rows)
                 {
                     retStr += "<tr>";
-                    retStr += "<td>" + dr["MemberName"] + "</td>";
-                    retStr += "<td>" + dr["CardID"] + "</td>";
+                    retStr += "<td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["MemberName"])) + "</td>";
+                    retStr += "<td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["CardID"])) + "</td>";
                     retStr += "<td>" + GetJobName(dr["JobTitle"]) + "</td>";
-                    retStr += "<td>" + dr["Mobile"] + "</td>";
+                    retStr += "<td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["Mobile"])) + "</td>";
                     retStr += "<td>" + GetHotelName(dr["Is_Hotel"]) + "</td>";
 
                     if (dtLearn != null && dtLearn.Rows.Count > 0)
@@ -711,17 +711,17 @@ namespace SelraTra.Training
                 for (int i = 0; i < dr.Length; i++)
                 {
                     ret.Append("<tr>");
-                    NotCheck = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) || NotCheck;
+                    NotCheck = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]));
                     //会议类型判断可以单选框还是复选框
                     if (isRadio)
                     {
                         ret.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"] + "\" " + (NotCheck && RegType != 15 ? " disabled=disabled " : string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"] + "\"  value=\"" + dr[i]["ID"] + "\" " + (!(HasChecked || NotCheck) ? "checked" : "") + " /></td>");
-                        NotCheck = !NotCheck ? true : NotCheck;
+                        HasChecked = HasChecked || !NotCheck;
                     }
                     else
                     {
                         ret.Append("<td><input type=\"checkbox\" RID=\"" + dr[i]["ResourceID"] + "\"  name=\"CID\" id=\"C" + dr[i]["ID"] + "\" value=\"" + dr[i]["ID"] + "\"  " + (!(HasChecked || NotCheck) ? "checked" : "") + "/> </td>");
-                        NotCheck = !NotCheck ? true : NotCheck;
+                        HasChecked = HasChecked || !NotCheck;
                     }
                     ret.Append("<td style='text-align:left;'>" + dr[i]["TrainingClassName"] + (!dr[i]["Remark"].ToString().Trim().Equals("") ? "<br>" + dr[i]["Remark"] : "") + "</td>");
                     //报名时间
