@@ -68,6 +68,12 @@ namespace SelraTra.Training
                     string InvoiceSendPName = PublicFuction.CNullToStr(Request.Params["InvoiceSendPName"]);
                     string InvoiceSendMobile = PublicFuction.CNullToStr(Request.Params["InvoiceSendMobile"]);
                     string ctype = PublicFuction.CNullToStr(Request.Params["ctype"]);
+                    if (PublicFuction.CNullToInt(Request.Params["MRegister"]) > 0 && !IsOwnRegister(PublicFuction.CNullToInt(Request.Params["MRegister"]), cid))
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
+                        Response.End();
+                        return;
+                    }
                     
                     string[] jobamount = PublicFuction.GetRoleCode("10601502").Split('&');
                     string mRegisterConfirm = ctype != "edit" ? PublicFuction.ConfirmRoleCode("10601502", jobamount[0], jobamount[1], jobamount[2]).Replace("&", "") : "";
@@ -127,7 +133,7 @@ namespace SelraTra.Training
                             DataTable chkT = new DataTable();
                             COSystemLib.Base.ParameterList chkParam = new COSystemLib.Base.ParameterList();
                             chkParam.addParameter("@TrainingClassID", SqlDbType.Int, 8, tr[2]);
-                            chkParam.addParameter("@CompanyID", SqlDbType.Int, 8, tr[0]);
+                            chkParam.addParameter("@CompanyID", SqlDbType.Int, 8, cid.ToString());
                             chkParam.addParameter("@MemberID", SqlDbType.Int, 8, memberT.Rows[0][0].ToString());
                             p_sql = @"
                                  Select a.id,*
@@ -163,7 +169,7 @@ namespace SelraTra.Training
                     COSystemLib.Base.ParameterList pList = new COSystemLib.Base.ParameterList();
                     pList.addParameter("@TrainingClassID", SqlDbType.Int, 8, tr[2]);
                     pList.addParameter("@TrainingClassName", SqlDbType.VarChar, 100, tr[1]);
-                    pList.addParameter("@MemberID", SqlDbType.Int, 8, tr[0]);
+                    pList.addParameter("@MemberID", SqlDbType.Int, 8, cid.ToString());
                     pList.addParameter("@Amount", SqlDbType.Int, 8, tr[4]);
                     pList.addParameter("@IsMeal", SqlDbType.Int, 8, 0);
                     pList.addParameter("@IsHotel", SqlDbType.Int, 8, Request.Params["IsShowHotel"]);
@@ -211,6 +217,11 @@ namespace SelraTra.Training
                     string rtr = "";
                    
 
+                    if (!IsOwnRegister(id, cid))
+                    {
+                        Response.End();
+                        return;
+                    }
                     DataTable oldT = new DataTable();
                     COSystemLib.Base.ParameterList list = new COSystemLib.Base.ParameterList();
 
@@ -222,7 +233,7 @@ namespace SelraTra.Training
                     rtr += "<tr class=\"head\"><td>姓名</td><td>身份证号</td><td>职务</td><td>手机</td><td>住宿标准</td></tr>";
                     foreach (DataRow dr in oldT.Rows)
                     {
-                        rtr += "<tr><td>" + dr["MemberName"] + "</td><td>" + dr["CardID"] + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + dr["Mobile"] + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
+                        rtr += "<tr><td>" + HttpUtility.HtmlEncode(dr["MemberName"].ToString()) + "</td><td>" + HttpUtility.HtmlEncode(dr["CardID"].ToString()) + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + HttpUtility.HtmlEncode(dr["Mobile"].ToString()) + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
                     }
                     rtr += "</table>";
                     Response.Write(rtr);
@@ -230,6 +241,11 @@ namespace SelraTra.Training
                 }
                 else if (method == "edit")
                 {
+                    if (!IsOwnRegister(id, cid))
+                    {
+                        Response.End();
+                        return;
+                    }
                     DataTable tab = new Meeting_MemberRegister().QueryInvoiceByRegID(id, 1);
                     tab.Columns.Remove("BillUrl");
                     tab.Columns.Remove("BillRstMark");
@@ -274,6 +290,12 @@ namespace SelraTra.Training
                 }
                 else if (method == "del")
                 {
+                    if (!IsOwnRegister(id, cid))
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
+                        Response.End();
+                        return;
+                    }
                     COSystemLib.Base.ReturnCode returnCode = new MemberRegister().Delete(id);
                     Response.Write(JsonConvert.SerializeObject(returnCode));
                     Response.End();
@@ -548,6 +570,15 @@ namespace SelraTra.Training
                 if (retStr.Length > 0) retStr = "附件：" + retStr + "<br />";
             }
             return retStr;
+        }
+        private bool IsOwnRegister(long regID, long memberID)
+        {
+            COSystemLib.Base.ParameterList p = new COSystemLib.Base.ParameterList();
+            p.addParameter("@ID", SqlDbType.Int, 8, regID.ToString());
+            p.addParameter("@MemberID", SqlDbType.Int, 8, memberID.ToString());
+            DataTable t = new DataTable();
+            DataSource.Query("select ID from Register_MemberRegister where ID=@ID and MemberID=@MemberID", p, t);
+            return t.Rows.Count > 0;
         }
     }
 }
