@@ -48,6 +48,11 @@ namespace SelraTra.UserControl
             {
                 string Id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
+                if (!IsOwnActivity(Id))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 COSystemLib.Base.ReturnCode rt = new COSystemLib.Base.ReturnCode();
                 switch (typeId)
                 {
@@ -72,6 +77,11 @@ namespace SelraTra.UserControl
                 string Id = Request.QueryString["id"];
                 string typeId = Request.QueryString["typeId"];
                 string title = Request.QueryString["title"];
+                if (!IsOwnActivity(Id))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 COSystemLib.Base.ReturnCode rt = new WebResourceActivity().UpdateWebResourceActivityStatus("2", Id);
                 if (typeId == "12")
                 {
@@ -104,6 +114,27 @@ namespace SelraTra.UserControl
             }
         }
 
+        private bool IsOwnActivity(string id)
+        {
+            if (Session["WEBUserID"] == null || string.IsNullOrEmpty(id))
+            {
+                return false;
+            }
+            DataTable dt = new WebResourceActivity().GetWebResourceActivity(Session["WEBUserID"].ToString());
+            if (dt == null || dt.Rows == null)
+            {
+                return false;
+            }
+            foreach (DataRow r in dt.Rows)
+            {
+                if (r["ID"].ToString() == id)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         protected string GetList()
         {
             if (Session["WEBUserID"] == null)
@@ -120,12 +151,12 @@ namespace SelraTra.UserControl
                     if (status == 0 || status == 1 || status == 4)
                     {
                         sbTr.AppendFormat(@"<tr typeId='{4}' trId='{5}' title='{6}' resourceId='{7}'><td><a href='#'  class='look'>{0}</a></td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                        PublicFuction.CNullToStr(r["Title"]), PublicFuction.CNullToDateString(r["CreateDate"]), GetStatusStr(status, PublicFuction.CNullToStr(r["AuditRemark"]), PublicFuction.CNullToStr(r["EndAuditRemark"])), GetOperate(status, r), r["TypeID"].ToString(), r["ID"].ToString(), r["Title"].ToString(), r["ResourceID"].ToString());
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(r["Title"])), PublicFuction.CNullToDateString(r["CreateDate"]), GetStatusStr(status, PublicFuction.CNullToStr(r["AuditRemark"]), PublicFuction.CNullToStr(r["EndAuditRemark"])), GetOperate(status, r), r["TypeID"].ToString(), r["ID"].ToString(), HttpUtility.HtmlEncode(r["Title"].ToString()), r["ResourceID"].ToString());
                     }
                     else
                     {
                         sbTr.AppendFormat(@"<tr typeId='{4}' trId='{5}' resourceId='{6}'><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>",
-                        PublicFuction.CNullToStr(r["Title"]), PublicFuction.CNullToDateString(r["CreateDate"]), GetStatusStr(status, PublicFuction.CNullToStr(r["AuditRemark"]), PublicFuction.CNullToStr(r["EndAuditRemark"])), GetOperate(status, r), r["TypeID"].ToString(), r["ID"].ToString(), r["ResourceID"].ToString());
+                        HttpUtility.HtmlEncode(PublicFuction.CNullToStr(r["Title"])), PublicFuction.CNullToDateString(r["CreateDate"]), GetStatusStr(status, PublicFuction.CNullToStr(r["AuditRemark"]), PublicFuction.CNullToStr(r["EndAuditRemark"])), GetOperate(status, r), r["TypeID"].ToString(), r["ID"].ToString(), r["ResourceID"].ToString());
 
                     }
                 }
