@@ -61,37 +61,37 @@ namespace SelraTra.UserControl
                     sbTr.Append("<td class=L>" + dt.Rows[i]["RegisterID"].ToString() + "</td>");
                     if (SelraTra.Common.Util.RegType == 4)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.ZzsEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.ZzsEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else if (SelraTra.Common.Util.RegType == 1)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else if (SelraTra.Common.Util.RegType == 5 || SelraTra.Common.Util.RegType == 11)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.GdEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.GdEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else if (SelraTra.Common.Util.RegType == 6)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.BJEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.BJEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else if (SelraTra.Common.Util.RegType == 9)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.CdEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.CdEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else if (SelraTra.Common.Util.RegType == 14)
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.GyEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.GyEdit(" + dt.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     else
                     {
-                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.NewEdit(" + dt.Rows[i]["ID"].ToString() + ");\">("+strName+")" + dt.Rows[i]["Content"].ToString() + "</a></td>");
+                        sbTr.Append("<td><a href=\"javascript:void(0);\" onclick=\"_trclass.NewEdit(" + dt.Rows[i]["ID"].ToString() + ");\">("+HttpUtility.HtmlEncode(strName)+")" + HttpUtility.HtmlEncode(dt.Rows[i]["Content"].ToString()) + "</a></td>");
                     }
                     sbTr.Append("<td class=C>" + PublicFuction.CNullToDate(dt.Rows[i]["RegisterDate"], "yyyy-MM-dd HH:mm:ss") + "</td>");
                     sbTr.Append("<td class=R>" + (PublicFuction.CNullToDec(dt.Rows[i]["ShouldBalance"]) - PublicFuction.CNullToDec(dt.Rows[i]["DiscountBalance"])) + "</td>");
                     sbTr.Append("<td class=R>" + dt.Rows[i]["ActuralBalance"].ToString() + "</td>");
                     sbTr.Append("<td class=C>" + dt.Rows[i]["StatusName"].ToString() + "</td>");
-                    sbTr.Append("<td class=L style=\"color:red;\">" + dt.Rows[i]["Remark"].ToString() + "</td>");
+                    sbTr.Append("<td class=L style=\"color:red;\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Remark"].ToString()) + "</td>");
                     sbTr.Append("<td class=C><a  href=\"javascript:void(0);\" >" + dt.Rows[i]["stuNum"].ToString() +"("+PublicFuction.CNullToInt(dt.Rows[i]["stuSignNum"])+ ")</a></td>");
                     sbTr.Append("<td class=C>");
                     if (dt.Rows[i]["Status"].ToString().Equals("1") || dt.Rows[i]["Status"].ToString().Equals("4"))
