@@ -79,8 +79,8 @@ namespace SelraTra.UserControl {
 
         /// <summary>
         /// Fills the fee notice template through bookmarks named after the columns of dtTable and
-        /// sends it as a Word document. Rows[0] here and in the year query below assume a row
-        /// exists; an empty result throws before the try block, so nothing is logged.
+        /// sends it as a Word document. Rows[0] here assumes a row exists; an empty result
+        /// throws before the try block, so nothing is logged.
         /// </summary>
         protected void LinkButton1_Click(object sender, EventArgs e) {
             //下载函Word文件
@@ -126,7 +126,14 @@ namespace SelraTra.UserControl {
             // Only paid rows (status=1) count. The newest FeeYear is the last year paid.
             sql = "select top 1 FeeYear from Register_CompanyMemberfee where MemberID=" + COSystemLib.Base.PublicFuction.CNullToInt(Session["WebUserID"]) + " and status=1 order by FeeYear desc";
             COSystemLib.DataSource.Query(sql, null, dt);
-            SubtractFeeYear = dt.Rows[0]["FeeYear"].ToString();
+            if (dt.Rows.Count == 0 && MemberTypeCode.Equals("2")) // only the individual notice shows the paid years
+            {
+                COSystemLib.Log.Logger _noFeeLogger = new COSystemLib.Log.DBLogger();
+                _noFeeLogger.LogException("导出word异常", new Exception("未找到已缴费记录"));
+                Response.Write("<script type='text/javascript'>alert('未找到已缴费记录')</script>");
+                return;
+            }
+            SubtractFeeYear = dt.Rows.Count > 0 ? dt.Rows[0]["FeeYear"].ToString() : DateTime.Now.Year.ToString();
             Year = DateTime.Now.Year.ToString();
             // The first unpaid year is the year after the last paid one, e.g. last paid 2021 gives
             // 2022. A paid-up member gets the current year.
