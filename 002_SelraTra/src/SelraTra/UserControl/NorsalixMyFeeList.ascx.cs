@@ -99,9 +99,14 @@ namespace SelraTra.UserControl
 
             //查询最新的缴费年份
             System.Data.DataTable years = new System.Data.DataTable();
-            // Takes the latest FeeYear with status 1; with no such record, Rows[0] throws.
+            // Takes the latest FeeYear with status 1; with no such record, no notice is exported.
             sql = "select top 1 FeeYear from Register_CompanyMemberfee where MemberID=" + PublicFuction.CNullToInt64(Session["WebUserID"]) + " and status=1 order by FeeYear desc";                           
             COSystemLib.DataSource.Query(sql, null, years);
+            if (years.Rows.Count == 0)
+            {
+                Response.Write("<script type='text/javascript'>alert('未找到已缴费记录')</script>");
+                return;
+            }
             PayYear = years.Rows[0]["FeeYear"].ToString();
             curYear = DateTime.Now.Year.ToString();
             //获得缴费年限和缴费金额
