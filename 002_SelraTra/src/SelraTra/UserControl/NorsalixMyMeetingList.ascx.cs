@@ -74,7 +74,7 @@ namespace SelraTra.UserControl
                     bool out_flag = dr.Rows[i]["isOut"].ToString().Equals("0") ;
                     strHTML.Append("<tr>");
                     strHTML.Append("<td class=L " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'")+">" + dr.Rows[i]["RegisterID"].ToString() + "</td>");
-                    strHTML.Append("<td " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit(" + dr.Rows[i]["ID"].ToString() + ");\">" + dr.Rows[i]["Content"].ToString() + "</a></td>");
+                    strHTML.Append("<td " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a href=\"javascript:void(0);\" onclick=\"_trclass.NorsalixEdit(" + dr.Rows[i]["ID"].ToString() + ");\">" + HttpUtility.HtmlEncode(dr.Rows[i]["Content"].ToString()) + "</a></td>");
                     strHTML.Append("<td class=C " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + PublicFuction.CNullToDate(dr.Rows[i]["RegisterDate"], "yyyy-MM-dd") + "</td>");
 
                     //应收金额
