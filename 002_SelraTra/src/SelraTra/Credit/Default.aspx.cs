@@ -100,7 +100,7 @@ namespace SelraTra.Credit
          {
              long ActivityID = PublicFuction.CNullToInt64(Request["ID"]);
 
-             ReturnCode rc = bll.DelActivityInfo(ActivityID);
+             ReturnCode rc = bll.getCreditList(" and a.MemberID =" + WEBUserID + " and a.ID=" + ActivityID).Rows.Count > 0 ? bll.DelActivityInfo(ActivityID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
 
              Response.Clear();
              Response.Write(JsonConvert.SerializeObject(new
