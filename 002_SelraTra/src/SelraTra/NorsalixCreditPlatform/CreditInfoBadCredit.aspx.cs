@@ -115,7 +115,7 @@ namespace SelraTra.NorsalixCreditPlatform
                         {
                             fileSize++;
                         }
-                        if (!fileTypes.Split('|').Contains(Path.GetExtension(Path.GetFileName(file.Value.FileName))))
+                        if (!fileTypes.Split('|').Contains(Path.GetExtension(Path.GetFileName(file.Value.FileName)), StringComparer.OrdinalIgnoreCase))
                         {
                             maxSize++;
                         }
@@ -138,10 +138,11 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         string fileName = Path.GetFileName(file.Value.FileName);
 
-                        file.Value.SaveAs(basepath + fileurl + fileName);
+                        string saveName = Guid.NewGuid().ToString("N") + "_" + fileName;
+                        file.Value.SaveAs(basepath + fileurl + saveName);
                         
                         string type = file.Key.Split('_')[1];
-                        AddFileToData(type, fileName, fileurl + fileName, file.Value.ContentLength.ToString());
+                        AddFileToData(type, fileName, fileurl + saveName, file.Value.ContentLength.ToString());
                     }
                     #endregion
                 }

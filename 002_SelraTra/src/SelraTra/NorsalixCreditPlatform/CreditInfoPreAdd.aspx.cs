@@ -99,7 +99,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         if (file.ContentLength > 100 * 1024 * 1024)
                             countMaxSize++;
-                        if (fileTypes.IndexOf(Path.GetExtension(file.FileName)) < 0)
+                        if (fileTypes.IndexOf(Path.GetExtension(file.FileName).ToLowerInvariant()) < 0)
                             countFileType++;
 
                     }
@@ -126,8 +126,9 @@ namespace SelraTra.NorsalixCreditPlatform
                     foreach (HttpPostedFile file in fileUploadMulti)
                     {
                         string guid = Path.GetFileName(file.FileName);
-                        file.SaveAs(prefilePath + strPathUrl + guid);
-                        AddFileToData(Request.Form["BusinessLicense"], guid, strPathUrl + guid, file.ContentLength.ToString());
+                        string saveName = Guid.NewGuid().ToString("N") + "_" + guid;
+                        file.SaveAs(prefilePath + strPathUrl + saveName);
+                        AddFileToData(Request.Form["BusinessLicense"], guid, strPathUrl + saveName, file.ContentLength.ToString());
 
                     }
                 }
