@@ -61,5 +61,27 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("PropertyType=\"8\" buildArea=\"8000\"", p["SonProperty"].ToString());
             Assert.StartsWith(member.MemberID + "3301060", p["ProjectCode"].ToString());
         }
+
+        [Fact]
+        public void Member_ImportsSheetOfOtherColumns_EarlierProjectsKept()
+        {
+            CreditSite member = new CreditSite(_site, "zjimport2");
+            string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, TypeID, Status, CreateDate) VALUES (0, @p0, 1, 1, GETDATE()); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
+            string developId = member.Scalar("INSERT INTO Register_CompanyDeveloperInfo (MemberID, WebResourceActivityID, CompanyName) VALUES (@p0, @p1, N'之江物业'); SELECT SCOPE_IDENTITY()", member.MemberID, activityId).ToString();
+            member.Scalar("INSERT INTO Register_CompanyProject (developId, ProjectName) VALUES (@p0, N'钱江花园')", developId);
+
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("项目名称");
+            sheet.GetRow(0).CreateCell(1).SetCellValue("面积");
+            sheet.CreateRow(1).CreateCell(0).SetCellValue("钱江花园");
+            sheet.GetRow(1).CreateCell(1).SetCellValue("50000");
+            byte[] xls;
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); xls = ms.ToArray(); }
+
+            PageForm form = PageForm.Get(member.Client, "SelraTra/CreditManage/Default.aspx", "//form[contains(@action,'BatchUploadNewProject.aspx?developid=" + developId + "')]");
+            Assert.Contains("上传的文件格式不正确", form.SetFile("file", "projects.xls", xls).SubmitForText());
+            Assert.Equal("钱江花园", member.Scalar("SELECT ProjectName FROM Register_CompanyProject WHERE developId=@p0", developId));
+        }
     }
 }

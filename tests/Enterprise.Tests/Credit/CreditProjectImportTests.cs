@@ -60,5 +60,30 @@ namespace Enterprise.Tests.Credit
             Assert.Equal(2L, Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM Wygl_Charge_CalcError WHERE UserID=@p0", member.MemberID)));
             Assert.Equal(1L, Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM Wygl_Charge_CalcError WHERE UserID=@p0 AND Content LIKE '%项目名称重复%'", member.MemberID)));
         }
+
+        [Fact]
+        public void Member_ImportsSheetOfOtherColumns_EarlierProjectsKept()
+        {
+            CreditSite member = new CreditSite(_site, "nsimport2");
+            Assert.Contains("导入完成!成功1条", Upload(member, Workbook(new[] { "浙江省", "杭州市", "西溪花园", "高层住宅", "50000", "2026-12-31", "2.5", "95", "包干制", "已成立", "是", "是", "否", "否", "否", "优秀项目" })));
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("项目");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("项目名称");
+            sheet.GetRow(0).CreateCell(1).SetCellValue("面积");
+            sheet.CreateRow(1).CreateCell(0).SetCellValue("西溪花园");
+            sheet.GetRow(1).CreateCell(1).SetCellValue("50000");
+            byte[] other;
+            using (MemoryStream ms = new MemoryStream()) { book.Write(ms); other = ms.ToArray(); }
+            Assert.Contains("上传的文件格式不正确", Upload(member, other));
+            Assert.Equal(1L, Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM CreditProject p JOIN CreditReportingMain m ON m.ID=p.MainID WHERE m.CreateMemberID=@p0", member.MemberID)));
+        }
+
+        private static string Upload(CreditSite member, byte[] xls)
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(xls), "file", "projects.xls");
+            using (HttpResponseMessage r = member.Client.PostAsync("SelraTra/NorsalixCreditPlatform/BatchUploadNewProject.aspx?resourceid=2026", form).Result)
+                return r.Content.ReadAsStringAsync().Result;
+        }
     }
 }
