@@ -168,7 +168,6 @@ namespace SelraTra.Meeting
                     strReturnValue.AppendLine("</li>");
                     break;
                 case 2:
-                    strReturnValue.AppendLine(GetAgencyHtml(dr["agencyId"].ToString(), dr["agencyIds"].ToString(), dr["agencyNames"].ToString()));//备案代理商
                     break;
                 case 3:
                     // Date inputs stay editable only when HotelDateModify is "1"; otherwise both
