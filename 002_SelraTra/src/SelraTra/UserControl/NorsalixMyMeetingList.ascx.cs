@@ -84,7 +84,7 @@ namespace SelraTra.UserControl
                     //会议状态
                     strHTML.Append("<td class=C " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">" + dr.Rows[i]["StatusName"].ToString() + "</td>");
                     //备注
-                    strHTML.Append("<td class=L " + (out_flag ? "style='color:red;background-color:white;'" : "style='color:red;background-color:#e9e9e9'") + ">" + dr.Rows[i]["Remark"].ToString() + "</td>");
+                    strHTML.Append("<td class=L " + (out_flag ? "style='color:red;background-color:white;'" : "style='color:red;background-color:#e9e9e9'") + ">" + HttpUtility.HtmlEncode(dr.Rows[i]["Remark"].ToString()) + "</td>");
                     //状态
                     strHTML.Append("<td class=C " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + "><a  href=\"javascript:void(0);\" >" + dr.Rows[i]["stuNum"].ToString() + "(" + COSystemLib.Base.PublicFuction.CNullToInt(dr.Rows[i]["stuSignNum"]) + ")</a></td>");
                     strHTML.Append("<td class=C " + (out_flag ? "style='background-color:white;'" : "style='background-color:#e9e9e9'") + ">");
