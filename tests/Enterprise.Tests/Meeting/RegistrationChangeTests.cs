@@ -161,6 +161,10 @@ namespace Enterprise.Tests.Meeting
                 Assert.Equal("完成报名", COSystemLib.Base.PublicFunction.unescape(Regex.Match((string)JObject.Parse(Save(co.Client, list, reg, w))["value"], "text:\"([^\"]*)\"").Groups[1].Value));
                 Assert.Equal(card, window().DocumentNode.SelectSingleNode("//form[@id='myform']//input[@name='RegisterID']").GetAttributeValue("value", ""));
                 Assert.Equal(card + "|" + card, MeetingSite.Sql(_site, "SELECT P.RegisterID + '|' + P.CardID FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg));
+                if (classType != "4") return;
+                // type 4 shows each person's project name in the window as it is stored, apostrophe and all
+                MeetingSite.Sql(_site, "UPDATE Register_Member SET OfficeProjectName=N'D''Angelo花园' WHERE ID IN (SELECT MemberID FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + reg + ")");
+                Assert.Equal("D'Angelo花园", HtmlEntity.DeEntitize(window().DocumentNode.SelectSingleNode("//form[@id='myform']//input[@name='OfficeProjectName']").GetAttributeValue("value", "")));
             }
         }
 

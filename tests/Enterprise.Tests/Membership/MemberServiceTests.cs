@@ -93,5 +93,35 @@ namespace Enterprise.Tests.Membership
                 }
             }
         }
+
+        /// <summary>A unit member that has paid no year yet still gets its notice: the unit notice shows no paid year.</summary>
+        [Fact]
+        public void FeeNotice_UnitMemberWithNoPaidYear_StillDownloads()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "新入会公司", "MemberType", "5");
+                object regType = m.Scalar("Select ParamValue From System_ParamValue Where ParamTypeID=10403015 And ParamValueID='1'");
+                m.Scalar("Update System_ParamValue Set ParamValue='6' Where ParamTypeID=10403015 And ParamValueID='1'");
+                try
+                {
+                    string hub = m.Get("SelraTra/Association/Default.aspx");
+                    string viewState = System.Text.RegularExpressions.Regex.Match(hub, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+                    byte[] doc = m.PostForBytes("SelraTra/Association/Default.aspx", "__VIEWSTATE", viewState, "__EVENTTARGET", "MyFee1$LinkButton1", "__EVENTARGUMENT", "");
+                    Assert.True(doc.Length > 1 && doc[0] == 'P' && doc[1] == 'K', System.Text.Encoding.UTF8.GetString(doc));
+                    using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(doc)))
+                    using (var r = new System.IO.StreamReader(zip.GetEntry("word/document.xml").Open()))
+                    {
+                        string xml = r.ReadToEnd();
+                        Assert.Contains("新入会公司", xml);
+                        Assert.Contains("24000", xml);
+                    }
+                }
+                finally
+                {
+                    m.Scalar("Update System_ParamValue Set ParamValue=@p0 Where ParamTypeID=10403015 And ParamValueID='1'", regType);
+                }
+            }
+        }
     }
 }
