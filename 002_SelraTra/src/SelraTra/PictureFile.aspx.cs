@@ -152,7 +152,7 @@ namespace SelraTra
 
                     if (f.ContentLength > (100 * 1024 * 1024))//超过100M
                         oversize++;
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(f.FileName).ToLower()) < 0)
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(f.FileName).ToLower()))
                         culsize++;
 
 
