@@ -276,6 +276,11 @@ Select @LoginError As LoginError
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
             //记录一个登陆成功日志
             new SystemOperationLog().add("0", "学员【" + User["MemberName"].ToString() + "】,编号【" + User["ID"].ToString() + "】,登录服务平台系统", HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString(), "2");
         }

@@ -482,6 +482,11 @@ Select @LoginError As LoginError
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
 
             //生成登陆日记
             SystemOperationLog o = new SystemOperationLog();

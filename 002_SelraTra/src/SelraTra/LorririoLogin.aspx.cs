@@ -185,12 +185,17 @@ namespace SelraTra
             Response.Cookies["WEBUserID"].Expires = DateTime.Now.AddDays(1);
             CompanyMember tmpCompanyMember = new CompanyMember();
             DataTable dtCompanyMember = tmpCompanyMember.GetCompanyMember(HttpContext.Current.Session["WEBUserID"].ToString());
-            // Company keys are set only when the account has a company-member row; otherwise any
-            // earlier values stay.
+            // Company keys are set only when the account has a company-member row; otherwise they
+            // are cleared.
             if (dtCompanyMember != null && dtCompanyMember.Rows != null && dtCompanyMember.Rows.Count > 0)
             {
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCompanyMember.Rows[0]["Status"]);
+            }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
             }
         }
     }

@@ -264,6 +264,11 @@ Select @LoginError As LoginError
                 HttpContext.Current.Session["CompanyMemberID"] = COSystemLib.Base.PublicFuction.CNullToStr(companyMember.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = COSystemLib.Base.PublicFuction.CNullToStr(companyMember.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
         }
     }
 }

@@ -137,6 +137,11 @@ namespace SelraTra
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCM.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCM.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
         }
     }
 }

@@ -134,6 +134,11 @@ namespace SelraTra
                 Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCM.Rows[0]["ID"]);
                 Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCM.Rows[0]["Status"]);
             }
+            else
+            {
+                Session.Remove("CompanyMemberID");
+                Session.Remove("CompanyMemberStatus");
+            }
         }
     }
 }

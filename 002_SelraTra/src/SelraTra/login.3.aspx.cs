@@ -165,6 +165,11 @@ namespace SelraTra
                 HttpContext.Current.Session["CompanyMemberStatus"]				= COSystemLib.Base.PublicFuction.CNullToStr(dtCm.Rows[0]["Status"]);
                 //*[结束]*20120623增加CompanyMemberID变量处理*//
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
 		}
 		#endregion
     }

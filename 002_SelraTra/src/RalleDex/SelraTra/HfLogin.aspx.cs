@@ -184,6 +184,11 @@ namespace RalleDex.SelraTra
                 System.Web.HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dt.Rows[0]["ID"]);
                 System.Web.HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dt.Rows[0]["Status"]);
             }
+            else
+            {
+                System.Web.HttpContext.Current.Session.Remove("CompanyMemberID");
+                System.Web.HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
         }
     }
 }

@@ -190,6 +190,11 @@ namespace RalleDex.SelraTra
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dt.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dt.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
         }
         #endregion
 

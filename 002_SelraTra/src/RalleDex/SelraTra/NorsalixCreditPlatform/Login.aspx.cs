@@ -119,6 +119,11 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 HttpContext.Current.Session["CompanyMemberID"] = PublicFuction.CNullToStr(dtCompany.Rows[0]["ID"]);
                 HttpContext.Current.Session["CompanyMemberStatus"] = PublicFuction.CNullToStr(dtCompany.Rows[0]["Status"]);
             }
+            else
+            {
+                HttpContext.Current.Session.Remove("CompanyMemberID");
+                HttpContext.Current.Session.Remove("CompanyMemberStatus");
+            }
         }
         public static string LastCHKCODE
         {
