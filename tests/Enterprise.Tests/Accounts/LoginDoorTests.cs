@@ -80,6 +80,25 @@ namespace Enterprise.Tests.Accounts
             }
         }
 
+        /// <summary>SMS-code sign-in: the right code with a mistyped password changes nothing; a new code and the password then sign in and store the mobile.</summary>
+        [Fact]
+        public void SmsCodeSignIn_MistypedPasswordKeepsTheMobile_ANewCodeThenSignsIn()
+        {
+            using (AccountClient b = new AccountClient(_site))
+            {
+                b.Register("smscode01", "pw123456");
+                Assert.Equal(100, (int)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=2", "UserName", "smscode01", "RegisterMobile", "13900000031")["Code"]);
+                string code = (string)b.Sql("SELECT VerificationCode FROM Register_Member WHERE RegisterID='smscode01'");
+                Assert.Equal(-1, (int)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=3", "UserName", "smscode01", "PassWord", "pw12345", "RegisterMobile", "13900000031", "VerificationCode", code)["Code"]);
+                Assert.Equal("", b.Sql("SELECT ISNULL(RegisterMobile,'') FROM Register_Member WHERE RegisterID='smscode01'"));
+
+                Assert.Equal(100, (int)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=2", "UserName", "smscode01", "RegisterMobile", "13900000031")["Code"]);
+                code = (string)b.Sql("SELECT VerificationCode FROM Register_Member WHERE RegisterID='smscode01'");
+                Assert.Equal(100, (int)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=3", "UserName", "smscode01", "PassWord", "pw123456", "RegisterMobile", "13900000031", "VerificationCode", code)["Code"]);
+                Assert.Equal("13900000031", b.Sql("SELECT RegisterMobile FROM Register_Member WHERE RegisterID='smscode01'"));
+            }
+        }
+
         [Fact]
         public void AssociationType4_MemberPageLeadsToItsLogin_HomeAndLogoutReachWorkingPages()
         {
