@@ -48,5 +48,34 @@ namespace Enterprise.Tests.Accounts
                 }
             }
         }
+
+        /// <summary>An upper-case image extension is taken, a name without one is refused, and two members' same-named logos stay apart.</summary>
+        [Fact]
+        public void UpperCaseImage_IsTaken_NoExtension_IsRefused_AndSameNamedLogosStayApart()
+        {
+            byte[] png1 = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 1 };
+            byte[] png2 = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 2 };
+            using (AccountClient b = new AccountClient(_site))
+            using (AccountClient c = new AccountClient(_site))
+            {
+                b.Register("logo02", "pw123456");
+                c.Register("logo03", "pw123456");
+
+                string boxId = b.Ajax("SelraTra/", "SelraTra.MemberLogoBox", "GetNewFileID", new { });
+                Assert.Equal(200, (int)Upload(b, "SelraTra/MemberLogoBox.aspx?method=save", "PictureFile", boxId, "BOX.PNG", png1)["code"]);
+
+                string logoId = b.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
+                Assert.Equal(-1, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo", png1)["Code"]);
+                Assert.Equal(100, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png1)["Code"]);
+                string otherId = c.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
+                Assert.Equal(100, (int)Upload(c, "SelraTra/PictureFile.aspx?method=save", "FileLogo", otherId, "logo.png", png2)["Code"]);
+
+                foreach (var who in new[] { System.Tuple.Create(b, png1), System.Tuple.Create(c, png2) })
+                {
+                    string src = Regex.Match(who.Item1.Get("SelraTra/Default.aspx").Content.ReadAsStringAsync().Result, "<img src=\"([^\"]+logo\\.png)\"").Groups[1].Value;
+                    Assert.Equal(who.Item2, who.Item1.Http.GetByteArrayAsync(new System.Uri(new System.Uri(who.Item1.Http.BaseAddress, "SelraTra/Default.aspx"), src)).Result);
+                }
+            }
+        }
     }
 }
