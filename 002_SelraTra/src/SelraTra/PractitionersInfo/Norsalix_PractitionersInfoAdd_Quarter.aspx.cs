@@ -119,7 +119,7 @@ namespace SelraTra.PractitionersInfo
                 string[] col = colName.Split('_');
                 if (col.Count() > 1)
                 {
-                    if (col[1].Contains("0") || col[1].Contains("2"))
+                    if (row1 != null && (col[1].Contains("0") || col[1].Contains("2")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row1[col[0]])))
                             return PublicFuction.CNullToStr(row1[col[0]]);

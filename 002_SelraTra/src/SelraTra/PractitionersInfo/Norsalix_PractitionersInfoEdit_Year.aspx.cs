@@ -116,7 +116,7 @@ namespace SelraTra.PractitionersInfo
                 string[] array = colName.Split('_');
                 if (array.Count() > 1)
                 {
-                    if (array[1].Contains("0") || array[1].Contains("2"))
+                    if (row1 != null && (array[1].Contains("0") || array[1].Contains("2")))
                     {
                         if (!string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(row1[array[0]])))
                             return PublicFuction.CNullToStr(row1[array[0]]);
