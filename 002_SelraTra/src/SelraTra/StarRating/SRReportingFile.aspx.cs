@@ -70,13 +70,13 @@ namespace SelraTra.StarRating
             {
                 ReturnE returnE = new ReturnE() { code = 200, message = "成功" };
                 HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
+                if (resourceActivityID != "0") ReportingFileCount = PublicFuction.CNullToInt(sanbao_DT.Rows[0]["FileCount"].ToString());
                 returnE = this.AddFileList(files, Request.Form);
                 if (returnE.code < 0)
                 {
                     Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = returnE.message }));
                     Response.End();
                 }
-                if (resourceActivityID != "0") ReportingFileCount += PublicFuction.CNullToInt(sanbao_DT.Rows[0]["FileCount"].ToString());
                 if (ReportingFileCount == 0)
                 {
                     Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = "请上传申报表盖章扫描件(PDF)" }));
@@ -139,7 +139,8 @@ namespace SelraTra.StarRating
                     index++;
                 }
             }
-            ReportingFileCount = listFileReportingFile.Count;
+            ReportingFileCount += listFileReportingFile.Count;
+            if (ReportingFileCount > 1) return returnE;
             returnE = AddFile(listFileReportingFile, Request.Form["ReportingFile"]);
             if (returnE.code < 0) return returnE;
             return returnE;
@@ -164,7 +165,7 @@ namespace SelraTra.StarRating
 
                     if (tmpF.ContentLength > 104857600) count1++;
 
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(tmpF.FileName)) < 0) count2++;
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(tmpF.FileName).ToLowerInvariant())) count2++;
                 }
 
                 string msg1 = count1 > 0 ? "有" + count1 + "个文件超出100M" : "";
@@ -183,9 +184,10 @@ namespace SelraTra.StarRating
                 {    //遍历每一个附件                        
                     var tmpF = f;
                     var tmpName = System.IO.Path.GetFileName(tmpF.FileName);
-                    tmpF.SaveAs(rootPath + dirName + tmpName);
+                    var saveName = Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(tmpName);
+                    tmpF.SaveAs(rootPath + dirName + saveName);
 
-                    AddFileToData(fileId, tmpName, dirName + tmpName, tmpF.ContentLength.ToString());
+                    AddFileToData(fileId, tmpName, dirName + saveName, tmpF.ContentLength.ToString());
                 }
             }
             return returnE;
