@@ -309,8 +309,8 @@ namespace SelraTra.ThirdParty
                                                                   <td><input id='txtServiceDate' type='text' class='NPT' value='{2}' name='ServiceDate' maxlength='50' onfocus='WdatePicker()' placeholder='年/月/日' disabled/></td>
                                                                   <td><textarea id='txtServiceDescription' name='ServiceDescription' style='width: 130px; height: 38px;' placeholder='例：2023年12月为杭州市xx小区提供满意度调查服务' disabled>{3}</textarea></td>
                                                              </tr>", GetSelectStr(list, ele.Attribute("ServiceType") == null ? "" : ele.Attribute("ServiceType").Value),
-                                                                  ele.Attribute("ServiceProject") == null ? "" : ele.Attribute("ServiceProject").Value,
-                                                                  ele.Attribute("ServiceDate") == null ? "" : ele.Attribute("ServiceDate").Value,
+                                                                  ele.Attribute("ServiceProject") == null ? "" : Server.HtmlEncode(ele.Attribute("ServiceProject").Value),
+                                                                  ele.Attribute("ServiceDate") == null ? "" : Server.HtmlEncode(ele.Attribute("ServiceDate").Value),
                                                                   ele.Attribute("ServiceDescription") == null ? "" : PublicFunction.StrToHtml(ele.Attribute("ServiceDescription").Value));
                                 }
                                 else
@@ -322,8 +322,8 @@ namespace SelraTra.ThirdParty
                                                          <td><textarea id='txtServiceDescription' name='ServiceDescription' style='width: 130px; height: 38px;' placeholder='例：2023年12月为杭州市xx小区提供满意度调查服务'>{4}</textarea></td>
                                                     </tr>", view == "1" ? "" : (i == 0 ? "<input name='BtnMainAchievements' type='button' class='submit' value='增加' />" : "<input name='BtnDel' type='button' class='submit' value='删除' onclick='BtnDel(this)' />")
                                                            , GetSelectStr(list, ele.Attribute("ServiceType") == null ? "" : ele.Attribute("ServiceType").Value)
-                                                           , ele.Attribute("ServiceProject") == null ? "" : ele.Attribute("ServiceProject").Value
-                                                           , ele.Attribute("ServiceDate") == null ? "" : ele.Attribute("ServiceDate").Value
+                                                           , ele.Attribute("ServiceProject") == null ? "" : Server.HtmlEncode(ele.Attribute("ServiceProject").Value)
+                                                           , ele.Attribute("ServiceDate") == null ? "" : Server.HtmlEncode(ele.Attribute("ServiceDate").Value)
                                                            , ele.Attribute("ServiceDescription") == null ? "" : PublicFunction.StrToHtml(ele.Attribute("ServiceDescription").Value));
                                 }
                                 i++;
