@@ -123,7 +123,7 @@ namespace SelraTra.ThirdParty
             }
             else
             {
-                if (jgID != "0")
+                if (isGet)
                 {
                     hidReportingFile.Value = dt.Rows[0]["ReportingFileID"].ToString();
                     ViewState["ReportingFile"] = PublicFuction.CNullToInt64(dt.Rows[0]["ReportingFileID"].ToString());
