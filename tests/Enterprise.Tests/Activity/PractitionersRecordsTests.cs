@@ -66,6 +66,22 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
+        public void Office_OpensReportsWhoseLastPeriodRowIsMissing()
+        {
+            using (Member m = new Member(_site))
+            {
+                long year = File(m, "Year", 5, "240");
+                long quarter = File(m, "Quarter", 20, "60");
+                // a report with only its current-period detail row still opens on the office's pages
+                m.Scalar("DELETE FROM Register_WebResourcePractitionersInfoDetail WHERE InfoID IN (@p0, @p1) AND PeriodType=1", year, quarter);
+                Assert.Equal(240m, Convert.ToDecimal(PageForm.Get(_site.Client, Dir + "Norsalix_PractitionersInfoEdit_Year.aspx?resourceID=" + m.Scalar("SELECT ResourceID FROM Register_WebResourcePractitionersInfo WHERE ID=@p0", year) + "&id=" + year + "&userID=1", SaveForm)["EmployeeTotal_0"]));
+                Assert.Equal(60m, Convert.ToDecimal(PageForm.Get(_site.Client, Dir + "Norsalix_PractitionersInfoEdit_Quarter.aspx?id=" + quarter + "&userID=1", SaveForm)["EmployeeTotal_2"]));
+                Assert.Equal(60m, Convert.ToDecimal(PageForm.Get(_site.Client, Dir + "Norsalix_PractitionersInfoShow_Quarter.aspx?id=" + quarter + "&userID=1", SaveForm)["EmployeeTotal_2"]));
+                Assert.Contains("李会计", _site.Client.GetStringAsync(Dir + "Norsalix_PractitionersInfoShow_Year.aspx?id=" + year).Result);
+            }
+        }
+
+        [Fact]
         public void Member_SeesFiledReportsInHistory()
         {
             using (Member m = new Member(_site))

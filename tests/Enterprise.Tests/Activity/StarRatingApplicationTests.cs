@@ -53,6 +53,22 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
+        public void Member_ResidentialStarRating_RefusedAttachmentShowsItsMessage_AndSavesNothing()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('9907', 30, N'住宅物业服务星级评定', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "starrefused" + resourceId);
+            PageForm form = PageForm.Get(_site.Client, "SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            // the page's script shows 保存成功 unless the answer's data is '0', else the answer's message
+            PageForm.Script(form.Html, @"alert\(r\.data != '0' \? '保存成功' : r\.message \|\| '保存失败'\)");
+            string group = System.Text.RegularExpressions.Regex.Match(Meeting.MeetingSite.AjaxJson(_site.Client, "SelraTra.StarRating.SRResidential", "uploadFile", "{}"), "\\d+").Value;
+            form.Set("CompanyName", "星级物业").Set("status", "1").Set("File_R_YearCapital", group).SetFile("File_R_YearCapital", "income.exe", Encoding.UTF8.GetBytes("MZ"));
+            string answer = form.SubmitForText();
+            Assert.Contains("\"data\":\"0\"", answer);
+            Assert.Contains("个文件超出范围，请上传", answer);
+            Assert.Equal(0, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
+        }
+
+        [Fact]
         public void Member_AppliesForLevelAssessment_ThenSubmitsSignedForm()
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate, EndDate) VALUES ('10600115', 31, N'物业服务企业等级评定', GETDATE(), '0', 0, GETDATE(), DATEADD(dd, 10, GETDATE())) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));

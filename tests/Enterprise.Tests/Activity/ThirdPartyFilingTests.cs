@@ -23,6 +23,11 @@ namespace Enterprise.Tests.Activity
             string fileId;
             using (HttpResponseMessage r = _site.Client.SendAsync(call).Result)
                 fileId = System.Text.RegularExpressions.Regex.Match(r.Content.ReadAsStringAsync().Result, "\\d+").Value;
+            return SubmitInGroup(page, query, fileId, fileName, fields);
+        }
+
+        private string SubmitInGroup(string page, string query, string fileId, string fileName, params string[] fields)
+        {
             using (MultipartFormDataContent form = new MultipartFormDataContent())
             {
                 for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new StringContent(fields[i + 1]), fields[i]);
@@ -30,6 +35,20 @@ namespace Enterprise.Tests.Activity
                 if (fileName != null) form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), "ReportingFile", fileName);
                 return _site.Client.PostAsync("SelraTra/ThirdParty/" + page + ".aspx?method=save" + query, form).Result.Content.ReadAsStringAsync().Result;
             }
+        }
+
+        [Fact]
+        public void Agency_FilesSignedFormWithUpperCaseExtension_ASecondFormIsRefusedUnstored()
+        {
+            ActivitySite.RegisterAndLogIn(_site, "thirdparty2");
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_Member WHERE RegisterID='thirdparty2'"));
+            long agencyId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_CompanyThirdParty (MemberID, WorkCompany, Status) VALUES (" + memberId + ", N'滨江测评中心', 0) SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            Assert.Contains("\"Code\":100", Submit("HzThirdPartyFile", "", "SIGNED.PDF"));
+            string group = Convert.ToString(ActivitySite.Sql(_site, "SELECT ReportingFileID FROM Register_CompanyThirdParty WHERE ID=" + agencyId));
+            // the page posts the stored form's group again: a second file is refused and not stored
+            Assert.Contains("申报表最多只能上传一个文件", SubmitInGroup("HzThirdPartyFile", "", group, "again.pdf"));
+            Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM System_File WHERE FileID=" + group)));
+            Assert.Contains("SIGNED.PDF", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyFile.aspx").Result);
         }
 
         [Fact]
