@@ -114,22 +114,22 @@ namespace SelraTra.Review
 
 
                         itemsBuilder.AppendFormat(formatstring,
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["TaxID"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["CompanyName"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["VAT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["BIT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["BT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["UMCT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["AEF"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["LES"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["PT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["ULUT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["LVAT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["VVF"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["SD"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["DT"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["CUCF"]),
-                            COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["TotalTax"])
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["TaxID"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["CompanyName"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["VAT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["BIT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["BT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["UMCT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["AEF"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["LES"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["PT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["ULUT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["LVAT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["VVF"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["SD"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["DT"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["CUCF"])),
+                            HttpUtility.HtmlAttributeEncode(COSystemLib.Base.PublicFuction.CNullToStr(tableQuery.Rows[i]["TotalTax"]))
                             );
 
                     }
