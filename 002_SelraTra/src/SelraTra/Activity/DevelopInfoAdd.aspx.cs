@@ -314,7 +314,7 @@ namespace SelraTra.Activity
                         {
                             if (dt.Columns[i].ColumnName == "FoundDate")
                             {
-                                option.AppendFormat(dt.Columns[i].ColumnName + "§" + DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                option.AppendFormat(dt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                             }
                             else
                                 option.AppendFormat(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
@@ -362,7 +362,7 @@ namespace SelraTra.Activity
                             {
                                 if (dttt.Tables[0].Columns[i].ColumnName == "FoundDate")
                                 {
-                                    option.AppendFormat(dttt.Tables[0].Columns[i].ColumnName + "§" + DateTime.Parse(dttt.Tables[0].Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                    option.AppendFormat(dttt.Tables[0].Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dttt.Tables[0].Rows[0][i].ToString()) ? "" : DateTime.Parse(dttt.Tables[0].Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                                 }
                                 else if (dttt.Tables[0].Columns[i].ColumnName == "IsApplyGood")
                                 {
@@ -382,7 +382,7 @@ namespace SelraTra.Activity
                             {
                                 if (dt.Columns[i].ColumnName == "FoundDate")
                                 {
-                                    option.AppendFormat(dt.Columns[i].ColumnName + "§" + DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                    option.AppendFormat(dt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                                 }
                                 else if (dt.Columns[i].ColumnName == "IsApplyGood")
                                 {

@@ -304,7 +304,7 @@ namespace SelraTra.Review
                         for (int i = 0; i < dt.Columns.Count; i++)
                         {
                             if (dt.Columns[i].ColumnName == "FoundDate")
-                                sb.AppendFormat(dt.Columns[i].ColumnName + "§" + DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                sb.AppendFormat(dt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                             else
                                 sb.AppendFormat(dt.Columns[i].ColumnName + "§" + dt.Rows[0][i].ToString() + "∮");
                         }
@@ -364,7 +364,7 @@ namespace SelraTra.Review
                             for (int i = 0; i < dt.Columns.Count; i++)
                             {
                                 if (dt.Columns[i].ColumnName == "FoundDate")
-                                    sb.AppendFormat(dt.Columns[i].ColumnName + "§" + DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                    sb.AppendFormat(dt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                                 else if (dt.Columns[i].ColumnName == "IsApplyGood")
                                 {
                                     sb.AppendFormat(dt.Columns[i].ColumnName + "§0∮");

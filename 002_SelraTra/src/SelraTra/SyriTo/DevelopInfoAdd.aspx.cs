@@ -285,7 +285,7 @@ namespace SelraTra.SyriTo
                         {
                             if (dt3.Columns[i].ColumnName == "FoundDate")
                             {
-                                sbCom.AppendFormat(dt3.Columns[i].ColumnName + "§" + DateTime.Parse(dt3.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                sbCom.AppendFormat(dt3.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt3.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt3.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                             }
                             else
                                 sbCom.AppendFormat(dt3.Columns[i].ColumnName + "§" + dt3.Rows[0][i].ToString() + "∮");
@@ -352,7 +352,7 @@ namespace SelraTra.SyriTo
                             {
                                 if (dt3.Columns[i].ColumnName == "FoundDate")
                                 {
-                                    sbCom.AppendFormat(dt3.Columns[i].ColumnName + "§" + DateTime.Parse(dt3.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                    sbCom.AppendFormat(dt3.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(dt3.Rows[0][i].ToString()) ? "" : DateTime.Parse(dt3.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                                 }
                                 else if (dt3.Columns[i].ColumnName == "IsApplyGood")
                                 {

@@ -332,7 +332,7 @@ namespace SelraTra.Review.GdReporting
                             for (int i = 0; i < memberDt.Columns.Count; i++)
                             {
                                 if (memberDt.Columns[i].ColumnName == "FoundDate")
-                                    returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§" + DateTime.Parse(memberDt.Rows[0][i].ToString()).ToString("yyyy-MM-dd") + "∮");
+                                    returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§" + (string.IsNullOrEmpty(memberDt.Rows[0][i].ToString()) ? "" : DateTime.Parse(memberDt.Rows[0][i].ToString()).ToString("yyyy-MM-dd")) + "∮");
                                 else if (memberDt.Columns[i].ColumnName == "IsApplyGood")
                                 {
                                     returnstr.AppendFormat(memberDt.Columns[i].ColumnName + "§0∮");
