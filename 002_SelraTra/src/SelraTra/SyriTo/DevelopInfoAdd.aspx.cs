@@ -99,7 +99,7 @@ namespace SelraTra.SyriTo
                 }
                 else
                 {
-                    WEBUserID = Session["WEBUserID"].ToString();
+                    WEBUserID = PublicFuction.CNullToStr(Session["WEBUserID"]);
                 }
 
                 string strSql = @"select b.YearCapital from Register_CompanyDeveloperInfo B 
