@@ -28,7 +28,7 @@ namespace SelraTra.SyriTo
             if (method == "del")
             {
                 string id = Request.QueryString["id"];
-                ReturnCode r = new CompanyDeveloperInfo().del(id);
+                ReturnCode r = OwnsRow("ID", id) ? new CompanyDeveloperInfo().del(id) : new ReturnCode();
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = r.Code, msg = r.Summary }));
                 Response.End();
