@@ -298,24 +298,24 @@ namespace SelraTra.Review
                         <td rowspan='{14}'>{11}</td>
                         <td rowspan='{14}'>{12}</td>
                         <td rowspan='{14}'>{17}{13}</td>
-                        <td rowspan='{14}'>{19} </td></tr>", PublicFuction.CNullToStr(tableRow["Province"]), PublicFuction.CNullToStr(tableRow["City"]),
-                         PublicFuction.CNullToStr(tableRow["ProjectName"]), propertyTypeList[PublicFuction.CNullToInt(firstProperty.Attribute("PropertyType").Value)],
-                         firstProperty.Attribute("buildArea").Value, PublicFuction.CNullToStr(tableRow["ContractCloseDate"])
-                         , PublicFuction.CNullToStr(tableRow["ProjectPerson"])
+                        <td rowspan='{14}'>{19} </td></tr>", Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["Province"])), Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["City"])),
+                         Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["ProjectName"])), propertyTypeList[PublicFuction.CNullToInt(firstProperty.Attribute("PropertyType").Value)],
+                         firstProperty.Attribute("buildArea").Value, Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["ContractCloseDate"]))
+                         , Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["ProjectPerson"]))
                          , firstProperty.Attribute("CostStandard").Value,
-                         PublicFuction.CNullToStr(tableRow["CostPercent"]),
+                         Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["CostPercent"])),
                           firstProperty.Attribute("HouseFold") != null ? firstProperty.Attribute("HouseFold").Value : "",
                           firstProperty.Attribute("HouseFold") != null ? firstProperty.Attribute("HouseFold").Value : "",
                          costTypeList[PublicFuction.CNullToInt(tableRow["CostType"])],
                          QwnersCommitteeList[PublicFuction.CNullToInt(tableRow["QwnersCommittee"])],
-                         PublicFuction.CNullToStr(tableRow["RewardInfo"]), propertyElements.Count(),
+                         Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["RewardInfo"])), propertyElements.Count(),
                          PublicFuction.CNullToStr(tableRow["ID"]), (sortNum++)
                          , (!string.IsNullOrEmpty(rewardInfoYear) ? rewardInfoYear + "调整" : "")
                          ,
                          firstProperty.Attribute("AdjustRemark") != null ? firstProperty.Attribute("AdjustRemark").Value : "",
                          canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
-                         PublicFuction.CNullToStr(tableRow["DevelopName"]),
-                         PublicFuction.CNullToStr(tableRow["ContractBeginDate"])
+                         Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["DevelopName"])),
+                         Server.HtmlEncode(PublicFuction.CNullToStr(tableRow["ContractBeginDate"]))
                          ,
                          string.IsNullOrEmpty(PublicFuction.CNullToStr(tableRow["PropAdjustYear"])) ? "" : (PublicFuction.CNullToStr(tableRow["PropAdjustYear"]) +
                          "年" + PublicFuction.CNullToStr(tableRow["PropAdjustCost"])),

@@ -271,27 +271,27 @@ namespace SelraTra.SyriTo
                         <td class='Center'>{7}</td><td rowspan='{14}' class='Center'>{8}</td><td class='Center'>{9}</td><td rowspan='{14}'>{11}</td><td rowspan='{14}'>{12}</td>
                         <td rowspan='{14}'>{17}{13}</td><td rowspan='{14}'>
                           {19} </td></tr>",
-                             PublicFuction.CNullToStr(dr["Province"]),
-                              PublicFuction.CNullToStr(dr["City"]),
-                              PublicFuction.CNullToStr(dr["ProjectName"]),
+                             Server.HtmlEncode(PublicFuction.CNullToStr(dr["Province"])),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["City"])),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["ProjectName"])),
                               proTyps[PublicFuction.CNullToInt(firstElement.Attribute("PropertyType").Value)],
                               Convert.ToDouble(firstElement.Attribute("buildArea").Value).ToString("f2"),
-                              PublicFuction.CNullToStr(dr["ContractCloseDate"]),
-                              PublicFuction.CNullToStr(dr["ProjectPerson"]),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["ContractCloseDate"])),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["ProjectPerson"])),
                               (Convert.ToDouble(firstElement.Attribute("CostStandard").Value).ToString("f2")),
-                              PublicFuction.CNullToStr(dr["CostPercent"]),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["CostPercent"])),
                               firstElement.Attribute("HouseFold") != null ? firstElement.Attribute("HouseFold").Value : "",
                               firstElement.Attribute("HouseFold") != null ? firstElement.Attribute("HouseFold").Value : "",
                               costTypes[PublicFuction.CNullToInt(dr["CostType"])],
                               ownerCommitTypes[PublicFuction.CNullToInt(dr["QwnersCommittee"])],
-                              PublicFuction.CNullToStr(dr["RewardInfo"]),
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["RewardInfo"])),
                               item.Count(),
                               PublicFuction.CNullToStr(dr["ID"]),
                               index++,
                               !string.IsNullOrEmpty(year) ? year + "年" : "",
                               firstElement.Attribute("AdjustRemark") != null ? firstElement.Attribute("AdjustRemark").Value : "",
                               canSave ? "<a class='update' href='javascript:void(0);'>修改</a>&nbsp;<a class='del' href='javascript:void(0);'>删除</a>" : "无",
-                              PublicFuction.CNullToStr(dr["DevelopName"]));
+                              Server.HtmlEncode(PublicFuction.CNullToStr(dr["DevelopName"])));
                     int itemindex = -1;
                     foreach (var i in item)
                     {
