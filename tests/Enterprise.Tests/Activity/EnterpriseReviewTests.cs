@@ -38,6 +38,8 @@ namespace Enterprise.Tests.Activity
             string logo = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText(), "LogoFile:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_4.jpg", logo);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), logo);
+            string survey = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileSatisfied", "survey.pdf", new byte[] { 37, 80, 68, 70 }).Set("fileName1", "pdf").SubmitForText(), "fileSatisfied:'([^']+)'").Groups[1].Value;
+            Assert.EndsWith("_2.pdf", survey); // a satisfaction survey keeps its own suffix, as on the Guangdong form
             Assert.Equal("0", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result, "hasproject", activityId));
 
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
@@ -47,8 +49,12 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("1", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", list, "hasproject", activityId));
             long memberOfReview = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ID=" + activityId));
             ActivitySite.Sql(_site, "INSERT INTO Register_CompanyBill (RegisterID, Creator, TaxID, CompanyName, VAT, TotalTax) VALUES (" + developId + ", " + memberOfReview + ", '91330100X', N'测评物业公司', 12000, 12000)");
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyBill (RegisterID, Creator, TaxID, CompanyName, VAT, TotalTax) VALUES (" + developId + ", " + memberOfReview + ", '91330100Y', N'O''Neil物业', 0, 0)");
             string bills = _site.Client.GetStringAsync("SelraTra/Review/BillItems.aspx?developId=" + developId).Result;
             Assert.Contains("value='91330100X'", bills);
+            HtmlAgilityPack.HtmlDocument billDoc = new HtmlAgilityPack.HtmlDocument();
+            billDoc.LoadHtml(bills);
+            Assert.Contains("O'Neil物业", System.Linq.Enumerable.Select(billDoc.DocumentNode.SelectNodes("//input[@class='CompanyName']"), n => HtmlAgilityPack.HtmlEntity.DeEntitize(n.GetAttributeValue("value", ""))));
             PageForm.Script(bills, @"onchange='rowSum\( 0\)'[\s\S]*function rowSum\(i\)");
             string save = PageForm.Script(bills, @"fetch\('([^']+)'").Groups[1].Value;
             Assert.Contains("value='91330100X'", ActivitySite.Post(_site, "SelraTra/Review/" + save, new Dictionary<string, string> { { "TaxID", "91330100X" } })); // save only checks the log-in and shows the list again

@@ -72,6 +72,8 @@ namespace Enterprise.Tests.Activity
                 new object[] { "浙江省", "杭州市", "粤海花园", "2024-01-01", "2027-12-31", "全委", "50", "住宅物业", "高层住宅物业", "3.5", "2.8", "", "600", "已成立" });
             Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls));
             Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls)); // a new import replaces the list
+            Assert.Contains("上传的文件格式不正确", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, Workbook("项目名称,项目地址", new object[] { "粤海二期", "广州" })));
+            Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_CompanyProject WHERE developId=" + developId))); // a workbook of another form leaves the list as it was
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
             string list = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result;
             Assert.Equal("1", ActivitySite.RowAction(_site.Client, "SelraTra/Review/GdReporting/", list, "hasproject", activityId));
@@ -101,6 +103,12 @@ namespace Enterprise.Tests.Activity
             Assert.StartsWith("{\"code\":100,", ActivitySite.Post(_site, "SelraTra/SyriTo/DevelopInfoAdd.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "江城物业" } }));
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT A.ID FROM Register_CompanyDeveloperInfo A JOIN Register_WebResourceActivity B ON A.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
             Assert.Contains("DevelopInfoAdd.aspx?resourceID=" + resourceId, _site.Client.GetStringAsync("SelraTra/SyriTo/Default.aspx").Result);
+            // the member's company, entered without a founding date, is read into the form
+            long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MemberID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            ActivitySite.Sql(_site, "INSERT INTO Register_CompanyMember_Status (MemberID) VALUES (" + memberId + ") INSERT INTO Register_CompanyMember (MemberID, StatusID, CompanyName) VALUES (" + memberId + ", SCOPE_IDENTITY(), N'江城物业')");
+            string addPage = _site.Client.GetStringAsync("SelraTra/SyriTo/DevelopInfoAdd.aspx?resourceID=" + resourceId).Result;
+            string page = PageForm.Script(addPage, @"onclick=""fill\('GetCompanyMember'\);""[\s\S]*var page = '([^']+)'[\s\S]*function fill\(m\) \{\s*send\(page \+ m").Groups[1].Value;
+            Assert.Contains("CompanyName§江城物业", _site.Client.GetStringAsync("SelraTra/SyriTo/" + page + "GetCompanyMember").Result);
 
             byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同截止日期,项目开发企业名称,项目负责人,收缴率,收费方式,业主委员会情况,获奖年份,获奖级别,物业类型,建筑面积,物业费标准,二手房交易均价",
                 new object[] { "浙江省", "杭州市", "江城花园", "2028-06-30", "江城开发", "赵六", 90.0, "包干制", "未成立", "", "", "多层住宅", 20000.0, 1.5, "" });
