@@ -439,17 +439,17 @@ namespace SelraTra.Training
             for (int i = 0; i < dr.Length; i++)
             {
                 str.Append("<tr>");
-                isForbiddenInput = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : isForbiddenInput;
+                isForbiddenInput = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : false;
 
                 if (isRadio)
                 {
                     str.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (isForbiddenInput ? " disabled=disabled " : string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" " + ((!isChecked && !isForbiddenInput) ? "checked" : "") + " /></td>");
-                    isChecked = !isChecked ? true : isChecked;
+                    isChecked = isChecked || !isForbiddenInput;
                 }
                 else
                 {
                     str.Append("<td><input type=\"checkbox\" RID=\"" + dr[i]["ResourceID"].ToString() + "\"  name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\" value=\"" + dr[i]["ID"].ToString() + "\"  " + ((!isChecked && !isForbiddenInput) ? "checked" : "") + "/> </td>");
-                    isChecked = !isChecked ? true : isChecked;
+                    isChecked = isChecked || !isForbiddenInput;
                 }
 
                 str.Append("<td style='text-align:left;'>" + dr[i]["TrainingClassName"].ToString() + (!dr[i]["Remark"].ToString().Trim().Equals("") ? "<br>" + dr[i]["Remark"].ToString() : "") + "</td>");

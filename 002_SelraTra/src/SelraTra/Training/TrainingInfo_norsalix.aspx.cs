@@ -620,16 +620,16 @@ namespace SelraTra.Training
             for (int i = 0; i < dr.Length; i++)
             {
                 sb.Append("<tr>");
-                finded = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : finded;
+                finded = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : false;
                 if (isRadio)
                 {
                     sb.Append("<td><input type=\"radio\" RID=\""+ dr[i]["ResourceID"].ToString()+"\" " + (finded ? " disabled=disabled " : string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" " + (!hasselected && !finded ? "checked" : "") + " /></td>");
-                    finded = !finded ? true : finded;
+                    hasselected = hasselected || !finded;
                 }
                 else
                 {
                     sb.Append("<td><input type=\"checkbox\" RID=\"" + dr[i]["ResourceID"].ToString() + "\"  name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\" value=\"" + dr[i]["ID"].ToString() + "\"  " + (!hasselected && !finded ? "checked" : "") + "/> </td>");
-                    finded = !finded ? true : finded;
+                    hasselected = hasselected || !finded;
                 }
                 sb.Append("<td style='text-align:left;'>" + dr[i]["TrainingClassName"].ToString() + (!dr[i]["Remark"].ToString().Trim().Equals("") ? "<br>" + dr[i]["Remark"].ToString() : "") + "</td>");
                 sb.Append("<td  style='text-align:left;'>" + (dr[i]["StudyDate"].ToString().Equals("") ? "&nbsp;" : dr[i]["StudyDate"].ToString()) + "</td>");
