@@ -113,6 +113,13 @@ namespace SelraTra.Training
             id = PublicFuction.CNullToInt64(Request.QueryString["ID"]);
             long memberID = PublicFuction.CNullToInt64(Session["WebUserID"]);
             method = Request.QueryString["method"] == null ? "" : Request.QueryString["method"];
+            long regID = method == "save" ? PublicFuction.CNullToInt64(Request.Params["MRegister"]) : id;
+            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !IsOwnRegister(regID, memberID))
+            {
+                Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
+                Response.End();
+                return;
+            }
 
             //发票显示状态
             if (method.Equals("edit"))
@@ -450,6 +457,11 @@ namespace SelraTra.Training
         /// <summary>
         /// 绑定报名基本信息
         /// </summary>
+        private bool IsOwnRegister(long regID, long memberID)
+        {
+            DataTable t = new RegisterManagerLib.MemberRegister().GetMemberRigister(regID);
+            return t != null && t.Rows.Count > 0 && PublicFuction.CNullToInt64(t.Rows[0]["MemberID"]) == memberID;
+        }
         private void BindReg(long id, long memberID)
         {
             string s = " And A.KindID='10600101' and A.ID=" + id;//会议内容
