@@ -239,7 +239,7 @@ namespace SelraTra.Training
 	                             where a5.id=@QTrainingClassID and a4.MemberID =@QMemberID and a.id=@QID";
                             ParameterList checkPara = new ParameterList();
                             checkPara.addParameter("@QTrainingClassID", SqlDbType.VarChar, 50, row0[2]);
-                            checkPara.addParameter("@QMemberID", SqlDbType.VarChar, 50, row0[0]);
+                            checkPara.addParameter("@QMemberID", SqlDbType.VarChar, 50, memberID.ToString());
                             checkPara.addParameter("@QID", SqlDbType.VarChar, 50, p.Rows[0][0].ToString());
 
                             COSystemLib.DataSource.Query(strSql, checkPara, dataTable);
@@ -275,7 +275,7 @@ namespace SelraTra.Training
                     ParameterList para1 = new ParameterList();
                     para1.addParameter("@TrainingClassID", SqlDbType.Int, 8, row0[2]);
                     para1.addParameter("@TrainingClassName", SqlDbType.VarChar, 100, row0[1]);
-                    para1.addParameter("@MemberID", SqlDbType.Int, 8, row0[0]);
+                    para1.addParameter("@MemberID", SqlDbType.Int, 8, memberID);
                     para1.addParameter("@Amount", SqlDbType.Int, 8, row0[4]);
                     para1.addParameter("@IsMeal", SqlDbType.Int, 8, 0);
                     para1.addParameter("@IsHotel", SqlDbType.Int, 8, Request.Params["IsShowHotel"]);

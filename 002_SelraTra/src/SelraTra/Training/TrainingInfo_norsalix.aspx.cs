@@ -214,7 +214,7 @@ namespace SelraTra.Training
                     mParam = new ParameterList();
                     mParam.addParameter("@TrainingClassID", SqlDbType.Int, 8, ct[2]);
                     mParam.addParameter("@TrainingClassName", SqlDbType.VarChar, 100, ct[1]);
-                    mParam.addParameter("@MemberID", SqlDbType.Int, 8, ct[0]);
+                    mParam.addParameter("@MemberID", SqlDbType.Int, 8, memID);
                     mParam.addParameter("@Amount", SqlDbType.Int, 8, ct[4]);
                     mParam.addParameter("@IsMeal", SqlDbType.Int, 8, 0);
                     mParam.addParameter("@IsHotel", SqlDbType.Int, 8, Request.Params["IsShowHotel"]);
