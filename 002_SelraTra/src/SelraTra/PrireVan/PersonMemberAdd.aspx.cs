@@ -300,11 +300,11 @@ namespace SelraTra.PrireVan
                                                                                 <td><input type='text'  value='{3}' maxlength='10' class='IPT' name='EvaluatOrganizationOther1'  onfocus='WdatePicker()' readonly='readonly' require='true' msg='请选择日期'/></td>
                                                                                 <td><input type='text'  value='{4}' maxlength='10' class='IPT' name='InvestCountry1'  onfocus='WdatePicker()' readonly='readonly' require='true' msg='请选择日期'/></td>
                                                                           </tr>",
-                                        xl.Attribute("SatisfiedFrequencyOther").Value,
-                                        xl.Attribute("SatisfiedContent").Value,
-                                        xl.Attribute("SatisfiedContentOther").Value,
-                                        xl.Attribute("EvaluatOrganizationOther").Value,
-                                        xl.Attribute("InvestCountry").Value,
+                                        HttpUtility.HtmlAttributeEncode(xl.Attribute("SatisfiedFrequencyOther").Value),
+                                        HttpUtility.HtmlAttributeEncode(xl.Attribute("SatisfiedContent").Value),
+                                        HttpUtility.HtmlAttributeEncode(xl.Attribute("SatisfiedContentOther").Value),
+                                        HttpUtility.HtmlAttributeEncode(xl.Attribute("EvaluatOrganizationOther").Value),
+                                        HttpUtility.HtmlAttributeEncode(xl.Attribute("InvestCountry").Value),
                                         dis);
                                 }
                             }

@@ -115,8 +115,8 @@ namespace SelraTra.PrireVan
                                                                                 <td><input type='text'  value='{1}' maxlength='12' class='IPT' name='ContactName1'/></td>
                                                                                 <td><input type='text'  value='{2}' maxlength='10' class='IPT' name='ContactMobile1'/></td>
                                                                           </tr>",
-                                item.Attribute("ContactPanyName").Value, item.Attribute("ContactName").Value,
-                                item.Attribute("ContactMobile").Value, delBtn);                               
+                                HttpUtility.HtmlAttributeEncode(item.Attribute("ContactPanyName").Value), HttpUtility.HtmlAttributeEncode(item.Attribute("ContactName").Value),
+                                HttpUtility.HtmlAttributeEncode(item.Attribute("ContactMobile").Value), delBtn);                               
                             }
                         }
                     }
