@@ -60,11 +60,26 @@ namespace SelraTra.PrireVan
             return true;
         }
 
+        //后台用户，或该会员申请属于当前登录会员
+        private bool IsOwnCompany(string companyMemberID)
+        {
+            if (Session["UserID"] != null)
+                return true;
+            DataTable t = cBll.GetCompanyMemberByID(companyMemberID);
+            return Session["WEBUserID"] != null && t != null && t.Rows.Count > 0 && PublicFuction.CNullToStr(t.Rows[0]["MemberID"]) == Session["WEBUserID"].ToString();
+        }
+
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request.QueryString["method"];
 
             CompanyMemberID = Request.QueryString["CompanyMemberID"];
+            if (!string.IsNullOrEmpty(method) && !IsOwnCompany(Request["CompanyMemberID"]))
+            {
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { Code = 0, Summary = "你没有操作的权限！" }));
+                Response.End();
+            }
             if (method == "save1")
             {
                 string filename = COSystemLib.Base.PublicFunction.unescape(Request.QueryString["BankFile"]);
@@ -92,7 +107,7 @@ namespace SelraTra.PrireVan
             else if (method == "getinfo")
             {
                 string result = "{'ID':0}";
-                DataTable dt = cBll.GetQuaderioProjectsByCompanyMemberId(" and ID="+COSystemLib.Base.PublicFuction.CNullToInt(Request.QueryString["pid"]));
+                DataTable dt = cBll.GetQuaderioProjectsByCompanyMemberId(" and ID="+COSystemLib.Base.PublicFuction.CNullToInt(Request.QueryString["pid"]) + " and CompanyMemberId=" + PublicFuction.CNullToInt64(CompanyMemberID));
                 if (dt != null && dt.Rows.Count > 0)
                     result = PublicFunction.Data3Json(dt.Rows[0]);
                 Response.Clear();
@@ -167,13 +182,13 @@ namespace SelraTra.PrireVan
                                     ? string.Format("<a href='javascript:void(0)' class='save' pid='{0}'>修改</a>&nbsp;<a href='javascript:void(0)' class='del' pid='{0}'>删除</a>", PublicFuction.CNullToInt(row["id"]))
                                     : "") + "</td></tr>"
                                 , PublicFuction.CNullToInt(row["id"])
-                                , PublicFuction.CNullToStr(row["ProjectCity"]) + "(" + PublicFuction.CNullToStr(row["ProjectCounty"]) + ")"          //城市
-                                , PublicFuction.CNullToStr(row["ProjectName"])   //项目名称
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectCity"]) + "(" + PublicFuction.CNullToStr(row["ProjectCounty"]) + ")")          //城市
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectName"]))   //项目名称
                                 , listType[PublicFuction.CNullToInt(row["PropertyType"])] //物业类型
-                                , PublicFuction.CNullToStr(row["ProjectArea"]) //物管面积
-                                , PublicFuction.CNullToStr(row["CostStandard"]) //收费标准                            
-                                , PublicFuction.CNullToStr(row["BuildName"]) //楼盘名称
-                                , PublicFuction.CNullToStr(row["CompanyName"])
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["ProjectArea"])) //物管面积
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CostStandard"])) //收费标准                            
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["BuildName"])) //楼盘名称
+                                , HttpUtility.HtmlEncode(PublicFuction.CNullToStr(row["CompanyName"]))
                                 , PublicFuction.CNullToInt(row["PropertyType"])
                                 );
                             i++;
@@ -301,7 +316,8 @@ namespace SelraTra.PrireVan
         private void MemberProj_Del()
         {
             RegisterManager.CompanyMember.CompanyMember bll = new RegisterManager.CompanyMember.CompanyMember();
-            ReturnCode rc = bll.DelQuaderioProject(Request.Form["pid"]);
+            DataTable proj = cBll.GetQuaderioProjectsByCompanyMemberId(" and ID=" + PublicFuction.CNullToInt64(Request.Form["pid"]) + " and CompanyMemberId=" + PublicFuction.CNullToInt64(CompanyMemberID));
+            ReturnCode rc = proj != null && proj.Rows.Count > 0 ? bll.DelQuaderioProject(Request.Form["pid"]) : new ReturnCode { Code = 0, Summary = "你没有操作的权限！" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(rc));
             Response.End();
@@ -341,7 +357,7 @@ namespace SelraTra.PrireVan
             for (var i =0;i<keys.Length;i++)
             {
                 field = keys[i];
-                if (field == null || !Regex.IsMatch(field, "^[A-Za-z_][A-Za-z0-9_]*$"))
+                if (field == null || !Regex.IsMatch(field, "^[A-Za-z_][A-Za-z0-9_]*$") || field.Equals("ID", StringComparison.OrdinalIgnoreCase) || field.Equals("CompanyMemberId", StringComparison.OrdinalIgnoreCase))
                     continue;
                 cols.Append(field + ",");
                 pars.Append("@"+field + ",");
@@ -356,7 +372,8 @@ namespace SelraTra.PrireVan
 
             if (id > 0)
             {
-                sql.AppendFormat(@"update Register_CompanyMemberQuaderioProject set {0}  where ID={1}", sel.ToString().TrimEnd(','), id);
+                par.addParameter("@CompanyMemberId", CompanyMemberId);
+                sql.AppendFormat(@"update Register_CompanyMemberQuaderioProject set {0}  where ID={1} and CompanyMemberId=@CompanyMemberId", sel.ToString().TrimEnd(','), id);
             }
             else
             {
