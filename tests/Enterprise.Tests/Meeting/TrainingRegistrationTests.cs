@@ -112,6 +112,25 @@ namespace Enterprise.Tests.Meeting
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
 
+        /// <summary>A training that takes one class of several: every class can be picked, the first is picked.</summary>
+        [Theory]
+        [InlineData("TrainingInfo.aspx")]
+        [InlineData("TrainingInfo_cd.aspx")]
+        [InlineData("TrainingInfo_norsalix.aspx")]
+        [InlineData("GdTraning/TrainingInfo_gd.aspx")]
+        public void RadioTraining_EveryClassCanBePicked(string variant)
+        {
+            long[] t = MeetingSite.AddTraining(_site, "物业培训R");
+            MeetingSite.Sql(_site, "UPDATE WEB_Resource SET IsRadioTrainingClass=1 WHERE ID=" + t[0]);
+            MeetingSite.Sql(_site, "INSERT INTO Register_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status)"
+                + " SELECT ResourceID,N'物业培训R二班',StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,Status FROM Register_TrainingClass WHERE ID=" + t[1]);
+            HttpClient c = MeetingSite.NewMember(_site, "trR" + DateTime.Now.Ticks % 1000000);
+            HtmlNodeCollection cls = PageForm.Get(c, "SelraTra/Training/" + variant + "?ID=" + t[0]).Doc.DocumentNode.SelectNodes("//input[@name='CID']");
+            Assert.Equal(new[] { "radio", "radio" }, cls.Select(x => x.GetAttributeValue("type", "")));
+            Assert.Empty(cls.Where(x => x.Attributes["disabled"] != null));
+            Assert.Equal(new[] { true, false }, cls.Select(x => x.Attributes["checked"] != null));
+        }
+
         /// <summary>The hotel booking as TrainingInfo.js adds it: the hotel of that name, every day offered, each day with the room counts.</summary>
         private static PageForm Booking(HttpClient c, PageForm f, string hotel, string rooms)
         {

@@ -71,6 +71,20 @@ namespace Enterprise.Tests.Membership
             }
         }
     
+        /// <summary>A saved certificate whose issuer holds an apostrophe reopens with the whole name in its box.</summary>
+        [Fact]
+        public void PersonForm_CertificateWithApostrophe_ReopensWhole()
+        {
+            using (var m = new Member(_site))
+            {
+                PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmMember']").Set("CompanyName", "证书单位" + m.UserName).SubmitForText();
+                m.Scalar("Update Register_CompanyMember Set OtherContact=@p1 Where MemberID=@p0", m.ID, "<Root><Item SatisfiedFrequencyOther='物业管理师' SatisfiedContent=\"St John's College\" SatisfiedContentOther='C3' EvaluatOrganizationOther='2020-01-01' InvestCountry='2025-01-01' /></Root>");
+                PageForm f = PageForm.Get(m.Client, "SelraTra/PrireVan/PersonMemberAdd.aspx", "//form[@id='frmMember']");
+                var box = f.Doc.DocumentNode.SelectSingleNode("//input[@name='SatisfiedContent1']");
+                Assert.Equal("St John's College", HtmlAgilityPack.HtmlEntity.DeEntitize(box.GetAttributeValue("value", "")));
+            }
+        }
+
         /// <summary>
         /// The Norsalix status hub (Association/NorsalixDefault.aspx) and the member-home tab (TabPage/NorsalixDefault in
         /// GyDefault.aspx) download the filled application form, submit it (submitRalvario for type 2, as a status-page

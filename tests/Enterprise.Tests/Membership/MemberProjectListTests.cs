@@ -119,6 +119,26 @@ namespace Enterprise.Tests.Membership
             }
         }
 
+        /// <summary>PrireVan/QuaderioProjectItems: a project stays with its company; another company's member can neither change nor delete it.</summary>
+        [Fact]
+        public void QuaderioProjects_StayWithTheirCompany()
+        {
+            using (var a = new Member(_site))
+            using (var b = new Member(_site))
+            {
+                long cid = Apply(a);
+                string url = "SelraTra/PrireVan/QuaderioProjectItems.aspx?CompanyMemberID=" + cid;
+                string r = PageForm.Get(a.Client, url, "//form[@id='frmProject']").Set("ProjectName", "绿城小区").Set("PropertyType", "2").Set("ProjectArea", "8").SubmitForText();
+                string pid = System.Text.RegularExpressions.Regex.Match(r, "\"Summary\":\"(\\d+)\"").Groups[1].Value;
+                string own = "SelraTra/PrireVan/QuaderioProjectItems.aspx?CompanyMemberID=" + Apply(b);
+                b.Post(own + "&method=save&ID=" + pid, "ProjectName", "改名小区");
+                b.Post(own + "&method=del", "pid", pid);
+                b.Post(url + "&method=del", "pid", pid);
+                Assert.Equal("绿城小区", a.Scalar("Select ProjectName From Register_CompanyMemberQuaderioProject Where ID=@p0", pid));
+                Assert.Equal(cid, Convert.ToInt64(a.Scalar("Select CompanyMemberId From Register_CompanyMemberQuaderioProject Where ID=@p0", pid)));
+            }
+        }
+
         /// <summary>Association/BatchUploadNewProject: a .xls replaces the member's projects with the good rows; bad rows are reported at UpFinish.</summary>
         [Fact]
         public void AssociationImport_ReplacesProjectsAndReportsBadRows()
