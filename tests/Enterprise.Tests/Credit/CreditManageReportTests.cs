@@ -18,10 +18,10 @@ namespace Enterprise.Tests.Credit
         }
 
         /// <summary>Sends one chosen file under name to the upload address as the page's script does; answers the stored file name</summary>
-        private static string Upload(CreditSite member, string url, string name)
+        private static string Upload(CreditSite member, string url, string name, string extension = ".pdf")
         {
             MultipartFormDataContent body = new MultipartFormDataContent();
-            body.Add(new ByteArrayContent(Encoding.UTF8.GetBytes(name)), name, name + ".pdf");
+            body.Add(new ByteArrayContent(Encoding.UTF8.GetBytes(name)), name, name + extension);
             string answer = member.Client.PostAsync(url, body).Result.Content.ReadAsStringAsync().Result;
             return PageForm.Script(answer, "filePath:'([^']+)'").Groups[1].Value;
         }
@@ -75,7 +75,9 @@ namespace Enterprise.Tests.Credit
             Assert.EndsWith(h5, licence.Action.PathAndQuery);
             PageForm edit = PageForm.Get(member.Client, reopened, "//form[@id='formInfo']");
             Assert.Equal("330106", edit["Area"]);
-            edit.Set("FileBusinesslicense", Upload(member, h5, "businessLicense")).Set("FileTaxproof", Upload(member, h5, "taxproof")).Set("Filesocialsecurity", Upload(member, h5, "socialSecurity"));
+            string taxproof = Upload(member, h5, "taxproof", ".PDF"); // an upper-case extension is taken
+            Assert.StartsWith("TFile_", taxproof);
+            edit.Set("FileBusinesslicense", Upload(member, h5, "businessLicense")).Set("FileTaxproof", taxproof).Set("Filesocialsecurity", Upload(member, h5, "socialSecurity"));
             Assert.Contains("\"code\":100", edit.SubmitForText());
             Assert.Contains("\"Code\":100,\"Message\":\"上报成功\"", member.Get(upload));
             Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));

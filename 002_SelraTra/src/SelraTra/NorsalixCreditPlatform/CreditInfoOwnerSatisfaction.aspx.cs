@@ -139,7 +139,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.ContentLength > 104857600) { Wrong_size++; }; //文件大于100M
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
+                        if (!fileTypes.Split('|').Contains(Path.GetExtension(attach.FileName), StringComparer.OrdinalIgnoreCase)) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
@@ -178,7 +178,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.Value.ContentLength > 104857600) { Wrong_size++; }
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
+                        if (!fileTypes.Split('|').Contains(Path.GetExtension(attach.Value.FileName), StringComparer.OrdinalIgnoreCase)) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
@@ -216,7 +216,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         var attach = file;
                         if (attach.Value.ContentLength > 104857600) { Wrong_size++; }
-                        if (fileTypes.IndexOf(Path.GetExtension(attach.Value.FileName).ToLowerInvariant()) < 0) { Wrong_Type++; };
+                        if (!fileTypes.Split('|').Contains(Path.GetExtension(attach.Value.FileName), StringComparer.OrdinalIgnoreCase)) { Wrong_Type++; };
                     }
                     var strMsg4 = Wrong_size > 0 ? "有" + Wrong_size + "个文件超出100M" : "";
                     var strMsg5 = Wrong_Type > 0 ? "有" + Wrong_Type + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";

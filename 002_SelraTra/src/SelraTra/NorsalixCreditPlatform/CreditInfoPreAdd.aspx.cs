@@ -99,7 +99,7 @@ namespace SelraTra.NorsalixCreditPlatform
                     {
                         if (file.ContentLength > 100 * 1024 * 1024)
                             countMaxSize++;
-                        if (fileTypes.IndexOf(Path.GetExtension(file.FileName).ToLowerInvariant()) < 0)
+                        if (!fileTypes.Split('|').Contains(Path.GetExtension(file.FileName), StringComparer.OrdinalIgnoreCase))
                             countFileType++;
 
                     }

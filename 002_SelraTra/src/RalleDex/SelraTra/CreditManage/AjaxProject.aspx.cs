@@ -156,7 +156,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (contractFile != null)
                 {
                     var point = contractFile.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(contractFile.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(contractFile.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }
@@ -170,7 +170,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (houseFile != null)
                 {
                     var point = houseFile.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(houseFile.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(houseFile.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }
@@ -184,7 +184,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (oldFile != null)
                 {
                     var point = oldFile.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(oldFile.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(oldFile.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }
@@ -198,7 +198,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (businessLicense != null)
                 {
                     var point = businessLicense.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(businessLicense.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(businessLicense.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }
@@ -212,7 +212,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (taxproof != null)
                 {
                     var point = taxproof.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(taxproof.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(taxproof.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }
@@ -226,7 +226,7 @@ namespace RalleDex.SelraTra.CreditManage
                 if (socialSecurity != null)
                 {
                     var point = socialSecurity.FileName.Split('.').Length;
-                    if (!fileEnum.Contains<string>(socialSecurity.FileName.Split('.')[point - 1]))
+                    if (!fileEnum.Contains<string>(socialSecurity.FileName.Split('.')[point - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'" + "请按规定上传文件！" + "'}");
                     }

@@ -130,7 +130,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (FileContract != null)
                 {
                     int length1 = FileContract.FileName.Split('.').Length;
-                    if (!types.Contains(FileContract.FileName.Split('.')[length1 - 1]))
+                    if (!types.Contains(FileContract.FileName.Split('.')[length1 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -147,7 +147,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (FileHouse != null)
                 {
                     int length2 = FileHouse.FileName.Split('.').Length;
-                    if (!types.Contains(FileHouse.FileName.Split('.')[length2 - 1]))
+                    if (!types.Contains(FileHouse.FileName.Split('.')[length2 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -163,7 +163,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (FileOld != null)
                 {
                     int length3 = FileOld.FileName.Split('.').Length;
-                    if (!types.Contains(FileOld.FileName.Split('.')[length3 - 1]))
+                    if (!types.Contains(FileOld.FileName.Split('.')[length3 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -179,7 +179,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (businessLicense != null)
                 {
                     int length3 = businessLicense.FileName.Split('.').Length;
-                    if (!types.Contains(businessLicense.FileName.Split('.')[length3 - 1]))
+                    if (!types.Contains(businessLicense.FileName.Split('.')[length3 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -195,7 +195,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (taxproof != null)
                 {
                     int length3 = taxproof.FileName.Split('.').Length;
-                    if (!types.Contains(taxproof.FileName.Split('.')[length3 - 1]))
+                    if (!types.Contains(taxproof.FileName.Split('.')[length3 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -211,7 +211,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 if (socialSecurity != null)
                 {
                     int length3 = socialSecurity.FileName.Split('.').Length;
-                    if (!types.Contains(socialSecurity.FileName.Split('.')[length3 - 1]))
+                    if (!types.Contains(socialSecurity.FileName.Split('.')[length3 - 1], StringComparer.OrdinalIgnoreCase))
                     {
                         Response.Write("{code:-1,message:'请按规定上传文件！'}");
                     }
@@ -999,7 +999,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 foreach (var file in fileList)
                 {
                     if (file.ContentLength > 104857600) outSize += 1;
-                    if (fileTypes.IndexOf(System.IO.Path.GetExtension(file.FileName)) < 0) outTyte += 1;
+                    if (!fileTypes.Split('|').Contains(System.IO.Path.GetExtension(file.FileName), StringComparer.OrdinalIgnoreCase)) outTyte += 1;
                 }
                 string Msg_size = outSize > 0 ? "有" + outSize + "个文件超出100M" : "";
                 string Msg_tyte = outTyte > 0 ? "有" + outTyte + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
