@@ -432,10 +432,9 @@ namespace SelraTra.Activity
                 str.Append("<tr>");
                 if (isStudent)
                 {
-                    flag = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : flag;
+                    flag = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : false;
                     str.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (flag ? " disabled=disabled " : string.Empty) +
                         " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" /></td>");
-                    flag = !flag ? true : flag;
                 }
                 else
                 {

@@ -449,9 +449,8 @@ protected string method ="";
 
                 if (!isMultiplerRadio)
                 {
-                    OverStudent = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : OverStudent;
+                    OverStudent = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"])) ? true : false;
                     sb.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (OverStudent ? " disabled=disabled " : string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" /></td>");
-                    OverStudent = !OverStudent ? true : OverStudent;
                 }
                 else
                 {

@@ -680,9 +680,8 @@ namespace SelraTra.Meeting
                 retstr.Append("<tr>");
                 if (hasCid)
                 {
-                    exitsFlag = exitsFlag ? true : (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]));
+                    exitsFlag = (PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]));
                     retstr.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (exitsFlag?" disabled=disabled ":string.Empty) + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" /></td>");
-                    exitsFlag = !exitsFlag ? true : exitsFlag;
                 }
                 else
                 {

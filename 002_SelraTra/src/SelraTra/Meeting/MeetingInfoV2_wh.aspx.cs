@@ -549,9 +549,8 @@ namespace SelraTra.Meeting
 
                 if (studetnCount)
                 {
-                    rule = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : rule;
+                    rule = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : false;
                     sb.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"] + "\" " + ((rule ? " disabled=disabled " : string.Empty)) + " name=\"CID\" id=\"C" + dr[i]["ID"] + "\"  value=\"" + dr[i]["ID"] + "\" /></td>");
-                    rule = !rule ? true : rule;
                 }
                 else
                 {

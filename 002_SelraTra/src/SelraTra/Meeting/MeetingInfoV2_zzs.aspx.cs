@@ -490,9 +490,8 @@ namespace SelraTra.Meeting
                 if (isStudent)
                 {
                     b = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"])
-                            <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : b;
+                            <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : false;
                     str.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (b ? " disabled=disabled " : string.Empty) + " name=\"" + "CID" + "\" id=\"" + "C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" /></td>");
-                    b = (!b) ? true : b;
                 }
                 else
                 {

@@ -431,10 +431,9 @@ namespace SelraTra.Meeting
                     strTable.Append("<tr>");
                     if (isStudent)
                     {
-                        isEnabled = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : isEnabled;
+                        isEnabled = PublicFuction.CNullToInt64(dr[i]["StudentCount"]) > 0 && PublicFuction.CNullToInt64(dr[i]["StudentCount"]) <= PublicFuction.CNullToInt64(dr[i]["RegisterAmount"]) ? true : false;
                         strTable.Append("<td><input type=\"radio\" RID=\"" + dr[i]["ResourceID"].ToString() + "\" " + (isEnabled ? " disabled=disabled " : string.Empty)
                                + " name=\"CID\" id=\"C" + dr[i]["ID"].ToString() + "\"  value=\"" + dr[i]["ID"].ToString() + "\" /></td>");
-                        isEnabled = !isEnabled ? true : isEnabled;
                     }
                     else 
                     {
