@@ -242,6 +242,26 @@ namespace Enterprise.Tests.Meeting
             CancelFromEditPage(c, page, reg, invoices);
         }
 
+        /// <summary>A meeting of two batches with places: either batch can be ticked, the second is not shut off by the first.</summary>
+        [Theory]
+        [InlineData("MeetingInfo")]
+        [InlineData("MeetingInfoV2")]
+        [InlineData("MeetingInfoV2_Bj")]
+        [InlineData("MeetingInfoV2_Norsalix")]
+        [InlineData("MeetingInfoV2_wh")]
+        [InlineData("MeetingInfoV2_zzs")]
+        [InlineData("ZzsMeetingInfo")]
+        public void MeetingOfTwoBatches_EitherBatchCanBePicked(string page)
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "两批会议" + page, 10);
+            MeetingSite.Sql(_site, "INSERT INTO Register_Meeting_TrainingClass(ResourceID,TrainingClassName,StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,CMemberType,HotelPrice,LunchPrice,Status)"
+                + " SELECT ResourceID,N'第二批',StudyDate,StudyDateEnd,TrainingBeginDate,TrainingEndDate,RegisterEndDate,StudyPlace,Price,DiscountPrice,StudentCount,MemberType,CMemberType,HotelPrice,LunchPrice,Status FROM Register_Meeting_TrainingClass WHERE ID=" + m[1]);
+            HttpClient c = MeetingSite.NewMember(_site, "two" + page.Length + DateTime.Now.Ticks % 1000000);
+            HtmlAgilityPack.HtmlNodeCollection cls = PageForm.Get(c, "SelraTra/Meeting/" + page + ".aspx?ID=" + m[0]).Doc.DocumentNode.SelectNodes("//input[@name='CID']");
+            Assert.Equal(2, cls.Count);
+            Assert.Empty(cls.Where(x => x.Attributes["disabled"] != null));
+        }
+
         [Fact]
         public void Notice_ShowsBatchesAndAttachments_AndCountsHits()
         {
