@@ -161,6 +161,15 @@ namespace SelraTra.Activity
                     }
                     #endregion
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, resourceID = id }));
+                        Response.End();
+                    }
+                }
 
                 string id2 = Request.Form["CompanyInfo"];
                 var com = developBll.Save(Request.Form, ref id, userId);

@@ -142,6 +142,15 @@ namespace SelraTra.Activity
                         Response.End();
                     }
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                    {
+                        Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = -1, id = id }));
+                        Response.End();
+                    }
+                }
 
 
                 string fsysInfo1 = Request.Form["CompanyInfo"];//企业信息

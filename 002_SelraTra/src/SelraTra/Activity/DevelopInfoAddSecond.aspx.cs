@@ -109,6 +109,15 @@ namespace SelraTra.Activity
                     }
 
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, id = id }));
+                        Response.End();
+                    }
+                }
                 string ComType = Request.Form["CompanyInfo"];
                 COSystemLib.Base.ReturnCode code = developBll.Save(Request.Form, ref id, WebName);
 

@@ -123,6 +123,15 @@ namespace SelraTra.Review
                         Response.End();
                     }
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (jumptype != "web" && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != userID)
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, message = id }));
+                        Response.End();
+                    }
+                }
                 ReturnCode rc = developBll.Save(Request.Form, ref id, userID);
                 hidID.Value = id;
 

@@ -131,6 +131,15 @@ namespace SelraTra.SyriTo
                             Response.End();
                         }
                     }
+                    else
+                    {
+                        DataTable own = developBll.GetByResourceId(id);
+                        if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                        {
+                            Response.Write(JsonConvert.SerializeObject(new { code = -1, msg = id }));
+                            Response.End();
+                        }
+                    }
 
                     string CompanyInfo = Request.Form["CompanyInfo"];
 

@@ -153,6 +153,15 @@ namespace SelraTra.Activity.NorsalixReporting
                         Response.End();
                     }
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new h<int, string>(-1, id)));
+                        Response.End();
+                    }
+                }
 
                 string hidCompanyId = Request.Form["CompanyInfo"];
               

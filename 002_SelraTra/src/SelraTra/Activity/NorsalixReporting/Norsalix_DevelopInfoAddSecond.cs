@@ -142,6 +142,15 @@ namespace SelraTra.Activity.NorsalixReporting
                         Response.End();
                     }
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, id = id }));
+                        Response.End();
+                    }
+                }
 
                 string CompanyInfo = Request.Form["CompanyInfo"];
                 o_code = developBll.Save(Request.Form, ref id, webUserId);    

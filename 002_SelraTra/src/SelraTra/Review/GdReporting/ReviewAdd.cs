@@ -115,6 +115,15 @@ namespace SelraTra.Review.GdReporting
                         Response.End();
                     }
                 }
+                else
+                {
+                    DataTable own = developBll.GetByResourceId(id);
+                    if (this.jumptype != "web" && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != UserID)
+                    {
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, message = id }));
+                        Response.End();
+                    }
+                }
                 var returnCode=developBll.GdSave(Request.Form,ref id,UserID);
 
                 this.hidID.Value = id;
