@@ -127,7 +127,10 @@ namespace SelraTra.Appraise
         {
             if (id == "") id = "0";
 
-            ReturnCode rc = new ReturnCode();
+            System.Data.DataTable own = new RegisterManager.Activity.WebResourceActivity().Get(PublicFuction.CNullToInt64(id));
+            bool owns = own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["MemberID"]) == WEBUserID;
+            ReturnCode rc = owns ? new ReturnCode() : new ReturnCode(-1, "无权操作该记录");
+            if (owns)
             switch (tid)
             {
                 case "2":

@@ -300,6 +300,12 @@ namespace SelraTra.Association
             }
             return sb.ToString();
         }
+        /// <summary>请求中的推荐申请 RecommenID 是当前会员的时返回它，否则返回 0</summary>
+        private long OwnRecommenID()
+        {
+            long id = PublicFuction.CNullToInt64(Request["RecommenID"]);
+            return cmrBll.GetRecommenByMemberID(WEBUserID).Select("ID=" + id).Length > 0 ? id : 0;
+        }
         /// <summary>
         /// 提交审核
         /// </summary>
@@ -322,7 +328,7 @@ namespace SelraTra.Association
                         break;
                     case "5":
                     case "6":
-                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), (int)EnumDefine.StatusOperType.Submit);
+                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), (int)EnumDefine.StatusOperType.Submit);
                         break;
                     default:
                         break;
@@ -354,7 +360,7 @@ namespace SelraTra.Association
                         break;
                     case "5":
                     case "6":
-                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), (int)EnumDefine.StatusOperType.Submit);
+                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), (int)EnumDefine.StatusOperType.Submit);
                         break;
                     default:
                         break;

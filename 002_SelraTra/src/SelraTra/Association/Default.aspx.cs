@@ -352,6 +352,13 @@ namespace SelraTra.Association
             return sb.ToString();
         }
 
+        /// <summary>请求中的推荐申请 RecommenID 是当前会员的时返回它，否则返回 0</summary>
+        private long OwnRecommenID()
+        {
+            long id = PublicFuction.CNullToInt64(Request["RecommenID"]);
+            return cmrBll.GetRecommenByMemberID(WEBUserID).Select("ID=" + id).Length > 0 ? id : 0;
+        }
+
         /// <summary>
         /// 复核申请
         /// </summary>
@@ -373,7 +380,7 @@ namespace SelraTra.Association
                         break;
                     case "5":
                     case "6":
-                        returnCode = new CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), 1);
+                        returnCode = new CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), 1);
                         break;
                 }
             }
@@ -404,7 +411,7 @@ namespace SelraTra.Association
                         break;
                     case "5":
                     case "6":
-                        returnCode = new CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), 1);
+                        returnCode = new CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), 1);
                         break;
                 }
             }
@@ -448,7 +455,7 @@ namespace SelraTra.Association
                         break;
                     case "5":
                     case "6":
-                        returnCode = new CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), 1);
+                        returnCode = new CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), 1);
                         break;
                 }
             }

@@ -465,6 +465,12 @@ namespace SelraTra.TabPage
             }
             return chinaDate.ToString();
         }
+        /// <summary>请求中的推荐申请 RecommenID 是当前会员的时返回它，否则返回 0</summary>
+        private long OwnRecommenID()
+        {
+            long id = PublicFuction.CNullToInt64(Request["RecommenID"]);
+            return cmrBll.GetRecommenByMemberID(WEBUserID).Select("ID=" + id).Length > 0 ? id : 0;
+        }
         /// <summary>
         /// 提交会员
         /// </summary>
@@ -487,7 +493,7 @@ namespace SelraTra.TabPage
                         break;
                     case "5":
                     case "6":
-                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), 1);
+                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), 1);
                         break;
 
                     default:
@@ -522,7 +528,7 @@ namespace SelraTra.TabPage
                         break;
                     case "5":
                     case "6":
-                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(PublicFuction.CNullToInt64(Request["RecommenID"]), 1);
+                        rc = new RegisterManager.CompanyMember.CompanyMemberRecommen().Recommen_Submit(OwnRecommenID(), 1);
                         break;
 
                     default:
