@@ -822,7 +822,7 @@ namespace SelraTra.Activity
         {
             try
             {
-                ReturnCode rc = new Meeting_MemberRegister().Del(MemberRegisterID);
+                ReturnCode rc = new Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
 
                 if (rc.Code >= 0)
                 {

@@ -459,7 +459,7 @@ namespace SelraTra.Meeting
             try
             {
                 Meeting_MemberRegister obj = new Meeting_MemberRegister();
-                ReturnCode rc = obj.Del(MemberRegisterID);
+                ReturnCode rc = obj.IsMyTrainingClass(MemberRegisterID) ? obj.Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
                 if (rc.Code >= 0)
                 {
                     return "{value:0,text:\"" + GlobalObject.escape("删除成功").Replace("\\", "\\\\") + "\"}";

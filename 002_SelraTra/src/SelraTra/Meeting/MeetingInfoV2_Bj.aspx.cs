@@ -831,7 +831,7 @@ protected string method ="";
         {
             try
             {
-                ReturnCode rc = new RegisterManagerLib.Meeting_MemberRegister().Del(MemberRegisterID);
+                ReturnCode rc = new RegisterManagerLib.Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new RegisterManagerLib.Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
                 if (rc.Code >= 0)
                 {
                     return "{value:0,text:\"" + GlobalObject.escape("删除成功").Replace("\\", "\\\\") + "\"}";

@@ -1097,7 +1097,7 @@ namespace SelraTra.Meeting
         {
             try
             {
-                ReturnCode RC = new Meeting_MemberRegister().Del(MemberRegisterID);
+                ReturnCode RC = new Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
                 if (RC.Code >=0 )
                 {
                     return "{value:" + 0 + ",text:\"" + Microsoft.JScript.GlobalObject.escape("删除成功").Replace("\\", "\\\\") + "\"}";

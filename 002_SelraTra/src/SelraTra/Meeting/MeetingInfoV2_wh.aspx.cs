@@ -922,7 +922,7 @@ namespace SelraTra.Meeting
         {
             try
             {
-                ReturnCode lv_resultCode = new RegisterManagerLib.Meeting_MemberRegister().Del(MemberRegisterID);
+                ReturnCode lv_resultCode = new RegisterManagerLib.Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new RegisterManagerLib.Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
                 if (lv_resultCode.Code >= 0)
                 {
                     return "{value:0,text:\"" + GlobalObject.escape("删除成功").Replace("\\", "\\\\") + "\"}";

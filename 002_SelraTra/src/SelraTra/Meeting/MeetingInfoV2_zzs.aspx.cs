@@ -1095,7 +1095,7 @@ namespace SelraTra.Meeting
         {
             try
             {
-                ReturnCode rc = new Meeting_MemberRegister().Del(MemberRegisterID);
+                ReturnCode rc = new Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");
                 if (rc.Code >= 0)
                 {
                     return "{value:0,text:\"" + Microsoft.JScript.GlobalObject.escape("删除成功").Replace(@"\", @"\\") + "\"}";

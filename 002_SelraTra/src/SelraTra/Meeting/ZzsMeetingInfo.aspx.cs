@@ -827,7 +827,7 @@ namespace SelraTra.Meeting
         {
             try
             {
-                ReturnCode rc = new Meeting_MemberRegister().Del(MemberRegisterID);//删除报名注册信息
+                ReturnCode rc = new Meeting_MemberRegister().IsMyTrainingClass(MemberRegisterID) ? new Meeting_MemberRegister().Del(MemberRegisterID) : new ReturnCode(-1, "无权操作该记录");//删除报名注册信息
                 if (rc.Code >= 0)
                 {
                     return "{value:0,text:\"" + Microsoft.JScript.GlobalObject.escape("删除成功").Replace(@"\", @"\\") + "\"}";
