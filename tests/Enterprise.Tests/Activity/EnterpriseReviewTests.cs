@@ -78,6 +78,19 @@ namespace Enterprise.Tests.Activity
         }
 
         [Fact]
+        public void Member_SavingAnotherMembersDeclaration_ChangesNothing()
+        {
+            long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'测评两家', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
+            ActivitySite.RegisterAndLogIn(_site, "owner" + resourceId);
+            ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "甲物业" } });
+            long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+
+            ActivitySite.RegisterAndLogIn(_site, "other" + resourceId);
+            Assert.StartsWith("{\"code\":-1,", ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save&id=" + activityId, new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "乙物业" } }));
+            Assert.Equal("甲物业", Convert.ToString(ActivitySite.Sql(_site, "SELECT CompanyName FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId)));
+        }
+
+        [Fact]
         public void DataRepair_RecountsProjectsOfEveryDeclaration()
         {
             long resourceId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO WEB_Resource (KindID, TypeID, Title, PublicDate, MemberType, LimitDay, StartDate) VALUES ('10600115', 1, N'数据修复', GETDATE(), '0', 0, GETDATE()) UPDATE WEB_Resource SET ResourceID=ID WHERE ResourceID IS NULL SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
