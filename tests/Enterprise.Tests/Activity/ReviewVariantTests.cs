@@ -70,9 +70,11 @@ namespace Enterprise.Tests.Activity
 
             byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同开始日期,合同截止日期,服务方案类型,项目所有员工数量（人）（包括外包人员）,物业业态大类,物业业态小类,收费面积（万平方米）,物业费标准,合同总金额（元）,房屋总户数,业主委员会情况",
                 new object[] { "浙江省", "杭州市", "粤海花园", "2024-01-01", "2027-12-31", "全委", "50", "住宅物业", "高层住宅物业", "3.5", "2.8", "", "600", "已成立" });
-            Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls));
-            Assert.Contains("成功1条，失败0条", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls)); // a new import replaces the list
-            Assert.Contains("上传的文件格式不正确", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, Workbook("项目名称,项目地址", new object[] { "粤海二期", "广州" })));
+            // the import form of the project list posts into its hidden frame
+            Func<byte[], string> import = x => PageForm.Get(_site.Client, "SelraTra/Review/GdReporting/ProjectItems.aspx?developId=" + developId, "//form[contains(@action,'BatchUploadNewProject')]").SetFile("file", "projects.xls", x).SubmitForText();
+            Assert.Contains("成功1条，失败0条", import(xls));
+            Assert.Contains("成功1条，失败0条", import(xls)); // a new import replaces the list
+            Assert.Contains("上传的文件格式不正确", import(Workbook("项目名称,项目地址", new object[] { "粤海二期", "广州" })));
             Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_CompanyProject WHERE developId=" + developId))); // a workbook of another form leaves the list as it was
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=" + developId));
             string list = _site.Client.GetStringAsync("SelraTra/Review/GdReporting/Default.aspx").Result;

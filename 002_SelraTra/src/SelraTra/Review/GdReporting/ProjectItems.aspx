@@ -21,6 +21,10 @@
            合同总金额 <input type="text" name="ContractCapital" /> 员工数量 <input type="text" name="EmployerNumber" /> 房屋总户数 <input type="text" name="HouseNumber" /> 业委会 <select name="QwnersCommittee"><option value="1">未成立</option><option value="2">已成立</option><option value="3">筹备中</option></select>
            <input type="submit" value="保存项目" /></p>
     </form>
+    <form method="post" enctype="multipart/form-data" target="uploadFrame" action="BatchUploadNewProject.aspx?developid=<%= HttpUtility.UrlEncode(hidId.Value) %>">
+        项目清单导入 <input type="file" name="file" /> <input type="submit" value="导入" />
+    </form>
+    <iframe name="uploadFrame" style="display:none"></iframe>
     <a href="ProjectItems.aspx?method=UpFinish&amp;developId=<%= HttpUtility.UrlEncode(hidId.Value) %>">完成上传</a>
     <% } %>
     <p><input type="button" value="复制上年项目" onclick="projects('GetOldProject');" /> <input type="button" value="刷新清单" onclick="projects('GetCurProject');" /></p>
@@ -29,6 +33,8 @@
         申报优秀项目 <select name="value"><option value="0">否</option><option value="1">是</option></select> <input type="submit" value="确定" />
     </form>
     <script type="text/javascript">
+        // 导入在隐藏框中提交，框内脚本回调：出错时提示，完成后刷新清单
+        var Upload = { Error: function (msg) { alert(msg); }, Finish: function () { projects('GetCurProject'); } };
         var page = 'ProjectItems.aspx?developId=<%= HttpUtility.UrlEncode(hidId.Value) %>&method=';
         function send(url, body, done) { fetch(url, { method: body ? 'POST' : 'GET', body: body, credentials: 'same-origin' }).then(function (r) { return r.text(); }).then(done); }
         function projects(m) {
