@@ -114,7 +114,7 @@ namespace SelraTra.Training
             long memberID = PublicFuction.CNullToInt64(Session["WebUserID"]);
             method = Request.QueryString["method"] == null ? "" : Request.QueryString["method"];
             long regID = method == "save" ? PublicFuction.CNullToInt64(Request.Params["MRegister"]) : id;
-            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !IsOwnRegister(regID, memberID))
+            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !new MemberRegister().IsMyTrainingClass(regID))
             {
                 Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
                 Response.End();
@@ -457,11 +457,6 @@ namespace SelraTra.Training
         /// <summary>
         /// 绑定报名基本信息
         /// </summary>
-        private bool IsOwnRegister(long regID, long memberID)
-        {
-            DataTable t = new RegisterManagerLib.MemberRegister().GetMemberRigister(regID);
-            return t != null && t.Rows.Count > 0 && PublicFuction.CNullToInt64(t.Rows[0]["MemberID"]) == memberID;
-        }
         private void BindReg(long id, long memberID)
         {
             string s = " And A.KindID='10600101' and A.ID=" + id;//会议内容

@@ -68,7 +68,7 @@ namespace SelraTra.Training
                     string InvoiceSendPName = PublicFuction.CNullToStr(Request.Params["InvoiceSendPName"]);
                     string InvoiceSendMobile = PublicFuction.CNullToStr(Request.Params["InvoiceSendMobile"]);
                     string ctype = PublicFuction.CNullToStr(Request.Params["ctype"]);
-                    if (PublicFuction.CNullToInt(Request.Params["MRegister"]) > 0 && !IsOwnRegister(PublicFuction.CNullToInt(Request.Params["MRegister"]), cid))
+                    if (PublicFuction.CNullToInt(Request.Params["MRegister"]) > 0 && !new MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt(Request.Params["MRegister"])))
                     {
                         Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
                         Response.End();
@@ -217,7 +217,7 @@ namespace SelraTra.Training
                     string rtr = "";
                    
 
-                    if (!IsOwnRegister(id, cid))
+                    if (!new MemberRegister().IsMyTrainingClass(id))
                     {
                         Response.End();
                         return;
@@ -241,7 +241,7 @@ namespace SelraTra.Training
                 }
                 else if (method == "edit")
                 {
-                    if (!IsOwnRegister(id, cid))
+                    if (!new MemberRegister().IsMyTrainingClass(id))
                     {
                         Response.End();
                         return;
@@ -290,7 +290,7 @@ namespace SelraTra.Training
                 }
                 else if (method == "del")
                 {
-                    if (!IsOwnRegister(id, cid))
+                    if (!new MemberRegister().IsMyTrainingClass(id))
                     {
                         Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
                         Response.End();
@@ -570,15 +570,6 @@ namespace SelraTra.Training
                 if (retStr.Length > 0) retStr = "附件：" + retStr + "<br />";
             }
             return retStr;
-        }
-        private bool IsOwnRegister(long regID, long memberID)
-        {
-            COSystemLib.Base.ParameterList p = new COSystemLib.Base.ParameterList();
-            p.addParameter("@ID", SqlDbType.Int, 8, regID.ToString());
-            p.addParameter("@MemberID", SqlDbType.Int, 8, memberID.ToString());
-            DataTable t = new DataTable();
-            DataSource.Query("select ID from Register_MemberRegister where ID=@ID and MemberID=@MemberID", p, t);
-            return t.Rows.Count > 0;
         }
     }
 }

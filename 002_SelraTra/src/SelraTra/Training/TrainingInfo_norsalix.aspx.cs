@@ -88,7 +88,7 @@ namespace SelraTra.Training
 
             method = Request.QueryString["method"];
             long regID = method == "save" ? PublicFuction.CNullToInt64(Request.Params["MRegister"]) : resourceID;
-            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !IsOwnRegister(regID, memID))
+            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !new MemberRegister().IsMyTrainingClass(regID))
             {
                 Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
                 Response.End();
@@ -463,11 +463,6 @@ namespace SelraTra.Training
         /// <summary>
         /// 概述:绑定页面数据
         /// </summary>
-        private bool IsOwnRegister(long regID, long memberID)
-        {
-            DataTable t = new RegisterManagerLib.MemberRegister().GetMemberRigister(regID);
-            return t != null && t.Rows.Count > 0 && PublicFuction.CNullToInt64(t.Rows[0]["MemberID"]) == memberID;
-        }
         private void BindReg(long id, long memberID)
         {
             string strSql = " And A.KindID='10600101' and A.ID=" + id;

@@ -49,7 +49,7 @@ namespace SelraTra.Training.GdTraning
             long MemberID = PublicFuction.CNullToInt64(Session["WebUserID"]);
             method = Request.QueryString["method"];
             long regID = method == "save" ? PublicFuction.CNullToInt64(Request.Params["MRegister"]) : ResourceID;
-            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !IsOwnRegister(regID, MemberID))
+            if ((method == "NewList" || method == "edit" || method == "del" || (method == "save" && regID > 0)) && !new RegisterManagerLib.MemberRegister().IsMyTrainingClass(regID))
             {
                 Response.Write(JsonConvert.SerializeObject(new { status = 9010, text = "无权操作该报名记录" }));
                 Response.End();
@@ -354,11 +354,6 @@ namespace SelraTra.Training.GdTraning
         /// </summary>
         /// <param name="id"></param>
         /// <param name="memberID"></param>
-        private bool IsOwnRegister(long regID, long memberID)
-        {
-            DataTable t = new RegisterManagerLib.MemberRegister().GetMemberRigister(regID);
-            return t != null && t.Rows.Count > 0 && PublicFuction.CNullToInt64(t.Rows[0]["MemberID"]) == memberID;
-        }
         private void BindReg(long id, long memberID)
         {
             string strWhere = " And A.KindID='10600101' and A.ID=" + id;
