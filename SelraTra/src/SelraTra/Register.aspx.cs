@@ -53,7 +53,7 @@ namespace SelraTra
                     _unActive = PublicFuction.CNullToInt(_dr["ParamValue"]);
                 }
                 Hashtable table = PublicFunction.Str2HashTable(SaveString);
-                string str2 = table["PassWord"].ToString();
+                string passWord = table["PassWord"].ToString();
                 table.Add("MemberServices", "00000");
                 table.Add("MainMemberID", 0);
                 table.Add("ChargePwdDate", DateTime.Now);
@@ -65,7 +65,7 @@ namespace SelraTra
                         return "{value:1,text:\"账号注册成功待审核，请联系协会管理员处理。联系电话：010-55500001、010-55500002\"}";
                     else
                     {
-                        new Login().MemberLogin(table["RegisterID"].ToString(), str2);
+                        new Login().MemberLogin(table["RegisterID"].ToString(), passWord);
                         return "{value:0,text:\"" + GlobalObject.escape("注册成功") + "\"}";
 
                     }
