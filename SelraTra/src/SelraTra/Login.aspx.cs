@@ -595,7 +595,7 @@ Select @LoginError As LoginError
         /// <returns></returns>
         public ReturnCode MemberLoginPerson(string strCode, string mobile, string sms, string pwd)
         {
-            ReturnCode returnCode = new ReturnCode() { Code = 100 };
+            ReturnCode returnCode = new ReturnCode() { Code = ReturnCode.Success };
             string Mobile = mobile;
             Mobile = PublicFuction.CStrToSqlStr(mobile);
             string Sms = PublicFuction.CStrToSqlStr(sms);
