@@ -578,15 +578,13 @@ Select @LoginError As LoginError
 
         public ReturnCode SendVerificationCode(string RegisterID, string VerificationCode)
         {
-            ReturnCode rc = new ReturnCode();
             ParameterList parameters = new ParameterList();
             string strSQL =
                 @"Update Register_Member WITH(ROWLOCK) Set VerificationCode = @VerificationCode,VerificationCodeUpdateTime=getdate() Where RegisterID=@RegisterID";
             parameters.addParameter("@VerificationCode", System.Data.SqlDbType.NVarChar, 50, VerificationCode);
             parameters.addParameter("@RegisterID", System.Data.SqlDbType.VarChar, 50, RegisterID);
             DataTable dt = new DataTable();
-            rc = COSystemLib.DataSource.Query(strSQL, parameters, dt);
-            return rc;
+            return COSystemLib.DataSource.Query(strSQL, parameters, dt);
         }
 
         /// <summary>
