@@ -70,24 +70,24 @@ namespace SelraTra.Meeting
         {
             try
             {   
-                string[] haiNan = TrainingClassID.Split(',');
-                string haiNanIds = string.Empty;
-                for (int i = 0; i < haiNan.Length; i++)
+                string[] idList = TrainingClassID.Split(',');
+                string trainingClassIds = string.Empty;
+                for (int i = 0; i < idList.Length; i++)
                 {
                     try
                     {
-                        if (i == haiNan.Length - 1)
+                        if (i == idList.Length - 1)
                         {
-                            haiNanIds += PublicFuction.CStrToInt(haiNan[i]);
+                            trainingClassIds += PublicFuction.CStrToInt(idList[i]);
                         }
                         else
                         {
-                            haiNanIds += PublicFuction.CStrToInt(haiNan[i]) + ",";
+                            trainingClassIds += PublicFuction.CStrToInt(idList[i]) + ",";
                         }
                     }
                     catch { }
                 }
-                if (haiNanIds.Length < 1)
+                if (trainingClassIds.Length < 1)
                 {
                     return "{value:1,text:\"" + Microsoft.JScript.GlobalObject.escape("传入的参数有误").Replace("\\", "\\\\") + "\"}";
                 }
@@ -111,7 +111,7 @@ namespace SelraTra.Meeting
                     StudentID = HttpContext.Current.Session["WEBUserID"].ToString();
                 }
                 Hashtable htRegister = new Hashtable();
-                htRegister.Add("@TrainingClassID", haiNanIds);
+                htRegister.Add("@TrainingClassID", trainingClassIds);
                 htRegister.Add("@MemberID", HttpContext.Current.Session["WEBUserID"].ToString());
                 htRegister.Add("@StudentID", StudentID);
                 htRegister.Add("@PayMode", PayMode);
