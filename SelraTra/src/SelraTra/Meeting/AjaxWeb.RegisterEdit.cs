@@ -312,8 +312,8 @@ namespace SelraTra.Meeting
                     if (MemberRegisterID > 0)
                         sqlWhere = " and b.MemberRegisterID not in ( " + MemberRegisterID + ")";
                     DataTable dtHotel = bll.GetHotelList(" and a.TrainingClassID in (" + safeIncid + ")", sqlWhere);
-                    string hid = "";
-                    string hname = "";
+                    string foundHotelName = "";
+                    string foundHotelID = "";
                     string[][] DateArray = new string[50][];
                     string[] dates = DateList.Replace("'", "").TrimEnd('#').Split('#');
                     for (int j = 0; j < dates.Length; j++)
@@ -327,7 +327,7 @@ namespace SelraTra.Meeting
                         if (flag)
                             break;
                         string hotelName = PublicFuction.CNullToStr(dr["HotelName"]);
-                        string htotelID = PublicFuction.CNullToStr(dr["HotelID"]);
+                        string hotelID = PublicFuction.CNullToStr(dr["HotelID"]);
                         string hotelDate = PublicFuction.CNullToStr(dr["HotelDate"]);
                         decimal standSumRoom = PublicFuction.CNullToDec(dr["StandRoomSum"]) * 2 - PublicFuction.CNullToDec(dr["StandRoom"]);
                         decimal singSumRoom = PublicFuction.CNullToDec(dr["SingRoomSum"]) - PublicFuction.CNullToDec(dr["SingRoom"]);
@@ -340,33 +340,33 @@ namespace SelraTra.Meeting
                                 if (standSumRoom >= PublicFuction.CNullToDec(arr[1]) && singSumRoom >= PublicFuction.CNullToDec(arr[2]))
                                 {
                                     //判断多个日期同一酒店,HotelID一样则自动获取，不一样则没有
-                                    if (hid != hotelName && hid != "" && hname != "-1" && cueError == "")
+                                    if (foundHotelName != hotelName && foundHotelName != "" && foundHotelID != "-1" && cueError == "")
                                     {
                                         flag = true;
                                     }
-                                    else if (hid != hotelName)
+                                    else if (foundHotelName != hotelName)
                                     {
-                                        hid = hotelName;
-                                        hname = htotelID;
+                                        foundHotelName = hotelName;
+                                        foundHotelID = hotelID;
                                         cueError = "";
                                     }
                                 }
                                 else if (singSumRoom < PublicFuction.CNullToDec(arr[2]))
                                 {
-                                    hid = hotelName;
-                                    hname = "-1";
+                                    foundHotelName = hotelName;
+                                    foundHotelID = "-1";
                                     cueError = "标准单人间已预定完，请选择标准双人间(单)或标准双人间(合)！";
                                 }
                                 else if (standSumRoom < PublicFuction.CNullToDec(arr[1]) && singSumRoom > PublicFuction.CNullToDec(arr[2]))
                                 {
-                                    hid = hotelName;
-                                    hname = "-1";
+                                    foundHotelName = hotelName;
+                                    foundHotelID = "-1";
                                     cueError = "标准双人间已预定完，请选择标准单人间！";
                                 }
                                 else if (standSumRoom < PublicFuction.CNullToDec(arr[1]))
                                 {
-                                    hid = hotelName;
-                                    hname = "-1";
+                                    foundHotelName = hotelName;
+                                    foundHotelID = "-1";
                                     cueError = "会议酒店房间已预定完,请选择不住,由会务组统一安排备选酒店！";
                                 }
                                 #endregion
@@ -374,10 +374,10 @@ namespace SelraTra.Meeting
                         }
                     }
 
-                    if (hname != "" && hname != "-1")//本批次酒店日期只有一个,已住宿日期存在的情况下
+                    if (foundHotelID != "" && foundHotelID != "-1")//本批次酒店日期只有一个,已住宿日期存在的情况下
                     {
-                        hotelname = hid;
-                        hotelid = hname;
+                        hotelname = foundHotelName;
+                        hotelid = foundHotelID;
                     }
                     else if (cueError != "")
                     {
