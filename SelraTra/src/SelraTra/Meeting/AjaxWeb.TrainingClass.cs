@@ -99,7 +99,7 @@ namespace SelraTra.Meeting
                         PayModeShow = tip.Rows[0]["PayModeShow"].ToString();
                     }
                 }
-                decimal decprice2 = 0;
+                decimal rowPrice = 0;
                 decimal rowHotelPrice = 0;
                 decimal decPriceLunch = 0;
                 decimal rowLunchPrice = 0;
@@ -113,7 +113,7 @@ namespace SelraTra.Meeting
                     sb.Append("<td>" + (dr["TrainingEndDateContent"].ToString().Equals("") ? "&nbsp;" : dr["TrainingEndDateContent"].ToString()) + "</td>");
                     sb.Append("<td style='display:none'>" + (dr["StudyDate"].ToString().Equals("") ? "&nbsp;" : dr["StudyDate"].ToString()) + "</td>");
                     sb.Append("<td>" + (dr["StudyPlace"].ToString().Equals("") ? "&nbsp;" : dr["StudyPlace"].ToString()) + "</td>");
-                    decimal decprice3 = 0;
+                    decimal rowTotal = 0;
                     switch (TrainingClassType)
                     {
                         case 3:
@@ -125,15 +125,15 @@ namespace SelraTra.Meeting
                                     decDiscount = dr["DiscountPrice"].ToString();
                                 sb.Append(@"<td Price=""" + dr["DiscountPrice"].ToString() + @""" DisPrice=""" + decDiscount + @""">" + dr["DiscountPrice"].ToString() + @"</td>");
                                 decprice += PublicFuction.CNullToDec(dr["DiscountPrice"].ToString());
-                                decprice3 += PublicFuction.CNullToDec(dr["DiscountPrice"].ToString());
-                                decprice2 = PublicFuction.CNullToDec(dr["DiscountPrice"].ToString());
+                                rowTotal += PublicFuction.CNullToDec(dr["DiscountPrice"].ToString());
+                                rowPrice = PublicFuction.CNullToDec(dr["DiscountPrice"].ToString());
                             }
                             else
                             {
                                 sb.Append(@"<td Price=""" + dr["Price"].ToString() + @""" DisPrice=""" + decDiscount + @""">" + dr["Price"].ToString() + @"</td>");
                                 decprice += PublicFuction.CNullToDec(dr["Price"].ToString());
-                                decprice3 += PublicFuction.CNullToDec(dr["Price"].ToString());
-                                decprice2 = PublicFuction.CNullToDec(dr["Price"].ToString());
+                                rowTotal += PublicFuction.CNullToDec(dr["Price"].ToString());
+                                rowPrice = PublicFuction.CNullToDec(dr["Price"].ToString());
                             }
                             rowHotelPrice = PublicFuction.CNullToDec(dr["HotelPrice"].ToString());
                             rowLunchPrice = PublicFuction.CNullToDec(dr["LunchPrice"].ToString());
@@ -142,21 +142,21 @@ namespace SelraTra.Meeting
                             if (Session["IsLocal"].ToString().Equals("1"))
                             {
                                 sb.Append(@"<td HotelPrice=""" + rowHotelPrice.ToString() + @"""  LunchPrice=""" + rowLunchPrice.ToString() + @""" HotelMealsPrice=""" + decPriceLunch + @""">" + (rowLunchPrice * UseLunchNum).ToString() + @"</td>");
-                                decprice3 += rowLunchPrice * UseLunchNum;
+                                rowTotal += rowLunchPrice * UseLunchNum;
                                 hotelPrice += rowLunchPrice * UseLunchNum;
                             }
                             else
                             {
                                 sb.Append(@"<td HotelPrice=""" + rowHotelPrice.ToString() + @"""  LunchPrice=""" + rowLunchPrice.ToString() + @""" HotelMealsPrice=""" + decPriceLunch + @""">" + (rowHotelPrice * UseRoomNum).ToString() + @"</td>");
-                                decprice3 += rowHotelPrice * UseRoomNum;
+                                rowTotal += rowHotelPrice * UseRoomNum;
                                 hotelPrice += rowHotelPrice * UseRoomNum;
                             }
                             sb.Append(@"<td  HotelPrice=""" + rowHotelPrice.ToString() + @"""  LunchPrice=""" + rowLunchPrice.ToString() + @""" HotelMealsPrice=""" + decPriceLunch + @""">" + (decPriceLunch * UseRoomNum).ToString() + @"</td>");
 
-                            decprice3 += decPriceLunch * UseRoomNum;
+                            rowTotal += decPriceLunch * UseRoomNum;
                             hotelMealsPrice += decPriceLunch * UseRoomNum;
                             discountPrice += PublicFuction.CNullToDec(decDiscount);
-                            sb.Append("<td style='display:none' > " + Math.Round(decprice3, 2).ToString() + "</td>");
+                            sb.Append("<td style='display:none' > " + Math.Round(rowTotal, 2).ToString() + "</td>");
                             sb.Append("<td>" + discountPrice.ToString() + "</td>");
                             #endregion
                             break;
@@ -184,10 +184,10 @@ namespace SelraTra.Meeting
                 {
                     case 3:
                         #region 会议计算
-                        sb.Append("<td>" + decprice2.ToString() + "</td>");
+                        sb.Append("<td>" + rowPrice.ToString() + "</td>");
                         sb.Append("<td>" + hotelPrice.ToString() + "</td>");
                         sb.Append("<td>" + hotelMealsPrice.ToString() + "</td>");
-                        sb.Append("<td style='display:none' Price=\"" + decprice2.ToString() + "\" HotelPrice=\"" + rowHotelPrice.ToString() + "\"  HotelMealsPrice=\"" + decPriceLunch + "\"  LunchPrice=\"" + rowLunchPrice.ToString() + "\">" + (decprice2 + hotelPrice).ToString() + "</td>");
+                        sb.Append("<td style='display:none' Price=\"" + rowPrice.ToString() + "\" HotelPrice=\"" + rowHotelPrice.ToString() + "\"  HotelMealsPrice=\"" + decPriceLunch + "\"  LunchPrice=\"" + rowLunchPrice.ToString() + "\">" + (rowPrice + hotelPrice).ToString() + "</td>");
                         sb.Append("<td>" + discountPrice.ToString() + "</td>");
                         #endregion
                         break;
