@@ -254,8 +254,7 @@ namespace SelraTra.Meeting
             try
             {
                 int MemberRegisterID = PublicFuction.CNullToInt(MID);
-                string TrainingClassIDS = INCID;
-                INCID = TrainingClassIDS.Trim(',');
+                INCID = INCID.Trim(',');
                 string safeIncid = ToSafeIdList(INCID);
                 Hashtable htStuInfo = PublicFunction.Str2HashTable(StudentID);
                 if (htStuInfo.Count > 0)//保存个人信息
