@@ -154,21 +154,21 @@ namespace HumanResourceLib.Recruitting
 		//禁用类别,禁用后的数据就不显示在查询条件里,因为类别已经被禁用
         public ReturnCode SetStatus(Hashtable ht)
         {
-            ReturnCode smlc = new ReturnCode();
+            ReturnCode rc = new ReturnCode();
             try
             {
                 ParameterList myPl = PublicFunction.Hashtable2Pl(ht);
                 DataTable returnDt = new DataTable();
-                smlc = DataSource.RunProc("WEB_ResourceKind_StatusSet", myPl, returnDt);
-                smlc = PublicFunction.Data2Code(returnDt, ref smlc);
+                rc = DataSource.RunProc("WEB_ResourceKind_StatusSet", myPl, returnDt);
+                rc = PublicFunction.Data2Code(returnDt, ref rc);
                 myPl.clareParameters();
             }
             catch (Exception E)
             {
-                smlc.Code = -100;
-                smlc.Summary = E.Message;
+                rc.Code = -100;
+                rc.Summary = E.Message;
             }
-            return smlc;
+            return rc;
         }
 
 		//保存类别
@@ -176,11 +176,11 @@ namespace HumanResourceLib.Recruitting
 		{
 			ht.Add("@UserID", SystemUsers.UserID);
 			ParameterList myPl = PublicFunction.Hashtable2Pl(ht); 
-			ReturnCode smlc = new ReturnCode();
+			ReturnCode rc = new ReturnCode();
             DataTable returnDt = new DataTable();
-			smlc = DataSource.RunProc("WEB_ResourceKind_Save", myPl, returnDt);
-			PublicFunction.Data2Code(returnDt, ref smlc);
-			return smlc;
+			rc = DataSource.RunProc("WEB_ResourceKind_Save", myPl, returnDt);
+			PublicFunction.Data2Code(returnDt, ref rc);
+			return rc;
 		}
 
 		//删除前验证，看该类别及其子类别下是否存在资源
