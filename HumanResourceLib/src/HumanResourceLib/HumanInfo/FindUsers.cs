@@ -711,11 +711,11 @@ namespace HumanResourceLib.HumanInfo
         public DataSet QueryUserTuiXiuList(Hashtable ht)
         {
             ParameterList pl = PublicFunction.Hashtable2Pl(ht);
-            DataSet dt = new DataSet();
+            DataSet ds = new DataSet();
 
             pl.addParameter("@opUserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
-            COSystemLib.DataSource.RunProc("HR_QueryUserTuiXiuList", pl, dt);
-            return dt;
+            COSystemLib.DataSource.RunProc("HR_QueryUserTuiXiuList", pl, ds);
+            return ds;
         }
 
         /// <summary>

@@ -482,18 +482,18 @@ Where S.UserId=@UserID And S.PayMonth=@PayMonth And A.FlowStatus=-1
         ///</summary>
         public Base.ReturnCode Save(Hashtable ht)
         {
-            Base.ReturnCode ht_m = new Base.ReturnCode();
+            Base.ReturnCode rc = new Base.ReturnCode();
             try
             {
                 Base.ParameterList pl = Base.PublicFunction.Hashtable2Pl(ht);
                 pl.addParameter("@UserID", SqlDbType.VarChar,20, HttpContext.Current.Session["UserID"].ToString());
-                ht_m = DataSource.RunProc("HR_Salary_Save", pl);
+                rc = DataSource.RunProc("HR_Salary_Save", pl);
                 pl.clareParameters();
-                return ht_m;
+                return rc;
             }
             catch
             {
-                return ht_m;
+                return rc;
             }
         }
 

@@ -55,9 +55,9 @@ Where L.DepartmentID Is Null and D.Status=1 ", PublicFuction.CNullToDate(Month, 
 
              ParameterList pl = new ParameterList();
              pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            DataTable ht = new DataTable();
-            DataSource.Query(sql,pl, ht);
-            return ht ;
+            DataTable dt = new DataTable();
+            DataSource.Query(sql,pl, dt);
+            return dt ;
         }
 
         public DataTable Query(string Condition)
