@@ -43,7 +43,7 @@ Select Count(*) C From @Table ";
             ReturnCode rc = new ReturnCode();
             if (dt.Rows.Count > 0)
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "成功设置" + dt.Rows[0][0].ToString() + "个部门";
             }
             else

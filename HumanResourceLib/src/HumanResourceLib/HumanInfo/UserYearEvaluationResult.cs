@@ -79,7 +79,7 @@ namespace HumanResourceLib.HumanInfo
             StringBuilder sb = new StringBuilder();
             sb.Append(PublicFunction.GetInsertSql(ht, "HR_YearEvaluationFill"));
             rc = DataSource.Execute(sb.ToString(), null);
-            if (rc.Code == 100)
+            if (rc.Code == ReturnCode.Success)
             {                
                 rc.Summary = "保存成功！";
             }
@@ -93,7 +93,7 @@ namespace HumanResourceLib.HumanInfo
             StringBuilder sb = new StringBuilder();
             sb.Append(PublicFunction.GetInsertSql(ht, "HR_YearEvaluationFillTemp"));
             rc = DataSource.Execute(sb.ToString(), null);
-            if (rc.Code == 100)
+            if (rc.Code == ReturnCode.Success)
             {
                 rc.Summary = "保存成功！";
             }

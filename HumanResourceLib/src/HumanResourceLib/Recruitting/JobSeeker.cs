@@ -347,7 +347,7 @@ namespace HumanResourceLib.Recruitting
             }
             else
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "保存成功";
             }
 
@@ -427,7 +427,7 @@ namespace HumanResourceLib.Recruitting
             }
             else
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "保存成功";
             }
 
@@ -510,7 +510,7 @@ namespace HumanResourceLib.Recruitting
             }
             else
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "保存成功";
             }
 
@@ -602,7 +602,7 @@ namespace HumanResourceLib.Recruitting
             }
             else
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "保存成功";
             }
 
@@ -665,7 +665,7 @@ namespace HumanResourceLib.Recruitting
             }
             else
             {
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 rc.Summary = "保存成功";
             }
 

@@ -125,7 +125,7 @@ namespace HumanResourceLib.Salary
                         sbSql.Append(PublicFunction.GetInsertSql(ht, "HR_SalaryMonthAssessFill"));
 
                         returnCode = DataSource.Execute(sbSql.ToString(), null);
-                        if (returnCode.Code == 100)
+                        if (returnCode.Code == ReturnCode.Success)
                         {
                             returnCode.Summary = "保存成功！";
                         }
@@ -148,7 +148,7 @@ namespace HumanResourceLib.Salary
             System.Text.StringBuilder sbSql = new System.Text.StringBuilder();
             sbSql.Append(PublicFunction.GetInsertSql(ht, "HR_SalaryMonthAssessFillTemp"));
             returnCode = DataSource.Execute(sbSql.ToString(), null);
-            if (returnCode.Code == 100)
+            if (returnCode.Code == ReturnCode.Success)
             {
                 returnCode.Summary = "保存成功！";
             }

@@ -137,7 +137,7 @@ namespace HumanResourceLib.Salary
             System.Text.StringBuilder Sql = new System.Text.StringBuilder();
             Sql.Append(PublicFunction.GetInsertSql(ht, "HR_SalaryPartnershipIncome"));
             rc = DataSource.Execute(Sql.ToString());
-            if (rc.Code == 100)
+            if (rc.Code == ReturnCode.Success)
             {
                 rc.Summary = "保存成功！";
             }
@@ -163,7 +163,7 @@ namespace HumanResourceLib.Salary
             System.Text.StringBuilder Sql = new System.Text.StringBuilder();
             Sql.Append(PublicFunction.GetInsertSql(ht, "HR_SalaryPartnershipIncomeTemp"));
             rc = DataSource.Execute(Sql.ToString());
-            if (rc.Code == 100)
+            if (rc.Code == ReturnCode.Success)
             {
                 rc.Summary = "保存成功！";
             }

@@ -182,7 +182,7 @@ Update HR_SalaryOperateLog Set [Status]=0,SaveTime=GETDATE() Where [Status]=1 An
                 return returnCode;
 
             }
-            returnCode.Code = 100;
+            returnCode.Code = ReturnCode.Success;
             return returnCode;
         }
 

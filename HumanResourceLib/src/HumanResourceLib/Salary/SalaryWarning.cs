@@ -155,7 +155,7 @@ From HR_SalaryWarningSetting T Inner Join @Set A On A.SID=T.ID ");
             ReturnCode r = new ReturnCode();
             if (Dt.Rows.Count > 0)
             {
-                r.Code = 100;
+                r.Code = ReturnCode.Success;
                 r.Summary = "成功设置" + Dt.Rows[0][0].ToString() + "个部门";
             }
             else

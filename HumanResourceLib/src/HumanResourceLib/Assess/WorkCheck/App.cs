@@ -496,7 +496,7 @@ f.ParamValueName As BusinessName,A.SyncTime As SyncDate,B.AppName, CASE WHEN A.I
             code = DataSource.Query(sql + dtNow.ToString("yyyy-MM-dd HH:mm") + "' ", null, dt);
             if (dt == null || dt.Rows.Count == 0)
             {
-                code.Code = 100;
+                code.Code = ReturnCode.Success;
                 code.Summary = "没有需要同步的区域";
                 return code;
             }
@@ -690,7 +690,7 @@ f.ParamValueName As BusinessName,A.SyncTime As SyncDate,B.AppName, CASE WHEN A.I
             dt = DataQuery("SELECT * FROM HR_WorkCheckInstallation WITH(NOLOCK) WHERE fwFlag = 0");
             if (dt == null || dt.Rows.Count <= 0)
             {
-                code.Code = 100;
+                code.Code = ReturnCode.Success;
                 return code;
             }
             string ID, SN, fw_version;
@@ -725,7 +725,7 @@ f.ParamValueName As BusinessName,A.SyncTime As SyncDate,B.AppName, CASE WHEN A.I
             dt = DataQuery("SELECT * FROM System_Users WITH(NOLOCK) WHERE TmFlag = 0");
             if (dt == null || dt.Rows.Count <= 0)
             {
-                code.Code = 100;
+                code.Code = ReturnCode.Success;
                 return code;
             }
             StringBuilder sbValue = new StringBuilder();
@@ -1285,7 +1285,7 @@ FROM HR_WorkCheckRecord A WITH(NOLOCK) Where A.Flag=0 And ID>={0}", ID);
                 myData.Fill(ds);
                 if (ds.Tables.Count > 0)
                     dt = ds.Tables[0];
-                code.Code = 100;
+                code.Code = ReturnCode.Success;
                 code.Summary = "执行成功";
             }
             catch (Exception ex)

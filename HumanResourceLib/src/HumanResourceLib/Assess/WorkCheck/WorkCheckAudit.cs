@@ -290,7 +290,7 @@ SELECT @Sql='SELECT Top 1 1
                     return rc;
                 }
             }
-            rc.Code = 100;
+            rc.Code = ReturnCode.Success;
             return rc;
         }
     }

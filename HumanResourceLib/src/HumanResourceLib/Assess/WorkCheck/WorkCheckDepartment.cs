@@ -111,7 +111,7 @@ Select Count(*) C From @Table ";
             ReturnCode Rc = new ReturnCode();
             if (Temp.Rows.Count > 0)
             {
-                Rc.Code = 100;
+                Rc.Code = ReturnCode.Success;
                 Rc.Summary = "成功设置" + Temp.Rows[0][0].ToString() + "个部门";
             }
             else

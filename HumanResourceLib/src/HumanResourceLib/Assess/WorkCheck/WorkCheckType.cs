@@ -196,7 +196,7 @@ namespace HumanResourceLib.Assess.WorkCheck
         {
             ReturnCode r = new ReturnCode
             {
-                Code = 100
+                Code = ReturnCode.Success
             };
             string sqlStr = @"DECLARE @error VARCHAR(100)=''
                 IF EXISTS (SELECT 1 FROM HR_WorkCheckType WHERE WorkCheckName=@WorkCheckName AND ID<>@ID)

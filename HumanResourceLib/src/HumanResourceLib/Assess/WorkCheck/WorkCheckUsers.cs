@@ -61,7 +61,7 @@ Select Count(*) C From @Table ";
             ReturnCode r = new ReturnCode();
             if (InsertTable.Rows.Count > 0)
             {
-                r.Code = 100;
+                r.Code = ReturnCode.Success;
                 r.Summary = "成功设置" + InsertTable.Rows[0][0].ToString() + "个考勤员";
             }
             else
