@@ -87,8 +87,7 @@ namespace Hr.Punishments
 
         public ReturnCode CreateView()
         {
-            ReturnCode rc = DataSource.RunProc("HR_Punishments_CreateView", null);
-            return rc;
+            return DataSource.RunProc("HR_Punishments_CreateView", null);
         }
     }
 }

@@ -177,8 +177,7 @@ namespace HumanResourceLib.HumanInfo
                 tempSQL += sbUpdate.ToString().Substring(0, sbUpdate.ToString().Length - 1) + " \n Where ID=" + ID + " \n";
             }
             tempSQL += "Commit Transaction";
-            ReturnCode RC = DataSource.Execute(tempSQL, null);
-            return RC;
+            return DataSource.Execute(tempSQL, null);
         }
 
         //删除新增未保存记录

@@ -580,8 +580,7 @@ namespace HumanResourceLib.HumanInfo
                               "delete from HR_CertificateReCheck where id = " + ID;
 
             strBegin += "Commit Transaction";
-            ReturnCode returnCode = DataSource.Execute(strBegin, null);
-            return returnCode;
+            return DataSource.Execute(strBegin, null);
         }
 
         private static string QuoteColumnName(string name)

@@ -183,8 +183,7 @@ namespace HumanResourceLib.HumanInfo
         public virtual ReturnCode findLastFire(string UserID)
         {
             string sql = "Select A.*,B.IsBlackList From HR_ChangeDetail A WITH(NOLOCK) left join System_Users B WITH(NOLOCK)  on A.UserID = B.UserID Where A.ID IN( Select Top 1 ID from HR_ChangeDetail WITH(NOLOCK)   \n Where UserID='" + SqlStr(UserID) + "'  Order By ID Desc ) And A.TypeID='4' \n";
-            ReturnCode rc = DataSource.Query(sql, null, this.dataSet);
-            return rc;
+            return DataSource.Query(sql, null, this.dataSet);
         }
         /// <summary>
         /// get取得最后一次离职申请时间降序排序
@@ -194,8 +193,7 @@ namespace HumanResourceLib.HumanInfo
         public virtual ReturnCode findLastFireApp(string UserID)
         {
             string sql = "Select Top 1 * from HR_ChangeDetail WITH(NOLOCK) \n Where TypeID='6' And UserID='" + SqlStr(UserID) + "' Order By OperatorDate Desc \n";
-            ReturnCode rc = DataSource.Query(sql, null, this.dataSet);
-            return rc;
+            return DataSource.Query(sql, null, this.dataSet);
         }
         /// <summary>
         /// get取得最后一次离职申请时间降序排序
@@ -206,8 +204,7 @@ namespace HumanResourceLib.HumanInfo
         public virtual ReturnCode findLastFireApp1(string UserID)
         {
             string sql = "Select Top 1 * from HR_ChangeDetail A \n Where A.TypeID='6' And A.UserID='" + SqlStr(UserID) + "' AND NOT EXISTS(SELECT 1 FROM HR_ChangeDetail B WHERE B.TypeId='4' And B.UserID=A.UserId AND A.ID<B.ID)  Order By OperatorDate Desc \n";
-            ReturnCode rc = DataSource.Query(sql, null, this.dataSet);
-            return rc;
+            return DataSource.Query(sql, null, this.dataSet);
         }
         public DataTable AdvQuery(string Condition)
         {

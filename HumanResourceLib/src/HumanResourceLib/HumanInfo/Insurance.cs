@@ -120,8 +120,7 @@ namespace HumanResourceLib.HumanInfo
                          + " Where ID=" + ID +" \n";
             }
             sqlstr += "Commit Transaction";
-            ReturnCode rc = DataSource.Execute(sqlstr, null);
-            return rc;
+            return DataSource.Execute(sqlstr, null);
         }
 
         /// <summary>

@@ -349,8 +349,7 @@ namespace HumanResourceLib.Recruitting
             string Sql = "Update WEB_JobSeeker \n  Set IsPool=@IsPool,PoolTime=GetDate(),PoolUserID=@UserID Where ID IN(Select F.F1 From f_splitstr(@CID,',') F ) ";
             ParameterList pl = PublicFunction.Hashtable2Pl(ht);
 
-            ReturnCode rc = DataSource.Execute(Sql, pl);
-            return rc;
+            return DataSource.Execute(Sql, pl);
         }
 
          /// <summary>
@@ -365,8 +364,7 @@ namespace HumanResourceLib.Recruitting
             parameter.addParameter("@IsLock", SqlDbType.Int, 0, 1);
             parameter.addParameter("@Remark", SqlDbType.VarChar, 1000, remark);
             DataTable result = new DataTable();
-            ReturnCode rc=DataSource.RunProc("HR_JobSeeker_Lock", parameter, result);
-            return rc;
+            return DataSource.RunProc("HR_JobSeeker_Lock", parameter, result);
         }
 
         /// <summary>
@@ -380,8 +378,7 @@ namespace HumanResourceLib.Recruitting
             parameter.addParameter("@IsLock", SqlDbType.Int, 0, 0);
             parameter.addParameter("@Remark", SqlDbType.VarChar, 1000, remark);
             DataTable result = new DataTable();
-            ReturnCode rc = DataSource.RunProc("HR_JobSeeker_Lock", parameter, result);
-            return rc;
+            return DataSource.RunProc("HR_JobSeeker_Lock", parameter, result);
         }
 
         public ReturnCode SetBlackList(long id, string blackListCause, long UserID)
@@ -392,8 +389,7 @@ namespace HumanResourceLib.Recruitting
             parameter.addParameter("@IsBlackList", SqlDbType.Int, 0, 1);
             parameter.addParameter("@BlackListCause", SqlDbType.VarChar, 1000, blackListCause);
             DataTable result = new DataTable();
-            ReturnCode rc = DataSource.RunProc("HR_JobSeeker_BlackList", parameter, result);
-            return rc;
+            return DataSource.RunProc("HR_JobSeeker_BlackList", parameter, result);
         }
 
         public ReturnCode UnBlackList(long id, string blackListCause, long UserID)
@@ -404,8 +400,7 @@ namespace HumanResourceLib.Recruitting
             parameter.addParameter("@IsBlackList", SqlDbType.Int, 0, 0);
             parameter.addParameter("@BlackListCause", SqlDbType.VarChar, 1000, blackListCause);
             DataTable result = new DataTable();
-            ReturnCode rc = DataSource.RunProc("HR_JobSeeker_BlackList", parameter, result);
-            return rc;
+            return DataSource.RunProc("HR_JobSeeker_BlackList", parameter, result);
         }
 
         /// <summary>

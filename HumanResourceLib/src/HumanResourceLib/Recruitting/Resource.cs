@@ -1273,8 +1273,7 @@ namespace HumanResourceLib.Recruitting
             parameterList.addParameter("@RoleID", SqlDbType.BigInt, 1, roleId);
             parameterList.addParameter("@Values", SqlDbType.VarChar, values == null ? 20 : Math.Max(values.Length, 20), values);
 
-            ReturnCode Ret = DataSource.Execute(sb.ToString(), parameterList);
-            return Ret;
+            return DataSource.Execute(sb.ToString(), parameterList);
         }
 
         /// <summary>

@@ -85,8 +85,7 @@ SELECT @sql = 'DELETE FROM '+@BPMDB+'..BPM_薪酬批量调整_明细表 Where 1=
                 strSql += " AND GUID=''" + (GUID ?? "").Replace("'", "''''") + "''' ";
 
            strSql += "exec(@sql)";
-            ReturnCode rc = COSystemLib.DataSource.Execute(strSql, null);
-            return rc;
+            return COSystemLib.DataSource.Execute(strSql, null);
         }
 
     }

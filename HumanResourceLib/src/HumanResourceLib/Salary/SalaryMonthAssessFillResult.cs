@@ -186,8 +186,7 @@ namespace HumanResourceLib.Salary
                 strSql += " AND GUID='" + (GUID ?? "").Replace("'", "''") + "' ";
             else
                 strSql += " AND 1=0 ";
-            COSystemLib.Base.ReturnCode rc = COSystemLib.DataSource.Execute(strSql, null);
-            return rc;
+            return COSystemLib.DataSource.Execute(strSql, null);
         }
 
 

@@ -193,8 +193,7 @@ namespace HumanResourceLib.Salary
             {
                 Sql = Sql + " AND 1=0 ";
             }
-            ReturnCode rc = DataSource.Execute(Sql, pal);
-            return rc;
+            return DataSource.Execute(Sql, pal);
         }
 
         //删除数据
@@ -207,8 +206,7 @@ namespace HumanResourceLib.Salary
                 Sql = Sql + " AND GUID=@GUID ";
                 pal.addParameter("@GUID", SqlDbType.VarChar, 0, GUID ?? "");
             }
-            ReturnCode rc = DataSource.Execute(Sql, pal);
-            return rc;
+            return DataSource.Execute(Sql, pal);
         }
     }
 }

@@ -192,8 +192,7 @@ namespace HumanResourceLib.Salary
                 rcEmpty.Summary = "未指定删除条件";
                 return rcEmpty;
             }
-            ReturnCode rc = DataSource.Execute(Sql, pal);
-            return rc;
+            return DataSource.Execute(Sql, pal);
         }
 
         //查询合计数据

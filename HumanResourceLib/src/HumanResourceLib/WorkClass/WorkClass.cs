@@ -607,8 +607,7 @@ WHERE A.UserID in(SELECT F1 FROM dbo.f_splitstr(@Users,',')) AND B.ID IS NULL
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             pl.addParameter("@ID", SqlDbType.VarChar, 0, IDs);
-            ReturnCode R = DataSource.Execute(Sql, pl);
-            return R;
+            return DataSource.Execute(Sql, pl);
         }
         public ReturnCode DelCommon(string IDs)
         {
@@ -618,8 +617,7 @@ WHERE A.UserID in(SELECT F1 FROM dbo.f_splitstr(@Users,',')) AND B.ID IS NULL
             ParameterList pl = new ParameterList();
             pl.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
             pl.addParameter("@ID", SqlDbType.VarChar, 0, IDs);
-            ReturnCode R = DataSource.Execute(Sql, pl);
-            return R;
+            return DataSource.Execute(Sql, pl);
         }
         #endregion
     }

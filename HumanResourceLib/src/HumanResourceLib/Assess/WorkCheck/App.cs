@@ -194,8 +194,7 @@ Update HR_WorkCheckInstallation Set ";
                 sql += sbValue.ToString().Substring(0, sbValue.ToString().Length - 1) + " \n Where ID=" + ID + " \n";
 
             sql += @"Commit Transaction";
-            COSystemLib.Base.ReturnCode code = DataSource.Execute(sql, null);
-            return code;
+            return DataSource.Execute(sql, null);
         }
 
         /// <summary>

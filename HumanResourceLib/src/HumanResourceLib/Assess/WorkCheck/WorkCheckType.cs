@@ -102,8 +102,7 @@ namespace HumanResourceLib.Assess.WorkCheck
             }
             sql += " \n exec HR_Salary_CreateSalaryTemp \n";
             DataTable dtAdd = new DataTable();
-            ReturnCode result = DataSource.Execute(sql.ToString());
-            return result;
+            return DataSource.Execute(sql.ToString());
         }
         public ReturnCode Edit(Hashtable ht, long ID)
         {
