@@ -156,7 +156,7 @@ INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES (
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('107000', N'信用建设', '0', 1, 152)
 INSERT INTO WEB_ResourceKind (KindID, KindName, Parent, Layer, OrderID) VALUES ('10600122', N'专栏信息', '0', 1, 153)
 GO
--- Rows the jobs need (T-SQL).
+-- Rows the code needs (T-SQL).
 
 -- ===== Activities =====
 -- Site kinds: activity registration (10600130), meetings (10600103), information collection (10600115), batches (10600152)

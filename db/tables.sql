@@ -4576,7 +4576,7 @@ CREATE TABLE HR_SalaryUserWellRight(
 )
 GO
 
--- ===== HR: salary fill-ins through BPM forms (job 39) =====
+-- ===== HR: salary fill-ins through BPM forms =====
 -- BPM 表单主表（流程库中，与业务库同实例）：报审人、报审部门、发放年月；明细由 GUID 关联
 CREATE TABLE BPM_薪酬月度填报表(
     ID bigint IDENTITY(1,1) PRIMARY KEY,
@@ -4762,7 +4762,7 @@ CREATE TABLE HR_SalarySubsidyDetail(
 )
 GO
 
--- ===== HR: social-insurance and housing-fund places (job 25) =====
+-- ===== HR: social-insurance and housing-fund places =====
 -- 法人单位
 CREATE TABLE BCRM_Legal_Unit(
     ID bigint IDENTITY(1,1) PRIMARY KEY,

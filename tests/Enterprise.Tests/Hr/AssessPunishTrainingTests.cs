@@ -11,7 +11,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Jobs 40-42: performance assessment, rewards and punishments, training (Hr.*).</summary>
+    /// <summary>Performance assessment, rewards and punishments, training (Hr.*).</summary>
     [Collection("HrDatabase")]
     public class AssessPunishTrainingTests
     {

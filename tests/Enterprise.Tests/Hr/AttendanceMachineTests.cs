@@ -9,7 +9,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Job 1: attendance machines, their access rules, and the sync with the ZKTeco attendance database.</summary>
+    /// <summary>Attendance machines, their access rules, and the sync with the ZKTeco attendance database.</summary>
     [Collection("HrDatabase")]
     public class AttendanceMachineTests : IDisposable
     {

@@ -9,7 +9,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Jobs 2 and 8: the daily attendance grid with its change log, and annual leave.</summary>
+    /// <summary>The daily attendance grid with its change log, and annual leave.</summary>
     [Collection("HrDatabase")]
     public class AttendanceRecordTests
     {

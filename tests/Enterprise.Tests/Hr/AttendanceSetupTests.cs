@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Jobs 3, 4, 6, 7: attendance types, monthly approval, attendance clerks, work calendar.</summary>
+    /// <summary>Attendance types, monthly approval, attendance clerks, work calendar.</summary>
     [Collection("HrDatabase")]
     public class AttendanceSetupTests
     {

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 5 jobs: employee records.</summary>
+    /// <summary>Employee records.</summary>
     [Collection("HrDatabase")]
     public class EmployeeRecordTests
     {

@@ -6,7 +6,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 5 job 25: insurance kinds, social-insurance and housing-fund places of legal units.</summary>
+    /// <summary>Insurance kinds, social-insurance and housing-fund places of legal units.</summary>
     [Collection("HrDatabase")]
     public class InsurancePlaceTests
     {

@@ -6,7 +6,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Job 5: leave, going out, irregular punches, changes, overtime and shift adjustments from BPM.</summary>
+    /// <summary>Leave, going out, irregular punches, changes, overtime and shift adjustments from BPM.</summary>
     [Collection("HrDatabase")]
     public class LeaveQueryTests
     {

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Job 31: info publishing (news and notices) as the site lists it.</summary>
+    /// <summary>Info publishing (news and notices) as the site lists it.</summary>
     [Collection("HrDatabase")]
     public class PublishingTests
     {

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Job 29: job posts, publishing, applicants and their follow-up.</summary>
+    /// <summary>Job posts, publishing, applicants and their follow-up.</summary>
     [Collection("HrDatabase")]
     public class RecruitmentTests
     {

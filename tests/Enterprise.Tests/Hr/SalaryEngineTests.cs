@@ -8,7 +8,7 @@ using static Enterprise.Tests.Hr.HrTest;
 namespace Enterprise.Tests.Hr
 {
     /// <summary>
-    /// Issue 6 job 34: the C# salary engines PerUser and NewAccount. Issue 26: a formula names items by SalaryID
+    /// The C# salary engines PerUser and NewAccount. A formula names items by SalaryID
     /// for them and for the procedure alike.
     /// </summary>
     [Collection("HrDatabase")]

@@ -6,7 +6,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 job 39: salary fill-ins through BPM forms, subsidies, batch adjustment.</summary>
+    /// <summary>Salary fill-ins through BPM forms, subsidies, batch adjustment.</summary>
     [Collection("HrDatabase")]
     public class SalaryFillInTests
     {

@@ -6,7 +6,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 job 35: imported payroll matched to employees and moved into the salary table.</summary>
+    /// <summary>Imported payroll matched to employees and moved into the salary table.</summary>
     [Collection("HrDatabase")]
     public class SalaryImportSyTests
     {

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 job 34: leaver pay, editing and recomputing a computed salary, and a locked month.</summary>
+    /// <summary>Leaver pay, editing and recomputing a computed salary, and a locked month.</summary>
     [Collection("HrDatabase")]
     public class SalaryLeaverEditLockTests
     {

@@ -9,7 +9,7 @@ using static Enterprise.Tests.Hr.HrTest;
 namespace Enterprise.Tests.Hr
 {
     /// <summary>
-    /// Issue 6 job 34: salary queries, reports, the Excel layout and "my salary", on two saved months:
+    /// Salary queries, reports, the Excel layout and "my salary", on two saved months:
     /// January 2037 pays 甲 and 乙, February 甲 (two days' leave) and 丙.
     /// </summary>
     [Collection("HrDatabase")]

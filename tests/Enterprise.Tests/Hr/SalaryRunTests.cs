@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 salary jobs 33 to 39: periods, the monthly run and what follows it.</summary>
+    /// <summary>Salary periods, the monthly run and what follows it.</summary>
     [Collection("HrDatabase")]
     public class SalaryRunTests
     {

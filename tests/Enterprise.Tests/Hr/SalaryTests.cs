@@ -6,7 +6,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 salary jobs.</summary>
+    /// <summary>Salary items and their level standards, linked items, salary warnings and pay templates.</summary>
     [Collection("HrDatabase")]
     public class SalaryTests
     {

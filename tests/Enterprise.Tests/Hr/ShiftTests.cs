@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Jobs 9, 10, 11: shift definitions, shift scheduling, shift schedule approval.</summary>
+    /// <summary>Shift definitions, shift scheduling, shift schedule approval.</summary>
     [Collection("HrDatabase")]
     public class ShiftTests
     {

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Hr.HrTest;
 
 namespace Enterprise.Tests.Hr
 {
-    /// <summary>Issue 6 job 36: welfare kinds and per-employee bases.</summary>
+    /// <summary>Welfare kinds and per-employee bases.</summary>
     [Collection("HrDatabase")]
     public class WelfareTests
     {
