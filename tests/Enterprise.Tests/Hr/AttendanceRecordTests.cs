@@ -56,7 +56,7 @@ namespace Enterprise.Tests.Hr
             // adjusting the entitlement below what was taken is refused; clearing leaves nothing to take
             string yearId = year.UserAnnualLeave(Convert.ToInt64(u), 2024).Rows[0]["ID"].ToString();
             Assert.Equal(-2, year.Set(new Hashtable { { "@ID", yearId }, { "@YearDays", "0.25" } }).Code);
-            Assert.Equal(100, year.Set(new Hashtable { { "@ID", yearId }, { "@YearDays", "7" } }).Code);
+            Assert.Equal(ReturnCode.Success, year.Set(new Hashtable { { "@ID", yearId }, { "@YearDays", "7" } }).Code);
             Success(year.Reset(new Hashtable { { "@CheckYear", "2024" }, { "@Users", u } }));
             Assert.Equal(0.5m, Convert.ToDecimal(year.UserAnnualLeave(Convert.ToInt64(u), 2024).Rows[0]["YearDays"]));
         }

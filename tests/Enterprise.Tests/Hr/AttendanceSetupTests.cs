@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Hr
             Assert.True(Rows("Select * From HR_SalaryTotalTempForSY").Columns.Contains("调休假"));
 
             Assert.Equal(-1, type.VaildCheckSetName(0, "调休假", "").Code);
-            Assert.Equal(100, type.VaildCheckSetName(System.Convert.ToInt64(t.Rows[0]["ID"]), "调休假", "").Code);
+            Assert.Equal(ReturnCode.Success, type.VaildCheckSetName(System.Convert.ToInt64(t.Rows[0]["ID"]), "调休假", "").Code);
 
             // editing a colour-shown kind keeps it colour-shown
             string id = t.Rows[0]["ID"].ToString();

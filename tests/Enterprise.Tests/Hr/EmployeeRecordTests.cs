@@ -205,7 +205,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("固定期限", list.Rows[0]["ContractTypeName"]);
             Assert.Equal(Rows("Select Max(ContractID) From HR_Contract").Rows[0][0], System.Convert.ToInt64(c.getMaxBusinessId()));
 
-            Assert.Equal(100, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
+            Assert.Equal(ReturnCode.Success, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
             Ok(c, c.add("HT-03", u, "1", "2024-01-01", "2024-01-01", "2025-12-31", "1", "", "1", "1", "0", ""));
             ReturnCode overlap = c.CheckContract(new System.Collections.Hashtable { { "@Users", u } });
             Assert.Equal(-1, overlap.Code);
@@ -215,8 +215,8 @@ namespace Enterprise.Tests.Hr
             string id = c.Query(" And A.ContractCode='HT-03'").Rows[0]["ID"].ToString();
             Ok(c, c.Balk("2024-02-01", "试签", id));
             Assert.Equal("解除", c.Query(" And A.ID=" + id).Rows[0]["StatusName"]);
-            Assert.Equal(100, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
-            Assert.Equal(100, c.delete(System.Convert.ToInt64(id)));
+            Assert.Equal(ReturnCode.Success, c.CheckContract(new System.Collections.Hashtable { { "@Users", u } }).Code);
+            Assert.Equal(ReturnCode.Success, c.delete(System.Convert.ToInt64(id)));
         }
 
         [Fact]
@@ -571,7 +571,7 @@ namespace Enterprise.Tests.Hr
             string b = Rows("Select UserID From System_Users Where UserName=N'薪级乙'").Rows[0][0].ToString();
             ChangeDetail cd = new ChangeDetail();
             ReturnCode rc = cd.ChangeSalaryLevel(new System.Collections.Hashtable { { "@Users", a + "," + b }, { "@NewSalaryLevel", "2" }, { "@ForceDate", "2024-06-01" } });
-            Assert.Equal(100, rc.Code);
+            Assert.Equal(ReturnCode.Success, rc.Code);
             Assert.Equal("成功变更1人的薪级", rc.Summary);                   // 乙 is already on level 2
             Assert.Equal("2", Rows("Select SalaryLevel From System_Users Where UserID=" + a).Rows[0][0]);
             DataRow change = cd.Query(" And A.UserID=" + a).Rows[0];
@@ -580,7 +580,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("2024-06-01", cd.GetFixSalaryDate(a));
             Assert.Equal(-1, cd.ChangeSalaryLevel(new System.Collections.Hashtable { { "@Users", a }, { "@NewSalaryLevel", "9" } }).Code);
 
-            Assert.Equal(100, cd.delete(System.Convert.ToInt64(change["ID"])));
+            Assert.Equal(ReturnCode.Success, cd.delete(System.Convert.ToInt64(change["ID"])));
             Assert.Empty(cd.Query(" And A.UserID=" + a).Rows);
             Assert.Equal(-1, cd.delete(System.Convert.ToInt64(change["ID"])));
         }
@@ -653,7 +653,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal("续签-固定期限", c.GetCode("2", "1", "{SignStatusName}-{ContractTypeName}"));
 
             // leaving ends every signed contract of the employee
-            Assert.Equal(100, c.Balk("2024-05-31", u));
+            Assert.Equal(ReturnCode.Success, c.Balk("2024-05-31", u));
             DataRow[] ended = c.findContract(" And A.UserID=" + u).Select("ContractCode='HV-02'");
             Assert.Equal("解除", ended[0]["IsValid"]);
             Assert.Equal("离职自动解除", c.Query(" And A.ContractCode='HV-02'").Rows[0]["BalkCause"]);

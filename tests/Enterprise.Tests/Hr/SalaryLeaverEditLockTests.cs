@@ -109,7 +109,7 @@ namespace Enterprise.Tests.Hr
             Assert.Equal(2970m, Money(salary.QuerySalary(" And D.CAID=" + caid + " And A.SalaryID='E4'"), a, "PersonMoney"));
 
             // recomputing 甲 drops the hand edits
-            Assert.Equal(100, salary.Again(new Hashtable { { "@CAID", caid }, { "@Users", a.ToString() } }).Code);
+            Assert.Equal(ReturnCode.Success, salary.Again(new Hashtable { { "@CAID", caid }, { "@Users", a.ToString() } }).Code);
             Success(salary.Save(new Hashtable { { "@CAID", caid } }));
             saved = salary.QuerySalary(" And D.CAID=" + caid + " And A.SalaryID='E4'");
             Assert.Equal(3725m, Money(saved, a, "PersonMoney"));     // 3800 - (1800*10%-105)
@@ -133,7 +133,7 @@ namespace Enterprise.Tests.Hr
             Assert.Empty(Rows("Select * From HR_SalaryTotalTemp Where UserID=" + other).Rows);
 
             salary.EditSalaryPers(new Hashtable { { "@CAID", caid }, { "@Users", mine.ToString() }, { "@SalaryID", "U1" }, { "@Money", 6000 } });
-            Assert.Equal(100, salary.ExpSalaryUser(new Hashtable { { "@CAID", caid }, { "@Users", mine.ToString() } }).Code);
+            Assert.Equal(ReturnCode.Success, salary.ExpSalaryUser(new Hashtable { { "@CAID", caid }, { "@Users", mine.ToString() } }).Code);
             Assert.Equal(3725m, System.Convert.ToDecimal(Rows("Select [U实发] From HR_SalaryTotalTemp Where UserID=" + mine).Rows[0][0]));
             Assert.Equal(-3, salary.ExpSalaryUser(new Hashtable { { "@CAID", caid }, { "@Users", other.ToString() } }).Code);
         }
