@@ -41,7 +41,7 @@ namespace Enterprise.Tests.Meeting
             Assert.DoesNotContain("报名号", books);
             string bookWay = PageForm.Script(books, "value='(\\d+)'[^>]*>\\s*<label[^>]*>教材邮寄").Groups[1].Value;
             string receiptWay = Checked(MeetingSite.Ajax(c, f.Html, "GetReceiveReceiptWayRadioList"));
-            string hotel = (string)JArray.Parse(PageForm.Script(f.Html, "var JsonHotel = (.*);").Groups[1].Value)[0]["ID"].ToString();
+            string hotel = JArray.Parse(PageForm.Script(f.Html, "var JsonHotel = (.*);").Groups[1].Value)[0]["ID"].ToString();
 
             // the attachment goes to AjaxWeb.aspx first; the script keeps its saved name for the registration
             PageForm up = PageForm.Get(c, url, "//form[@id='fileForm']").SetFile("fileMeetingInfo", "回执.docx", new byte[] { 80, 75, 3, 4 }).Set("fileName1", "docx");
