@@ -870,9 +870,9 @@ namespace SqlServerStandIn
                 {
                     case "isnull":
                         {
-                            string t2;
-                            string r = "ifnull(" + Expr(ps[0], out type) + ", " + Expr(ps[1], out t2) + ")";
-                            type = type ?? t2;
+                            string secondType;
+                            string r = "ifnull(" + Expr(ps[0], out type) + ", " + Expr(ps[1], out secondType) + ")";
+                            type = type ?? secondType;
                             return r;
                         }
                     case "getdate": case "sysdatetime": case "current_timestamp": type = "datetime"; return Now;

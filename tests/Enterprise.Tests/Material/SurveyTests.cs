@@ -29,9 +29,9 @@ namespace Enterprise.Tests.Material
             long item = Id("INSERT INTO CRM_InvestItem (InvestID, InvestItemName, Layer) VALUES (@p0, '服务', 1)", plan);
             long group = Id("INSERT INTO CRM_InvestQuestionGroup (InvestItemID, QuestionGroupType, QuestionGroupName) VALUES (@p0, 1, '第一部分')", item);
             long question = Id("INSERT INTO CRM_InvestQuestion (QuestionGroupID, QuestionOrder, QuestionName, QuestionKind) VALUES (@p0, '1', '您是否满意', 1)", group);
-            long a1 = Id("INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName, LinkQuestionID) VALUES (@p0, @p1, 0)", question, answer1);
+            long firstAnswer = Id("INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName, LinkQuestionID) VALUES (@p0, @p1, 0)", question, answer1);
             Id("INSERT INTO CRM_InvestAnswer (QuestionID, AnswerName, LinkQuestionID) VALUES (@p0, @p1, 0)", question, answer2);
-            return new[] { question, a1 };
+            return new[] { question, firstAnswer };
         }
 
         [Fact]
