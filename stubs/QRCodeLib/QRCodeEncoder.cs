@@ -86,8 +86,8 @@ namespace QRCodeLib
 
         public QRCodeEncoder(QRCodeVersion version, QRCodeErrorCorrect errorCorrect)
         {
-            if ((int)version < 0 || (int)version > 40) throw new ArgumentOutOfRangeException("version");
-            if ((int)errorCorrect < 0 || (int)errorCorrect > 3) throw new ArgumentOutOfRangeException("errorCorrect");
+            if (version < QRCodeVersion.Auto || version > QRCodeVersion.Version40) throw new ArgumentOutOfRangeException("version");
+            if (errorCorrect < QRCodeErrorCorrect.Error_L || errorCorrect > QRCodeErrorCorrect.Error_H) throw new ArgumentOutOfRangeException("errorCorrect");
             this.version = (int)version;
             this.errorCorrect = errorCorrect;
             Scale = 4;
