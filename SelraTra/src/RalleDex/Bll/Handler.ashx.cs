@@ -40,8 +40,8 @@ namespace RalleDex.Bll
             sPassWord = COSystemLib.Base.PublicFuction.Encrypt(sPassWord);
             System.Data.DataTable tab = new System.Data.DataTable();
             COSystemLib.Base.ParameterList paramList = new COSystemLib.Base.ParameterList();
-            paramList.addParameter("@RegisterID", System.Data.SqlDbType.VarChar, 50, (object)sUserName);
-            paramList.addParameter("@PassWord", System.Data.SqlDbType.VarChar, 500, (object)sPassWord);
+            paramList.addParameter("@RegisterID", System.Data.SqlDbType.VarChar, 50, sUserName);
+            paramList.addParameter("@PassWord", System.Data.SqlDbType.VarChar, 500, sPassWord);
             COSystemLib.DataSource.Query("Select * From Register_Member Where RegisterID=@RegisterID and PassWord=@PassWord", paramList, tab);
             if (tab.Rows.Count > 0)
                 returnCode.Code = 1;

@@ -16,7 +16,7 @@ namespace RalleDex.Bll
         {
             DataSet dataSet = new DataSet();
             ParameterList paramList = new ParameterList();
-            paramList.addParameter("@NewsClassID", SqlDbType.BigInt, 8, (object)newsClassID);
+            paramList.addParameter("@NewsClassID", SqlDbType.BigInt, 8, newsClassID);
             DataSource.RunProc("Web_NewsClass_GetNavByID", paramList, dataSet);
             return dataSet;
         }
@@ -26,10 +26,10 @@ namespace RalleDex.Bll
         public DataTable GetByQuery(int pageSize, int currentPage, string condition, string orderby, out int totalCount)
         {
             ParameterList paramList = new ParameterList();
-            paramList.addParameter("@PageIndex", SqlDbType.Int, 4, (object)currentPage);
-            paramList.addParameter("@PageSize", SqlDbType.Int, 4, (object)pageSize);
-            paramList.addParameter("@Condition", SqlDbType.NVarChar, 1000, (object)condition);
-            paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, (object)orderby);
+            paramList.addParameter("@PageIndex", SqlDbType.Int, 4, currentPage);
+            paramList.addParameter("@PageSize", SqlDbType.Int, 4, pageSize);
+            paramList.addParameter("@Condition", SqlDbType.NVarChar, 1000, condition);
+            paramList.addParameter("@OrderBy", SqlDbType.NVarChar, 250, orderby);
             DataSet dataSet = new DataSet();
             ReturnCode returnCode = DataSource.RunProc("Web_NewsInfo_GetByQuery", paramList, dataSet);
             totalCount = PublicFuction.CNullToInt(dataSet.Tables[1].Rows[0][0]);
@@ -38,9 +38,9 @@ namespace RalleDex.Bll
         public DataTable GetByQueryIndex(int pageSize, int currentPage, string condition,  out int totalCount)
         {
             ParameterList paramList = new ParameterList();
-            paramList.addParameter("@PageIndex", SqlDbType.Int, 4, (object)currentPage);
-            paramList.addParameter("@PageSize", SqlDbType.Int, 4, (object)pageSize);
-            paramList.addParameter("@Condition", SqlDbType.NVarChar, 1000, (object)condition);
+            paramList.addParameter("@PageIndex", SqlDbType.Int, 4, currentPage);
+            paramList.addParameter("@PageSize", SqlDbType.Int, 4, pageSize);
+            paramList.addParameter("@Condition", SqlDbType.NVarChar, 1000, condition);
             DataSet dataSet = new DataSet();
             ReturnCode returnCode = DataSource.RunProc("Web_NewsInfo_IndexGetByQuery", paramList, dataSet);
             totalCount = PublicFuction.CNullToInt(dataSet.Tables[1].Rows[0][0]);

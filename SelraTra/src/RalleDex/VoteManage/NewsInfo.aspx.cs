@@ -95,8 +95,8 @@ namespace RalleDex.VoteManage
             if (kindid == "503010" || kindid == "503020" || kindid == "503030")
                 kindid = "503010,503020,503030";
             ParameterList parameters = new ParameterList();
-            parameters.addParameter("@ResourceId", SqlDbType.Int, 4, (object)resourceid);
-            parameters.addParameter("@KindId", SqlDbType.NVarChar, 100, (object)kindid);
+            parameters.addParameter("@ResourceId", SqlDbType.Int, 4, resourceid);
+            parameters.addParameter("@KindId", SqlDbType.NVarChar, 100, kindid);
             DataSet result = new DataSet();
             COSystemLib.DataSource.RunProc("Web_NewsInfo_GetUpperLower", parameters, result);
 
