@@ -81,8 +81,8 @@ namespace RalleDex
                 this.NewsClassName = data.Rows[0]["NewsClassName"].ToString();
                 this.NewsParentClassName = data.Rows[0]["NewsClassParentName"].ToString();
             }
-            DataTable five = nav.Tables[1];
-            this.rptNavList.DataSource = five;
+            DataTable siblingClasses = nav.Tables[1];
+            this.rptNavList.DataSource = siblingClasses;
             this.rptNavList.DataBind();
         }
 

@@ -164,8 +164,8 @@ namespace RalleDex
                 }
                 this.Title = this.Title + "   " + this.ucNavSearch.NavName;
             }
-            DataTable five = nav.Tables[1];
-            this.rptNavList.DataSource = five;
+            DataTable siblingClasses = nav.Tables[1];
+            this.rptNavList.DataSource = siblingClasses;
             this.rptNavList.DataBind();
         }
 
