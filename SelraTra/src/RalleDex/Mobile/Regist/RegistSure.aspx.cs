@@ -41,15 +41,15 @@ namespace RalleDex.Mobile.Regist
             {
                 num = int.Parse(table.Rows[0]["MemberType"].ToString());
             }
-            DataTable table2 = this.Bll.TrainingClassQuery(" and ID=" + this.ResourceId);
-            if ((table2 != null) && (table2.Rows.Count > 0))
+            DataTable trainingClass = this.Bll.TrainingClassQuery(" and ID=" + this.ResourceId);
+            if ((trainingClass != null) && (trainingClass.Rows.Count > 0))
             {
-                this.JsonPrice = "{\"RegistPrice\":" + ((num > 1) ? table2.Rows[0]["Price"] : table2.Rows[0]["Price"]) + ",\"HotelPrice\":" + table2.Rows[0]["HotelPrice"] + ",\"lunchPrice\":" + table2.Rows[0]["lunchPrice"] + ",\"HotelMealsPrice\":" + table2.Rows[0]["HotelMealsPrice"] + "}";
+                this.JsonPrice = "{\"RegistPrice\":" + ((num > 1) ? trainingClass.Rows[0]["Price"] : trainingClass.Rows[0]["Price"]) + ",\"HotelPrice\":" + trainingClass.Rows[0]["HotelPrice"] + ",\"lunchPrice\":" + trainingClass.Rows[0]["lunchPrice"] + ",\"HotelMealsPrice\":" + trainingClass.Rows[0]["HotelMealsPrice"] + "}";
             }
-            DataTable table3 = this.Bll.HotelFeeUnionQuery(" and a.ID=" + this.ResourceId);
-            if ((table3 != null) && (table3.Rows.Count > 0))
+            DataTable hotelFeeUnion = this.Bll.HotelFeeUnionQuery(" and a.ID=" + this.ResourceId);
+            if ((hotelFeeUnion != null) && (hotelFeeUnion.Rows.Count > 0))
             {
-                this.IsHotelFeeUnion = PublicFuction.CNullToInt(table3.Rows[0]["IsHotelFeeUnion"]);
+                this.IsHotelFeeUnion = PublicFuction.CNullToInt(hotelFeeUnion.Rows[0]["IsHotelFeeUnion"]);
             }
         }
 
@@ -82,7 +82,7 @@ namespace RalleDex.Mobile.Regist
         public void Send()
         {
             string saveString = (base.Request["SaveString"] != null) ? PublicFunction.unescape(base.Request["SaveString"].ToString()) : string.Empty;
-            string str2 = (base.Request["Savelist"] != null) ? PublicFunction.unescape(base.Request["Savelist"].ToString()) : string.Empty;
+            string saveList = (base.Request["Savelist"] != null) ? PublicFunction.unescape(base.Request["Savelist"].ToString()) : string.Empty;
             ReturnCode code = new ReturnCode();
             if (string.IsNullOrEmpty(saveString))
             {
@@ -95,7 +95,7 @@ namespace RalleDex.Mobile.Regist
             else
             {
                 base.Response.Clear();
-                base.Response.Write(this.Save(saveString, str2));
+                base.Response.Write(this.Save(saveString, saveList));
                 base.Response.End();
             }
         }
@@ -129,54 +129,54 @@ namespace RalleDex.Mobile.Regist
                 }
             }
             this.DateSum = (DateTime.Parse(this.TrainingEndDate) - DateTime.Parse(this.TrainingBeginDate)).Days;
-            int num2 = this.Bll.GetRegistMemberID(this.ComPanyName, this.RegisterWX);
-            string str3 = "";
+            int companyMemberId = this.Bll.GetRegistMemberID(this.ComPanyName, this.RegisterWX);
+            string memberIds = "";
             string[] members = str.Split(new char[] { '§' });
             for (int i = 0; i < members.Length; i++)
             {
-                string[] strArray3 = members[i].Split(new char[] { ',' });
-                ParameterList list3 = new ParameterList();
-                list3.addParameter("@ComPanyName", SqlDbType.VarChar, 100, this.ComPanyName);
-                list3.addParameter("@MemberName", SqlDbType.VarChar, 100, strArray3[0]);
-                list3.addParameter("@Sex", SqlDbType.VarChar, 10, strArray3[1]);
-                list3.addParameter("@Mobile", SqlDbType.VarChar, 20, strArray3[2]);
-                list3.addParameter("@JobTitle", SqlDbType.Int, 8, strArray3[3]);
+                string[] person = members[i].Split(new char[] { ',' });
+                ParameterList memberParams = new ParameterList();
+                memberParams.addParameter("@ComPanyName", SqlDbType.VarChar, 100, this.ComPanyName);
+                memberParams.addParameter("@MemberName", SqlDbType.VarChar, 100, person[0]);
+                memberParams.addParameter("@Sex", SqlDbType.VarChar, 10, person[1]);
+                memberParams.addParameter("@Mobile", SqlDbType.VarChar, 20, person[2]);
+                memberParams.addParameter("@JobTitle", SqlDbType.Int, 8, person[3]);
                 if (i == 0)
                 {
-                    list3.addParameter("@NickName", SqlDbType.VarChar, 0xff, strArray3[0]);
-                    list3.addParameter("@WeChatID", SqlDbType.VarChar, 0xff, this.RegisterWXID);
+                    memberParams.addParameter("@NickName", SqlDbType.VarChar, 0xff, person[0]);
+                    memberParams.addParameter("@WeChatID", SqlDbType.VarChar, 0xff, this.RegisterWXID);
                 }
                 else
                 {
-                    list3.addParameter("@NickName", SqlDbType.VarChar, 0xff, "");
-                    list3.addParameter("@WeChatID", SqlDbType.VarChar, 0xff, "");
+                    memberParams.addParameter("@NickName", SqlDbType.VarChar, 0xff, "");
+                    memberParams.addParameter("@WeChatID", SqlDbType.VarChar, 0xff, "");
                 }
                 DataTable data = new DataTable();
-                DataSource.RunProc("Register_Meeting_PhoneRegistPer", list3, data);
-                string str5 = Guid.NewGuid().ToString() + ".jpg";
-                str3 = str3 + i + "," + data.Rows[0][0] + "," + strArray3[4] + ",'" + str5 + "'§";
+                DataSource.RunProc("Register_Meeting_PhoneRegistPer", memberParams, data);
+                string qrCodeImage = Guid.NewGuid().ToString() + ".jpg";
+                memberIds = memberIds + i + "," + data.Rows[0][0] + "," + person[4] + ",'" + qrCodeImage + "'§";
             }
-            string[] strArray2 = list.Split(new char[] { ',' });
-            ParameterList list4 = new ParameterList();
-            list4.addParameter("@TrainingClassID", SqlDbType.Int, 8, this.ResourceId);
-            list4.addParameter("@TrainingClassName", SqlDbType.VarChar, 100, PublicFunction.unescape(PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["title"])));
-            list4.addParameter("@MemberID", SqlDbType.Int, 8, num2);
-            list4.addParameter("@Amount", SqlDbType.Int, 8, strArray2[0]);
-            list4.addParameter("@IsMeal", SqlDbType.Int, 8, strArray2[1]);
-            list4.addParameter("@IsHotel", SqlDbType.Int, 8, strArray2[2]);
-            list4.addParameter("@ShouldBalance", SqlDbType.Decimal, 20, strArray2[3]);
-            list4.addParameter("@HotelFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(strArray2[4]) * ((decimal)this.DateSum)));
-            list4.addParameter("@lunchFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(strArray2[5]) * ((decimal)this.DateSum)));
-            list4.addParameter("@RegisterFee", SqlDbType.Decimal, 20, strArray2[6]);
-            list4.addParameter("@HotelMealsFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(strArray2[7]) * ((decimal)this.DateSum)));
-            list4.addParameter("@InDate", SqlDbType.VarChar, 20, this.TrainingBeginDate);
-            list4.addParameter("@OutDate", SqlDbType.VarChar, 20, this.TrainingEndDate);
-            list4.addParameter("@MemberIDs", SqlDbType.VarChar, 0x7d0, str3.TrimEnd(new char[] { '§' }));
-            list4.addParameter("@RegisterCode", SqlDbType.Int, 8, registerCode);
-            list4.addParameter("@UpType", SqlDbType.Int, 8, num);
-            DataTable table2 = new DataTable();
-            ReturnCode code2 = DataSource.RunProc("Register_Meeting_PhoneRegist", list4, table2);
-            foreach (DataRow row in table2.Rows)
+            string[] costs = list.Split(new char[] { ',' });
+            ParameterList registParams = new ParameterList();
+            registParams.addParameter("@TrainingClassID", SqlDbType.Int, 8, this.ResourceId);
+            registParams.addParameter("@TrainingClassName", SqlDbType.VarChar, 100, PublicFunction.unescape(PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["title"])));
+            registParams.addParameter("@MemberID", SqlDbType.Int, 8, companyMemberId);
+            registParams.addParameter("@Amount", SqlDbType.Int, 8, costs[0]);
+            registParams.addParameter("@IsMeal", SqlDbType.Int, 8, costs[1]);
+            registParams.addParameter("@IsHotel", SqlDbType.Int, 8, costs[2]);
+            registParams.addParameter("@ShouldBalance", SqlDbType.Decimal, 20, costs[3]);
+            registParams.addParameter("@HotelFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(costs[4]) * ((decimal)this.DateSum)));
+            registParams.addParameter("@lunchFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(costs[5]) * ((decimal)this.DateSum)));
+            registParams.addParameter("@RegisterFee", SqlDbType.Decimal, 20, costs[6]);
+            registParams.addParameter("@HotelMealsFee", SqlDbType.Decimal, 20, (PublicFuction.CNullToDec(costs[7]) * ((decimal)this.DateSum)));
+            registParams.addParameter("@InDate", SqlDbType.VarChar, 20, this.TrainingBeginDate);
+            registParams.addParameter("@OutDate", SqlDbType.VarChar, 20, this.TrainingEndDate);
+            registParams.addParameter("@MemberIDs", SqlDbType.VarChar, 0x7d0, memberIds.TrimEnd(new char[] { '§' }));
+            registParams.addParameter("@RegisterCode", SqlDbType.Int, 8, registerCode);
+            registParams.addParameter("@UpType", SqlDbType.Int, 8, num);
+            DataTable qrCodes = new DataTable();
+            ReturnCode result = DataSource.RunProc("Register_Meeting_PhoneRegist", registParams, qrCodes);
+            foreach (DataRow row in qrCodes.Rows)
             {
                 string codeString = row[0].ToString();
                 string path = row[1].ToString();
@@ -187,7 +187,7 @@ namespace RalleDex.Mobile.Regist
                 }
                 new QRCodeEncoder().EncodeAndSave(codeString, Path.Combine(dictionaryPath, path));
             }
-            return Microsoft.JScript.GlobalObject.escape(this.RegisterWXID + "§" + this.RegisterWX + "§" + PublicFunction.Code2Json(code2));
+            return Microsoft.JScript.GlobalObject.escape(this.RegisterWXID + "§" + this.RegisterWX + "§" + PublicFunction.Code2Json(result));
         }
     }
 }
