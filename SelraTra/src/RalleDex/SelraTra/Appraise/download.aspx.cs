@@ -114,9 +114,9 @@ namespace RalleDex.SelraTra.Appraise
                             case "ProjectType":
                                 if (PublicFuction.CNullToStr(dt.Rows[0][columnName]) == "住宅")
                                 {
-                                    string str2 = PublicFuction.CNullToStr(dt.Rows[0]["ProjectType"]);
-                                    string str3 = dt.Columns.Contains("ManYi") ? ("        满意度" + PublicFuction.CNullToStr(dt.Rows[0]["ManYi"]) + "名") : "";
-                                    builder.Write(str2 + str3);
+                                    string projectType = PublicFuction.CNullToStr(dt.Rows[0]["ProjectType"]);
+                                    string satisfaction = dt.Columns.Contains("ManYi") ? ("        满意度" + PublicFuction.CNullToStr(dt.Rows[0]["ManYi"]) + "名") : "";
+                                    builder.Write(projectType + satisfaction);
                                     continue;
                                 }
                                 builder.Write(PublicFuction.CNullToStr(dt.Rows[0][columnName]));
@@ -152,13 +152,13 @@ namespace RalleDex.SelraTra.Appraise
                 if (builder.MoveToBookmark("ItemList"))
                 {
                     int num;
-                    double num2;
+                    double cellWidth;
                     List<double> list = new List<double>();
                     for (num = 0; num <= 7; num++)
                     {
                         builder.MoveToCell(1, 0, num, 0);
-                        num2 = builder.CellFormat.Width;
-                        list.Add(num2);
+                        cellWidth = builder.CellFormat.Width;
+                        list.Add(cellWidth);
                     }
                     DataTable activityItem = this.Theme.GetActivityItem(PublicFuction.CNullToStr(dt.Rows[0]["ID"]));
                     builder.MoveToBookmark("ItemList");
@@ -294,14 +294,14 @@ namespace SelraTra.Appraise
         protected void InitData()
         {
             string str = base.Request.QueryString["resourceId"];
-            string str2 = base.Request.QueryString["id"];
+            string id = base.Request.QueryString["id"];
             this.txtresourceId.Value = str;
-            if (PublicFuction.CNullToInt64(str2) < 1L)
+            if (PublicFuction.CNullToInt64(id) < 1L)
             {
                 DataTable webResourceActivity = new WebResourceActivity().GetWebResourceActivity(base.WEBUserID, str);
                 if (((webResourceActivity != null) && (webResourceActivity.Rows != null)) && (webResourceActivity.Rows.Count > 0))
                 {
-                    str2 = PublicFuction.CNullToStr(webResourceActivity.Rows[0]["ID"]);
+                    id = PublicFuction.CNullToStr(webResourceActivity.Rows[0]["ID"]);
                     this.strTitle = PublicFuction.CNullToStr(webResourceActivity.Rows[0]["Title"]);
                 }
             }
@@ -309,25 +309,25 @@ namespace SelraTra.Appraise
             {
                 this.strTitle = base.GetActivityTitle(str);
             }
-            this.txtid.Value = str2;
-            if (!string.IsNullOrEmpty(str2))
+            this.txtid.Value = id;
+            if (!string.IsNullOrEmpty(id))
             {
-                this.activityId.Value = str2;
-                DataTable infoByResourceActivityID = this.Service.GetInfoByResourceActivityID(str2);
+                this.activityId.Value = id;
+                DataTable infoByResourceActivityID = this.Service.GetInfoByResourceActivityID(id);
                 if (((infoByResourceActivityID != null) && (infoByResourceActivityID.Rows != null)) && (infoByResourceActivityID.Rows.Count > 0))
                 {
                     DataRow row = infoByResourceActivityID.Rows[0];
                     if (base.ActivityCan(PublicFuction.CNullToStr(row["MemberId"])))
                     {
-                        string str3 = PublicFuction.CNullToStr(row["ID"]);
-                        this.txtid.Value = str3;
-                        DataSet honorAndProjectByIntegrityID = this.Service.GetHonorAndProjectByIntegrityID(str3);
+                        string integrityId = PublicFuction.CNullToStr(row["ID"]);
+                        this.txtid.Value = integrityId;
+                        DataSet honorAndProjectByIntegrityID = this.Service.GetHonorAndProjectByIntegrityID(integrityId);
                         if (((honorAndProjectByIntegrityID != null) && (honorAndProjectByIntegrityID.Tables != null)) && (honorAndProjectByIntegrityID.Tables.Count > 1))
                         {
-                            DataTable table2 = honorAndProjectByIntegrityID.Tables[0];
-                            DataTable table3 = honorAndProjectByIntegrityID.Tables[1];
-                            this.InitDataHonor(table2);
-                            this.InitDataProject(table3);
+                            DataTable honors = honorAndProjectByIntegrityID.Tables[0];
+                            DataTable projects = honorAndProjectByIntegrityID.Tables[1];
+                            this.InitDataHonor(honors);
+                            this.InitDataProject(projects);
                         }
                     }
                     this.jsonActivity = PublicFunction.Data2JsonNew(infoByResourceActivityID);
@@ -381,8 +381,8 @@ namespace SelraTra.Appraise
             long userID = PublicFuction.CNullToInt64(this.Session["WebUserID"]);
             long objectID = PublicFuction.CNullToInt64(param["id"]);
             ReturnCode rCode = this.Service.NewSave(param, ref objectID, userID);
-            int num4 = PublicFuction.CNullToInt(base.Request["isHistory"]);
-            if (num4 > 0)
+            int isHistory = PublicFuction.CNullToInt(base.Request["isHistory"]);
+            if (isHistory > 0)
             {
                 this.Service.SetMemberHistory(userID, objectID);
             }
