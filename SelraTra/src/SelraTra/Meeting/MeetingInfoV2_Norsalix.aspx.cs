@@ -272,7 +272,7 @@ namespace SelraTra.Meeting
 
                     DataTable FTDT = new DataTable();
                     ParameterList parms = new ParameterList();
-                    parms.addParameter("@MemberRegisterID", SqlDbType.Int, 8, ((object)mregID));
+                    parms.addParameter("@MemberRegisterID", SqlDbType.Int, 8, mregID);
                     ReturnCode RC = DataSource.RunProc("Register_Meeting_TrainingClassStudent_GetByMemberRegisterID", parms, FTDT);
 
                     NJSON = PublicFunction.Data3Json(FTDT);
