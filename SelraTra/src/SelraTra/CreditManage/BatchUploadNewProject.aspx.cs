@@ -287,13 +287,13 @@ namespace SelraTra.CreditManage
                 parameterList.addParameter("@ContractCloseDate", SqlDbType.NVarChar, 20, dt.Rows[i]["合同截止日期"].ToString());
                 parameterList.addParameter("@DevelopName", SqlDbType.NVarChar, 100, dt.Rows[i]["项目开发企业名称"].ToString());
 
-                var gfric = dt.Rows[i]["收缴率"].ToString();
+                var costPercent = dt.Rows[i]["收缴率"].ToString();
                 float zzz = 0;
-                if (string.IsNullOrEmpty(gfric) || !float.TryParse(gfric, out zzz))
+                if (string.IsNullOrEmpty(costPercent) || !float.TryParse(costPercent, out zzz))
                 {
-                    gfric = "0";
+                    costPercent = "0";
                 }
-                parameterList.addParameter("@CostPercent", SqlDbType.VarChar, 20, gfric);
+                parameterList.addParameter("@CostPercent", SqlDbType.VarChar, 20, costPercent);
                 var wyfsr = dt.Rows[i]["年物业费收入（万元）"].ToString();
                 float ssss = 0;
                 if (string.IsNullOrEmpty(wyfsr) || !float.TryParse(wyfsr, out ssss))

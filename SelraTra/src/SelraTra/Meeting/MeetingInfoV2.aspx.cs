@@ -800,37 +800,37 @@ namespace SelraTra.Meeting
                     string roomScore = "";
                     string[][] arrChecked = new string[50][];
                     string[] arrCheckedHotel = DateList.Replace("'", "").TrimEnd('#').Split('#');
-                    string lesslt = "";
+                    string error = "";
                     for (int i = 0; i < arrCheckedHotel.Length; i++)
                     {
                         string[] arrCheckedHotelDateLine = arrCheckedHotel[i].Split(',');
                         DataRow[] tmpRows = MTHPDtl.Select("HotelDate='" + arrCheckedHotelDateLine[0] + "'");
                         if (tmpRows == null || tmpRows.Length == 0)
                         {
-                            lesslt = "管理员还未录入酒店房间等信息！";
+                            error = "管理员还未录入酒店房间等信息！";
                         }
                         else
                         {
                             if ((PublicFuction.CNullToDec(tmpRows[0]["StandRoomSum"]) * 2 - PublicFuction.CNullToDec(tmpRows[0]["StandRoom"])) < decimal.Parse(arrCheckedHotelDateLine[1]) && (PublicFuction.CNullToDec(tmpRows[0]["SingRoomSum"]) - PublicFuction.CNullToDec(tmpRows[0]["SingRoom"])) < decimal.Parse(arrCheckedHotelDateLine[2]))
                             {
-                                lesslt = "该酒店房间已预定完,请选择其它酒店或者不住宿！";
+                                error = "该酒店房间已预定完,请选择其它酒店或者不住宿！";
                                 break;
                             }
                             else if ((PublicFuction.CNullToDec(tmpRows[0]["StandRoomSum"])*2-PublicFuction.CNullToDec(tmpRows[0]["StandRoom"]))< decimal.Parse(arrCheckedHotelDateLine[1]))
                             {
-                                lesslt = "该酒店标间已预定完！";
+                                error = "该酒店标间已预定完！";
                                 break;
                             }
                             else if(PublicFuction.CNullToDec(tmpRows[0]["SingRoomSum"])-PublicFuction.CNullToDec(tmpRows[0]["SingRoom"])<decimal.Parse(arrCheckedHotelDateLine[2]))
                             {
-                                lesslt = "该酒店单间已预定完！";
+                                error = "该酒店单间已预定完！";
                                 break;
                             }
                         }
                     }
-                    if (lesslt != "")
+                    if (error != "")
                     {
-                        return "{value:-1,text:\"" + Microsoft.JScript.GlobalObject.escape(lesslt).Replace(@"\", @"\\") + "\"}";
+                        return "{value:-1,text:\"" + Microsoft.JScript.GlobalObject.escape(error).Replace(@"\", @"\\") + "\"}";
                     }
                 }
 

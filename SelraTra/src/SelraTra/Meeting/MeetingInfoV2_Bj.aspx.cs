@@ -224,8 +224,8 @@ protected string method ="";
                     BindReg(ResourceID, MemberID);
                     DataTable DdataSource = new RegisterManagerLib.Member().Query(" and A.ID=" + Session["WEBUserID"].ToString());
                     MJSON = COSystemLib.Base.PublicFunction.Data2Json(DdataSource);
-                    DataTable texrq = new RegisterManagerLib.Member().QueryComPanyInfo(" and B.ID=" + Session["WEBUserID"].ToString());
-                    TrainJson = COSystemLib.Base.PublicFunction.Data3Json(texrq);
+                    DataTable dtCompany = new RegisterManagerLib.Member().QueryComPanyInfo(" and B.ID=" + Session["WEBUserID"].ToString());
+                    TrainJson = COSystemLib.Base.PublicFunction.Data3Json(dtCompany);
                 }
             }
         }

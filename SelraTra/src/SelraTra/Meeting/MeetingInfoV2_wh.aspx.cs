@@ -710,8 +710,8 @@ namespace SelraTra.Meeting
                     //判整个长天够不够
                     for (int j = 0; j < dayssss.Length; j++)
                     {
-                        string cjyy = dayssss[j];
-                        string[] info = cjyy.Split(',');
+                        string dayLine = dayssss[j];
+                        string[] info = dayLine.Split(',');
                         DataRow[] drDays = dtHotel.Select("HotelDate='" + info[0] + "'");
                         if (drDays == null || drDays.Length == 0)
                         {

@@ -105,7 +105,7 @@ namespace SelraTra.NorsalixCreditPlatform
                         Response.End();
                         return;
                     }
-                    int maxSize = 0;
+                    int fileTypeNum = 0;
                     int fileSize = 0;
                     System.Text.StringBuilder script = new StringBuilder("<script>alert(\"");
                     //通过文件格式和文件大小验证，获取到附件列表到集合中,校验文件大小是否合法
@@ -117,12 +117,12 @@ namespace SelraTra.NorsalixCreditPlatform
                         }
                         if (!fileTypes.Split('|').Contains(Path.GetExtension(Path.GetFileName(file.Value.FileName)), StringComparer.OrdinalIgnoreCase))
                         {
-                            maxSize++;
+                            fileTypeNum++;
                         }
                     }
                     string fileerror = fileSize > 0 ? "有" + fileSize + "个文件超出100M" : "";
-                    string maxerror = maxSize > 0 ? "有" + maxSize + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
-                    if (fileSize > 0 || maxSize > 0)
+                    string maxerror = fileTypeNum > 0 ? "有" + fileTypeNum + "个文件超出范围，请上传.zip|.rar|.xlsx|.xls|.doc|.docx|.txt|.pdf|.jpg|.jpeg|.png|.gif类型文件。" : "";
+                    if (fileSize > 0 || fileTypeNum > 0)
                     {
                         Response.Write(JsonConvert.SerializeObject(new { status = -1, message = "" + fileerror + "。" + maxerror + "" }));
                         Response.End();

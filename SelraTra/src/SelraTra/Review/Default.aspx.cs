@@ -73,10 +73,10 @@ namespace SelraTra.Review
             else if (method == "hasproject")
             {
                 string id = Request.QueryString["id"];
-                string contq = new RegisterManager.Activity.WebResourceActivity().GetSumProject(id);
+                string projectSum = new RegisterManager.Activity.WebResourceActivity().GetSumProject(id);
 
                 Response.Clear();
-                Response.Write(contq);
+                Response.Write(projectSum);
                 Response.End();
             }
             if (method == "print")

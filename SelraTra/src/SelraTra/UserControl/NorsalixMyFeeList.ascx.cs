@@ -61,7 +61,7 @@ namespace SelraTra.UserControl
         {
             string paraText = para.ParagraphText;
             IList<NPOI.XWPF.UserModel.XWPFRun> runs = para.Runs;
-            String some = para.Style;
+            String style = para.Style;
             for (int i = 0; i < runs.Count; i++)
             {
                 NPOI.XWPF.UserModel.XWPFRun run = runs[i];

@@ -427,15 +427,15 @@ namespace SelraTra.Activity.NorsalixReporting
             }
             else if (!string.IsNullOrEmpty(resourceID))     // 获取资源号，加载资源信息
             {
-                DataTable oraArr = new WebResourceActivity().GetWebResourceActivity(memberCode, resourceID);
-                if (oraArr != null && oraArr.Rows != null && oraArr.Rows.Count > 0)
+                DataTable activityTable = new WebResourceActivity().GetWebResourceActivity(memberCode, resourceID);
+                if (activityTable != null && activityTable.Rows != null && activityTable.Rows.Count > 0)
                 {
-                    DataRow row_time = oraArr.Rows[0];
-                    DataTable companyTable = developBll.GetByResourceId(PublicFuction.CNullToStr(row_time["ID"]));
+                    DataRow activityRow = activityTable.Rows[0];
+                    DataTable companyTable = developBll.GetByResourceId(PublicFuction.CNullToStr(activityRow["ID"]));
                     if (companyTable != null && companyTable.Rows != null && companyTable.Rows.Count > 0) {
-                        DataRow razs = companyTable.Rows[0];
+                        DataRow companyRow = companyTable.Rows[0];
                         isGet = true;                        
-                        row = razs;
+                        row = companyRow;
                         hidID.Value = row["ID"].ToString();
                     }                   
                 }
