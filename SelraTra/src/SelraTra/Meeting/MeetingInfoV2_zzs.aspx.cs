@@ -715,21 +715,21 @@ namespace SelraTra.Meeting
                     }
                     if (rc.Code == -1000)
                     {
-                        int iCax = PublicFuction.CNullToInt(qrdt.Rows[0]["HotelCount"]) -
+                        int freeCount = PublicFuction.CNullToInt(qrdt.Rows[0]["HotelCount"]) -
                             PublicFuction.CNullToInt(qrdt.Rows[0]["RegisterCount"]) + PublicFuction.CNullToInt(qrdt.Rows[0]["OldAmount"]);
-                        if (iCax > 0)
+                        if (freeCount > 0)
                         {
-                            strError = "当前报名" + qrdt.Rows[0]["Amount"].ToString() + "人，住宿名额只有" + iCax + "个！请选择下一批！";
+                            strError = "当前报名" + qrdt.Rows[0]["Amount"].ToString() + "人，住宿名额只有" + freeCount + "个！请选择下一批！";
                         }
                         else strError = "住宿名额已满！请选择下一批！";
                     }
                     if (rc.Code == -1001)
                     {
-                        int iCax = PublicFuction.CNullToInt(qrdt.Rows[0]["StudentCount"]) -
+                        int freeCount = PublicFuction.CNullToInt(qrdt.Rows[0]["StudentCount"]) -
                             PublicFuction.CNullToInt(qrdt.Rows[0]["RegisterCount"]) + PublicFuction.CNullToInt(qrdt.Rows[0]["OldAmount"]);
-                        if (iCax > 0)
+                        if (freeCount > 0)
                         {
-                            strError = "当前报名" + qrdt.Rows[0]["Amount"].ToString() + "人，本批还可报名" + iCax + "人！请选择下一批！";
+                            strError = "当前报名" + qrdt.Rows[0]["Amount"].ToString() + "人，本批还可报名" + freeCount + "人！请选择下一批！";
                         }
                         else strError = "本批报名人数已满！请选择下一批！";
                     }
