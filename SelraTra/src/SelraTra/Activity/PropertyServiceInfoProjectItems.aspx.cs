@@ -84,7 +84,7 @@ namespace SelraTra.Activity
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
                 {
                     Response.Clear();
-                    Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(444, "登入失效", "-1'")));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
                 Dictionary<string, string> formData = new Dictionary<string, string> { { "id", id } };
@@ -95,7 +95,7 @@ namespace SelraTra.Activity
                 string developId2 = "";
                 ReturnCode str = developBll.SaveProjectItemsNew(formData ,ref developId2, "Register_CompanyProjectGy");
                 Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(str.Code, str.Summary, developId2)));
+                Response.Write(JsonConvert.SerializeObject(new { code = str.Code, message = str.Summary, dev = developId2 }));
                 Response.End();
             }
             else if (method == "GetOldProject")
@@ -150,12 +150,12 @@ namespace SelraTra.Activity
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
                 {
                     Response.Clear();
-                    Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(444, "登入失效", "-1'")));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
                 ReturnCode rCode = webResourcePropertyServiceInfoBLL.DelProject(id);
                 Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new j<int, string>(rCode.Code, rCode.Summary)));
+                Response.Write(JsonConvert.SerializeObject(new { code = rCode.Code, message = rCode.Summary }));
                 Response.End();
             }
 

@@ -143,7 +143,7 @@ namespace SelraTra.CreditManage
                     if (Session["UserID"] == null)
                     {
                         Response.Clear();
-                        Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new h<int, int>(444, -1)));
+                        Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = 444, id = -1 }));
                         Response.End();
                     }
                 }
@@ -244,7 +244,7 @@ namespace SelraTra.CreditManage
                     if (actDt != null && actDt.Rows != null && actDt.Rows.Count > 0)
                     {
                         Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(
-                            new h<int, string>(445, id)));
+                            new { code = 445, id = id }));
                         Response.End();
                     }
                 }
@@ -261,7 +261,7 @@ namespace SelraTra.CreditManage
 
                      COSystemLib.DataSource.RunProc("Register_Credit_GetBasicInfoScoreByDevelopId", pl);
                  }
-                Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new h<int, string>(rc.Code, developId)));
+                Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = rc.Code, id = developId }));
                 Response.End();
             }
             #endregion

@@ -55,9 +55,9 @@ namespace SelraTra.PractitionersInfo
                     "",
                     wexUserID);
                 this.Response.Write(JsonConvert.SerializeObject(
-                   new h<int, string>(
-                       coSystemResult.Code,
-                       id)));
+                   new {
+                       code = coSystemResult.Code,
+                       id = id }));
                 //刷新都无需输出代码
                 this.Response.End();
 

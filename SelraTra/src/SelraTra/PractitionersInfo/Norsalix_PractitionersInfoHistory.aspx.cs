@@ -47,9 +47,9 @@ namespace SelraTra.PractitionersInfo
             else
             {
                 Response.Write(JsonConvert.SerializeObject(
-                   new h<int, string>(
-                       445,
-                       id)));
+                   new {
+                       code = 445,
+                       id = id }));
                 //刷新都无需输出代码
                 Response.End();
             }

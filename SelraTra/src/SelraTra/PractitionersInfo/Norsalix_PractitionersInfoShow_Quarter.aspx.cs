@@ -52,9 +52,9 @@ namespace SelraTra.PractitionersInfo
                     "",
                     userID);
                 this.Response.Write(JsonConvert.SerializeObject(
-                   new h<int, string>(
-                       coSystemResult.Code,
-                       id)));
+                   new {
+                       code = coSystemResult.Code,
+                       id = id }));
                 //刷新都无需输出代码
                 this.Response.End();
 

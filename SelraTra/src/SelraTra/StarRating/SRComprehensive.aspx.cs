@@ -80,7 +80,7 @@ namespace SelraTra.StarRating
                 e1 = AddFileList(files, Request.Form);//添加报名者上传的文件
                 if (e1.code < 0)
                 {
-                    Response.Write(JsonConvert.SerializeObject(new j<int, string>(e1.code, e1.message)));
+                    Response.Write(JsonConvert.SerializeObject(new { code = e1.code, message = e1.message }));
                     Response.End();
                 }
 
@@ -94,7 +94,7 @@ namespace SelraTra.StarRating
 
                 string id = activityID;
                 COSystemLib.Base.ReturnCode returnCode = bllStarRating.SRCSave(ht, ref id, webMemberName, status);
-                Response.Write(JsonConvert.SerializeObject(new h<int, string>(200, id)));
+                Response.Write(JsonConvert.SerializeObject(new { code = 200, id = id }));
                 Response.End();
 
                 #endregion

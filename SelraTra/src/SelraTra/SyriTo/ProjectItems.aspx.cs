@@ -53,7 +53,7 @@ namespace SelraTra.SyriTo
                 if (Session["WEBUserID"] == null && Session["UserID"] == null && jumptype != "web")
                 {
                     Response.Clear();
-                    Response.Write(JsonConvert.SerializeObject(new h<int, int>(444, -1)));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, id = -1 }));
                     Response.End();
                 }
             }
@@ -109,7 +109,7 @@ namespace SelraTra.SyriTo
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
                 {
                     Response.Clear();
-                    Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(444, "登入失效", "-1'")));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
                 
@@ -122,7 +122,7 @@ namespace SelraTra.SyriTo
                 string strFid = "";
                 ReturnCode rturn = developBll.WhSaveProjectItems(dict, ref strFid);
                 Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(rturn.Code, rturn.Summary, strFid)));
+                Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary, dev = strFid }));
                 Response.End();
             }
             else if (method == "GetOldProject")
@@ -176,12 +176,12 @@ namespace SelraTra.SyriTo
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
                 {
                     Response.Clear();
-                    Response.Write(JsonConvert.SerializeObject(new i<int, string, string>(444, "登入失效", "-1'")));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
                 ReturnCode rturn = developBll.WhDelProject(id);
                 Response.Clear();
-                Response.Write(JsonConvert.SerializeObject(new j<int, string>(rturn.Code, rturn.Summary)));
+                Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary }));
                 Response.End();
             }
             proTable = developBll.GetProvinces();

@@ -68,7 +68,7 @@ namespace SelraTra.Activity.NorsalixReporting
                     if ((Session["WEBUserID"] == null && Session["UserID"] == null))
                     {
                         Response.Clear();
-                        Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new COSystemLib.Base.h<int, int>(444, -1)));
+                        Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = 444, id = -1 }));
                         Response.End();
                     }
                 }
@@ -107,7 +107,7 @@ namespace SelraTra.Activity.NorsalixReporting
             {
                 if (method != "postFile" && jumptype != "web")
                 {
-                    Response.Write(JsonConvert.SerializeObject(new h<int, string>(445, id)));
+                    Response.Write(JsonConvert.SerializeObject(new { code = 445, id = id }));
                     Response.End();
                 }
             }
@@ -149,7 +149,7 @@ namespace SelraTra.Activity.NorsalixReporting
                     DataTable resArr = _bll.GetWebResourceActivity(memberCode, resourceID);
                     if (resArr != null && resArr.Rows != null && resArr.Rows.Count > 0)
                     {
-                        Response.Write(JsonConvert.SerializeObject(new h<int, string>(445, id)));
+                        Response.Write(JsonConvert.SerializeObject(new { code = 445, id = id }));
                         Response.End();
                     }
                 }
@@ -158,7 +158,7 @@ namespace SelraTra.Activity.NorsalixReporting
                     DataTable own = developBll.GetByResourceId(id);
                     if (Session["WEBUserID"] != null && Session["UserID"] == null && own.Rows.Count > 0 && PublicFuction.CNullToStr(own.Rows[0]["CreateUserID"]) != Session["WEBUserID"].ToString())
                     {
-                        Response.Write(JsonConvert.SerializeObject(new h<int, string>(-1, id)));
+                        Response.Write(JsonConvert.SerializeObject(new { code = -1, id = id }));
                         Response.End();
                     }
                 }
@@ -176,7 +176,7 @@ namespace SelraTra.Activity.NorsalixReporting
                 {
                     developBll.CopyProject(memberCode, id, IsProject);
                 }
-                Response.Write(JsonConvert.SerializeObject(new h<int, string>(reValue.Code, id)));
+                Response.Write(JsonConvert.SerializeObject(new { code = reValue.Code, id = id }));
                 Response.End();
             }
             else if (method == "postFile")
