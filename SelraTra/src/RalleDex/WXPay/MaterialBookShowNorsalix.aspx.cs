@@ -279,7 +279,7 @@ namespace RalleDex.WXPay
             string sql = "update Register_MaterialOrderBook set ActuralPrice=PayPrice-DiscountPrice,PayStatus=1,TradeNo='" + TradeNo + "' where ID=" + BookID + ";insert into Register_TradePay(TradeNo,TransactionNo,GoodName,Status,PayType) values('" + TradeNo + "','" + TransactionNo + "','" + GoodName + "',1,'微信支付');";
             var RetCode = DataSource.Execute(sql.ToString(), null);
             Response.Clear();
-            Response.Write(JsonConvert.SerializeObject(new Sugar.g<int, string>(RetCode.Code, RetCode.Message)));
+            Response.Write(JsonConvert.SerializeObject(new Tuple<int, string>(RetCode.Code, RetCode.Message)));
             Response.End();
         }
     }
