@@ -60,7 +60,7 @@ namespace RalleDex
                 var gxVerificationCode = ""; //最新下发的验证码
                 gxVerificationCode = PublicFuction.CNullToStr(rowList["VerificationCode"].ToString());//最新下发的验证码
                 Date = PublicFuction.CStrToNullableDate(rowList["VerificationCodeUpdateTime"].ToString());//验证码下发时间
-                var return_code = new ReturnCode {Code = 100};
+                var return_code = new ReturnCode {Code = ReturnCode.Success};
                 DateTime gxdate = DateTime.Now;
                 if (!Date.HasValue || gxdate > Date.Value.AddMinutes(30))
                 {

@@ -29,7 +29,7 @@ namespace SelraTra
 
                 string regMobile = user == null ? "" : user["RegisterMobile"].ToString();
                 ReturnCode r = new ReturnCode();
-                r.Code = 100;
+                r.Code = ReturnCode.Success;
                 r.Message = regMobile;
                 Response.Clear();
                 Response.Write(COSystemLib.Base.PublicFunction.Code2Json(r));
@@ -46,7 +46,7 @@ namespace SelraTra
                 string vc = GenerateVerificationCode();
                 ReturnCode r = SendVerificationCode(this.Context, Request["UserName"].ToString(), regMobile, vc);
 
-                if (r.Code == 100)
+                if (r.Code == ReturnCode.Success)
                 {
 
 
@@ -72,7 +72,7 @@ namespace SelraTra
                 PassWord = COSystemLib.Base.PublicFuction.Encrypt(PassWord);
                 ReturnCode retCode = new ReturnCode();
 
-                retCode.Code = 100;
+                retCode.Code = ReturnCode.Success;
                 DateTime dtNow = DateTime.Now;
                 DataRow user = GetRegister_Member(RegisterID);
                 DateTime? dtUpdate = user != null ? COSystemLib.Base.PublicFuction.CStrToNullableDate(user["VerificationCodeUpdateTime"].ToString()) : null;

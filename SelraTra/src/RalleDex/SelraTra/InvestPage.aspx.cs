@@ -36,7 +36,7 @@ namespace RalleDex.SelraTra
             string value = "同意";
             string memberId = PublicFuction.CNullToStr(Session["WebUserID"]);
             ReturnCode rc = new InvestPlan().SaveInvestResult(value, memberId);
-            string toastMsg = rc.Code == 0 || rc.Code == 100 ? "感谢您的参与，2s后跳转至服务平台！" : "参与失败，请联系管理员！" ;
+            string toastMsg = rc.Code == 0 || rc.Code == ReturnCode.Success ? "感谢您的参与，2s后跳转至服务平台！" : "参与失败，请联系管理员！" ;
             Response.Write("<script type=\"text/javascript\">alert('" + toastMsg + "');setTimeout(function () {window.location = 'Default.aspx';}, 2000)</script>");
             Response.End();
         }
@@ -47,7 +47,7 @@ namespace RalleDex.SelraTra
             string value = "不同意";
             string memberId = PublicFuction.CNullToStr(Session["WebUserID"]);
             ReturnCode rc = new InvestPlan().SaveInvestResult(value, memberId);
-            string toastMsg = rc.Code == 0 || rc.Code == 100 ? "感谢您的参与，2s后跳转至服务平台！" : "参与失败，请联系管理员！";
+            string toastMsg = rc.Code == 0 || rc.Code == ReturnCode.Success ? "感谢您的参与，2s后跳转至服务平台！" : "参与失败，请联系管理员！";
             Response.Write("<script type=\"text/javascript\">alert('" + toastMsg + "');setTimeout(function () {window.location = 'Default.aspx';}, 2000)</script>");
             Response.End();
         }

@@ -192,7 +192,7 @@ namespace SelraTra.Activity
                     sb.Append("§" + html);
                 }
                 ReturnCode rt = new ReturnCode();
-                rt.Code = 100;
+                rt.Code = ReturnCode.Success;
                 Response.Clear();
                 Response.Write(sb.ToString());
                 Response.End();

@@ -184,7 +184,7 @@ namespace SelraTra.Activity
                 builder.Append("§" + str);
 
                 ReturnCode rt = new ReturnCode();
-                rt.Code = 100;
+                rt.Code = ReturnCode.Success;
                 developBll.UpdateNumArea(rt, developId);
 
 

@@ -131,7 +131,7 @@ namespace SelraTra.Activity
 
                     tablestr.Append("§" + value2);
                     ReturnCode code = new ReturnCode();
-                    code.Code = 100;
+                    code.Code = ReturnCode.Success;
                     developBll.UpdateNumArea(code, developId);
                 }
                 Response.Clear();

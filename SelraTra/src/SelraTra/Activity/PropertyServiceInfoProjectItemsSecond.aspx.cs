@@ -140,7 +140,7 @@ namespace SelraTra.Activity
                 string projects = GetProjects(developId);
                 str.Append("§" + projects);
                 ReturnCode rc = new ReturnCode();
-                rc.Code = 100;
+                rc.Code = ReturnCode.Success;
                 developBll.UpdateNumArea(rc, developId);
                 Response.Clear();
                 Response.Write(str.ToString());

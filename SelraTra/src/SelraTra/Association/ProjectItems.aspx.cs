@@ -62,7 +62,7 @@ namespace SelraTra.Association
             if (mothodName == "UpFinish")
             {
                 COSystemLib.Base.ReturnCode code1 = new COSystemLib.Base.ReturnCode();
-                code1.Code = 100;
+                code1.Code = ReturnCode.Success;
                 StringBuilder message = new StringBuilder();
                 DataTable dtError = developerInfo.GetProjectError(Session["companyMemberId"].ToString());
                 if (dtError.Rows.Count > 0)

@@ -85,7 +85,7 @@ namespace SelraTra.QualeRa {
             if (method == "UpFinish")
             {
                 COSystemLib.Base.ReturnCode rc = new COSystemLib.Base.ReturnCode();
-                rc.Code = 100;
+                rc.Code = COSystemLib.Base.ReturnCode.Success;
                 StringBuilder errInfos = new StringBuilder();
                 RegisterManager.Activity.CompanyDeveloperInfo info = new RegisterManager.Activity.CompanyDeveloperInfo();
                 DataTable errTable = info.GetProjectError(Session["companyMemberId"].ToString());

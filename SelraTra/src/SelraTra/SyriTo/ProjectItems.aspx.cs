@@ -158,7 +158,7 @@ namespace SelraTra.SyriTo
                 string sb1 = GetProjects(developId);
                 sb.Append("§" + sb1);
                 ReturnCode rturn = new ReturnCode();
-                rturn.Code = 100;
+                rturn.Code = ReturnCode.Success;
                 developBll.UpdateNumArea(rturn, developId);
                 Response.Clear();
                 Response.Write(sb.ToString());

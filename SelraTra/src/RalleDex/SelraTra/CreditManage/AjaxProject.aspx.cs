@@ -584,7 +584,7 @@ namespace RalleDex.SelraTra.CreditManage
                 //修改项目数及地区涉及的项目数
                 ReturnCode resultCode = new ReturnCode();
                 developBll.UpdateProjectNumAndArea(resultCode, developId, type);
-                if (returnCode.Code == 100)
+                if (returnCode.Code == ReturnCode.Success)
                 {
                     mc.result = true;
                     mc.message = "上报信息成功，请耐心等待审核结果！";
@@ -632,7 +632,7 @@ namespace RalleDex.SelraTra.CreditManage
             }
             returnStr.Append("§");
             ReturnCode resultCode = new ReturnCode();
-            resultCode.Code = 100;
+            resultCode.Code = ReturnCode.Success;
             //修改项目数及地区涉及的项目数
             developBll.UpdateProjectNumAndArea(resultCode, developId, type);
             Response.Clear();
@@ -1005,7 +1005,7 @@ namespace RalleDex.SelraTra.CreditManage
             {
                 //进行发布操作
                 var returnCode = developBll.PublishInfo(userId, developId, publishState, "single", "");
-                if (returnCode.Code != 100)
+                if (returnCode.Code != ReturnCode.Success)
                 {
                     mc.result = false;
                     mc.message = "操作失败！";

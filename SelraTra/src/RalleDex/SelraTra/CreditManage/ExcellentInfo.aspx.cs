@@ -996,7 +996,7 @@ namespace RalleDex.SelraTra.CreditManage
             {
                 if ((type == "1" && dtold.Rows.Count <= 0) || (type == "10" && dt.Rows.Count <= 0))
                 {
-                    returnCode.Code = 100;
+                    returnCode.Code = ReturnCode.Success;
                     returnCode.Summary = "没有提交任何数据！";
                 }
             }

@@ -542,7 +542,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
                 ReturnCode rc = developBll.FinishDeclareInfo(developId);
                 ReturnCode rc1 = new ReturnCode();
                 developBll.UpdateProjectNumAndArea(rc1, developId, type);
-                if (rc.Code == 100)
+                if (rc.Code == ReturnCode.Success)
                 {
                     mc.result = true;
                     mc.message = "上报信息成功，请耐心等待审核结果！";
@@ -876,7 +876,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             if (!string.IsNullOrEmpty(publishState))
             {
                 ReturnCode rc = developBll.PublishInfo(userId, developId, publishState, "single","");
-                if (rc.Code != 100)
+                if (rc.Code != ReturnCode.Success)
                 {
                     mc.result = false;
                     mc.message = "操作失败！";

@@ -92,7 +92,7 @@ namespace SelraTra.Activity.NorsalixReporting
             {
                 string FormNumber = developBll.GetDevelopIdByWebRid(id);
                 COSystemLib.Base.ReturnCode Code = new COSystemLib.Base.ReturnCode();
-                Code.Code = 100;
+                Code.Code = ReturnCode.Success;
                 developBll.UpdateNumArea(Code, FormNumber);             
             }
 
