@@ -413,7 +413,7 @@ namespace RalleDex.SystemManager.system
         }
         private void GetFileInfo()
         {
-            var filename = Request["FileName"] != null ? (string)GlobalObject.unescape(Request["FileName"].ToString()) : string.Empty;
+            var filename = Request["FileName"] != null ? GlobalObject.unescape(Request["FileName"].ToString()) : string.Empty;
             if (!string.IsNullOrEmpty(filename))
             {
                 long fileid = Request["FileID"] != null ? PublicFuction.CNullToInt64(Request["FileID"]) : 0;
@@ -471,7 +471,7 @@ namespace RalleDex.SystemManager.system
 
         private void DelFileName()
         {
-            var filename = Request["FileName"] != null ? (string)GlobalObject.unescape(Request["FileName"].ToString()) : string.Empty;
+            var filename = Request["FileName"] != null ? GlobalObject.unescape(Request["FileName"].ToString()) : string.Empty;
             if (!string.IsNullOrEmpty(filename))
             {
                 long FileID = Request["FileID"] != null ? PublicFuction.CNullToInt64(Request["FileID"]) : 0;
