@@ -188,6 +188,12 @@ namespace Enterprise.Tests.Hr
             Assert.NotEmpty(fired.Rows);
             Assert.All(fired.Rows.Cast<DataRow>(), r => Assert.Equal("4", r["TypeID"].ToString()));
             Assert.Equal("个人原因", Rows("Select Summary From HR_ChangeDetail_View Where UserID=" + u).Rows[0][0]);
+
+            // editing the latest change: a note with an empty pair of brackets is kept as text, getdate() stamps the time
+            Success(cd.Edit(new System.Collections.Hashtable { { "Summary", "个人原因，交接单号()待补" }, { "OperatorDate", "getdate()" } }, 0, System.Convert.ToInt64(u)));
+            DataRow edited = Rows("Select Summary,OperatorDate From HR_ChangeDetail_View Where UserID=" + u).Rows[0];
+            Assert.Equal("个人原因，交接单号()待补", edited["Summary"]);
+            Assert.Equal(System.DateTime.Today, System.Convert.ToDateTime(edited["OperatorDate"]).Date);
         }
 
         [Fact]

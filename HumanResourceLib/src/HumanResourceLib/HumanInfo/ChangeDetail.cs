@@ -1036,20 +1036,22 @@ namespace HumanResourceLib.HumanInfo
                 + "IF(@ID<=0)\n"
                 + "Select Top 1 @ID=ID From HR_ChangeDetail Where UserID=@UserID Order By ID Desc \n"
                 + "Update HR_ChangeDetail Set ");
+            ParameterList pl = new ParameterList();
             System.Collections.IDictionaryEnumerator CurEnumerator = ht.GetEnumerator();
             while (CurEnumerator.MoveNext())
             {
                 sb.Append("\n [" + CurEnumerator.Key.ToString() + "]=");
                 if (!CurEnumerator.Value.ToString().Trim().Equals(""))
                 {
-                    //如果是保存过程,相应的字段加了"()"(在个性化设置的页面)
-                    if (CurEnumerator.Value.ToString().IndexOf("()") > 0)
+                    //如果是保存过程,相应的字段加了"()"(在个性化设置的页面),只取当前时间getdate()
+                    if (CurEnumerator.Value.ToString().Trim().Equals("getdate()", StringComparison.OrdinalIgnoreCase))
                     {
-                        sb.Append(CurEnumerator.Value.ToString() + ",");
+                        sb.Append("getdate(),");
                     }
                     else
                     {
-                        sb.Append("'" + CurEnumerator.Value.ToString().Replace("'", "''") + "',");
+                        sb.Append("@p" + pl.Count + ",");
+                        pl.addParameter("@p" + pl.Count, CurEnumerator.Value.ToString());
                     }
                 }
                 else
@@ -1062,7 +1064,7 @@ namespace HumanResourceLib.HumanInfo
                 sbSQL.Append(sb.ToString().Substring(0, sb.ToString().Length - 1) + " \n Where ID=@ID \n");
             }
             sbSQL.Append("Commit Transaction");
-            rc = DataSource.Execute(sbSQL.ToString(), null);
+            rc = DataSource.Execute(sbSQL.ToString(), pl);
             return rc;
         }
         /// <summary>
