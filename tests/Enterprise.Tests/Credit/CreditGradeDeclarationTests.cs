@@ -93,6 +93,8 @@ namespace Enterprise.Tests.Credit
             string seen = member.Get(Dir + PageForm.Script(down.Html, "function SeeBasicInfo\\(id\\) \\{ location.href = \"(creditregisterfirst.aspx\\?ActivityID=)\" \\+ id").Groups[1].Value + activityId);
             Assert.DoesNotContain("value=\"保存\"", seen);
             Assert.Contains("value=\"下一步\"", seen);
+            // 会员在地址上带 IsAdmin=1 也只能查看
+            Assert.DoesNotContain("value=\"保存\"", member.Get(Dir + "creditregisterfirst.aspx?ActivityID=" + activityId + "&IsAdmin=1"));
             // 申报列表的“导出Word版”下载整份申报：基本信息、项目、管理人员与客户
             using (System.Net.Http.HttpResponseMessage r = down.Set("ID", activityId).Submit())
             using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(r.Content.ReadAsByteArrayAsync().Result)))

@@ -100,7 +100,7 @@ namespace SelraTra.Credit
                 var statusname = sparm.getParamValueName("10750001", status);
 
                 var IsAdmin = PublicFuction.CNullToInt(Request["IsAdmin"]);
-                if (IsAdmin != 1)
+                if (IsAdmin != 1 || Session["UserID"] == null)    //管理员须后台登录
                 {
                     if (status != 1)
                     {
