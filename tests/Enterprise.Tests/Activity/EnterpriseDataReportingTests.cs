@@ -206,6 +206,8 @@ namespace Enterprise.Tests.Activity
             }
             Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?method=UpFinish&developId=" + developId).Result);
             Assert.Contains("第三方外拓", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?developId=" + developId).Result);
+            // 从网站平台跳转（jumptype=web）打开的清单同样列出项目
+            Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?method=GetCurProject&developId=" + developId + "&jumptype=web").Result);
             Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/ProjectItemsSecond.aspx?developId=" + developId).Result);
         }
     }

@@ -101,11 +101,6 @@ namespace SelraTra.Activity
             {
                 userID = Session["UserID"].ToString();
             }
-            //增加从web传过来的userid
-            if (Request.QueryString["jumptype"] != null && Request.QueryString["jumptype"] != "")
-            {
-                userID = Request.QueryString["UserID"].ToString();
-            }
             if (method == "getCity")
             {
                 string pName = Request.Form["pName"];
