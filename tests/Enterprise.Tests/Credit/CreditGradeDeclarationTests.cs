@@ -79,6 +79,7 @@ namespace Enterprise.Tests.Credit
             string projects = member.Get(Dir + "CreditRegisterSecond.aspx" + step);
             Assert.Contains("查看", projects);
             Assert.DoesNotContain("DelProject(this)", projects);
+            Assert.DoesNotContain("DelProject(this)", member.Get(Dir + "CreditRegisterSecond.aspx" + step + "&IsAdmin=1"));
 
             // 第四步的“打印”与申报列表的“导出Word版”发出同一张表；“关闭”回到列表，列表的“查看”打开只读的申报
             PageForm print = PageForm.Get(member.Client, Dir + fourth, "//form[@id='downForm']");

@@ -115,7 +115,7 @@ namespace SelraTra.Credit
 
                 int IsAdmin = PublicFuction.CNullToInt(Request["IsAdmin"]);
                 //判断是否允许修改填报的企业信息
-                if (IsAdmin != 1)
+                if (IsAdmin != 1 || Session["UserID"] == null)    //管理员须后台登录
                 {
                     //未提交时，允许修改
                     if (status != 1L)
