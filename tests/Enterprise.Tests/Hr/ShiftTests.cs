@@ -51,6 +51,18 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ShiftAddedFieldByFieldKeepsWhatWasTyped()
+        {
+            WorkClass wc = new WorkClass();
+            Success(wc.Add("", "单加班戊", "戊", "07:30", "16:30", "", "", "", "", "1", "1", "can't swap", "3"));
+            DataRow r = Rows("Select * From HR_WorkClass Where ClassName=N'单加班戊'").Rows[0];
+            Assert.Equal("07:30", r["OnTime1"]);
+            Assert.Equal("16:30", r["OffTime1"]);
+            Assert.Equal("can't swap", r["Remark"]);
+            Assert.Equal(1m, Convert.ToDecimal(r["RestTime"]));
+        }
+
+        [Fact]
         public void SchedulingByCycleForSeveralEmployeesKeepsRestDays()
         {
             long early = AddClass("早班乙", "07:00", "15:00");

@@ -285,10 +285,25 @@ Order By T.RowIndex
                 string Sql = "INSERT INTO HR_WorkClass (  \n" +
                              "ClassID,ClassName,ClassShortName,OnTime1,OffTime1,OnTime2\t,OffTime2,OnTime3\t,OffTime3,RestTime,WorkCheckID,PostID,UpdateDate,UpdateUserID,Remark"+
                              ")VALUES ( \n" +
-                             ClassID + "," + ClassName + "," + ClassShortName + "," + OnTime1 + "," + OffTime1 +
-                             "," + OnTime2 + "," + OffTime2 + "," + OnTime3 + "," + OffTime3 + "," +
-                             RestTime + "," + WorkCheckID + "," + PostID + ",getdate()," + HttpContext.Current.Session["UserID"].ToString() + "," + Remark +")";
-                 r = DataSource.Execute(Sql,null);
+                             "@ClassID,@ClassName,@ClassShortName,@OnTime1,@OffTime1" +
+                             ",@OnTime2,@OffTime2,@OnTime3,@OffTime3," +
+                             "@RestTime,@WorkCheckID,@PostID,getdate(),@UpdateUserID,@Remark)";
+                 ParameterList pl = new ParameterList();
+                 pl.addParameter("@ClassID", ClassID);
+                 pl.addParameter("@ClassName", ClassName);
+                 pl.addParameter("@ClassShortName", ClassShortName);
+                 pl.addParameter("@OnTime1", OnTime1);
+                 pl.addParameter("@OffTime1", OffTime1);
+                 pl.addParameter("@OnTime2", OnTime2);
+                 pl.addParameter("@OffTime2", OffTime2);
+                 pl.addParameter("@OnTime3", OnTime3);
+                 pl.addParameter("@OffTime3", OffTime3);
+                 pl.addParameter("@RestTime", RestTime);
+                 pl.addParameter("@WorkCheckID", WorkCheckID);
+                 pl.addParameter("@PostID", PostID);
+                 pl.addParameter("@UpdateUserID", SqlDbType.BigInt, 0, HttpContext.Current.Session["UserID"].ToString());
+                 pl.addParameter("@Remark", Remark);
+                 r = DataSource.Execute(Sql,pl);
             }
             catch (Exception e)
             {
