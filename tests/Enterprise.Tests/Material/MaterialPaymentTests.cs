@@ -96,6 +96,41 @@ namespace Enterprise.Tests.Material
         }
 
         [Fact]
+        public void Mobile_PhoneBookShowsTheOrdersOfTheWeChatUserSignedIn()
+        {
+            long member = Login(_site, NewClient(_site));
+            long mid = AddMaterial(_site, "手机订阅明细", 50);
+            string wxid = "o" + Guid.NewGuid().ToString("N");
+            Sql(_site, "UPDATE Register_Member SET WeChatID=@p0 WHERE ID=@p1", wxid, member);
+            Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, Status, TransWay, CreateDate)
+                VALUES (@p0, @p1, 1, 50, 0, 0, 0, 3, GETDATE())", mid, member);
+
+            // the page sends a phone without a WeChat user in its session to sign in through PhoneAppid and back
+            Func<HttpClient, string> open = client =>
+            {
+                string url = "Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid + "&openid=" + wxid;
+                HttpResponseMessage r;
+                for (int i = 0; (r = client.GetAsync(url).Result).StatusCode == HttpStatusCode.Found; i++)
+                {
+                    Assert.True(i < 6, "the page keeps sending the phone to sign in");
+                    url = r.Headers.Location.IsAbsoluteUri ? r.Headers.Location.AbsoluteUri : r.Headers.Location.OriginalString;
+                    r.Dispose();
+                }
+                using (r)
+                    return r.Content.ReadAsStringAsync().Result;
+            };
+            // the member's own phone (the WeChat user the sign-in service knows it as) sees the order under 我已订阅明细
+            CookieContainer jar = new CookieContainer();
+            jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", wxid));
+            HttpClient own = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl) };
+            Assert.Contains("_page.jump('", open(own));
+            // another phone opening the same link signs in as its own WeChat user and sees the material only
+            string html = open(NewClient(_site));
+            Assert.Contains("手机订阅明细", html);
+            Assert.DoesNotContain("_page.jump('", html);
+        }
+
+        [Fact]
         public void NativePay_ShowsQrCodeForUnpaidOrder()
         {
             HttpClient c = NewClient(_site);

@@ -34,6 +34,7 @@ namespace RalleDex.Mobile.MainPhone
                 OAuth_Token model = Get_token(code);
                 if (model.openid != null && model.openid != "")
                 {
+                    Session["WXID"] = model.openid;
                     string url = PublicFunction.unescape(purl);
                     if (!IsAllowedReturnUrl(url, appsrc)) url = appsrc;
                     if (url.Contains("?")) url = url + "&openid=" + model.openid;

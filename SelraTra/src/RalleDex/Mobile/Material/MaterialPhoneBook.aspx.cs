@@ -44,24 +44,13 @@ namespace RalleDex.Mobile.Material
 
                 String Action = Request["Action"] != null ? Request["Action"].ToString() : string.Empty;
                 
-                //通过传递openid,在session里进行保存，待生成书单时从session获取，进行保存
+                //openid由PhoneAppid授权登录后保存在session里，待生成书单时从session获取，进行保存
                 String wxid = COSystemLib.Base.PublicFuction.CNullToStr(HttpContext.Current.Session["WXID"]);
-                //openid值
-                String openid = COSystemLib.Base.PublicFuction.CNullToStr(Request["openid"]);
 
-                if ((wxid == null || wxid == "") && openid == "")
+                if (wxid == null || wxid == "")
                 {
                     string ourl = ConfigurationSettings.AppSettings["appsrcString"].TrimEnd('/') + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + COSystemLib.Base.PublicFunction.escape(Request.Url.ToString());
                     Response.Redirect(ourl);
-                }
-                else
-                {
-                    //如果传递过来的值不为空,则缓存起来。
-                    if (openid != "")
-                    {
-                        wxid = openid;
-                        HttpContext.Current.Session["WXID"] = openid;
-                    }
                 }
                 
                 InitData();
