@@ -65,6 +65,29 @@ namespace Enterprise.Tests.Portal
             }
         }
 
+        [Fact]
+        public void ImgShow_ServesByPathOnlyInsideTheAttachmentFolder()
+        {
+            string inside = Path.Combine(_site.SiteDir, "SelraTra/upload/file/public/dl/p1.txt");
+            string outside = Path.Combine(_site.SiteDir, "App_Data/p1.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(inside));
+            File.WriteAllText(inside, "attachment");
+            File.WriteAllText(outside, "not an attachment");
+
+            string d;
+            Assert.Equal("attachment", Get("OfficeManagement/SystemManager/system/ImgShow.aspx?FileName=" + Uri.EscapeDataString(inside), out d));
+            Assert.Equal("attachment", Get("OfficeManagement/SystemManager/system/ImgShow.aspx?URL=" + Uri.EscapeDataString("SelraTra/upload/file/public/dl/p1.txt"), out d));
+            Assert.DoesNotContain("not an attachment", Get("OfficeManagement/SystemManager/system/ImgShow.aspx?FileName=" + Uri.EscapeDataString(outside), out d));
+            Assert.DoesNotContain("not an attachment", Get("OfficeManagement/SystemManager/system/ImgShow.aspx?URL=" + Uri.EscapeDataString("App_Data/p1.txt"), out d));
+
+            // sized (W, H), a file that is no picture shows the NO picture of the site in its place
+            Directory.CreateDirectory(Path.Combine(_site.SiteDir, "images"));
+            File.WriteAllText(Path.Combine(_site.SiteDir, "images/p1-none.png"), "no picture");
+            string sized = "OfficeManagement/SystemManager/system/ImgShow.aspx?FileName=" + Uri.EscapeDataString(inside) + "&W=40&H=30&NO=";
+            Assert.Equal("no picture", Get(sized + "/images/p1-none.png", out d));
+            Assert.DoesNotContain("not an attachment", Get(sized + "/App_Data/p1.txt", out d));
+        }
+
         private const string GroupPage = "SystemManager/system/downFile.aspx?FileID=";
 
         /// <summary>Sends what the group page's script sends for action: its query, the page's FileID where the script adds it, then the field the script names next, with value</summary>

@@ -28,6 +28,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
             string URL = Request.QueryString["URL"] != null ? PublicFunction.unescape(Request.QueryString["URL"].ToString()) : string.Empty;
             string textname = Request.QueryString["textname"];
             long FileSize = 0;
+            bool pathChecked = false;
 
             #region 从附件表ID获取
             if (Request.QueryString["ID"] != null && Request.Url.Query.Length > 4)
@@ -49,6 +50,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                         FileName = PublicFuction.CNullToStr(fileDT.Rows[0]["ParamValue"]) + URL;
                         textname = FileInfo.FileName;
                         FileSize = FileInfo.FileSize;
+                        pathChecked = true;
                     }
                 }
             }
@@ -71,6 +73,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                     FileName = (!URL.Equals(String.Empty)) ? ((!SaveDir.Equals(String.Empty)) ? SaveDir + URL : Server.MapPath("~\\" + URL)) : "";
                     textname = FileInfo.FileName;
                     FileSize = FileInfo.FileSize;
+                    pathChecked = true;
                 }
             }
             if (FileInfo.OSS)
@@ -80,6 +83,9 @@ namespace RalleDex.OfficeManagement.SystemManager.system
             else
             {
                 bool r = false, tag = false;
+                //不是附件表记录的路径，只能在附件存放路径之内
+                string FileDir = PublicFuction.CNullToStr(new SystemParamValue().SelectFilePath(2010).Rows[0]["ParamValue"]);
+                if (!pathChecked && !IsUnderFolder(FileDir, FileName)) FileName = string.Empty;
                 string DecryptedName = FileName;
                 if (System.IO.File.Exists(FileName)) r = true;
                 if (!r && System.IO.File.Exists(FileName + ".enf") && System.IO.File.Exists(FileName + ".key"))
@@ -96,7 +102,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                     }
                     else
                     {
-                        if (File.Exists(Request.PhysicalApplicationPath + URL))
+                        if ((pathChecked || IsUnderFolder(FileDir, Request.PhysicalApplicationPath + URL)) && File.Exists(Request.PhysicalApplicationPath + URL))
                         {
                             URL = Request.PhysicalApplicationPath + URL;
                         }
@@ -111,7 +117,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                 if (Request["W"] != null && Request["H"] != null)
                 {
                     string BG = Request["BG"] != null ? Request["BG"] : "/Elearning/26_LC/images/imgbg.gif";
-                    string NO = Request["NO"] != null ? Request["NO"] : "/Elearning/26_LC/images/noimg.jpg";
+                    string NO = Request["NO"] != null && PublicFunction.IsImg(Request["NO"]) ? Request["NO"] : "/Elearning/26_LC/images/noimg.jpg";
                     FileName = ToImage(FileName, PublicFuction.CNullToInt(Request["W"]), PublicFuction.CNullToInt(Request["H"]), BG, NO);
                 }
                 //如果文件存在，则创建一个文件流
@@ -144,6 +150,22 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                 {
                     GoError("找不到您要下载的文件！");
                 }
+            }
+        }
+        private static bool IsUnderFolder(string folder, string path)
+        {
+            try
+            {
+                string root = Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder);
+                if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                {
+                    root += Path.DirectorySeparatorChar;
+                }
+                return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
         private void Draw(System.IO.Stream st)
@@ -207,7 +229,7 @@ namespace RalleDex.OfficeManagement.SystemManager.system
                     ImgName = ImgSrc.Substring(p2 + 1, ImgSrc.Length - p2 - 1);
                 }
             }
-            if (String.IsNullOrEmpty(FileName)) return Server.MapPath(NO);
+            if (String.IsNullOrEmpty(FileName)) return IsUnderFolder(Request.PhysicalApplicationPath, Server.MapPath(NO)) ? Server.MapPath(NO) : String.Empty;
             //生成图片的新地址
             string newPath = ImgSrc + "_" + Width.ToString() + "_" + Height.ToString() + "." + FileExtension;
             //如果要生成的图片存在，就不用操作了
