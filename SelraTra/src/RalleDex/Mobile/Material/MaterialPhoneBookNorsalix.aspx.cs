@@ -19,22 +19,15 @@ namespace RalleDex.Mobile.Material
             {
                 if (PublicFuction.CNullToInt64(Request["ID"]) > 0) ResourceId = PublicFuction.CNullToInt(Request["ID"]);
                 string ActionType = Request["Action"] != null ? Request["Action"].ToString() : string.Empty;
-                //获取微信号
+                //获取微信号（PhoneAppid授权登录后保存在session里）
                 string wxopenid = PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["WXID"]);
-                //从链接直接打开
-                string linkopenid = PublicFuction.CNullToStr(Request["openid"]);
-                if ((wxopenid == null || wxopenid == "") && linkopenid == "")
+                if (wxopenid == null || wxopenid == "")
                 {
                     //从微信公众号打开
                     string url = "" + System.Configuration.ConfigurationSettings.AppSettings["appsrcString"].TrimEnd('/') + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + PublicFunction.escape(Request.Url.ToString());
                     //获取该公众号的授权登录的openid
                     Response.Redirect(url);
                     return;
-                }
-                else if (linkopenid != "")
-                {
-                    wxopenid = linkopenid;
-                    System.Web.HttpContext.Current.Session["WXID"] = linkopenid;
                 }
                 InitData();
                 CurData();
