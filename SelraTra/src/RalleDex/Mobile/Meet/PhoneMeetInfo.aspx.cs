@@ -45,19 +45,13 @@ namespace RalleDex.Mobile.Meet
                 {
                     case "Register": Register(ResourceId); break;
                     default:
-                        string openid = PublicFuction.CNullToStr(Request["openid"]);
-                        if ((RegisterWXID == "" || RegisterWXID=="***") && openid == "")
+                        if (RegisterWXID == "" || RegisterWXID=="***")
                         {
                             //从微信公众号打开
                             string url = "" + System.Configuration.ConfigurationSettings.AppSettings["appsrcString"].TrimEnd('/') + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + PublicFunction.escape(Request.Url.ToString());
                             //获取该公众号的授权登录的openid
                             Response.Redirect(url);
                             return;
-                        }
-                        else if (openid != "")
-                        {
-                            RegisterWXID = openid;
-                            HttpContext.Current.Session["WXID"] = openid;
                         }
                         FromInit(ResourceId);
                         break;
