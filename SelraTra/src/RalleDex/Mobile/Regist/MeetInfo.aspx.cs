@@ -34,17 +34,11 @@ namespace RalleDex.Mobile.Regist
                     case "load": GetStr(); return;
                 }
 
-                //获取登录信息
-                string openid = PublicFuction.CNullToStr(Request["openid"]);
-                if ((RegisterWXID == "" || RegisterWXID == "***") && openid == "")
+                //获取登录信息（PhoneAppid授权登录后保存在session里）
+                if (RegisterWXID == "" || RegisterWXID == "***")
                 {
                     string InUrl = ConfigurationSettings.AppSettings["appsrcString"].TrimEnd('/') + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + PublicFunction.escape(Request.Url.ToString());
                     Response.Redirect(InUrl);
-                }
-                else if (openid != "")
-                {
-                    RegisterWXID = openid;
-                    System.Web.HttpContext.Current.Session["WXID"] = openid;
                 }
                 FromInit(ResourceId);
             }
