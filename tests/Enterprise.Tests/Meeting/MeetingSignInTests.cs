@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using Enterprise.Tests.Site;
 using Xunit;
@@ -54,6 +55,29 @@ namespace Enterprise.Tests.Meeting
             string first = COSystemLib.Base.PublicFunction.unescape(MeetingSite.Post(phone, "Mobile/Regist/RegistSingn2.aspx?Action=save", "MemberName", "孙签", "Mobile", "13300000011"));
             Assert.StartsWith("1§0§", first);
             Assert.Contains("签到成功", first);
+        }
+
+        [Fact]
+        public void SignInPage_FillsInTheNameAndMobileOfTheWeChatUserSignedIn()
+        {
+            long[] m = MeetingSite.AddMeeting(_site, "签到丙会", 10);
+            string wx = "wxS" + DateTime.Now.Ticks % 1000000;
+            MeetingSite.Sql(_site, "INSERT INTO Register_Member(RegisterID,MemberName,Mobile,WeChatID) VALUES('" + wx + "',N'吴签','13300000021','" + wx + "')");
+
+            // the page sends the phone through PhoneAppid's sign-in and back; the member's own phone gets its name and mobile filled in
+            CookieContainer jar = new CookieContainer();
+            jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", wx)); // this phone's WeChat user
+            HttpClient phone = new HttpClient(new HttpClientHandler { CookieContainer = jar }) { BaseAddress = new Uri(_site.BaseUrl) };
+            string own = phone.GetStringAsync("Mobile/Regist/RegistSingn.aspx?ID=" + m[1] + "&openid=" + wx).Result;
+            Assert.Contains("签到丙会第一批", own);
+            Assert.Contains("value=\"13300000021\"", own);
+
+            // another phone opening the same link signs in as its own WeChat user and gets empty fields
+            HttpClient other = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(_site.BaseUrl) };
+            string html = other.GetStringAsync("Mobile/Regist/RegistSingn.aspx?ID=" + m[1] + "&openid=" + wx).Result;
+            Assert.Contains("签到丙会第一批", html);
+            Assert.DoesNotContain("13300000021", html);
+            Assert.DoesNotContain("吴签", html);
         }
     }
 }

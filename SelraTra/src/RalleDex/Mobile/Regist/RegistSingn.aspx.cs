@@ -62,17 +62,12 @@ namespace RalleDex.Mobile.Regist
                     return;
                 }
 
-                //验证openid 是否为空， 为空则跳转授权
+                //验证openid（PhoneAppid授权登录后保存在session里）是否为空， 为空则跳转授权
                 string wxid = PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["WXID"]);
-                string appid = PublicFuction.CNullToStr(Request["openid"]);
-                if ((string.IsNullOrEmpty(wxid) || wxid == "") && appid == "")
+                if (string.IsNullOrEmpty(wxid) || wxid == "")
                 {
                     string uri = ConfigurationSettings.AppSettings["appsrcString"].TrimEnd(new char[] { '/' }) + "/Mobile/MainPhone/PhoneAppid.aspx?purl=" + PublicFunction.escape(Request.Url.ToString());
                     Response.Redirect(uri);
-                }
-                else if (appid != "")
-                {
-                    System.Web.HttpContext.Current.Session["WXID"] = appid;
                 }
 
                 if (this.ResourceId > 0L)
