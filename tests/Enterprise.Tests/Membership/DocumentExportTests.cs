@@ -37,6 +37,10 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("导出公司" + m.UserName, xml);
                 Assert.Contains("钱七", xml);
                 Assert.Contains("2005-06-07", xml);
+
+                // another member asking for this form by its status ID is refused
+                using (var other = new Member(_site))
+                    Assert.Contains("未授权操作", other.Get("SelraTra/Association/download.aspx?Code=1&StatusID=" + sid + "&CompanyMemberID=" + cid));
             }
         }
 
