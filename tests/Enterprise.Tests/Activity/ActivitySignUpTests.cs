@@ -100,6 +100,10 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("赵一", edit.Html);
             string billId = System.Text.RegularExpressions.Regex.Match(edit.Html, "BillJSON = \\[\\{\"ID\":\"(\\d+)\"").Groups[1].Value;
             string delBill = PageForm.Script(edit.Html, @"fetch\('([^']+)' \+ id").Groups[1].Value;
+            // another member deleting this invoice by its id leaves it in place
+            using (var other = new Membership.Member(_site))
+                other.Get("SelraTra/Activity/" + delBill + billId);
+            Assert.Equal(1L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId)));
             string answer = _site.Client.GetStringAsync("SelraTra/Activity/" + delBill + billId).Result; // the script reads code 100 from it and shows 删除成功
             Assert.Equal("100", System.Text.RegularExpressions.Regex.Match(answer, PageForm.Script(edit.Html, @"var r = /(.+?)/\.exec\(t\), done").Groups[1].Value).Groups[1].Value);
             PageForm.Script(edit.Html, @"alert\(done \? '删除成功'");
