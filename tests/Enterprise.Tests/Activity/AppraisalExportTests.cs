@@ -62,6 +62,15 @@ namespace Enterprise.Tests.Activity
             Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, "//form[contains(@action,'method=saveHonor')]").Set("respectname", "优秀企业").Set("degree", "市级").SubmitForText());
             Assert.StartsWith("{\"Code\":100,", PageForm.Get(_site.Client, url, "//form[contains(@action,'method=saveProject')]").Set("ProjectName", "一号项目").Set("Manager", "王经理").SubmitForText());
 
+            // another member deleting or changing this honour by its id leaves it as it was
+            long honourId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MAX(ID) FROM Register_IntegrityHonor WHERE respectname=N'优秀企业'"));
+            using (var other = new Membership.Member(_site))
+            {
+                other.Post("SelraTra/Appraise/IntegrityActivity.aspx?method=saveHonor", "id", honourId.ToString(), "respectname", "别家荣誉");
+                other.Post("SelraTra/Appraise/IntegrityActivity.aspx?method=delHonor", "id", honourId.ToString());
+            }
+            Assert.Equal("优秀企业", ActivitySite.Sql(_site, "SELECT respectname FROM Register_IntegrityHonor WHERE ID=" + honourId));
+
             string page = _site.Client.GetStringAsync(url).Result;
             Assert.Contains("<td>优秀企业</td>", page);
             Assert.Contains("<td>一号项目</td>", page);

@@ -287,8 +287,25 @@ namespace SelraTra.Appraise
         private void Del(string type)
         {
             string id = base.Request.Form["id"];
-            ReturnCode code = (type == "delHonor") ? this.Service.DelHonor(id) : this.Service.DelProject(id);
+            ReturnCode code = !this.IsOwnRow((type == "delHonor") ? "Register_IntegrityHonor" : "Register_IntegrityProject", PublicFuction.CNullToInt64(id), 0L) ? new ReturnCode(-1, "无权操作该记录") : (type == "delHonor") ? this.Service.DelHonor(id) : this.Service.DelProject(id);
             this.ShowMessage(code);
+        }
+
+        //后台用户，或荣誉、项目（rowId 大于 0 时按行，否则按 integrityId）所在的申报属于当前登录会员
+        private bool IsOwnRow(string table, long rowId, long integrityId)
+        {
+            if (this.Session["UserID"] != null)
+                return true;
+            if (rowId > 0L)
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@ID", rowId);
+                DataTable row = new DataTable();
+                DataSource.Query("Select IntegrityID From " + table + " Where ID=@ID", pl, row);
+                integrityId = (row.Rows.Count > 0) ? PublicFuction.CNullToInt64(row.Rows[0]["IntegrityID"]) : 0L;
+            }
+            DataTable dt = this.Service.GetInfoByID(integrityId.ToString());
+            return (dt.Rows.Count > 0) && (PublicFuction.CNullToStr(dt.Rows[0]["MemberId"]) == base.WEBUserID);
         }
 
         protected void InitData()
@@ -406,7 +423,7 @@ namespace SelraTra.Appraise
                 param.Add(str, base.Request.Form[str]);
             }
             long ObjectID = 0L;
-            ReturnCode rCode = (type == "saveHonor") ? this.Service.SaveHonorAndProject(param, "Register_IntegrityHonor", ref ObjectID) : this.Service.SaveHonorAndProject(param, "Register_IntegrityProject", ref ObjectID);
+            ReturnCode rCode = !this.IsOwnRow((type == "saveHonor") ? "Register_IntegrityHonor" : "Register_IntegrityProject", PublicFuction.CNullToInt64(param["id"] ?? param["ID"]), PublicFuction.CNullToInt64(param["IntegrityID"])) ? new ReturnCode(-1, "无权操作该记录") : (type == "saveHonor") ? this.Service.SaveHonorAndProject(param, "Register_IntegrityHonor", ref ObjectID) : this.Service.SaveHonorAndProject(param, "Register_IntegrityProject", ref ObjectID);
             this.ShowMessage(rCode, ObjectID.ToString());
         }
     }
