@@ -80,6 +80,9 @@ namespace Enterprise.Tests.Meeting
                 // the invoice's 删除 (_reg.delBill) reads the page's answer as its script does and shows 删除成功 for code 100
                 PageForm.Script(edit, "_reg\\.delBill\\(' \\+ b\\.ID");
                 string bill = (string)Newtonsoft.Json.Linq.JArray.Parse(PageForm.Script(edit, "var BillJSON = (.*);").Groups[1].Value)[0]["ID"];
+                // another member deleting this invoice by its id leaves it in place
+                MeetingSite.NewMember(_site, "bill" + page.Length + DateTime.Now.Ticks % 1000000).GetStringAsync(url + PageForm.Script(edit, "x\\.open\\('GET', '([^']+)' \\+ id\\)").Groups[1].Value + bill).Wait();
+                Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE ID=" + bill)));
                 string answer = c.GetStringAsync(url + PageForm.Script(edit, "x\\.open\\('GET', '([^']+)' \\+ id\\)").Groups[1].Value + bill).Result;
                 Assert.Equal("100", Regex.Match(answer, PageForm.Script(edit, "var r = /(.+?)/\\.exec\\(x\\.responseText\\), done").Groups[1].Value).Groups[1].Value);
                 PageForm.Script(edit, "alert\\(done \\? '删除成功'");
