@@ -31,8 +31,8 @@ namespace RalleDex.SelraTra.CreditManage
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request["method"];
-            System.Type t = this.GetType();
-            System.Reflection.MethodInfo m = t.GetMethod(method);
+            System.Type t = typeof(AjaxProject);
+            System.Reflection.MethodInfo m = t.GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
             if (m == null)
             {
                 throw new Exception("The method \"" + method + "\" is not found.");
