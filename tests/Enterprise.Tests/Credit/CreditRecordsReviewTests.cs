@@ -114,6 +114,8 @@ namespace Enterprise.Tests.Credit
             member.Scalar("INSERT INTO System_RoleUser (RoleID,UserID) VALUES (@p0,@p1)", role, reviewer);
             string auditPage = member.Get("SelraTra/CreditManage/CompanyInfoAuditDetail.aspx?developId=" + B64(developId) + "&type=" + B64("finalCheck") + "&UserID=" + B64(reviewer) + "&jumptype=web");
             Assert.Contains("云栖物业", auditPage);
+            // 地址中的审核员不会成为会员这一会话的后台登录
+            Assert.Contains("id=\"UserID\" value=\"\"", member.Get("SelraTra/CreditManage/ExcellentInfo.aspx?developId=" + B64(developId) + "&jumptype=web"));
             Match audit = PageForm.Script(auditPage, "page\\.SaveInfo\\(escape\\(bas\\.join\\(\"\\|\"\\)\\), neg\\.join\\(\"\\|\"\\), \"(\\d+)\", \"(\\w+)\", s, \"(\\d+)\", r\\)");
             Assert.Contains("<option value=\"5\">市级审核通过</option>", auditPage);
             // 复审得分：不良行为行的 ID 与其审核得分（页面写出的值，核减为 1）

@@ -69,14 +69,6 @@ namespace RalleDex.SelraTra.CreditManage
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-
-                //从用户工作台传过来的，需要先把用户Id获取到
-                string userId2 = HelpFunction.DecodeBase64("utf-8", Request.QueryString["UserID"]);
-
-                if ((Session["UserID"] == null || !Session["UserID"].ToString().Equals(userId2)) && userId2 != null)
-                {
-                    Session["UserID"] = userId2;
-                }
             }
         }
 
@@ -85,10 +77,10 @@ namespace RalleDex.SelraTra.CreditManage
             AjaxPro.Utility.RegisterTypeForAjax(typeof(CompanyInfoAuditDetail));
             if (!IsPostBack)
             {
-                //从用户工作台传过来的，直接获取SESSION
+                //从用户工作台传过来的，审核人的用户Id取自地址，不作为登录身份写入SESSION
                 if (jumptype == "web")
                 {
-                    userID = Session["UserID"].ToString();
+                    userID = HelpFunction.DecodeBase64("utf-8", Request.QueryString["UserID"]);
                 }
 
                 //获得BaseQueryString
