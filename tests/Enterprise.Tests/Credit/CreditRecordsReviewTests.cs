@@ -106,6 +106,9 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("var iHTML=\"\";\nif(typeof(parent._File)==\"object\")parent._File.Reload(iHTML);", deleted.Replace("\r", ""));
             Assert.Equal(0, Convert.ToInt32(member.Scalar("SELECT COUNT(*) FROM System_File WHERE FileID=@p0", group)));
             Assert.DoesNotContain("complaint.pdf", member.Get(negative));
+            // 地址中带别的会员的 ID，页面仍是本会员的，本会话也不会换成那个会员
+            CreditSite other = new CreditSite(_site, "zjrecord2");
+            Assert.Contains("id=\"UserID\" value=\"" + member.MemberID + "\"", member.Get("SelraTra/CreditManage/NegativeInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(other.MemberID)));
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);

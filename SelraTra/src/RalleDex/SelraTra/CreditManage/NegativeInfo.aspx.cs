@@ -78,11 +78,11 @@ namespace RalleDex.SelraTra.CreditManage
                 string UserID = HelpFunction.DecodeBase64("utf-8", Request.QueryString["UserID"]);
                 if (this.jumpType.Equals("web"))
                 {
-                    Session["UserID"] = UserID;
+                    UserID = PublicFuction.CNullToStr(Session["UserID"]);
                 }
                 else
                 {
-                    Session["WEBUserID"] = UserID;
+                    UserID = PublicFuction.CNullToStr(Session["WEBUserID"]);
                 }
                 this.UserID = UserID;
                 this.developId = HelpFunction.DecodeBase64("utf-8", Request.QueryString["developId"]);
