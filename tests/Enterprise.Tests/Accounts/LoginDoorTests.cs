@@ -40,6 +40,7 @@ namespace Enterprise.Tests.Accounts
                 Assert.Equal(code, (int)r["Code"]);
                 Assert.Equal(HttpStatusCode.OK, b.Get("SelraTra/Password.aspx").StatusCode);
                 Assert.True((int)b.PostJson(door + "?Code=1", "UserName", name, "PassWord", "wrong", "IsMember", "0")["Code"] < 0);
+                Assert.True((int)b.PostJson(door + "?Code=1", "UserName", name, "PassWord", "wrong1234", "IsMember", "1")["Code"] < 0);
             }
         }
 

@@ -84,7 +84,7 @@ namespace RalleDex.SelraTra
                 {
                     if (userPassWord.Length == 9 || userPassWord.Length == 18)
                     {
-                        DataTable dtNew = MemberNewGet(userName);
+                        DataTable dtNew = MemberNewGet(userName, PublicFuction.CStrToSqlStr(PublicFuction.Encrypt(userPassWord)));
                         if (dtNew.Rows.Count > 0)
                         {
                             returnCode.Code = 1;
@@ -152,12 +152,12 @@ namespace RalleDex.SelraTra
             COSystemLib.DataSource.Query(_sql, null, _dt);
             return _dt;
         }
-        private DataTable MemberNewGet(string unm)
+        private DataTable MemberNewGet(string unm, string pwd)
         {
             string _sql = $@"Select b.MemberType,a.*,case when isnull(b.MemberType,0)>=2 and b.status=6  then 1 else 0 end IsMember2,b.status,b.ImportType,b.FillType  
                             From Register_Member a 
                             left join Register_CompanyMember_Status b on a.ID=b.MemberID 
-                            Where a.RegisterID='{unm}' ";
+                            Where a.RegisterID='{unm}' and a.PassWord='{pwd}' ";
             DataTable _dt = new DataTable();
             COSystemLib.DataSource.Query(_sql, null, _dt);
             return _dt;
