@@ -35,6 +35,24 @@ namespace SelraTra.Common
             return Array.IndexOf(blocked, ext.ToLowerInvariant()) < 0;
         }
 
+        /// <summary>文件路径是否在指定文件夹之内（解析 .. 之后）</summary>
+        public static bool IsUnderFolder(string folder, string path)
+        {
+            try
+            {
+                string root = System.IO.Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder);
+                if (!root.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                {
+                    root += System.IO.Path.DirectorySeparatorChar;
+                }
+                return System.IO.Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         public static int RegType
         {
             get
