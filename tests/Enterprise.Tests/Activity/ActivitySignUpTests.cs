@@ -108,6 +108,13 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("100", System.Text.RegularExpressions.Regex.Match(answer, PageForm.Script(edit.Html, @"var r = /(.+?)/\.exec\(t\), done").Groups[1].Value).Groups[1].Value);
             PageForm.Script(edit.Html, @"alert\(done \? '删除成功'");
             Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId)));
+            // another member opening this registration's 修改 does not see its people, and their save leaves them as they were
+            using (var other = new Membership.Member(_site))
+            {
+                Assert.DoesNotContain("赵一", other.Get("SelraTra/Activity/" + PageForm.Script(list, @"location = '([^']+)' \+ id").Groups[1].Value + regId));
+                other.Post(edit.Action.ToString(), "MID", regId.ToString(), "INCID", classId + ",", "StudentID", Person(1, "孙三", "3"));
+            }
+            Assert.Equal("赵一", ActivitySite.Sql(_site, "SELECT P.MemberName FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + regId));
             long memberId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT MIN(MemberID) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId));
             Assert.StartsWith("{value:0,", edit.Set("INCID", classId + ",").Set("StudentID", Person(1, "赵一一", "1", memberId) + "㊣" + Person(2, "钱二", "2")).Set("BillList", "").SubmitForText());
             Assert.Equal(2L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_TrainingClassStudent WHERE MemberRegisterID=" + regId)));

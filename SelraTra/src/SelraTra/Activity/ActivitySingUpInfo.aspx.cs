@@ -70,6 +70,13 @@ namespace SelraTra.Activity
             long MemberID = PublicFuction.CNullToInt64(base.Session["WebUserID"]);
             long cid = PublicFuction.CNullToInt64(base.Request.QueryString["cid"]);
             this.method = base.Request.QueryString["method"];
+            long editID = this.method == "registeredit" ? PublicFuction.CNullToInt64(Request.Params["MID"]) : cid;
+            if ((this.method == "edit" || (this.method == "registeredit" && editID > 0)) && !mBll.IsMyTrainingClass(editID))
+            {
+                Response.Write("{value:-1,text:\"" + GlobalObject.escape("无权操作该记录").Replace("\\", "\\\\") + "\"}");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
                 if (this.method == "DeleteInvoiceByID")

@@ -69,6 +69,13 @@ namespace SelraTra.Meeting
 
             long mregID = PublicFuction.CNullToInt64(Request.QueryString["cid"]);
             method = Request.QueryString["method"];
+            long regID = method == "registeredit" ? PublicFuction.CNullToInt64(Request.Params["MID"]) : mregID;
+            if ((method == "edit" || (method == "registeredit" && regID > 0)) && !new Meeting_MemberRegister().IsMyTrainingClass(regID))
+            {
+                Response.Write("{value:-1,text:\"" + Microsoft.JScript.GlobalObject.escape("无权操作该记录").Replace("\\", "\\\\") + "\"}");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
 

@@ -66,6 +66,13 @@ namespace SelraTra.Meeting
             long WebUserID = PublicFuction.CNullToInt64(Session["WebUserID"]);
             long CID = PublicFuction.CNullToInt64(Request.QueryString["cid"]);
             method = Request.QueryString["method"];
+            long regID = method == "registeredit" ? PublicFuction.CNullToInt64(Request.Params["MID"]) : CID;
+            if ((method == "edit" || (method == "registeredit" && regID > 0)) && !new RegisterManagerLib.Meeting_MemberRegister().IsMyTrainingClass(regID))
+            {
+                Response.Write("{value:-1,text:\"" + GlobalObject.escape("无权操作该记录").Replace("\\", "\\\\") + "\"}");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
                 if (method == "DeleteInvoiceByID")
