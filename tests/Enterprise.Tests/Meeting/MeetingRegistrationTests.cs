@@ -75,19 +75,16 @@ namespace Enterprise.Tests.Meeting
             string url = "SelraTra/Meeting/" + page + ".aspx";
             string edit = c.GetStringAsync(url + "?method=edit&cid=" + reg).Result;
             Assert.Contains("var MRegister = '" + reg + "';", edit);
-            if (page.StartsWith("MeetingInfoV2"))
-            {
-                // another member opening this registration's 修改 does not see its people, and their save leaves them as they were
-                string people = "SELECT MIN(P.MemberName) FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg;
-                string name = (string)MeetingSite.Sql(_site, people);
-                HttpClient other = MeetingSite.NewMember(_site, "edit" + page.Length + DateTime.Now.Ticks % 1000000);
-                Assert.DoesNotContain(name, other.GetStringAsync(url + "?method=edit&cid=" + reg).Result);
-                PageForm e = PageForm.Get(c, url + "?method=edit&cid=" + reg, "//form[@id='regForm']");
-                e.Set("MID", reg + "").Set("INCID", (string)JArray.Parse(PageForm.Script(edit, "var TJSON = (.*);").Groups[1].Value)[0]["TrainingClassID"] + ",")
-                    .Set("StudentID", MeetingSite.Rows(e, "students", new[] { Person("孙八", "13800000099") })).Set("BillList", "");
-                MeetingSite.Post(other, url + "?method=registeredit", e.Fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray());
-                Assert.Equal(name, MeetingSite.Sql(_site, people));
-            }
+            // another member opening this registration's 修改 does not see its people, and their save leaves them as they were
+            string people = "SELECT MIN(P.MemberName) FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg;
+            string name = (string)MeetingSite.Sql(_site, people);
+            HttpClient other = MeetingSite.NewMember(_site, "edit" + page.Length + DateTime.Now.Ticks % 1000000);
+            Assert.DoesNotContain(name, other.GetStringAsync(url + "?method=edit&cid=" + reg).Result);
+            PageForm e = PageForm.Get(c, url + "?method=edit&cid=" + reg, "//form[@id='regForm']");
+            e.Set("MID", reg + "").Set("INCID", (string)JArray.Parse(PageForm.Script(edit, "var TJSON = (.*);").Groups[1].Value)[0]["TrainingClassID"] + ",")
+                .Set("StudentID", MeetingSite.Rows(e, "students", new[] { Person("孙八", "13800000099") })).Set("BillList", "");
+            MeetingSite.Post(other, url + "?method=registeredit", e.Fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray());
+            Assert.Equal(name, MeetingSite.Sql(_site, people));
             if (invoices)
             {
                 // the invoice's 删除 (_reg.delBill) reads the page's answer as its script does and shows 删除成功 for code 100

@@ -58,6 +58,13 @@ namespace SelraTra.Meeting
             long cidLong = PublicFuction.CNullToInt64(Request.QueryString["cid"]);
 
             method = Request.QueryString["method"];
+            long regID = method == "registeredit" ? PublicFuction.CNullToInt64(Request.Params["MID"]) : cidLong;
+            if ((method == "edit" || (method == "registeredit" && regID > 0)) && !mBll.IsMyTrainingClass(regID))
+            {
+                Response.Write("{value:-1,text:\"" + Microsoft.JScript.GlobalObject.escape("无权操作该记录").Replace(@"\", @"\\") + "\"}");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
                 if (method == "edit")
