@@ -74,6 +74,20 @@ namespace RegisterManagerLib
             return dt.Rows.Count > 0 && PublicFuction.CNullToInt(dt.Rows[0][0]) == 1;
         }
 
+        /// <summary>后台登录（Session["UserID"]），或申报属于当前登录会员（Session["WEBUserID"]）</summary>
+        public bool IsMyCredit(long activityID)
+        {
+            System.Web.SessionState.HttpSessionState session = HttpContext.Current == null ? null : HttpContext.Current.Session;
+            if (session != null && session["UserID"] != null) return true;
+            if (session == null || session["WEBUserID"] == null) return false;
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", activityID);
+            pl.addParameter("@MemberID", PublicFuction.CNullToInt64(session["WEBUserID"]));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select ID From Register_WebResourceActivity Where ID=@ID And MemberID=@MemberID", pl, dt);
+            return dt.Rows.Count > 0;
+        }
+
         /// <summary>保存企业基本信息；ID 为申报号，为 0 时新建一次申报（填报中），属于表单 ResourceID 所指的信息采集</summary>
         public ReturnCode SaveBasic(NameValueCollection form, ref long ID)
         {

@@ -55,6 +55,12 @@ namespace Enterprise.Tests.Credit
                 fileId = r.Content.ReadAsStringAsync().Result;
             PageForm.Script(first.Html, "post\\(\"\\?method=saveFile\"");
             Assert.Contains("\"Code\":100", member.Post(Dir + "creditregisterfirst.aspx?method=saveFile", "ActivityID", activityId, "RecommenFile", fileId));
+            // 别的会员打开这份申报看不到企业名称，他的保存、上传不改动它
+            CreditSite other = new CreditSite(_site, "grade3");
+            Assert.DoesNotContain("运河物业", other.Get(Dir + "creditregisterfirst.aspx" + step));
+            Assert.Contains("无权操作该记录", Send(other, "creditregisterfirst.aspx" + step, "save", "CompanyName", "别家物业"));
+            other.Post(Dir + "creditregisterfirst.aspx?method=saveFile", "ActivityID", activityId, "RecommenFile", "0");
+            Assert.Equal("运河物业", member.Scalar("SELECT CompanyName FROM Register_CreditBasic WHERE WebResourceActivityID=@p0", activityId));
             Assert.Equal("letter.txt", member.Scalar("SELECT f.FileName FROM Register_CreditBasic b JOIN System_File f ON f.FileID=b.RecommenFile WHERE b.WebResourceActivityID=@p0", activityId));
 
             // 每一步的“下一步”打开下一页
@@ -73,6 +79,9 @@ namespace Enterprise.Tests.Credit
             Send(member, "CreditRegisterSecond.aspx" + step, "save", "ID", projectId, "ProjectName", "运河家园二期");
             Assert.Equal("运河家园二期", member.Scalar("SELECT ProjectName FROM Register_CreditProject WHERE WebResourceActivityID=@p0", activityId));
 
+            // 别的会员不能替他完成申报
+            Send(other, "CreditRegisterFourth.aspx" + step, "completed");
+            Assert.Equal(1, System.Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
             Assert.Contains("\"code\":100", Send(member, "CreditRegisterFourth.aspx" + step, "completed"));
             Assert.Equal(2, System.Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
             // 提交后只能查看，不能再改
@@ -112,6 +121,7 @@ namespace Enterprise.Tests.Credit
         {
             CreditSite member = new CreditSite(_site, "grade2");
             string activityId = Regex.Match(Send(member, "creditregisterfirst.aspx", "save", "CompanyName", "拱宸物业"), "\"ActivityID\":(\\d+)").Groups[1].Value;
+            CreditSite other = new CreditSite(_site, "grade4");
             foreach (string page in new[] { "CreditRegisterSecond.aspx", "CreditRegisterThird.aspx", "CreditRegisterFourth.aspx" })
             {
                 string url = page + "?ActivityID=" + activityId;
@@ -119,6 +129,11 @@ namespace Enterprise.Tests.Credit
                 string html = member.Get(Dir + url);
                 string id = Regex.Match(html, "<tr dataid='(\\d+)'>.*?onclick=\"Del\\w+\\(this\\);\"").Groups[1].Value;
                 string del = PageForm.Script(html, "send\\(\"(\\?method=del)\"").Groups[1].Value;
+                // 别的会员打开这一步看不到这一行，他的保存、删除不改动它
+                Assert.DoesNotContain("待删", other.Get(Dir + url));
+                Assert.Contains("无权操作该记录", Send(other, url, "save", "ID", id, page == "CreditRegisterSecond.aspx" ? "ProjectName" : "EmployeeName", "别家"));
+                Assert.Contains("无权操作该记录", other.Post(Dir + page + del, "ID", id));
+                Assert.Contains("待删", member.Get(Dir + url));
                 Assert.Contains("\"code\":100", member.Post(Dir + page + del, "ID", id));
                 Assert.DoesNotContain("待删", member.Get(Dir + url));
             }

@@ -51,7 +51,8 @@ namespace SelraTra.Credit
         {
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
 
-            ReturnCode rc = cBll.SaveEmployee(Request.Form, ref ID);
+            long ActivityID = PublicFuction.CNullToInt64(Request.Form["ActivityID"]);
+            ReturnCode rc = cBll.IsMyCredit(ActivityID) && (ID <= 0 || cBll.getEmployeeList(" and a.ID=" + ID + " and a.WebResourceActivityID=" + ActivityID).Rows.Count > 0) ? cBll.SaveEmployee(Request.Form, ref ID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -69,7 +70,8 @@ namespace SelraTra.Credit
         {
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
 
-            ReturnCode rc = cBll.delEmployeeInfo(" and ID=" + ID);
+            DataTable dt = cBll.getEmployeeList(" and a.ID=" + ID);
+            ReturnCode rc = dt.Rows.Count > 0 && cBll.IsMyCredit(PublicFuction.CNullToInt64(dt.Rows[0]["WebResourceActivityID"])) ? cBll.delEmployeeInfo(" and ID=" + ID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -87,7 +89,7 @@ namespace SelraTra.Credit
         {
             long ActivityID = PublicFuction.CNullToInt64(Request["ActivityID"]);
 
-            ReturnCode rc = cBll.CompleteCredit(ActivityID);
+            ReturnCode rc = cBll.IsMyCredit(ActivityID) ? cBll.CompleteCredit(ActivityID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -104,6 +106,7 @@ namespace SelraTra.Credit
         public void getLsit()
         {
             long ActivityID = PublicFuction.CNullToInt64(Request["ActivityID"]);
+            if (!cBll.IsMyCredit(ActivityID)) ActivityID = 0;    //别人的申报不显示
             //客户
 
             DataTable dt = cBll.getEmployeeList(" and a.EmployeeType=2 and a.WebResourceActivityID=" + ActivityID);

@@ -45,7 +45,8 @@ namespace SelraTra.Credit
         {
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
 
-            ReturnCode rc = cBll.SaveEmployee(Request.Form, ref ID);
+            long ActivityID = PublicFuction.CNullToInt64(Request.Form["ActivityID"]);
+            ReturnCode rc = cBll.IsMyCredit(ActivityID) && (ID <= 0 || cBll.getEmployeeList(" and a.ID=" + ID + " and a.WebResourceActivityID=" + ActivityID).Rows.Count > 0) ? cBll.SaveEmployee(Request.Form, ref ID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -63,7 +64,8 @@ namespace SelraTra.Credit
         {
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
 
-            ReturnCode rc = cBll.delEmployeeInfo(" and ID=" + ID);
+            DataTable dt = cBll.getEmployeeList(" and a.ID=" + ID);
+            ReturnCode rc = dt.Rows.Count > 0 && cBll.IsMyCredit(PublicFuction.CNullToInt64(dt.Rows[0]["WebResourceActivityID"])) ? cBll.delEmployeeInfo(" and ID=" + ID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -80,6 +82,7 @@ namespace SelraTra.Credit
         public void getLsit()
         {
             long ActivityID = PublicFuction.CNullToInt64(Request["ActivityID"]);
+            if (!cBll.IsMyCredit(ActivityID)) ActivityID = 0;    //别人的申报不显示
             //1经理 2客户
 
             DataTable dt = cBll.getEmployeeList(" and a.EmployeeType=1 and a.WebResourceActivityID=" + ActivityID);

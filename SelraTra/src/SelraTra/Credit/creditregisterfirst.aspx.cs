@@ -47,7 +47,7 @@ namespace SelraTra.Credit
         public void SaveBasic()
         {
             var ID = PublicFuction.CNullToInt64(Request["ActivityID"]);
-            var rc = cBll.SaveBasic(Request.Form, ref ID);
+            var rc = ID > 0 && !cBll.IsMyCredit(ID) ? new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" } : cBll.SaveBasic(Request.Form, ref ID);
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
@@ -62,7 +62,7 @@ namespace SelraTra.Credit
         {
             var ID = PublicFuction.CNullToInt64(Request["ActivityID"]);
             var RecommenFile = PublicFuction.CNullToStr(Request["RecommenFile"]);
-            var res = cBll.SaveRecommenFile(RecommenFile, ID);
+            var res = cBll.IsMyCredit(ID) ? cBll.SaveRecommenFile(RecommenFile, ID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(res));
             Response.End();
@@ -91,6 +91,7 @@ namespace SelraTra.Credit
             CreditTypeList.Text = "<select id=\"CreditType\" name=\"CreditType\">" + CreditTypeListValue + "</select>";
 
             var ActivityID = PublicFuction.CNullToInt64(Request["ActivityID"]);
+            if (!cBll.IsMyCredit(ActivityID)) ActivityID = 0;    //别人的申报不显示
             var dtBasic = cBll.getBasicList(" and a.WebResourceActivityID=" + ActivityID);
             BasicJson = PublicFunction.Data2JsonNew(dtBasic);
 
