@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Site;
@@ -114,6 +115,8 @@ namespace Enterprise.Tests.Credit
                 foreach (string v in new[] { "运河物业", "初次申报", "运河家园", "王经理", "赵业主" })
                     Assert.Contains(v, doc);
             }
+            // 别的会员导出这份申报得不到它
+            Assert.Equal("活动不存在", other.Post(down.Action.ToString(), down.Fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray()));
         }
 
         [Fact]

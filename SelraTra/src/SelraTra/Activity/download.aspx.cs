@@ -2168,6 +2168,11 @@ namespace SelraTra.Activity
         {
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
             long Code = PublicFuction.CNullToInt64(Request["Code"]);
+            if (!creBll.IsMyCredit(ID))    //只导出自己的申报
+            {
+                Response.Write("活动不存在");
+                Response.End();
+            }
 
             //资质资信申报汇总
             string template = Server.MapPath("示例协会资信申报表.doc");
