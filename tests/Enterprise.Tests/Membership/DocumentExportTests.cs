@@ -57,5 +57,32 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("相关单位" + m.UserName, xml);
             }
         }
+
+        /// <summary>The project list (Code=2) and the recommendation form (Code=3) download for their member, and another member asking for them is refused.</summary>
+        [Fact]
+        public void ProjectListAndRecommendation_OnlyForTheirMember()
+        {
+            using (var m = new Member(_site))
+            {
+                m.Post("SelraTra/PrireVan/PropMemberAdd.aspx?method=save1", "CompanyName", "推荐公司" + m.UserName, "MemberType", "2");
+                long cid = Convert.ToInt64(m.Scalar("Select ID From Register_CompanyMember Where MemberID=@p0", m.ID));
+                long sid = Convert.ToInt64(m.Scalar("Select StatusID From Register_CompanyMember Where ID=@p0", cid));
+                m.Scalar("Insert Into Register_CompanyMemberNewProject(CompanyMemberID,Province,City,ProjectName,PropertyType,buildArea,CostType,QwnersCommittee) Values(@p0,N'广东',N'深圳',N'湖景花园',2,10,2,1)", cid);
+                m.Scalar("Insert Into Register_CompanyMemberRecommen(MemberID,CompanyMemberID,MemberType,CompanyName,DutyName) Values(@p0,@p1,5,@p2,N'孙八')", m.ID, cid, "推荐公司" + m.UserName);
+                string projects = "SelraTra/Association/download.aspx?Code=2&StatusID=" + sid + "&CompanyMemberID=" + cid;
+                string recommen = "SelraTra/Association/download.aspx?Code=3&StatusID=" + sid + "&CompanyMemberID=" + cid;
+
+                Assert.Contains("湖景花园", m.Get(projects));
+                Assert.Contains("孙八", DocumentText(m.Client.GetByteArrayAsync(recommen).Result));
+
+                using (var other = new Member(_site))
+                {
+                    string p = other.Get(projects);
+                    Assert.Contains("未授权操作", p);
+                    Assert.DoesNotContain("湖景花园", p);
+                    Assert.Contains("未授权操作", other.Get(recommen));
+                }
+            }
+        }
     }
 }

@@ -134,6 +134,18 @@ namespace RalleDex.SelraTra.Association
             }
         }
 
+        /// <summary>
+        /// 会员只能下载自己的资料（后台登录的除外）：dt 为按传入的 ID 载入的资料，其首行不是登录会员的则回答未授权操作
+        /// </summary>
+        private bool IsOwnRow(DataTable dt)
+        {
+            if (dt.Rows.Count > 0 && (PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) == PublicFuction.CNullToStr(Session["WEBUserID"]) || Session["UserID"] != null))
+                return true;
+            Response.Write("<script type='text/javascript'>alert('未授权操作')</script>");
+            Response.End();
+            return false;
+        }
+
         #region 成长型
         private void CdDownCompany(long statusID)
         {
@@ -147,6 +159,7 @@ namespace RalleDex.SelraTra.Association
             string hidRegisterType = COSystemLib.Base.PublicFunction.unescape(Request["hidRegisterType"]);
             string RegisterType = COSystemLib.Base.PublicFunction.unescape(Request["RegisterType"]);
             DataTable dt = new RegisterManager.CompanyMember.CompanyMemberRecommen().CdGetRecommenByCondition(" and F.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -204,6 +217,7 @@ namespace RalleDex.SelraTra.Association
             string hidRegisterType = COSystemLib.Base.PublicFunction.unescape(Request["hidRegisterType"]);
             string RegisterType = COSystemLib.Base.PublicFunction.unescape(Request["RegisterType"]);
             DataTable dt = new RegisterManager.CompanyMember.CompanyMemberRecommen().CdGetRecommenByCondition(" and F.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -422,6 +436,7 @@ div.Section1
             }
             else
             {
+                if (!IsOwnRow(cmBll.GetCompanyMemberByID(companyMemberID.ToString()))) return;
                 TableHtmls = GetProjItems(companyMemberID, out sumInfo, out count);
             } 
                 htmlStr = htmlStr + TableHtmls;
@@ -634,6 +649,7 @@ div.Section1
             if ( UIRegisterType == "武汉协会物业企业" || UIRegisterType == "武汉协会关联单位" || UIRegisterType == "武汉协会个人会员")
                 template = Server.MapPath("../module/memberrecomregisterQuaderio.docx");
             DataTable dt = cmrBll.GetRecommenByCondition(" and F.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -732,6 +748,7 @@ div.Section1
             }
             else if (new BasePage().RegType == 9)
             {
+                if (!IsOwnRow(cmBll.GetCompanyMemberByQuery(" and B.ID=" + statusID))) return;
                  string SubmitApplyDate = new RegisterManager.CompanyMember.CompanyMember_Status().GetSubmitApplyDate(statusID);
                  string[] newArray = SubmitApplyDate.Split('-');
 
@@ -870,6 +887,7 @@ div.Section1
                 template = Server.MapPath("../module/Wuhmembernotice1.docx"); 
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".docx";
             DataTable dt = cmBll.GetCompanyMemberByQuery(" and B.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -942,6 +960,7 @@ div.Section1
             string template = Server.MapPath(payaddTemplate);
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".docx";
             DataTable dt = cmBll.GetCompanyMemberByQuery(" and B.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -1644,6 +1663,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
         {
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".doc";
             DataTable dt = cmBll.GetCompanyMemberSecond(" and B.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
 
             string template = Server.MapPath("../module/Wuhmemberregister12.doc");
             try
@@ -1748,6 +1768,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
         /// <param name="companyMemberID"></param>
         private void DownSuppProject(long companyMemberID)
         {
+            if (!IsOwnRow(cmBll.GetCompanyMemberByID(companyMemberID.ToString()))) return;
             string htmlStr = @"
                     <html xmlns:o=urn:schemas-microsoft-com:office:office
                     xmlns:w=urn:schemas-microsoft-com:office:word
@@ -1864,6 +1885,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
         {
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".doc";
             DataTable dt = cmBll.GetCompanyMemberByQuery(" and B.ID=" + statusID);
+            if (!IsOwnRow(dt)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -1930,6 +1952,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
 
         private void DownRalvarioHonor(long companyMemberID)
         {
+            if (!IsOwnRow(cmBll.GetCompanyMemberByID(companyMemberID.ToString()))) return;
             string htmlStr = @"
                     <html xmlns:o=urn:schemas-microsoft-com:office:office
                     xmlns:w=urn:schemas-microsoft-com:office:word
@@ -2055,6 +2078,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
 
         private void DownRalvarioProject(long companyMemberID)
         {
+            if (!IsOwnRow(cmBll.GetCompanyMemberByID(companyMemberID.ToString()))) return;
             string htmlStr = @"
                     <html xmlns:o=urn:schemas-microsoft-com:office:office
                     xmlns:w=urn:schemas-microsoft-com:office:word
@@ -2216,6 +2240,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
             DataTable dataSourceC = null;
             var resourceActivityWebResourceStarRating = new RegisterManager.Activity.WebResourceStarRating("Register_WebResourceActivity_LevelAssessment");
             dataSource = resourceActivityWebResourceStarRating.GetInfoByResourceActivityIDNew(statusID.ToString());
+            if (!IsOwnRow(dataSource)) return;
             dataSourceP = resourceActivityWebResourceStarRating.GetStarRating_HonorByLevelAssessmentID(statusID.ToString(), 1);
             dataSourceC = resourceActivityWebResourceStarRating.GetStarRating_HonorByLevelAssessmentID(statusID.ToString(), 2);
             try
@@ -2314,6 +2339,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".doc";
             RegisterManager.CompanyMember.CompanyThirdParty thirdParty = new RegisterManager.CompanyMember.CompanyThirdParty();
             DataTable dtSource = thirdParty.GetThirdPartyByID(statusID.ToString());
+            if (!IsOwnRow(dtSource)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
@@ -2408,6 +2434,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".doc";
             RegisterManager.CompanyMember.CompanyThirdParty thirdParty = new RegisterManager.CompanyMember.CompanyThirdParty();
             DataTable dtSource = thirdParty.GetThirdPartyBusinessByID(statusID.ToString());
+            if (!IsOwnRow(dtSource)) return;
             try
             {
                 Aspose.Words.Document doc = new Aspose.Words.Document(template);
