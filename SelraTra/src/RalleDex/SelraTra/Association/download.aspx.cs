@@ -1369,13 +1369,7 @@ where b.resourceid = 0 and B.memberid = " + Session["WEBUserID"].ToString();
         {
             string outfile = DateTime.Now.ToString("yyyyMMddHHmmssss") + ".doc";
             DataTable dt = cmBll.GetCompanyMemberByQuery(" and B.ID=" + statusID);
-            //会员只能下载自己的入会申请书（后台登录的除外）
-            if (dt.Rows.Count == 0 || (PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) != PublicFuction.CNullToStr(Session["WEBUserID"]) && Session["UserID"] == null))
-            {
-                Response.Write("<script type='text/javascript'>alert('未授权操作')</script>");
-                Response.End();
-                return;
-            }
+            if (!IsOwnRow(dt)) return;
 
             string RegisterType = PublicFuction.CNullToStr(dt.Rows[0]["RegisterType"]);
             if (RegisterType == "地方物业管理协会")
