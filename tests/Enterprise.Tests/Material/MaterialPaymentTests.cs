@@ -38,20 +38,6 @@ namespace Enterprise.Tests.Material
             return long.Parse(Regex.Match(r, "\"msg\":\"(\\d+)\"").Groups[1].Value);
         }
 
-        /// <summary>Opens a mobile page; a page that sends a phone without a WeChat user in its session to sign in through PhoneAppid gets it back signed in.</summary>
-        private static string OpenSignedIn(HttpClient client, string url)
-        {
-            HttpResponseMessage r;
-            for (int i = 0; (r = client.GetAsync(url).Result).StatusCode == HttpStatusCode.Found; i++)
-            {
-                Assert.True(i < 6, "the page keeps sending the phone to sign in");
-                url = r.Headers.Location.IsAbsoluteUri ? r.Headers.Location.AbsoluteUri : r.Headers.Location.OriginalString;
-                r.Dispose();
-            }
-            using (r)
-                return r.Content.ReadAsStringAsync().Result;
-        }
-
         [Fact]
         public void Mobile_OrderThenPayWithWeChat_PaidAtTheDiscountedPrice()
         {
@@ -99,7 +85,7 @@ namespace Enterprise.Tests.Material
             long mid = AddMaterial(_site, "手机资料变体", 60);
             Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBook.aspx?ID=" + mid));
             Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBookInfo.aspx?ID=" + mid));
-            Assert.Contains("手机资料变体", OpenSignedIn(c, "Mobile/Material/MaterialPhoneBookNorsalix.aspx?ID=" + mid + "&openid=wx-variant"));
+            Assert.Contains("手机资料变体", SiteFixture.OpenSignedIn(c, "Mobile/Material/MaterialPhoneBookNorsalix.aspx?ID=" + mid + "&openid=wx-variant"));
             using (HttpResponseMessage r = NewClient(_site).GetAsync("Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid).Result)
                 Assert.Contains("/Mobile/MainPhone/PhoneAppid.aspx?purl=", r.Headers.Location.ToString());
             long express = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, SendDate, SendName, AcceptName, AcceptAddress, Content)
@@ -119,7 +105,7 @@ namespace Enterprise.Tests.Material
             Sql(_site, @"INSERT INTO Register_MaterialOrderBook (MaterialOrderID, MemberID, BookNum, PayPrice, DiscountPrice, PayStatus, Status, TransWay, CreateDate)
                 VALUES (@p0, @p1, 1, 50, 0, 0, 0, 3, GETDATE())", mid, member);
 
-            Func<HttpClient, string> open = client => OpenSignedIn(client, "Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid + "&openid=" + wxid);
+            Func<HttpClient, string> open = client => SiteFixture.OpenSignedIn(client, "Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid + "&openid=" + wxid);
             // the member's own phone (the WeChat user the sign-in service knows it as) sees the order under 我已订阅明细
             CookieContainer jar = new CookieContainer();
             jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", wxid));
@@ -132,8 +118,8 @@ namespace Enterprise.Tests.Material
 
             // the Norsalix variant of the page likewise
             string norsalix = "Mobile/Material/MaterialPhoneBookNorsalix.aspx?ID=" + mid + "&openid=" + wxid;
-            Assert.Contains("_page.jump('", OpenSignedIn(own, norsalix));
-            html = OpenSignedIn(NewClient(_site), norsalix);
+            Assert.Contains("_page.jump('", SiteFixture.OpenSignedIn(own, norsalix));
+            html = SiteFixture.OpenSignedIn(NewClient(_site), norsalix);
             Assert.Contains("手机订阅明细", html);
             Assert.DoesNotContain("_page.jump('", html);
         }

@@ -23,20 +23,6 @@ namespace Enterprise.Tests.Meeting
             return Regex.Replace(s, "%u([0-9A-Fa-f]{4})|%([0-9A-Fa-f]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value + m.Groups[2].Value, 16)).ToString());
         }
 
-        /// <summary>Opens a mobile page; a page that sends a phone without a WeChat user in its session to sign in through PhoneAppid gets it back signed in.</summary>
-        private static string OpenSignedIn(HttpClient client, string url)
-        {
-            HttpResponseMessage r;
-            for (int i = 0; (r = client.GetAsync(url).Result).StatusCode == HttpStatusCode.Found; i++)
-            {
-                Assert.True(i < 6, "the page keeps sending the phone to sign in");
-                url = r.Headers.Location.IsAbsoluteUri ? r.Headers.Location.AbsoluteUri : r.Headers.Location.OriginalString;
-                r.Dispose();
-            }
-            using (r)
-                return r.Content.ReadAsStringAsync().Result;
-        }
-
         [Fact]
         public void WeChatUser_RegistersCompanyAttendees_SeesThemWithQrCodes_AndCancels()
         {
@@ -48,7 +34,7 @@ namespace Enterprise.Tests.Meeting
             HttpClient c = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl), Timeout = TimeSpan.FromMinutes(3) };
 
             // the page sends the phone through PhoneAppid's sign-in and back
-            string info = OpenSignedIn(c, "Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx);
+            string info = SiteFixture.OpenSignedIn(c, "Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx);
             Assert.Contains("手机年会第一批", info);
             string load = PageForm.Script(info, "'(MeetInfo.aspx\\?Action=load&ID=\\d+)'").Groups[1].Value;
             Assert.Equal("0", c.GetStringAsync("Mobile/Regist/" + load).Result);
@@ -83,7 +69,7 @@ namespace Enterprise.Tests.Meeting
             Assert.Contains("400.00", show); // 住宿费：只张三住单间，200 元×2 天
             // another phone opening the same link signs in as its own WeChat user and is not told of the registration
             HttpClient other = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl), Timeout = TimeSpan.FromMinutes(3) };
-            Assert.Contains("手机年会第一批", OpenSignedIn(other, "Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx));
+            Assert.Contains("手机年会第一批", SiteFixture.OpenSignedIn(other, "Mobile/Regist/MeetInfo.aspx?ID=" + m[1] + "&openid=" + wx));
             Assert.Equal("0", other.GetStringAsync("Mobile/Regist/" + load).Result);
             Assert.DoesNotContain(regNo, other.GetStringAsync("Mobile/Regist/RegistShow.aspx?ID=" + m[1]).Result);
 

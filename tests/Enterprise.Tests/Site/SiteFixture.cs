@@ -83,6 +83,20 @@ namespace Enterprise.Tests.Site
             throw new TimeoutException("the site did not start");
         }
 
+        /// <summary>Opens a mobile page; a page that sends a phone without a WeChat user in its session to sign in through PhoneAppid gets it back signed in.</summary>
+        public static string OpenSignedIn(HttpClient client, string url)
+        {
+            HttpResponseMessage r;
+            for (int i = 0; (r = client.GetAsync(url).Result).StatusCode == HttpStatusCode.Found; i++)
+            {
+                Assert.True(i < 6, "the page keeps sending the phone to sign in");
+                url = r.Headers.Location.IsAbsoluteUri ? r.Headers.Location.AbsoluteUri : r.Headers.Location.OriginalString;
+                r.Dispose();
+            }
+            using (r)
+                return r.Content.ReadAsStringAsync().Result;
+        }
+
         private static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
