@@ -344,6 +344,16 @@ Delete From Register_Meeting_MemberRegister Where ID=@ID", pl);
             return dt.Rows.Count > 0;
         }
 
+        /// <summary>会议发票（Kind 0）是否属于当前登录会员的报名</summary>
+        public bool IsMyInvoice(long invoiceId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", invoiceId);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select RegisterID From Register_Invoice Where ID=@ID And IsNull(Kind,0)=0", pl, dt);
+            return dt.Rows.Count > 0 && IsMyTrainingClass(PublicFuction.CNullToInt64(dt.Rows[0]["RegisterID"]));
+        }
+
         /// <summary>报名的打印数据：表 0 所报批次，表 1 报名（RegisterID 报名号），表 2 人员（ID 人员的会员 ID，TrainingStuID，QRCodeImageName2 二维码图片名）</summary>
         public DataSet MemberRegisterPrint(long memberRegisterId)
         {

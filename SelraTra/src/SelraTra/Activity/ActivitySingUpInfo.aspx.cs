@@ -84,11 +84,7 @@ namespace SelraTra.Activity
                     long billID = PublicFuction.CNullToInt64(Request.Params["billID"]);
                     string strSql = "delete register_invoice where id="+billID;
                     //只删除当前会员自己报名的发票
-                    ParameterList billList = new ParameterList();
-                    billList.addParameter("@ID", billID);
-                    DataTable bill = new DataTable();
-                    DataSource.Query("select RegisterID from register_invoice where id=@ID and isnull(Kind,0)=0", billList, bill);
-                    ReturnCode rc = bill.Rows.Count > 0 && mBll.IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? DataSource.Execute(strSql.ToString()) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode rc = mBll.IsMyInvoice(billID) ? DataSource.Execute(strSql.ToString()) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{value:" + rc.Code + ",Summary:" + rc.Summary + "}");
                     Response.End();
                 }

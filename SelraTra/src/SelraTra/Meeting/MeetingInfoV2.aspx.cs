@@ -103,9 +103,7 @@ namespace SelraTra.Meeting
                     pList.addParameter("@ID", BillID);
 
                     //只删除当前会员自己报名的发票
-                    DataTable bill = new DataTable();
-                    COSystemLib.DataSource.Query("select RegisterID from register_invoice where id=@ID and isnull(Kind,0)=0", pList, bill);
-                    ReturnCode rc = bill.Rows.Count > 0 && new Meeting_MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? COSystemLib.DataSource.Execute(str_Sql.ToString(), pList) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode rc = new Meeting_MemberRegister().IsMyInvoice(PublicFuction.CNullToInt64(BillID)) ? COSystemLib.DataSource.Execute(str_Sql.ToString(), pList) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{value:" + rc.Code + ",Summary:" + rc.Summary + "}");
                     Response.End();
                 }

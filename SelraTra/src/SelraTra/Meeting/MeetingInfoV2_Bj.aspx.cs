@@ -77,11 +77,7 @@ protected string method ="";
 
                     string strSQL = "delete register_invoice where id=" + billId;
                     //只删除当前会员自己报名的发票
-                    ParameterList billList = new ParameterList();
-                    billList.addParameter("@ID", billId);
-                    DataTable bill = new DataTable();
-                    DataSource.Query("select RegisterID from register_invoice where id=@ID and isnull(Kind,0)=0", billList, bill);
-                    ReturnCode er = bill.Rows.Count > 0 && new RegisterManagerLib.Meeting_MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? DataSource.Execute(strSQL.ToString(), null) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode er = new RegisterManagerLib.Meeting_MemberRegister().IsMyInvoice(billId) ? DataSource.Execute(strSQL.ToString(), null) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{value:" + er.Code + ",Summary:" + er.Summary + "}");
                     Response.End();
                 }

@@ -86,9 +86,7 @@ namespace SelraTra.Meeting
                     parms.addParameter("@ID", InvoiceId);
                     string sqlStr = "delete register_invoice where id=@ID";
                     //只删除当前会员自己报名的发票
-                    DataTable bill = new DataTable();
-                    DataSource.Query("select RegisterID from register_invoice where id=@ID and isnull(Kind,0)=0", parms, bill);
-                    ReturnCode RC = bill.Rows.Count > 0 && new Meeting_MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? DataSource.Execute(sqlStr.ToString(), parms) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode RC = new Meeting_MemberRegister().IsMyInvoice(PublicFuction.CNullToInt64(InvoiceId)) ? DataSource.Execute(sqlStr.ToString(), parms) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{\"value\":" + RC.Code + ",\"Summary\":\"" + RC.Summary + "\"}");
                     Response.End();
                 }

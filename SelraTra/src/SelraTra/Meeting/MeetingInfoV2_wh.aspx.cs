@@ -82,9 +82,7 @@ namespace SelraTra.Meeting
                     ParameterList parameterList = new ParameterList();
                     parameterList.addParameter("@id", id);
                     //只删除当前会员自己报名的发票
-                    DataTable bill = new DataTable();
-                    DataSource.Query("select RegisterID from register_invoice where id=@id and isnull(Kind,0)=0", parameterList, bill);
-                    ReturnCode resultCode = bill.Rows.Count > 0 && new RegisterManagerLib.Meeting_MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? DataSource.Execute(sql.ToString(), parameterList) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode resultCode = new RegisterManagerLib.Meeting_MemberRegister().IsMyInvoice(PublicFuction.CNullToInt64(id)) ? DataSource.Execute(sql.ToString(), parameterList) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{value:" + resultCode.Code + ",Summary:" + resultCode.Summary + "}");
                     Response.End();
                 }

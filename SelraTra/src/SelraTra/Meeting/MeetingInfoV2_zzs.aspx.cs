@@ -66,11 +66,7 @@ namespace SelraTra.Meeting
                     long billID = PublicFuction.CNullToInt64(Request.Params["billID"]);
                     string sql = "delete register_invoice where id=" + billID;
                     //只删除当前会员自己报名的发票
-                    ParameterList billList = new ParameterList();
-                    billList.addParameter("@ID", billID);
-                    DataTable bill = new DataTable();
-                    COSystemLib.DataSource.Query("select RegisterID from register_invoice where id=@ID and isnull(Kind,0)=0", billList, bill);
-                    ReturnCode r1 = bill.Rows.Count > 0 && new Meeting_MemberRegister().IsMyTrainingClass(PublicFuction.CNullToInt64(bill.Rows[0]["RegisterID"])) ? COSystemLib.DataSource.Execute(sql.ToString()) : new ReturnCode(-1, "无权操作该记录");
+                    ReturnCode r1 = new Meeting_MemberRegister().IsMyInvoice(billID) ? COSystemLib.DataSource.Execute(sql.ToString()) : new ReturnCode(-1, "无权操作该记录");
                     Response.Write("{value:" + r1.Code + ",Summary:" + r1.Summary + "}");
                     Response.End();
                 }
