@@ -65,6 +65,13 @@ namespace SelraTra
             userDT = cmBll.GetRegister_MemberByID(UserID);
             if (method == "save")
             {
+                // 已有文件的附件组只能是本会员自己的标志（LogoFileID）；后台登录不限
+                if (Session["UserID"] == null && new SystemFile().IfExistFile(Request.Form["FileLogo"]) && (userDT.Rows.Count == 0 || PublicFuction.CNullToInt64(userDT.Rows[0]["LogoFileID"]) != PublicFuction.CNullToInt64(Request.Form["FileLogo"])))
+                {
+                    Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new ReturnCode() { Code = -1, Summary = "无权操作该文件" }));
+                    Response.End();
+                    return;
+                }
 
                 ReturnE re = new ReturnE() { code = 200, message = "成功" };
                 System.Web.HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;

@@ -49,7 +49,7 @@ namespace Enterprise.Tests.Accounts
             }
         }
 
-        /// <summary>An upper-case image extension is taken, a name without one is refused, and two members' same-named logos stay apart.</summary>
+        /// <summary>An upper-case image extension is taken, a name without one is refused, two members' same-named logos stay apart, and one member cannot replace the other's.</summary>
         [Fact]
         public void UpperCaseImage_IsTaken_NoExtension_IsRefused_AndSameNamedLogosStayApart()
         {
@@ -69,6 +69,9 @@ namespace Enterprise.Tests.Accounts
                 Assert.Equal(100, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png1)["Code"]);
                 string otherId = c.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
                 Assert.Equal(100, (int)Upload(c, "SelraTra/PictureFile.aspx?method=save", "FileLogo", otherId, "logo.png", png2)["Code"]);
+                // the other member posting this member's logo group neither replaces its picture nor takes it; this member still replaces their own
+                Assert.Equal(-1, (int)Upload(c, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png2)["Code"]);
+                Assert.Equal(100, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo.png", png1)["Code"]);
 
                 foreach (var who in new[] { System.Tuple.Create(b, png1), System.Tuple.Create(c, png2) })
                 {
