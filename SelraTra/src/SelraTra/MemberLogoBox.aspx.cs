@@ -133,6 +133,13 @@ namespace SelraTra
                     message = sizeMessage + "。" + typeMessage,
                     summary = sizeMessage + "。" + typeMessage
                 };
+                //已有文件的附件组不是本次新取的组号（GetNewFileID），不替换；后台登录不限
+                if (Session["UserID"] == null && new SystemFile().IfExistFile(fileId)) return new ReturnE
+                {
+                    code = -1,
+                    message = "无权操作该文件",
+                    summary = "无权操作该文件"
+                };
 
                 //保证文件存放的虚拟目录和文件类型是有效
                 DataTable dtPath = new COSystemLib.Ado.SystemParamValue().SelectFilePath(2010);

@@ -63,6 +63,7 @@ namespace Enterprise.Tests.Accounts
 
                 string boxId = b.Ajax("SelraTra/", "SelraTra.MemberLogoBox", "GetNewFileID", new { });
                 Assert.Equal(200, (int)Upload(b, "SelraTra/MemberLogoBox.aspx?method=save", "PictureFile", boxId, "BOX.PNG", png1)["code"]);
+                Assert.Equal(-1, (int)Upload(c, "SelraTra/MemberLogoBox.aspx?method=save", "PictureFile", boxId, "box.png", png2)["code"]);
 
                 string logoId = b.Ajax("SelraTra/", "SelraTra.PictureFile", "uploadFile", new { });
                 Assert.Equal(-1, (int)Upload(b, "SelraTra/PictureFile.aspx?method=save", "FileLogo", logoId, "logo", png1)["Code"]);
