@@ -108,6 +108,9 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("100", System.Text.RegularExpressions.Regex.Match(answer, PageForm.Script(edit.Html, @"var r = /(.+?)/\.exec\(t\), done").Groups[1].Value).Groups[1].Value);
             PageForm.Script(edit.Html, @"alert\(done \? '删除成功'");
             Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE IsNull(Kind,0)=0 AND RegisterID=" + regId)));
+            using (var other = new Membership.Member(_site))
+                other.Get("SelraTra/Activity/ActivitySingUpInfo.aspx?method=del&ID=" + regId);
+            Assert.Equal(1L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + regId)));
             // another member opening this registration's 修改 does not see its people, and their save leaves them as they were
             using (var other = new Membership.Member(_site))
             {

@@ -78,6 +78,8 @@ namespace Enterprise.Tests.Meeting
             Assert.Equal("{\"status\":445}", f.SubmitForText());
             Assert.Equal("13800000009", MeetingSite.Sql(_site, "SELECT P.Mobile FROM Register_TrainingClassStudent T JOIN Register_Member P ON P.ID=T.MemberID WHERE T.MemberRegisterID=" + reg));
 
+            MeetingSite.NewMember(_site, "trY" + DateTime.Now.Ticks % 1000000).GetStringAsync(page + Call(list, "del") + reg).Wait();
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
             Assert.Contains("\"Code\":100", c.GetStringAsync(page + Call(list, "del") + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
@@ -108,6 +110,8 @@ namespace Enterprise.Tests.Meeting
             string reg = (string)old["ID"];
             Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=NewList&id=)").Groups[1].Value + reg).Result);
             Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=edit&ID=)").Groups[1].Value + reg).Result);
+            MeetingSite.NewMember(_site, "trX" + DateTime.Now.Ticks % 1000000).GetStringAsync(url + "?method=del&ID=" + reg).Wait();
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
             Assert.Contains("\"Code\":100", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=del&ID=)").Groups[1].Value + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
         }
