@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using Enterprise.Tests.Membership;
@@ -51,6 +53,14 @@ namespace Enterprise.Tests.Credit
                 Assert.Equal("{\"code\":100,\"id\":\"" + developId + "\"}", saved);
                 Assert.Equal(satisfied, m.Scalar("SELECT SatisfiedFile FROM Register_CompanyDeveloperInfo WHERE ID=@p0 AND CompanyCity='3301' AND MainBusiness=N'住宅物业'", developId));
                 Assert.Contains("value=\"之江物业\"", m.Get(url.Replace("CreditInfoAdd.aspx", reopen.Groups[2].Value) + Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(developId.ToString())))));
+
+                // 地址中带本会员的 ID：未登录的访客被送去登录，另一会员也不会因 jumptype 成为本会员或后台登录
+                string ownId = Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(m.ID.ToString())));
+                using (HttpClient visitor = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl) })
+                using (HttpResponseMessage r = visitor.GetAsync(url + "?resourceID=" + resource + "&UserID=" + ownId).Result)
+                    Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+                using (Member other = new Member(_site))
+                    Assert.DoesNotContain("之江物业", other.Get(url + "?resourceID=" + resource + "&jumptype=web&UserID=" + ownId));
 
                 // 我要修改: the declaration opens again by its activity and saves the change
                 long activity = Convert.ToInt64(m.Scalar("SELECT WebResourceActivityID FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId));

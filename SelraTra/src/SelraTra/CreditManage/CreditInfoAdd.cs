@@ -90,35 +90,10 @@ namespace SelraTra.CreditManage
         {
             string method = Request.QueryString["method"];
 
-            //获取WebUserId
-            string keyValue = RalleDex.SelraTra.Common.HelpFunction.DecodeBase64("utf-8", Request.QueryString["UserID"]);
-
+            //从用户工作台传过来的（jumptype），以本会话的后台登录进入；地址中的用户Id不作为登录身份写入SESSION
             if (!string.IsNullOrEmpty(Request.QueryString["jumptype"]))
             {
                 jumptype = Request.QueryString["jumptype"].ToString();
-                if (Session["UserID"] == null || !Session["UserID"].ToString().Equals(keyValue))
-                {
-
-                    if (keyValue != null)
-                    {
-                        Session["UserID"] = keyValue;
-
-                    }
-                }
-
-            }
-            else
-            {
-                if (Session["WEBUserID"] == null)
-                {
-
-                    if (keyValue != null)
-                    {
-                        Session["WEBUserID"] = keyValue;
-
-                    }
-                }
-
             }
 
 
