@@ -74,6 +74,12 @@ namespace Enterprise.Tests.Activity
             Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
             Assert.Equal("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId)));
             Assert.Contains("value=\"西湖区住建局\"", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyBusiness.aspx?ID=" + businessId).Result);
+
+            // another member saving with this filing's ID in the address leaves it as it was
+            string group = Convert.ToString(ActivitySite.Sql(_site, "SELECT ReportingFileID FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
+            ActivitySite.RegisterAndLogIn(_site, "thirdparty3");
+            Assert.Contains("记录不存在", SubmitInGroup("HzThirdPartyBusinessFile", "&ID=" + businessId, group, null, "EvaluateFullName", "别家单位"));
+            Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace SelraTra.ThirdParty
             string userID = Session["WEBUserID"].ToString();
             string requestType = Request.QueryString["method"];
             string jgID = Request.QueryString["ID"];
-            DataTable dt = thirdBll.GetThirdPartyBusinessEntityFile("  AND A.id=" + PublicFuction.CNullToInt64(jgID));
+            DataTable dt = thirdBll.GetThirdPartyBusinessEntityFile("  AND A.id=" + PublicFuction.CNullToInt64(jgID) + " AND A.MemberID=" + PublicFuction.CNullToInt64(userID));//只取本会员的业务备案
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
                 row = dt.Rows[0];
