@@ -68,6 +68,8 @@ namespace Enterprise.Tests.Activity
             {
                 other.Post("SelraTra/Appraise/IntegrityActivity.aspx?method=saveHonor", "id", honourId.ToString(), "respectname", "别家荣誉");
                 other.Post("SelraTra/Appraise/IntegrityActivity.aspx?method=delHonor", "id", honourId.ToString());
+                // nor does the application's 下载 link give it the application
+                Assert.Contains("未授权操作", other.Get(DownloadLink(activityId, "Integrity")));
             }
             Assert.Equal("优秀企业", ActivitySite.Sql(_site, "SELECT respectname FROM Register_IntegrityHonor WHERE ID=" + honourId));
 

@@ -18,6 +18,14 @@ namespace RalleDex.SelraTra.Appraise
         protected void Page_Load(object sender, EventArgs e)
         {
             string id = this.Request.QueryString["id"];
+            //会员只能下载自己的申报（后台登录的除外）
+            DataTable own = new RegisterManager.Activity.WebResourceActivity().Get(PublicFuction.CNullToInt64(id));
+            if (this.Session["UserID"] == null && (own.Rows.Count == 0 || this.Session["WEBUserID"] == null || PublicFuction.CNullToStr(own.Rows[0]["MemberID"]) != this.Session["WEBUserID"].ToString()))
+            {
+                base.Response.Write("<script type='text/javascript'>alert('未授权操作')</script>");
+                base.Response.End();
+                return;
+            }
             switch (this.Request.QueryString["method"])
             {
                 case "Community":
