@@ -109,6 +109,12 @@ namespace Enterprise.Tests.Credit
             // 地址中带别的会员的 ID，页面仍是本会员的，本会话也不会换成那个会员
             CreditSite other = new CreditSite(_site, "zjrecord2");
             Assert.Contains("id=\"UserID\" value=\"" + member.MemberID + "\"", member.Get("SelraTra/CreditManage/NegativeInfo.aspx?developId=" + B64(developId) + "&UserID=" + B64(other.MemberID)));
+            // 别的会员带这份申报的编号保存优良信息，申报的记录不变
+            Assert.Contains("无权操作该记录", Ajax(other, "ExcellentInfo", "SaveInfo", new
+            {
+                SaveString = "type1_1000_Type=01|type1_1000_DetailType=01|type1_1000_Remark=%u522B%u5BB6", DevelopID = developId, type = "1", CheckType = "", UserID = member.MemberID, jumpType = ""
+            }));
+            Assert.Equal("市优秀", member.Scalar("SELECT Remark FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=1", developId));
 
             // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);

@@ -721,7 +721,13 @@ namespace RalleDex.SelraTra.CreditManage
             UserID = PublicFuction.CNullToStr(jumpType == "web" ? Session["UserID"] : Session["WEBUserID"]);
             this.UserID = UserID;
             string sqlDevelopID = EscapeSql(DevelopID);
-            DataTable dtR = new RegisterCreditInfo().QueryResourceInfo(" and a.ID = '" + sqlDevelopID + "'");//判断是否是监管人员修改自己添加的数据
+            DataTable dtR = new RegisterCreditInfo().QueryResourceInfo(" and a.ID = '" + sqlDevelopID + "'");//会员只能改自己的申报（审核员 jumptype=web 除外）
+            if (dtR.Rows.Count == 0 || jumpType != "web" && PublicFuction.CNullToStr(dtR.Rows[0]["MemberID"]) != UserID)
+            {
+                returnCode.Code = -1;
+                returnCode.Summary = "无权操作该记录";
+                return PublicFunction.escape(PublicFunction.Code2Json(returnCode));
+            }
 
             string strSql = string.Empty;
             ArrayList lisArrayList = new ArrayList();
