@@ -35,6 +35,14 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("湖滨花园", member.Get(ajax + "GetProjects&type=projectFirstCheck&viewType=&userId=" + reviewer + "&developId=" + developId));
             Assert.Contains("\"result\":true", member.Get(ajax + "PassProjectItem&passType=0&type=projectFirstCheck&id=" + projectId + "&userId=" + reviewer + "&developId=" + developId));
             Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT status FROM Register_CompanyProject WHERE ID=@p0", projectId)));
+            // 信用平台的审核与公示取后台登录的审核员：会员这一会话带着审核员的编号，项目、申报都不变
+            const string platform = "SelraTra/NorsalixCreditPlatform/AjaxProject.aspx?method=";
+            Assert.Contains("\"result\":false", member.Get(platform + "PassProjectItem&passType=1&type=projectFirstCheck&id=" + projectId + "&userId=" + reviewer + "&developId=" + developId));
+            Assert.Contains("\"result\":false", member.Get(platform + "CheckPass&status=4&AuditRemark=&type=projectFirstCheck&userId=" + reviewer + "&developId=" + developId));
+            Assert.Contains("\"result\":false", member.Get(platform + "PublishInfo&publishState=1&userId=" + reviewer + "&developId=" + developId));
+            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT status FROM Register_CompanyProject WHERE ID=@p0", projectId)));
+            Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
+            Assert.Equal(2, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_WebResourceActivity WHERE ID=@p0", activityId)));
 
             // 不是审核员的不能审核
             Assert.Contains("\"result\":false", member.Get(ajax + "CheckPass&status=3&AuditRemark=&type=projectFirstCheck&userId=999&developId=" + developId));

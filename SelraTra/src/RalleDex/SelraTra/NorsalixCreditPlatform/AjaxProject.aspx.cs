@@ -289,10 +289,17 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
 
             string id = Request["id"];
             string passType = Request["passType"];
-            string userId = Request["userId"];
+            string userId = PublicFuction.CNullToStr(Session["UserID"]);//审核人是后台登录的审核员
             string developId = Request["developId"];
             string type = Request["type"];
             int returnProCode = 0;
+            if (string.IsNullOrEmpty(developBll.GetCheckerName(userId)))
+            {
+                mc.result = false;
+                mc.message = "该条项目记录审核失败！";
+                Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(mc));
+                return;
+            }
 
             ParameterList paramList = new ParameterList();
             paramList.addParameter("@userId", SqlDbType.Int, 32, userId);
@@ -733,7 +740,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
         {
             String[] typeArray = new String[] { "项目审核未通过", "项目审核已通过", "", "区县审核通过", "区县审核未通过", "市级审核通过", "市级审核未通过", "省级未通过" };
             MsgClass mc = new MsgClass { result = true, message = "成功!" };
-            String userID = Request["userId"];
+            String userID = PublicFuction.CNullToStr(Session["UserID"]);//审核人是后台登录的审核员
             String developId = Request["developId"];
             String type = Request["type"];
             int status = int.Parse(Request["status"].ToString());
@@ -872,8 +879,8 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             MsgClass mc = new MsgClass { result = true, message = "操作成功!" };
             string publishState = PublicFuction.CNullToStr(Request["publishState"]);
             string developId = PublicFuction.CNullToStr(Request["developId"]);
-            string userId = PublicFuction.CNullToStr(Request["userId"]);
-            if (!string.IsNullOrEmpty(publishState))
+            string userId = PublicFuction.CNullToStr(Session["UserID"]);//公示人是后台登录的审核员
+            if (!string.IsNullOrEmpty(publishState) && !string.IsNullOrEmpty(developBll.GetCheckerName(userId)))
             {
                 ReturnCode rc = developBll.PublishInfo(userId, developId, publishState, "single","");
                 if (rc.Code != ReturnCode.Success)
