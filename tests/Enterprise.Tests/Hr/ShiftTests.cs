@@ -63,6 +63,19 @@ namespace Enterprise.Tests.Hr
         }
 
         [Fact]
+        public void ShiftEditedFieldByFieldKeepsWhatWasTyped()
+        {
+            WorkClass wc = new WorkClass();
+            Success(wc.Add("", "单改班己", "己", "07:30", "16:30", "", "", "", "", "1", "1", "", "3"));
+            string id = Rows("Select ID From HR_WorkClass Where ClassName=N'单改班己'").Rows[0][0].ToString();
+            Success(wc.Edit("", "单改班己", "己", "08:00", "17:00", "", "", "", "", "1", "1", "can't swap", "3", id));
+            DataRow r = Rows("Select * From HR_WorkClass Where ID=" + id).Rows[0];
+            Assert.Equal("08:00", r["OnTime1"]);
+            Assert.Equal("17:00", r["OffTime1"]);
+            Assert.Equal("can't swap", r["Remark"]);
+        }
+
+        [Fact]
         public void SchedulingByCycleForSeveralEmployeesKeepsRestDays()
         {
             long early = AddClass("早班乙", "07:00", "15:00");

@@ -384,12 +384,28 @@ Order By T.RowIndex
             try
             {
                 string Sql = "UPDATE HR_WorkClass SET  \n" + 
-                                                  "ClassID = " + ClassID  + ",ClassName = " + ClassName + ",ClassShortName = " + 
-                                                ClassShortName + ",OnTime1 = " + OnTime1  + ",OffTime1 = " + OffTime1 + ",OnTime2\t = " + OnTime2  + 
-                                                ",OffTime2 = " + OffTime2 + ",OnTime3\t = " + OnTime3 + ",OffTime3 = " + OffTime3  + ",RestTime = " + 
-                                                RestTime + ",WorkCheckID = " + WorkCheckID  +",PostID = " + PostID + ",UpdateDate = getdate() ,UpdateUserID = " + HttpContext.Current.Session["UserID"].ToString() + 
-                                                ",Remark  = " + Remark  + "\n FROM HR_WorkClass  WHERE ID = " + ID;
-                 r = DataSource.Execute(Sql,null);
+                                                  "ClassID = @ClassID,ClassName = @ClassName,ClassShortName = " + 
+                                                "@ClassShortName,OnTime1 = @OnTime1,OffTime1 = @OffTime1,OnTime2\t = @OnTime2" + 
+                                                ",OffTime2 = @OffTime2,OnTime3\t = @OnTime3,OffTime3 = @OffTime3,RestTime = " + 
+                                                "@RestTime,WorkCheckID = @WorkCheckID,PostID = @PostID,UpdateDate = getdate() ,UpdateUserID = @UpdateUserID" + 
+                                                ",Remark  = @Remark\n FROM HR_WorkClass  WHERE ID = @ID";
+                 ParameterList pl = new ParameterList();
+                 pl.addParameter("@ClassID", ClassID);
+                 pl.addParameter("@ClassName", ClassName);
+                 pl.addParameter("@ClassShortName", ClassShortName);
+                 pl.addParameter("@OnTime1", OnTime1);
+                 pl.addParameter("@OffTime1", OffTime1);
+                 pl.addParameter("@OnTime2", OnTime2);
+                 pl.addParameter("@OffTime2", OffTime2);
+                 pl.addParameter("@OnTime3", OnTime3);
+                 pl.addParameter("@OffTime3", OffTime3);
+                 pl.addParameter("@RestTime", RestTime);
+                 pl.addParameter("@WorkCheckID", WorkCheckID);
+                 pl.addParameter("@PostID", PostID);
+                 pl.addParameter("@UpdateUserID", SqlDbType.BigInt, 0, HttpContext.Current.Session["UserID"].ToString());
+                 pl.addParameter("@Remark", Remark);
+                 pl.addParameter("@ID", SqlDbType.BigInt, 0, ID);
+                 r = DataSource.Execute(Sql,pl);
             }
             catch (Exception e)
             {
