@@ -82,7 +82,10 @@ namespace Enterprise.Tests.Meeting
                 // the people as the script sends them: every field of the people table, name and value by a tab
                 PageForm.Script(f.Html, "getElementById\\('students'\\).querySelectorAll\\('input,select'\\)[\\s\\S]*?a.push\\(els\\[i\\].name \\+ '\\\\t' \\+ els\\[i\\].value\\)");
                 string people = string.Join("㊣", f.Doc.DocumentNode.SelectNodes("//tbody[@id='students']//*[@name]").Select(n => n.GetAttributeValue("name", "") + "\t" + f[n.GetAttributeValue("name", "")]));
-                Assert.Contains("value:0", MeetingSite.AjaxForm(co.Client, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", people));
+                // the QR codes go only into a folder of the site, whatever folder the call names
+                string elsewhere = Path.Combine(Path.GetTempPath(), "qr" + DateTime.Now.Ticks) + Path.DirectorySeparatorChar;
+                Assert.Contains("value:0", MeetingSite.AjaxForm(co.Client, f, "TrainingClassRegister", "TrainingClassID", m[1] + "", "StudentID", people, "QRCodeSaveDir", elsewhere));
+                Assert.False(Directory.Exists(elsewhere));
                 Assert.Equal("乙一", MeetingSite.Sql(_site, "SELECT P.MemberName FROM Register_Meeting_TrainingClassStudent T INNER JOIN Register_Member P ON P.ID=T.MemberID INNER JOIN Register_Meeting_MemberRegister M ON M.ID=T.MemberRegisterID WHERE M.ResourceID=" + m[0] + " AND P.RegisterID='110101199202023456'"));
             }
         }

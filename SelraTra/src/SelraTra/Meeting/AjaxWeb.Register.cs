@@ -229,6 +229,11 @@ namespace SelraTra.Meeting
 
         private void GenerateCode(DataTable dt, string QRCodeSaveDir)
         {
+            //二维码只存放在网站目录之内
+            if (!Common.Util.IsUnderFolder(HttpContext.Current.Request.PhysicalApplicationPath, QRCodeSaveDir))
+            {
+                return;
+            }
             if (!System.IO.Directory.Exists(QRCodeSaveDir))
             {
                 System.IO.Directory.CreateDirectory(QRCodeSaveDir);
