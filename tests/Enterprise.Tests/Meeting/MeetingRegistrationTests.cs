@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -183,8 +184,10 @@ namespace Enterprise.Tests.Meeting
             f.Set("IsHotel", "1").Set("HotelID", hotel).Set("StandNum", "3").Set("Days", "1").Set("DateList", night + ",3,0#");
             string[][] people = { Person("赵六", "13700000001"), Person("钱七", "13700000002") };
             Assert.StartsWith("{value:-1,", MeetingSite.Register(f, m[1], people, Invoice)); // one standard room holds two people
-            f.Set("StandNum", "2").Set("DateList", night + ",2,0#");
+            string elsewhere = Path.Combine(Path.GetTempPath(), "qr" + DateTime.Now.Ticks) + Path.DirectorySeparatorChar;
+            f.Set("StandNum", "2").Set("DateList", night + ",2,0#").Set("QRCodeSaveDir", elsewhere);
             Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], people, Invoice));
+            Assert.False(Directory.Exists(elsewhere)); // the QR codes go only into a folder of the site
 
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             Assert.Contains("selected  >会议酒店", c.GetStringAsync("SelraTra/Meeting/MeetingInfoV2.aspx?method=edit&cid=" + reg).Result);
@@ -246,7 +249,11 @@ namespace Enterprise.Tests.Meeting
             long[] m = MeetingSite.AddMeeting(_site, "会议" + page, 10);
             HttpClient c = MeetingSite.NewMember(_site, "m" + page.Length + DateTime.Now.Ticks % 1000000);
             PageForm f = MeetingSite.RegisterForm(c, page, m[0]);
+            // the QR codes go only into a folder of the site, whatever folder the form names
+            string elsewhere = Path.Combine(Path.GetTempPath(), "qr" + DateTime.Now.Ticks) + Path.DirectorySeparatorChar;
+            f.Set("QRCodeSaveDir", elsewhere);
             Assert.StartsWith("{value:0,", MeetingSite.Register(f, m[1], new[] { Person("张三", "13800000001") }, Invoice));
+            Assert.False(Directory.Exists(elsewhere));
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT MAX(ID) FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             bool invoices = page != "ZzsMeetingInfo"; // that form takes no invoices
             if (invoices)

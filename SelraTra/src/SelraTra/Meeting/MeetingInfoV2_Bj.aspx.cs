@@ -816,6 +816,11 @@ protected string method ="";
         /// <param name="dt">从数据库返回来的会员资料组</param>
         private void GenerateCode(DataTable dt, string QRCodeSaveDir)
         {
+            //二维码只存放在网站目录之内
+            if (!SelraTra.Common.Util.IsUnderFolder(Request.PhysicalApplicationPath, QRCodeSaveDir))
+            {
+                return;
+            }
             //如果目录不存在的话则创建目录
             if (!Directory.Exists(QRCodeSaveDir))
             {

@@ -1086,6 +1086,11 @@ namespace SelraTra.Meeting
         /// <param name="QRCodeSaveDir"></param>
         private void GenerateCode(DataTable dt, string QRCodeSaveDir)
         {
+            //二维码只存放在网站目录之内
+            if (!SelraTra.Common.Util.IsUnderFolder(Request.PhysicalApplicationPath, QRCodeSaveDir))
+            {
+                return;
+            }
             if (!Directory.Exists(QRCodeSaveDir))
             {
                 Directory.CreateDirectory(QRCodeSaveDir);
