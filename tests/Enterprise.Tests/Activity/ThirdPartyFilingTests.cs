@@ -80,6 +80,7 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "thirdparty3");
             Assert.Contains("记录不存在", SubmitInGroup("HzThirdPartyBusinessFile", "&ID=" + businessId, group, null, "EvaluateFullName", "别家单位"));
             Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
+            Assert.DoesNotContain("西湖区住建局", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyBusiness.aspx?ID=" + businessId).Result);
         }
     }
 }

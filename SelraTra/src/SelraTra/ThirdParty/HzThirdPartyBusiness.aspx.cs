@@ -102,7 +102,7 @@ namespace SelraTra.ThirdParty
             if (Request.QueryString["isAdmin"] == "1")
                 id = Request.Form["ID"];
             DataTable dt = thirdBll.GetThirdPartyBusinessByID(id);//根据企业ID
-            if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
+            if (dt != null && dt.Rows != null && dt.Rows.Count > 0 && (Session["UserID"] != null || PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) == userID))//会员只看本会员的业务备案
             {
                 row = dt.Rows[0];
                 isGet = true;
