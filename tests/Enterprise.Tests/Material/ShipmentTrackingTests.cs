@@ -27,6 +27,13 @@ namespace Enterprise.Tests.Material
             Assert.Contains("2024年会刊", list);
             Assert.Contains("SF1234567890", list);
             Assert.DoesNotContain("别家的邮件", list);
+            // 地址中换成另一会员的会员号，列出的仍是本会员的邮件
+            CreditSite other = new CreditSite(_site, "mail2");
+            member.Scalar("INSERT INTO Register_ExpressRecord (MemberID,Title,ExpressNo,SendDate) VALUES (@p0,N'另一会员的会刊','ZT222','2024-05-07')", other.MemberID);
+            Assert.Contains("另一会员的会刊", other.Get("SelraTra/Material/MailList.aspx?id=" + other.MemberID));
+            list = member.Get("SelraTra/Material/MailList.aspx?id=" + other.MemberID);
+            Assert.Contains("SF1234567890", list);
+            Assert.DoesNotContain("另一会员的会刊", list);
 
             string detail = member.Get("SelraTra/Material/MailDetail.aspx?id=" + id);
             Assert.Contains("SF1234567890", detail);

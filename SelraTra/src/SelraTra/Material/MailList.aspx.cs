@@ -18,7 +18,7 @@ namespace SelraTra.Material
         protected void Page_Load(object sender, EventArgs e)
         {
             LeftMenu1.MemberServices = base.MemberServices;
-            id = Request.QueryString["id"];
+            id = Session["UserID"] == null ? WEBUserID : Request.QueryString["id"];    //会员只看自己的邮件记录，后台登录可看地址中的会员
             if (!IsPostBack)
             {
                 this.BindMailList();
