@@ -57,6 +57,22 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>ids（逗号分隔的记录号）中属于微信用户 weChatId 所对应会员的记录号，逗号分隔</summary>
+        public string GetWeChatExpressIDs(string ids, string weChatId)
+        {
+            DataTable dt = new DataTable();
+            string list = IdList(ids);
+            if (list.Length > 0 && !string.IsNullOrEmpty(weChatId))
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@WeChatID", weChatId);
+                DataSource.Query("Select E.ID From Register_ExpressRecord E Inner Join Register_Member M On M.ID=E.MemberID Where M.WeChatID=@WeChatID And E.ID In (" + list + ") Order By E.ID", pl, dt);
+            }
+            List<string> own = new List<string>();
+            foreach (DataRow dr in dt.Rows) own.Add(PublicFuction.CNullToStr(dr["ID"]));
+            return string.Join(",", own);
+        }
+
         /// <summary>逗号分隔的号码，只留数字</summary>
         private static string IdList(string ids)
         {

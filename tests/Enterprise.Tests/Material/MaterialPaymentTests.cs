@@ -81,7 +81,13 @@ namespace Enterprise.Tests.Material
         [Fact]
         public void Mobile_VariantPagesShowMaterialAndParcels()
         {
-            HttpClient c = NewClient(_site);
+            // the phone is a WeChat user whose member the parcels are mailed to
+            string wxid = "o" + Guid.NewGuid().ToString("N");
+            CookieContainer jar = new CookieContainer();
+            jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", wxid));
+            HttpClient c = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl) };
+            long member = Login(_site, NewClient(_site));
+            Sql(_site, "UPDATE Register_Member SET WeChatID=@p0 WHERE ID=@p1", wxid, member);
             long mid = AddMaterial(_site, "手机资料变体", 60);
             Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBook.aspx?ID=" + mid));
             Assert.Contains("手机资料变体", Get(c, "Mobile/Material/MaterialBookInfo.aspx?ID=" + mid));
@@ -89,10 +95,20 @@ namespace Enterprise.Tests.Material
             using (HttpResponseMessage r = NewClient(_site).GetAsync("Mobile/Material/MaterialPhoneBook.aspx?ID=" + mid).Result)
                 Assert.Contains("/Mobile/MainPhone/PhoneAppid.aspx?purl=", r.Headers.Location.ToString());
             long express = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, SendDate, SendName, AcceptName, AcceptAddress, Content)
-                VALUES (1, '资料', 'YT7788', '圆通', '2026-02-01', '协会', '赵六', '某路2号', ''); SELECT SCOPE_IDENTITY()").Rows[0][0]);
+                VALUES (@p0, '资料', 'YT7788', '圆通', '2026-02-01', '协会', '赵六', '某路2号', ''); SELECT SCOPE_IDENTITY()", member).Rows[0][0]);
             string detail = Get(c, "Mobile/Material/MaterialBookExpress.aspx?CType=2&IDS=" + express);
             Assert.Contains("YT7788", detail);
             Assert.Contains("2026-02-01", detail);
+            // another member's parcel named beside it in the link is not shown
+            long others = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, SendDate, SendName, AcceptName, AcceptAddress, Content)
+                VALUES (@p0, '资料', 'YT9900', '圆通', '2026-02-02', '协会', '钱七', '某路9号', ''); SELECT SCOPE_IDENTITY()", Login(_site, NewClient(_site))).Rows[0][0]);
+            foreach (string type in new[] { "2", "1" })
+            {
+                detail = Get(c, "Mobile/Material/MaterialBookExpress.aspx?CType=" + type + "&IDS=" + express + "," + others);
+                Assert.Contains("YT7788", detail);
+                Assert.DoesNotContain("YT9900", detail);
+                Assert.DoesNotContain("某路9号", detail);
+            }
         }
 
         [Fact]

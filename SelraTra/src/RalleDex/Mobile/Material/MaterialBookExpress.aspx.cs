@@ -17,6 +17,9 @@ namespace RalleDex.Mobile.Material
             System.Text.StringBuilder strBuild = new System.Text.StringBuilder();
             string CType = PublicFunction.unescape(Request["CType"]);
             string IDS = PublicFunction.unescape(Request["IDS"]);
+            string wxid = PublicFuction.CNullToStr(Session["WXID"]);
+            if (wxid != "" || Session["UserID"] == null)//微信用户（PhoneAppid登录）只看本人的快递，后台登录不限
+                IDS = ord.GetWeChatExpressIDs(IDS, wxid);
             if (!string.IsNullOrEmpty(IDS))
             {
                 if(CType=="2")//资质
