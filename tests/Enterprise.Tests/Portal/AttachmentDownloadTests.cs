@@ -151,6 +151,27 @@ namespace Enterprise.Tests.Portal
             PageForm form = PageForm.Get(_site.Client, GroupPage + "1", "//form[input[@value='downloadwebservicesfile']]");
             using (HttpResponseMessage r = form.Set("FileName", "c1.wav").Set("UserPath", "u7").Submit())
                 Assert.Equal("recording", r.Content.ReadAsStringAsync().Result);
+
+            // a recording named by its address goes there only when the address is this site's
+            string own = _site.BaseUrl + "App_Data/BPMRecord/u7/c1.wav", elsewhere = "http://records.example.org/u7/c1.wav";
+            using (HttpResponseMessage r = form.Set("FileName", own).Submit())
+                Assert.Equal(own, r.Headers.Location.AbsoluteUri);
+            using (HttpResponseMessage r = form.Set("FileName", elsewhere).Submit())
+            {
+                Assert.Null(r.Headers.Location);
+                Assert.Contains("录音文件不存在", r.Content.ReadAsStringAsync().Result);
+            }
+            using (var member = new Member(_site))
+            {
+                string down = "SystemManager/system/downLoad.aspx?Action=downloadwebservicesfile&FileName=";
+                using (HttpResponseMessage r = member.Client.GetAsync(down + Uri.EscapeDataString(own)).Result)
+                    Assert.Equal(own, r.Headers.Location.AbsoluteUri);
+                using (HttpResponseMessage r = member.Client.GetAsync(down + Uri.EscapeDataString(elsewhere)).Result)
+                {
+                    Assert.Null(r.Headers.Location);
+                    Assert.Contains("录音文件不存在", r.Content.ReadAsStringAsync().Result);
+                }
+            }
         }
     }
 }

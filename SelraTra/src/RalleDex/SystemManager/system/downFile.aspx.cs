@@ -416,7 +416,11 @@ namespace RalleDex.SystemManager.system
 
                 if (FileName.ToUpper().StartsWith("HTTP://"))
                 {
-                    Response.Redirect(FileName);
+                    Uri target;
+                    if (Uri.TryCreate(FileName, UriKind.Absolute, out target) && string.Equals(target.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))//只转到本站的地址
+                        Response.Redirect(FileName);
+                    else
+                        Response.Write("抱歉,录音文件不存在!文件名:" + HttpUtility.HtmlEncode(FileName));
                 }
                 else
                 {

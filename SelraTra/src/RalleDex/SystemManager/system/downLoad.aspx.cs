@@ -442,7 +442,11 @@ namespace RalleDex.SystemManager.system
             {
                 if (filename.ToUpper().StartsWith("HTTP://"))
                 {
-                    Response.Redirect(filename);
+                    Uri target;
+                    if (Uri.TryCreate(filename, UriKind.Absolute, out target) && string.Equals(target.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase))//只转到本站的地址
+                        Response.Redirect(filename);
+                    else
+                        Response.Write("抱歉,录音文件不存在!文件名:" + HttpUtility.HtmlEncode(filename));
                 }
                 else
                 {
