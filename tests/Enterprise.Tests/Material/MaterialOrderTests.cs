@@ -25,7 +25,7 @@ namespace Enterprise.Tests.Material
             Assert.Contains("物业管理年鉴", member.Get("SelraTra/Material/Default.aspx"));
 
             PageForm order = MaterialSite.BookForm(member.Client, "SelraTra/Material/MaterialBookNews.aspx?mid=" + mid, "txtCompanyName", "西湖物业", "txtContactName", "张三",
-                "txtMobile", "13800000000", "Num", "2", "MailType1", "2", "MailContactName", "张三", "MailAddress", "杭州市西湖区", "rdoIsBill", "1", "BillTitle", "西湖物业有限公司");
+                "txtMobile", "13800000000", "Num", "2", "SelMoth111", "2024年\"一月\"", "MailType1", "2", "MailContactName", "张三", "MailAddress", "杭州市西湖区", "rdoIsBill", "1", "BillTitle", "西湖物业有限公司");
             Assert.Contains("\"result\":100", order.SubmitForText());
             string bid = member.Scalar("SELECT ID FROM Register_MaterialOrderBook WHERE MemberID=@p0", member.MemberID).ToString();
             Assert.Equal(250m, Convert.ToDecimal(member.Scalar("SELECT PayPrice FROM Register_MaterialOrderBook WHERE ID=@p0", bid)));
@@ -37,6 +37,8 @@ namespace Enterprise.Tests.Material
             string view = member.Get("SelraTra/Material/" + PageForm.Script(list, "location = \"(MaterialBookNews.aspx\\?mid=)\"").Groups[1].Value + mid + "&bid=" + bid);
             Assert.Contains("2024-12", view);
             Assert.Contains("杭州市西湖区", view);
+            // 征订期中带引号，页面脚本里的书单照样是所填的
+            Assert.Equal("2024年\"一月\"", (string)Newtonsoft.Json.Linq.JArray.Parse(PageForm.Script(view, @"BookList = (\[.*?\]), BillList").Groups[1].Value)[0]["Item"][0]["SMoth"]);
 
             // 确认缴费后不能删除
             string detail = "SelraTra/Material/MaterialDetail.aspx?id=" + mid;
