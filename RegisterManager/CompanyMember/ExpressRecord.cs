@@ -57,6 +57,22 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>ids（逗号分隔的记录号）中寄给会员 memberId 的记录号，逗号分隔</summary>
+        public string GetMemberExpressIDs(string ids, string memberId)
+        {
+            DataTable dt = new DataTable();
+            string list = IdList(ids);
+            if (list.Length > 0)
+            {
+                ParameterList pl = new ParameterList();
+                pl.addParameter("@MemberID", PublicFuction.CNullToInt64(memberId));
+                DataSource.Query("Select ID From Register_ExpressRecord Where MemberID=@MemberID And ID In (" + list + ") Order By ID", pl, dt);
+            }
+            List<string> own = new List<string>();
+            foreach (DataRow dr in dt.Rows) own.Add(PublicFuction.CNullToStr(dr["ID"]));
+            return string.Join(",", own);
+        }
+
         /// <summary>ids（逗号分隔的记录号）中属于微信用户 weChatId 所对应会员的记录号，逗号分隔</summary>
         public string GetWeChatExpressIDs(string ids, string weChatId)
         {

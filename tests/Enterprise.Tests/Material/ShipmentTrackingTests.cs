@@ -39,6 +39,10 @@ namespace Enterprise.Tests.Material
             Assert.Contains("SF1234567890", detail);
             Assert.Contains("杭州市西湖区", detail);
             Assert.Contains("协会秘书处", detail);
+            // 地址中换成另一会员的邮件记录号，看不到那件邮件
+            string othersId = member.Scalar("SELECT ID FROM Register_ExpressRecord WHERE ExpressNo='ZT222' AND MemberID=@p0", other.MemberID).ToString();
+            Assert.Contains("ZT222", other.Get("SelraTra/Material/MailDetail.aspx?id=" + othersId));
+            Assert.DoesNotContain("ZT222", member.Get("SelraTra/Material/MailDetail.aspx?id=" + othersId));
         }
     }
 }

@@ -22,6 +22,7 @@ namespace SelraTra.Material
             ExpressRecord record = new ExpressRecord();
             StringBuilder contentBuilder = new StringBuilder();
             string id = PublicFunction.unescape(Request.QueryString["id"]);
+            if (Session["UserID"] == null) id = record.GetMemberExpressIDs(id, WEBUserID);    //会员只看寄给自己的邮件，后台登录不限
             if (!string.IsNullOrEmpty(id))
             {
                 if (base.RegType == 4)
