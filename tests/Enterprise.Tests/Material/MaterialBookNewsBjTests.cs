@@ -38,7 +38,7 @@ namespace Enterprise.Tests.Material
                 form.Set("rdoMaterialType", "1").Set("txtCompanyName", "京城物业").Set("txtContactName", "王五").Set("txtMobile", "13800000006");
 
                 string books = "<Root><Items><MailType>2</MailType><MailPrice>10</MailPrice><ContactName>王五</ContactName><MailAddress>北京市朝阳区</MailAddress>"
-                    + "<Item><Book SMoth=\"2026-01\" EMoth=\"2026-12\" BookNum=\"1\" BookSum=\"0.00\" /></Item></Items></Root>";
+                    + "<Item><Book SMoth=\"2026年&quot;一月&quot;\" EMoth=\"2026-12\" BookNum=\"1\" BookSum=\"0.00\" /></Item></Items></Root>";
                 List<KeyValuePair<string, string>> post = names.Select(n => new KeyValuePair<string, string>(n, form[n] ?? "")).ToList();
                 post.Add(new KeyValuePair<string, string>("BookNum", "1"));
                 post.Add(new KeyValuePair<string, string>("PayPrice", "10.00"));
@@ -53,6 +53,8 @@ namespace Enterprise.Tests.Material
                 string again = member.Get("SelraTra/Material/MaterialBookNews_BJ.aspx?mid=" + mid + "&bid=" + order["ID"]);
                 Assert.Contains("北京市朝阳区", again);
                 Assert.Contains("value=\"京城物业\"", again);
+                // 征订期中带引号，页面脚本里的书单照样是所填的
+                Assert.Equal("2026年\"一月\"", (string)Newtonsoft.Json.Linq.JArray.Parse(PageForm.Script(again, @"BookList = (\[.*?\]), BillList").Groups[1].Value)[0]["Item"][0]["SMoth"]);
             }
             finally
             {
