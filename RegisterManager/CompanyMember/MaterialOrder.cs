@@ -30,13 +30,14 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
-        /// <summary>取一张征订单（带资料名称）</summary>
+        /// <summary>取一张征订单（带资料名称；ExpSum 为 ExpressID 所列的快递单数）</summary>
         public DataTable GetMaterialOrderBookByID(string id)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", PublicFuction.CNullToInt64(id));
             DataTable dt = new DataTable();
-            DataSource.Query(@"Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,A.Postage,A.PostType,C.CompanyName SCompanyName
+            DataSource.Query(@"Select B.*,A.MaterialName,A.MaterialTitle,A.UnitPrice,A.Postage,A.PostType,C.CompanyName SCompanyName,
+                               (Select Count(1) From Register_ExpressRecord E Where ','+B.ExpressID+',' Like '%,'+Cast(E.ID As nvarchar(20))+',%') ExpSum
                                From Register_MaterialOrderBook B
                                Left Join Register_MaterialOrder A On A.ID=B.MaterialOrderID
                                Left Join Register_CompanyMember C On C.MemberID=B.MemberID

@@ -126,7 +126,14 @@ namespace Enterprise.Tests.Material
             CookieContainer jar = new CookieContainer();
             jar.Add(new Uri(_site.BaseUrl), new Cookie("WeChatOAuthUser", wxid));
             HttpClient own = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl) };
-            Assert.Contains("_page.jump('", open(own));
+            string bid = Regex.Match(open(own), "_page.jump\\('([^']*)'").Groups[1].Value;
+            // the order opens on the phone; once sent, its 查看快递信息 button leads to the order's parcel
+            long parcel = Convert.ToInt64(Sql(_site, @"INSERT INTO Register_ExpressRecord (MemberID, Title, ExpressNo, ExpressCompany, SendDate, SendName, AcceptName, AcceptAddress, Content)
+                VALUES (@p0, '资料', 'SF5566', '顺丰', '2026-03-01', '协会', '孙八', '某路5号', ''); SELECT SCOPE_IDENTITY()", member).Rows[0][0]);
+            Sql(_site, "UPDATE Register_MaterialOrderBook SET SendStatus=1, ExpressID=@p0 WHERE MemberID=@p1", parcel.ToString(), member);
+            string show = Get(own, "Mobile/Material/MaterialBookShow.aspx?ID=" + mid + "&BID=" + Uri.EscapeDataString(bid));
+            Assert.Contains("查看快递信息", show);
+            Assert.Contains("SF5566", Get(own, "Mobile/Material/MaterialBookExpress.aspx?IDS=" + Regex.Match(show, "id=\"hidExpressID\"[^>]*value=\"([^\"]*)\"").Groups[1].Value));
             // another phone opening the same link signs in as its own WeChat user and sees the material only
             string html = open(NewClient(_site));
             Assert.Contains("手机订阅明细", html);

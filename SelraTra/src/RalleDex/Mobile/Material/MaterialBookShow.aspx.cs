@@ -96,7 +96,7 @@ namespace RalleDex.Mobile.Material
                     if (PublicFuction.CNullToInt(row["ExpSum"]) > 0) {
                         btnsend.InnerText = "查看快递信息";
                         btnsend.Disabled = false;
-                        hidExpressID.Value = PublicFuction.CNullToStr(row["ID"]);
+                        hidExpressID.Value = PublicFuction.CNullToStr(row["ExpressID"]);
                     }
                     if (PayStatus == 3)
                     {
