@@ -84,10 +84,17 @@ namespace Enterprise.Tests.Activity
             ActivitySite.RegisterAndLogIn(_site, "owner" + resourceId);
             ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save", new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "甲物业" } });
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId));
+            long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));
+            Assert.StartsWith("{\"Code\":100,", ActivitySite.Post(_site, "SelraTra/Review/ProjectItems.aspx?method=save", new Dictionary<string, string> { { "developId", developId.ToString() }, { "ProjectName", "甲花园" }, { "PropertyType", "1" }, { "buildArea", "100" } }));
+            long projectId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyProject WHERE developId=" + developId));
 
             ActivitySite.RegisterAndLogIn(_site, "other" + resourceId);
             Assert.StartsWith("{\"code\":-1,", ActivitySite.Post(_site, "SelraTra/Review/Add.aspx?method=save&id=" + activityId, new Dictionary<string, string> { { "resourceID", resourceId.ToString() }, { "CompanyName", "乙物业" } }));
             Assert.Equal("甲物业", Convert.ToString(ActivitySite.Sql(_site, "SELECT CompanyName FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId)));
+            // nor does a save or delete of its project by the project's id change it
+            Assert.StartsWith("{\"Code\":-1,", ActivitySite.Post(_site, "SelraTra/Review/ProjectItems.aspx?method=save&id=" + projectId, new Dictionary<string, string> { { "developId", developId.ToString() }, { "ProjectName", "乙花园" }, { "PropertyType", "1" }, { "buildArea", "100" } }));
+            Assert.StartsWith("{\"Code\":-1,", _site.Client.GetStringAsync("SelraTra/Review/ProjectItems.aspx?method=del&id=" + projectId).Result);
+            Assert.Equal("甲花园", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectName FROM Register_CompanyProject WHERE ID=" + projectId)));
         }
 
         [Fact]

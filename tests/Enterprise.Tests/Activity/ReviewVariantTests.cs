@@ -90,6 +90,13 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("珠江花园", projects);
             Assert.Matches(@"浙江省<br />广州市</td>\s*<td rowspan='1'>是</td>", projects);
             Assert.Contains("<td class='Center'>筹备中</td>", projects);
+            long projectId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyProject WHERE ProjectName=N'珠江花园' AND developId=" + developId));
+            using (Membership.Member other = new Membership.Member(_site)) // another member's save or delete by the project's id leaves it as it was
+            {
+                Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/Review/GdReporting/ProjectItems.aspx?method=save&id=" + projectId, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "2", "buildArea", "1"));
+                Assert.StartsWith("{\"code\":-1,", other.Get("SelraTra/Review/GdReporting/ProjectItems.aspx?method=del&id=" + projectId));
+            }
+            Assert.Equal("珠江花园", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectName FROM Register_CompanyProject WHERE ID=" + projectId)));
             // a heading stands over each cell of the project's row
             string head = projects.Substring(0, projects.IndexOf("</thead>")), row = projects.Substring(projects.IndexOf("<tbody"));
             Assert.Equal(System.Text.RegularExpressions.Regex.Matches(head, "<th>").Count, System.Text.RegularExpressions.Regex.Matches(row.Substring(0, row.IndexOf("</tr>")), "<td").Count);

@@ -120,13 +120,18 @@ namespace SelraTra.Review
                     items.Add(key, Request.Form[key]);
                 }
                 string rtnMsg = "";
-                ReturnCode rtn = developBll.SaveProjectItems(items, ref rtnMsg);
+                ReturnCode rtn = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.SaveProjectItems(items, ref rtnMsg) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rtn.Code, Summary = rtn.Summary, Id = rtnMsg }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 int tmpReturn = developBll.CopyProject(userID, developId, "1");
                 string newProject = GetProjects(developId);
                 Response.Clear();
@@ -135,12 +140,22 @@ namespace SelraTra.Review
             }
             else if (method == "setapplygood")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 RegisterManager.Activity.CompanyDeveloperInfo bll = new RegisterManager.Activity.CompanyDeveloperInfo();
                 ReturnCode rtn = bll.SetApplygood(applyGoodValue, developId);
                 bll.UpdateNumArea(rtn, developId);
             }
             else if (method == "UpFinish")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 #region 获取存储过程返回的错误日志，并拼接成table标签内容
                 StringBuilder builder = new StringBuilder();
 
@@ -186,7 +201,7 @@ namespace SelraTra.Review
                     Response.Write(JsonConvert.SerializeObject(new { Code = 444, Summary = "登入失效", Id = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rtn = developBll.DelProject(id);
+                ReturnCode rtn = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rtn.Code, Summary = rtn.Summary }));
                 Response.End();
@@ -265,6 +280,18 @@ namespace SelraTra.Review
             #endregion
         }
 
+        //后台用户，或申报属于当前登录会员
+        private bool IsMyDevelop(string developId)
+        {
+            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
+        }
+
+        //项目所在的申报，没有该项目时为空
+        private string ProjectDevelopId(string projectId)
+        {
+            DataTable project = developBll.GetProjectInfoByPid(projectId);
+            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
+        }
 
         protected string GetProjects(string developId)
         {
