@@ -41,6 +41,12 @@ namespace Enterprise.Tests.Activity
 
                 string project = PageForm.Script(page, "<tbody class='(\\d+)'").Groups[1].Value;
                 string del = PageForm.Script(page, @"post\('(ProjectItems.aspx\?method=del&id=)'").Groups[1].Value;
+                using (Member other = new Member(_site)) // another member's save or delete by the project's id leaves it as it was
+                {
+                    Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/SyriTo/ProjectItems.aspx?method=save&id=" + project, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "5", "buildArea", "10"));
+                    Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/SyriTo/" + del + project));
+                }
+                Assert.Equal("江汉工业园", m.Scalar("SELECT ProjectName FROM Register_CompanyProject WHERE ID=@p0", Convert.ToInt64(project)));
                 Assert.Contains("\"message\":\"删除成功\"", m.Post("SelraTra/SyriTo/" + del + project));
                 PageForm.Script(page, @"projects\('GetCurProject'\)");
                 Assert.DoesNotContain("江汉工业园", m.Post("SelraTra/SyriTo/ProjectItems.aspx?method=GetCurProject&developId=" + developId));

@@ -120,13 +120,18 @@ namespace SelraTra.SyriTo
                     dict.Add(key.ToString(), Request.Form[key.ToString()]);
                 }
                 string strFid = "";
-                ReturnCode rturn = developBll.WhSaveProjectItems(dict, ref strFid);
+                ReturnCode rturn = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.WhSaveProjectItems(dict, ref strFid) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary, dev = strFid }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 int result = developBll.CopyProject(userID, developId, "1");
                 string sb = GetProjects(developId);
                 Response.Clear();
@@ -135,12 +140,22 @@ namespace SelraTra.SyriTo
             }
             else if (method == "setapplygood")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 CompanyDeveloperInfo bll = new CompanyDeveloperInfo();
                 ReturnCode Rturn = bll.SetApplygood(value, developId);
                 bll.WhUpdateNumArea(Rturn, developId);
             }
             else if (method == "UpFinish")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 StringBuilder sb = new StringBuilder();
                 DataTable dtError = developBll.GetProjectError(userID);
                 if (dtError != null)
@@ -179,7 +194,7 @@ namespace SelraTra.SyriTo
                     Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rturn = developBll.WhDelProject(id);
+                ReturnCode rturn = IsMyDevelop(ProjectDevelopId(id)) ? developBll.WhDelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary }));
                 Response.End();
@@ -246,6 +261,19 @@ namespace SelraTra.SyriTo
                 itemsBuilder.Append(GetProjects(userdevelopId));
             }
 
+        }
+
+        //后台用户，或申报属于当前登录会员
+        private bool IsMyDevelop(string developId)
+        {
+            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
+        }
+
+        //项目所在的申报，没有该项目时为空
+        private string ProjectDevelopId(string projectId)
+        {
+            DataTable project = developBll.GetProjectInfoByPid(projectId);
+            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)
