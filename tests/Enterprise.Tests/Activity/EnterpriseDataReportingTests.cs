@@ -162,6 +162,14 @@ namespace Enterprise.Tests.Activity
             string projectId = Regex.Match(list, "<tbody class='(\\d+)'>").Groups[1].Value;
             Assert.Contains("class='del'", list);
             PageForm.Script(list, @"send\(page \+ 'del&id=' \+ e\.target\.closest\('tbody'\)\.className");
+            using (Membership.Member other = new Membership.Member(_site)) // another member's save, delete or choice by the return's ids leaves them as they were
+            {
+                Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/Activity/ProjectItems.aspx?method=save&id=" + projectId, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "2", "buildArea", "10"));
+                Assert.StartsWith("{\"code\":-1,", other.Get("SelraTra/Activity/" + page + "del&id=" + projectId));
+                other.Get("SelraTra/Activity/ProjectItems.aspx?method=setapplygood&value=1&developId=" + developId);
+            }
+            Assert.Equal("去年花园", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectName FROM Register_CompanyProject WHERE ID=" + projectId)));
+            Assert.NotEqual("1", Convert.ToString(ActivitySite.Sql(_site, "SELECT IsApplyGood FROM Register_CompanyDeveloperInfo WHERE ID=" + developId)));
             Assert.StartsWith("{\"code\":", _site.Client.GetStringAsync("SelraTra/Activity/" + page + "del&id=" + projectId).Result);
             Assert.Equal(0L, Convert.ToInt64(ActivitySite.Sql(_site, "SELECT COUNT(*) FROM Register_CompanyProject WHERE ID=" + projectId)));
 
@@ -209,6 +217,15 @@ namespace Enterprise.Tests.Activity
             // 从网站平台跳转（jumptype=web）打开的清单同样列出项目
             Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/Cd_ProjectItems.aspx?method=GetCurProject&developId=" + developId + "&jumptype=web").Result);
             Assert.Contains("锦江花园", _site.Client.GetStringAsync("SelraTra/Activity/ProjectItemsSecond.aspx?developId=" + developId).Result);
+            long projectId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyProject WHERE developId=" + developId));
+            using (Membership.Member other = new Membership.Member(_site)) // another member's save or delete by the project's id, on either list, leaves it as it was
+            {
+                Assert.StartsWith("{\"Code\":-1,", other.Post("SelraTra/Activity/Cd_ProjectItems.aspx?method=save&id=" + projectId, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "2", "buildArea", "10"));
+                Assert.StartsWith("{\"Code\":-1,", other.Get("SelraTra/Activity/Cd_ProjectItems.aspx?method=del&id=" + projectId));
+                Assert.StartsWith("{\"type\":-1,", other.Post("SelraTra/Activity/ProjectItemsSecond.aspx?method=save&id=" + projectId, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "2", "buildArea", "10"));
+                Assert.StartsWith("{\"type\":-1,", other.Get("SelraTra/Activity/ProjectItemsSecond.aspx?method=del&id=" + projectId));
+            }
+            Assert.Equal("锦江花园", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectName FROM Register_CompanyProject WHERE ID=" + projectId)));
         }
     }
 }

@@ -85,6 +85,19 @@ namespace SelraTra.Activity
             }
         }
 
+        //后台用户，或申报属于当前登录会员
+        private bool IsMyDevelop(string developId)
+        {
+            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
+        }
+
+        //项目所在的申报，没有该项目时为空
+        private string ProjectDevelopId(string projectId)
+        {
+            DataTable project = developBll.GetProjectInfoByPid(projectId);
+            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
+        }
+
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request.QueryString["method"];
@@ -138,7 +151,7 @@ namespace SelraTra.Activity
                 }
 
                 string errorProList = "";
-                ReturnCode rt = developBll.CdSaveProjectItems(dic, ref errorProList);
+                ReturnCode rt = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.CdSaveProjectItems(dic, ref errorProList) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new
                 {
@@ -150,6 +163,11 @@ namespace SelraTra.Activity
             }
             else if (method == "GetOldProject")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 //复制项目
                 int newId = developBll.CopyProject(userID, developId, "1");
                 //获取
@@ -160,12 +178,22 @@ namespace SelraTra.Activity
             }
             else if (method == "setapplygood")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 //设置开发商是否推荐
                 RegisterManager.Activity.CompanyDeveloperInfo companybll = new RegisterManager.Activity.CompanyDeveloperInfo();
                 ReturnCode rt = companybll.SetApplygood(applygood, developId);
             }
             else if (method == "UpFinish")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 StringBuilder sb = new StringBuilder();
                 DataTable dt = developBll.GetProjectError(userID);
                 if (dt != null && dt.Rows.Count > 0)
@@ -212,7 +240,7 @@ namespace SelraTra.Activity
                     }));
                     Response.End();
                 }
-                ReturnCode rt = developBll.DelProject(id);
+                ReturnCode rt = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new
                 {

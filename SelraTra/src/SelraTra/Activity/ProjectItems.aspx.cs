@@ -143,13 +143,18 @@ namespace SelraTra.Activity
 
                 }
                 string devId = "";
-                ReturnCode rt = developBll.SaveProjectItems(dict, ref devId);
+                ReturnCode rt = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.SaveProjectItems(dict, ref devId) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rt.Code, message = rt.Summary, dev = devId }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 int res = developBll.CopyProject(userID, developId, "1");
                 string str = GetProjects(developId);
                 Response.Clear();
@@ -159,6 +164,11 @@ namespace SelraTra.Activity
 
             else if (method == "setapplygood")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 CompanyDeveloperInfo ins = new CompanyDeveloperInfo();
 
                 ReturnCode rt = ins.SetApplygood(applyGood, developId);
@@ -167,6 +177,11 @@ namespace SelraTra.Activity
             }
             else if (method == "UpFinish")
             {
+                if (!IsMyDevelop(developId))
+                {
+                    Response.Clear();
+                    Response.End();
+                }
                 StringBuilder builder = new StringBuilder();
                 DataTable dt = developBll.GetProjectError(userID);
                 if (dt != null)
@@ -208,7 +223,7 @@ namespace SelraTra.Activity
                     Response.End();
                 }
                 
-                ReturnCode code = developBll.DelProject(id);
+                ReturnCode code = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = code.Code, message = code.Summary }));
                 Response.End();
@@ -281,6 +296,19 @@ namespace SelraTra.Activity
                 itemsBuilder.Append(GetProjects(curDevelopId));
 
             }
+        }
+
+        //后台用户，或申报属于当前登录会员
+        private bool IsMyDevelop(string developId)
+        {
+            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
+        }
+
+        //项目所在的申报，没有该项目时为空
+        private string ProjectDevelopId(string projectId)
+        {
+            DataTable project = developBll.GetProjectInfoByPid(projectId);
+            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)
