@@ -38,6 +38,12 @@ namespace Enterprise.Tests.Activity
                 Assert.Contains("<td id='ProjectName'>安居小区</td>", page);
                 string project = PageForm.Script(page, "<tbody class='(\\d+)'").Groups[1].Value;
                 string del = PageForm.Script(page, @"post\('(PropertyServiceInfoProjectItems.aspx\?method=del&id=)'").Groups[1].Value;
+                using (Member other = new Member(_site)) // another member's save or delete by the project's id leaves it as it was
+                {
+                    Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/Activity/PropertyServiceInfoProjectItems.aspx?method=save&id=" + project, "developId", form["developId"], "ProjectName", "别家小区"));
+                    Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/Activity/" + del + project));
+                }
+                Assert.Equal("安居小区", m.Scalar("SELECT ProjectName FROM Register_CompanyProjectGy WHERE ID=@p0", Convert.ToInt64(project)));
                 Assert.Equal("{\"code\":100,\"message\":\"删除成功\"}", m.Post("SelraTra/Activity/" + del + project));
                 PageForm.Script(page, @"projects\('GetCurProject'\)");
                 Assert.DoesNotContain("安居小区", m.Post(items.Replace("?", "?method=GetCurProject&")));

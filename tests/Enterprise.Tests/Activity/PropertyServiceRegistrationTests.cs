@@ -45,6 +45,13 @@ namespace Enterprise.Tests.Activity
             string list = _site.Client.GetStringAsync("SelraTra/Activity/PropertyServiceInfoProjectItemsSecond.aspx?developId=" + infoId).Result;
             Assert.Contains("安居小区", list);
             Assert.Contains("高层住宅", list);
+            long projectId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyProjectGy WHERE developId=" + infoId));
+            using (Membership.Member other = new Membership.Member(_site)) // another member's save or delete by the project's id leaves it as it was
+            {
+                Assert.StartsWith("{\"Code\":-1,", other.Post("SelraTra/Activity/PropertyServiceInfoProjectItemsSecond.aspx?method=save&id=" + projectId, "developId", infoId.ToString(), "ProjectName", "别家小区"));
+                Assert.StartsWith("{\"Code\":-1,", other.Get("SelraTra/Activity/PropertyServiceInfoProjectItemsSecond.aspx?method=del&id=" + projectId));
+            }
+            Assert.Equal("安居小区", Convert.ToString(ActivitySite.Sql(_site, "SELECT ProjectName FROM Register_CompanyProjectGy WHERE ID=" + projectId)));
 
             // 登记表上的导出链接：登记表与项目清单的 Word 版
             string page = _site.Client.GetStringAsync("SelraTra/Activity/PropertyServiceInfo.aspx?resourceId=" + infoResource).Result;
