@@ -133,6 +133,16 @@ namespace Enterprise.Tests.Membership
                     Assert.Contains("value=\"2003-04-05\"", reopened);
                     Assert.Contains("<option value=\"副总经理\" selected=\"selected\">", reopened);
                     Assert.Contains("RalvarioProjectItems.aspx?CompanyMemberID=", reopened);
+                    // another member's save or delete of the application's project by its id leaves it as it was
+                    string items = "SelraTra/Association/" + PageForm.Script(reopened, @"RalvarioProjectItems\.aspx\?CompanyMemberID=\d+").Value;
+                    Assert.StartsWith("{\"Code\":100,", m.Post(items + "&method=SaveProject", "ID", "", "ProjectName", "汕尾花园"));
+                    long projectId = Convert.ToInt64(m.Scalar("Select Max(ID) From Register_CompanyProjectRalvario Where ProjectName=N'汕尾花园'"));
+                    using (var other = new Member(_site))
+                    {
+                        Assert.StartsWith("{\"Code\":-1,", other.Post(items + "&method=SaveProject", "ID", projectId.ToString(), "ProjectName", "别家花园"));
+                        Assert.StartsWith("{\"Code\":-1,", other.Post(items + "&method=DelProject", "ID", projectId.ToString()));
+                    }
+                    Assert.Equal("汕尾花园", m.Scalar("Select ProjectName From Register_CompanyProjectRalvario Where ID=@p0", projectId));
                 });
             }
         }

@@ -87,14 +87,14 @@ namespace SelraTra.Association
             }
             table.Add("CompanyMemberID", Request["CompanyMemberID"]);
             long newID = 0;
-            ReturnCode retCode = bllHonor.SaveHonor(table, ref newID);
+            ReturnCode retCode = IsOwnItem(bllHonor.GetHonor(PublicFuction.CNullToInt64(Request["CompanyMemberID"])), PublicFuction.CNullToInt64(table["ID"])) ? bllHonor.SaveHonor(table, ref newID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             ShowMessage(retCode, newID.ToString());
         }
 
         private void DelHonor()
         {
             long id = PublicFuction.CNullToInt64(Request["ID"]);
-            ReturnCode retCode = bllHonor.DelHonor(id);
+            ReturnCode retCode = IsOwnItem(bllHonor.GetHonor(PublicFuction.CNullToInt64(Request["CompanyMemberID"])), id) ? bllHonor.DelHonor(id) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             ShowMessage(retCode, id.ToString());
         }
 
@@ -107,15 +107,24 @@ namespace SelraTra.Association
             }
             table.Add("CompanyMemberID", Request["CompanyMemberID"]);
             long newID = 0;
-            ReturnCode retCode = bllProject.SaveProject(table, ref newID);
+            ReturnCode retCode = IsOwnItem(bllProject.GetProject(PublicFuction.CNullToInt64(Request["CompanyMemberID"])), PublicFuction.CNullToInt64(table["ID"])) ? bllProject.SaveProject(table, ref newID) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             ShowMessage(retCode, newID.ToString());
         }
 
         private void DelProject()
         {
             long id = PublicFuction.CNullToInt64(Request["ID"]);
-            ReturnCode retCode = bllProject.DelProject(id);
+            ReturnCode retCode = IsOwnItem(bllProject.GetProject(PublicFuction.CNullToInt64(Request["CompanyMemberID"])), id) ? bllProject.DelProject(id) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             ShowMessage(retCode, id.ToString());
+        }
+
+        //后台用户，或单位会员申请属于当前登录会员；id 大于 0 时该条记录还须在这份申请的 items 中
+        private bool IsOwnItem(DataTable items, long id)
+        {
+            if (Session["UserID"] != null) return true;
+            DataTable company = new RegisterManager.CompanyMember.CompanyMember().GetCompanyMemberByID(Request["CompanyMemberID"]);
+            return Session["WEBUserID"] != null && company.Rows.Count > 0 && PublicFuction.CNullToStr(company.Rows[0]["MemberID"]) == Session["WEBUserID"].ToString()
+                && (id < 1 || items.Select("ID=" + id).Length > 0);
         }
     }
 }
