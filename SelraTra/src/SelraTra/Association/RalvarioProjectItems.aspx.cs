@@ -121,7 +121,7 @@ namespace SelraTra.Association
         //后台用户，或单位会员申请属于当前登录会员；id 大于 0 时该条记录还须在这份申请的 items 中
         private bool IsOwnItem(DataTable items, long id)
         {
-            if (Session["UserID"] != null) return true;
+            if (Session["UserID"] != null || id < 1 && PublicFuction.CNullToInt64(Request["CompanyMemberID"]) < 1) return true;//没有单位会员的新记录由保存本身拒绝（会员不存在）
             DataTable company = new RegisterManager.CompanyMember.CompanyMember().GetCompanyMemberByID(Request["CompanyMemberID"]);
             return Session["WEBUserID"] != null && company.Rows.Count > 0 && PublicFuction.CNullToStr(company.Rows[0]["MemberID"]) == Session["WEBUserID"].ToString()
                 && (id < 1 || items.Select("ID=" + id).Length > 0);
