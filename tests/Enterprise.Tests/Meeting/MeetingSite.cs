@@ -155,7 +155,7 @@ namespace Enterprise.Tests.Meeting
         {
             using (Bitmap bmp = new Bitmap(new MemoryStream(image)))
             {
-                ZXing.Result r = new ZXing.BarcodeReader().Decode(bmp);
+                ZXing.Result r = new ZXing.BarcodeReader { Options = { PossibleFormats = new[] { ZXing.BarcodeFormat.QR_CODE } } }.Decode(bmp);
                 Assert.NotNull(r);
                 return r.Text;
             }
