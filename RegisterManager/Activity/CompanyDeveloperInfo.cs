@@ -394,6 +394,14 @@ namespace RegisterManager.Activity
             return !string.IsNullOrEmpty(GetCheckerName(userId));
         }
 
+        /// <summary>后台登录（Session["UserID"]），或申报属于当前登录会员（Session["WEBUserID"]）</summary>
+        public bool IsMyDevelop(string developId)
+        {
+            System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session;
+            if (session != null && session["UserID"] != null) return true;
+            return session != null && session["WEBUserID"] != null && CheckRequestLegality(developId, session["WEBUserID"].ToString(), "");
+        }
+
         /// <summary>省级确认：市级审核通过（5）的申报改为省级已确认（8），省级得分未给时取市级得分，追加确认意见</summary>
         public ReturnCode ProvinceConfirm(string developId, string userId, string remark)
         {

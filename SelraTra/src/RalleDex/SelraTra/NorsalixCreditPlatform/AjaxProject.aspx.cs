@@ -397,8 +397,17 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
         {
             String projectId = Request["projectId"];
             String type = Request["type"];
-            String userId = Request["userId"];
+            String userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             String developId = Request["developId"];
+            DataTable dtProject = string.IsNullOrEmpty(projectId) ? null : developBll.GetProjectInfoByPid(projectId);
+            if (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || dtProject != null && !developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : ""))
+            {
+                //会员只能在自己的申报中保存自己的项目
+                Response.Clear();
+                Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = -1, message = "无权操作该记录", msg = "无权操作该记录" }));
+                Response.End();
+                return;
+            }
             if (type.Equals("projectFirstCheck"))
             {
                 Dictionary<String, String> dc = new Dictionary<string, string>();
@@ -525,9 +534,9 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
         {
             MsgClass mc = new MsgClass { result = false, message = "上报信息失败！" };
             string developId = Request["developId"];
-            string userId = Request["userId"];
+            string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string type = Request["type"];
-            if (string.IsNullOrEmpty(developId) || type == null)
+            if (string.IsNullOrEmpty(developId) || type == null || !developBll.IsMyDevelop(developId))//会员只上报自己的申报
             {
                 Response.Clear();
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(mc));
@@ -724,11 +733,13 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             string projectId = Request["projectId"];
 
             String type = Request["type"];
-            String userId = Request["userId"];
+            String userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             String developId = Request["developId"];
 
-            ReturnCode rc = developBll.DelProject(projectId);
-            developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
+            DataTable dtProject = developBll.GetProjectInfoByPid(projectId);
+            bool isMine = developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "");//会员只删自己申报中的项目
+            ReturnCode rc = isMine ? developBll.DelProject(projectId) : new ReturnCode(-1, "无权操作该记录");
+            if (isMine) developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
             Response.Clear();
             Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = rc.Code, message = rc.Summary }));
             Response.End();
