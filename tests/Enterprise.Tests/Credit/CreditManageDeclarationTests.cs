@@ -35,18 +35,23 @@ namespace Enterprise.Tests.Credit
             member.Post(ajax + "SaveProject&projectId=" + projectId + "&type=&userId=" + member.MemberID,
                 "developId", developId, "Area", "330106", "Street", "330106001", "ProjectName", "西湖花园", "ContractFile", "CFile_1.pdf");
 
-            // 信用平台的同名方法：会员在自己的申报中存、删项目；别的会员带这份申报、这个项目的编号删、存、上报，申报与项目都不变
+            // 信用平台的同名方法：会员在自己的申报中存、删项目
             const string platform = "SelraTra/NorsalixCreditPlatform/AjaxProject.aspx?method=";
             Assert.Contains("\"code\":100", member.Post(platform + "SaveProject&projectId=&type=&userId=" + member.MemberID,
                 "developId", developId, "Area", "330106", "Street", "330106001", "ProjectName", "临时花园", "PropertyType", "1", "buildArea", "1000", "CostStandard", "1"));
             string extraId = member.Scalar("SELECT ID FROM Register_CompanyProject WHERE developId=@p0 AND ProjectName=N'临时花园'", developId).ToString();
             Assert.Contains("\"code\":100", member.Get(platform + "DeleteProject&type=&projectId=" + extraId + "&userId=" + member.MemberID + "&developId=" + developId));
+            // 别的会员带这份申报、这个项目的编号在信用平台与本处删、存、上报，申报与项目都不变
             CreditSite other = new CreditSite(_site, "zjcredit2");
             string otherDevelopId = other.Scalar("INSERT INTO Register_CompanyDeveloperInfo (MemberID,CompanyName,Status) VALUES (@p0,N'别家物业',0); SELECT SCOPE_IDENTITY()", other.MemberID).ToString();
             Assert.Contains("无权操作该记录", other.Get(platform + "DeleteProject&type=&projectId=" + projectId + "&userId=" + member.MemberID + "&developId=" + developId));
             Assert.Contains("无权操作该记录", other.Post(platform + "SaveProject&projectId=&type=&userId=" + member.MemberID, "developId", developId, "Area", "330106", "Street", "330106001", "ProjectName", "别家花园"));
             Assert.Contains("无权操作该记录", other.Post(platform + "SaveProject&projectId=" + projectId + "&type=&userId=" + other.MemberID, "developId", otherDevelopId, "Area", "330106", "Street", "330106001", "ProjectName", "别家花园"));
             Assert.Contains("\"result\":false", other.Get(platform + "PutUpDevelopInfo&type=&userId=" + member.MemberID + "&developId=" + developId));
+            Assert.Contains("无权操作该记录", other.Get(ajax + "DeleteProject&type=&projectId=" + projectId + "&userId=" + member.MemberID + "&developId=" + developId));
+            Assert.Contains("无权操作该记录", other.Post(ajax + "SaveProject&projectId=&type=&userId=" + member.MemberID, "developId", developId, "Area", "330106", "Street", "330106001", "ProjectName", "别家花园"));
+            Assert.Contains("无权操作该记录", other.Post(ajax + "SaveProject&projectId=" + projectId + "&type=&userId=" + other.MemberID, "developId", otherDevelopId, "Area", "330106", "Street", "330106001", "ProjectName", "别家花园"));
+            Assert.Contains("\"result\":false", other.Get(ajax + "PutUpDevelopInfo&type=&userId=" + member.MemberID + "&developId=" + developId));
             Assert.Equal("西湖花园", member.Scalar("SELECT ProjectName FROM Register_CompanyProject WHERE ID=@p0 AND developId=@p1", projectId, developId));
             Assert.Equal(1, System.Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM Register_CompanyProject WHERE developId=@p0", developId)));
             Assert.Equal(0, System.Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));

@@ -396,8 +396,17 @@ namespace RalleDex.SelraTra.CreditManage
         {
             string projectId = Request["projectId"];
             string type = Request["type"];
-            string userId = Request["userId"];
+            string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string developId = Request["developId"];
+            DataTable dtProject = string.IsNullOrEmpty(projectId) ? null : developBll.GetProjectInfoByPid(projectId);
+            if (Session["WEBUserID"] != null && (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || dtProject != null && !developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "")))
+            {
+                //会员只能在自己的申报中保存自己的项目（未登录的下面答登入失效）
+                Response.Clear();
+                Response.Write(JsonConvert.SerializeObject(new { code = -1, message = "无权操作该记录", data = "无权操作该记录" }));
+                Response.End();
+                return;
+            }
             if (type.Equals("projectFirstCheck"))
             {
                 if (Session["WEBUserID"] == null && Session["UserID"] == null)
@@ -542,9 +551,9 @@ namespace RalleDex.SelraTra.CreditManage
                 message = "上报信息失败！"
             };
             string developId = Request["developId"];
-            string userId = Request["userId"];
+            string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string type = Request["type"];
-            if (string.IsNullOrEmpty(developId) || type == null)
+            if (string.IsNullOrEmpty(developId) || type == null || !developBll.IsMyDevelop(developId))//会员只上报自己的申报
             {
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(mc));
@@ -803,10 +812,12 @@ namespace RalleDex.SelraTra.CreditManage
             }
             string projectId = Request["projectId"];
             string type = Request["type"];
-            string userId = Request["userId"];
+            string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string developId = Request["developId"];
-            var returnCode = developBll.DelProject(projectId);
-            developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
+            DataTable dtProject = developBll.GetProjectInfoByPid(projectId);
+            bool isMine = developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "");//会员只删自己申报中的项目
+            var returnCode = isMine ? developBll.DelProject(projectId) : new ReturnCode(-1, "无权操作该记录");
+            if (isMine) developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new { code = returnCode.Code, message = returnCode.Summary }));
             Response.End();
