@@ -23,8 +23,8 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request["method"];
-            System.Type type = this.GetType();
-            System.Reflection.MethodInfo method2 = type.GetMethod(method);
+            System.Type type = typeof(AjaxProject);
+            System.Reflection.MethodInfo method2 = type.GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
             if (method2 == null)
                 throw new Exception("The method \"" + method + "\" is not found.");
             method2.Invoke(this, null);
