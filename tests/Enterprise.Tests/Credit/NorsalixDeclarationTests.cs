@@ -37,9 +37,13 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("钱塘小区", list);
             Assert.Contains("浙江省", list);
             Assert.Contains("优秀项目", list);
-            // 别的会员带这个项目的编号删除，项目仍在
+            // 别的会员带这个项目的编号删除，项目仍在；会员自己删掉的项目，上报的项目数、面积与得分不再算它
             string projectId = member.Scalar("SELECT ID FROM CreditProject WHERE MainID=@p0", mainId).ToString();
             Assert.Contains("无权操作该记录", new CreditSite(_site, "nscredit2").Get(ajax + "DeleteCreditProject&projectId=" + projectId));
+            Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM CreditProject WHERE MainID=@p0", mainId)));
+            member.Post(ajax + "SaveCreditInfoProject&id=" + mainId, "resourceid", "2024", "ProjectID", "", "ProjectName", "临时小区", "PropertyType", "1", "buildArea", "1000", "CostStandard", "1");
+            string extraId = member.Scalar("SELECT ID FROM CreditProject WHERE MainID=@p0 AND ProjectName=N'临时小区'", mainId).ToString();
+            Assert.Contains("删除成功", member.Get(ajax + "DeleteCreditProject&projectId=" + extraId));
             Assert.Equal(1, Convert.ToInt32(member.Scalar("SELECT COUNT(1) FROM CreditProject WHERE MainID=@p0", mainId)));
 
             member.Post(ajax + "SaveCreditPropertyServiceProjects&MainID=" + mainId + "&ResourceID=2024", "a216", "2", "b216", "30000", "a217", "1", "b217", "10000");

@@ -1296,6 +1296,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             bool isMine = creditInfoBll.GetCreditInfoReportingMain(MainID, "", UserID).Rows.Count > 0;//会员只删自己年度上报中的项目
             ReturnCode rc = isMine ? creditInfoBll.DeleteProject(projectId) : new ReturnCode(-1, "无权操作该记录");
             if (isMine) creditInfoBll.AddDevelopOperateLogs(UserID, MainID, ProjectLogType.上报信息_删除, "删除项目信息。");
+            if (isMine) creditInfoBll.UpdateProjectNumAndArea(MainID, "", 2, UserID);//更新总表项目总数和面积
             Response.Clear();
             Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new { code = rc.Code, message = rc.Summary }));
             Response.End();
