@@ -394,6 +394,13 @@ namespace RegisterManager.Activity
             return !string.IsNullOrEmpty(GetCheckerName(userId));
         }
 
+        /// <summary>项目（ID）所在的申报 ID，没有该项目时为空</summary>
+        public string GetProjectDevelopId(string projectId)
+        {
+            DataTable project = GetProjectInfoByPid(projectId);
+            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
+        }
+
         /// <summary>后台登录（Session["UserID"]），或申报属于当前登录会员（Session["WEBUserID"]）</summary>
         public bool IsMyDevelop(string developId)
         {

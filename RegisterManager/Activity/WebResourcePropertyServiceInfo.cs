@@ -105,6 +105,25 @@ namespace RegisterManager.Activity
             return dt;
         }
 
+        /// <summary>后台登录（Session["UserID"]），或情况登记（ID）属于当前登录会员（Session["WEBUserID"]）</summary>
+        public bool IsMyInfo(string id)
+        {
+            System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session;
+            if (session != null && session["UserID"] != null) return true;
+            DataTable info = GetInfoByID(id);
+            return info.Rows.Count > 0 && session != null && session["WEBUserID"] != null && PublicFuction.CNullToStr(info.Rows[0]["MemberID"]) == session["WEBUserID"].ToString();
+        }
+
+        /// <summary>项目（ID）所在的情况登记 ID，没有该项目时为空</summary>
+        public string GetProjectInfoId(string projectId)
+        {
+            ParameterList pl = new ParameterList();
+            pl.addParameter("@ID", PublicFuction.CNullToInt64(projectId));
+            DataTable dt = new DataTable();
+            DataSource.Query("Select developId From Register_CompanyProjectGy Where ID=@ID", pl, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0]["developId"]) : "";
+        }
+
         /// <summary>删除项目</summary>
         public ReturnCode DelProject(string id)
         {

@@ -85,19 +85,6 @@ namespace SelraTra.Activity
             }
         }
 
-        //后台用户，或申报属于当前登录会员
-        private bool IsMyDevelop(string developId)
-        {
-            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
-        }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
-        }
-
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request.QueryString["method"];
@@ -151,7 +138,7 @@ namespace SelraTra.Activity
                 }
 
                 string errorProList = "";
-                ReturnCode rt = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.CdSaveProjectItems(dic, ref errorProList) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rt = developBll.IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || developBll.IsMyDevelop(developBll.GetProjectDevelopId(id))) ? developBll.CdSaveProjectItems(dic, ref errorProList) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new
                 {
@@ -163,7 +150,7 @@ namespace SelraTra.Activity
             }
             else if (method == "GetOldProject")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -178,7 +165,7 @@ namespace SelraTra.Activity
             }
             else if (method == "setapplygood")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -189,7 +176,7 @@ namespace SelraTra.Activity
             }
             else if (method == "UpFinish")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -240,7 +227,7 @@ namespace SelraTra.Activity
                     }));
                     Response.End();
                 }
-                ReturnCode rt = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rt = developBll.IsMyDevelop(developBll.GetProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(new
                 {

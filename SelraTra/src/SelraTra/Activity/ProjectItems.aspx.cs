@@ -143,14 +143,14 @@ namespace SelraTra.Activity
 
                 }
                 string devId = "";
-                ReturnCode rt = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.SaveProjectItems(dict, ref devId) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rt = developBll.IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || developBll.IsMyDevelop(developBll.GetProjectDevelopId(id))) ? developBll.SaveProjectItems(dict, ref devId) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rt.Code, message = rt.Summary, dev = devId }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -164,7 +164,7 @@ namespace SelraTra.Activity
 
             else if (method == "setapplygood")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -177,7 +177,7 @@ namespace SelraTra.Activity
             }
             else if (method == "UpFinish")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -223,7 +223,7 @@ namespace SelraTra.Activity
                     Response.End();
                 }
                 
-                ReturnCode code = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode code = developBll.IsMyDevelop(developBll.GetProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = code.Code, message = code.Summary }));
                 Response.End();
@@ -296,19 +296,6 @@ namespace SelraTra.Activity
                 itemsBuilder.Append(GetProjects(curDevelopId));
 
             }
-        }
-
-        //后台用户，或申报属于当前登录会员
-        private bool IsMyDevelop(string developId)
-        {
-            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
-        }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)

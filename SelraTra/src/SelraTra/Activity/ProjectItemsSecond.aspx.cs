@@ -74,13 +74,6 @@ namespace SelraTra.Activity
             return ds != null && ds.Rows != null && ds.Rows.Count > 0
                 && PublicFuction.CNullToStr(ds.Rows[0]["CreateUserID"]) == Session["WEBUserID"].ToString();
         }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
-        }
         protected void Page_Load(object sender, EventArgs e)
         {
             string method = Request.QueryString["method"];
@@ -120,7 +113,7 @@ namespace SelraTra.Activity
 
                 }
                 string returnId = "";
-                var result = CanOperateDeveloper(Request.Form["developId"]) && (string.IsNullOrEmpty(sId) || CanOperateDeveloper(ProjectDevelopId(sId))) ? developBll.SaveProjectItems(dict, ref returnId) : new ReturnCode(-1, "无权操作该记录");
+                var result = CanOperateDeveloper(Request.Form["developId"]) && (string.IsNullOrEmpty(sId) || CanOperateDeveloper(developBll.GetProjectDevelopId(sId))) ? developBll.SaveProjectItems(dict, ref returnId) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { type = result.Code, message = result.Summary, data = returnId }));
                 Response.End();
@@ -145,7 +138,7 @@ namespace SelraTra.Activity
                     Response.Write(JsonConvert.SerializeObject(new { type = 444, message = "登入失效", data = "-1'" }));
                     Response.End();
                 }
-                var result = CanOperateDeveloper(ProjectDevelopId(sId)) ? developBll.DelProject(sId) : new ReturnCode(-1, "无权操作该记录");
+                var result = CanOperateDeveloper(developBll.GetProjectDevelopId(sId)) ? developBll.DelProject(sId) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { type = result.Code, message = result.Summary }));
                 Response.End();

@@ -93,14 +93,14 @@ namespace SelraTra.Activity
                     formData.Add(key.ToString(), Request.Form[key.ToString()]);
                 }
                 string developId2 = "";
-                ReturnCode str = IsMyInfo(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyInfo(ProjectInfoId(id))) ? developBll.SaveProjectItemsNew(formData ,ref developId2, "Register_CompanyProjectGy") : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode str = webResourcePropertyServiceInfoBLL.IsMyInfo(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || webResourcePropertyServiceInfoBLL.IsMyInfo(webResourcePropertyServiceInfoBLL.GetProjectInfoId(id))) ? developBll.SaveProjectItemsNew(formData ,ref developId2, "Register_CompanyProjectGy") : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = str.Code, message = str.Summary, dev = developId2 }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -113,7 +113,7 @@ namespace SelraTra.Activity
             }
             else if (method == "setapplygood")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -125,7 +125,7 @@ namespace SelraTra.Activity
             }
             else if (method == "UpFinish")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -168,7 +168,7 @@ namespace SelraTra.Activity
                     Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rCode = IsMyInfo(ProjectInfoId(id)) ? webResourcePropertyServiceInfoBLL.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rCode = webResourcePropertyServiceInfoBLL.IsMyInfo(webResourcePropertyServiceInfoBLL.GetProjectInfoId(id)) ? webResourcePropertyServiceInfoBLL.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rCode.Code, message = rCode.Summary }));
                 Response.End();
@@ -199,24 +199,6 @@ namespace SelraTra.Activity
                 }
                 itemsBuilder.Append(GetProjects(id1));
             }
-        }
-
-        //后台用户，或情况登记属于当前登录会员
-        private bool IsMyInfo(string developId)
-        {
-            if (Session["UserID"] != null) return true;
-            DataTable info = webResourcePropertyServiceInfoBLL.GetInfoByID(developId);
-            return info.Rows.Count > 0 && Session["WEBUserID"] != null && PublicFuction.CNullToStr(info.Rows[0]["MemberID"]) == Session["WEBUserID"].ToString();
-        }
-
-        //项目所在的情况登记，没有该项目时为空
-        private string ProjectInfoId(string projectId)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(projectId));
-            DataTable project = new DataTable();
-            DataSource.Query("Select developId From Register_CompanyProjectGy Where ID=@ID", pl, project);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)

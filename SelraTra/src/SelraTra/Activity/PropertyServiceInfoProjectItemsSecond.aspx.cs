@@ -102,14 +102,14 @@ namespace SelraTra.Activity
                     dic.Add(key, Request.Form[key]);
                 }
                 string showInfo = "";
-                ReturnCode rc = IsMyInfo(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyInfo(ProjectInfoId(id))) ? developBll.SaveProjectItemsNew(dic, ref showInfo,"Register_CompanyProjectGy") : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rc = webResourcePropertyServiceInfoBLL.IsMyInfo(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || webResourcePropertyServiceInfoBLL.IsMyInfo(webResourcePropertyServiceInfoBLL.GetProjectInfoId(id))) ? developBll.SaveProjectItemsNew(dic, ref showInfo,"Register_CompanyProjectGy") : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rc.Code, Summary = rc.Summary, ShowInfo = showInfo }));
                 Response.End();
             }
             else if (strFunction == "GetOldProject")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -122,7 +122,7 @@ namespace SelraTra.Activity
             }
             else if (strFunction == "setapplygood")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -133,7 +133,7 @@ namespace SelraTra.Activity
             }
             else if (strFunction == "UpFinish")
             {
-                if (!IsMyInfo(developId))
+                if (!webResourcePropertyServiceInfoBLL.IsMyInfo(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -171,7 +171,7 @@ namespace SelraTra.Activity
             }
             else if (strFunction == "del")
             {
-                ReturnCode rc = IsMyInfo(ProjectInfoId(id)) ? webResourcePropertyServiceInfoBLL.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rc = webResourcePropertyServiceInfoBLL.IsMyInfo(webResourcePropertyServiceInfoBLL.GetProjectInfoId(id)) ? webResourcePropertyServiceInfoBLL.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rc.Code, Summary = rc.Summary }));
                 Response.End();
@@ -205,24 +205,6 @@ namespace SelraTra.Activity
 
 
 
-        }
-
-        //后台用户，或情况登记属于当前登录会员
-        private bool IsMyInfo(string developId)
-        {
-            if (Session["UserID"] != null) return true;
-            DataTable info = webResourcePropertyServiceInfoBLL.GetInfoByID(developId);
-            return info.Rows.Count > 0 && Session["WEBUserID"] != null && PublicFuction.CNullToStr(info.Rows[0]["MemberID"]) == Session["WEBUserID"].ToString();
-        }
-
-        //项目所在的情况登记，没有该项目时为空
-        private string ProjectInfoId(string projectId)
-        {
-            ParameterList pl = new ParameterList();
-            pl.addParameter("@ID", PublicFuction.CNullToInt64(projectId));
-            DataTable project = new DataTable();
-            DataSource.Query("Select developId From Register_CompanyProjectGy Where ID=@ID", pl, project);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         /// <summary>

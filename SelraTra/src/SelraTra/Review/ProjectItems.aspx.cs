@@ -120,14 +120,14 @@ namespace SelraTra.Review
                     items.Add(key, Request.Form[key]);
                 }
                 string rtnMsg = "";
-                ReturnCode rtn = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.SaveProjectItems(items, ref rtnMsg) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rtn = developBll.IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || developBll.IsMyDevelop(developBll.GetProjectDevelopId(id))) ? developBll.SaveProjectItems(items, ref rtnMsg) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rtn.Code, Summary = rtn.Summary, Id = rtnMsg }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -140,7 +140,7 @@ namespace SelraTra.Review
             }
             else if (method == "setapplygood")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -151,7 +151,7 @@ namespace SelraTra.Review
             }
             else if (method == "UpFinish")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -201,7 +201,7 @@ namespace SelraTra.Review
                     Response.Write(JsonConvert.SerializeObject(new { Code = 444, Summary = "登入失效", Id = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rtn = IsMyDevelop(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rtn = developBll.IsMyDevelop(developBll.GetProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { Code = rtn.Code, Summary = rtn.Summary }));
                 Response.End();
@@ -278,19 +278,6 @@ namespace SelraTra.Review
                 itemsBuilder.Append(GetProjects(strDevelopId));
             }
             #endregion
-        }
-
-        //后台用户，或申报属于当前登录会员
-        private bool IsMyDevelop(string developId)
-        {
-            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
-        }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)

@@ -120,14 +120,14 @@ namespace SelraTra.SyriTo
                     dict.Add(key.ToString(), Request.Form[key.ToString()]);
                 }
                 string strFid = "";
-                ReturnCode rturn = IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || IsMyDevelop(ProjectDevelopId(id))) ? developBll.WhSaveProjectItems(dict, ref strFid) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rturn = developBll.IsMyDevelop(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || developBll.IsMyDevelop(developBll.GetProjectDevelopId(id))) ? developBll.WhSaveProjectItems(dict, ref strFid) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary, dev = strFid }));
                 Response.End();
             }
             else if (method == "GetOldProject")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -140,7 +140,7 @@ namespace SelraTra.SyriTo
             }
             else if (method == "setapplygood")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -151,7 +151,7 @@ namespace SelraTra.SyriTo
             }
             else if (method == "UpFinish")
             {
-                if (!IsMyDevelop(developId))
+                if (!developBll.IsMyDevelop(developId))
                 {
                     Response.Clear();
                     Response.End();
@@ -194,7 +194,7 @@ namespace SelraTra.SyriTo
                     Response.Write(JsonConvert.SerializeObject(new { code = 444, message = "登入失效", dev = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rturn = IsMyDevelop(ProjectDevelopId(id)) ? developBll.WhDelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rturn = developBll.IsMyDevelop(developBll.GetProjectDevelopId(id)) ? developBll.WhDelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rturn.Code, message = rturn.Summary }));
                 Response.End();
@@ -261,19 +261,6 @@ namespace SelraTra.SyriTo
                 itemsBuilder.Append(GetProjects(userdevelopId));
             }
 
-        }
-
-        //后台用户，或申报属于当前登录会员
-        private bool IsMyDevelop(string developId)
-        {
-            return Session["UserID"] != null || Session["WEBUserID"] != null && developBll.CheckRequestLegality(developId, Session["WEBUserID"].ToString(), "");
-        }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)

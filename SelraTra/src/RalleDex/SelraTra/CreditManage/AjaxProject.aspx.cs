@@ -398,8 +398,7 @@ namespace RalleDex.SelraTra.CreditManage
             string type = Request["type"];
             string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string developId = Request["developId"];
-            DataTable dtProject = string.IsNullOrEmpty(projectId) ? null : developBll.GetProjectInfoByPid(projectId);
-            if (Session["WEBUserID"] != null && (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || dtProject != null && !developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "")))
+            if (Session["WEBUserID"] != null && (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || !string.IsNullOrEmpty(projectId) && !developBll.IsMyDevelop(developBll.GetProjectDevelopId(projectId))))
             {
                 //会员只能在自己的申报中保存自己的项目（未登录的下面答登入失效）
                 Response.Clear();
@@ -814,8 +813,7 @@ namespace RalleDex.SelraTra.CreditManage
             string type = Request["type"];
             string userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             string developId = Request["developId"];
-            DataTable dtProject = developBll.GetProjectInfoByPid(projectId);
-            bool isMine = developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "");//会员只删自己申报中的项目
+            bool isMine = developBll.IsMyDevelop(developBll.GetProjectDevelopId(projectId));//会员只删自己申报中的项目
             var returnCode = isMine ? developBll.DelProject(projectId) : new ReturnCode(-1, "无权操作该记录");
             if (isMine) developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
             Response.Clear();

@@ -399,8 +399,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             String type = Request["type"];
             String userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             String developId = Request["developId"];
-            DataTable dtProject = string.IsNullOrEmpty(projectId) ? null : developBll.GetProjectInfoByPid(projectId);
-            if (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || dtProject != null && !developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : ""))
+            if (!developBll.IsMyDevelop(developId) || !developBll.IsMyDevelop(Request.Form["developId"]) || !string.IsNullOrEmpty(projectId) && !developBll.IsMyDevelop(developBll.GetProjectDevelopId(projectId)))
             {
                 //会员只能在自己的申报中保存自己的项目
                 Response.Clear();
@@ -736,8 +735,7 @@ namespace RalleDex.SelraTra.NorsalixCreditPlatform
             String userId = Session["UserID"] != null ? Request["userId"] : PublicFuction.CNullToStr(Session["WEBUserID"]);//会员是本会话登录的会员
             String developId = Request["developId"];
 
-            DataTable dtProject = developBll.GetProjectInfoByPid(projectId);
-            bool isMine = developBll.IsMyDevelop(dtProject.Rows.Count > 0 ? PublicFuction.CNullToStr(dtProject.Rows[0]["developId"]) : "");//会员只删自己申报中的项目
+            bool isMine = developBll.IsMyDevelop(developBll.GetProjectDevelopId(projectId));//会员只删自己申报中的项目
             ReturnCode rc = isMine ? developBll.DelProject(projectId) : new ReturnCode(-1, "无权操作该记录");
             if (isMine) developBll.AddDevelopOperateLogs(userId, developId, type, "删除项目信息。");
             Response.Clear();

@@ -100,7 +100,7 @@ namespace SelraTra.Review.GdReporting
                 }
                 string outputId = "";
 
-                ReturnCode rc = OwnsDeveloper(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || OwnsDeveloper(ProjectDevelopId(id))) ? developBll.GdSaveProjectItems(form, ref outputId) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rc = OwnsDeveloper(Request.Form["developId"]) && (string.IsNullOrEmpty(id) || OwnsDeveloper(developBll.GetProjectDevelopId(id))) ? developBll.GdSaveProjectItems(form, ref outputId) : new ReturnCode(-1, "无权操作该记录");
 
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rc.Code, msg = rc.Summary, output = outputId }));
@@ -166,7 +166,7 @@ namespace SelraTra.Review.GdReporting
                     Response.Write(JsonConvert.SerializeObject(new { code = 444, msg = "登入失效", output = "-1'" }));
                     Response.End();
                 }
-                ReturnCode rc = OwnsDeveloper(ProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
+                ReturnCode rc = OwnsDeveloper(developBll.GetProjectDevelopId(id)) ? developBll.DelProject(id) : new ReturnCode(-1, "无权操作该记录");
                 Response.Clear();
                 Response.Write(JsonConvert.SerializeObject(new { code = rc.Code, msg = rc.Summary }));
                 Response.End();
@@ -241,13 +241,6 @@ namespace SelraTra.Review.GdReporting
             t = developBll.GetCompanyDeveloperInfo(PublicFuction.CNullToStr(t.Rows[0]["WebResourceActivityID"]));
             return t != null && t.Rows != null && t.Rows.Count > 0 && Session["WEBUserID"] != null
                 && PublicFuction.CNullToStr(t.Rows[0]["CreateUserID"]) == Session["WEBUserID"].ToString();
-        }
-
-        //项目所在的申报，没有该项目时为空
-        private string ProjectDevelopId(string projectId)
-        {
-            DataTable project = developBll.GetProjectInfoByPid(projectId);
-            return project.Rows.Count > 0 ? PublicFuction.CNullToStr(project.Rows[0]["developId"]) : "";
         }
 
         protected string GetProjects(string developId)
