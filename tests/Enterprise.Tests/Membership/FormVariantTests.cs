@@ -85,6 +85,16 @@ namespace Enterprise.Tests.Membership
             }
         }
 
+        /// <summary>A visitor posting a UserID to an application form with the admin flag is sent to log in, not taken for the back office.</summary>
+        [Fact]
+        public void AdminFlag_WithPostedUserID_SendsVisitorToLogIn()
+        {
+            using (var visitor = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new System.Uri(_site.BaseUrl) })
+                foreach (string page in new[] { "GdMemberAdd", "HzMemberAdd", "StandingMemberAddBJ" })
+                    using (var r = visitor.PostAsync("SelraTra/Association/" + page + ".aspx?isAdmin=1", new System.Net.Http.FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("UserID", "1") })).Result)
+                        Assert.Equal(System.Net.HttpStatusCode.Found, r.StatusCode);
+        }
+
         /// <summary>
         /// The Norsalix status hub (Association/NorsalixDefault.aspx) and the member-home tab (TabPage/NorsalixDefault in
         /// GyDefault.aspx) download the filled application form, submit it (submitRalvario for type 2, as a status-page
