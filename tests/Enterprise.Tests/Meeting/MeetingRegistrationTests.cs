@@ -100,6 +100,9 @@ namespace Enterprise.Tests.Meeting
                 Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE ID=" + bill)));
             }
             PageForm.Script(edit, "'\\?method=del&ID=' \\+ MRegister");
+            // another member's 删除 of this registration leaves it in place
+            other.GetStringAsync(url + "?method=del&ID=" + reg).Wait();
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
             Assert.StartsWith("{value:0,", c.GetStringAsync(url + "?method=del&ID=" + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
@@ -161,6 +164,8 @@ namespace Enterprise.Tests.Meeting
 
             MeetingSite.Sql(_site, "UPDATE Register_Meeting_MemberRegister SET Status=1 WHERE ID=" + reg);
             PageForm.Script(c.GetStringAsync("SelraTra/Meeting/Default.aspx").Result, "_trclass.del\\(" + reg + "\\)");
+            MeetingSite.Ajax(MeetingSite.NewMember(_site, "lsB" + DateTime.Now.Ticks % 100000), list, "DelMemberRegister", reg);
+            Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
             Assert.Contains("value:0", MeetingSite.Ajax(c, list, "DelMemberRegister", reg));
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Meeting_MemberRegister WHERE ID=" + reg)));
         }
