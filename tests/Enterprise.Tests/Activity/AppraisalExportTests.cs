@@ -43,8 +43,11 @@ namespace Enterprise.Tests.Activity
             long resourceId = NewAppraisal(typeId, "评优" + method);
             ActivitySite.RegisterAndLogIn(_site, "export" + resourceId);
             long activityId = Convert.ToInt64(ActivitySite.Sql(_site, "INSERT INTO Register_WebResourceActivity (ResourceID, MemberID, TypeID, Title, Status, CreateDate) SELECT " + resourceId + ", ID, " + typeId + ", N'评优" + method + "', 1, GETDATE() FROM Register_Member WHERE RegisterID='export" + resourceId + "' SELECT CAST(SCOPE_IDENTITY() AS bigint)"));
-            ActivitySite.Sql(_site, "INSERT INTO Register_" + table + " (WebResourceActivityID, ProjectName, CreateDate) VALUES (" + activityId + ", N'项目" + method + "', GETDATE())");
+            object id = ActivitySite.Sql(_site, "INSERT INTO Register_" + table + " (WebResourceActivityID, ProjectName, CreateDate) VALUES (" + activityId + ", N'项目" + method + "', GETDATE()) SELECT SCOPE_IDENTITY()");
             Assert.Contains("项目" + method, ActivitySite.WordText(_site, DownloadLink(activityId, method)));
+            // the form's own 导出 Word gives another member none of it
+            using (var other = new Membership.Member(_site))
+                Assert.DoesNotContain("项目" + method, other.Post("SelraTra/Appraise/" + table + ".aspx?method=word", "ID", id.ToString()));
         }
 
         [Fact]
