@@ -31,11 +31,12 @@ namespace Enterprise.Tests.Activity
                 PageForm form = PageForm.Get(m.Client, items, "//form[contains(@action,'method=save')]");
                 string getCity = PageForm.Script(form.Html, @"post\('(PropertyServiceInfoProjectItems.aspx\?method=getCity)'").Groups[1].Value;
                 Assert.Contains("<option value='杭州市'>", m.Post("SelraTra/Activity/" + getCity, "pName", form["Province"]));
-                string saved = form.Set("City", "杭州市").Set("ProjectName", "安居小区").Set("PropertyType", "1").Set("BuildTotalArea", "42000").SubmitForText();
+                string saved = form.Set("City", "杭州市").Set("ProjectName", "安居小区").Set("ProjectAddress", "文一路<b>1</b>号").Set("PropertyType", "1").Set("BuildTotalArea", "42000").SubmitForText();
                 Assert.StartsWith("{\"code\":100,\"message\":\"保存成功\"", saved);
 
                 string page = m.Get(items);
                 Assert.Contains("<td id='ProjectName'>安居小区</td>", page);
+                Assert.Contains("<td id='ProjectAddress'>文一路&lt;b&gt;1&lt;/b&gt;号</td>", page); // shown as typed, read back by the form as typed
                 string project = PageForm.Script(page, "<tbody class='(\\d+)'").Groups[1].Value;
                 string del = PageForm.Script(page, @"post\('(PropertyServiceInfoProjectItems.aspx\?method=del&id=)'").Groups[1].Value;
                 using (Member other = new Member(_site)) // another member's save or delete by the project's id leaves it as it was

@@ -216,6 +216,11 @@ namespace SelraTra.Activity
                 int i = 1;
                 foreach (DataRow dr in table.Rows)
                 {
+                    foreach (DataColumn col in table.Columns)
+                    {
+                        if (col.DataType == typeof(string) && !dr.IsNull(col))
+                            dr[col] = HttpUtility.HtmlEncode((string)dr[col]);
+                    }
                     stb.AppendFormat( @"<tbody class='{0}'><tr><td class='sortNum'>{1}</td>
 <td id='ProjectName'>{2}</td>
 <td id='ProjectAddress'>{3}</td>
