@@ -97,9 +97,9 @@ namespace Enterprise.Tests.Meeting
             string url = "SelraTra/Training/" + variant;
             // the job title is picked from the page's served list (the script copies JobTitleHidden into the form)
             string title = PageForm.Get(c, url + "?ID=" + t[0]).Doc.DocumentNode.SelectSingleNode("//select[@id='JobTitleHidden']/option[text()='中级']").GetAttributeValue("value", "");
-            PageForm f = RegForm(c, url + "?ID=" + t[0], "MemberName", "李四", "JobTitle", title, "Mobile", "13800000002", "ContactName", "赵六", "BillCompanyName0", "丙" + user);
+            PageForm f = RegForm(c, url + "?ID=" + t[0], "MemberName", "李<b>四</b>", "JobTitle", title, "Mobile", "13800000002", "ContactName", "赵六", "BillCompanyName0", "丙" + user);
             Assert.Contains("445", f.SubmitForText());
-            Assert.Equal(2, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT MAX(JobTitle) FROM Register_Member WHERE MemberName='李四' AND Mobile='13800000002'")));
+            Assert.Equal(2, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT MAX(JobTitle) FROM Register_Member WHERE MemberName='李<b>四</b>' AND Mobile='13800000002'")));
             Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_Invoice WHERE BillCompanyName='丙" + user + "'")));
             Assert.Equal(points, Convert.ToInt32(MeetingSite.Sql(_site, "SELECT IsNull(SUM(TypeValue),0) FROM Register_CompanyScore WHERE MemberID=" + me)));
 
@@ -108,8 +108,8 @@ namespace Enterprise.Tests.Meeting
             JObject old = (JObject)JArray.Parse(MeetingSite.Post(c, url + PageForm.Script(js, "send\\(\"(\\?method=getoldinfo)\"").Groups[1].Value))[0];
             Assert.Equal("赵六", (string)old["ContactName"]);
             string reg = (string)old["ID"];
-            Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=NewList&id=)").Groups[1].Value + reg).Result);
-            Assert.Contains("李四", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=edit&ID=)").Groups[1].Value + reg).Result);
+            Assert.Contains("<td>李&lt;b&gt;四&lt;/b&gt;</td>", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=NewList&id=)").Groups[1].Value + reg).Result);
+            Assert.Contains("\"李<b>四</b>\"", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=edit&ID=)").Groups[1].Value + reg).Result);
             MeetingSite.NewMember(_site, "trX" + DateTime.Now.Ticks % 1000000).GetStringAsync(url + "?method=del&ID=" + reg).Wait();
             Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
             Assert.Contains("\"Code\":100", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=del&ID=)").Groups[1].Value + reg).Result);

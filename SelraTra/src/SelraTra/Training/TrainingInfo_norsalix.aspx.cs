@@ -278,7 +278,7 @@ namespace SelraTra.Training
                     Rtext += "<tr class=\"head\"><td>姓名</td><td>身份证号</td><td>职务</td><td>手机</td><td>住宿标准</td></tr>";
                     foreach (DataRow dr in dtStudent.Rows)
                     {
-                        Rtext += "<tr><td>" + dr["MemberName"] + "</td><td>" + dr["CardID"] + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + dr["Mobile"] + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
+                        Rtext += "<tr><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["MemberName"])) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["CardID"])) + "</td><td>" + GetJobName(dr["JobTitle"]) + "</td><td>" + HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dr["Mobile"])) + "</td><td>" + GetHotelName(dr["Is_Hotel"]) + "</td></tr>";
                     }
                     Rtext += "</table>";
                     Response.Write(Rtext);
