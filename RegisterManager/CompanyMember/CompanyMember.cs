@@ -67,6 +67,15 @@ namespace RegisterManager.CompanyMember
             return dt;
         }
 
+        /// <summary>后台登录（Session["UserID"]），或单位会员属于当前登录会员（Session["WEBUserID"]）</summary>
+        public bool IsMyCompanyMember(string companyMemberID)
+        {
+            System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session;
+            if (session != null && session["UserID"] != null) return true;
+            DataTable dt = session == null || session["WEBUserID"] == null ? null : GetCompanyMemberByID(companyMemberID);
+            return dt != null && dt.Rows.Count > 0 && PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) == session["WEBUserID"].ToString();
+        }
+
         /// <summary>单位会员申请表（别名 A）与其状态记录（别名 B）按条件（" and B.xxx=..."）查询，新申请在前</summary>
         public DataTable GetCompanyMemberByQuery(string where)
         {

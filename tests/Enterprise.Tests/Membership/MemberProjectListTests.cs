@@ -161,6 +161,11 @@ namespace Enterprise.Tests.Membership
                 Assert.Equal(1L, Convert.ToInt64(m.Scalar("Select Count(1) From Register_CompanyMember_Logs Where MemberID=@p0 And CompanyLogs=N'物业管理项目由[1]变更为[1]个'", m.ID)));
                 Assert.Contains("value='花城小区'", m.Get("SelraTra/Association/ProjectItems.aspx?CompanyMemberID=" + cid));
                 Assert.Contains("-100§<tr><td>1</td><td>第2行（错类小区）：物业类型不正确；", m.Get("SelraTra/Association/ProjectItems.aspx?method=UpFinish&CompanyMemberID=" + cid));
+
+                // 别的会员带这家单位会员的编号导入，项目清单不变
+                using (var other = new Member(_site))
+                    Assert.Contains("你没有操作的权限", Upload(other, "SelraTra/Association/BatchUploadNewProject.aspx?companyMemberId=" + cid, Workbook(new HSSFWorkbook(), head, new[] { "广东", "广州", "别家小区", "赵六", "13900000001", "高层住宅", "1", "1", "90", "包干制", "未成立", "" }), "projects.xls"));
+                Assert.Equal("花城小区", m.Scalar("Select ProjectName From Register_CompanyMemberNewProject Where CompanyMemberID=@p0", cid));
             }
         }
 
@@ -183,6 +188,10 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("<option value='3' selected='selected'>独立式住宅</option>", page);
                 Assert.Contains("value='宽窄大厦'", page);
                 Assert.Equal("100§", m.Get("SelraTra/QualeRa/ProjectItems.aspx?method=UpFinish&CompanyMemberID=" + cid));
+
+                using (var other = new Member(_site))
+                    Assert.Contains("你没有操作的权限", Upload(other, "SelraTra/QualeRa/BatchUploadNewProject.aspx?companyMemberId=" + cid, Workbook(new XSSFWorkbook(), head, new[] { "四川", "成都", "青羊区", "别家花园", "办公物业", "3", "6", "13800000002", "包干制", "未成立" }), "projects.xlsx"));
+                Assert.Equal(2L, Convert.ToInt64(m.Scalar("Select Count(1) From Register_CompanyMemberNewProject Where CompanyMemberID=@p0", cid)));
             }
         }
     }

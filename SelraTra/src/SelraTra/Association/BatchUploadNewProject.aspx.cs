@@ -85,6 +85,10 @@ namespace SelraTra.Association
             {
                 Response.Write("<script>parent.Upload.Error('用户Session失效，请重新登录！');</script>");
             }
+            else if (!new RegisterManager.CompanyMember.CompanyMember().IsMyCompanyMember(PublicFuction.CNullToStr(Session["companyMemberId"])))
+            {
+                Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己单位的项目
+            }
             else
             {
                 long memberId = long.Parse(Session["companyMemberId"].ToString());

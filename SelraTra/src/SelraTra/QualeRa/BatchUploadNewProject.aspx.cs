@@ -89,6 +89,11 @@ namespace SelraTra.QualeRa
                 Response.Write("<script>parent.Upload.Error('用户Session失效，请重新登录！');</script>");
                 return;
             }
+            else if (!new CompanyMember().IsMyCompanyMember(PublicFuction.CNullToStr(Session["companyMemberId"])))
+            {
+                Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己单位的项目
+                return;
+            }
             else
             {
                 string sql2 = "declare @UserID int,@developid int  set @UserID=@UserIDValue set @developid=@developidValue\n delete from  Wygl_Charge_CalcError where  ChargeItemTypeID='107510' and UserID =@companyMemberId  \n delete from " + dbTableName + " Where UserID =@developid   \n";
