@@ -54,6 +54,10 @@ namespace Enterprise.Tests.Credit
             string projects = member.Get(page.Doc.GetElementbyId("projects").GetAttributeValue("data-url", "").Replace("&amp;", "&").TrimStart('/'));
             string fileId = System.Text.RegularExpressions.Regex.Match(projects, "<tbody[^>]* name='(\\d+)'").Groups[1].Value;
             Assert.Contains("优秀项目证书.pdf", member.Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoProjectInfo", "GetEditHonorFileList", new { MainID = mainId, FileID = fileId }));
+            // 别的会员带这份上报与附件组号、会员带不属于其上报项目的附件组号，都看不到附件
+            member.Scalar("INSERT INTO System_File (FileID,FileName,URL,FileSize) VALUES (7312,N'别家证书.pdf','upload/o.pdf',10)");
+            Assert.DoesNotContain("优秀项目证书.pdf", new CreditSite(_site, "honor2").Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoProjectInfo", "GetEditHonorFileList", new { MainID = mainId, FileID = fileId }));
+            Assert.DoesNotContain("别家证书.pdf", member.Ajax("SelraTra.NorsalixCreditPlatform.CreditInfoProjectInfo", "GetEditHonorFileList", new { MainID = mainId, FileID = "7312" }));
         }
     }
 }

@@ -70,7 +70,11 @@ namespace SelraTra.NorsalixCreditPlatform
         public string GetEditHonorFileList(string MainID, string FileID)
         {
             DataTable dt = creditInfoBll.GetCreditInfoReportingInfoById(MainID);
-            if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
+            System.Web.SessionState.HttpSessionState session = HttpContext.Current.Session;
+            //会员只看自己上报中项目的荣誉附件，后台登录看任一上报的
+            if (dt != null && dt.Rows != null && dt.Rows.Count > 0
+                && (session["UserID"] != null || session["WEBUserID"] != null && PublicFuction.CNullToStr(dt.Rows[0]["CreateMemberID"]) == session["WEBUserID"].ToString())
+                && creditInfoBll.GetProjectsByMainID(MainID).Select("HonorFile='" + PublicFuction.CNullToInt64(FileID) + "'").Length > 0)
             {
                 if (dt.Rows[0]["ReportingStatus"].ToString() == "0" ||
                     dt.Rows[0]["ReportingStatus"].ToString() == "1" ||
