@@ -1,4 +1,4 @@
--- 手机端按手机号登记会员：没有 RegisterID 为该手机号的会员时新增（密码为加密后的手机号），有时更新其资料；
+-- 手机端按手机号登记会员：没有 RegisterID 为该手机号的会员时新增（密码为所给的 @PassWord），有时更新其资料；
 -- 给出微信号（@WeChatID）时记在会员上
 CREATE PROCEDURE Register_Member_UpPhoneMember
     @Mobile nvarchar(50),

@@ -70,7 +70,7 @@ namespace RalleDex.Mobile.Material
             pl.addParameter("@Address", System.Data.SqlDbType.NVarChar, 200, PublicFuction.CNullToStr(Request["MailAddress"]));
             pl.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, PublicFuction.CNullToStr(Request["CompanyName"]));
             pl.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, System.Web.HttpContext.Current.Session["WXID"]);
-            string pass = PublicFuction.Encrypt(Mobile);
+            string pass = PublicFuction.Encrypt(Guid.NewGuid().ToString("N"));
             pl.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, pass);
             if (isOwn)
             {
@@ -258,7 +258,7 @@ namespace RalleDex.Mobile.Material
                 pl.addParameter("@Address", System.Data.SqlDbType.NVarChar, 200, node.SelectSingleNode("MailAddress").InnerText);
                 pl.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, Request.Form["CompanyName"]);
                 pl.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, System.Web.HttpContext.Current.Session["WXID"]);
-                string pass = PublicFuction.Encrypt(mobile);
+                string pass = PublicFuction.Encrypt(Guid.NewGuid().ToString("N"));
                 pl.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, pass);
                 ReturnCode returnCode = bllMember.UpPhoneMember(pl);
             }
@@ -276,7 +276,7 @@ namespace RalleDex.Mobile.Material
                 pl.addParameter("@Address", System.Data.SqlDbType.NVarChar, 200, node.SelectSingleNode("BillAddress").InnerText);
                 pl.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, Request.Form["CompanyName"]);
                 pl.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, System.Web.HttpContext.Current.Session["WXID"]);
-                string pass = PublicFuction.Encrypt(mobile);
+                string pass = PublicFuction.Encrypt(Guid.NewGuid().ToString("N"));
                 pl.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, pass);
                 ReturnCode returnCode = bllMember.UpPhoneMember(pl);
             }

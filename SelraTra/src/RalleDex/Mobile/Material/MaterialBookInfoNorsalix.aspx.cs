@@ -58,7 +58,7 @@ namespace RalleDex.Mobile.Material
             mlist.addParameter("@Address", System.Data.SqlDbType.NVarChar, 200, COSystemLib.Base.PublicFuction.CNullToStr(Request["MailAddress"]));
             mlist.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, COSystemLib.Base.PublicFuction.CNullToStr(Request["CompanyName"]));
             mlist.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, HttpContext.Current.Session["WXID"]);
-            mlist.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, COSystemLib.Base.PublicFuction.Encrypt(mobile));
+            mlist.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, COSystemLib.Base.PublicFuction.Encrypt(Guid.NewGuid().ToString("N")));
             if (isOwn)
             {
                 var retc = bllMember.UpPhoneMember(mlist);
@@ -221,7 +221,7 @@ namespace RalleDex.Mobile.Material
                     mlist.addParameter("@Address", System.Data.SqlDbType.NVarChar, 200, pnode.SelectSingleNode("MailAddress").InnerText);
                     mlist.addParameter("@WorkCompany", System.Data.SqlDbType.NVarChar, 200, Request.Form["CompanyName"]);
                     mlist.addParameter("@WeChatID", System.Data.SqlDbType.NVarChar, 200, HttpContext.Current.Session["WXID"]);
-                    mlist.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, COSystemLib.Base.PublicFuction.Encrypt(phone));
+                    mlist.addParameter("@PassWord", System.Data.SqlDbType.NVarChar, 100, COSystemLib.Base.PublicFuction.Encrypt(Guid.NewGuid().ToString("N")));
                     var retc = bllMember.UpPhoneMember(mlist);
                 }
             }
