@@ -31,6 +31,8 @@ namespace Enterprise.Tests.Material
                 "Action", "find", "Type", "1", "Mobile", mobile, "MemberName", "赵六", "CompanyName", "某物业"));
             // the member registered by the mobile number does not sign in on the site with that number as its password
             Assert.Contains("用户名或密码错误", Post(c, "Bll/Handler.ashx", "Code", "1", "UserName", mobile, "PassWord", mobile));
+            // another phone giving the same number is not shown that member's details
+            Assert.DoesNotContain(mobile, Post(NewClient(_site), "Mobile/Material/MaterialBookInfoNorsalix.aspx?ID=" + mid, "Action", "find", "Type", "1", "Mobile", mobile));
             string book = "<Root><Items><MailType>2</MailType><MailPrice>10.00</MailPrice><PostCode>100000</PostCode><EachPrice>80.00</EachPrice><ContactName>赵六</ContactName>"
                 + "<ContactMobile>" + mobile + "</ContactMobile><MailAddress>某路2号</MailAddress><Item><Book SMoth=\"\" EMoth=\"\" BookNum=\"1\" BookSum=\"1\" /></Item></Items></Root>";
             string r = Post(c, "Mobile/Material/MaterialBookInfoNorsalix.aspx?ID=" + mid, "Action", "save", "ID", mid.ToString(), "BookID", "",

@@ -78,7 +78,7 @@ namespace RalleDex.Mobile.Material
             }
 
             DataTable dt = bllOrder.FindMemberInfo(where);
-            if (dt != null && dt.Rows.Count > 0)
+            if (dt != null && dt.Rows.Count > 0 && isOwn)
             {
                 if (IsSetUser == 0 && isOwn)
                 {

@@ -64,7 +64,7 @@ namespace RalleDex.Mobile.Material
                 var retc = bllMember.UpPhoneMember(mlist);
             }
             DataTable dtUser = bllOrder.FindMemberInfo(sqlWhere);
-            if (dtUser != null && dtUser.Rows.Count > 0)
+            if (dtUser != null && dtUser.Rows.Count > 0 && isOwn)
             {
                 if (iType == "1" && isOwn)
                     HttpContext.Current.Session["UserID"] = dtUser.Rows[0]["ID"];
