@@ -40,6 +40,7 @@ namespace Enterprise.Tests.Activity
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), logo);
             string survey = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileSatisfied", "survey.pdf", new byte[] { 37, 80, 68, 70 }).Set("fileName1", "pdf").SubmitForText(), "fileSatisfied:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_2.pdf", survey); // a satisfaction survey keeps its own suffix, as on the Guangdong form
+            Assert.Contains("上传文件后缀名有误", PageForm.Get(_site.Client, "SelraTra/Review/Add.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileBank", "bank.htm", new byte[] { 60, 98, 62 }).Set("fileName1", "htm").SubmitForText()); // nor is a web page put on the site
             Assert.Equal("0", ActivitySite.RowAction(_site.Client, "SelraTra/Review/", _site.Client.GetStringAsync("SelraTra/Review/Default.aspx").Result, "hasproject", activityId));
 
             long developId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyDeveloperInfo WHERE WebResourceActivityID=" + activityId));

@@ -66,6 +66,7 @@ namespace Enterprise.Tests.Activity
             string logo = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText(), "LogoFile:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_2.pdf", survey);
             Assert.EndsWith("_4.jpg", logo);
+            Assert.Contains("上传文件后缀名有误", PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileBank", "bank.htm", new byte[] { 60, 98, 62 }).Set("fileName1", "htm").SubmitForText()); // a statement saved as a web page is not put on the site
             Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", survey)) && File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", logo)), survey + " " + logo);
 
             byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同开始日期,合同截止日期,服务方案类型,项目所有员工数量（人）（包括外包人员）,物业业态大类,物业业态小类,收费面积（万平方米）,物业费标准,合同总金额（元）,房屋总户数,业主委员会情况",
@@ -118,6 +119,7 @@ namespace Enterprise.Tests.Activity
             string addPage = _site.Client.GetStringAsync("SelraTra/SyriTo/DevelopInfoAdd.aspx?resourceID=" + resourceId).Result;
             string page = PageForm.Script(addPage, @"onclick=""fill\('GetCompanyMember'\);""[\s\S]*var page = '([^']+)'[\s\S]*function fill\(m\) \{\s*send\(page \+ m").Groups[1].Value;
             Assert.Contains("CompanyName§江城物业", _site.Client.GetStringAsync("SelraTra/SyriTo/" + page + "GetCompanyMember").Result);
+            Assert.Contains("上传文件后缀名有误", PageForm.Get(_site.Client, "SelraTra/SyriTo/DevelopInfoAdd.aspx?resourceID=" + resourceId, "//form[contains(@action,'method=postFile')]").SetFile("fileBank", "bank.htm", new byte[] { 60, 98, 62 }).Set("fileName1", "htm").SubmitForText());
 
             byte[] xls = Workbook("项目所在省份,项目所在城市,项目名称,合同截止日期,项目开发企业名称,项目负责人,收缴率,收费方式,业主委员会情况,获奖年份,获奖级别,物业类型,建筑面积,物业费标准,二手房交易均价",
                 new object[] { "浙江省", "杭州市", "江城花园", "2028-06-30", "江城开发", "赵六", 90.0, "包干制", "未成立", "", "", "多层住宅", 20000.0, 1.5, "" });

@@ -45,6 +45,7 @@ namespace Enterprise.Tests.Credit
                 string uploaded = upload.Add("fileName1", "pdf").SetFile("fileSatisfied", "内控.pdf", Encoding.UTF8.GetBytes("pdf")).SubmitForText();
                 string satisfied = PageForm.Script(uploaded, "fileSatisfied:'([^']+\\.pdf)'").Groups[1].Value;
                 Assert.True(File.Exists(Path.Combine(_site.SiteDir, "TrainingReg", "upload", satisfied)));
+                Assert.Contains("上传文件后缀名有误", PageForm.Get(m.Client, url + "?resourceID=" + resource, "//form[@id='formFile']").Add("fileName1", "htm").SetFile("fileBank", "银行.htm", Encoding.UTF8.GetBytes("<b>")).SubmitForText()); // 存成网页的对账单不放上网站
 
                 // 保存由脚本送出，回答以消息显示，成功后按申报重开本页
                 Match reopen = PageForm.Script(form.Html, @"post\(info\.action, new URLSearchParams\(new FormData\(info\)\)\)[\s\S]+?alert\(r\.code == 100 \? '(保存成功)'[\s\S]+?location\.href = '(CreditInfoAdd\.aspx\?developId=)' \+ btoa\(r\.id\)");

@@ -283,6 +283,12 @@ namespace SelraTra.CreditManage
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     checkExtend = false;
                 }
+                //内控情况、银行信用附件类型
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(str2) || !SelraTra.Common.Util.IsSafeUploadExt(str3))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    checkExtend = false;
+                }
                 else
                 {
                     //上传附件限制大小

@@ -188,6 +188,11 @@ namespace SelraTra.Review
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     strCheckPass = false;
                 }
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(strExtensionA) || !SelraTra.Common.Util.IsSafeUploadExt(strExtensionB))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    strCheckPass = false;
+                }
                 else
                 {
                     int strfilesizes = (10 * 1024 * 1024);

@@ -179,6 +179,11 @@ namespace SelraTra.SyriTo
                         Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                         flag = false;
                     }
+                    else if (!SelraTra.Common.Util.IsSafeUploadExt(fileSatisfiedExt) || !SelraTra.Common.Util.IsSafeUploadExt(BankFileExt))
+                    {
+                        Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                        flag = false;
+                    }
                     else
                     {
                         int size = 10485760;//10M

@@ -161,6 +161,11 @@ namespace SelraTra.Review.GdReporting
                     Response.Write(GetUTF8FileName("{code:-1,message:'带中文名称企业logo后缀名有误！'}"));
                     isSize = false;
                 }
+                else if (!SelraTra.Common.Util.IsSafeUploadExt(fileType2) || !SelraTra.Common.Util.IsSafeUploadExt(fileType3))
+                {
+                    Response.Write(GetUTF8FileName("{code:-1,message:'上传文件后缀名有误！'}"));
+                    isSize = false;
+                }
                 else {
                     int maxSize = 10485760;
                     if (!((fileCompanyInfo == null || fileCompanyInfo.ContentLength <= maxSize)
