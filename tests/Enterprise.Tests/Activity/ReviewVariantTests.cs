@@ -63,6 +63,7 @@ namespace Enterprise.Tests.Activity
             string addPage = "SelraTra/Review/GdReporting/ReviewAdd.aspx?resourceID=" + resourceId, fileForm = "//form[contains(@action,'method=postFile')]";
             PageForm.Script(PageForm.Get(_site.Client, addPage, fileForm).Html, @"d\.append\(e\.name, e\.files\[0\]\);\s*d\.append\('fileName1', e\.files\[0\]\.name\.split\('\.'\)\.pop\(\)");
             string survey = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileSatisfied", "survey.pdf", new byte[] { 37, 80, 68, 70 }).Set("fileName1", "pdf").SubmitForText(), "fileSatisfied:'([^']+)'").Groups[1].Value;
+            Assert.NotEqual(survey, System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileSatisfied", "survey2.pdf", new byte[] { 37, 80, 68, 70 }).Set("fileName1", "pdf").SubmitForText(), "fileSatisfied:'([^']+)'").Groups[1].Value); // a second survey sent in the same second does not overwrite the first
             string logo = System.Text.RegularExpressions.Regex.Match(PageForm.Get(_site.Client, addPage, fileForm).SetFile("fileLogo", "logo.jpg", new byte[] { 0xFF, 0xD8, 0xFF }).Set("fileName1", "jpg").SubmitForText(), "LogoFile:'([^']+)'").Groups[1].Value;
             Assert.EndsWith("_2.pdf", survey);
             Assert.EndsWith("_4.jpg", logo);

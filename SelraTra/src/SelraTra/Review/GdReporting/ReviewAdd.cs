@@ -181,7 +181,7 @@ namespace SelraTra.Review.GdReporting
                 {
                     if (isSize)
                     {
-                        string employeeid = DateTime.Now.ToString("yyyyMMddHHmmssss");
+                        string employeeid = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N");
                         string str1 = "";
                         string str2="";
                         string str3 = "";
