@@ -66,6 +66,10 @@ namespace Enterprise.Tests.Activity
 
             string info = _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx").Result;
             Assert.Contains("value=\"杭州测评服务中心\"", info);
+            // without a login both forms send one to log in, also when the address names the file post
+            HttpClient anon = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(_site.BaseUrl) };
+            foreach (string p in new[] { "HzThirdParty.aspx?method=postFile&id=" + agencyId, "HzThirdPartyBusiness.aspx?method=postFile&ID=" + businessId })
+                Assert.Equal(System.Net.HttpStatusCode.Found, anon.GetAsync("SelraTra/ThirdParty/" + p).Result.StatusCode);
             // a region select changed: the page's Member.AddressChange asks the page for the areas under the chosen one, the next select's options
             string ask = PageForm.Script(info, "AddressChange: function[\\s\\S]*?x.open\\('GET', '(\\?method=\\w+)&name=' \\+ encodeURIComponent\\(select.value\\) \\+ '&dname=' \\+").Groups[1].Value;
             Assert.Contains("<option value='杭州市'>", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx" + ask + "&name=" + Uri.EscapeDataString("浙江省") + "&dname=" + Uri.EscapeDataString("城市")).Result);

@@ -35,7 +35,7 @@ namespace SelraTra.ThirdParty
                     return;
                 }
             }
-            if (method != "postFile")
+            if (method != "postFile" || Session["WEBUserID"] == null)
             {
                 if (Session["UserID"] == null)
                 {

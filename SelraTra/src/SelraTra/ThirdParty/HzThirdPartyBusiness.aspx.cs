@@ -44,8 +44,8 @@ namespace SelraTra.ThirdParty
                     return;
                 }
             }
-            if (requestType != "postFile")
-            {//回传附件不需验证登录
+            if (requestType != "postFile" || Session["WEBUserID"] == null)
+            {//已登录会员回传附件不需再验证登录
                 if (Session["UserID"] == null)
                 {
                     base.OnInit(e);//正常情况下调用基础父类的OnInit验证权限
