@@ -85,6 +85,7 @@ namespace Enterprise.Tests.Activity
             Assert.Contains("记录不存在", SubmitInGroup("HzThirdPartyBusinessFile", "&ID=" + businessId, group, null, "EvaluateFullName", "别家单位"));
             Assert.Equal("西湖区住建局", ActivitySite.Sql(_site, "SELECT EvaluateFullName FROM Register_CompanyThirdPartyBusiness WHERE ID=" + businessId));
             Assert.DoesNotContain("西湖区住建局", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdPartyBusiness.aspx?ID=" + businessId).Result);
+            Assert.DoesNotContain("杭州测评服务中心", _site.Client.GetStringAsync("SelraTra/ThirdParty/HzThirdParty.aspx?id=" + agencyId).Result); // nor the agency's information
         }
     }
 }

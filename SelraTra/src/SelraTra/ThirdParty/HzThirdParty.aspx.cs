@@ -88,7 +88,7 @@ namespace SelraTra.ThirdParty
             if (Request.QueryString["isAdmin"] == "1")
                 Id = Request.Form["ID"];
             DataTable dt = !string.IsNullOrEmpty(Id) && Id != "0" ? thirdBll.GetThirdPartyByID(Id) : thirdBll.GetThirdPartyByMemberID(userID);
-            if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
+            if (dt != null && dt.Rows != null && dt.Rows.Count > 0 && (Session["UserID"] != null || PublicFuction.CNullToStr(dt.Rows[0]["MemberID"]) == userID))//会员只看本会员的机构信息
             {
                 row = dt.Rows[0];
                 Id = PublicFuction.CNullToStr(row["ID"]);
