@@ -33,12 +33,12 @@ namespace Enterprise.Tests.Activity
             using (MemoryStream ms = new MemoryStream()) { book.Write(ms); return ms.ToArray(); }
         }
 
-        private string Upload(string url, byte[] xls)
+        private string Upload(string url, byte[] xls, HttpClient client = null)
         {
             using (MultipartFormDataContent content = new MultipartFormDataContent())
             {
                 content.Add(new ByteArrayContent(xls), "file", "projects.xls");
-                return _site.Client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
+                return (client ?? _site.Client).PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
             }
         }
 
@@ -93,8 +93,9 @@ namespace Enterprise.Tests.Activity
             Assert.Matches(@"浙江省<br />广州市</td>\s*<td rowspan='1'>是</td>", projects);
             Assert.Contains("<td class='Center'>筹备中</td>", projects);
             long projectId = Convert.ToInt64(ActivitySite.Sql(_site, "SELECT ID FROM Register_CompanyProject WHERE ProjectName=N'珠江花园' AND developId=" + developId));
-            using (Membership.Member other = new Membership.Member(_site)) // another member's save or delete by the project's id leaves it as it was
+            using (Membership.Member other = new Membership.Member(_site)) // another member's save, delete or import by the ids leaves it as it was
             {
+                Assert.Contains("你没有操作的权限", Upload("SelraTra/Review/GdReporting/BatchUploadNewProject.aspx?developid=" + developId, xls, other.Client));
                 Assert.StartsWith("{\"code\":-1,", other.Post("SelraTra/Review/GdReporting/ProjectItems.aspx?method=save&id=" + projectId, "developId", developId.ToString(), "ProjectName", "别家花园", "PropertyType", "2", "buildArea", "1"));
                 Assert.StartsWith("{\"code\":-1,", other.Get("SelraTra/Review/GdReporting/ProjectItems.aspx?method=del&id=" + projectId));
             }

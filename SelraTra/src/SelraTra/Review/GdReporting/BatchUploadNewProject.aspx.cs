@@ -80,6 +80,10 @@ namespace SelraTra.Review.GdReporting
             {
                 Response.Write("<script>parent.Upload.Error('用户Session失效，请重新登录！');</script>");
             }
+            else if (!developBll.IsMyDevelop(developId))
+            {
+                Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己申报的项目
+            }
             else
             {
                 foreach (Aspose.Cells.Worksheet sheet in workbook.Worksheets)
