@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net.Http;
 using Enterprise.Tests.Site;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -81,6 +82,10 @@ namespace Enterprise.Tests.Credit
 
             PageForm form = PageForm.Get(member.Client, "SelraTra/CreditManage/Default.aspx", "//form[contains(@action,'BatchUploadNewProject.aspx?developid=" + developId + "')]");
             Assert.Contains("上传的文件格式不正确", form.SetFile("file", "projects.xls", xls).SubmitForText());
+            // 别的会员带这份申报的编号导入，申报的项目不变
+            using (Membership.Member other = new Membership.Member(_site))
+            using (MultipartFormDataContent content = new MultipartFormDataContent { { new ByteArrayContent(Sheet()), "file", "projects.xls" } })
+                Assert.Contains("你没有操作的权限", other.Client.PostAsync("SelraTra/CreditManage/BatchUploadNewProject.aspx?developid=" + developId, content).Result.Content.ReadAsStringAsync().Result);
             Assert.Equal("钱江花园", member.Scalar("SELECT ProjectName FROM Register_CompanyProject WHERE developId=@p0", developId));
         }
     }

@@ -93,6 +93,11 @@ namespace SelraTra.CreditManage
                 Response.Write("<script>parent.Upload.Error('用户Session失效，请重新登录！');</script>");
                 return;
             }
+            else if (!developBll.IsMyDevelop(developId))
+            {
+                Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己申报的项目
+                return;
+            }
             else
             {
                 foreach (Worksheet sheet in workbook.Worksheets)
