@@ -75,14 +75,16 @@ namespace Enterprise.Tests.Credit
             byte[] other;
             using (MemoryStream ms = new MemoryStream()) { book.Write(ms); other = ms.ToArray(); }
             Assert.Contains("上传的文件格式不正确", Upload(member, other));
+            using (Membership.Member another = new Membership.Member(_site)) // 别的会员带这份上报的编号导入，上报的项目不变
+                Assert.Contains("你没有操作的权限", Upload(member, Workbook(), another.Client, member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0", member.MemberID).ToString()));
             Assert.Equal(1L, Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM CreditProject p JOIN CreditReportingMain m ON m.ID=p.MainID WHERE m.CreateMemberID=@p0", member.MemberID)));
         }
 
-        private static string Upload(CreditSite member, byte[] xls)
+        private static string Upload(CreditSite member, byte[] xls, HttpClient client = null, string mainId = "")
         {
             MultipartFormDataContent form = new MultipartFormDataContent();
             form.Add(new ByteArrayContent(xls), "file", "projects.xls");
-            using (HttpResponseMessage r = member.Client.PostAsync("SelraTra/NorsalixCreditPlatform/BatchUploadNewProject.aspx?resourceid=2026", form).Result)
+            using (HttpResponseMessage r = (client ?? member.Client).PostAsync("SelraTra/NorsalixCreditPlatform/BatchUploadNewProject.aspx?id=" + mainId + "&resourceid=2026", form).Result)
                 return r.Content.ReadAsStringAsync().Result;
         }
     }

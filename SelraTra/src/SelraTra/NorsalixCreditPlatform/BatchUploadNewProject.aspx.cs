@@ -94,6 +94,12 @@ namespace SelraTra.NorsalixCreditPlatform
                     DataSource.RunProc("Credit_GetMainID", pl, tlb);
                     MainID = PublicFuction.CNullToStr(tlb.Rows[0]["ID"]);
                 }
+                DataTable mainTable = new CreditInfoProject().GetCreditInfoReportingInfoById(MainID);
+                if (Session["UserID"] == null && (mainTable.Rows.Count == 0 || PublicFuction.CNullToStr(mainTable.Rows[0]["CreateMemberID"]) != UserID))
+                {
+                    Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己的年度上报
+                    return;
+                }
                 foreach (Worksheet sheet in workbook.Worksheets)
                 {
                     if (sheet.Cells.MaxRow <= 0 || sheet.Cells.MaxColumn <= 0)
