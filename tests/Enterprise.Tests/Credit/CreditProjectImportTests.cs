@@ -77,6 +77,8 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("上传的文件格式不正确", Upload(member, other));
             using (Membership.Member another = new Membership.Member(_site)) // 别的会员带这份上报的编号导入，上报的项目不变
                 Assert.Contains("你没有操作的权限", Upload(member, Workbook(), another.Client, member.Scalar("SELECT ID FROM CreditReportingMain WHERE CreateMemberID=@p0", member.MemberID).ToString()));
+            member.Scalar("UPDATE CreditReportingMain SET ReportingStatus=1 WHERE CreateMemberID=@p0", member.MemberID); // 已提交的上报再导入，项目不变
+            Assert.Contains("上报已提交，不能导入", Upload(member, Workbook()));
             Assert.Equal(1L, Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM CreditProject p JOIN CreditReportingMain m ON m.ID=p.MainID WHERE m.CreateMemberID=@p0", member.MemberID)));
         }
 

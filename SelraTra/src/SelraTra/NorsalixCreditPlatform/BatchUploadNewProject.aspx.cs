@@ -100,6 +100,11 @@ namespace SelraTra.NorsalixCreditPlatform
                     Response.Write("<script>parent.Upload.Error('你没有操作的权限！');</script>");//会员只导入自己的年度上报
                     return;
                 }
+                if (Session["UserID"] == null && Array.IndexOf(new[] { 3, 4, 5 }, PublicFuction.CNullToInt(mainTable.Rows[0]["ReportingStatus"])) < 0)
+                {
+                    Response.Write("<script>parent.Upload.Error('上报已提交，不能导入！');</script>");//只有填报中、未通过或退回的上报可以导入，已提交上报的项目不删
+                    return;
+                }
                 foreach (Worksheet sheet in workbook.Worksheets)
                 {
                     if (sheet.Cells.MaxRow <= 0 || sheet.Cells.MaxColumn <= 0)
