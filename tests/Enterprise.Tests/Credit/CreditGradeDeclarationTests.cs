@@ -90,6 +90,8 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("查看", projects);
             Assert.DoesNotContain("DelProject(this)", projects);
             Assert.DoesNotContain("DelProject(this)", member.Get(Dir + "CreditRegisterSecond.aspx" + step + "&IsAdmin=1"));
+            Assert.Contains("申报不存在或已提交", member.Post(Dir + "CreditRegisterSecond.aspx?method=del", "ID", projectId));
+            Assert.Equal("运河家园二期", member.Scalar("SELECT ProjectName FROM Register_CreditProject WHERE WebResourceActivityID=@p0", activityId));
 
             // 第四步的“打印”与申报列表的“导出Word版”发出同一张表；“关闭”回到列表，列表的“查看”打开只读的申报
             PageForm print = PageForm.Get(member.Client, Dir + fourth, "//form[@id='downForm']");
