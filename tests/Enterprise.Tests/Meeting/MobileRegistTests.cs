@@ -81,6 +81,8 @@ namespace Enterprise.Tests.Meeting
             string update = c.GetStringAsync("Mobile/Regist/" + WebUtility.HtmlDecode(PageForm.Script(show, "href=\"(RegistInfo.aspx\\?Action=update[^\"]+)\"").Groups[1].Value)).Result;
             Assert.Contains("value=\"张三\"", update);
             Assert.Contains("value=\"" + mob2 + "\"", update);
+            // another phone opening the same change link is not shown the registration's people
+            Assert.DoesNotContain(mob2, other.GetStringAsync("Mobile/Regist/" + WebUtility.HtmlDecode(PageForm.Script(show, "href=\"(RegistInfo.aspx\\?Action=update[^\"]+)\"").Groups[1].Value)).Result);
             Assert.Contains(regNo, c.GetStringAsync("Mobile/Regist/" + PageForm.Script(show, "href=\"(RegistShow.aspx\\?Action=mload&ID=\\d+)\"").Groups[1].Value).Result);
             long reg = Convert.ToInt64(MeetingSite.Sql(_site, "SELECT ID FROM Register_Meeting_MemberRegister WHERE ResourceID=" + m[0]));
             string del = PageForm.Script(show, "'(RegistShow.aspx\\?Action=del&ID=\\d+&MRegisterID=)'").Groups[1].Value;

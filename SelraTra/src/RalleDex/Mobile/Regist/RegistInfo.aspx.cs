@@ -59,7 +59,8 @@ namespace RalleDex.Mobile.Regist
             UpType.Value = "1";//编辑类型
             txttitle.InnerText = PublicFunction.unescape(PublicFuction.CNullToStr(System.Web.HttpContext.Current.Session["title"]));
             int RegisterID = PublicFuction.CNullToInt(Request["RegisterID"]);
-            DataTable Tmp = Bll.GetStuInfo("  and a.ID=" + RegisterID + " order by b.ID asc");
+            int MemberID = RegisterWXID != "" ? Bll.GetMemberID(" and WeChatID='" + RegisterWXID.Replace("'", "''") + "'") : 0;   //只取本人的报名
+            DataTable Tmp = Bll.GetStuInfo("  and a.ID=" + RegisterID + " and a.ID In(Select MemberRegisterID From Register_Meeting_TrainingClassStudent Where MemberID=" + MemberID + ") order by b.ID asc");
             if (Tmp != null && Tmp.Rows.Count > 0)//填充第一个
             {
                 MemberName.Value = PublicFuction.CNullToStr(Tmp.Rows[0]["MemberName"]);
