@@ -41,6 +41,7 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("我要修改", member.Get("SelraTra/Credit/Show.aspx?ResourceID=" + resourceId));
 
             string del = PageForm.Script(list, "x.open\\(\"POST\", \"(\\?method=del)\"\\)").Groups[1].Value;
+            Assert.Contains("无权操作该记录", new CreditSite(_site, "gradelist2").Post("SelraTra/Credit/Default.aspx" + del, "ID", activityId));
             Assert.Contains("\"code\":100", member.Post("SelraTra/Credit/Default.aspx" + del, "ID", activityId));
             Assert.Equal(0L, System.Convert.ToInt64(member.Scalar("SELECT COUNT(1) FROM Register_CreditBasic WHERE WebResourceActivityID=@p0", activityId)));
             Assert.DoesNotContain("良渚物业", member.Get("SelraTra/Credit/Default.aspx"));

@@ -110,7 +110,9 @@ namespace Enterprise.Tests.Meeting
             string reg = (string)old["ID"];
             Assert.Contains("<td>李&lt;b&gt;四&lt;/b&gt;</td>", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=NewList&id=)").Groups[1].Value + reg).Result);
             Assert.Contains("\"李<b>四</b>\"", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=edit&ID=)").Groups[1].Value + reg).Result);
-            MeetingSite.NewMember(_site, "trX" + DateTime.Now.Ticks % 1000000).GetStringAsync(url + "?method=del&ID=" + reg).Wait();
+            HttpClient x = MeetingSite.NewMember(_site, "trX" + DateTime.Now.Ticks % 1000000);
+            Assert.DoesNotContain("13800000002", x.GetStringAsync(url + "?method=NewList&id=" + reg).Result);
+            x.GetStringAsync(url + "?method=del&ID=" + reg).Wait();
             Assert.Equal(1L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
             Assert.Contains("\"Code\":100", c.GetStringAsync(url + PageForm.Script(js, "<a href='(\\?method=del&ID=)").Groups[1].Value + reg).Result);
             Assert.Equal(0L, Convert.ToInt64(MeetingSite.Sql(_site, "SELECT COUNT(*) FROM Register_MemberRegister WHERE ID=" + reg)));
