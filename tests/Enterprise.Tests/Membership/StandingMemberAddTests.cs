@@ -79,11 +79,12 @@ namespace Enterprise.Tests.Membership
             }
         }
 
-        /// <summary>StandingMemberAddHz and its project page: the Hangzhou recommendation opens by id, an unknown id falls back to the member's own company, no id goes back to the application.</summary>
+        /// <summary>StandingMemberAddHz and its project page: the Hangzhou recommendation opens by id, an unknown id falls back to the member's own company, another member is refused, no id goes back to the application.</summary>
         [Fact]
         public void HzRecommendation_OpensByIdAndFallsBackToOwnCompany()
         {
             using (var m = new Member(_site))
+            using (var other = new Member(_site))
             {
                 long id = Apply(m, "StandingMemberGeneralHz.aspx", "6");
                 string company = "推荐表公司" + m.UserName;
@@ -92,6 +93,9 @@ namespace Enterprise.Tests.Membership
                 Assert.Contains("常务理事单位注册", form);
                 Assert.Contains("value=\"" + company + "\"", form);
                 Assert.Contains("value=\"" + company + "\"", m.Get("SelraTra/Association/StandingMemberAddHz.aspx?id=" + (id + 100000)));
+                string refused = other.Get("SelraTra/Association/StandingMemberAddHz.aspx?id=" + id);
+                Assert.Contains("你无权限查看", refused);
+                Assert.DoesNotContain(company, refused);
                 Assert.EndsWith("StandingMemberGeneralHz.aspx", Location(m, "SelraTra/Association/StandingMemberAddHz.aspx"));
 
                 m.Scalar("Insert Into Register_CompanyMemberHzProject (CompanyMemberId, RecommenId, ManagerProjectNum) Select CompanyMemberID, ID, 12 From Register_CompanyMemberRecommen Where ID=@p0", id);

@@ -106,6 +106,11 @@ namespace SelraTra.Association
                 idCos = !string.IsNullOrWhiteSpace(PublicFuction.CNullToStr(Request.QueryString["id"])) ? PublicFuction.CNullToStr(Request.QueryString["id"]) : idCos;          
 
             DataTable dt = !string.IsNullOrEmpty(idCos) && idCos != "0" ? bll2.HzGetRecommenByID(idCos.ToString()) : bll2.HzGetRecommenByMemberID(userID);
+            if (dt != null && dt.Rows.Count > 0 && PublicFuction.CNullToInt64(dt.Rows[0]["MemberID"]) != PublicFuction.CNullToInt64(Session["WEBUserID"]) && Session["UserID"] == null)
+            {
+                Response.Write("<script type='text/javascript'>alert('你无权限查看！')</script>");
+                return;
+            }
             if (dt == null || dt.Rows == null || dt.Rows.Count == 0) dt = bll.GetCompanyMember(userID);
             if (dt != null && dt.Rows != null && dt.Rows.Count > 0)
             {
