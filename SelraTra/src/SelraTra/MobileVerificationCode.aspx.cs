@@ -30,7 +30,8 @@ namespace SelraTra
                 string regMobile = user == null ? "" : user["RegisterMobile"].ToString();
                 ReturnCode r = new ReturnCode();
                 r.Code = ReturnCode.Success;
-                r.Message = regMobile;
+                //隐藏手机号码中间部分
+                r.Message = regMobile.Length > 6 ? regMobile.Substring(0, 3) + "******" + regMobile.Substring(regMobile.Length - 3, 3) : "";
                 Response.Clear();
                 Response.Write(COSystemLib.Base.PublicFunction.Code2Json(r));
                 Response.End();

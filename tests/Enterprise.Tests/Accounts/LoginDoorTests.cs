@@ -97,6 +97,8 @@ namespace Enterprise.Tests.Accounts
                 code = (string)b.Sql("SELECT VerificationCode FROM Register_Member WHERE RegisterID='smscode01'");
                 Assert.Equal(100, (int)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=3", "UserName", "smscode01", "PassWord", "pw123456", "RegisterMobile", "13900000031", "VerificationCode", code)["Code"]);
                 Assert.Equal("13900000031", b.Sql("SELECT RegisterMobile FROM Register_Member WHERE RegisterID='smscode01'"));
+                // the stored mobile is answered only masked
+                Assert.Equal("139******031", (string)b.PostJson("SelraTra/MobileVerificationCode.aspx?Code=1", "UserName", "smscode01")["Message"]);
             }
         }
 
