@@ -39,6 +39,14 @@ namespace RalleDex
             this.cMobile = PublicFuction.CNullToStr(rowList["MobilePhone"]);
             if (Request["Code"] == "2")
             {
+                //上次下发不足60秒不再下发
+                DateTime? sent = PublicFuction.CStrToNullableDate(rowList["VerificationCodeUpdateTime"].ToString());
+                if (sent.HasValue && DateTime.Now < sent.Value.AddSeconds(60))
+                {
+                    Response.Clear();
+                    Response.Write(PublicFunction.Code2Json(new ReturnCode { Code = -1, Message = "验证码已发送，请60秒后再试" }));
+                    Response.End();
+                }
                 var VerificationCode = GenerateVerificationCode();//生成验证码
                 var status = SendVerificationCode(Context, longID, VerificationCode);
                 var msgTable = new RegisterManager.Activity.WebResourceActivity().GetMessageModal("10001", "22");

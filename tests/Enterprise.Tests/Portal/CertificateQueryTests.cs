@@ -43,6 +43,10 @@ namespace Enterprise.Tests.Portal
                 Assert.Contains("\"Code\":100", r.Content.ReadAsStringAsync().Result);
             string code = (string)PortalData.Run(_site, "SELECT VerificationCode FROM Register_Certificate WHERE ID=@p0", id);
             Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234' AND Content=@p0", "您的证书查询码为" + code + "，30分钟内有效。")));
+            // a second send at once is refused and queues no message
+            using (HttpResponseMessage r = _site.Client.PostAsync(send, new FormUrlEncodedContent(codePage.Fields)).Result)
+                Assert.Equal("验证码已发送，请60秒后再试", Newtonsoft.Json.Linq.JObject.Parse(r.Content.ReadAsStringAsync().Result).Value<string>("Message"));
+            Assert.Equal(1, Convert.ToInt32(PortalData.Run(_site, "SELECT COUNT(*) FROM System_SendMessage WHERE Mobile='13800001234'")));
 
             Assert.Contains("验证码错误", codePage.Set("VerificationCode", "x").SubmitForText());
             string certID = Newtonsoft.Json.Linq.JObject.Parse(codePage.Set("VerificationCode", code).SubmitForText()).Value<string>("Message");
