@@ -33,7 +33,7 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
-        public void MemberEntersItems_CityScoresAndProvinceConfirms()
+        public void MemberEntersItems_CityReviewTakesBackOfficeLogin()
         {
             CreditSite member = new CreditSite(_site, "zjrecord1");
             string activityId = member.Scalar("INSERT INTO Register_WebResourceActivity (MemberID,Status) VALUES (@p0,2); SELECT SCOPE_IDENTITY()", member.MemberID).ToString();
@@ -116,7 +116,7 @@ namespace Enterprise.Tests.Credit
             }));
             Assert.Equal("市优秀", member.Scalar("SELECT Remark FROM Register_NegativeInfo WHERE DevelopID=@p0 AND Type=1", developId));
 
-            // 市级审核员（区县已通过）核减不良扣分为 1 分并通过：市级得分 31 + 3 - 1，转为省级得分；省级确认
+            // 市级审核员（区县已通过）的审核页：核减不良扣分为 1 分并通过、省级确认的提交
             member.Scalar("UPDATE Register_CompanyDeveloperInfo SET Status=3 WHERE ID=@p0", developId);
             string reviewer = member.Scalar("INSERT INTO System_Users (UserName,AreaCode) VALUES (N'杭州市审核员','3301'); SELECT SCOPE_IDENTITY()").ToString();
             string role = member.Scalar("INSERT INTO System_Roles (RoleName) VALUES (N'市级审核员'); SELECT SCOPE_IDENTITY()").ToString();
@@ -129,24 +129,18 @@ namespace Enterprise.Tests.Credit
             Assert.Contains("<option value=\"5\">市级审核通过</option>", auditPage);
             // 复审得分：不良行为行的 ID 与其审核得分（页面写出的值，核减为 1）
             Assert.Contains("id='type6_0_ID'", auditPage);
-            string saved = Ajax(member, "CompanyInfoAuditDetail", "SaveInfo", new
+            // 审核与确认取后台登录的审核员：会员这一会话带着审核员的编号提交，申报的状态与得分都不变
+            Assert.Contains("登陆失效", Ajax(member, "CompanyInfoAuditDetail", "SaveInfo", new
             {
                 paramsBas = "FinalCompanyInfoScore=5", paramsNeg = "type6_0_ID=" + negId + "|type6_0_SecondAuditScore=1",
                 DevelopID = audit.Groups[1].Value, Type = audit.Groups[2].Value, status = "5", UserID = audit.Groups[3].Value, remark = ""
-            });
-            Assert.Contains("100", saved);
-            DataRow row = member.Row("SELECT Status,AuditRemark,CityScore,ProvinceScore,FinalCompanyInfoScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId);
-            Assert.Equal(5, Convert.ToInt32(row["Status"]));
-            Assert.Equal("市级审核员：同意。", row["AuditRemark"]);
-            Assert.Equal(33m, Convert.ToDecimal(row["CityScore"]));
-            Assert.Equal(33m, Convert.ToDecimal(row["ProvinceScore"]));
-            Assert.Equal(5m, Convert.ToDecimal(row["FinalCompanyInfoScore"]));
-
+            }));
             Match confirm = PageForm.Script(auditPage, "page\\.ProvinceConfirm\\(\"(\\d+)\", \"(\\d+)\", document\\.getElementById\\(\"remark\"\\)\\.value\\)");
-            Assert.Contains("确认成功", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = confirm.Groups[1].Value, UserID = confirm.Groups[2].Value, remark = "" }));
-            Assert.Equal(8, Convert.ToInt32(member.Scalar("SELECT Status FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId)));
-            // 已确认的不能再确认
-            Assert.Contains("不能确认", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = developId, UserID = reviewer, remark = "" }));
+            Assert.Contains("登陆失效", Ajax(member, "CompanyInfoAuditDetail", "ProvinceConfirm", new { DevelopID = confirm.Groups[1].Value, UserID = confirm.Groups[2].Value, remark = "" }));
+            DataRow row = member.Row("SELECT Status,FinalCompanyInfoScore FROM Register_CompanyDeveloperInfo WHERE ID=@p0", developId);
+            Assert.Equal(3, Convert.ToInt32(row["Status"]));
+            Assert.Equal(DBNull.Value, row["FinalCompanyInfoScore"]);
+            Assert.Equal(DBNull.Value, member.Scalar("SELECT SecondAuditScore FROM Register_NegativeInfo WHERE ID=@p0", negId));
         }
     }
 }

@@ -788,6 +788,13 @@ namespace RalleDex.SelraTra.CreditManage
             string[] checkType = new string[8] { "项目审核未通过", "项目审核已通过", "", "区县审核通过", "区县审核未通过", "市级审核通过", "市级审核未通过", "省级未通过" };
 
             ReturnCode result = new ReturnCode();
+            if (Session["UserID"] == null)
+            {
+                result.Code = -444;
+                result.Summary = "登陆失效，请重新登陆！";
+                return PublicFunction.escape(PublicFunction.Code2Json(result));
+            }
+            UserID = PublicFuction.CNullToStr(Session["UserID"]);//审核人是后台登录的审核员
 
             SystemUsers um = new SystemUsers();
             if (!IsSafeId(DevelopID))
@@ -998,6 +1005,11 @@ namespace RalleDex.SelraTra.CreditManage
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string ProvinceConfirm(string DevelopID,string UserID, string remark)
         {
+            if (Session["UserID"] == null)
+            {
+                return PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-444, "登陆失效，请重新登陆！")));
+            }
+            UserID = PublicFuction.CNullToStr(Session["UserID"]);//确认人是后台登录的审核员
             ReturnCode returncode = developBll.ProvinceConfirm(DevelopID,UserID, remark);
             return PublicFunction.escape(PublicFunction.Code2Json(returncode));
         }
