@@ -50,6 +50,12 @@ namespace Enterprise.Tests.Activity
             PageForm.Script(non.Html, @"fetch\(f\.action, \{ method: 'POST', body: new FormData\(f\)[\s\S]*alert\(r\.code == 200 \? '保存成功'");
             Assert.Equal("{\"code\":200}", non.Set("CompanyName", "非住宅物业").Set("status", "0").SubmitForText());
             Assert.Equal("非住宅物业", ActivitySite.Sql(_site, "SELECT N.CompanyName FROM Register_WebResourceActivity_StarRating_NonResidential N JOIN Register_WebResourceActivity B ON N.WebResourceActivityID=B.ID WHERE B.ResourceID=" + resourceId));
+            // another member naming the first one's file group, with or without a file, gets 无权操作该文件, and the group keeps its one file
+            ActivitySite.RegisterAndLogIn(_site, "starother" + resourceId);
+            PageForm theirs = PageForm.Get(_site.Client, "SelraTra/StarRating/SRResidential.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]").Set("CompanyName", "别家物业").Set("status", "0").Set("File_R_YearCapital", group);
+            Assert.Contains("无权操作该文件", theirs.SubmitForText());
+            Assert.Contains("无权操作该文件", theirs.SetFile("File_R_YearCapital", "other.txt", Encoding.UTF8.GetBytes("别家")).SubmitForText());
+            Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM System_File WHERE FileID=" + group)));
         }
 
         [Fact]
@@ -106,6 +112,11 @@ namespace Enterprise.Tests.Activity
             Assert.StartsWith("{\"Code\":100,", signed.SubmitForText());
             Assert.Equal("2", Convert.ToString(ActivitySite.Sql(_site, "SELECT Status FROM Register_WebResourceActivity WHERE ResourceID=" + resourceId)));
             Assert.Contains("level.pdf", _site.Client.GetStringAsync("SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId).Result);
+            // another member naming that signed form's file group gets 无权操作该文件, and the group keeps its one file
+            ActivitySite.RegisterAndLogIn(_site, "levelother" + resourceId);
+            PageForm theirs = PageForm.Get(_site.Client, "SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
+            Assert.Contains("无权操作该文件", theirs.Set("ReportingFile", group).SetFile("ReportingFile", "other.pdf", Encoding.UTF8.GetBytes("%PDF-1.4")).SubmitForText());
+            Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM System_File WHERE FileID=" + group)));
         }
     }
 }

@@ -39,6 +39,15 @@ namespace Enterprise.Tests.Activity
                 string page = m.Get("SelraTra/StarRating/" + link);
                 Assert.Contains("value=\"综合物业\"", page);
                 Assert.Contains("party.txt", page);
+
+                // another member naming this member's file group, with or without a file, gets 无权操作该文件, and the group keeps its one file
+                using (Member other = new Member(_site))
+                {
+                    PageForm theirs = PageForm.Get(other.Client, "SelraTra/StarRating/" + link, "//form[contains(@action,'method=save')]").Set("CompanyName", "别家物业").Set("File_HasBuiltParty", group);
+                    Assert.Contains("无权操作该文件", theirs.SubmitForText());
+                    Assert.Contains("无权操作该文件", theirs.SetFile("File_HasBuiltParty", "other.txt", Encoding.UTF8.GetBytes("别家")).SubmitForText());
+                }
+                Assert.Equal(1, Convert.ToInt32(m.Scalar("SELECT COUNT(1) FROM System_File WHERE FileID=@p0", group)));
             }
         }
     }

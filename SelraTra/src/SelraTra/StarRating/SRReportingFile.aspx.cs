@@ -152,6 +152,11 @@ namespace SelraTra.StarRating
         public ReturnE AddFile(List<HttpPostedFile> list, string fileId)
         {
             ReturnE returnE = new ReturnE() { code = 200, message = "成功" };
+            //附件组须是新取的组（尚无文件）或本人这份申报中的附件组
+            long group = PublicFuction.CNullToInt64(fileId);
+            if (group != 0 && new SystemFile().IfExistFile(fileId) && !bllStarRating.GetSRRInfoByQureyNew(" and A.MemberID=" + UserID + " and  A.ResourceID=" + PublicFuction.CNullToInt64(resourceid)).Select()
+                .Any(r => PublicFuction.CNullToInt64(r["ReportingFile"]) == group))
+                return new ReturnE() { code = -1, message = "无权操作该文件" };
             if (list.Count() > 0)
             {
                 int fileCount = list.Count;

@@ -332,6 +332,11 @@ namespace SelraTra.StarRating
                 code = 200,
                 message = "成功"
             };
+            //附件组须是新取的组（尚无文件）或本人这份申报中的附件组
+            long group = PublicFuction.CNullToInt64(fileId);
+            if (group != 0 && new SystemFile().IfExistFile(fileId) && !bllStarRating.GetInfoByQurey(" and B.MemberID=" + UserID + " and C.ID=" + PublicFuction.CNullToInt64(resourceid)).Select()
+                .Any(r => r.Table.Columns.Cast<DataColumn>().Any(c => c.ColumnName.StartsWith("File_") && PublicFuction.CNullToInt64(r[c]) == group)))
+                return new ReturnE() { code = -1, message = "无权操作该文件" };
 
             if (list.Count() > 0)
             {
