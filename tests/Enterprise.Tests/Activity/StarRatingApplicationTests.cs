@@ -117,6 +117,12 @@ namespace Enterprise.Tests.Activity
             PageForm theirs = PageForm.Get(_site.Client, "SelraTra/StarRating/SRReportingFile.aspx?resourceid=" + resourceId, "//form[contains(@action,'method=save')]");
             Assert.Contains("无权操作该文件", theirs.Set("ReportingFile", group).SetFile("ReportingFile", "other.pdf", Encoding.UTF8.GetBytes("%PDF-1.4")).SubmitForText());
             Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM System_File WHERE FileID=" + group)));
+            // nor does a file under a saved honour's group name ("组号_HonorFile_C") of that application
+            ActivitySite.Sql(_site, "UPDATE Register_WebResourceActivity_StarRating_Honor SET HonorFile=" + group + " WHERE ResourceID=" + resourceId);
+            var honorFile = new System.Net.Http.MultipartFormDataContent { { new System.Net.Http.StringContent("0"), "status" }, { new System.Net.Http.ByteArrayContent(Encoding.UTF8.GetBytes("%PDF-1.4")), group + "_HonorFile_C", "other.pdf" } };
+            using (var r = _site.Client.PostAsync(form.Action, honorFile).Result)
+                Assert.Contains("无权操作该文件", r.Content.ReadAsStringAsync().Result);
+            Assert.Equal(1, Convert.ToInt32(ActivitySite.Sql(_site, "SELECT COUNT(1) FROM System_File WHERE FileID=" + group)));
         }
     }
 }

@@ -394,9 +394,15 @@ namespace SelraTra.StarRating
                 if (count > 5)
                     return new ReturnE { code = -1, message = "一次最多只能上传五个文件！" };
                 int countFileSize = 0, countFileType = 0;
+                //荣誉附件组（字段名“组号_HonorFile_C/P”）须是本人这份申报的荣誉所带的组
+                List<long> honorGroups = bllStarRating.GetInfoByQureyNew($" and A.MemberID={UserID} and C.ID={PublicFuction.CNullToInt64(resourceid)}").Select()
+                    .SelectMany(r => bllStarRating.GetStarRating_HonorByLevelAssessmentID(PublicFuction.CNullToStr(r["ID"]), 1).Select().Concat(bllStarRating.GetStarRating_HonorByLevelAssessmentID(PublicFuction.CNullToStr(r["ID"]), 2).Select()))
+                    .Select(h => PublicFuction.CNullToInt64(h["HonorFile"])).ToList();
                 foreach (var item in list)
                 {
                     var file = item;
+                    if (!honorGroups.Contains(PublicFuction.CNullToInt64(file.Key.Split('_')[1])))
+                        return new ReturnE { code = -1, message = "无权操作该文件" };
                     if (file.Value.ContentLength > 104857600)//超过100M
                         countFileSize++;
                     if (!IsAllowedFileType(file.Value.FileName))//不包含
