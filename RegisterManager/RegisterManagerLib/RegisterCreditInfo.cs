@@ -65,7 +65,7 @@ namespace RegisterManagerLib
         }
 
         /// <summary>申报是否处于填报中（可修改）</summary>
-        private static bool Editable(long activityID)
+        public static bool Editable(long activityID)
         {
             ParameterList pl = new ParameterList();
             pl.addParameter("@ID", activityID);

@@ -65,7 +65,7 @@ namespace SelraTra.Credit
             long ID = PublicFuction.CNullToInt64(Request["ID"]);
 
             DataTable dt = cBll.getEmployeeList(" and a.ID=" + ID);
-            ReturnCode rc = dt.Rows.Count > 0 && cBll.IsMyCredit(PublicFuction.CNullToInt64(dt.Rows[0]["WebResourceActivityID"])) ? (PublicFuction.CNullToInt(dt.Rows[0]["status"]) == 1 ? cBll.delEmployeeInfo(" and ID=" + ID) : new ReturnCode(-1, "申报不存在或已提交") { Message = "申报不存在或已提交" }) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
+            ReturnCode rc = dt.Rows.Count > 0 && cBll.IsMyCredit(PublicFuction.CNullToInt64(dt.Rows[0]["WebResourceActivityID"])) ? (RegisterManagerLib.RegisterCreditInfo.Editable(PublicFuction.CNullToInt64(dt.Rows[0]["WebResourceActivityID"])) ? cBll.delEmployeeInfo(" and ID=" + ID) : new ReturnCode(-1, "申报不存在或已提交") { Message = "申报不存在或已提交" }) : new ReturnCode(-1, "无权操作该记录") { Message = "无权操作该记录" };
             Response.Clear();
             Response.Write(JsonConvert.SerializeObject(new
             {
